@@ -1,0 +1,13 @@
+namespace MideLia.Revit.FramingExtensions4D.Annotations
+{
+    /// <summary>
+    /// Condition kinds an assertion method can check.
+    /// </summary>
+    public enum AssertionConditionType
+    {
+        IS_TRUE = 0,
+        IS_FALSE = 1,
+        IS_NULL = 2,
+        IS_NOT_NULL = 3
+    }
+}

@@ -1,0 +1,15 @@
+namespace MideLia.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
+{
+    /// <summary>
+    /// The last value has no numeric suffix, unlike the others.
+    /// </summary>
+    public enum SidingTrimmingType
+    {
+        OpeningTopEdge_Nr1 = 0,
+        OpeningSideEdges_Nr2 = 1,
+        OpeningBottomEdge_Nr3 = 2,
+        VerticalPanelTopEnd_Nr4 = 3,
+        VerticalPanelBottomEnd_Nr5 = 4,
+        HorizontalPanelEnds = 5
+    }
+}

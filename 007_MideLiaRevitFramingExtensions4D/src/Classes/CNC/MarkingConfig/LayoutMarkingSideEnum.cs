@@ -1,0 +1,19 @@
+using MideLia.Revit.WPFStyles.Attributes;
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
+{
+    /// <summary>
+    /// Side of an element a layout marking is placed on.
+    /// </summary>
+    public enum LayoutMarkingSideEnum
+    {
+        [LocalizationKey("globalCaptionLeft", "Left")]
+        Left = 0,
+        [LocalizationKey("globalCaptionRight", "Right")]
+        Right = 1,
+        [LocalizationKey("globalCaptionInner", "Inner")]
+        Inner = 2,
+        [LocalizationKey("globalCaptionOuter", "Outer")]
+        Outer = 3
+    }
+}

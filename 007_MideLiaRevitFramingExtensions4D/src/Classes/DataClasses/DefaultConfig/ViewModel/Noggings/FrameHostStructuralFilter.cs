@@ -1,0 +1,12 @@
+namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings
+{
+    /// <summary>
+    /// Limits framing to structural hosts, non-structural hosts, or any host.
+    /// </summary>
+    public enum FrameHostStructuralFilter
+    {
+        Always,
+        Structural,
+        NonStructutral,
+    }
+}

@@ -1,0 +1,37 @@
+namespace MideLia.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.CncNailing
+{
+	public enum NailingLineOffsetType
+	{
+		/// <summary>
+		/// Only the first value is explicit; the rest count on from zero, so inserting a member
+		/// shifts every later one.
+		/// </summary>
+		FromSideEdge_Nr1 = 0,
+		FromParallelSplitEdge_Nr2 ,
+
+		FromSelf_Nr3,
+
+		FromSelfEnd_Nr4,
+
+		FromSelfEnd_Nr4Studs,
+
+        FromSplitingEdge_Nr5,
+
+		MinimalFromSideEdge_Nr6,
+
+		NailingSpacing,
+
+		NailingSpacingInterior,
+
+		NailingSpacingExterior,
+
+		NailingDeviceIndex,
+
+		NailToStuds,
+
+		VerticalCenterNailingbyWidth ,
+
+		HorizontalCenterNailingbyLength
+
+	}
+}

@@ -1,0 +1,12 @@
+namespace MideLia.Revit.FramingExtensions4D.Classes.Roof.HipValley
+{
+	public enum HipValleyBeamInsertedPossition
+	{
+		/// <summary>
+		/// One beam placed at center, or several placed left or right.
+		/// </summary>
+		SingleCenter,
+		MultipleLeft,
+		MultipleRight
+	}
+}
