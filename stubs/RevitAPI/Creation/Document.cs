@@ -1,0 +1,158 @@
+// Stands in for the host's API (Autodesk.Revit.Creation.Document): the document's creation calls, adding family
+// instances (with location, symbol, level and host), floors, openings and spaces to the in-memory store.
+using System;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+
+namespace Autodesk.Revit.Creation
+{
+    public class Document
+    {
+        private readonly DB.Document _document;
+
+        internal Document(DB.Document document)
+        {
+            _document = document;
+        }
+
+        /// <summary>A point-based instance; hosted on a wall it faces the wall's exterior and sits at the given point.</summary>
+        public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Element host, Level level, StructuralType structuralType)
+        {
+            var instance = new FamilyInstance(Check(symbol), host, level, structuralType);
+            instance.SetLocation(new LocationPoint(location, 0));
+            if (host is Wall wall)
+            {
+                var facing = wall.Orientation;
+                instance.SetOrientation(facing, facing.CrossProduct(XYZ.BasisZ));
+                var baseElevation = (_document.GetElement(instance.LevelId) as Level)?.Elevation ?? 0;
+                var height = symbol.get_Parameter(BuiltInParameter.FAMILY_HEIGHT_PARAM).AsDouble();
+                instance.AddParameter(BuiltInParameter.INSTANCE_SILL_HEIGHT_PARAM, "Sill Height", ParameterType.Length, location.Z - baseElevation);
+                instance.AddParameter(BuiltInParameter.INSTANCE_HEAD_HEIGHT_PARAM, "Head Height", ParameterType.Length, null,
+                    BuiltInParameterGroup.PG_CONSTRAINTS, true,
+                    () => instance.get_Parameter(BuiltInParameter.INSTANCE_SILL_HEIGHT_PARAM).AsDouble() + height);
+            }
+            return Add(instance);
+        }
+
+        public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Element host, StructuralType structuralType)
+        {
+            return NewFamilyInstance(location, symbol, host, null, structuralType);
+        }
+
+        public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Level level, StructuralType structuralType)
+        {
+            return NewFamilyInstance(location, symbol, null, level, structuralType);
+        }
+
+        public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, StructuralType structuralType)
+        {
+            return NewFamilyInstance(location, symbol, null, null, structuralType);
+        }
+
+        /// <summary>A point-based instance whose hand points along referenceDirection.</summary>
+        public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, XYZ referenceDirection, Element host, StructuralType structuralType)
+        {
+            var instance = NewFamilyInstance(location, symbol, host, null, structuralType);
+            var hand = referenceDirection.Normalize();
+            instance.SetOrientation(XYZ.BasisZ.CrossProduct(hand), hand);
+            return instance;
+        }
+
+        /// <summary>A curve-driven instance (beam, brace) on the curve.</summary>
+        public FamilyInstance NewFamilyInstance(Curve curve, FamilySymbol symbol, Level level, StructuralType structuralType)
+        {
+            var instance = new FamilyInstance(Check(symbol), null, level, structuralType);
+            instance.SetLocation(new LocationCurve(curve));
+            return Add(instance);
+        }
+
+        /// <summary>A line-based detail instance owned by the view.</summary>
+        public FamilyInstance NewFamilyInstance(Line line, FamilySymbol symbol, View specView)
+        {
+            var instance = new FamilyInstance(Check(symbol), null, null, StructuralType.NonStructural);
+            instance.SetLocation(new LocationCurve(line));
+            instance.OwnerViewId = specView.Id;
+            return Add(instance);
+        }
+
+        /// <summary>A point-based annotation or detail instance owned by the view.</summary>
+        public FamilyInstance NewFamilyInstance(XYZ origin, FamilySymbol symbol, View specView)
+        {
+            var instance = new FamilyInstance(Check(symbol), null, null, StructuralType.NonStructural);
+            instance.SetLocation(new LocationPoint(origin, 0));
+            instance.OwnerViewId = specView.Id;
+            return Add(instance);
+        }
+
+        public Floor NewFloor(CurveArray profile, FloorType floorType, Level level, bool structural)
+        {
+            if (profile == null || profile.IsEmpty)
+            {
+                throw new Exceptions.ArgumentException("The profile is empty.");
+            }
+            var floor = new Floor(_document, profile.Cast<Curve>().ToList(), floorType, level, structural);
+            _document.AddElement(floor);
+            return floor;
+        }
+
+        public Floor NewFloor(CurveArray profile, bool structural)
+        {
+            var floorType = _document.GetElementsOfType(typeof(FloorType)).Cast<FloorType>().First();
+            var level = _document.GetElementsOfType(typeof(Level)).Cast<Level>().OrderBy(l => l.Elevation).FirstOrDefault();
+            return NewFloor(profile, floorType, level, structural);
+        }
+
+        /// <summary>A rectangular opening cut in a wall between two corner points.</summary>
+        public Opening NewOpening(Wall wall, XYZ pntStart, XYZ pntEnd)
+        {
+            var opening = new Opening(_document, wall, BuiltInCategory.OST_SWallRectOpening);
+            opening.SetBoundaryRect(pntStart, pntEnd);
+            _document.AddElement(opening);
+            return opening;
+        }
+
+        /// <summary>An opening cut in a floor, roof or ceiling along a closed profile.</summary>
+        public Opening NewOpening(Element hostElement, CurveArray profile, bool bPerpendicularFace)
+        {
+            var category = hostElement is Floor ? BuiltInCategory.OST_FloorOpening : BuiltInCategory.OST_RoofOpening;
+            var opening = new Opening(_document, hostElement, category);
+            opening.SetBoundaryCurves(profile);
+            _document.AddElement(opening);
+            return opening;
+        }
+
+        public DB.Mechanical.Space NewSpace(Level level, UV point)
+        {
+            var space = new DB.Mechanical.Space(_document, level, new XYZ(point.U, point.V, level.Elevation));
+            _document.AddElement(space);
+            return space;
+        }
+
+        public DB.Architecture.Room NewRoom(Level level, UV point)
+        {
+            var room = new DB.Architecture.Room(_document, level, new XYZ(point.U, point.V, level.Elevation));
+            _document.AddElement(room);
+            return room;
+        }
+
+        private FamilySymbol Check(FamilySymbol symbol)
+        {
+            if (symbol == null)
+            {
+                throw new Exceptions.ArgumentNullException(nameof(symbol));
+            }
+            if (!symbol.IsActive)
+            {
+                throw new Exceptions.ArgumentException("The symbol is not active.");
+            }
+            return symbol;
+        }
+
+        private FamilyInstance Add(FamilyInstance instance)
+        {
+            _document.AddElement(instance);
+            return instance;
+        }
+    }
+}

@@ -1,0 +1,53 @@
+// Stands in for the host's API (Autodesk.Revit.DB.Categories, Settings): the categories of a document.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public class Categories : IEnumerable<Category>
+    {
+        private readonly Dictionary<BuiltInCategory, Category> _items = new Dictionary<BuiltInCategory, Category>();
+
+        internal Categories()
+        {
+            foreach (BuiltInCategory value in Enum.GetValues(typeof(BuiltInCategory)))
+            {
+                if (value != BuiltInCategory.INVALID)
+                {
+                    _items[value] = new Category(value);
+                }
+            }
+        }
+
+        public int Size => _items.Count;
+
+        public bool IsEmpty => _items.Count == 0;
+
+        public Category get_Item(BuiltInCategory categoryId)
+        {
+            return _items.TryGetValue(categoryId, out var category) ? category : null;
+        }
+
+        public Category get_Item(string name)
+        {
+            return _items.Values.FirstOrDefault(c => c.Name == name);
+        }
+
+        public bool Contains(string name) => get_Item(name) != null;
+
+        public IEnumerator<Category> GetEnumerator() => _items.Values.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    public class Settings
+    {
+        internal Settings()
+        {
+        }
+
+        public Categories Categories { get; } = new Categories();
+    }
+}

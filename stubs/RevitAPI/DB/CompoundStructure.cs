@@ -1,0 +1,239 @@
+// Stands in for the host's API (Autodesk.Revit.DB.CompoundStructure, CompoundStructureLayer, MaterialFunctionAssignment,
+// ShellLayerType, WallLocationLine): the layers of a wall, floor or roof type, exterior first.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public class CompoundStructure
+    {
+        private List<CompoundStructureLayer> _layers = new List<CompoundStructureLayer>();
+        private int _exteriorShellLayers;
+        private int _interiorShellLayers;
+
+        private CompoundStructure()
+        {
+        }
+
+        public static CompoundStructure CreateSimpleCompoundStructure(IList<CompoundStructureLayer> layers)
+        {
+            var structure = new CompoundStructure();
+            structure.SetLayers(layers);
+            return structure;
+        }
+
+        public static CompoundStructure CreateSingleLayerCompoundStructure(MaterialFunctionAssignment layerFunction, double width, ElementId materialId)
+        {
+            return CreateSimpleCompoundStructure(new List<CompoundStructureLayer> { new CompoundStructureLayer(width, layerFunction, materialId) });
+        }
+
+        internal CompoundStructure Copy()
+        {
+            return new CompoundStructure
+            {
+                _layers = _layers.Select(l => new CompoundStructureLayer(l)).ToList(),
+                _exteriorShellLayers = _exteriorShellLayers,
+                _interiorShellLayers = _interiorShellLayers,
+                StructuralMaterialIndex = StructuralMaterialIndex,
+                EndCap = EndCap,
+                OpeningWrapping = OpeningWrapping,
+            };
+        }
+
+        public int LayerCount => _layers.Count;
+
+        public int StructuralMaterialIndex { get; set; } = -1;
+
+        public int VariableLayerIndex => -1;
+
+        public bool IsVerticallyCompound => false;
+
+        public EndCapCondition EndCap { get; set; }
+
+        public OpeningWrappingCondition OpeningWrapping { get; set; }
+
+        public IList<CompoundStructureLayer> GetLayers()
+        {
+            return _layers.Select(l => new CompoundStructureLayer(l)).ToList();
+        }
+
+        /// <summary>
+        /// Replaces the layers. The core is the run of layers from the first to the last structure layer
+        /// (all layers when there is none); the layers outside it are the shells.
+        /// </summary>
+        public void SetLayers(IList<CompoundStructureLayer> layers)
+        {
+            _layers = layers.Select((l, i) => new CompoundStructureLayer(l) { LayerId = i }).ToList();
+            var structural = _layers.Select((l, i) => new { l, i }).Where(x => x.l.Function == MaterialFunctionAssignment.Structure).ToList();
+            _exteriorShellLayers = structural.Count == 0 ? 0 : structural.First().i;
+            _interiorShellLayers = structural.Count == 0 ? 0 : _layers.Count - 1 - structural.Last().i;
+            StructuralMaterialIndex = structural.Count == 0 ? -1 : structural.First().i;
+        }
+
+        public double GetWidth()
+        {
+            return _layers.Sum(l => l.Width);
+        }
+
+        public double GetLayerWidth(int layerIdx)
+        {
+            return _layers[layerIdx].Width;
+        }
+
+        public void SetLayerWidth(int layerIdx, double width)
+        {
+            _layers[layerIdx].Width = width;
+        }
+
+        public MaterialFunctionAssignment GetLayerFunction(int layerIdx)
+        {
+            return _layers[layerIdx].Function;
+        }
+
+        public void SetLayerFunction(int layerIdx, MaterialFunctionAssignment function)
+        {
+            _layers[layerIdx].Function = function;
+        }
+
+        public ElementId GetMaterialId(int layerIdx)
+        {
+            return _layers[layerIdx].MaterialId;
+        }
+
+        public void SetMaterialId(int layerIdx, ElementId materialId)
+        {
+            _layers[layerIdx].MaterialId = materialId;
+        }
+
+        public bool IsLayerValid(int layerIdx, CompoundStructureLayer layer)
+        {
+            return layerIdx >= 0 && layerIdx < _layers.Count && layer.Width >= 0;
+        }
+
+        public int GetNumberOfShellLayers(ShellLayerType shellLayerType)
+        {
+            return shellLayerType == ShellLayerType.Exterior ? _exteriorShellLayers : _interiorShellLayers;
+        }
+
+        public void SetNumberOfShellLayers(ShellLayerType shellLayerType, int numLayers)
+        {
+            if (shellLayerType == ShellLayerType.Exterior)
+            {
+                _exteriorShellLayers = numLayers;
+            }
+            else
+            {
+                _interiorShellLayers = numLayers;
+            }
+        }
+
+        public int GetFirstCoreLayerIndex()
+        {
+            return _exteriorShellLayers;
+        }
+
+        public int GetLastCoreLayerIndex()
+        {
+            return _layers.Count - 1 - _interiorShellLayers;
+        }
+
+        /// <summary>Index of the core layer on the given side (the last exterior core layer or first interior one).</summary>
+        public int GetCoreBoundaryLayerIndex(ShellLayerType shellLayerType)
+        {
+            return shellLayerType == ShellLayerType.Exterior ? GetFirstCoreLayerIndex() : GetLastCoreLayerIndex();
+        }
+
+        /// <summary>Offset of the location line from the wall centre, positive towards the exterior.</summary>
+        public double GetOffsetForLocationLine(WallLocationLine wallLocationLine)
+        {
+            var width = GetWidth();
+            var exteriorCore = _layers.Take(GetFirstCoreLayerIndex()).Sum(l => l.Width);
+            var interiorCore = _layers.Skip(GetLastCoreLayerIndex() + 1).Sum(l => l.Width);
+            switch (wallLocationLine)
+            {
+                case WallLocationLine.FinishFaceExterior: return width / 2;
+                case WallLocationLine.FinishFaceInterior: return -width / 2;
+                case WallLocationLine.CoreExterior: return width / 2 - exteriorCore;
+                case WallLocationLine.CoreInterior: return -width / 2 + interiorCore;
+                case WallLocationLine.CoreCenterline: return (width / 2 - exteriorCore + (-width / 2 + interiorCore)) / 2;
+                default: return 0;
+            }
+        }
+    }
+
+    public class CompoundStructureLayer
+    {
+        public CompoundStructureLayer()
+        {
+        }
+
+        public CompoundStructureLayer(double width, MaterialFunctionAssignment function, ElementId materialId)
+        {
+            Width = width;
+            Function = function;
+            MaterialId = materialId;
+        }
+
+        public CompoundStructureLayer(CompoundStructureLayer other)
+        {
+            Width = other.Width;
+            Function = other.Function;
+            MaterialId = other.MaterialId;
+            LayerId = other.LayerId;
+            LayerCapFlag = other.LayerCapFlag;
+            IsStructuralDeck = other.IsStructuralDeck;
+            DeckProfileId = other.DeckProfileId;
+        }
+
+        public double Width { get; set; }
+        public MaterialFunctionAssignment Function { get; set; }
+        public ElementId MaterialId { get; set; } = ElementId.InvalidElementId;
+        public int LayerId { get; internal set; }
+        public bool LayerCapFlag { get; set; } = true;
+        public bool IsStructuralDeck { get; }
+        public ElementId DeckProfileId { get; set; } = ElementId.InvalidElementId;
+    }
+
+    public enum MaterialFunctionAssignment
+    {
+        None = 0,
+        Structure = 1,
+        Substrate = 2,
+        Insulation = 3,
+        Finish1 = 4,
+        Finish2 = 5,
+        Membrane = 100,
+        StructuralDeck = 200,
+    }
+
+    public enum ShellLayerType
+    {
+        Exterior = 0,
+        Interior = 1,
+    }
+
+    public enum WallLocationLine
+    {
+        WallCenterline = 0,
+        CoreCenterline = 1,
+        FinishFaceExterior = 2,
+        FinishFaceInterior = 3,
+        CoreExterior = 4,
+        CoreInterior = 5,
+    }
+
+    public enum EndCapCondition
+    {
+        Exterior = 0,
+        Interior = 1,
+        None = 2,
+    }
+
+    public enum OpeningWrappingCondition
+    {
+        None = 0,
+        Exterior = 1,
+        Interior = 2,
+        ExteriorAndInterior = 3,
+    }
+}

@@ -1,0 +1,163 @@
+// Stands in for the host's API (Autodesk.Revit.DB.FamilyInstance): a placed family type, with its location, host,
+// level and orientation (facing/hand, flips).
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB.Structure;
+
+namespace Autodesk.Revit.DB
+{
+    public class FamilyInstance : Instance
+    {
+        private XYZ _facing = XYZ.BasisY;
+        private XYZ _hand = XYZ.BasisX;
+
+        internal FamilyInstance(FamilySymbol symbol, Element host, Level level, StructuralType structuralType)
+            : base(symbol.Document, BuiltInCategory.INVALID)
+        {
+            TypeId = symbol.Id;
+            Host = host;
+            LevelId = level?.Id ?? host?.LevelId ?? ElementId.InvalidElementId;
+            StructuralType = structuralType;
+            StructuralUsage = structuralType == StructuralType.Beam ? StructuralInstanceUsage.Other
+                : structuralType == StructuralType.Column ? StructuralInstanceUsage.Column
+                : structuralType == StructuralType.Brace ? StructuralInstanceUsage.Brace
+                : StructuralInstanceUsage.Undefined;
+            AddParameter(BuiltInParameter.FAMILY_LEVEL_PARAM, "Level", ParameterType.FamilyType, null, BuiltInParameterGroup.PG_CONSTRAINTS, true, () => LevelId);
+            AddParameter(BuiltInParameter.ELEM_FAMILY_AND_TYPE_PARAM, "Family and Type", ParameterType.FamilyType, null,
+                BuiltInParameterGroup.PG_IDENTITY_DATA, true, () => TypeId);
+        }
+
+        public FamilySymbol Symbol
+        {
+            get => Document.GetElement(TypeId) as FamilySymbol;
+            set => ChangeTypeId(value.Id);
+        }
+
+        public override string Name
+        {
+            get => Symbol?.Name ?? base.Name;
+            set => base.Name = value;
+        }
+
+        public override Category Category => Symbol?.Category;
+
+        public Element Host { get; internal set; }
+
+        public Reference HostFace { get; internal set; }
+
+        public FamilyInstance SuperComponent { get; internal set; }
+
+        public StructuralType StructuralType { get; }
+
+        public StructuralInstanceUsage StructuralUsage { get; set; }
+
+        public StructuralMaterialType StructuralMaterialType => Symbol?.Family.StructuralMaterialType ?? StructuralMaterialType.Undefined;
+
+        public ElementId StructuralMaterialId { get; set; } = ElementId.InvalidElementId;
+
+        public XYZ FacingOrientation => _facing;
+
+        public XYZ HandOrientation => _hand;
+
+        public bool FacingFlipped { get; private set; }
+
+        public bool HandFlipped { get; private set; }
+
+        public bool Mirrored => FacingFlipped ^ HandFlipped;
+
+        public bool CanFlipFacing => Location is LocationPoint;
+
+        public bool CanFlipHand => Location is LocationPoint;
+
+        public bool CanRotate => Location is LocationPoint;
+
+        public bool CanSplit => Location is LocationCurve;
+
+        public bool IsSlantedColumn => false;
+
+        public bool IsWorkPlaneFlipped { get; set; }
+
+        public Mechanical.Space Space { get; internal set; }
+
+        public bool flipFacing()
+        {
+            if (!CanFlipFacing)
+            {
+                return false;
+            }
+            FacingFlipped = !FacingFlipped;
+            _facing = _facing.Negate();
+            return true;
+        }
+
+        public bool flipHand()
+        {
+            if (!CanFlipHand)
+            {
+                return false;
+            }
+            HandFlipped = !HandFlipped;
+            _hand = _hand.Negate();
+            return true;
+        }
+
+        internal void SetOrientation(XYZ facing, XYZ hand)
+        {
+            _facing = facing.Normalize();
+            _hand = hand.Normalize();
+        }
+
+        internal override void OnLocationRotated(Transform rotation)
+        {
+            _facing = rotation.OfVector(_facing);
+            _hand = rotation.OfVector(_hand);
+        }
+
+        /// <summary>
+        /// Point based: origin at the point, X the hand, Y the facing. Curve based: origin at the start, X along the curve.
+        /// </summary>
+        public override Transform GetTransform()
+        {
+            var transform = Transform.Identity;
+            if (Location is LocationCurve locationCurve)
+            {
+                var curve = locationCurve.Curve;
+                var x = curve.ComputeDerivatives(0, true).BasisX.Normalize();
+                var y = XYZ.BasisZ.CrossProduct(x);
+                y = y.IsZeroLength() ? XYZ.BasisY : y.Normalize();
+                transform.Origin = curve.GetEndPoint(0);
+                transform.BasisX = x;
+                transform.BasisY = y;
+                transform.BasisZ = x.CrossProduct(y);
+            }
+            else if (Location is LocationPoint locationPoint)
+            {
+                transform.Origin = locationPoint.Point;
+                transform.BasisX = _hand;
+                transform.BasisY = _facing;
+                transform.BasisZ = Mirrored ? _facing.CrossProduct(_hand) : _hand.CrossProduct(_facing);
+            }
+            return transform;
+        }
+
+        public ICollection<ElementId> GetSubComponentIds()
+        {
+            return Document.GetElementsOfType(typeof(FamilyInstance)).Cast<FamilyInstance>()
+                .Where(f => f.SuperComponent == this).Select(f => f.Id).ToList();
+        }
+
+        internal override IEnumerable<XYZ> GetExtentPoints()
+        {
+            var width = Symbol?.get_Parameter(BuiltInParameter.FAMILY_WIDTH_PARAM)?.AsDouble() ?? 0;
+            var height = Symbol?.get_Parameter(BuiltInParameter.FAMILY_HEIGHT_PARAM)?.AsDouble() ?? 0;
+            if (Location is LocationPoint locationPoint)
+            {
+                var p = locationPoint.Point;
+                var half = _hand.Multiply(width / 2);
+                var up = XYZ.BasisZ.Multiply(height);
+                return new[] { p.Subtract(half), p.Add(half), p.Subtract(half).Add(up), p.Add(half).Add(up) };
+            }
+            return base.GetExtentPoints();
+        }
+    }
+}

@@ -1,0 +1,60 @@
+// Stands in for the host's API (Autodesk.Revit.DB.Floor, FloorType): a slab along a closed profile on a level.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public class Floor : HostObject
+    {
+        internal Floor(Document document, IList<Curve> profile, FloorType floorType, Level level, bool structural)
+            : base(document, BuiltInCategory.OST_Floors)
+        {
+            TypeId = floorType.Id;
+            LevelId = level?.Id ?? ElementId.InvalidElementId;
+            Profile = profile;
+            Structural = structural;
+        }
+
+        internal IList<Curve> Profile { get; }
+
+        public bool Structural { get; }
+
+        public FloorType FloorType
+        {
+            get => (FloorType)Document.GetElement(TypeId);
+            set => ChangeTypeId(value.Id);
+        }
+
+        public override string Name
+        {
+            get => FloorType?.Name ?? base.Name;
+            set => base.Name = value;
+        }
+
+        internal override IEnumerable<XYZ> GetExtentPoints()
+        {
+            var thickness = FloorType?.GetCompoundStructure()?.GetWidth() ?? 0;
+            var points = Profile.SelectMany(c => c.Tessellate()).ToList();
+            return points.Concat(points.Select(p => p.Subtract(XYZ.BasisZ.Multiply(thickness))));
+        }
+    }
+
+    public class FloorType : HostObjAttributes
+    {
+        internal FloorType(Document document, string name)
+            : base(document, BuiltInCategory.OST_Floors, name)
+        {
+        }
+
+        public override string FamilyName => "Floor";
+
+        public bool IsFoundationSlab => false;
+
+        internal override ElementType CreateCopy(string name)
+        {
+            var copy = new FloorType(Document, name);
+            copy.SetCompoundStructure(GetCompoundStructure());
+            return copy;
+        }
+    }
+}

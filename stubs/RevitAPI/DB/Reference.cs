@@ -1,0 +1,63 @@
+// Stands in for the host's API (Autodesk.Revit.DB.Reference, ElementReferenceType): a pointer to an element or to a
+// point on it.
+namespace Autodesk.Revit.DB
+{
+    public class Reference
+    {
+        public Reference(Element element)
+        {
+            ElementId = element.Id;
+            UniqueId = element.UniqueId;
+        }
+
+        internal Reference(Element element, ElementReferenceType referenceType, XYZ globalPoint)
+            : this(element)
+        {
+            ElementReferenceType = referenceType;
+            GlobalPoint = globalPoint;
+        }
+
+        internal string UniqueId { get; }
+
+        public ElementId ElementId { get; }
+
+        public ElementId LinkedElementId => ElementId.InvalidElementId;
+
+        public ElementReferenceType ElementReferenceType { get; } = ElementReferenceType.REFERENCE_TYPE_NONE;
+
+        public XYZ GlobalPoint { get; internal set; }
+
+        public UV UVPoint { get; internal set; }
+
+        public string ConvertToStableRepresentation(Document document)
+        {
+            return UniqueId;
+        }
+
+        public static Reference ParseFromStableRepresentation(Document document, string representation)
+        {
+            var element = document.GetElement(representation);
+            if (element == null)
+            {
+                throw new Exceptions.ArgumentException("The representation does not name an element of the document.");
+            }
+            return new Reference(element);
+        }
+
+        public bool EqualTo(Reference other)
+        {
+            return other != null && other.ElementId == ElementId && other.ElementReferenceType == ElementReferenceType;
+        }
+    }
+
+    public enum ElementReferenceType
+    {
+        REFERENCE_TYPE_NONE = 0,
+        REFERENCE_TYPE_LINEAR = 1,
+        REFERENCE_TYPE_SURFACE = 2,
+        REFERENCE_TYPE_FOREIGN = 3,
+        REFERENCE_TYPE_INSTANCE = 4,
+        REFERENCE_TYPE_CUT_EDGE = 5,
+        REFERENCE_TYPE_MESH = 6,
+    }
+}

@@ -1,0 +1,102 @@
+// Stands in for the host's API (Autodesk.Revit.DB.View, View3D, ViewType, ViewDetailLevel): a view with its direction,
+// scale and hidden elements; view-specific elements are owned by it.
+using System.Collections.Generic;
+
+namespace Autodesk.Revit.DB
+{
+    public class View : Element
+    {
+        private readonly HashSet<ElementId> _hidden = new HashSet<ElementId>();
+
+        internal View(Document document, string name, ViewType viewType)
+            : base(document, BuiltInCategory.OST_Views)
+        {
+            Name = name;
+            ViewType = viewType;
+        }
+
+        public ViewType ViewType { get; }
+
+        public int Scale { get; set; } = 100;
+
+        public XYZ Origin { get; internal set; } = XYZ.Zero;
+
+        public XYZ ViewDirection { get; internal set; } = XYZ.BasisZ;
+
+        public XYZ UpDirection { get; internal set; } = XYZ.BasisY;
+
+        public XYZ RightDirection { get; internal set; } = XYZ.BasisX;
+
+        public bool IsTemplate => false;
+
+        public ViewDetailLevel DetailLevel { get; set; } = ViewDetailLevel.Medium;
+
+        public BoundingBoxXYZ CropBox { get; set; } = new BoundingBoxXYZ();
+
+        public bool CropBoxActive { get; set; }
+
+        public bool CropBoxVisible { get; set; }
+
+        public bool CanBePrinted => true;
+
+        public string Title => ViewType + ": " + Name;
+
+        public void HideElements(ICollection<ElementId> elementIds)
+        {
+            foreach (var id in elementIds)
+            {
+                _hidden.Add(id);
+            }
+        }
+
+        public void UnhideElements(ICollection<ElementId> elementIds)
+        {
+            foreach (var id in elementIds)
+            {
+                _hidden.Remove(id);
+            }
+        }
+
+        internal bool IsElementHidden(ElementId id) => _hidden.Contains(id);
+    }
+
+    public class View3D : View
+    {
+        internal View3D(Document document, string name)
+            : base(document, name, ViewType.ThreeD)
+        {
+            ViewDirection = new XYZ(-1, 1, -1).Normalize();
+        }
+
+        public bool IsPerspective => false;
+
+        public bool IsSectionBoxActive { get; set; }
+    }
+
+    public enum ViewType
+    {
+        Undefined = 0,
+        FloorPlan = 1,
+        EngineeringPlan = 115,
+        AreaPlan = 116,
+        CeilingPlan = 2,
+        Elevation = 3,
+        Section = 117,
+        Detail = 118,
+        ThreeD = 4,
+        Schedule = 5,
+        DraftingView = 10,
+        DrawingSheet = 6,
+        Legend = 11,
+        Report = 8,
+        Internal = 214,
+    }
+
+    public enum ViewDetailLevel
+    {
+        Undefined = 0,
+        Coarse = 1,
+        Medium = 2,
+        Fine = 3,
+    }
+}

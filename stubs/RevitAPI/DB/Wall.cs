@@ -1,0 +1,134 @@
+// Stands in for the host's API (Autodesk.Revit.DB.Wall): a wall along a location curve, on a level, with a height.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public class Wall : HostObject
+    {
+        private Wall(Document document, Curve curve, WallType wallType, ElementId levelId, double height, double offset, bool structural)
+            : base(document, BuiltInCategory.OST_Walls)
+        {
+            TypeId = wallType.Id;
+            SetLocation(new LocationCurve(curve));
+            AddParameter(BuiltInParameter.WALL_BASE_CONSTRAINT, "Base Constraint", ParameterType.FamilyType, levelId);
+            AddParameter(BuiltInParameter.WALL_BASE_OFFSET, "Base Offset", ParameterType.Length, offset);
+            AddParameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM, "Unconnected Height", ParameterType.Length, height);
+            AddParameter(BuiltInParameter.WALL_KEY_REF_PARAM, "Location Line", ParameterType.Integer, (int)WallLocationLine.WallCenterline);
+            AddParameter(BuiltInParameter.WALL_TOP_IS_ATTACHED, "Top is Attached", ParameterType.YesNo, 0, BuiltInParameterGroup.PG_CONSTRAINTS, true);
+            AddParameter(BuiltInParameter.CURVE_ELEM_LENGTH, "Length", ParameterType.Length, null, BuiltInParameterGroup.PG_GEOMETRY, true,
+                () => ((LocationCurve)Location).Curve.Length);
+            Structural = structural;
+        }
+
+        public static Wall Create(Document document, Curve curve, ElementId levelId, bool structural)
+        {
+            var wallType = document.GetElementsOfType(typeof(WallType)).Cast<WallType>().FirstOrDefault(t => t.Kind == WallKind.Basic);
+            if (wallType == null)
+            {
+                throw new Exceptions.InvalidOperationException("The document has no basic wall type.");
+            }
+            return Create(document, curve, wallType.Id, levelId, 10.0, 0.0, false, structural);
+        }
+
+        public static Wall Create(Document document, Curve curve, ElementId wallTypeId, ElementId levelId, double height, double offset, bool flip, bool structural)
+        {
+            if (!(document.GetElement(wallTypeId) is WallType wallType))
+            {
+                throw new Exceptions.ArgumentException("wallTypeId is not a wall type of the document.");
+            }
+            if (!(document.GetElement(levelId) is Level))
+            {
+                throw new Exceptions.ArgumentException("levelId is not a level of the document.");
+            }
+            if (!curve.IsBound)
+            {
+                throw new Exceptions.ArgumentException("The curve must be bound.");
+            }
+            var wall = new Wall(document, curve, wallType, levelId, height, offset, structural);
+            if (flip)
+            {
+                wall.Flip();
+            }
+            document.AddElement(wall);
+            return wall;
+        }
+
+        public bool Structural { get; }
+
+        public override ElementId LevelId
+        {
+            get => get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsElementId();
+            internal set => get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT)?.Set(value);
+        }
+
+        public WallType WallType
+        {
+            get => (WallType)Document.GetElement(TypeId);
+            set => ChangeTypeId(value.Id);
+        }
+
+        public override string Name
+        {
+            get => WallType?.Name ?? base.Name;
+            set => base.Name = value;
+        }
+
+        public double Width => WallType.Width;
+
+        public bool Flipped { get; private set; }
+
+        public bool IsStackedWall => WallType?.Kind == WallKind.Stacked;
+
+        public CurtainGrid CurtainGrid => null;
+
+        /// <summary>Normal of the exterior face: to the left of the location line seen from above, reversed when flipped.</summary>
+        public XYZ Orientation
+        {
+            get
+            {
+                var curve = ((LocationCurve)Location).Curve;
+                var tangent = curve.ComputeDerivatives(0.5, true).BasisX;
+                var normal = XYZ.BasisZ.CrossProduct(tangent).Normalize();
+                return Flipped ? normal.Negate() : normal;
+            }
+        }
+
+        public void Flip()
+        {
+            Flipped = !Flipped;
+        }
+
+        internal double Height => get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble();
+
+        internal double BaseElevation =>
+            ((Document.GetElement(LevelId) as Level)?.Elevation ?? 0) + get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
+
+        internal override IEnumerable<XYZ> GetExtentPoints()
+        {
+            var curve = ((LocationCurve)Location).Curve;
+            var half = Width / 2;
+            var bottom = BaseElevation;
+            var top = bottom + Height;
+            var points = new List<XYZ>();
+            foreach (var p in curve.Tessellate())
+            {
+                var normal = Orientation;
+                foreach (var side in new[] { -half, half })
+                {
+                    var q = p.Add(normal.Multiply(side));
+                    points.Add(new XYZ(q.X, q.Y, bottom));
+                    points.Add(new XYZ(q.X, q.Y, top));
+                }
+            }
+            return points;
+        }
+    }
+
+    public class CurtainGrid
+    {
+        private CurtainGrid()
+        {
+        }
+    }
+}

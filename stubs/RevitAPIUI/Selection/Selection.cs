@@ -1,0 +1,126 @@
+// Stands in for the host's API (Autodesk.Revit.UI.Selection.Selection): the current selection and the pick prompts.
+// A pick takes the next answer the caller (the example or a test) queued beforehand; an empty queue is the user
+// pressing Esc (OperationCanceledException).
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+
+namespace Autodesk.Revit.UI.Selection
+{
+    public class Selection
+    {
+        private readonly Document _document;
+        private List<ElementId> _selected = new List<ElementId>();
+
+        internal Selection(Document document)
+        {
+            _document = document;
+        }
+
+        /// <summary>Answers for PickObject, in order.</summary>
+        public Queue<Reference> QueuedPicks { get; set; } = new Queue<Reference>();
+
+        /// <summary>Answers for PickObjects and PickElementsByRectangle, in order.</summary>
+        public Queue<IList<Reference>> QueuedMultiPicks { get; set; } = new Queue<IList<Reference>>();
+
+        /// <summary>Answers for PickPoint, in order.</summary>
+        public Queue<XYZ> QueuedPoints { get; set; } = new Queue<XYZ>();
+
+        public ICollection<ElementId> GetElementIds()
+        {
+            return _selected.Where(id => _document.GetElement(id) != null).ToList();
+        }
+
+        public void SetElementIds(ICollection<ElementId> elementIds)
+        {
+            _selected = elementIds.ToList();
+        }
+
+        public Reference PickObject(ObjectType objectType) => PickObject(objectType, null, null);
+
+        public Reference PickObject(ObjectType objectType, string statusPrompt) => PickObject(objectType, null, statusPrompt);
+
+        public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter) => PickObject(objectType, selectionFilter, null);
+
+        /// <summary>The next queued pick the filter allows; picks the filter refuses cannot be picked and are passed over.</summary>
+        public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt)
+        {
+            while (QueuedPicks.Count > 0)
+            {
+                var reference = QueuedPicks.Dequeue();
+                if (Allowed(reference, selectionFilter, objectType))
+                {
+                    return reference;
+                }
+            }
+            throw new Exceptions.OperationCanceledException("The pick was cancelled.");
+        }
+
+        public IList<Reference> PickObjects(ObjectType objectType) => PickObjects(objectType, null, null);
+
+        public IList<Reference> PickObjects(ObjectType objectType, string statusPrompt) => PickObjects(objectType, null, statusPrompt);
+
+        public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter) => PickObjects(objectType, selectionFilter, null);
+
+        public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt)
+        {
+            if (QueuedMultiPicks.Count == 0)
+            {
+                throw new Exceptions.OperationCanceledException("The pick was cancelled.");
+            }
+            return QueuedMultiPicks.Dequeue().Where(r => Allowed(r, selectionFilter, objectType)).ToList();
+        }
+
+        /// <summary>The preselected references come first, then the queued ones.</summary>
+        public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt, IList<Reference> pPreSelected)
+        {
+            var picked = PickObjects(objectType, selectionFilter, statusPrompt);
+            return pPreSelected.Where(r => Allowed(r, selectionFilter, objectType))
+                .Concat(picked.Where(p => !pPreSelected.Any(r => r.ElementId == p.ElementId)))
+                .ToList();
+        }
+
+        public IList<Element> PickElementsByRectangle() => PickElementsByRectangle(null, null);
+
+        public IList<Element> PickElementsByRectangle(string statusPrompt) => PickElementsByRectangle(null, statusPrompt);
+
+        public IList<Element> PickElementsByRectangle(ISelectionFilter selectionFilter) => PickElementsByRectangle(selectionFilter, null);
+
+        public IList<Element> PickElementsByRectangle(ISelectionFilter selectionFilter, string statusPrompt)
+        {
+            return PickObjects(ObjectType.Element, selectionFilter, statusPrompt).Select(r => _document.GetElement(r)).Where(e => e != null).ToList();
+        }
+
+        public XYZ PickPoint() => PickPoint(ObjectSnapTypes.None, null);
+
+        public XYZ PickPoint(string statusPrompt) => PickPoint(ObjectSnapTypes.None, statusPrompt);
+
+        public XYZ PickPoint(ObjectSnapTypes snapSettings) => PickPoint(snapSettings, null);
+
+        public XYZ PickPoint(ObjectSnapTypes snapSettings, string statusPrompt)
+        {
+            if (QueuedPoints.Count == 0)
+            {
+                throw new Exceptions.OperationCanceledException("The pick was cancelled.");
+            }
+            return QueuedPoints.Dequeue();
+        }
+
+        /// <summary>Element picks ask the filter about the element; face, edge and point picks about the reference too.</summary>
+        private bool Allowed(Reference reference, ISelectionFilter filter, ObjectType objectType)
+        {
+            var element = _document.GetElement(reference);
+            if (element == null)
+            {
+                return false;
+            }
+            if (filter == null)
+            {
+                return true;
+            }
+            return objectType == ObjectType.Element
+                ? filter.AllowElement(element)
+                : filter.AllowElement(element) && filter.AllowReference(reference, reference.GlobalPoint);
+        }
+    }
+}

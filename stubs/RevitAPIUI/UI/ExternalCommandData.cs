@@ -1,0 +1,20 @@
+// Stands in for the host's API (Autodesk.Revit.UI.ExternalCommandData): what the host hands a command.
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
+
+namespace Autodesk.Revit.UI
+{
+    public class ExternalCommandData
+    {
+        public ExternalCommandData(UIApplication application)
+        {
+            Application = application;
+        }
+
+        public UIApplication Application { get; set; }
+
+        public IDictionary<string, string> JournalData { get; set; } = new Dictionary<string, string>();
+
+        public View View => Application.ActiveUIDocument?.ActiveView;
+    }
+}

@@ -1,0 +1,69 @@
+// Stands in for the host's API (Autodesk.Revit.UI.RibbonPanel): a panel of a ribbon tab; it records the items added.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.UI
+{
+    public class RibbonPanel
+    {
+        private readonly List<RibbonItem> _items = new List<RibbonItem>();
+
+        internal RibbonPanel(string name)
+        {
+            Name = name;
+            Title = name;
+        }
+
+        public string Name { get; set; }
+
+        public string Title { get; set; }
+
+        public bool Enabled { get; set; } = true;
+
+        public bool Visible { get; set; } = true;
+
+        public RibbonItem AddItem(RibbonItemData itemData)
+        {
+            var item = Create(itemData);
+            _items.Add(item);
+            return item;
+        }
+
+        public IList<RibbonItem> AddStackedItems(RibbonItemData item1, RibbonItemData item2)
+        {
+            return new[] { item1, item2 }.Select(AddItem).ToList();
+        }
+
+        public IList<RibbonItem> AddStackedItems(RibbonItemData item1, RibbonItemData item2, RibbonItemData item3)
+        {
+            return new[] { item1, item2, item3 }.Select(AddItem).ToList();
+        }
+
+        public void AddSeparator()
+        {
+            _items.Add(new RibbonSeparator());
+        }
+
+        public void AddSlideOut()
+        {
+            _items.Add(new RibbonSeparator());
+        }
+
+        public IList<RibbonItem> GetItems() => _items.Where(i => !(i is RibbonSeparator)).ToList();
+
+        private RibbonItem Create(RibbonItemData itemData)
+        {
+            if (_items.Any(i => i.Name == itemData.Name))
+            {
+                throw new Exceptions.ArgumentException("An item named '" + itemData.Name + "' already exists in the panel.");
+            }
+            switch (itemData)
+            {
+                case PushButtonData push: return new PushButton(push);
+                case SplitButtonData split: return new SplitButton(split);
+                case PulldownButtonData pulldown: return new PulldownButton(pulldown);
+                default: throw new Exceptions.ArgumentException("Unsupported ribbon item data.");
+            }
+        }
+    }
+}

@@ -1,0 +1,60 @@
+// Stands in for the host's API (Autodesk.Revit.UI.UIDocument): a document as the UI shows it, with its selection and
+// active view.
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
+
+namespace Autodesk.Revit.UI
+{
+    public class UIDocument
+    {
+        public UIDocument(Document document)
+            : this(document, new UIApplication(document.Application))
+        {
+        }
+
+        internal UIDocument(Document document, UIApplication application)
+        {
+            Document = document;
+            Application = application;
+            Selection = new Selection.Selection(document);
+        }
+
+        public Document Document { get; }
+
+        public UIApplication Application { get; }
+
+        public Selection.Selection Selection { get; }
+
+        public View ActiveView
+        {
+            get => Document.ActiveView;
+            set => Document.ActiveView = value;
+        }
+
+        public View ActiveGraphicalView => Document.ActiveView;
+
+        public bool IsValidObject => true;
+
+        /// <summary>Elements the last ShowElements call brought into view (the stand-in has no screen).</summary>
+        public IList<ElementId> ShownElementIds { get; private set; } = new List<ElementId>();
+
+        public void RefreshActiveView()
+        {
+        }
+
+        public void ShowElements(ElementId elementId)
+        {
+            ShownElementIds = new List<ElementId> { elementId };
+        }
+
+        public void ShowElements(ICollection<ElementId> elementIds)
+        {
+            ShownElementIds = new List<ElementId>(elementIds);
+        }
+
+        public void ShowElements(Element element)
+        {
+            ShowElements(element.Id);
+        }
+    }
+}
