@@ -103,6 +103,26 @@ namespace Autodesk.Revit.Creation
             return NewFloor(profile, floorType, level, structural);
         }
 
+        /// <summary>A roof over the closed footprint; each footprint curve becomes a model curve of the roof.</summary>
+        public FootPrintRoof NewFootPrintRoof(CurveArray footPrint, Level level, RoofType roofType, out ModelCurveArray footPrintToModelCurvesMapping)
+        {
+            if (footPrint == null || footPrint.IsEmpty)
+            {
+                throw new Exceptions.ArgumentException("The footprint is empty.");
+            }
+            var roof = new FootPrintRoof(_document, roofType, level);
+            footPrintToModelCurvesMapping = new ModelCurveArray();
+            foreach (Curve curve in footPrint)
+            {
+                var modelCurve = new ModelCurve(_document, curve);
+                _document.AddElement(modelCurve);
+                roof.AddFootPrintCurve(modelCurve);
+                footPrintToModelCurvesMapping.Append(modelCurve);
+            }
+            _document.AddElement(roof);
+            return roof;
+        }
+
         /// <summary>A rectangular opening cut in a wall between two corner points.</summary>
         public Opening NewOpening(Wall wall, XYZ pntStart, XYZ pntEnd)
         {

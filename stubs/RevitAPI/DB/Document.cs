@@ -15,7 +15,7 @@ namespace Autodesk.Revit.DB
         private int _nextId = 1000;
         private Units _units;
 
-        /// <summary>A new empty project: its categories, a basic wall type, a floor type and a 3D view.</summary>
+        /// <summary>A new empty project: its categories, a basic wall type, a floor type, a roof type and a 3D view.</summary>
         public Document(Application application, string title = "Project1")
         {
             Application = application ?? throw new Exceptions.ArgumentNullException(nameof(application));
@@ -33,6 +33,10 @@ namespace Autodesk.Revit.DB
             floorType.SetCompoundStructure(CompoundStructure.CreateSingleLayerCompoundStructure(
                 MaterialFunctionAssignment.Structure, 150 / 304.8, ElementId.InvalidElementId));
             AddElement(floorType);
+            var roofType = new RoofType(this, "Generic - 300mm");
+            roofType.SetCompoundStructure(CompoundStructure.CreateSingleLayerCompoundStructure(
+                MaterialFunctionAssignment.Structure, 300 / 304.8, ElementId.InvalidElementId));
+            AddElement(roofType);
             ActiveView = new View3D(this, "{3D}");
             AddElement(ActiveView);
             application.AddDocument(this);
@@ -166,6 +170,7 @@ namespace Autodesk.Revit.DB
                 (e is FamilyInstance fi && (fi.Host == element || fi.SuperComponent == element)) ||
                 (e is Opening o && o.Host == element) ||
                 (e is Part p && p.SourceElementId == element.Id) ||
+                (e is PartMaker m && m.IsSourceElement(element.Id)) ||
                 (element is View && e.OwnerViewId == element.Id) ||
                 (element is ElementType && e.GetTypeId() == element.Id && !(e is ElementType)) ||
                 (element is Family && e is FamilySymbol s && s.Family == element));

@@ -184,6 +184,48 @@ namespace Autodesk.Revit.DB
             return Enumerable.Empty<XYZ>();
         }
 
+        /// <summary>The element's solid, with references to its faces; null for elements without geometry.</summary>
+        public GeometryElement get_Geometry(Options options)
+        {
+            var solid = BuildSolid();
+            if (solid == null)
+            {
+                return null;
+            }
+            for (var i = 0; i < solid.Faces.Size; i++)
+            {
+                solid.Faces.get_Item(i).Reference = new Reference(this, ElementReferenceType.REFERENCE_TYPE_SURFACE, null) { FaceIndex = i };
+            }
+            return new GeometryElement(new GeometryObject[] { solid });
+        }
+
+        public GeometryObject GetGeometryObjectFromReference(Reference reference)
+        {
+            if (reference == null || reference.ElementId != Id || reference.FaceIndex < 0)
+            {
+                return null;
+            }
+            var solid = get_Geometry(new Options())?.OfType<Solid>().FirstOrDefault();
+            return solid != null && reference.FaceIndex < solid.Faces.Size ? solid.Faces.get_Item(reference.FaceIndex) : null;
+        }
+
+        internal virtual Solid BuildSolid()
+        {
+            return null;
+        }
+
+        /// <summary>A prism over the loop of points running along the path, offsetting it sideways and sweeping up.</summary>
+        internal static Solid SweepAlongPath(IList<XYZ> path, System.Func<XYZ, XYZ> sideAt, double left, double right, double bottom, double height)
+        {
+            if (path.Count < 2 || Math.Abs(left - right) < 1e-9 || height < 1e-9)
+            {
+                return null;
+            }
+            var outer = path.Select(p => { var q = p.Add(sideAt(p).Multiply(left)); return new XYZ(q.X, q.Y, bottom); }).ToList();
+            var inner = path.Select(p => { var q = p.Add(sideAt(p).Multiply(right)); return new XYZ(q.X, q.Y, bottom); }).Reverse().ToList();
+            return new Solid(new List<IList<XYZ>> { outer.Concat(inner).ToList() }, XYZ.BasisZ.Multiply(height));
+        }
+
         public Entity GetEntity(Schema schema)
         {
             return _entities.TryGetValue(schema.GUID, out var entity) ? entity.Copy() : new Entity();

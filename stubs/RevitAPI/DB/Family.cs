@@ -7,22 +7,20 @@ namespace Autodesk.Revit.DB
     public class Family : Element
     {
         internal Family(Document document, string name, BuiltInCategory category)
-            : base(document, category)
+            : base(document, BuiltInCategory.INVALID)
         {
             Name = name;
+            FamilyCategory = document.Settings.Categories.get_Item(category);
         }
 
-        public Category FamilyCategory
-        {
-            get => Category;
-            set => Category = value;
-        }
+        /// <summary>The category of the family's types and instances; the family element itself has none.</summary>
+        public Category FamilyCategory { get; set; }
 
         public FamilyPlacementType FamilyPlacementType
         {
             get
             {
-                var category = (BuiltInCategory)(Category?.Id.IntegerValue ?? -1);
+                var category = (BuiltInCategory)(FamilyCategory?.Id.IntegerValue ?? -1);
                 if (category == BuiltInCategory.OST_Doors || category == BuiltInCategory.OST_Windows)
                 {
                     return FamilyPlacementType.OneLevelBasedHosted;

@@ -146,6 +146,27 @@ namespace Autodesk.Revit.DB
                 .Where(f => f.SuperComponent == this).Select(f => f.Id).ToList();
         }
 
+        /// <summary>
+        /// A curve-driven instance (beam, brace) is a box along its straight location curve: the symbol's Width across,
+        /// its Height up, centred on the curve. Other instances have no geometry in the stand-in.
+        /// </summary>
+        internal override Solid BuildSolid()
+        {
+            var width = Symbol?.get_Parameter(BuiltInParameter.FAMILY_WIDTH_PARAM)?.AsDouble() ?? 0;
+            var height = Symbol?.get_Parameter(BuiltInParameter.FAMILY_HEIGHT_PARAM)?.AsDouble() ?? 0;
+            if (!(Location is LocationCurve locationCurve) || !(locationCurve.Curve is Line line) || width < 1e-9 || height < 1e-9)
+            {
+                return null;
+            }
+            var frame = GetTransform();
+            var a = line.GetEndPoint(0);
+            var b = line.GetEndPoint(1);
+            var side = frame.BasisY.Multiply(width / 2);
+            var up = frame.BasisZ.Multiply(height / 2);
+            var section = new List<XYZ> { a.Subtract(side).Subtract(up), a.Add(side).Subtract(up), a.Add(side).Add(up), a.Subtract(side).Add(up) };
+            return new Solid(new List<IList<XYZ>> { section }, b.Subtract(a));
+        }
+
         internal override IEnumerable<XYZ> GetExtentPoints()
         {
             var width = Symbol?.get_Parameter(BuiltInParameter.FAMILY_WIDTH_PARAM)?.AsDouble() ?? 0;

@@ -31,6 +31,19 @@ namespace Autodesk.Revit.DB
             set => base.Name = value;
         }
 
+        /// <summary>The slab: the profile at the level's elevation swept down the type's thickness.</summary>
+        internal override Solid BuildSolid()
+        {
+            var thickness = FloorType?.GetCompoundStructure()?.GetWidth() ?? 0;
+            if (thickness < 1e-9)
+            {
+                return null;
+            }
+            var elevation = (Document.GetElement(LevelId) as Level)?.Elevation ?? 0;
+            var loop = Profile.SelectMany(c => c.Tessellate().Take(c.Tessellate().Count - 1)).Select(p => new XYZ(p.X, p.Y, elevation)).ToList();
+            return new Solid(new List<IList<XYZ>> { loop }, XYZ.BasisZ.Multiply(-thickness));
+        }
+
         internal override IEnumerable<XYZ> GetExtentPoints()
         {
             var thickness = FloorType?.GetCompoundStructure()?.GetWidth() ?? 0;

@@ -47,6 +47,23 @@ namespace Autodesk.Revit.DB
             return new List<ElementId> { OriginalCategoryId };
         }
 
+        internal override Solid BuildSolid()
+        {
+            if (Document.GetElement(SourceElementId) is Wall wall)
+            {
+                LayerOffsets(wall, out var outer, out var inner);
+                return wall.LayerSolid(outer, inner);
+            }
+            return null;
+        }
+
+        private void LayerOffsets(Wall wall, out double outer, out double inner)
+        {
+            var layers = wall.WallType.GetCompoundStructure().GetLayers();
+            outer = wall.Width / 2 - layers.Take(LayerIndex).Sum(l => l.Width);
+            inner = outer - layers[LayerIndex].Width;
+        }
+
         /// <summary>For a wall: the slab of the wall between this layer's faces.</summary>
         internal override IEnumerable<XYZ> GetExtentPoints()
         {

@@ -19,6 +19,9 @@ namespace Autodesk.Revit.DB
 
         internal string UniqueId { get; }
 
+        /// <summary>Index of the referenced face in the element's solid; -1 for the element itself.</summary>
+        internal int FaceIndex { get; set; } = -1;
+
         public ElementId ElementId { get; }
 
         public ElementId LinkedElementId => ElementId.InvalidElementId;
@@ -31,22 +34,27 @@ namespace Autodesk.Revit.DB
 
         public string ConvertToStableRepresentation(Document document)
         {
-            return UniqueId;
+            return FaceIndex < 0 ? UniqueId : UniqueId + ":" + FaceIndex + ":SURFACE";
         }
 
         public static Reference ParseFromStableRepresentation(Document document, string representation)
         {
-            var element = document.GetElement(representation);
+            var parts = representation.Split(':');
+            var element = document.GetElement(parts[0]);
             if (element == null)
             {
                 throw new Exceptions.ArgumentException("The representation does not name an element of the document.");
+            }
+            if (parts.Length == 3 && int.TryParse(parts[1], out var faceIndex))
+            {
+                return new Reference(element, ElementReferenceType.REFERENCE_TYPE_SURFACE, null) { FaceIndex = faceIndex };
             }
             return new Reference(element);
         }
 
         public bool EqualTo(Reference other)
         {
-            return other != null && other.ElementId == ElementId && other.ElementReferenceType == ElementReferenceType;
+            return other != null && other.ElementId == ElementId && other.ElementReferenceType == ElementReferenceType && other.FaceIndex == FaceIndex;
         }
     }
 

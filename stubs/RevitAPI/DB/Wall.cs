@@ -104,6 +104,26 @@ namespace Autodesk.Revit.DB
         internal double BaseElevation =>
             ((Document.GetElement(LevelId) as Level)?.Elevation ?? 0) + get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
 
+        /// <summary>The wall's body: its footprint (the location curve widened to both faces) swept up its height.</summary>
+        internal override Solid BuildSolid()
+        {
+            return LayerSolid(Width / 2, -Width / 2);
+        }
+
+        /// <summary>The slab between two offsets from the location line, positive towards the exterior.</summary>
+        internal Solid LayerSolid(double exteriorOffset, double interiorOffset)
+        {
+            var curve = ((LocationCurve)Location).Curve;
+            return SweepAlongPath(curve.Tessellate(), p => NormalAt(curve, p), exteriorOffset, interiorOffset, BaseElevation, Height);
+        }
+
+        private XYZ NormalAt(Curve curve, XYZ point)
+        {
+            var tangent = curve.ComputeDerivatives(curve.ClosestParameterInRange(point), false).BasisX;
+            var normal = XYZ.BasisZ.CrossProduct(tangent).Normalize();
+            return Flipped ? normal.Negate() : normal;
+        }
+
         internal override IEnumerable<XYZ> GetExtentPoints()
         {
             var curve = ((LocationCurve)Location).Curve;

@@ -12,7 +12,7 @@ namespace Autodesk.Revit.UI
         {
             Name = data?.Name;
             ToolTip = data?.ToolTip;
-            ToolTipImage = data?.ToolTipImage;
+            _toolTipImage = data?._toolTipImage;
             LongDescription = data?.LongDescription;
             ItemType = itemType;
             ContextualHelp = data?.ContextualHelp;
@@ -26,7 +26,14 @@ namespace Autodesk.Revit.UI
 
         public string ToolTip { get; set; }
 
-        public ImageSource ToolTipImage { get; set; }
+        // Kept as object so the type loads where WPF is absent; only reading or writing the image needs WPF.
+        internal object _toolTipImage;
+
+        public ImageSource ToolTipImage
+        {
+            get => (ImageSource)_toolTipImage;
+            set => _toolTipImage = value;
+        }
 
         public string LongDescription { get; set; }
 
@@ -50,13 +57,27 @@ namespace Autodesk.Revit.UI
             : base(data, itemType)
         {
             ItemText = data.Text;
-            Image = data.Image;
-            LargeImage = data.LargeImage;
+            _image = data._image;
+            _largeImage = data._largeImage;
         }
 
-        public ImageSource Image { get; set; }
+        // Kept as object so the type loads where WPF is absent; only reading or writing the image needs WPF.
+        internal object _image;
 
-        public ImageSource LargeImage { get; set; }
+        public ImageSource Image
+        {
+            get => (ImageSource)_image;
+            set => _image = value;
+        }
+
+        // Kept as object so the type loads where WPF is absent; only reading or writing the image needs WPF.
+        internal object _largeImage;
+
+        public ImageSource LargeImage
+        {
+            get => (ImageSource)_largeImage;
+            set => _largeImage = value;
+        }
     }
 
     public class PushButton : RibbonButton

@@ -15,7 +15,14 @@ namespace Autodesk.Revit.UI
 
         public string ToolTip { get; set; }
 
-        public ImageSource ToolTipImage { get; set; }
+        // Kept as object so the type loads where WPF is absent; only reading or writing the image needs WPF.
+        internal object _toolTipImage;
+
+        public ImageSource ToolTipImage
+        {
+            get => (ImageSource)_toolTipImage;
+            set => _toolTipImage = value;
+        }
 
         public string LongDescription { get; set; }
 
@@ -37,9 +44,23 @@ namespace Autodesk.Revit.UI
 
         public string Text { get; set; }
 
-        public ImageSource Image { get; set; }
+        // Kept as object so the type loads where WPF is absent; only reading or writing the image needs WPF.
+        internal object _image;
 
-        public ImageSource LargeImage { get; set; }
+        public ImageSource Image
+        {
+            get => (ImageSource)_image;
+            set => _image = value;
+        }
+
+        // Kept as object so the type loads where WPF is absent; only reading or writing the image needs WPF.
+        internal object _largeImage;
+
+        public ImageSource LargeImage
+        {
+            get => (ImageSource)_largeImage;
+            set => _largeImage = value;
+        }
     }
 
     public class PushButtonData : ButtonData
