@@ -142,6 +142,23 @@ namespace Autodesk.Revit.Creation
             return opening;
         }
 
+        public Dimension NewDimension(View view, Line line, ReferenceArray references)
+        {
+            var dimensionType = _document.GetElementsOfType(typeof(DimensionType)).Cast<DimensionType>().FirstOrDefault();
+            return NewDimension(view, line, references, dimensionType);
+        }
+
+        public Dimension NewDimension(View view, Line line, ReferenceArray references, DimensionType dimensionType)
+        {
+            if (references == null || references.Size < 2)
+            {
+                throw new Exceptions.ArgumentException("A dimension needs at least two references.");
+            }
+            var dimension = new Dimension(_document, view, line, references, dimensionType);
+            _document.AddElement(dimension);
+            return dimension;
+        }
+
         public DB.Mechanical.Space NewSpace(Level level, UV point)
         {
             var space = new DB.Mechanical.Space(_document, level, new XYZ(point.U, point.V, level.Elevation));

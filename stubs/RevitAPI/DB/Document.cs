@@ -15,7 +15,7 @@ namespace Autodesk.Revit.DB
         private int _nextId = 1000;
         private Units _units;
 
-        /// <summary>A new empty project: its categories, a basic wall type, a floor type, a roof type and a 3D view.</summary>
+        /// <summary>A new empty project: its categories, a basic wall type, a floor type, a roof type, a dimension type and a 3D view.</summary>
         public Document(Application application, string title = "Project1")
         {
             Application = application ?? throw new Exceptions.ArgumentNullException(nameof(application));
@@ -37,6 +37,7 @@ namespace Autodesk.Revit.DB
             roofType.SetCompoundStructure(CompoundStructure.CreateSingleLayerCompoundStructure(
                 MaterialFunctionAssignment.Structure, 300 / 304.8, ElementId.InvalidElementId));
             AddElement(roofType);
+            AddElement(new DimensionType(this, "Linear - 2.5mm Arial"));
             ActiveView = new View3D(this, "{3D}");
             AddElement(ActiveView);
             application.AddDocument(this);
@@ -48,6 +49,33 @@ namespace Autodesk.Revit.DB
         }
 
         public Application Application { get; }
+
+        /// <summary>Join and cut relations between elements: (kind, first, second).</summary>
+        internal List<Tuple<string, ElementId, ElementId>> Relations { get; } = new List<Tuple<string, ElementId, ElementId>>();
+
+        internal bool HasRelation(string kind, ElementId first, ElementId second)
+        {
+            return Relations.Any(r => r.Item1 == kind && r.Item2 == first && r.Item3 == second);
+        }
+
+        internal void AddRelation(string kind, ElementId first, ElementId second)
+        {
+            if (!HasRelation(kind, first, second))
+            {
+                var relation = Tuple.Create(kind, first, second);
+                Relations.Add(relation);
+                Record(() => Relations.Remove(relation));
+            }
+        }
+
+        internal void RemoveRelation(string kind, ElementId first, ElementId second)
+        {
+            foreach (var relation in Relations.Where(r => r.Item1 == kind && r.Item2 == first && r.Item3 == second).ToList())
+            {
+                Relations.Remove(relation);
+                Record(() => Relations.Add(relation));
+            }
+        }
 
         public string Title { get; private set; }
 
@@ -157,6 +185,11 @@ namespace Autodesk.Revit.DB
             }
             deleted.Add(element.Id);
             IsModified = true;
+            foreach (var relation in Relations.Where(r => r.Item2 == element.Id || r.Item3 == element.Id).ToList())
+            {
+                Relations.Remove(relation);
+                Record(() => Relations.Add(relation));
+            }
             Record(() => _elements[element.Id.IntegerValue] = element);
             foreach (var dependent in GetDependents(element).ToList())
             {
