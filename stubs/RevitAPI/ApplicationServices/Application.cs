@@ -15,6 +15,8 @@ namespace Autodesk.Revit.ApplicationServices
         {
         }
 
+        public Creation.Application Create { get; } = new Creation.Application();
+
         public string VersionNumber { get; } = "2020";
 
         public string VersionName { get; } = "Autodesk Revit 2020";
@@ -59,6 +61,12 @@ namespace Autodesk.Revit.ApplicationServices
         public Document NewProjectDocument(string templateFileName)
         {
             return new Document(this, System.IO.Path.GetFileNameWithoutExtension(templateFileName));
+        }
+
+        /// <summary>The shared parameter file named by SharedParametersFilename; null when no file is set.</summary>
+        public DefinitionFile OpenSharedParameterFile()
+        {
+            return string.IsNullOrEmpty(SharedParametersFilename) ? null : new DefinitionFile(SharedParametersFilename);
         }
 
         public IDictionary<string, string> GetLibraryPaths()

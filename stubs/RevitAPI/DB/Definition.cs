@@ -71,6 +71,8 @@ namespace Autodesk.Revit.DB
 
         public string Description { get; internal set; } = string.Empty;
 
+        public DefinitionGroup OwnerGroup { get; internal set; }
+
         public bool Visible { get; internal set; } = true;
 
     }

@@ -23,6 +23,7 @@ namespace Autodesk.Revit.DB
             Settings = new Settings();
             Create = new Creation.Document(this);
             _units = new Units(UnitSystem.Metric);
+            ParameterBindings = new BindingMap(this);
             ProjectInformation = new ProjectInfo(this);
             AddElement(ProjectInformation);
             var wallType = new WallType(this, "Generic - 200mm", WallKind.Basic);
@@ -97,6 +98,8 @@ namespace Autodesk.Revit.DB
 
         public Settings Settings { get; }
 
+        public BindingMap ParameterBindings { get; }
+
         public ProjectInfo ProjectInformation { get; }
 
         public View ActiveView { get; internal set; }
@@ -123,6 +126,7 @@ namespace Autodesk.Revit.DB
             _elements[element.Id.IntegerValue] = element;
             IsModified = true;
             Record(() => _elements.Remove(element.Id.IntegerValue));
+            ParameterBindings?.Apply(element);
         }
 
         internal bool Contains(Element element) => _elements.TryGetValue(element.Id.IntegerValue, out var e) && e == element;

@@ -1,0 +1,118 @@
+// Stands in for the host's API (Autodesk.Revit.DB.BindingMap, Binding, ElementBinding, InstanceBinding, TypeBinding):
+// project parameters bound to categories; every element of those categories (instances or types) carries them.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public class BindingMap
+    {
+        private readonly Document _document;
+        private readonly List<KeyValuePair<Definition, ElementBinding>> _bindings = new List<KeyValuePair<Definition, ElementBinding>>();
+
+        internal BindingMap(Document document)
+        {
+            _document = document;
+        }
+
+        public int Size => _bindings.Count;
+
+        public bool IsEmpty => _bindings.Count == 0;
+
+        public bool Contains(Definition key) => _bindings.Any(b => b.Key == key);
+
+        public Binding get_Item(Definition key) => _bindings.FirstOrDefault(b => b.Key == key).Value;
+
+        public bool Insert(Definition key, Binding item)
+        {
+            return Insert(key, item, BuiltInParameterGroup.PG_TEXT);
+        }
+
+        public bool Insert(Definition key, Binding item, BuiltInParameterGroup parameterGroup)
+        {
+            if (Contains(key) || _bindings.Any(b => b.Key.Name == key.Name) || !(item is ElementBinding binding))
+            {
+                return false;
+            }
+            key.ParameterGroup = parameterGroup;
+            _bindings.Add(new KeyValuePair<Definition, ElementBinding>(key, binding));
+            foreach (var element in _document.AllElements())
+            {
+                Apply(element);
+            }
+            return true;
+        }
+
+        public bool ReInsert(Definition key, Binding item)
+        {
+            Remove(key);
+            return Insert(key, item);
+        }
+
+        public bool Remove(Definition key)
+        {
+            return _bindings.RemoveAll(b => b.Key == key) > 0;
+        }
+
+        /// <summary>Adds the bound parameters an element of a bound category lacks.</summary>
+        internal void Apply(Element element)
+        {
+            var category = element.Category;
+            if (category == null)
+            {
+                return;
+            }
+            foreach (var binding in _bindings)
+            {
+                var forTypes = binding.Value is TypeBinding;
+                if (forTypes == element is ElementType && binding.Value.Categories.Contains(category))
+                {
+                    element.AddParameter(binding.Key);
+                }
+            }
+        }
+    }
+
+    public abstract class Binding
+    {
+    }
+
+    public abstract class ElementBinding : Binding
+    {
+        protected ElementBinding()
+        {
+            Categories = new CategorySet();
+        }
+
+        protected ElementBinding(CategorySet categories)
+        {
+            Categories = categories;
+        }
+
+        public CategorySet Categories { get; set; }
+    }
+
+    public class InstanceBinding : ElementBinding
+    {
+        public InstanceBinding()
+        {
+        }
+
+        public InstanceBinding(CategorySet categories)
+            : base(categories)
+        {
+        }
+    }
+
+    public class TypeBinding : ElementBinding
+    {
+        public TypeBinding()
+        {
+        }
+
+        public TypeBinding(CategorySet categories)
+            : base(categories)
+        {
+        }
+    }
+}
