@@ -64,6 +64,11 @@ namespace Autodesk.Revit.Creation
         {
             var instance = new FamilyInstance(Check(symbol), null, level, structuralType);
             instance.SetLocation(new LocationCurve(curve));
+            if (structuralType == StructuralType.Beam || structuralType == StructuralType.Brace)
+            {
+                instance.AddParameter(BuiltInParameter.START_EXTENSION, "Start Extension", ParameterType.Length, 0.0, BuiltInParameterGroup.PG_CONSTRUCTION);
+                instance.AddParameter(BuiltInParameter.END_EXTENSION, "End Extension", ParameterType.Length, 0.0, BuiltInParameterGroup.PG_CONSTRUCTION);
+            }
             return Add(instance);
         }
 

@@ -23,5 +23,7 @@ namespace Autodesk.Revit.DB
         WALL_USER_HEIGHT_PARAM = -1001301,
         WALL_KEY_REF_PARAM = -1001103,
         WALL_TOP_IS_ATTACHED = -1001109,
+        START_EXTENSION = -1013427,
+        END_EXTENSION = -1013428,
     }
 }

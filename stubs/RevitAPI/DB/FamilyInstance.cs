@@ -140,6 +140,50 @@ namespace Autodesk.Revit.DB
             return transform;
         }
 
+        /// <summary>The stand-in gives every instance its own geometry in model coordinates (no shared symbol
+        /// geometry), as the host does for instances modified by cuts or joins.</summary>
+        public bool HasModifiedGeometry() => true;
+
+        /// <summary>Copes this member with the cutting member; false when the coping exists or cannot be made.</summary>
+        public bool AddCoping(FamilyInstance cutter)
+        {
+            if (cutter == null || cutter.Id == Id || Document.HasRelation(Coping, cutter.Id, Id))
+            {
+                return false;
+            }
+            Document.AddRelation(Coping, cutter.Id, Id);
+            return true;
+        }
+
+        public bool RemoveCoping(FamilyInstance cutter)
+        {
+            if (cutter == null || !Document.HasRelation(Coping, cutter.Id, Id))
+            {
+                return false;
+            }
+            Document.RemoveRelation(Coping, cutter.Id, Id);
+            return true;
+        }
+
+        public ICollection<ElementId> GetCopingIds()
+        {
+            return Document.Relations.Where(r => r.Item1 == Coping && r.Item3 == Id).Select(r => r.Item2).ToList();
+        }
+
+        public void SetCopingIds(ICollection<ElementId> cutters)
+        {
+            foreach (var id in GetCopingIds())
+            {
+                Document.RemoveRelation(Coping, id, Id);
+            }
+            foreach (var id in cutters)
+            {
+                Document.AddRelation(Coping, id, Id);
+            }
+        }
+
+        private const string Coping = "coping";
+
         public ICollection<ElementId> GetSubComponentIds()
         {
             return Document.GetElementsOfType(typeof(FamilyInstance)).Cast<FamilyInstance>()
@@ -147,8 +191,9 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>
-        /// A curve-driven instance (beam, brace) is a box along its straight location curve: the symbol's Width across,
-        /// its Height up, centred on the curve. Other instances have no geometry in the stand-in.
+        /// A curve-driven instance (beam, brace) is a box along its straight location curve, lengthened by its start and
+        /// end extensions: the symbol's Width across, its Height up, centred on the curve. Other instances have no
+        /// geometry in the stand-in.
         /// </summary>
         internal override Solid BuildSolid()
         {
@@ -159,8 +204,10 @@ namespace Autodesk.Revit.DB
                 return null;
             }
             var frame = GetTransform();
-            var a = line.GetEndPoint(0);
-            var b = line.GetEndPoint(1);
+            var startExtension = get_Parameter(BuiltInParameter.START_EXTENSION)?.AsDouble() ?? 0;
+            var endExtension = get_Parameter(BuiltInParameter.END_EXTENSION)?.AsDouble() ?? 0;
+            var a = line.GetEndPoint(0).Subtract(line.Direction.Multiply(startExtension));
+            var b = line.GetEndPoint(1).Add(line.Direction.Multiply(endExtension));
             var side = frame.BasisY.Multiply(width / 2);
             var up = frame.BasisZ.Multiply(height / 2);
             var section = new List<XYZ> { a.Subtract(side).Subtract(up), a.Add(side).Subtract(up), a.Add(side).Add(up), a.Subtract(side).Add(up) };
