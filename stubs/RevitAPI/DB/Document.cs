@@ -208,6 +208,8 @@ namespace Autodesk.Revit.DB
                 (e is Opening o && o.Host == element) ||
                 (e is Part p && p.SourceElementId == element.Id) ||
                 (e is PartMaker m && m.IsSourceElement(element.Id)) ||
+                (e is IndependentTag t && t.TaggedLocalElementId == element.Id) ||
+                (e is Dimension d && d.References.Any(r => r.ElementId == element.Id)) ||
                 (element is View && e.OwnerViewId == element.Id) ||
                 (element is ElementType && e.GetTypeId() == element.Id && !(e is ElementType)) ||
                 (element is Family && e is FamilySymbol s && s.Family == element));

@@ -1,0 +1,83 @@
+// Stands in for the host's API (Autodesk.Revit.DB.IndependentTag, TagMode, TagOrientation): a tag of an element in a
+// view; its text is the tagged element's Mark, or its type name when the Mark is empty.
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public class IndependentTag : Element
+    {
+        private IndependentTag(Document document, ElementId ownerViewId, Reference reference, bool addLeader, TagMode tagMode,
+            TagOrientation tagOrientation, XYZ head)
+            : base(document, BuiltInCategory.INVALID)
+        {
+            OwnerViewId = ownerViewId;
+            TaggedReference = reference;
+            HasLeader = addLeader;
+            TagMode = tagMode;
+            TagOrientation = tagOrientation;
+            TagHeadPosition = head;
+        }
+
+        internal Reference TaggedReference { get; }
+
+        internal TagMode TagMode { get; }
+
+        public ElementId TaggedLocalElementId => TaggedReference.ElementId;
+
+        public bool HasLeader { get; set; }
+
+        public TagOrientation TagOrientation { get; set; }
+
+        public XYZ TagHeadPosition { get; set; }
+
+        public bool IsOrphaned => Document.GetElement(TaggedLocalElementId) == null;
+
+        public string TagText
+        {
+            get
+            {
+                var element = GetTaggedLocalElement();
+                var mark = element?.get_Parameter(BuiltInParameter.ALL_MODEL_MARK)?.AsString();
+                if (!string.IsNullOrEmpty(mark))
+                {
+                    return mark;
+                }
+                return element == null ? string.Empty : Document.GetElement(element.GetTypeId())?.Name ?? element.Name;
+            }
+        }
+
+        public Element GetTaggedLocalElement() => Document.GetElement(TaggedLocalElementId);
+
+        public Reference GetTaggedReference() => TaggedReference;
+
+        public static IndependentTag Create(Document document, ElementId ownerDBViewId, Reference referenceToTag, bool addLeader,
+            TagMode tagMode, TagOrientation tagOrientation, XYZ pnt)
+        {
+            if (!(document.GetElement(ownerDBViewId) is View))
+            {
+                throw new Exceptions.ArgumentException("The owner view is not a view of the document.");
+            }
+            if (document.GetElement(referenceToTag) == null)
+            {
+                throw new Exceptions.ArgumentException("The reference does not point to an element of the document.");
+            }
+            var tag = new IndependentTag(document, ownerDBViewId, referenceToTag, addLeader, tagMode, tagOrientation, pnt);
+            document.AddElement(tag);
+            return tag;
+        }
+    }
+
+    public enum TagMode
+    {
+        TM_ADDBY_CATEGORY = 0,
+        TM_ADDBY_MULTICATEGORY = 1,
+        TM_ADDBY_MATERIAL = 2,
+    }
+
+    public enum TagOrientation
+    {
+        Horizontal = 0,
+        Vertical = 1,
+        AnyModelDirection = 2,
+    }
+}
