@@ -75,6 +75,9 @@ namespace Autodesk.Revit.DB
 
         public bool IsSlantedColumn => false;
 
+        /// <summary>Point-placed instances sit on a work plane that can be flipped.</summary>
+        public bool CanFlipWorkPlane => Location is LocationPoint;
+
         public bool IsWorkPlaneFlipped { get; set; }
 
         public Mechanical.Space Space { get; internal set; }
