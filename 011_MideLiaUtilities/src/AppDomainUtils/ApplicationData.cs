@@ -301,7 +301,7 @@ namespace MideLia.Utilities.AppDomainUtils
         /// FolderName may hold several backslash-separated levels, and each is created below
         /// Folder. The full path is returned whether or not it existed.
         /// </summary>
-        public static string GetFolderNameInFolder(string FolderName, string Folder, FileExistsAction fileExistsAction)
+        public static string GetFolderNameInFolder(string FolderName, string Folder, FileExistsAction fileExistsAction = FileExistsAction.None)
         {
 
             string folder = Path.Combine(Folder, FolderName);

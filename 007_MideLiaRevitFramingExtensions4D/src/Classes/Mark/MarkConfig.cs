@@ -54,7 +54,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Mark
                     xmlFi1eNameWithPath = Path.Combine(xmlFi1eNameWithPath, GetFileName(ct));
 
                         
-                    configMnfDefault = AppDomainUtils.ApplicationData.DeserializeXmlFromPath(typeof(MarkConfig), xmlFi1eNameWithPath, silent: false) as MarkConfig;
+                    configMnfDefault = AppDomainUtils.ApplicationData.DeserializeXmlFromPath(typeof(MarkConfig), xmlFi1eNameWithPath, false) as MarkConfig;
                 }
             }
             catch
@@ -225,7 +225,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Mark
             string _configXmlFileName = GetFileName(ct);
             try
             {
-                MarkConfig fromXml = AppDomainUtils.ApplicationData.DeserializeXmlFromPath(typeof(MarkConfig), Path.Combine(GetMarkPath(), _configXmlFileName), silent: false) as MarkConfig;
+                MarkConfig fromXml = AppDomainUtils.ApplicationData.DeserializeXmlFromPath(typeof(MarkConfig), Path.Combine(GetMarkPath(), _configXmlFileName), false) as MarkConfig;
 
                 if (fromXml != null)
                 {

@@ -1,0 +1,16 @@
+using System.Xml.Serialization;
+
+namespace Ac.Products
+{
+    /// <summary>
+    /// Identification of a product package.
+    /// </summary>
+    public class PackageDefinition
+    {
+        [XmlAttribute]
+        public string Id { get; set; }
+
+        [XmlAttribute]
+        public string Name { get; set; }
+    }
+}
