@@ -52,7 +52,7 @@ namespace MideLia.Utilities
         /// Cosine of angle (radians), with results within the tolerance of 0, 1 or -1 made exact,
         /// so e.g. SafeCos(PI / 2) is 0 rather than 6E-17.
         /// </summary>
-        public static double SafeCos(double angle)
+        public static double SafeCos(this double angle)
         {
             return Snap(Math.Cos(angle));
         }
@@ -60,7 +60,7 @@ namespace MideLia.Utilities
         /// <summary>
         /// Tangent of angle (radians), with results within the tolerance of 0, 1 or -1 made exact.
         /// </summary>
-        public static double SafeTan(double angle)
+        public static double SafeTan(this double angle)
         {
             return Snap(Math.Tan(angle));
         }
