@@ -19,9 +19,5 @@ namespace MideLia.Common.Model
 
         public string Name { get; set; }
 
-        public override string ToString()
-        {
-            return Name;
-        }
     }
 }
