@@ -1,0 +1,26 @@
+using System;
+using Autodesk.Revit.DB;
+
+namespace MideLia.Geometry
+{
+    /// <summary>Making planes and measuring between them.</summary>
+    public static class PlaneUtils
+    {
+        /// <summary>The plane through origin with the given normal.</summary>
+        public static Plane NewPlane(this XYZ normal, XYZ origin)
+        {
+            return Plane.CreateByNormalAndOrigin(normal.Normalize(), origin);
+        }
+
+        /// <summary>
+        /// The distance between two parallel planes: the second plane's origin measured along
+        /// the first plane's normal (always positive). For planes that are not parallel the
+        /// same measure is returned; they meet somewhere, so it only says how far the origin lies.
+        /// </summary>
+        public static double GetDistanceBetweenPlanes(Plane first, Plane second)
+        {
+            var normal = first.Normal.Normalize();
+            return Math.Abs((second.Origin - first.Origin).DotProduct(normal));
+        }
+    }
+}
