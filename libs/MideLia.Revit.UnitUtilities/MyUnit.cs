@@ -26,9 +26,9 @@ namespace MideLia.Revit.UnitUtilities
             return Math.Round(converted, toWholeNumber ? 0 : DefaultDigits, MidpointRounding.AwayFromZero);
         }
 
-        /// <summary>The value in the given display unit, rounded to the given number of decimals.</summary>
+        /// <summary>The value in the given display unit, rounded to the given number of decimals (DefaultDigits when not given).</summary>
         public static double ConvertFromApiWithRoundingSpecified(double value, DisplayUnitType displayUnit, UnitType unitType,
-            Document doc, int digits)
+            Document doc, int digits = DefaultDigits)
         {
             var converted = UnitUtils.ConvertFromInternalUnits(value, displayUnit);
             return Math.Round(converted, Math.Max(0, Math.Min(15, digits)), MidpointRounding.AwayFromZero);

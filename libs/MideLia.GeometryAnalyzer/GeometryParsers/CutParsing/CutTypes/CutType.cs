@@ -1,0 +1,40 @@
+namespace MideLia.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes
+{
+    /// <summary>The kind of machining a parsed cut stands for; the CNC export picks its processing by it.</summary>
+    public enum CutType
+    {
+        RipCut,
+        ProfileCotour,
+        HousingByContour,
+        ArcCut,
+        BlockHouseHalfLap,
+        BlockHouseHalfLapByDetail,
+        SawCut,
+        BirdsMouthSimple,
+        DrilDrilCutlingStrip,
+        DrilCutlingStripVcase,
+        LogMachineDrilling,
+        RectNotch,
+        EndRectNotch,
+        Housing,
+        EndHousing,
+        RectHole,
+        RectSlot,
+        EndSlot,
+        LogMachineEndSlot,
+        RectMortise,
+        RectTenon,
+        RectMortiseFromTenon,
+        CircularAndV,
+        DoubleCut,
+        ValleyBirdsmouth,
+        SlopingBirdMouth,
+        DovetailMortiseCLT,
+        DovetailMortiseByCLTLayers,
+        DovetailMortiseNotched,
+        DovetailTenonByDovetailMortiseDetail,
+        FreeContourCut,
+        AlongSideFace,
+        Seet
+    }
+}

@@ -1,0 +1,20 @@
+namespace MideLia.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes
+{
+    /// <summary>A free contour cut through a panel: the contour, the right side plane and the depth.</summary>
+    public class FreeContourCut : CutBase
+    {
+        public FreeContourCut() : base(CutType.FreeContourCut)
+        {
+        }
+
+        public FreeContourCut(CutType type) : base(type)
+        {
+        }
+
+        public ProfileContour ProfileContour { get; set; }
+
+        public Autodesk.Revit.DB.Plane RightSidePlane { get; set; }
+
+        public double CutDepth { get; set; }
+    }
+}
