@@ -22,5 +22,14 @@ namespace MideLia.Geometry
             var normal = first.Normal.Normalize();
             return Math.Abs((second.Origin - first.Origin).DotProduct(normal));
         }
+    
+        /// <summary>
+        /// How far the second plane's origin lies from the first plane along the first plane's
+        /// normal: positive on the normal's side, negative behind.
+        /// </summary>
+        public static double GetDistanceBetweenPlanesWithSign(this Plane first, Plane second)
+        {
+            return (second.Origin - first.Origin).DotProduct(first.Normal.Normalize());
+        }
     }
 }

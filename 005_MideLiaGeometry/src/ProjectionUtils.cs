@@ -71,7 +71,7 @@ namespace MideLia.Geometry
             {
                 return Arc.Create(start, end, middle);
             }
-            catch (Autodesk.Revit.Exceptions.ArgumentException)
+            catch (global::Autodesk.Revit.Exceptions.ArgumentException)
             {
                 // The arc projects edge-on onto the plane: it becomes a straight line.
                 return LineUtils.NewLineBound(start, end);

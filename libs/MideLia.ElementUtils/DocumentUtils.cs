@@ -75,7 +75,7 @@ namespace MideLia.ElementUtils
             {
                 return doc.Delete(id);
             }
-            catch (Autodesk.Revit.Exceptions.ArgumentException)
+            catch (global::Autodesk.Revit.Exceptions.ArgumentException)
             {
                 return null;
             }

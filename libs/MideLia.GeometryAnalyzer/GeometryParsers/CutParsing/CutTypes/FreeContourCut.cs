@@ -1,3 +1,5 @@
+using Autodesk.Revit.DB;
+
 namespace MideLia.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes
 {
     /// <summary>A free contour cut through a panel: the contour, the right side plane and the depth.</summary>
@@ -13,7 +15,7 @@ namespace MideLia.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes
 
         public ProfileContour ProfileContour { get; set; }
 
-        public Autodesk.Revit.DB.Plane RightSidePlane { get; set; }
+        public Plane RightSidePlane { get; set; }
 
         public double CutDepth { get; set; }
     }
