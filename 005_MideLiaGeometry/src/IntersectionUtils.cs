@@ -145,5 +145,32 @@ namespace MideLia.Geometry
             }
             return result;
         }
+
+        /// <summary>
+        /// The points where the curves cross (for two lines the one crossing point); overlapping
+        /// stretches give no points. Empty when they don't meet.
+        /// </summary>
+        public static List<XYZ> GetIntersectPointsReal(this Curve first, Curve second)
+        {
+            var result = new List<XYZ>();
+            if (first == null || second == null)
+                return result;
+            var l1 = first as Line;
+            var l2 = second as Line;
+            if (l1 != null && l2 != null)
+            {
+                var point = LinesIntersection(l1, l2);
+                if (point != null)
+                    result.Add(point);
+                return result;
+            }
+            IntersectionResultArray results;
+            var comparison = first.Intersect(second, out results);
+            if (comparison != SetComparisonResult.Overlap || results == null)
+                return result;
+            for (var i = 0; i < results.Size; i++)
+                result.Add(results.get_Item(i).XYZPoint);
+            return result;
+        }
     }
 }

@@ -38,5 +38,15 @@ namespace MideLia.Geometry
                 return GetVectorOfElementLocationCurve(element);
             return line.Direction.Normalize();
         }
+
+        /// <summary>Moves the element onto the curve (its location curve is replaced); false when it is not placed by a curve.</summary>
+        public static bool SetLocationCurveCurve(this Element element, Curve curve)
+        {
+            var location = element?.Location as LocationCurve;
+            if (location == null || curve == null)
+                return false;
+            location.Curve = curve;
+            return true;
+        }
     }
 }

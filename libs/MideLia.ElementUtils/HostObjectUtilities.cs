@@ -14,7 +14,7 @@ namespace MideLia.ElementUtils
         public static bool Is_BottomFaceAllowedInVectorCalculations { get; set; } = true;
 
         /// <summary>The host's type (wall type, floor type, roof type), or null.</summary>
-        public static HostObjAttributes GetHostObjectType(Element host)
+        public static HostObjAttributes GetHostObjectType(this Element host)
         {
             if (host == null)
                 return null;
