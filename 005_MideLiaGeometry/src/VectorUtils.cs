@@ -13,7 +13,7 @@ namespace MideLia.Geometry
         public const double Tolerance = 1e-6;
 
         /// <summary>The unit vector from one point to another; zero when the points coincide.</summary>
-        public static XYZ GetVector(XYZ from, XYZ to)
+        public static XYZ GetVector(this XYZ from, XYZ to)
         {
             return SafeNormalize(to - from);
         }
