@@ -48,5 +48,11 @@ namespace MideLia.Geometry
             location.Curve = curve;
             return true;
         }
+
+        /// <summary>The curve of the element's location (same as GetLocationCurveCurve).</summary>
+        public static Curve GetLocationCurve(this Element element)
+        {
+            return GetLocationCurveCurve(element);
+        }
     }
 }

@@ -150,5 +150,11 @@ namespace MideLia.Geometry
             var cos = Math.Abs(VectorUtils.SafeNormalize(srcVector).DotProduct(VectorUtils.SafeNormalize(destVector)));
             return distance * cos;
         }
+
+        /// <summary>True when the point lies farther along the direction than the other point.</summary>
+        public static bool IsPointGreatherThenInVector(this XYZ point, XYZ other, XYZ direction)
+        {
+            return (point - other).DotProduct(direction) > Tolerance;
+        }
     }
 }
