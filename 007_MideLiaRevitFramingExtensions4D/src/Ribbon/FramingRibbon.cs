@@ -1,0 +1,30 @@
+using System.Reflection;
+using Autodesk.Revit.UI;
+using MideLia.Revit.FramingExtensions4D.Classes.Commands;
+using MideLia.Utilities.AppDomainUtils;
+
+namespace MideLia.Revit.FramingExtensions4D.Ribbon
+{
+    /// <summary>
+    /// Builds the add-in's ribbon tab: one push button a job.
+    /// </summary>
+    public static class FramingRibbon
+    {
+        public static void Create(UIControlledApplication application)
+        {
+            string tabName = ConfigAppDomain.GetPanelNameBySmartDock();
+            application.CreateRibbonTab(tabName);
+
+            RibbonPanel settings = application.CreateRibbonPanel(tabName, "Settings");
+            AddButton<HelpCommand>(settings, "Help");
+            AddButton<ElementInfoCommand>(settings, "Element Info");
+        }
+
+        private static PushButton AddButton<TCommand>(RibbonPanel panel, string text) where TCommand : IExternalCommand
+        {
+            var data = new PushButtonData(typeof(TCommand).Name, text, Assembly.GetExecutingAssembly().Location,
+                typeof(TCommand).FullName);
+            return (PushButton)panel.AddItem(data);
+        }
+    }
+}
