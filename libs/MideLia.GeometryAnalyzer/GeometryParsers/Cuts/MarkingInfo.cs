@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using MideLia.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 using MideLia.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes;
+using MideLia.GeometryAnalyzer.Enums;
 
 namespace MideLia.GeometryAnalyzer.GeometryParsers.Cuts
 {

@@ -1,3 +1,5 @@
+using MideLia.GeometryAnalyzer.Enums;
+
 namespace MideLia.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes
 {
     /// <summary>A round arch cut along the member: its length and depth (rise).</summary>

@@ -1,3 +1,5 @@
+using MideLia.GeometryAnalyzer.Enums;
+
 namespace MideLia.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes
 {
     /// <summary>A hip or valley rafter birdsmouth: centre offset, side angles, bevel, ridge height and purlin widths.</summary>

@@ -1,3 +1,5 @@
+using MideLia.GeometryAnalyzer.Enums;
+
 namespace MideLia.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes
 {
     /// <summary>A simple birdsmouth: the depth of the connection edge, the two inclinations and the width.</summary>

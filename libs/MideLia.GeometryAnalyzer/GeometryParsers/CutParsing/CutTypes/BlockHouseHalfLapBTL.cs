@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using MideLia.GeometryAnalyzer.Enums;
 
 namespace MideLia.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes
 {

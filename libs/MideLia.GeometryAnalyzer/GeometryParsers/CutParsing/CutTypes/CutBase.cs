@@ -1,4 +1,5 @@
 using System;
+using MideLia.GeometryAnalyzer.Enums;
 
 namespace MideLia.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes
 {

@@ -1,3 +1,5 @@
+using MideLia.GeometryAnalyzer.Enums;
+
 namespace MideLia.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes
 {
     /// <summary>A slot cut into a member end: its orientation, offsets, size and angles.</summary>

@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using MideLia.GeometryAnalyzer.Enums;
 
 namespace MideLia.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes
 {

@@ -1,3 +1,5 @@
+using MideLia.GeometryAnalyzer.Enums;
+
 namespace MideLia.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes
 {
     /// <summary>A housing (pocket) cut: its offsets, size and angles.</summary>

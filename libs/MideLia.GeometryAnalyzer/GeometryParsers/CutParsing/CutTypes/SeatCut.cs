@@ -1,3 +1,5 @@
+using MideLia.GeometryAnalyzer.Enums;
+
 namespace MideLia.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes
 {
     /// <summary>A rectangular notch (seat): offsets, size and angles; DistanceFromStartByCenter locates its middle.</summary>

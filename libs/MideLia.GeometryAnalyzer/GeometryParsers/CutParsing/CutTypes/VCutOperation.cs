@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using MideLia.GeometryAnalyzer.Enums;
 
 namespace MideLia.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes
 {

@@ -1,4 +1,4 @@
-namespace MideLia.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes
+namespace MideLia.GeometryAnalyzer.Enums
 {
     /// <summary>Which end of the member a cut is oriented to.</summary>
     public enum VectorDirection

@@ -1,4 +1,4 @@
-namespace MideLia.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes
+namespace MideLia.GeometryAnalyzer.Enums
 {
     /// <summary>Left or right side of a cut, looking along the member.</summary>
     public enum PositionSide

@@ -1,4 +1,4 @@
-namespace MideLia.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes
+namespace MideLia.GeometryAnalyzer.Enums
 {
     /// <summary>
     /// The face of the member a cut is made from: the four long sides (Side1 is the reference

@@ -1,4 +1,4 @@
-namespace MideLia.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes
+namespace MideLia.GeometryAnalyzer.Enums
 {
     /// <summary>The kind of machining a parsed cut stands for; the CNC export picks its processing by it.</summary>
     public enum CutType
