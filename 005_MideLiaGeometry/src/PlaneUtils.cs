@@ -31,5 +31,29 @@ namespace MideLia.Geometry
         {
             return (second.Origin - first.Origin).DotProduct(first.Normal.Normalize());
         }
+
+        /// <summary>The endless line where two planes meet, or null when they are parallel.</summary>
+        public static Line PlanePlaneIntersection(this Plane first, Plane second)
+        {
+            var n1 = first.Normal.Normalize();
+            var n2 = second.Normal.Normalize();
+            var direction = n1.CrossProduct(n2);
+            var length = direction.GetLength();
+            if (length < 1e-9)
+                return null;
+            // A point on both planes: the one nearest the origin, from the two plane equations.
+            var d1 = n1.DotProduct(first.Origin);
+            var d2 = n2.DotProduct(second.Origin);
+            var point = (n2.CrossProduct(direction) * d1 + direction.CrossProduct(n1) * d2) / (length * length);
+            return Line.CreateUnbound(point, direction / length);
+        }
+
+        /// <summary>The plane of the view: through its origin, facing its view direction.</summary>
+        public static Plane GetViewPlane(this View view)
+        {
+            if (view == null || view.ViewDirection == null)
+                return null;
+            return Plane.CreateByNormalAndOrigin(view.ViewDirection.Normalize(), view.Origin ?? XYZ.Zero);
+        }
     }
 }

@@ -131,5 +131,13 @@ namespace MideLia.Geometry
                 return vector;
             return vector / length;
         }
+
+        /// <summary>True when the vectors are at right angles.</summary>
+        public static bool IsVectorsPerpendicular(this XYZ first, XYZ second)
+        {
+            if (first == null || second == null)
+                return false;
+            return Math.Abs(SafeNormalize(first).DotProduct(SafeNormalize(second))) < Tolerance;
+        }
     }
 }
