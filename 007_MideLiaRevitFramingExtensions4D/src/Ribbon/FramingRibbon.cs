@@ -1,4 +1,3 @@
-using System.Reflection;
 using Autodesk.Revit.UI;
 using MideLia.Revit.FramingExtensions4D.Classes.Commands;
 using MideLia.Utilities.AppDomainUtils;
@@ -22,7 +21,7 @@ namespace MideLia.Revit.FramingExtensions4D.Ribbon
 
         private static PushButton AddButton<TCommand>(RibbonPanel panel, string text) where TCommand : IExternalCommand
         {
-            var data = new PushButtonData(typeof(TCommand).Name, text, Assembly.GetExecutingAssembly().Location,
+            var data = new PushButtonData(typeof(TCommand).Name, text, typeof(FramingRibbon).Assembly.Location,
                 typeof(TCommand).FullName);
             return (PushButton)panel.AddItem(data);
         }

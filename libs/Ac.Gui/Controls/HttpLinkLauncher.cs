@@ -1,17 +1,14 @@
-using System;
 using System.Diagnostics;
 
 namespace Ac.Gui.Controls
 {
     /// <summary>
-    /// Opens a web link in the user's default browser.
+    /// Opens a link (a web address or a help file) with the program the system has for it.
     /// </summary>
     public static class HttpLinkLauncher
     {
         /// <summary>
-        /// Opens an http(s) link through the shell, which hands it to the default browser.
-        /// Anything that is not an absolute http or https address is refused, so a setting cannot
-        /// start a program. Returns whether the browser was asked to open the link.
+        /// Hands the link to the shell. Returns whether it was asked to open one.
         /// </summary>
         public static bool OpenLink(string url)
         {
@@ -19,14 +16,7 @@ namespace Ac.Gui.Controls
             {
                 return false;
             }
-            Uri uri;
-            if (!Uri.TryCreate(url.Trim(), UriKind.Absolute, out uri)
-                || (uri.Scheme != Uri.UriSchemeHttp && uri.Scheme != Uri.UriSchemeHttps))
-            {
-                throw new ArgumentException("Not a web link: " + url, nameof(url));
-            }
-            var startInfo = new ProcessStartInfo(uri.AbsoluteUri) { UseShellExecute = true };
-            using (Process.Start(startInfo))
+            using (Process.Start(new ProcessStartInfo(url.Trim()) { UseShellExecute = true }))
             {
             }
             return true;

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using Autodesk.Revit.UI;
 using MideLia.Revit.FramingExtensions4D.Ribbon;
 using MideLia.Utilities.AppDomainUtils;
@@ -15,7 +14,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.StartUp
     {
         public const string LibraryDisplayName = "Framing";
 
-        public static string AddinFolder => Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+        public static string AddinFolder => Path.GetDirectoryName(typeof(FramingExtensionsApplication).Assembly.Location);
 
         public Result OnStartup(UIControlledApplication application)
         {

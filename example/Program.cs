@@ -1,0 +1,210 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
+using Autodesk.Revit.ApplicationServices;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+using Autodesk.Revit.UI;
+
+namespace MideLia.Example
+{
+    /// <summary>
+    /// The host's part, and no more: loads the add-in named by the manifest, calls its OnStartup, builds a
+    /// stand-in document from a model file, runs the command of the named ribbon button as the host does, and
+    /// prints the result, what the document gained or lost and the files written.
+    /// Usage: MideLia.Example.exe                      lists the buttons
+    ///        MideLia.Example.exe BUTTON [MODEL] [PICK...]   runs a button on the model; PICKs are element names
+    ///                                                 (walls by name, inserts by family) answered to the picks
+    /// </summary>
+    public static class Program
+    {
+        private const double MmToFeet = 1 / 304.8;
+
+        public static int Main(string[] args)
+        {
+            string folder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+            XElement addIn = XDocument.Load(Path.Combine(folder, "MideLia.addin")).Root.Element("AddIn");
+            Assembly addInAssembly = Assembly.LoadFrom(Path.Combine(folder, addIn.Element("Assembly").Value));
+            var application = (IExternalApplication)addInAssembly.CreateInstance(addIn.Element("FullClassName").Value);
+
+            var app = new Application();
+            var controlled = new UIControlledApplication(new ControlledApplication(app));
+            Console.WriteLine("OnStartup: " + application.OnStartup(controlled));
+
+            List<PushButton> buttons = controlled.RibbonTabNames
+                .SelectMany(tab => controlled.GetRibbonPanels(tab))
+                .SelectMany(panel => panel.GetItems().OfType<PushButton>())
+                .ToList();
+            if (args.Length == 0)
+            {
+                foreach (string tab in controlled.RibbonTabNames)
+                {
+                    foreach (RibbonPanel panel in controlled.GetRibbonPanels(tab))
+                    {
+                        foreach (PushButton button in panel.GetItems().OfType<PushButton>())
+                        {
+                            Console.WriteLine($"{tab} / {panel.Name} / {button.Name}: {button.ItemText} ({button.ClassName})");
+                        }
+                    }
+                }
+                application.OnShutdown(controlled);
+                return 0;
+            }
+
+            PushButton chosen = buttons.FirstOrDefault(b => b.Name == args[0] || b.ItemText == args[0]);
+            if (chosen == null)
+            {
+                Console.Error.WriteLine("No button named " + args[0]);
+                return 2;
+            }
+
+            Document doc = new Document(app, "Example");
+            var names = LoadModel(doc, args.Length > 1 ? args[1] : Path.Combine(folder, "model.xml"));
+            var uiApp = new UIApplication(app);
+            QueuePicks(uiApp.ActiveUIDocument, names, args.Skip(2));
+
+            Dictionary<int, string> before = Snapshot(doc);
+            DateTime started = DateTime.Now;
+
+            var command = (IExternalCommand)Assembly.LoadFrom(chosen.AssemblyName).CreateInstance(chosen.ClassName);
+            string message = string.Empty;
+            Result result = command.Execute(new ExternalCommandData(uiApp), ref message, new ElementSet());
+            Console.WriteLine($"{chosen.ItemText}: {result}{(string.IsNullOrEmpty(message) ? "" : " - " + message)}");
+
+            Dictionary<int, string> after = Snapshot(doc);
+            foreach (var added in after.Where(x => !before.ContainsKey(x.Key)))
+            {
+                Console.WriteLine("  + " + added.Value);
+            }
+            foreach (var removed in before.Where(x => !after.ContainsKey(x.Key)))
+            {
+                Console.WriteLine("  - " + removed.Value);
+            }
+            foreach (string file in WrittenSince(started))
+            {
+                Console.WriteLine("  file " + file);
+            }
+
+            application.OnShutdown(controlled);
+            return result == Result.Failed ? 1 : 0;
+        }
+
+        /// <summary>
+        /// Reads the model file into the document through the API's own creation calls. Returns the elements
+        /// by the names the picks use.
+        /// </summary>
+        public static Dictionary<string, Element> LoadModel(Document doc, string path)
+        {
+            XElement model = XDocument.Load(path).Root;
+            var names = new Dictionary<string, Element>();
+            var levels = new Dictionary<string, Level>();
+            var wallTypes = new Dictionary<string, WallType>();
+            var walls = new Dictionary<string, Wall>();
+            var symbols = new Dictionary<string, FamilySymbol>();
+            WallType basic = new FilteredElementCollector(doc).OfClass(typeof(WallType)).Cast<WallType>().First();
+
+            using (var transaction = new Transaction(doc, "Model"))
+            {
+                transaction.Start();
+                foreach (XElement item in model.Elements())
+                {
+                    string name = (string)item.Attribute("Name");
+                    switch (item.Name.LocalName)
+                    {
+                        case "Level":
+                            Level level = Level.Create(doc, Mm(item, "Elevation"));
+                            level.Name = name;
+                            levels[name] = level;
+                            break;
+                        case "WallType":
+                            var wallType = (WallType)basic.Duplicate(name);
+                            var layers = item.Elements("Layer").Select(layer => new CompoundStructureLayer(Mm(layer, "Width"),
+                                (MaterialFunctionAssignment)Enum.Parse(typeof(MaterialFunctionAssignment), (string)layer.Attribute("Function")),
+                                ElementId.InvalidElementId)).ToList();
+                            wallType.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(layers));
+                            wallTypes[name] = wallType;
+                            break;
+                        case "Family":
+                            foreach (XElement type in item.Elements("Type"))
+                            {
+                                doc.LoadFamilySymbol(name + ".rfa", (string)type.Attribute("Name"), out FamilySymbol symbol);
+                                symbol.Family.FamilyCategory = Category.GetCategory(doc,
+                                    (BuiltInCategory)Enum.Parse(typeof(BuiltInCategory), (string)item.Attribute("Category")));
+                                symbol.Activate();
+                                symbol.get_Parameter(BuiltInParameter.FAMILY_WIDTH_PARAM).Set(Mm(type, "Width"));
+                                symbol.get_Parameter(BuiltInParameter.FAMILY_HEIGHT_PARAM).Set(Mm(type, "Height"));
+                                symbols[name + ": " + symbol.Name] = symbol;
+                            }
+                            break;
+                        case "Wall":
+                            XYZ start = Point(item, "Start"), end = Point(item, "End");
+                            Wall wall = Wall.Create(doc, Line.CreateBound(start, end), wallTypes[(string)item.Attribute("Type")].Id,
+                                levels[(string)item.Attribute("Level")].Id, Mm(item, "Height"), 0, false, false);
+                            walls[name] = wall;
+                            names[name] = wall;
+                            break;
+                        case "Insert":
+                            Wall host = walls[(string)item.Attribute("Wall")];
+                            Curve axis = ((LocationCurve)host.Location).Curve;
+                            XYZ at = axis.GetEndPoint(0) + (axis.GetEndPoint(1) - axis.GetEndPoint(0)).Normalize() * Mm(item, "Offset");
+                            FamilySymbol insertType = symbols[(string)item.Attribute("Family") + ": " + (string)item.Attribute("Type")];
+                            FamilyInstance insert = doc.Create.NewFamilyInstance(at, insertType, host,
+                                (Level)doc.GetElement(host.LevelId), StructuralType.NonStructural);
+                            insert.get_Parameter(BuiltInParameter.INSTANCE_SILL_HEIGHT_PARAM).Set(Mm(item, "Sill"));
+                            names[(string)item.Attribute("Family")] = insert;
+                            break;
+                    }
+                }
+                transaction.Commit();
+            }
+            return names;
+        }
+
+        private static void QueuePicks(UIDocument uiDoc, Dictionary<string, Element> names, IEnumerable<string> picks)
+        {
+            List<Reference> references = picks.Select(p => new Reference(names[p])).ToList();
+            foreach (Reference reference in references)
+            {
+                uiDoc.Selection.QueuedPicks.Enqueue(reference);
+            }
+            uiDoc.Selection.QueuedMultiPicks.Enqueue(references);
+        }
+
+        private static Dictionary<int, string> Snapshot(Document doc)
+        {
+            return new FilteredElementCollector(doc).WhereElementIsNotElementType().ToElements()
+                .Concat(new FilteredElementCollector(doc).WhereElementIsElementType().ToElements())
+                .ToDictionary(e => e.Id.IntegerValue, e => $"{e.GetType().Name} {e.Id.IntegerValue} {e.Name}");
+        }
+
+        private static IEnumerable<string> WrittenSince(DateTime started)
+        {
+            var roots = new[]
+            {
+                Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
+                Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
+                Directory.GetCurrentDirectory()
+            };
+            return roots.Where(Directory.Exists).Distinct()
+                .SelectMany(root => Directory.EnumerateFiles(root, "*", SearchOption.AllDirectories))
+                .Where(file => File.GetLastWriteTime(file) >= started)
+                .Distinct();
+        }
+
+        private static double Mm(XElement item, string attribute)
+        {
+            return double.Parse((string)item.Attribute(attribute), CultureInfo.InvariantCulture) * MmToFeet;
+        }
+
+        private static XYZ Point(XElement item, string attribute)
+        {
+            double[] xy = ((string)item.Attribute(attribute)).Split(',')
+                .Select(v => double.Parse(v, CultureInfo.InvariantCulture) * MmToFeet).ToArray();
+            return new XYZ(xy[0], xy[1], 0);
+        }
+    }
+}
