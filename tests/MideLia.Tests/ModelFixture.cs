@@ -1,0 +1,36 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Autodesk.Revit.ApplicationServices;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using MideLia.Example;
+using Xunit;
+
+// The add-in keeps its settings in AppDomain data, shared by every test: they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace MideLia.Tests
+{
+    /// <summary>
+    /// A stand-in document built from the example's model file, as the example host builds it.
+    /// </summary>
+    public class Model
+    {
+        public Model()
+        {
+            App = new Application();
+            Doc = new Document(App, "Test");
+            Named = Program.LoadModel(Doc, Path.Combine(Path.GetDirectoryName(new Uri(typeof(Model).Assembly.CodeBase).LocalPath), "model.xml"));
+            UiApp = new UIApplication(App);
+        }
+
+        public Application App { get; }
+
+        public Document Doc { get; }
+
+        public UIApplication UiApp { get; }
+
+        public Dictionary<string, Element> Named { get; }
+    }
+}
