@@ -40,19 +40,21 @@ namespace MideLia.Revit.WPFStyles.ObservableCollections
 
         /// <summary>
         /// A length or angle parameter whose value (feet or radians) is shown in the document's
-        /// units.
+        /// units. lengthFormat is a number format (e.g. "0.0") for the shown value; empty for the
+        /// document's usual form (feet and inch fractions, or millimetres).
         /// </summary>
         public RuleParameterExtended(Document doc, string name, string caption, UnitType unitType, double value,
-            string group, bool isVisible, bool readOnly, string toolTipDescription)
+            string lengthFormat, bool isVisible, bool readOnly = false, string toolTipDescription = "")
         {
             _name = name;
             _caption = caption;
-            _group = group;
             _isVisible = isVisible;
             _readOnly = readOnly;
             _toolTipDescription = toolTipDescription;
             _dataType = typeof(double);
-            _valueString = FormatDouble(doc, unitType, value, true);
+            _valueString = string.IsNullOrEmpty(lengthFormat)
+                ? FormatDouble(doc, unitType, value, true)
+                : ToDisplayUnits(doc, unitType, value).ToString(lengthFormat, CultureInfo.InvariantCulture);
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -396,6 +398,19 @@ namespace MideLia.Revit.WPFStyles.ObservableCollections
                 value = IsImperial(doc) ? number : number / MillimetresPerFoot;
             }
             return true;
+        }
+
+        private static double ToDisplayUnits(Document doc, UnitType unitType, double value)
+        {
+            if (unitType == UnitType.UT_Angle)
+            {
+                return value * 180.0 / Math.PI;
+            }
+            if (unitType == UnitType.UT_Length && !IsImperial(doc))
+            {
+                return value * MillimetresPerFoot;
+            }
+            return value;
         }
 
         private static string FormatDouble(Document doc, UnitType unitType, double value, bool fractional)
