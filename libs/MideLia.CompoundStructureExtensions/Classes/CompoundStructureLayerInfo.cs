@@ -30,6 +30,9 @@ namespace MideLia.CompoundStructureExtensions.Classes
         /// <summary>Index of the layer in the structure, counted from the exterior face.</summary>
         public int LayerIndex { get; }
 
+        /// <summary>The layer's number as the host's structure dialog shows it: counted from 1 at the exterior face.</summary>
+        public int LayerIndexByLayer => LayerIndex + 1;
+
         public CompoundStructureLayer Layer { get; }
 
         public bool IsCore { get; }
