@@ -56,7 +56,7 @@ namespace MideLia.Geometry
         /// The curves ordered by how far along the direction their nearer end lies; with
         /// descending the farthest come first.
         /// </summary>
-        public static List<Curve> OrderCurvesByDirection(IEnumerable<Curve> curves, XYZ direction, bool descending)
+        public static List<Curve> OrderCurvesByDirection(this IEnumerable<Curve> curves, XYZ direction, bool descending = false)
         {
             if (curves == null)
                 return new List<Curve>();
