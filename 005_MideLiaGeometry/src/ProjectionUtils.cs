@@ -97,5 +97,11 @@ namespace MideLia.Geometry
                 return null;
             return Line.CreateBound(origin + direction * from, origin + direction * to);
         }
+
+        /// <summary>The curve projected onto the plane (see CurveProjectionOnPlane).</summary>
+        public static Curve Project(this Plane plane, Curve curve)
+        {
+            return CurveProjectionOnPlane(curve, plane);
+        }
     }
 }
