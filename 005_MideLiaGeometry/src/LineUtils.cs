@@ -59,6 +59,20 @@ namespace MideLia.Geometry
             return Line.CreateBound(start, end);
         }
 
+        /// <summary>
+        /// A bound line from this point to the other, laid flat in plan (both points at Z = 0);
+        /// with skipZ the flattening is skipped and the points are used as they are. Null when
+        /// the points are too close.
+        /// </summary>
+        public static Line NewLine(this XYZ start, XYZ end, bool skipZ = false)
+        {
+            if (start == null || end == null)
+                return null;
+            if (skipZ)
+                return NewLineBound(start, end);
+            return NewLineBound(new XYZ(start.X, start.Y, 0), new XYZ(end.X, end.Y, 0));
+        }
+
         /// <summary>An unbound line through origin along direction.</summary>
         public static Line NewLineUnbound(XYZ origin, XYZ direction)
         {
