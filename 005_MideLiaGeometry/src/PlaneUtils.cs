@@ -13,6 +13,15 @@ namespace MideLia.Geometry
         }
 
         /// <summary>
+        /// The plane through origin spanned by two directions in it (its normal is their cross
+        /// product).
+        /// </summary>
+        public static Plane NewPlane(XYZ firstDirection, XYZ secondDirection, XYZ origin)
+        {
+            return Plane.CreateByNormalAndOrigin(firstDirection.CrossProduct(secondDirection).Normalize(), origin);
+        }
+
+        /// <summary>
         /// The distance between two parallel planes: the second plane's origin measured along
         /// the first plane's normal (always positive). For planes that are not parallel the
         /// same measure is returned; they meet somewhere, so it only says how far the origin lies.

@@ -42,7 +42,7 @@ namespace MideLia.Geometry
         /// How far second lies from first along the direction: positive when second is ahead,
         /// negative when behind.
         /// </summary>
-        public static double GetDistanceInVerctorWithSign(XYZ first, XYZ second, XYZ direction)
+        public static double GetDistanceInVerctorWithSign(this XYZ first, XYZ second, XYZ direction)
         {
             return (second - first).DotProduct(VectorUtils.SafeNormalize(direction));
         }
@@ -133,7 +133,7 @@ namespace MideLia.Geometry
         /// destVector whose component along srcVector is the given distance
         /// (distance / cos of the angle between them). Perpendicular vectors give the distance unchanged.
         /// </summary>
-        public static double ConvertDistanceInSrcVectorToDistanceInDestVector(double distance, XYZ srcVector, XYZ destVector)
+        public static double ConvertDistanceInSrcVectorToDistanceInDestVector(this double distance, XYZ srcVector, XYZ destVector)
         {
             var cos = Math.Abs(VectorUtils.SafeNormalize(srcVector).DotProduct(VectorUtils.SafeNormalize(destVector)));
             if (cos < 1e-9)
@@ -145,7 +145,7 @@ namespace MideLia.Geometry
         /// A length measured along srcVector, re-expressed as its component along destVector
         /// (distance × cos of the angle between them), so the result is never longer.
         /// </summary>
-        public static double ConvertDistanceInSrcVectorToDistanceInDestVectorDestIsSmaller(double distance, XYZ srcVector, XYZ destVector)
+        public static double ConvertDistanceInSrcVectorToDistanceInDestVectorDestIsSmaller(this double distance, XYZ srcVector, XYZ destVector)
         {
             var cos = Math.Abs(VectorUtils.SafeNormalize(srcVector).DotProduct(VectorUtils.SafeNormalize(destVector)));
             return distance * cos;

@@ -40,7 +40,7 @@ namespace MideLia.ElementUtils
         /// Deletes the element from its document. Returns the ids the document removed (the
         /// element and what depended on it), or null when the element was not deleted.
         /// </summary>
-        public static ICollection<ElementId> DeleteElement(Element element)
+        public static ICollection<ElementId> DeleteElement(this Element element)
         {
             if (element == null || !element.IsValidObject)
                 return null;
@@ -82,14 +82,14 @@ namespace MideLia.ElementUtils
         }
 
         /// <summary>Deletes every element of the list that is still in the document; returns the ids removed.</summary>
-        public static ICollection<ElementId> DeleteElements(IEnumerable<Element> elements, Document doc)
+        public static ICollection<ElementId> DeleteElements(this IEnumerable<Element> elements, Document doc)
         {
             if (elements == null)
                 return new List<ElementId>();
             return DeleteElements(elements.Where(e => e != null && e.IsValidObject).Select(e => e.Id).ToList(), doc);
         }
 
-        public static ICollection<ElementId> DeleteElements(IEnumerable<ElementId> ids, Document doc)
+        public static ICollection<ElementId> DeleteElements(this IEnumerable<ElementId> ids, Document doc)
         {
             var deleted = new List<ElementId>();
             if (ids == null || doc == null)
@@ -101,6 +101,21 @@ namespace MideLia.ElementUtils
                     deleted.AddRange(removed.Where(x => !deleted.Contains(x)));
             }
             return deleted;
+        }
+
+        /// <summary>Deletes the elements from this document; returns the ids removed.</summary>
+        public static ICollection<ElementId> DeleteElements(this Document doc, IEnumerable<Element> elements)
+        {
+            return DeleteElements(elements, doc);
+        }
+
+        /// <summary>Deletes the elements with the given unique ids from this document; returns the ids removed.</summary>
+        public static ICollection<ElementId> DeleteElements(this Document doc, IEnumerable<string> uniqueIds)
+        {
+            if (doc == null || uniqueIds == null)
+                return new List<ElementId>();
+            var ids = uniqueIds.Where(u => !string.IsNullOrEmpty(u)).Select(u => doc.GetElement(u)).Where(e => e != null).Select(e => e.Id).ToList();
+            return DeleteElements(ids, doc);
         }
     }
 }

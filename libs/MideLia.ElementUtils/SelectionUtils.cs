@@ -11,7 +11,7 @@ namespace MideLia.ElementUtils
     public static class SelectionUtils
     {
         /// <summary>Empties the current selection.</summary>
-        public static void ClearSelection(UIDocument uiDoc)
+        public static void ClearSelection(this UIDocument uiDoc)
         {
             uiDoc?.Selection.SetElementIds(new List<ElementId>());
         }
