@@ -40,6 +40,15 @@ namespace MideLia.Geometry
             return GetVector(ProjectionUtils.PointProjectionOnPlane(plane, from), ProjectionUtils.PointProjectionOnPlane(plane, to));
         }
 
+        /// <summary>The vector laid into the plane (its part along the plane's normal removed), as a unit vector.</summary>
+        public static XYZ GetVectorOnPlane(this XYZ vector, Plane plane)
+        {
+            if (vector == null || plane == null)
+                return vector;
+            var normal = plane.Normal.Normalize();
+            return SafeNormalize(vector - normal * vector.DotProduct(normal));
+        }
+
         /// <summary>The way the family instance faces.</summary>
         public static XYZ GetFacingOrientation(this FamilyInstance instance)
         {

@@ -19,7 +19,7 @@ namespace MideLia.ElementUtils
         /// <summary>
         /// The currently selected elements that pass the filter (all selected elements without a filter).
         /// </summary>
-        public static List<Element> GetElementsFromSelection(UIDocument uiDoc, ISelectionFilter filter)
+        public static List<Element> GetElementsFromSelection(this UIDocument uiDoc, ISelectionFilter filter)
         {
             var result = new List<Element>();
             if (uiDoc == null)
@@ -37,7 +37,7 @@ namespace MideLia.ElementUtils
         /// Asks the user to pick one object of the given kind that passes the filter and returns
         /// the picked reference; null when the user cancels.
         /// </summary>
-        public static Reference PromptUserToSelectInModelReference(UIDocument uiDoc, ObjectType objectType,
+        public static Reference PromptUserToSelectInModelReference(this UIDocument uiDoc, ObjectType objectType,
             ISelectionFilter filter, string prompt)
         {
             if (uiDoc == null)
@@ -59,7 +59,7 @@ namespace MideLia.ElementUtils
         /// user picks nothing (cancels). With allowNonSelection an empty pick is a normal answer
         /// (e.g. ending a pick loop); without it the user is told that nothing was selected.
         /// </summary>
-        public static Element PromptUserToSelectInModel(UIDocument uiDoc, ObjectType objectType,
+        public static Element PromptUserToSelectInModel(this UIDocument uiDoc, ObjectType objectType,
             ISelectionFilter filter, string prompt, bool allowNonSelection = false)
         {
             if (uiDoc == null)

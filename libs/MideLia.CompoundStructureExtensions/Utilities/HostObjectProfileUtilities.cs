@@ -15,7 +15,7 @@ namespace MideLia.CompoundStructureExtensions.Utilities
         }
 
         /// <summary>Every layer of the host, exterior first; empty when it has no compound structure.</summary>
-        public static List<CompoundStructureLayerInfo> GetAllLayers(Element host)
+        public static List<CompoundStructureLayerInfo> GetAllLayers(this Element host)
         {
             var result = new List<CompoundStructureLayerInfo>();
             var hostObject = host as HostObject;

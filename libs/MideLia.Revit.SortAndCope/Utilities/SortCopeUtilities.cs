@@ -6,13 +6,13 @@ namespace MideLia.Revit.SortAndCope.Utilities
     public static class SortCopeUtilities
     {
         /// <summary>Sets how far the member runs past its start point; false when it has no such parameter.</summary>
-        public static bool SetStartExtension(FamilyInstance beam, double extension)
+        public static bool SetStartExtension(this FamilyInstance beam, double extension)
         {
             return SetDouble(beam, BuiltInParameter.START_EXTENSION, extension);
         }
 
         /// <summary>Sets how far the member runs past its end point; false when it has no such parameter.</summary>
-        public static bool SetEndExtension(FamilyInstance beam, double extension)
+        public static bool SetEndExtension(this FamilyInstance beam, double extension)
         {
             return SetDouble(beam, BuiltInParameter.END_EXTENSION, extension);
         }
