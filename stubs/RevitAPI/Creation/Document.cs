@@ -69,7 +69,12 @@ namespace Autodesk.Revit.Creation
                 instance.AddParameter(BuiltInParameter.START_EXTENSION, "Start Extension", ParameterType.Length, 0.0, BuiltInParameterGroup.PG_CONSTRUCTION);
                 instance.AddParameter(BuiltInParameter.END_EXTENSION, "End Extension", ParameterType.Length, 0.0, BuiltInParameterGroup.PG_CONSTRUCTION);
             }
-            return Add(instance);
+            Add(instance);
+            if (structuralType != StructuralType.NonStructural)
+            {
+                _document.AddElement(new AnalyticalModel(instance));
+            }
+            return instance;
         }
 
         /// <summary>A line-based detail instance owned by the view.</summary>

@@ -209,6 +209,7 @@ namespace Autodesk.Revit.DB
                 (e is Part p && p.SourceElementId == element.Id) ||
                 (e is PartMaker m && m.IsSourceElement(element.Id)) ||
                 (e is IndependentTag t && t.TaggedLocalElementId == element.Id) ||
+                (e is Structure.AnalyticalModel a && a.GetElementId() == element.Id) ||
                 (e is Dimension d && d.References.Any(r => r.ElementId == element.Id)) ||
                 (element is View && e.OwnerViewId == element.Id) ||
                 (element is ElementType && e.GetTypeId() == element.Id && !(e is ElementType)) ||

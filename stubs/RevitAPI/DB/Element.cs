@@ -226,6 +226,12 @@ namespace Autodesk.Revit.DB
             return new Solid(new List<IList<XYZ>> { outer.Concat(inner).ToList() }, XYZ.BasisZ.Multiply(height));
         }
 
+        /// <summary>The analytical model of a structural framing member; null for other elements.</summary>
+        public Structure.AnalyticalModel GetAnalyticalModel()
+        {
+            return Document.AllElements().OfType<Structure.AnalyticalModel>().FirstOrDefault(m => m.GetElementId() == Id);
+        }
+
         public Entity GetEntity(Schema schema)
         {
             return _entities.TryGetValue(schema.GUID, out var entity) ? entity.Copy() : new Entity();

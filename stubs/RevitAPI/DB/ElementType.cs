@@ -64,6 +64,13 @@ namespace Autodesk.Revit.DB
             return new ElementType(Document, (BuiltInCategory)(Category?.Id.IntegerValue ?? -1), name);
         }
 
+        /// <summary>The stand-in renders nothing, so no type has a preview image (the host's answer for a type without
+        /// one).</summary>
+        public System.Drawing.Bitmap GetPreviewImage(System.Drawing.Size size)
+        {
+            return null;
+        }
+
         public ICollection<ElementId> GetSimilarTypes()
         {
             return Document.GetElementsOfType(GetType()).Where(e => ((ElementType)e).FamilyName == FamilyName).Select(e => e.Id).ToList();
