@@ -1,6 +1,6 @@
 #pragma warning disable 1591
 
-namespace BTLxXml_11 {
+namespace BTLxXml {
     
     
     /// <remarks/>

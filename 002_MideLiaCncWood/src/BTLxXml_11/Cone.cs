@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using System.Xml.Serialization;
+
+namespace BTLxXml
+{
+    /// <summary>
+    /// X3D geometry node Cone, named by the BTLx schema.
+    /// </summary>
+    [Serializable]
+    [XmlType(AnonymousType = true, Namespace = "http://www.design2machine.com")]
+    public class Cone : X3DGeometryNode
+    {
+
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using System.Xml.Serialization;
+
+namespace BTLxXml
+{
+    /// <summary>
+    /// A dovetail tenon at the end of the part.
+    /// </summary>
+    [Serializable]
+    [XmlType(Namespace = "http://www.design2machine.com")]
+    public class DovetailTenonType : ProcessingBaseType
+    {
+        [XmlAttribute]
+        public OrientationType Orientation { get; set; }
+
+        [XmlAttribute]
+        public double StartX { get; set; }
+
+        [XmlAttribute]
+        public double StartY { get; set; }
+
+        [XmlAttribute]
+        public double StartDepth { get; set; }
+
+        [XmlAttribute]
+        public double Angle { get; set; }
+
+        [XmlAttribute]
+        public double Inclination { get; set; }
+
+        [XmlAttribute]
+        public double Rotation { get; set; }
+
+        [XmlAttribute]
+        public double Length { get; set; }
+
+        [XmlAttribute]
+        public double Width { get; set; }
+
+        [XmlAttribute]
+        public double Height { get; set; }
+
+        [XmlAttribute]
+        public double ConeAngle { get; set; }
+
+        [XmlIgnore]
+        public bool ConeAngleSpecified { get; set; }
+
+        [XmlAttribute]
+        public BooleanType LengthLimitedTop { get; set; }
+
+        [XmlAttribute]
+        public BooleanType LengthLimitedBottom { get; set; }
+
+        [XmlAttribute]
+        public TenonShapeType Shape { get; set; }
+    }
+}

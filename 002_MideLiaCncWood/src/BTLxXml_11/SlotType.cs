@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+using System.Xml.Serialization;
+
+namespace BTLxXml
+{
+    /// <summary>
+    /// A slot through or into the part.
+    /// </summary>
+    [Serializable]
+    [XmlType(Namespace = "http://www.design2machine.com")]
+    public class SlotType : ProcessingBaseType
+    {
+        [XmlAttribute]
+        public OrientationType Orientation { get; set; }
+
+        [XmlAttribute]
+        public double StartX { get; set; }
+
+        [XmlAttribute]
+        public double StartY { get; set; }
+
+        [XmlAttribute]
+        public double StartDepth { get; set; }
+
+        [XmlAttribute]
+        public double Angle { get; set; }
+
+        [XmlAttribute]
+        public double Inclination { get; set; }
+
+        [XmlAttribute]
+        public double Length { get; set; }
+
+        [XmlAttribute]
+        public double Depth { get; set; }
+
+        [XmlAttribute]
+        public double Thickness { get; set; }
+
+        [XmlAttribute]
+        public double AngleRefPoint { get; set; }
+
+        [XmlAttribute]
+        public double AngleOppPoint { get; set; }
+    }
+}

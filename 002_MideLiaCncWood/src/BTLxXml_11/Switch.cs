@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using System.Xml.Serialization;
+
+namespace BTLxXml
+{
+    /// <summary>
+    /// X3D grouping node Switch, named by the BTLx schema.
+    /// </summary>
+    [Serializable]
+    [XmlType(AnonymousType = true, Namespace = "http://www.design2machine.com")]
+    public class Switch : X3DGroupingNode
+    {
+
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using System.Xml.Serialization;
+
+namespace BTLxXml
+{
+    /// <summary>
+    /// Base of the X3D nodes that group child nodes.
+    /// </summary>
+    [Serializable]
+    [XmlType(Namespace = "http://www.design2machine.com")]
+    public abstract class X3DGroupingNode : X3DChildNode
+    {
+
+    }
+}
