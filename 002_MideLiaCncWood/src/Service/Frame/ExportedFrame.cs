@@ -1,5 +1,6 @@
 using Autodesk.Revit.DB;
 using MideLia.CncWood.ExporterConfiguration;
+using MideLia.Revit.FramingExtensions4D.Classes.Profile;
 
 namespace MideLia.CncWood.Service.Frame
 {

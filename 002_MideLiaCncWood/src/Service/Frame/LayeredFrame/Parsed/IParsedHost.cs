@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using MideLia.GeometryAnalyzer.ValueObjects;
+using MideLia.Revit.FramingExtensions4D.Classes.Profile;
 
 namespace MideLia.CncWood.Service.Frame.LayeredFrame.Parsed
 {
