@@ -64,7 +64,7 @@ namespace MideLia.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachine
 
         /// <summary>
         /// A path point: the point is taken onto the layer plane and measured from the bounding
-        /// planes; depth, side depth and tilt angle are given in internal units and radians.
+        /// planes; depth and side depth are given in internal units, the tilt angle in degrees.
         /// </summary>
         public static ComponentOperation CalculatePPOperationForPoint(Document doc, BoundingPlanes bp, XYZ point, Plane layerPlane,
             double depth, double sideDepth, int controlCode, double tiltAngle)
