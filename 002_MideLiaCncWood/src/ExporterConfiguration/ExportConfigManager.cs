@@ -36,7 +36,7 @@ namespace MideLia.CncWood.ExporterConfiguration
             if (!configs.Any())
             {
                 var firstConfig = new ExportConfiguration { IsPredefinedConfig = true };
-                firstConfig.Persist(DefaultConfigurationName);
+                firstConfig.ConfigurationName = DefaultConfigurationName;
                 _repository.SaveAsDefault(firstConfig);
             }
 
@@ -85,7 +85,7 @@ namespace MideLia.CncWood.ExporterConfiguration
             var source = CurrentConfig;
             if (source == null || string.IsNullOrEmpty(name) ||
                 name.IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) >= 0 ||
-                _repository.Configurations.Any(c => c.ConfigurationName == name))
+                _repository.GetConfigBaseInfo(false).Any(c => c.ConfigurationName == name))
             {
                 MessageBox.Show("Enter a new configuration name that is not used yet.", "CNC", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -99,7 +99,7 @@ namespace MideLia.CncWood.ExporterConfiguration
             var copy = MideLia.Utilities.SerializationUtils.Serializer.CloneObjectByXmlSerialization(source);
             copy.GUID = System.Guid.NewGuid().ToString();
             copy.IsPredefinedConfig = false;
-            copy.Persist(name);
+            copy.Persist(name, _repository.Path);
             _control.NewNameTextBox.Text = "";
             Reload(name);
         }

@@ -4,19 +4,19 @@ using System.Xml.Serialization;
 using MideLia.CncUtils.Model.FileNamimg;
 using MideLia.CncWood.ExporterConfiguration.Models;
 using MideLia.ElementExtentions;
+using MideLia.Repository.Configuration.Interfaces;
 using MideLia.Utilities;
 using MideLia.Utilities.SerializationUtils;
 
 namespace MideLia.CncWood.ExporterConfiguration
 {
     /// <summary>
-    /// One named CNC export configuration of the current machine type. Each configuration is kept
-    /// in its own folder under Core.GetActiveConfigurationsLocation(), named by the configuration.
+    /// One named CNC export configuration of the current machine type, saved as
+    /// "&lt;name&gt;.xml" in Core.GetActiveConfigurationsLocation(). The other settings that belong to
+    /// it (marking) are kept in the folder of the same name beside the file.
     /// </summary>
-    public class ExportConfiguration
+    public class ExportConfiguration : IConfiguration
     {
-        public const string FileName = "ExportConfiguration.xml";
-
         public string GUID { get; set; } = Guid.NewGuid().ToString();
 
         public string ConfigurationName { get; set; } = "";
@@ -81,8 +81,8 @@ namespace MideLia.CncWood.ExporterConfiguration
         }
 
         /// <summary>
-        /// The folder of this configuration: the configuration name under the machine type's
-        /// configurations folder. Other settings of the configuration (marking) are kept in it.
+        /// The folder of this configuration's other settings: the configuration name under the
+        /// machine type's configurations folder.
         /// </summary>
         public string GetDirectoryByConfigName()
         {
@@ -90,33 +90,27 @@ namespace MideLia.CncWood.ExporterConfiguration
         }
 
         /// <summary>
-        /// Saves the configuration under the given name into its folder, creating the folder.
+        /// Saves the configuration under the given name into the machine type's configurations
+        /// folder.
         /// </summary>
         public void Persist(string configurationName)
         {
-            ConfigurationName = configurationName;
-            var directory = GetDirectoryByConfigName();
-            if (!Directory.Exists(directory))
-            {
-                Directory.CreateDirectory(directory);
-            }
-
-            Serializer.SerializeXml(this, Path.Combine(directory, FileName));
+            Persist(configurationName, Core.GetActiveConfigurationsLocation());
         }
 
         /// <summary>
-        /// Loads the configuration saved in the given folder; null when there is none or it can't
-        /// be read.
+        /// Saves the configuration under the given name as "&lt;name&gt;.xml" in the given folder,
+        /// creating the folder.
         /// </summary>
-        public static ExportConfiguration Load(string directory)
+        public void Persist(string configurationName, string folder)
         {
-            var path = Path.Combine(directory, FileName);
-            if (!File.Exists(path))
+            ConfigurationName = configurationName;
+            if (!Directory.Exists(folder))
             {
-                return null;
+                Directory.CreateDirectory(folder);
             }
 
-            return Serializer.DeserializeXml(typeof(ExportConfiguration), path, true, false) as ExportConfiguration;
+            Serializer.SerializeXml(this, Path.Combine(folder, configurationName + ".xml"));
         }
 
         public override string ToString()
