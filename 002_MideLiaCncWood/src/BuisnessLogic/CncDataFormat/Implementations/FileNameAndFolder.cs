@@ -1,4 +1,3 @@
-using MideLia.CncUtils.Model.FileNamimg.Providers;
 using MideLia.CncWood.Service.CncDataFormat;
 
 namespace MideLia.CncWood.BuisnessLogic.CncDataFormat.Implementations

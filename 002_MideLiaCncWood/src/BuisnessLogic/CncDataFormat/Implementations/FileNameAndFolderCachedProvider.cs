@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MideLia.CncUtils.Model.FileNamimg.Providers;
 using MideLia.CncWood.ExporterConfiguration;
 using MideLia.CncWood.Service.CncDataFormat;
 using MideLia.Common.ValueProviders.Interfaces;
