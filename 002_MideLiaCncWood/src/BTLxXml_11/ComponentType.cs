@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using MideLia.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
+using MideLia.GeometryAnalyzer.ValueObjects;
 
 namespace BTLxXml
 {
@@ -82,6 +83,6 @@ namespace BTLxXml
         public IParsedBeamWithCuts ParsedBeam { get; set; }
 
         [XmlIgnore]
-        public object CornerPoints { get; set; }
+        public BoxCornerPoints CornerPoints { get; set; }
     }
 }

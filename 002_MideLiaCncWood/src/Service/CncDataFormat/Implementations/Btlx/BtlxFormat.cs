@@ -204,24 +204,36 @@ namespace MideLia.CncWood.Service.CncDataFormat.Implementations.Btlx
         }
 
         /// <summary>
-        /// The BTLx reference side a processing at the given position is measured on: 1 to 4 are
-        /// the long sides (1 top, 2 front, 3 bottom, 4 back), 5 the start and 6 the end. With
-        /// opposite, the side across from it (1-3, 2-4, 5-6).
+        /// The BTLx reference side a processing at the given position is measured on: the long
+        /// sides 1 to 4 (side 1 is the member's reference side, the others follow round it), 5 the
+        /// start and 6 the end. The front of a member or of a sheathing layer, as seen from the
+        /// frame, is the reference side 1 and its back the side across, 3. With opposite, the side
+        /// across from the position's side is given (1-3, 2-4, 5-6).
         /// </summary>
         public static uint GetRederenceSide(CutPosition position, bool opposite = false)
         {
             uint side;
             switch (position)
             {
+                case CutPosition.Side2:
+                    side = 2;
+                    break;
+                case CutPosition.Side3:
+                case CutPosition.MemberBack:
+                case CutPosition.OnLayerSheathingBack:
+                    side = 3;
+                    break;
+                case CutPosition.Side4:
+                    side = 4;
+                    break;
                 case CutPosition.Start1:
                     side = 5;
                     break;
-                case CutPosition.MemberBack:
-                case CutPosition.OnLayerSheathingBack:
-                    side = 4;
+                case CutPosition.End1:
+                    side = 6;
                     break;
                 default:
-                    side = 2;
+                    side = 1;
                     break;
             }
 
