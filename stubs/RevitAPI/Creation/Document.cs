@@ -64,6 +64,11 @@ namespace Autodesk.Revit.Creation
         {
             var instance = new FamilyInstance(Check(symbol), null, level, structuralType);
             instance.SetLocation(new LocationCurve(curve));
+            if (structuralType == StructuralType.Beam || structuralType == StructuralType.Brace)
+            {
+                instance.AddParameter(BuiltInParameter.START_EXTENSION, "Start Extension", ParameterType.Length, 0.0, BuiltInParameterGroup.PG_CONSTRUCTION);
+                instance.AddParameter(BuiltInParameter.END_EXTENSION, "End Extension", ParameterType.Length, 0.0, BuiltInParameterGroup.PG_CONSTRUCTION);
+            }
             return Add(instance);
         }
 
@@ -103,6 +108,26 @@ namespace Autodesk.Revit.Creation
             return NewFloor(profile, floorType, level, structural);
         }
 
+        /// <summary>A roof over the closed footprint; each footprint curve becomes a model curve of the roof.</summary>
+        public FootPrintRoof NewFootPrintRoof(CurveArray footPrint, Level level, RoofType roofType, out ModelCurveArray footPrintToModelCurvesMapping)
+        {
+            if (footPrint == null || footPrint.IsEmpty)
+            {
+                throw new Exceptions.ArgumentException("The footprint is empty.");
+            }
+            var roof = new FootPrintRoof(_document, roofType, level);
+            footPrintToModelCurvesMapping = new ModelCurveArray();
+            foreach (Curve curve in footPrint)
+            {
+                var modelCurve = new ModelCurve(_document, curve);
+                _document.AddElement(modelCurve);
+                roof.AddFootPrintCurve(modelCurve);
+                footPrintToModelCurvesMapping.Append(modelCurve);
+            }
+            _document.AddElement(roof);
+            return roof;
+        }
+
         /// <summary>A rectangular opening cut in a wall between two corner points.</summary>
         public Opening NewOpening(Wall wall, XYZ pntStart, XYZ pntEnd)
         {
@@ -120,6 +145,23 @@ namespace Autodesk.Revit.Creation
             opening.SetBoundaryCurves(profile);
             _document.AddElement(opening);
             return opening;
+        }
+
+        public Dimension NewDimension(View view, Line line, ReferenceArray references)
+        {
+            var dimensionType = _document.GetElementsOfType(typeof(DimensionType)).Cast<DimensionType>().FirstOrDefault();
+            return NewDimension(view, line, references, dimensionType);
+        }
+
+        public Dimension NewDimension(View view, Line line, ReferenceArray references, DimensionType dimensionType)
+        {
+            if (references == null || references.Size < 2)
+            {
+                throw new Exceptions.ArgumentException("A dimension needs at least two references.");
+            }
+            var dimension = new Dimension(_document, view, line, references, dimensionType);
+            _document.AddElement(dimension);
+            return dimension;
         }
 
         public DB.Mechanical.Space NewSpace(Level level, UV point)

@@ -15,7 +15,7 @@ namespace Autodesk.Revit.DB
         private int _nextId = 1000;
         private Units _units;
 
-        /// <summary>A new empty project: its categories, a basic wall type, a floor type and a 3D view.</summary>
+        /// <summary>A new empty project: its categories, a basic wall type, a floor type, a roof type, a dimension type and a 3D view.</summary>
         public Document(Application application, string title = "Project1")
         {
             Application = application ?? throw new Exceptions.ArgumentNullException(nameof(application));
@@ -23,6 +23,7 @@ namespace Autodesk.Revit.DB
             Settings = new Settings();
             Create = new Creation.Document(this);
             _units = new Units(UnitSystem.Metric);
+            ParameterBindings = new BindingMap(this);
             ProjectInformation = new ProjectInfo(this);
             AddElement(ProjectInformation);
             var wallType = new WallType(this, "Generic - 200mm", WallKind.Basic);
@@ -33,6 +34,11 @@ namespace Autodesk.Revit.DB
             floorType.SetCompoundStructure(CompoundStructure.CreateSingleLayerCompoundStructure(
                 MaterialFunctionAssignment.Structure, 150 / 304.8, ElementId.InvalidElementId));
             AddElement(floorType);
+            var roofType = new RoofType(this, "Generic - 300mm");
+            roofType.SetCompoundStructure(CompoundStructure.CreateSingleLayerCompoundStructure(
+                MaterialFunctionAssignment.Structure, 300 / 304.8, ElementId.InvalidElementId));
+            AddElement(roofType);
+            AddElement(new DimensionType(this, "Linear - 2.5mm Arial"));
             ActiveView = new View3D(this, "{3D}");
             AddElement(ActiveView);
             application.AddDocument(this);
@@ -44,6 +50,33 @@ namespace Autodesk.Revit.DB
         }
 
         public Application Application { get; }
+
+        /// <summary>Join and cut relations between elements: (kind, first, second).</summary>
+        internal List<Tuple<string, ElementId, ElementId>> Relations { get; } = new List<Tuple<string, ElementId, ElementId>>();
+
+        internal bool HasRelation(string kind, ElementId first, ElementId second)
+        {
+            return Relations.Any(r => r.Item1 == kind && r.Item2 == first && r.Item3 == second);
+        }
+
+        internal void AddRelation(string kind, ElementId first, ElementId second)
+        {
+            if (!HasRelation(kind, first, second))
+            {
+                var relation = Tuple.Create(kind, first, second);
+                Relations.Add(relation);
+                Record(() => Relations.Remove(relation));
+            }
+        }
+
+        internal void RemoveRelation(string kind, ElementId first, ElementId second)
+        {
+            foreach (var relation in Relations.Where(r => r.Item1 == kind && r.Item2 == first && r.Item3 == second).ToList())
+            {
+                Relations.Remove(relation);
+                Record(() => Relations.Add(relation));
+            }
+        }
 
         public string Title { get; private set; }
 
@@ -64,6 +97,8 @@ namespace Autodesk.Revit.DB
         public Creation.Document Create { get; }
 
         public Settings Settings { get; }
+
+        public BindingMap ParameterBindings { get; }
 
         public ProjectInfo ProjectInformation { get; }
 
@@ -91,6 +126,7 @@ namespace Autodesk.Revit.DB
             _elements[element.Id.IntegerValue] = element;
             IsModified = true;
             Record(() => _elements.Remove(element.Id.IntegerValue));
+            ParameterBindings?.Apply(element);
         }
 
         internal bool Contains(Element element) => _elements.TryGetValue(element.Id.IntegerValue, out var e) && e == element;
@@ -153,6 +189,11 @@ namespace Autodesk.Revit.DB
             }
             deleted.Add(element.Id);
             IsModified = true;
+            foreach (var relation in Relations.Where(r => r.Item2 == element.Id || r.Item3 == element.Id).ToList())
+            {
+                Relations.Remove(relation);
+                Record(() => Relations.Add(relation));
+            }
             Record(() => _elements[element.Id.IntegerValue] = element);
             foreach (var dependent in GetDependents(element).ToList())
             {
@@ -166,6 +207,7 @@ namespace Autodesk.Revit.DB
                 (e is FamilyInstance fi && (fi.Host == element || fi.SuperComponent == element)) ||
                 (e is Opening o && o.Host == element) ||
                 (e is Part p && p.SourceElementId == element.Id) ||
+                (e is PartMaker m && m.IsSourceElement(element.Id)) ||
                 (element is View && e.OwnerViewId == element.Id) ||
                 (element is ElementType && e.GetTypeId() == element.Id && !(e is ElementType)) ||
                 (element is Family && e is FamilySymbol s && s.Family == element));
