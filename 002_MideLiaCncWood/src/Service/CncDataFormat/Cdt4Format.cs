@@ -9,6 +9,7 @@ using MideLia.CncWood.Service.Frame.LayeredFrame;
 using MideLia.CncWood.Service.Frame.LayeredFrame.Parsed;
 using MideLia.CncWood.Utils;
 using MideLia.ElementExtentions;
+using MideLia.ElementExtentions.StorageClasses.CNC;
 using MideLia.ElementUtils;
 using MideLia.Geometry;
 using MideLia.Geometry.Extensions;
