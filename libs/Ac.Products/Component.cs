@@ -3,16 +3,21 @@ using System.Xml.Serialization;
 namespace Ac.Products
 {
     /// <summary>
-    /// One program of a product package, identified by its Id (a GUID string), with its
-    /// parameters.
+    /// One program of a product package, identified by Definition.Id (a GUID string), with the
+    /// name and version shown to the user and its parameters.
     /// </summary>
     public class Component
     {
+        public ComponentDefinition Definition { get; set; } = new ComponentDefinition();
+
+        /// <summary>
+        /// The name shown to the user, e.g. in window titles.
+        /// </summary>
         [XmlAttribute]
-        public string Id { get; set; }
+        public string DisplayName { get; set; }
 
         [XmlAttribute]
-        public string Name { get; set; }
+        public string DisplayVersion { get; set; }
 
         [XmlArrayItem("Parameter")]
         public ParameterList Parameters { get; set; } = new ParameterList();

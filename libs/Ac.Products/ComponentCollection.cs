@@ -13,7 +13,7 @@ namespace Ac.Products
         /// </summary>
         public Component GetComponent(string id)
         {
-            return Find(x => string.Equals(x.Id, id, StringComparison.OrdinalIgnoreCase));
+            return Find(x => string.Equals(x.Definition?.Id, id, StringComparison.OrdinalIgnoreCase));
         }
     }
 }

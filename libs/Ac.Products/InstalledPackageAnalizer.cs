@@ -22,14 +22,13 @@ namespace Ac.Products
             var folder = Path.GetDirectoryName(assemblyLocation);
             var installed = new InstalledPackageBase
             {
-                Id = package.Definition?.Id,
-                InstallLocation = folder
+                Id = package.Definition?.Id
             };
             foreach (var component in package.Components)
             {
                 installed.InstalledComponents.Add(new InstalledComponent
                 {
-                    Id = component.Id,
+                    Id = component.Definition?.Id,
                     ProgramLocation = folder
                 });
             }

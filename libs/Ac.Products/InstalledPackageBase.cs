@@ -1,14 +1,11 @@
 namespace Ac.Products
 {
     /// <summary>
-    /// A package as installed on this machine: the package id, the folder it is installed in and
-    /// its installed components.
+    /// A package as installed on this machine: the package id and its installed components.
     /// </summary>
     public class InstalledPackageBase
     {
         public string Id { get; set; }
-
-        public string InstallLocation { get; set; }
 
         public InstalledComponentCollection InstalledComponents { get; set; } = new InstalledComponentCollection();
     }

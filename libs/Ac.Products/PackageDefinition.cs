@@ -9,8 +9,5 @@ namespace Ac.Products
     {
         [XmlAttribute]
         public string Id { get; set; }
-
-        [XmlAttribute]
-        public string Name { get; set; }
     }
 }

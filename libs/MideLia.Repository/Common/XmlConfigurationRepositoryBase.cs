@@ -11,9 +11,10 @@ namespace MideLia.Repository.Common
     /// The configurations stored as "*.xml" files in one folder, read with XmlSerializer. Files
     /// that cannot be read as T are skipped, and a missing folder reads as empty. The folder is
     /// read when the repository is made and again on ReLoad; derived repositories filter or check
-    /// the result in AfterReload.
+    /// the result in AfterReload. The default configuration is found by name among the
+    /// configurations that implement IConfiguration.
     /// </summary>
-    public class XmlConfigurationRepositoryBase<T> where T : class, IConfiguration
+    public class XmlConfigurationRepositoryBase<T> where T : class
     {
         private DefaultConfigurationInfo _defaultConfigInfo;
 
@@ -112,7 +113,7 @@ namespace MideLia.Repository.Common
             {
                 return null;
             }
-            return Configurations.FirstOrDefault(x => x.Item.ConfigurationName == name);
+            return Configurations.FirstOrDefault(x => (x.Item as IConfiguration)?.ConfigurationName == name);
         }
     }
 }
