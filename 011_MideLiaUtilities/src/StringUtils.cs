@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Linq;
 using System.Text;
 
 namespace MideLia.Utilities
@@ -10,6 +8,12 @@ namespace MideLia.Utilities
     /// </summary>
     public static class StringUtils
     {
+        /// <summary>
+        /// Characters Windows does not allow in file names, besides control characters. The
+        /// folder separators are not among them.
+        /// </summary>
+        private const string InvalidFileNameChars = "<>:\"|?*";
+
         /// <summary>
         /// Replaces every character that is not allowed in a file name with '_'. Folder separators
         /// are kept, so a name may still carry subfolders, e.g. "Sub\a:b.xml" gives "Sub\a_b.xml".
@@ -22,13 +26,10 @@ namespace MideLia.Utilities
                 return string.Empty;
             }
 
-            var invalid = Path.GetInvalidFileNameChars()
-                .Where(c => c != '\\' && c != '/')
-                .ToArray();
             var result = new StringBuilder(fileName.Length);
             foreach (char c in fileName)
             {
-                result.Append(invalid.Contains(c) ? '_' : c);
+                result.Append(c < 32 || InvalidFileNameChars.IndexOf(c) >= 0 ? '_' : c);
             }
 
             return result.ToString().Trim();
