@@ -12,6 +12,7 @@ using MideLia.CncWood.ExporterConfiguration;
 using MideLia.CncWood.Service.Frame.LayeredFrame.Parsed;
 using MideLia.ElementExtentions;
 using MideLia.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
+using MideLia.GeometryAnalyzer.Enums;
 using MideLia.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes;
 
 namespace MideLia.CncWood.Service.CncDataFormat.Implementations.Btlx
