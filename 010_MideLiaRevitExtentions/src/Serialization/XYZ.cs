@@ -33,10 +33,5 @@ namespace MideLia.Revit.Extentions.Serialization
         {
             return new Autodesk.Revit.DB.XYZ(X, Y, Z);
         }
-
-        public override string ToString()
-        {
-            return "(" + X + ", " + Y + ", " + Z + ")";
-        }
     }
 }
