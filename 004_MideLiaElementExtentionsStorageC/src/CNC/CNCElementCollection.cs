@@ -4,7 +4,7 @@ namespace MideLia.ElementExtentions.StorageClasses.CNC
 {
     /// <summary>
     /// Reads the CNC identification of an element: its sort mark (the name the numbering gives a
-    /// framed panel) and its CNC part number.
+    /// framed panel) and its CNC part number (its Mark).
     /// </summary>
     public static class CNCElementCollection
     {
@@ -14,13 +14,8 @@ namespace MideLia.ElementExtentions.StorageClasses.CNC
         public const string FM_SortMarkParameterName = "FM Sort Mark";
 
         /// <summary>
-        /// The name of the parameter holding the CNC part number of a member.
-        /// </summary>
-        public const string CNCPartNumberParameterName = "CNC Part Number";
-
-        /// <summary>
         /// The sort mark of the element. When it is empty and markWhenEmpty is set, the element's
-        /// Mark is used instead, and when that is empty too, its id; otherwise an empty string.
+        /// Mark is used instead, and when that is empty too, its id; otherwise the empty sort mark.
         /// </summary>
         public static string GetFM_SortMark(this Element element, bool markWhenEmpty)
         {
@@ -35,13 +30,16 @@ namespace MideLia.ElementExtentions.StorageClasses.CNC
                 return sortMark ?? string.Empty;
             }
 
-            string mark = ReadString(element.get_Parameter(BuiltInParameter.ALL_MODEL_MARK));
-            if (!string.IsNullOrWhiteSpace(mark))
-            {
-                return mark;
-            }
+            return element.GetCNCPartNumberOrId();
+        }
 
-            return element.Id.IntegerValue.ToString();
+        /// <summary>
+        /// The CNC part number of the element: its Mark (the number the CNC marking gives a
+        /// member), trimmed; empty when it has none.
+        /// </summary>
+        public static string GetCNCPartNumber(this Element element)
+        {
+            return element == null ? string.Empty : (ReadString(element.get_Parameter(BuiltInParameter.ALL_MODEL_MARK)) ?? string.Empty).Trim();
         }
 
         /// <summary>
@@ -54,7 +52,7 @@ namespace MideLia.ElementExtentions.StorageClasses.CNC
                 return string.Empty;
             }
 
-            string partNumber = ReadString(element.LookupParameter(CNCPartNumberParameterName));
+            string partNumber = element.GetCNCPartNumber();
             return string.IsNullOrWhiteSpace(partNumber) ? element.Id.IntegerValue.ToString() : partNumber;
         }
 
