@@ -6,7 +6,6 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Services.Miter;
 using MideLia.Revit.FramingExtensions4D.Classes.Profile;
 using MideLia.Revit.FramingExtensions4D.Classes.Split;
-using MideLia.Revit.FramingExtensions4D.FramingJoins;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 using MideLia.Revit.FramingExtensions4D.Frame;
 using MideLia.Utilities.SerializationUtils;

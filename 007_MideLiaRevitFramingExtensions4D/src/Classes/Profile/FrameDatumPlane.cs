@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using MideLia.GeometryAnalyzer.ValueObjects;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.Profile
+{
+    /// <summary>
+    /// The plane a frame (or a split of it) lies in, with the frame's directions on it. Profile
+    /// curves and points are pushed onto this plane before members are placed.
+    /// </summary>
+    public class FrameDatumPlane : FrameVectorBase
+    {
+        private const double Tolerance = 1e-9;
+
+        public FrameDatumPlane(FramingHost frameHost, Plane framePlane, Arc currentArc = null)
+        {
+            FrameHost = frameHost;
+            FramePlane = framePlane;
+            CurrentArc = currentArc;
+            Normal = framePlane.Normal.Normalize();
+
+            FrameVectorBase hostVectors = frameHost?.Fv;
+            LeftToRight = ProjectDirection(hostVectors?.LeftToRight) ?? framePlane.XVec.Normalize();
+            BottomToTop = ProjectDirection(hostVectors?.BottomToTop) ?? framePlane.YVec.Normalize();
+        }
+
+        public FramingHost FrameHost { get; }
+
+        public Plane FramePlane { get; }
+
+        /// <summary>
+        /// The arc of a curved host the plane is unrolled from; null for a straight host.
+        /// </summary>
+        public Arc CurrentArc { get; }
+
+        /// <summary>
+        /// The orthogonal projection of the point on the plane.
+        /// </summary>
+        public XYZ PushPointsOnPlane(XYZ point)
+        {
+            if (point == null)
+            {
+                return null;
+            }
+            double distance = (point - FramePlane.Origin).DotProduct(Normal);
+            return point - Normal * distance;
+        }
+
+        public List<XYZ> PushPointsOnPlane(List<XYZ> points)
+        {
+            return points?.Select(PushPointsOnPlane).ToList();
+        }
+
+        /// <summary>
+        /// The curve moved onto the plane: orthogonally, or (alongNormal false) along the world Z
+        /// axis so it keeps its place in plan. A plane standing upright contains Z, so there the
+        /// curve is always pushed orthogonally. Lines and arcs keep their kind.
+        /// </summary>
+        public Curve PushCurveOnPlane(Curve curve, bool alongNormal = true)
+        {
+            if (curve == null)
+            {
+                return null;
+            }
+            Func<XYZ, XYZ> push = PushPointsOnPlane;
+            if (!alongNormal && Math.Abs(Normal.Z) > Tolerance)
+            {
+                push = PushPointAlongZ;
+            }
+            XYZ p0 = push(curve.GetEndPoint(0));
+            XYZ p1 = push(curve.GetEndPoint(1));
+            if (curve is Arc)
+            {
+                XYZ mid = push(curve.Evaluate(0.5, true));
+                return Arc.Create(p0, p1, mid);
+            }
+            if (!curve.IsBound)
+            {
+                XYZ direction = (push(curve.GetEndPoint(0) + ((Line)curve).Direction) - p0).Normalize();
+                return Line.CreateUnbound(p0, direction);
+            }
+            return Line.CreateBound(p0, p1);
+        }
+
+        /// <summary>
+        /// The curve moved along pushVector (its part in the plane) by offset, and kept on the
+        /// plane.
+        /// </summary>
+        public Curve GetCurvePushedAlongsideCurve(Curve curve, XYZ pushVector, double offset)
+        {
+            if (curve == null)
+            {
+                return null;
+            }
+            XYZ direction = ProjectDirection(pushVector) ?? XYZ.Zero;
+            Curve moved = curve.CreateTransformed(Transform.CreateTranslation(direction * offset));
+            return PushCurveOnPlane(moved);
+        }
+
+        /// <summary>
+        /// The direction a member at the point faces: the plane normal, or on a curved host the
+        /// level direction from the arc center to the point.
+        /// </summary>
+        public XYZ GetRotateVector(XYZ point)
+        {
+            if (CurrentArc == null || point == null)
+            {
+                return Normal;
+            }
+            XYZ radial = point - CurrentArc.Center;
+            radial = new XYZ(radial.X, radial.Y, 0);
+            return radial.GetLength() < Tolerance ? Normal : radial.Normalize();
+        }
+
+        /// <summary>
+        /// Angle between the bottom-to-top direction and the ground: 0 for a level frame, π/2 for
+        /// an upright one.
+        /// </summary>
+        public double GetBottomToTopSlopeWithGround()
+        {
+            double horizontal = Math.Sqrt(BottomToTop.X * BottomToTop.X + BottomToTop.Y * BottomToTop.Y);
+            return Math.Atan2(Math.Abs(BottomToTop.Z), horizontal);
+        }
+
+        /// <summary>
+        /// On a curved host the highest point of the profile is found off the plane; it is taken
+        /// back onto the plane along the given direction. On a straight host the point is kept.
+        /// </summary>
+        public XYZ RecalculateMiddlePointIfArc(XYZ point, XYZ direction)
+        {
+            if (CurrentArc == null || point == null)
+            {
+                return point;
+            }
+            XYZ d = direction?.Normalize();
+            if (d == null || Math.Abs(d.DotProduct(Normal)) < Tolerance)
+            {
+                return PushPointsOnPlane(point);
+            }
+            double t = (FramePlane.Origin - point).DotProduct(Normal) / d.DotProduct(Normal);
+            return point + d * t;
+        }
+
+        private XYZ PushPointAlongZ(XYZ point)
+        {
+            double t = (FramePlane.Origin - point).DotProduct(Normal) / Normal.Z;
+            return point + XYZ.BasisZ * t;
+        }
+
+        private XYZ ProjectDirection(XYZ direction)
+        {
+            if (direction == null)
+            {
+                return null;
+            }
+            XYZ inPlane = direction - Normal * direction.DotProduct(Normal);
+            return inPlane.GetLength() < Tolerance ? null : inPlane.Normalize();
+        }
+    }
+}
