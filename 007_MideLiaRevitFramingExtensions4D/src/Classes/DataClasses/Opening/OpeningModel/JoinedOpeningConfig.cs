@@ -1,0 +1,4 @@
+namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel
+{
+public class JoinedOpeningConfig { }
+}
