@@ -1,0 +1,4 @@
+namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
+{
+public class DefaultWallFrameInfo { }
+}
