@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
-using MideLia.GeometryAnalyzer.Analyzers;
 using MideLia.GeometryAnalyzer.Analyzers.ReintersectOnLayerByPlane;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
@@ -70,7 +69,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile
                 {
                     continue;
                 }
-                XYZ normal = _profileCurvesWithJoinedSlopedFaceInfo.GetSlopedFaceNormal(curve);
+                var edge = _profileCurvesWithJoinedSlopedFaceInfo.FindEdge(curve);
+                XYZ normal = edge != null && edge.IsSloped ? edge.FaceNormal : null;
                 if (normal != null)
                 {
                     segment.SetSetting(SlopedFaceNormalSettingKey, new SerializableXYZ(normal));

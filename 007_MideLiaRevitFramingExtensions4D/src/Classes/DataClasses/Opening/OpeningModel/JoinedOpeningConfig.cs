@@ -6,6 +6,7 @@ using System.Xml.Serialization;
 using Autodesk.Revit.DB.Structure;
 using MideLia.CommonControls.Filtering.Implementations.Persistance;
 using MideLia.Repository.Configuration;
+using MideLia.Repository.Configuration.Interfaces;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.LayeredConfigs;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
@@ -23,7 +24,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningM
     /// window, door to window): the trimmers between them, the bottom trimmers and the cripples.
     /// Kept as one XML file a configuration in the folder of its framing configuration.
     /// </summary>
-    public class JoinedOpeningConfig : IXmlConfigurationBaseWithConfigurationData<JoinedOpeningConfig>
+    public class JoinedOpeningConfig : IXmlConfigurationBaseWithConfigurationData<JoinedOpeningConfig>, IXmlConfiguration
     {
         private const string JoinedOpeningsFolder = "Joined Openings";
 
