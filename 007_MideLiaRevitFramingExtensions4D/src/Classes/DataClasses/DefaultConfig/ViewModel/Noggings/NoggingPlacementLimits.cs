@@ -5,6 +5,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Vi
     /// </summary>
     public enum NoggingPlacementLimits
     {
-        All, SkipOpenings, OnlyOpenings, OnlyWindowsCat, OnlyDoorsCat, OnlyOpeningsCat
+        NoLimits, SkipOpenings, OnlyOpenings, OnlyWindowsCat, OnlyDoorsCat, OnlyOpeningsCat
     };
 }

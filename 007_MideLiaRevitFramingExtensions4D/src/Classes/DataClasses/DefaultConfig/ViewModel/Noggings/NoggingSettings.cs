@@ -179,11 +179,11 @@ public static class ObsoleteNoggingSettingsMigrator
     /// </summary>
     private static JoinItemRotatedPositionType GetRotatedPosition(NoggingInfo oldSettings)
     {
-        if (oldSettings.Array1.ArrayDirection != ArrayDirection.Unavailable)
+        if (oldSettings.Array1.ArrayDirection != ArrayFromTopBottom.None)
         {
             return GetRotatedPosition(oldSettings.Array1.AddToSide);
         }
-        if (oldSettings.Array2.ArrayDirection != ArrayDirection.Unavailable)
+        if (oldSettings.Array2.ArrayDirection != ArrayFromTopBottom.None)
         {
             return GetRotatedPosition(oldSettings.Array2.AddToSide);
         }
