@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using MideLia.CommonControls.Filtering.Implementations.Persistance;
-using MideLia.Revit.FramingExtensions4D.FramingJoins;
 using MideLia.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
@@ -26,9 +25,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         public RotatableConnectionBase TConnectionConfig { get; set; } = new RotatableConnectionBase();
 
         /// <summary>
-        /// The kind of frame end at T joins.
+        /// The kind of T join framed where another wall meets this frame.
         /// </summary>
-        public FrameEndType TJoinType { get; set; }
+        public TJoinType TJoinType { get; set; }
 
         public FrameEndType LJoinType { get; set; }
 
@@ -81,10 +80,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
             if (joinType == WallJoinType.LI)
             {
                 return LIJoinType;
-            }
-            if (joinType == WallJoinType.T)
-            {
-                return TJoinType;
             }
             JoinTypeConnectionConfig entry = VConnectionConfigs?.FirstOrDefault(x => x.JoinType == joinType)
                                              ?? FConnectionConfigs?.FirstOrDefault(x => x.JoinType == joinType);

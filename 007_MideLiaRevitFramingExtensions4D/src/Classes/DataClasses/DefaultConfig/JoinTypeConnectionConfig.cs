@@ -1,4 +1,3 @@
-using MideLia.Revit.FramingExtensions4D.FramingJoins;
 using MideLia.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
