@@ -42,6 +42,8 @@ namespace MideLia.Revit.FramingExtensions4D
         public const string IsSill = "#Is_Sill";
         public const string IsTopSupportHeader = "#Is_Top_Support_Header";
         public const string External = "#External";
+        public const string PlacementIsFromStart = "#Placement_Is_From_Start";
+        public const string PlacementIsFromEnd = "#Placement_Is_From_End";
         public const string Internal = "#Internal";
 
         // Segment setting keys.

@@ -45,5 +45,13 @@ namespace MideLia.Revit.FramingExtensions4D.FramingJoins.JoinTypes
         {
             return joinType == WallJoinType.FLI || joinType == WallJoinType.FLE;
         }
+    
+        /// <summary>
+        /// Code of the join in frame module (FM) marks: the join kind's name, e.g. "T" or "FLE".
+        /// </summary>
+        public static string GetFmModule(this WallJoinType joinType)
+        {
+            return joinType.ToString();
+        }
     }
 }

@@ -51,6 +51,11 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         public bool ReactIfFrameHostTopIsAttachedInteriorWall { get; set; }
         public bool EnableFormulasForWoodElements { get; set; }
 
+        /// <summary>
+        /// Siding is split at an opening only when at least this width remains beside it.
+        /// </summary>
+        public double SplitSidingIfRemainingWidthLessThen { get; set; }
+
         // Openings.
         public bool? AutoAllignCripplesWithStuds { get; set; } = false;
         public bool AutoAllignCriplesWithNearestLeftStud { get; set; }

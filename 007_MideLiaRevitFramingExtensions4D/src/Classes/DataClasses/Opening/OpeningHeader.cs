@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 using Autodesk.Revit.DB;
 using MideLia.Revit.FramingExtensions4D.Classes.Profile;
@@ -63,6 +64,29 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
             }
 
             return beams;
+        }
+
+        /// <summary>
+        /// True when header members are placed in the document.
+        /// </summary>
+        public bool HeaderExists(Document doc)
+        {
+            return GetAllBeams(doc).Any();
+        }
+
+        /// <summary>
+        /// Direction across a single header segment in the frame plane.
+        /// </summary>
+        public XYZ GetVectorOfSingleHeaderSegment(XYZ frameNormal)
+        {
+            try
+            {
+                return TopSegment.ProfileCurve.GetVector().CrossProduct(frameNormal);
+            }
+            catch
+            {
+                return null;
+            }
         }
 
         public void RefreshB(Document doc)
