@@ -45,7 +45,7 @@ namespace MideLia.Revit.FramingExtensions4D.FramingJoins.JoinTypes
         {
             return joinType == WallJoinType.FLI || joinType == WallJoinType.FLE;
         }
-    
+
         /// <summary>
         /// Code of the join in frame module (FM) marks: the join kind's name, e.g. "T" or "FLE".
         /// </summary>
