@@ -196,7 +196,7 @@ _frameEndOffsetParameters = new ObservableCollectionEx<RuleParameterExtended>();
 
             var doNotRotateBySlope = new RuleParameterExtended()
             {
-                IsVisible = !bottomPad && GLOBAL_STATE.FRAME_HOST_TYPE != FRAME_HOST_TYPE.Steel,
+                IsVisible = !bottomPad && !GLOBAL_STATE.IsSteelTool(),
                 Group = GroupName,
                 Name = GroupName + "ruleDoNotRotateBySlope",
                 Caption = groupIdent + Ac.Mui.Localization.GetString("globalCaptionRotateBySlope"),
