@@ -39,6 +39,14 @@ namespace MideLia.Revit.FramingExtensions4D.FramingJoins.JoinTypes
         }
 
         /// <summary>
+        /// A free end where the frame is split (plain or at a T butt).
+        /// </summary>
+        public static bool IsFSplittedJoin(this WallJoinType joinType)
+        {
+            return joinType == WallJoinType.FS || joinType == WallJoinType.FTS;
+        }
+
+        /// <summary>
         /// A free end standing at an L corner (internal or external).
         /// </summary>
         public static bool IsFreeLJoin(this WallJoinType joinType)
