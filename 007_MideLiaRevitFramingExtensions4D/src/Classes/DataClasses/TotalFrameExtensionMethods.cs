@@ -1,8 +1,9 @@
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 
-namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
+namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
 {
     /// <summary>
     /// What a frame's configuration says about the frame: its layer kind, whether its plates
