@@ -18,6 +18,11 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         public bool InverseTopBottomPlateCut { get; set; }
         public TopBottomPlateOnFacePlaneRotation RotatePlateByHostFace { get; set; } = TopBottomPlateOnFacePlaneRotation.TopAndBottomPlate;
         public RightSideRotateType BottomPlateRotateType { get; set; } = RightSideRotateType.None;
+
+        /// <summary>
+        /// How members on the right side of an element are turned.
+        /// </summary>
+        public RightSideRotateType RightSideRotateType { get; set; } = RightSideRotateType.Rotate;
         public bool WriteLeftRightToRightSideRotateType { get; set; }
         public BeamZJustification ZJustification { get; set; } = BeamZJustification.Center;
         public bool TopPlateAllowOnlyOnSloped { get; set; }

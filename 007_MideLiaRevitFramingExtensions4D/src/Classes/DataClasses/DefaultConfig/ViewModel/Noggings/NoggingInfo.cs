@@ -81,10 +81,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Vi
 
         public bool RotateBySlope { get; set; } = true;
 
-        public bool Rotate90 { get; set; }
-
-        public bool Rotate180 { get; set; }
-
         /// <summary>
         /// The nogging depth is taken from the core layer.
         /// </summary>
