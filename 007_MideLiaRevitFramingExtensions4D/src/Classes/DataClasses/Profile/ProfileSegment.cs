@@ -18,6 +18,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile
     /// slopes, miter planes, joins) that the plate updaters read when they place the beams.
     /// </summary>
     [Serializable]
+    [XmlInclude(typeof(TopProfileSegment))]
+    [XmlInclude(typeof(BottomProfileSegment))]
+    [XmlInclude(typeof(FrameOpeningSegment))]
     public class ProfileSegment : IAdditionalSettings
     {
         private const double AngleTolerance = 1e-6;
