@@ -650,17 +650,17 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
             FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.TOP_BOTTOM_PLATE, isBottom ? 0 : 1);
         }
 
-        public static void SetBuildInPlace(FamilyInstance beam, bool buildInPlace)
+        public static void SetBuildInPlace(this FamilyInstance beam, bool buildInPlace)
         {
             FramingParameterUtils.SetParameterValue(beam, BUILD_IN_PLACE, buildInPlace);
         }
 
-        public static void SetLinkToConnectedWall(FamilyInstance beam, bool link)
+        public static void SetLinkToConnectedWall(this FamilyInstance beam, bool link)
         {
             FramingParameterUtils.SetParameterValue(beam, LINK_TO_CONNECTED_WALL, link);
         }
 
-        public static void SetRowNumber(FamilyInstance beam, int rowNumber)
+        public static void SetRowNumber(this Element beam, int rowNumber)
         {
             FramingParameterUtils.SetParameterValue(beam, ROW_NUMBER, rowNumber);
         }
