@@ -56,7 +56,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// when asked), remembers the framed host and the opening it belongs to and, when asked,
         /// keeps it from joining other members at its ends.
         /// </summary>
-        public static FamilyInstance CreateBeam(TotalFrame.CreateBeamSettings settings, string frameHostUid, Document doc,
+        public static FamilyInstance CreateBeam(this TotalFrame.CreateBeamSettings settings, string frameHostUid, Document doc,
             FamilySymbol symbol, Level level, Curve insertCurve, bool disallowJoins, bool isColumn = false,
             string openingUid = null, bool regenerate = false)
         {
@@ -91,21 +91,21 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         }
 
         /// <summary>
-        /// Sets the z justification of the frame on the member (centre when asked) and turns it so
-        /// it faces the frame's draw direction.
+        /// Sets the z justification on the member (centred when asked, the frame's justification
+        /// for members of a compound structure layer) and turns its section so it faces the
+        /// frame's draw direction.
         /// </summary>
-        public static void SetCenterAndOtherCommonParameters(FamilyInstance beam, TotalFrame.CreateBeamSettings settings,
-            bool rotate180 = false, bool? setCenter = true)
+        public static void SetCenterAndOtherCommonParameters(this FamilyInstance beam, TotalFrame.CreateBeamSettings settings,
+            bool isForCompundStructur = false, bool? setCenter = true)
         {
             if (beam == null || settings == null)
             {
                 return;
             }
-            ZJustification justification = setCenter == true ? ZJustification.Center : settings.ZJusztification;
+            ZJustification justification = setCenter == true && !isForCompundStructur ? ZJustification.Center : settings.ZJusztification;
             FramingParameterUtils.SetParameterValue(beam, Z_JUSTIFICATION, justification);
-            bool rotated = settings.RotateFacingLeftToRight ^ rotate180;
-            FramingParameterUtils.SetParameterValue(beam, CROSS_SECTION_ROTATION, rotated ? Math.PI : 0.0);
-            FramingParameterUtils.SetParameterValue(beam, IS_ROTATED_180, rotated);
+            FramingParameterUtils.SetParameterValue(beam, CROSS_SECTION_ROTATION, settings.RotateFacingLeftToRight ? Math.PI : 0.0);
+            FramingParameterUtils.SetParameterValue(beam, IS_ROTATED_180, settings.RotateFacingLeftToRight);
         }
 
         /// <summary>
@@ -700,12 +700,12 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
             {
                 return;
             }
-            var segments = new ProfileSegmentGroup[]
-                {
-                    frame?.TopLeftProfileSegmentGroup, frame?.TopRightProfileSegmentGroup,
-                    frame?.BottomLeftProfileSegmentGroup, frame?.BottomRightProfileSegmentGroup
-                }
-                .Where(x => x?.Segments != null).SelectMany(x => x.Segments).Where(x => x != segment && x.ProfileCurve != null).ToList();
+            var segments = new System.Collections.Generic.List<ProfileSegment>();
+            if (frame?.TopLeftProfileSegmentGroup?.Segments != null) segments.AddRange(frame.TopLeftProfileSegmentGroup.Segments);
+            if (frame?.TopRightProfileSegmentGroup?.Segments != null) segments.AddRange(frame.TopRightProfileSegmentGroup.Segments);
+            if (frame?.BottomLeftProfileSegmentGroup?.Segments != null) segments.AddRange(frame.BottomLeftProfileSegmentGroup.Segments);
+            if (frame?.BottomRightProfileSegmentGroup?.Segments != null) segments.AddRange(frame.BottomRightProfileSegmentGroup.Segments);
+            segments = segments.Where(x => x != segment && x.ProfileCurve != null).ToList();
             XYZ vector = segment.ProfileCurve.GetVector();
             XYZ previous = segments.FirstOrDefault(x => x.RightNodeUID == segment.LeftNodeUID)?.ProfileCurve.GetVector();
             XYZ next = segments.FirstOrDefault(x => x.LeftNodeUID == segment.RightNodeUID)?.ProfileCurve.GetVector();
