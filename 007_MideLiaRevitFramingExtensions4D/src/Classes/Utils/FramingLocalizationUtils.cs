@@ -1,4 +1,4 @@
-namespace MideLia.Revit.FramingExtensions4D
+namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
 {
     /// <summary>
     /// Texts of the framing tools in the user's language. A key without a translation gives the
