@@ -39,7 +39,7 @@ namespace MideLia.Revit.FramingDimensioning.BusinessLogic.Filters
 		protected bool ContainsMapping(Element element, string name)
 		{
 			var entity = GetEntity(element);
-			if (entity == null)
+			if (entity == null || !entity.IsValid())
 				return false;
 
 			return entity.Get<IDictionary<Guid, string>>(name) != null;
