@@ -21,5 +21,12 @@ namespace MideLia.WorkshopDrawings
             Front = 32,
             Back = 64
         }
+
+        /// <summary>
+        /// The settings of the text notes a dimension rule places, edited in the Smart Dimensions window.
+        /// </summary>
+        public class TextNoteGeneralSettings
+        {
+        }
     }
 }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using MideLia.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
 using MideLia.Revit.WPFStyles.Base;
-using MideLia.WorkshopDrawings.TextNote;
+using static MideLia.WorkshopDrawings.TextNote;
 
 namespace MideLia.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ModelWrappers
 {

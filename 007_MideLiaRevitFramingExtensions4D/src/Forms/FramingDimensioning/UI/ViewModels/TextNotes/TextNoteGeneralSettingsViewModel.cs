@@ -1,5 +1,5 @@
 using MideLia.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ModelWrappers.TextNote;
-using MideLia.WorkshopDrawings.TextNote;
+using static MideLia.WorkshopDrawings.TextNote;
 
 namespace MideLia.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewModels.TextNotes;
 
