@@ -253,7 +253,7 @@ namespace MideLia.Revit.WPFStyles.ObservableCollections
         /// <summary>
         /// A yes/no row.
         /// </summary>
-        public static RuleParameterExtended CreateBooleanParameter(string name, string caption, bool value, bool isVisible,
+        public static RuleParameterExtended CreateBooleanParameter(string name, string caption, bool value, bool isVisible = true,
             string toolTipDescription = null, bool readOnly = false)
         {
             var parameter = new RuleParameterExtended
