@@ -76,10 +76,18 @@ namespace MideLia.Revit.WPFStyles.ObservableCollections
         }
 
         /// <summary>
-        /// A member of the listed enum (the list's items are of this type).
+        /// One member of the listed enum as the list shows it: the value and its caption.
         /// </summary>
-        public class EnumerationMember : ObservableCollections.EnumerationMember
+        public class EnumerationMember
         {
+            public object Value { get; set; }
+
+            public string Description { get; set; }
+
+            public override string ToString()
+            {
+                return Description ?? Value?.ToString() ?? string.Empty;
+            }
         }
     }
 }
