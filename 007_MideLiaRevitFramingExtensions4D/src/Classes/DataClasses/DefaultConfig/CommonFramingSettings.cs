@@ -1,4 +1,3 @@
-using MideLia.Autodesk.Revit.GlobalApplication;
 using MideLia.Common.Bundling;
 using MideLia.GlobalConstants;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;

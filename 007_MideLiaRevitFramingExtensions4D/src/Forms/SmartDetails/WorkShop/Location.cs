@@ -29,5 +29,9 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop
         LeftAndRight,
         [Localized("globalCaptionStartEnd", "Start & End")]
         StartAndEnd,
+        [Localized("globalCaptionStartEndLineAndRotate", "Start to end line and rotate")]
+        Start_End_Line_and_Rotate,
+        [Localized("globalCaptionEndStartLineAndRotate", "End to start line and rotate")]
+        End_Start_Line_and_Rotate,
     }
 }
