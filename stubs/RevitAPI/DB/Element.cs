@@ -243,12 +243,31 @@ namespace Autodesk.Revit.DB
             {
                 throw new Exceptions.ArgumentException("The entity is not valid.");
             }
-            _entities[entity.Schema.GUID] = entity.Copy();
+            var guid = entity.Schema.GUID;
+            var had = _entities.TryGetValue(guid, out var old);
+            _entities[guid] = entity.Copy();
+            Document.Record(() =>
+            {
+                if (had)
+                {
+                    _entities[guid] = old;
+                }
+                else
+                {
+                    _entities.Remove(guid);
+                }
+            });
         }
 
         public bool DeleteEntity(Schema schema)
         {
-            return _entities.Remove(schema.GUID);
+            if (!_entities.TryGetValue(schema.GUID, out var old))
+            {
+                return false;
+            }
+            _entities.Remove(schema.GUID);
+            Document.Record(() => _entities[schema.GUID] = old);
+            return true;
         }
 
         public IList<Guid> GetEntitySchemaGuids()

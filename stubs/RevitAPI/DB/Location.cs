@@ -32,7 +32,9 @@ namespace Autodesk.Revit.DB
             get => _curve;
             set
             {
+                var old = _curve;
                 _curve = value ?? throw new Exceptions.ArgumentNullException(nameof(value));
+                Owner?.Document.Record(() => _curve = old);
                 Owner?.OnLocationChanged();
             }
         }
@@ -67,7 +69,9 @@ namespace Autodesk.Revit.DB
             get => _point;
             set
             {
+                var old = _point;
                 _point = value ?? throw new Exceptions.ArgumentNullException(nameof(value));
+                Owner?.Document.Record(() => _point = old);
                 Owner?.OnLocationChanged();
             }
         }
@@ -84,6 +88,14 @@ namespace Autodesk.Revit.DB
         public override bool Rotate(Line axis, double angle)
         {
             var rotation = RotationAbout(axis, angle);
+            var oldPoint = _point;
+            var oldRotation = Rotation;
+            Owner?.Document.Record(() =>
+            {
+                _point = oldPoint;
+                Rotation = oldRotation;
+                Owner.OnLocationRotated(rotation.Inverse);
+            });
             _point = rotation.OfPoint(_point);
             if (axis.Direction.CrossProduct(XYZ.BasisZ).IsZeroLength())
             {

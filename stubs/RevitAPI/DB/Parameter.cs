@@ -153,7 +153,9 @@ namespace Autodesk.Revit.DB
             {
                 return false;
             }
+            var old = _value;
             _value = null;
+            Element?.Document?.Record(() => _value = old);
             return true;
         }
 
@@ -167,7 +169,9 @@ namespace Autodesk.Revit.DB
             {
                 return false;
             }
+            var old = _value;
             _value = value;
+            Element?.Document?.Record(() => _value = old);
             Element?.OnParameterChanged(this);
             return true;
         }

@@ -1,5 +1,6 @@
 // Stands in for the host's API (Autodesk.Revit.DB.Transaction, TransactionStatus): one open transaction at a time per
-// document; RollBack undoes the elements added and deleted since Start.
+// document; RollBack undoes what changed since Start: elements added and deleted, parameter values, locations,
+// extensible-storage entities and join/cut relations.
 using System;
 
 namespace Autodesk.Revit.DB
