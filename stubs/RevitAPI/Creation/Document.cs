@@ -25,12 +25,16 @@ namespace Autodesk.Revit.Creation
             {
                 var facing = wall.Orientation;
                 instance.SetOrientation(facing, facing.CrossProduct(XYZ.BasisZ));
-                var baseElevation = (_document.GetElement(instance.LevelId) as Level)?.Elevation ?? 0;
-                var height = symbol.get_Parameter(BuiltInParameter.FAMILY_HEIGHT_PARAM).AsDouble();
-                instance.AddParameter(BuiltInParameter.INSTANCE_SILL_HEIGHT_PARAM, "Sill Height", ParameterType.Length, location.Z - baseElevation);
+                // The sill height is the insert's height above its level: setting it moves the insert up or down.
+                double BaseElevation() => (_document.GetElement(instance.LevelId) as Level)?.Elevation ?? 0;
+                var point = (LocationPoint)instance.Location;
+                instance.AddParameter(BuiltInParameter.INSTANCE_SILL_HEIGHT_PARAM, "Sill Height", ParameterType.Length, null,
+                    BuiltInParameterGroup.PG_CONSTRAINTS, false,
+                    () => point.Point.Z - BaseElevation(),
+                    value => point.Point = new XYZ(point.Point.X, point.Point.Y, BaseElevation() + (double)value));
                 instance.AddParameter(BuiltInParameter.INSTANCE_HEAD_HEIGHT_PARAM, "Head Height", ParameterType.Length, null,
                     BuiltInParameterGroup.PG_CONSTRAINTS, true,
-                    () => instance.get_Parameter(BuiltInParameter.INSTANCE_SILL_HEIGHT_PARAM).AsDouble() + height);
+                    () => point.Point.Z - BaseElevation() + instance.Symbol.get_Parameter(BuiltInParameter.FAMILY_HEIGHT_PARAM).AsDouble());
             }
             return Add(instance);
         }

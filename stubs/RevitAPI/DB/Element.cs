@@ -117,10 +117,11 @@ namespace Autodesk.Revit.DB
         }
 
         internal Parameter AddParameter(BuiltInParameter id, string name, ParameterType type, object value,
-            BuiltInParameterGroup group = BuiltInParameterGroup.PG_CONSTRAINTS, bool readOnly = false, Func<object> computed = null)
+            BuiltInParameterGroup group = BuiltInParameterGroup.PG_CONSTRAINTS, bool readOnly = false, Func<object> computed = null,
+            Action<object> assign = null)
         {
             var definition = new InternalDefinition(name, type, id) { ParameterGroup = group };
-            var parameter = new Parameter(this, definition, value, readOnly, computed);
+            var parameter = new Parameter(this, definition, value, readOnly, computed, assign);
             _parameters.RemoveAll(p => p.Definition is InternalDefinition d && d.BuiltInParameter == id && id != BuiltInParameter.INVALID);
             _parameters.Add(parameter);
             return parameter;

@@ -8,14 +8,18 @@ namespace Autodesk.Revit.DB
     {
         private object _value;
         private readonly Func<object> _computed;
+        private readonly Action<object> _assign;
 
-        internal Parameter(Element element, Definition definition, object value, bool isReadOnly, Func<object> computed = null)
+        /// <summary>A stored value, or one computed from the element (read-only unless it can be assigned back).</summary>
+        internal Parameter(Element element, Definition definition, object value, bool isReadOnly, Func<object> computed = null,
+            Action<object> assign = null)
         {
             Element = element;
             Definition = definition;
             _value = value;
-            IsReadOnly = isReadOnly || computed != null;
+            IsReadOnly = isReadOnly || (computed != null && assign == null);
             _computed = computed;
+            _assign = assign;
         }
 
         public Definition Definition { get; }
@@ -168,6 +172,11 @@ namespace Autodesk.Revit.DB
             if (StorageType != type)
             {
                 return false;
+            }
+            if (_assign != null)
+            {
+                _assign(value);
+                return true;
             }
             var old = _value;
             _value = value;
