@@ -137,6 +137,23 @@ namespace Autodesk.Revit.Creation
             return roof;
         }
 
+        /// <summary>A model line on the sketch plane; the curve must lie in the plane.</summary>
+        public ModelCurve NewModelCurve(Curve geometryCurve, SketchPlane sketchPlane)
+        {
+            var plane = sketchPlane.GetPlane();
+            foreach (var point in geometryCurve.Tessellate())
+            {
+                plane.Project(point, out _, out var distance);
+                if (System.Math.Abs(distance) > 1e-6)
+                {
+                    throw new Exceptions.ArgumentException("The curve does not lie in the sketch plane.");
+                }
+            }
+            var modelCurve = new ModelCurve(_document, geometryCurve) { SketchPlane = sketchPlane };
+            _document.AddElement(modelCurve);
+            return modelCurve;
+        }
+
         /// <summary>A rectangular opening cut in a wall between two corner points.</summary>
         public Opening NewOpening(Wall wall, XYZ pntStart, XYZ pntEnd)
         {

@@ -19,6 +19,8 @@ namespace Autodesk.Revit.DB
 
         public bool Structural { get; }
 
+        public SlabShapeEditor SlabShapeEditor { get; } = new SlabShapeEditor();
+
         public FloorType FloorType
         {
             get => (FloorType)Document.GetElement(TypeId);

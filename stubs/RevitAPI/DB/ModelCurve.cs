@@ -25,6 +25,8 @@ namespace Autodesk.Revit.DB
             : base(document, curve)
         {
         }
+
+        public SketchPlane SketchPlane { get; internal set; }
     }
 
     public class ModelCurveArray : IEnumerable<ModelCurve>

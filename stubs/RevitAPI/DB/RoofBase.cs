@@ -14,6 +14,8 @@ namespace Autodesk.Revit.DB
             LevelId = level?.Id ?? ElementId.InvalidElementId;
         }
 
+        public SlabShapeEditor SlabShapeEditor { get; } = new SlabShapeEditor();
+
         public RoofType RoofType
         {
             get => (RoofType)Document.GetElement(TypeId);
