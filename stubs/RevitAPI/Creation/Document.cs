@@ -25,12 +25,16 @@ namespace Autodesk.Revit.Creation
             {
                 var facing = wall.Orientation;
                 instance.SetOrientation(facing, facing.CrossProduct(XYZ.BasisZ));
-                var baseElevation = (_document.GetElement(instance.LevelId) as Level)?.Elevation ?? 0;
-                var height = symbol.get_Parameter(BuiltInParameter.FAMILY_HEIGHT_PARAM).AsDouble();
-                instance.AddParameter(BuiltInParameter.INSTANCE_SILL_HEIGHT_PARAM, "Sill Height", ParameterType.Length, location.Z - baseElevation);
+                // The sill height is the insert's height above its level: setting it moves the insert up or down.
+                double BaseElevation() => (_document.GetElement(instance.LevelId) as Level)?.Elevation ?? 0;
+                var point = (LocationPoint)instance.Location;
+                instance.AddParameter(BuiltInParameter.INSTANCE_SILL_HEIGHT_PARAM, "Sill Height", ParameterType.Length, null,
+                    BuiltInParameterGroup.PG_CONSTRAINTS, false,
+                    () => point.Point.Z - BaseElevation(),
+                    value => point.Point = new XYZ(point.Point.X, point.Point.Y, BaseElevation() + (double)value));
                 instance.AddParameter(BuiltInParameter.INSTANCE_HEAD_HEIGHT_PARAM, "Head Height", ParameterType.Length, null,
                     BuiltInParameterGroup.PG_CONSTRAINTS, true,
-                    () => instance.get_Parameter(BuiltInParameter.INSTANCE_SILL_HEIGHT_PARAM).AsDouble() + height);
+                    () => point.Point.Z - BaseElevation() + instance.Symbol.get_Parameter(BuiltInParameter.FAMILY_HEIGHT_PARAM).AsDouble());
             }
             return Add(instance);
         }
@@ -131,6 +135,23 @@ namespace Autodesk.Revit.Creation
             }
             _document.AddElement(roof);
             return roof;
+        }
+
+        /// <summary>A model line on the sketch plane; the curve must lie in the plane.</summary>
+        public ModelCurve NewModelCurve(Curve geometryCurve, SketchPlane sketchPlane)
+        {
+            var plane = sketchPlane.GetPlane();
+            foreach (var point in geometryCurve.Tessellate())
+            {
+                plane.Project(point, out _, out var distance);
+                if (System.Math.Abs(distance) > 1e-6)
+                {
+                    throw new Exceptions.ArgumentException("The curve does not lie in the sketch plane.");
+                }
+            }
+            var modelCurve = new ModelCurve(_document, geometryCurve) { SketchPlane = sketchPlane };
+            _document.AddElement(modelCurve);
+            return modelCurve;
         }
 
         /// <summary>A rectangular opening cut in a wall between two corner points.</summary>
