@@ -4,7 +4,7 @@ using Autodesk.Revit.DB;
 
 namespace MideLia.Geometry.Extensions
 {
-    /// <summary>Chaining and reversing lists of curves.</summary>
+    /// <summary>Chaining and reversing lists of curves, and moving a line.</summary>
     public static class CurveExtensions
     {
         /// <summary>Distance under which two end points count as joined.</summary>
@@ -54,6 +54,17 @@ namespace MideLia.Geometry.Extensions
         private static bool Touches(Curve curve, XYZ point)
         {
             return curve.GetEndPoint(0).DistanceTo(point) <= JoinTolerance || curve.GetEndPoint(1).DistanceTo(point) <= JoinTolerance;
+        }
+
+        /// <summary>
+        /// The line moved sideways, without turning, so that it runs through point; its ends keep
+        /// their places along its direction. Dimension lines are placed this way.
+        /// </summary>
+        public static Line MoveTo(this Line line, XYZ point)
+        {
+            XYZ offset = point - line.GetEndPoint(0);
+            XYZ sideways = offset - line.Direction * offset.DotProduct(line.Direction);
+            return (Line)line.CreateTransformed(Transform.CreateTranslation(sideways));
         }
     }
 }

@@ -15,7 +15,7 @@ namespace Autodesk.Revit.DB
         private int _nextId = 1000;
         private Units _units;
 
-        /// <summary>A new empty project: its categories, a basic wall type, a floor type, a roof type, a dimension type and a 3D view.</summary>
+        /// <summary>A new empty project: its categories, a basic wall type, a floor type, a roof type, a dimension type, a text note type and a 3D view.</summary>
         public Document(Application application, string title = "Project1")
         {
             Application = application ?? throw new Exceptions.ArgumentNullException(nameof(application));
@@ -39,6 +39,7 @@ namespace Autodesk.Revit.DB
                 MaterialFunctionAssignment.Structure, 300 / 304.8, ElementId.InvalidElementId));
             AddElement(roofType);
             AddElement(new DimensionType(this, "Linear - 2.5mm Arial"));
+            AddElement(new TextNoteType(this, "2.5mm Arial"));
             ActiveView = new View3D(this, "{3D}");
             AddElement(ActiveView);
             application.AddDocument(this);
