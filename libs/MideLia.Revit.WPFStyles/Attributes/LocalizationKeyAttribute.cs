@@ -8,7 +8,7 @@ namespace MideLia.Revit.WPFStyles.Attributes
     /// text shown when the key has no translation.
     /// </summary>
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Class, AllowMultiple = false)]
-    public sealed class LocalizationKeyAttribute : Attribute
+    public class LocalizationKeyAttribute : Attribute
     {
         public LocalizationKeyAttribute(string key, string defaultText)
         {

@@ -1,37 +1,16 @@
-using System;
-using Ac.Mui;
+using MideLia.Revit.WPFStyles.Attributes;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
 {
     /// <summary>
-    /// Names the resource key of the caption of an enum member, with the English text shown
-    /// when the key has no translation.
+    /// The caption key of an enum member under the name these callers use; read like any
+    /// LocalizationKeyAttribute.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = false)]
-    public sealed class LocalizedAttribute : Attribute
+    public sealed class LocalizedAttribute : LocalizationKeyAttribute
     {
         public LocalizedAttribute(string key, string defaultText)
+            : base(key, defaultText)
         {
-            Key = key;
-            DefaultText = defaultText;
-        }
-
-        /// <summary>
-        /// The resource key.
-        /// </summary>
-        public string Key { get; }
-
-        /// <summary>
-        /// The text when the key has no translation.
-        /// </summary>
-        public string DefaultText { get; }
-
-        /// <summary>
-        /// The caption in the user's language.
-        /// </summary>
-        public string Text
-        {
-            get { return Localization.GetString(Key, DefaultText); }
         }
     }
 }
