@@ -9,6 +9,7 @@ using MideLia.Revit.FramingExtensions4D.Forms;
 using MideLia.Revit.MenuBuilder;
 using Autodesk.Revit.DB;
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 
 using MideLia.CncWood.Commands;
 
