@@ -17,6 +17,9 @@ namespace MideLia.Revit.FramingExtensions4D.Ribbon
             RibbonPanel settings = application.CreateRibbonPanel(tabName, "Settings");
             AddButton<HelpCommand>(settings, "Help");
             AddButton<ElementInfoCommand>(settings, "Element Info");
+
+            RibbonPanel dimensions = application.CreateRibbonPanel(tabName, "Dimensions");
+            AddButton<SmartDimensionsCommand>(dimensions, "Smart Dimensions");
         }
 
         private static PushButton AddButton<TCommand>(RibbonPanel panel, string text) where TCommand : IExternalCommand

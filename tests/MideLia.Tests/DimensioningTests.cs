@@ -1,0 +1,232 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Autodesk.Revit.UI.Selection;
+using MideLia.Common.ValueProviders.Implementations;
+using MideLia.ElementExtentions;
+using MideLia.Revit.FramingDimensioning.BusinessLogic.DataRepositories;
+using MideLia.Revit.FramingDimensioning.BusinessLogic.Factories;
+using MideLia.Revit.FramingDimensioning.BusinessLogic.Filters;
+using MideLia.Revit.FramingDimensioning.BusinessLogic.Manager;
+using MideLia.Revit.FramingDimensioning.BusinessLogic.Measure;
+using MideLia.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasurers;
+using MideLia.Revit.FramingDimensioning.BusinessLogic.Model.DTOs;
+using MideLia.Revit.FramingDimensioning.BusinessLogic.Model.Enumerations;
+using MideLia.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
+using MideLia.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Enumerations;
+using MideLia.Revit.FramingDimensioning.Common.Messaging;
+using MideLia.Revit.FramingDimensioning.Common.Providers;
+using MideLia.Revit.FramingDimensioning.DataAccess.ConfigurationRepositories;
+using MideLia.Revit.FramingDimensioning.DataAccess.Repositories;
+using MideLia.Revit.FramingExtensions4D.Classes.Commands;
+using Xunit;
+
+namespace MideLia.Tests
+{
+    /// <summary>Job 14: Smart Dimensions, on the stand-in document's view.</summary>
+    public class DimensioningTests
+    {
+        private static readonly SchemaProvider DimensionSchema = new SchemaProvider(SmartDimensionsCommand.DimensionGroupsSchemaId, "SmartDimensionsGroups");
+        private static readonly SchemaProvider NoteSchema = new SchemaProvider(SmartDimensionsCommand.TextNoteGroupsSchemaId, "SmartDimensionsTextNotes");
+
+        private static List<Dimension> Dimensions(Document doc)
+        {
+            return new FilteredElementCollector(doc).OfClass(typeof(Dimension)).Cast<Dimension>().ToList();
+        }
+
+        private static List<string> Values(IEnumerable<Dimension> dimensions)
+        {
+            return dimensions.Select(d => d.ValueString ?? string.Join("+", d.Segments.Cast<DimensionSegment>().Select(s => s.ValueString)))
+                .OrderBy(v => v).ToList();
+        }
+
+        private static Measurement Line(XYZ direction, int side, params Element[] elements)
+        {
+            var measurement = new Measurement(direction, side);
+            foreach (Element element in elements)
+            {
+                measurement.AddRange(ElementReferences.Extremes(element, direction, element.Document.ActiveView));
+            }
+            return measurement;
+        }
+
+        [Fact]
+        public void UpdateAllRebuildsTheGroupsStoredInTheViewAndDeleteRemovesThem()
+        {
+            var model = new Model();
+            Document doc = model.Doc;
+            UIDocument uiDoc = model.UiApp.ActiveUIDocument;
+            Element w1 = model.Named["W1"], w2 = model.Named["W2"];
+            var view = new ActiveViewProvider(uiDoc);
+            var groups = new DimensionGroupRepository(view, DimensionSchema);
+            var notes = new DimensionGroupRepository(view, NoteSchema);
+            string folder = Path.Combine(Path.GetTempPath(), "dims-" + Guid.NewGuid());
+            var configurations = new ConfigurationFileRepository<MeasureConfiguration>(new QuickProvider<string>(folder));
+            MeasureConfiguration walls = new DefaultMeasureConfigurationFactory(doc).Create("Walls");
+            configurations.Save(walls);
+            try
+            {
+                using (var t = new Transaction(doc, "dimensions"))
+                {
+                    t.Start();
+                    // Groups as an earlier run left them: one of both walls, one whose configuration is gone.
+                    var references = new ReferenceArray();
+                    references.Append(new Reference(w1));
+                    references.Append(new Reference(w2));
+                    Dimension old = doc.Create.NewDimension(doc.ActiveView, Autodesk.Revit.DB.Line.CreateBound(XYZ.Zero, XYZ.BasisX), references);
+                    var stored = new DimensionGroup { ConfigID = walls.ID, ConfigName = "Walls", IsSelectionByElements = true };
+                    stored.Elements.AddRange(new[] { w1.Id.IntegerValue, w2.Id.IntegerValue });
+                    stored.Annotations.Add(old.Id.IntegerValue);
+                    groups.Save(stored);
+                    var orphan = new DimensionGroup { ConfigID = Guid.NewGuid(), ConfigName = "Gone" };
+                    groups.Save(orphan);
+
+                    var manager = new DimensionManager(new SelectedDimensionGroupsRepository(new Element[0], DimensionSchema), groups, notes, new TaskDialogMessenger());
+                    manager.UpdateAll(configurations, new ElementMeasurerGeneric(uiDoc), new ElementMeasureBuilderFactory());
+                    t.Commit();
+
+                    Assert.Null(doc.GetElement(old.Id));
+                    Assert.NotNull(groups.Get(orphan.ID.ToString()).Value);
+                    DimensionGroup rebuilt = groups.Get().Single(g => g.ID != orphan.ID);
+                    Assert.NotEqual(stored.ID, rebuilt.ID);
+                    Assert.Equal(stored.Elements, rebuilt.Elements);
+                    Assert.Equal(Dimensions(doc).Select(d => d.Id.IntegerValue).OrderBy(x => x), rebuilt.Annotations.OrderBy(x => x));
+                    // Both walls lie diagonal to the 3D view: one line each way over their outer faces.
+                    Assert.Equal(new[] { "5915+85+85", "85+85+3915" }, Values(Dimensions(doc)));
+                }
+
+                using (var t = new Transaction(doc, "delete"))
+                {
+                    t.Start();
+                    var picked = Dimensions(doc).Take(1).ToList<Element>();
+                    new DimensionManager(new SelectedDimensionGroupsRepository(picked, DimensionSchema), groups, notes, new TaskDialogMessenger()).Delete();
+                    t.Commit();
+                }
+
+                Assert.Empty(Dimensions(doc));
+                Assert.Equal(new[] { "Gone" }, groups.Get().Select(g => g.ConfigName));
+                Assert.Empty(notes.Get());
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void DimensionFilterLetsOnlyAnnotationsMarkedWithItsSchemaBePicked()
+        {
+            var model = new Model();
+            Document doc = model.Doc;
+            UIDocument uiDoc = model.UiApp.ActiveUIDocument;
+            var view = new ActiveViewProvider(uiDoc);
+            Dimension dimension;
+            TextNote note;
+            using (var t = new Transaction(doc, "marks"))
+            {
+                t.Start();
+                var references = new ReferenceArray();
+                references.Append(new Reference(model.Named["W1"]));
+                references.Append(new Reference(model.Named["W2"]));
+                dimension = doc.Create.NewDimension(doc.ActiveView, Autodesk.Revit.DB.Line.CreateBound(XYZ.Zero, XYZ.BasisX), references);
+                note = TextNote.Create(doc, doc.ActiveView.Id, XYZ.Zero, "Walls",
+                    new FilteredElementCollector(doc).OfClass(typeof(TextNoteType)).FirstElementId());
+                new DimensionGroupRepository(view, DimensionSchema).Save(new DimensionGroup { ConfigName = "Walls", Annotations = { dimension.Id.IntegerValue } });
+                new DimensionGroupRepository(view, NoteSchema).Save(new DimensionGroup { ConfigName = "Walls", Annotations = { note.Id.IntegerValue } });
+                t.Commit();
+            }
+            var all = new[] { dimension, note, model.Named["W1"] }.Select(e => new Reference(e)).ToList();
+
+            uiDoc.Selection.QueuedMultiPicks.Enqueue(all);
+            uiDoc.Selection.QueuedMultiPicks.Enqueue(all);
+            IList<Reference> dimensions = uiDoc.Selection.PickObjects(ObjectType.Element, new DimensionFilter(DimensionSchema));
+            IList<Reference> notes = uiDoc.Selection.PickObjects(ObjectType.Element, new DimensionFilter(NoteSchema));
+
+            Assert.Equal(new[] { dimension.Id }, dimensions.Select(r => r.ElementId));
+            Assert.Equal(new[] { note.Id }, notes.Select(r => r.ElementId));
+        }
+
+        [Fact]
+        public void TabsFlaggedForJoiningMergeIntoThePriorityTabPerDirectionWithinTheirRule()
+        {
+            var model = new Model();
+            Element w1 = model.Named["W1"], w2 = model.Named["W2"];
+            var views = new[] { ElementViewType.Horizontal, ElementViewType.Vertical, ElementViewType.Section };
+            var rule = new MeasureRule(views);
+            rule.MeasureDetails.ForEach(tab => tab.JoinDimensionsBetweenMeasureDetailsTabs = tab.ViewType != ElementViewType.Section);
+            var other = new MeasureRule(views);
+            other.MeasureDetails.ForEach(tab => tab.JoinDimensionsBetweenMeasureDetailsTabs = true);
+
+            // W1 in the rule's horizontal tab, W2 in its vertical tab, each a line along X (and W2 one along Y);
+            // the other rule's vertical tab measures W1 along X too.
+            var horizontal = new MeasurementInfo(rule, rule.MeasureDetails[0]) { Measurables = { w1 }, Measurements = { Line(XYZ.BasisX, -1, w1) } };
+            var vertical = new MeasurementInfo(rule, rule.MeasureDetails[1]) { Measurables = { w2 }, Measurements = { Line(XYZ.BasisX, -1, w2), Line(XYZ.BasisY, 1, w2) } };
+            var otherRule = new MeasurementInfo(other, other.MeasureDetails[1]) { Measurables = { w1 }, Measurements = { Line(XYZ.BasisX, -1, w1) } };
+            var system = new SystemMeasurementInfo { MeasureInfos = { horizontal, vertical, otherRule } };
+
+            new RuleInterTabJoinDimensionLines(rule).JoinBetweenRuleTabs(new List<MeasurementInfo> { horizontal, vertical });
+            new RuleInterTabJoinDimensionLines(other).JoinBetweenRuleTabs(new List<MeasurementInfo> { otherRule });
+            new JoinSameRuleDifferentTabs(new ElementMeasurerGeneric(model.UiApp.ActiveUIDocument)).Join(system);
+
+            Assert.Equal(new[] { horizontal, otherRule }, system.MeasureInfos);
+            Assert.True(horizontal.JoinMeasuresBetweenSameRuleDifferentTabs);
+            Assert.Equal(new[] { w1, w2 }, horizontal.Measurables);
+            Measurement alongX = horizontal.Measurements.Single(m => m.OrderDirection.IsAlmostEqualTo(XYZ.BasisX));
+            Measurement alongY = horizontal.Measurements.Single(m => m.OrderDirection.IsAlmostEqualTo(XYZ.BasisY));
+            Assert.Equal(new[] { 0.0, 5915, 6000, 6085 }, alongX.Points.Select(p => Math.Round(p.Point.X * 304.8)));
+            Assert.Equal(2, alongY.Points.Count);
+            Assert.Single(otherRule.Measurements);
+            Assert.Equal(new[] { w1 }, otherRule.Measurables);
+        }
+
+        [Fact]
+        public void StandardJoinMergesTheLinesOfADirectionOrKeepsOnePerSideWhenPlacedByElement()
+        {
+            var model = new Model();
+            Element w1 = model.Named["W1"], w2 = model.Named["W2"];
+            var joiner = new RuleInterTabJoinDimensionLines(new MeasureRule());
+            var plane = Plane.CreateByNormalAndOrigin(XYZ.BasisZ, XYZ.Zero);
+            // Two lines below, one above repeating the first, and one up the view that measures nothing.
+            var single = new Measurement(XYZ.BasisZ, 1);
+            single.Add(new MeasuredReference(new Reference(model.Named["Window"]), XYZ.Zero));
+            var lines = new[] { Line(XYZ.BasisX, -1, w1), Line(XYZ.BasisX, -1, w2), Line(XYZ.BasisX, 1, w1), single };
+
+            List<Measurement> all = joiner.StandardJoinByDetails(new MeasurementDetails { HorizontalDimensionSide = VerticalDirection.Bottom }, plane, false)
+                .Join(lines).ToList();
+            List<Measurement> bySide = joiner.StandardJoinByDetails(new MeasurementDetails { HorizontalDimensionSide = VerticalDirection.ByElement }, plane, false)
+                .Join(lines).ToList();
+
+            Assert.Equal(new[] { 4 }, all.Select(m => m.Points.Count));
+            Assert.Equal(new[] { -1, 1 }, bySide.Select(m => m.Side));
+            Assert.Equal(new[] { 4, 2 }, bySide.Select(m => m.Points.Count));
+        }
+
+        [Fact]
+        public void SingleElementMeasurerDimensionsTheElementInTheRuleStyle()
+        {
+            var model = new Model();
+            Document doc = model.Doc;
+            var style = new DimensionTypesRepository(doc).Get().First();
+            DimensionType ruleStyle;
+            IList<Dimension> dimensions;
+            using (var t = new Transaction(doc, "measure"))
+            {
+                t.Start();
+                ruleStyle = (DimensionType)style.Duplicate("Rule style");
+                MeasureRule walls = new DefaultMeasureConfigurationFactory(doc).Create("Walls").Rules
+                    .Single(r => r.Category == (int)BuiltInCategory.OST_Walls);
+                var measurer = new SingleElementMeasurerGeneric(new DocumentContainer(model.UiApp.ActiveUIDocument),
+                    new ElementMeasureRule(walls, ruleStyle), new DimensionTypesRepository(doc));
+                dimensions = measurer.Measure(model.Named["W1"]).ToList();
+                Assert.Null(measurer.Measure(null));
+                t.Commit();
+            }
+
+            Assert.Equal(new[] { "170", "6000" }, Values(dimensions));
+            Assert.All(dimensions, d => Assert.Equal(ruleStyle.Id, d.DimensionType.Id));
+        }
+    }
+}
