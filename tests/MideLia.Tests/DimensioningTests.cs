@@ -43,7 +43,7 @@ namespace MideLia.Tests
                 .OrderBy(v => v).ToList();
         }
 
-        private static Measurement Line(XYZ direction, int side, params Element[] elements)
+        private static Measurement MeasurementOver(XYZ direction, int side, params Element[] elements)
         {
             var measurement = new Measurement(direction, side);
             foreach (Element element in elements)
@@ -76,7 +76,7 @@ namespace MideLia.Tests
                     var references = new ReferenceArray();
                     references.Append(new Reference(w1));
                     references.Append(new Reference(w2));
-                    Dimension old = doc.Create.NewDimension(doc.ActiveView, Autodesk.Revit.DB.Line.CreateBound(XYZ.Zero, XYZ.BasisX), references);
+                    Dimension old = doc.Create.NewDimension(doc.ActiveView, Line.CreateBound(XYZ.Zero, XYZ.BasisX), references);
                     var stored = new DimensionGroup { ConfigID = walls.ID, ConfigName = "Walls", IsSelectionByElements = true };
                     stored.Elements.AddRange(new[] { w1.Id.IntegerValue, w2.Id.IntegerValue });
                     stored.Annotations.Add(old.Id.IntegerValue);
@@ -96,6 +96,10 @@ namespace MideLia.Tests
                     Assert.Equal(Dimensions(doc).Select(d => d.Id.IntegerValue).OrderBy(x => x), rebuilt.Annotations.OrderBy(x => x));
                     // Both walls lie diagonal to the 3D view: one line each way over their outer faces.
                     Assert.Equal(new[] { "5915+85+85", "85+85+3915" }, Values(Dimensions(doc)));
+                    // Placed outside the walls on the rule's default sides: below them and left of them.
+                    Line alongX = Dimensions(doc).Select(d => (Line)d.Curve).Single(l => Math.Abs(l.Direction.X) > 0.99);
+                    Line alongY = Dimensions(doc).Select(d => (Line)d.Curve).Single(l => Math.Abs(l.Direction.Y) > 0.99);
+                    Assert.True(alongX.Origin.Y < -85 / 304.8 && alongY.Origin.X < 0);
                 }
 
                 using (var t = new Transaction(doc, "delete"))
@@ -131,7 +135,7 @@ namespace MideLia.Tests
                 var references = new ReferenceArray();
                 references.Append(new Reference(model.Named["W1"]));
                 references.Append(new Reference(model.Named["W2"]));
-                dimension = doc.Create.NewDimension(doc.ActiveView, Autodesk.Revit.DB.Line.CreateBound(XYZ.Zero, XYZ.BasisX), references);
+                dimension = doc.Create.NewDimension(doc.ActiveView, Line.CreateBound(XYZ.Zero, XYZ.BasisX), references);
                 note = TextNote.Create(doc, doc.ActiveView.Id, XYZ.Zero, "Walls",
                     new FilteredElementCollector(doc).OfClass(typeof(TextNoteType)).FirstElementId());
                 new DimensionGroupRepository(view, DimensionSchema).Save(new DimensionGroup { ConfigName = "Walls", Annotations = { dimension.Id.IntegerValue } });
@@ -162,9 +166,9 @@ namespace MideLia.Tests
 
             // W1 in the rule's horizontal tab, W2 in its vertical tab, each a line along X (and W2 one along Y);
             // the other rule's vertical tab measures W1 along X too.
-            var horizontal = new MeasurementInfo(rule, rule.MeasureDetails[0]) { Measurables = { w1 }, Measurements = { Line(XYZ.BasisX, -1, w1) } };
-            var vertical = new MeasurementInfo(rule, rule.MeasureDetails[1]) { Measurables = { w2 }, Measurements = { Line(XYZ.BasisX, -1, w2), Line(XYZ.BasisY, 1, w2) } };
-            var otherRule = new MeasurementInfo(other, other.MeasureDetails[1]) { Measurables = { w1 }, Measurements = { Line(XYZ.BasisX, -1, w1) } };
+            var horizontal = new MeasurementInfo(rule, rule.MeasureDetails[0]) { Measurables = { w1 }, Measurements = { MeasurementOver(XYZ.BasisX, -1, w1) } };
+            var vertical = new MeasurementInfo(rule, rule.MeasureDetails[1]) { Measurables = { w2 }, Measurements = { MeasurementOver(XYZ.BasisX, -1, w2), MeasurementOver(XYZ.BasisY, 1, w2) } };
+            var otherRule = new MeasurementInfo(other, other.MeasureDetails[1]) { Measurables = { w1 }, Measurements = { MeasurementOver(XYZ.BasisX, -1, w1) } };
             var system = new SystemMeasurementInfo { MeasureInfos = { horizontal, vertical, otherRule } };
 
             new RuleInterTabJoinDimensionLines(rule).JoinBetweenRuleTabs(new List<MeasurementInfo> { horizontal, vertical });
@@ -192,7 +196,7 @@ namespace MideLia.Tests
             // Two lines below, one above repeating the first, and one up the view that measures nothing.
             var single = new Measurement(XYZ.BasisZ, 1);
             single.Add(new MeasuredReference(new Reference(model.Named["Window"]), XYZ.Zero));
-            var lines = new[] { Line(XYZ.BasisX, -1, w1), Line(XYZ.BasisX, -1, w2), Line(XYZ.BasisX, 1, w1), single };
+            var lines = new[] { MeasurementOver(XYZ.BasisX, -1, w1), MeasurementOver(XYZ.BasisX, -1, w2), MeasurementOver(XYZ.BasisX, 1, w1), single };
 
             List<Measurement> all = joiner.StandardJoinByDetails(new MeasurementDetails { HorizontalDimensionSide = VerticalDirection.Bottom }, plane, false)
                 .Join(lines).ToList();
