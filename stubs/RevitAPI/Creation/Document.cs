@@ -68,6 +68,13 @@ namespace Autodesk.Revit.Creation
         {
             var instance = new FamilyInstance(Check(symbol), null, level, structuralType);
             instance.SetLocation(new LocationCurve(curve));
+            if (structuralType != StructuralType.NonStructural)
+            {
+                instance.AddParameter(BuiltInParameter.Z_JUSTIFICATION, "z Justification", ParameterType.Integer,
+                    (int)(structuralType == StructuralType.Column ? ZJustification.Center : ZJustification.Top), BuiltInParameterGroup.PG_GEOMETRY);
+                instance.AddParameter(BuiltInParameter.STRUCTURAL_BEND_DIR_ANGLE, "Cross-Section Rotation", ParameterType.Angle, 0.0,
+                    BuiltInParameterGroup.PG_GEOMETRY);
+            }
             if (structuralType == StructuralType.Beam || structuralType == StructuralType.Brace)
             {
                 instance.AddParameter(BuiltInParameter.START_EXTENSION, "Start Extension", ParameterType.Length, 0.0, BuiltInParameterGroup.PG_CONSTRUCTION);

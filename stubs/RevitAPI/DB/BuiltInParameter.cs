@@ -25,5 +25,7 @@ namespace Autodesk.Revit.DB
         WALL_TOP_IS_ATTACHED = -1001109,
         START_EXTENSION = -1013427,
         END_EXTENSION = -1013428,
+        Z_JUSTIFICATION = -1013429,
+        STRUCTURAL_BEND_DIR_ANGLE = -1013430,
     }
 }

@@ -194,9 +194,9 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>
-        /// A curve-driven instance (beam, brace) is a box along its straight location curve, lengthened by its start and
-        /// end extensions: the symbol's Width across, its Height up, centred on the curve. Other instances have no
-        /// geometry in the stand-in.
+        /// A curve-driven instance (beam, brace, column along a curve) is a box along its straight location curve,
+        /// lengthened by its start and end extensions: the symbol's Width across and Height up, turned by its
+        /// cross-section rotation and placed by its z justification. Other instances have no geometry in the stand-in.
         /// </summary>
         internal override Solid BuildSolid()
         {
@@ -211,9 +211,18 @@ namespace Autodesk.Revit.DB
             var endExtension = get_Parameter(BuiltInParameter.END_EXTENSION)?.AsDouble() ?? 0;
             var a = line.GetEndPoint(0).Subtract(line.Direction.Multiply(startExtension));
             var b = line.GetEndPoint(1).Add(line.Direction.Multiply(endExtension));
-            var side = frame.BasisY.Multiply(width / 2);
-            var up = frame.BasisZ.Multiply(height / 2);
-            var section = new List<XYZ> { a.Subtract(side).Subtract(up), a.Add(side).Subtract(up), a.Add(side).Add(up), a.Subtract(side).Add(up) };
+            // The section turns about the axis by the cross-section rotation; the z justification puts the axis at
+            // the section's top, centre or bottom.
+            var rotation = get_Parameter(BuiltInParameter.STRUCTURAL_BEND_DIR_ANGLE)?.AsDouble() ?? 0;
+            var turn = Transform.CreateRotation(frame.BasisX, rotation);
+            var sideAxis = turn.OfVector(frame.BasisY);
+            var upAxis = turn.OfVector(frame.BasisZ);
+            var justification = (ZJustification)(get_Parameter(BuiltInParameter.Z_JUSTIFICATION)?.AsInteger() ?? (int)ZJustification.Center);
+            var bottom = justification == ZJustification.Top ? -height : justification == ZJustification.Bottom ? 0 : -height / 2;
+            var side = sideAxis.Multiply(width / 2);
+            var low = upAxis.Multiply(bottom);
+            var high = upAxis.Multiply(bottom + height);
+            var section = new List<XYZ> { a.Subtract(side).Add(low), a.Add(side).Add(low), a.Add(side).Add(high), a.Subtract(side).Add(high) };
             return new Solid(new List<IList<XYZ>> { section }, b.Subtract(a));
         }
 
