@@ -157,8 +157,14 @@ namespace Autodesk.Revit.DB
             Location = location;
         }
 
+        /// <summary>The box around the element's solid, or around its location and size when it has no solid.</summary>
         public virtual BoundingBoxXYZ get_BoundingBox(View view)
         {
+            var solid = BuildSolid();
+            if (solid != null)
+            {
+                return solid.GetBoundingBox();
+            }
             var points = GetExtentPoints().ToList();
             if (points.Count == 0)
             {
