@@ -206,7 +206,7 @@ namespace Autodesk.Revit.DB
             return _elements.Values.Where(e =>
                 (e is FamilyInstance fi && (fi.Host == element || fi.SuperComponent == element)) ||
                 (e is Opening o && o.Host == element) ||
-                (e is Part p && p.SourceElementId == element.Id) ||
+                (e is Part p && (p.SourceElementId == element.Id || p.PartMakerId == element.Id || p.ParentPartId == element.Id)) ||
                 (e is PartMaker m && m.IsSourceElement(element.Id)) ||
                 (e is IndependentTag t && t.TaggedLocalElementId == element.Id) ||
                 (e is Structure.AnalyticalModel a && a.GetElementId() == element.Id) ||

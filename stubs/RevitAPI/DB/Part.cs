@@ -1,5 +1,7 @@
 // Stands in for the host's API (Autodesk.Revit.DB.Part, PartMaker, LinkElementId): a part made from one layer of a
-// wall or floor, and the element that records the division.
+// wall or floor, or from dividing another part, and the element that records the creation or division. A part of a
+// straight wall may cover a region of the wall face: a polygon in (distance along the wall, elevation).
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -7,12 +9,15 @@ namespace Autodesk.Revit.DB
 {
     public class Part : Element
     {
-        internal Part(Document document, HostObject source, int layerIndex, ElementId partMakerId)
+        internal Part(Document document, HostObject source, int layerIndex, ElementId partMakerId, IList<UV> region = null,
+            ElementId parentPartId = null)
             : base(document, BuiltInCategory.OST_Parts)
         {
             SourceElementId = source.Id;
             LayerIndex = layerIndex;
             PartMakerId = partMakerId;
+            Region = region;
+            ParentPartId = parentPartId ?? ElementId.InvalidElementId;
             LevelId = source.LevelId;
             OriginalCategoryId = source.Category?.Id ?? ElementId.InvalidElementId;
             var layers = (source.Document.GetElement(source.GetTypeId()) as HostObjAttributes)?.GetCompoundStructure()?.GetLayers();
@@ -23,11 +28,20 @@ namespace Autodesk.Revit.DB
             Name = "Part";
         }
 
+        /// <summary>The wall or floor the part comes from.</summary>
         internal ElementId SourceElementId { get; }
 
         internal int LayerIndex { get; }
 
         internal ElementId PartMakerId { get; }
+
+        /// <summary>The part this one was divided from; invalid for a part made from a layer.</summary>
+        internal ElementId ParentPartId { get; }
+
+        /// <summary>The covered region of a straight wall's face, in (distance along the wall, elevation); null for all of it.</summary>
+        internal IList<UV> Region { get; }
+
+        internal bool IsDivided => Document.AllElements().OfType<Part>().Any(p => p.ParentPartId == Id);
 
         public ElementId OriginalCategoryId { get; }
 
@@ -35,11 +49,10 @@ namespace Autodesk.Revit.DB
 
         public bool Excluded { get; set; }
 
-        public bool PartMakerMethodToDivideVolumeFW => false;
-
+        /// <summary>The element the part was made from: the parent part of a divided part, else the wall or floor.</summary>
         public ICollection<LinkElementId> GetSourceElementIds()
         {
-            return new List<LinkElementId> { new LinkElementId(SourceElementId) };
+            return new List<LinkElementId> { new LinkElementId(ParentPartId != ElementId.InvalidElementId ? ParentPartId : SourceElementId) };
         }
 
         public ICollection<ElementId> GetSourceElementOriginalCategoryIds()
@@ -47,14 +60,40 @@ namespace Autodesk.Revit.DB
             return new List<ElementId> { OriginalCategoryId };
         }
 
+        /// <summary>The wall region covered: the given polygon, or the whole face rectangle.</summary>
+        internal IList<UV> RegionOn(Wall wall)
+        {
+            if (Region != null)
+            {
+                return Region;
+            }
+            var length = ((LocationCurve)wall.Location).Curve.Length;
+            var bottom = wall.BaseElevation;
+            var top = bottom + wall.Height;
+            return new List<UV> { new UV(0, bottom), new UV(length, bottom), new UV(length, top), new UV(0, top) };
+        }
+
         internal override Solid BuildSolid()
         {
-            if (Document.GetElement(SourceElementId) is Wall wall)
+            if (!(Document.GetElement(SourceElementId) is Wall wall))
             {
-                LayerOffsets(wall, out var outer, out var inner);
+                return null;
+            }
+            LayerOffsets(wall, out var outer, out var inner);
+            if (Region == null)
+            {
                 return wall.LayerSolid(outer, inner);
             }
-            return null;
+            // A region of a straight wall: the polygon on the layer's exterior face swept through the layer.
+            var line = (Line)((LocationCurve)wall.Location).Curve;
+            var normal = wall.Orientation;
+            var start = line.GetEndPoint(0);
+            var loop = Region.Select(uv =>
+            {
+                var p = start.Add(line.Direction.Multiply(uv.U)).Add(normal.Multiply(outer));
+                return new XYZ(p.X, p.Y, uv.V);
+            }).ToList();
+            return new Solid(new List<IList<XYZ>> { loop }, normal.Multiply(inner - outer));
         }
 
         private void LayerOffsets(Wall wall, out double outer, out double inner)
@@ -64,40 +103,30 @@ namespace Autodesk.Revit.DB
             inner = outer - layers[LayerIndex].Width;
         }
 
-        /// <summary>For a wall: the slab of the wall between this layer's faces.</summary>
         internal override IEnumerable<XYZ> GetExtentPoints()
         {
-            if (!(Document.GetElement(SourceElementId) is Wall wall))
+            var solid = BuildSolid();
+            if (solid != null)
             {
-                return Document.GetElement(SourceElementId)?.GetExtentPoints() ?? Enumerable.Empty<XYZ>();
+                var box = solid.GetBoundingBox();
+                return new[] { box.Min, box.Max };
             }
-            var layers = wall.WallType.GetCompoundStructure().GetLayers();
-            var fromExterior = layers.Take(LayerIndex).Sum(l => l.Width);
-            var outer = wall.Width / 2 - fromExterior;
-            var inner = outer - layers[LayerIndex].Width;
-            var normal = wall.Orientation;
-            var bottom = wall.BaseElevation;
-            var top = bottom + wall.Height;
-            var points = new List<XYZ>();
-            foreach (var p in ((LocationCurve)wall.Location).Curve.Tessellate())
-            {
-                foreach (var offset in new[] { outer, inner })
-                {
-                    var q = p.Add(normal.Multiply(offset));
-                    points.Add(new XYZ(q.X, q.Y, bottom));
-                    points.Add(new XYZ(q.X, q.Y, top));
-                }
-            }
-            return points;
+            return Document.GetElement(SourceElementId)?.GetExtentPoints() ?? Enumerable.Empty<XYZ>();
         }
     }
 
     public class PartMaker : Element
     {
-        internal PartMaker(Document document, ICollection<ElementId> sourceIds)
+        private readonly IList<Curve> _splittingCurves;
+        private readonly ElementId _sketchPlaneId;
+
+        internal PartMaker(Document document, ICollection<ElementId> sourceIds, IList<Curve> splittingCurves = null,
+            ElementId sketchPlaneId = null)
             : base(document, BuiltInCategory.INVALID)
         {
             SourceIds = sourceIds.ToList();
+            _splittingCurves = splittingCurves ?? new List<Curve>();
+            _sketchPlaneId = sketchPlaneId ?? ElementId.InvalidElementId;
         }
 
         internal IList<ElementId> SourceIds { get; }
@@ -107,6 +136,18 @@ namespace Autodesk.Revit.DB
         public ICollection<LinkElementId> GetSourceElementIds()
         {
             return SourceIds.Select(id => new LinkElementId(id)).ToList();
+        }
+
+        /// <summary>The curves a division was made with; empty for the maker of layer parts.</summary>
+        public IList<Curve> GetSplittingCurves(out ElementId sketchPlaneId)
+        {
+            sketchPlaneId = _sketchPlaneId;
+            return _splittingCurves.Select(c => c.Clone()).ToList();
+        }
+
+        public IList<Curve> GetSplittingCurves()
+        {
+            return GetSplittingCurves(out _);
         }
     }
 
