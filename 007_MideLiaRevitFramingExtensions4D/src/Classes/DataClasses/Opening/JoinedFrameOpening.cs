@@ -159,7 +159,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
                 if (before != null)
                 {
                     result.LeftTrimmerManager = before.Right;
-                    result.LeftMainTrimmerStudsManager = before.Right;
                     onInBetweenTrimmers?.Invoke(before, this);
                 }
             }
@@ -175,7 +174,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
                 if (after != null)
                 {
                     result.RightTrimmerManager = after.Left;
-                    result.RightMainTrimmerStudsManager = after.Left;
                 }
             }
             return result;
