@@ -17,7 +17,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
         {
             get
             {
-                if(_bracingPossition ==BraceAddPossiton.Unset)
+                if(_bracingPossition ==BraceAddPossiton.NONE)
                 {
                     if (BracingToExternalSide)
                     {

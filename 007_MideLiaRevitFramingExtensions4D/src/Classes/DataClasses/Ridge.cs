@@ -15,7 +15,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
         /// exactly, so NonSteepedTop allowed rejects a NonSteeped ridge.
         /// </summary>
         public static bool AllowRidge(this RidgeType current, RidgeType allowed) =>
-            allowed == RidgeType.None || current == allowed || (allowed == RidgeType.NonSteeped && current.IsNonSteeped());
+            allowed == RidgeType.Any || current == allowed || (allowed == RidgeType.NonSteeped && current.IsNonSteeped());
 
         /// <summary>
         /// This groups the plain, bottom and top non-stepped variants together.
