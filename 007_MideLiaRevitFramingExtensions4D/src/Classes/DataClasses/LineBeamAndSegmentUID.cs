@@ -1,0 +1,28 @@
+using Autodesk.Revit.DB;
+using MideLia.Revit.FramingExtensions4D.Classes.Mark;
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
+{
+    /// <summary>
+    /// A frame member's line with the segment it belongs to, the placed member (by UniqueId) and
+    /// the kind of member.
+    /// </summary>
+    public class LineBeamAndSegmentUID
+    {
+        public LineBeamAndSegmentUID(Line segmentLine, string segmentUID, Element beam, StudType typeOfStud = StudType.INVALID)
+        {
+            SegmentLine = segmentLine;
+            SegmentUID = segmentUID;
+            SegmentBeamUID = beam?.UniqueId;
+            TypeOfStud = typeOfStud;
+        }
+
+        public Line SegmentLine { get; set; }
+
+        public string SegmentUID { get; set; }
+
+        public string SegmentBeamUID { get; set; }
+
+        public StudType TypeOfStud { get; set; }
+    }
+}
