@@ -105,7 +105,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Settings
         /// </summary>
         public static string GetDefaultOpeningConfiguration(MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.FrameConfigurationData confData, string Preffix)
         {
-            if (confData.BearingTypeOf == Classes.DataClasses.DefaultConfig.BearingOption.Bearing)
+            if (confData.BearingTypeOf == Classes.DataClasses.DefaultConfig.BearingType.Bearing)
             {
                 if (confData.OpeningType == MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.WallOpeningType.Window)
                     return Preffix + BearingWindowFrame;
