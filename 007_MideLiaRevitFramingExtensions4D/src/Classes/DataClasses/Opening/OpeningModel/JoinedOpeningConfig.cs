@@ -110,11 +110,11 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningM
                 }
                 if (BottomTrimmer?.LeftLayeredTypes?.Types != null)
                 {
-                    result &= typesChecker.IsAllLayeredTypesValid<SerializedTrimmerItem>(BottomTrimmer.LeftLayeredTypes.Types, beamCache, mt);
+                    result &= typesChecker.IsAllLayeredTypesValid<SerializedTypeByDepthAndCount>(BottomTrimmer.LeftLayeredTypes.Types, beamCache, mt);
                 }
                 if (BottomTrimmer?.RightLayeredTypes?.Types != null)
                 {
-                    result &= typesChecker.IsAllLayeredTypesValid<SerializedTrimmerItem>(BottomTrimmer.RightLayeredTypes.Types, beamCache, mt);
+                    result &= typesChecker.IsAllLayeredTypesValid<SerializedTypeByDepthAndCount>(BottomTrimmer.RightLayeredTypes.Types, beamCache, mt);
                 }
             }
             catch
