@@ -14,6 +14,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using System.Linq;
 using System.ComponentModel;
+using WallBearingTypeOf = MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.BearingType;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 {
