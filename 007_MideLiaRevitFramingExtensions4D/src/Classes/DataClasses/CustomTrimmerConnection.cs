@@ -1,0 +1,17 @@
+using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
+{
+    /// <summary>
+    /// The user-defined make-up of the trimmers on one side of an opening (a custom connection
+    /// whose items are the trimmer members).
+    /// </summary>
+    public class CustomTrimmerConnection : CustomConnectionBase
+    {
+        /// <summary>
+        /// Where the trimmers reach up to a support header whose ends meet the top plate, they are
+        /// joined to the top plate instead.
+        /// </summary>
+        public bool ConnectToTopPlateIfTrimmerToSupportHeaderJoinsWithEndPoints { get; set; }
+    }
+}
