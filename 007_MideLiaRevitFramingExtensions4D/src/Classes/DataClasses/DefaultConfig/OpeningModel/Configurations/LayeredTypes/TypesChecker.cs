@@ -1,8 +1,10 @@
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using MideLia.CommonControls.Filtering.Implementations.Persistance;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
+using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes
 {
@@ -90,6 +92,19 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Op
                 result &= found;
             }
             return result;
+        }
+
+        /// <summary>
+        /// Checks the types of the items of a custom join (see IsAllLayeredTypesValid); items
+        /// without a type are skipped.
+        /// </summary>
+        public bool IsAllLayeredTypesValid(IEnumerable<CustomJoinItemWithType> items, BeamTypesCahce beamCache, StructuralMaterialType mt)
+        {
+            if (items == null)
+            {
+                return true;
+            }
+            return IsAllLayeredTypesValid(items.Where(x => x?.TypeDefinition != null).Select(x => x.TypeDefinition).ToList(), beamCache, mt);
         }
 
         /// <summary>
