@@ -1,4 +1,5 @@
 using MideLia.Revit.FramingExtensions4D.Frame;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 
@@ -10,6 +11,33 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningM
     /// </summary>
     public class CustomTopBottomTrimmerType
     {
+        public CustomTopBottomTrimmerType()
+        {
+        }
+
+        /// <summary>
+        /// The custom trimmers made from the older settings: on both sides one item of the layer
+        /// type placed studCount times.
+        /// </summary>
+        public CustomTopBottomTrimmerType(SerializedTypeByDepth type, bool isPreassembled, int studCount)
+        {
+            IsPreassembled = isPreassembled;
+            Left = Create(type, studCount);
+            Right = Create(type, studCount);
+            IsSymetrical = true;
+        }
+
+        public bool IsPreassembled { get; set; }
+
+        private static CustomConnectionBase Create(SerializedTypeByDepth type, int studCount)
+        {
+            var item = type == null
+                ? null
+                : CustomConnectionMigration.CreateItem(new SerializedTypeByDepth(type), studCount, 0, type.Rotate180,
+                    type.IsDepthDefinedByExternalSources);
+            return CustomConnectionMigration.CreateConnection<CustomConnectionBase>("TopBottomTrimmer", item);
+        }
+
         public CustomConnectionBase Left { get; set; } = new CustomConnectionBase();
 
         public CustomConnectionBase Right { get; set; } = new CustomConnectionBase();
