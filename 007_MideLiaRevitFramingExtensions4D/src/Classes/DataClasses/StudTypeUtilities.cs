@@ -21,6 +21,14 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
         }
 
         /// <summary>
+        /// The single upright nogging kind (not the free vertical noggings).
+        /// </summary>
+        public static bool IsVerticalNoggingSingle(this StudType studType)
+        {
+            return studType == StudType.VerticalNoggingStud;
+        }
+
+        /// <summary>
         /// Noggings (and blockings) placed lying between the studs.
         /// </summary>
         public static bool IsHorizontalNogging(StudType studType)

@@ -13,7 +13,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// <summary>
         /// The value's Description, else its localized caption (LocalizationKey), else its name.
         /// </summary>
-        public static string GetDescription(Enum value)
+        public static string GetDescription(this Enum value)
         {
             if (value == null)
             {
