@@ -18,6 +18,18 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
     {
         private const double Tolerance = 1e-9;
 
+        public CommonTypeInfoBase()
+        {
+        }
+
+        /// <summary>
+        /// A copy of the type settings (type, size, turning) of the source.
+        /// </summary>
+        public CommonTypeInfoBase(CommonTypeInfoBase source)
+        {
+            CopyBaseFields(source, this);
+        }
+
         public string GroupName { get; set; }
 
         public string TypeUID { get; set; }
