@@ -1,0 +1,50 @@
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using MideLia.Utilities.SerializationUtils;
+using MideLia.Revit.WPFStyles.ObservableCollections;
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel
+{
+    /// <summary>
+    /// A custom join configuration as the editor and the repository of its identity handle it.
+    /// </summary>
+    public class CustomJoinVm : CustomJoinVmBase, INotifyPropertyChanged
+    {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// The configurations the user can pick from in the editor (not stored).
+        /// </summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public ObservableCollectionEx<CustomJoinVm> AllAvailableConfigurations { get; set; } = new ObservableCollectionEx<CustomJoinVm>();
+
+        /// <summary>
+        /// True while the join is edited for wall reinforcement (no opening positions).
+        /// </summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public bool IsWallReinforcementEnviroment { get; set; }
+
+        /// <summary>
+        /// Saves the configuration in the repository of its identity.
+        /// </summary>
+        public void Persist()
+        {
+            CustomJoinVmRepository.GetCustomJoinRepository(Identity).Persist(this);
+        }
+
+        /// <summary>
+        /// A deep copy made through the configuration's XML form.
+        /// </summary>
+        public CustomJoinVm CloneXML()
+        {
+            var clone = Serializer.CloneObjectByXmlSerialization(this);
+            clone.Identity = Identity;
+            return clone;
+        }
+
+        public void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+    }
+}
