@@ -1,0 +1,29 @@
+namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model
+{
+    /// <summary>
+    /// Sides of a join item position. At a stepped ridge, side 1 is the higher segment's side and
+    /// side 2 the lower one's.
+    /// </summary>
+    public static class JoinItemPositionUtils
+    {
+        public static bool IsRidgeHigherSide(this JoinItemPossition position)
+        {
+            return position == JoinItemPossition.ExternalSide1 || position == JoinItemPossition.InternalSide1
+                   || position == JoinItemPossition.CenterSide1;
+        }
+
+        public static bool IsRidgeLowerSide(this JoinItemPossition position)
+        {
+            return position == JoinItemPossition.ExternalSide2 || position == JoinItemPossition.InternalSide2
+                   || position == JoinItemPossition.CenterSide2;
+        }
+
+        /// <summary>
+        /// Positions on the second side of a join (the negative side of its axis).
+        /// </summary>
+        public static bool IsSide2(this JoinItemPossition position)
+        {
+            return IsRidgeLowerSide(position);
+        }
+    }
+}
