@@ -67,7 +67,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Mod
             CustomJoinItemWithType first = Items?.FirstOrDefault(x => x?.JoinItemDefinition?.Count > 0 && x.TypeDefinition != null)
                                            ?? Items?.FirstOrDefault(x => x?.TypeDefinition != null);
             FamilySymbol symbol = first?.TypeDefinition?.UpdateTypeInfo(doc);
-            if (symbol == null || first.JoinItemDefinition?.DepthByLayer != true || layerWidth <= 0)
+            bool byLayer = first?.JoinItemDefinition?.DepthByLayer == true || first?.TypeDefinition?.IsDepthDefinedByExternalSources == true;
+            if (symbol == null || !byLayer || layerWidth <= 0)
             {
                 return symbol;
             }
