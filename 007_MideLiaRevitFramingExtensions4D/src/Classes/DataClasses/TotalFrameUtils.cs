@@ -1,0 +1,248 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using MideLia.Geometry;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
+using MideLia.Revit.FramingExtensions4D.Classes.Mark;
+using MideLia.Revit.FramingExtensions4D.Classes.Profile;
+using MideLia.Revit.FramingExtensions4D.Frame;
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
+{
+    /// <summary>
+    /// Reading a frame's members: one segment a member for the members of vertical segments, the
+    /// outer and inner plates of a plate segment, the frame's width between its end studs and its
+    /// verticals for splitting.
+    /// </summary>
+    public static class TotalFrameUtils
+    {
+        private const double Tolerance = 1e-3;
+
+        /// <summary>
+        /// Adds one segment for each member of the vertical segment (a segment with several
+        /// members side by side becomes several), tagged, with the opening (and joined opening)
+        /// they belong to. Members that are not square to the frame's start-to-end direction
+        /// (diagonal cripples) are added only when allowed.
+        /// </summary>
+        public static void AddSeparateSegments(VerticalFrameSegment segment,
+            List<Tuple<VerticalFrameSegment, string, string>> segments, Document doc, FamilySymbol framingSymbol,
+            XYZ startToEndDirection, string tag, string openingUid, string joinedOpeningUid = null, bool allowDiagonal = false)
+        {
+            if (segment == null || segments == null)
+            {
+                return;
+            }
+            foreach (VerticalFrameSegment single in GetSeparateSegments(segment, doc, framingSymbol, startToEndDirection, tag, allowDiagonal, true, false))
+            {
+                segments.Add(new Tuple<VerticalFrameSegment, string, string>(single, openingUid, joinedOpeningUid));
+            }
+        }
+
+        /// <summary>
+        /// Adds one segment for each member of the vertical segment. With a new framing manager
+        /// each added segment holds its own member list; a segment with no members is added
+        /// itself (with the given type) when asked.
+        /// </summary>
+        public static void AddSeparateSegments(VerticalFrameSegment segment, ref List<VerticalFrameSegment> segments,
+            Document doc, FamilySymbol framingSymbol, XYZ startToEndDirection, string tag, bool allowDiagonal,
+            bool initalizeNewFramingManager, bool includeSegmentsWithNoBeams)
+        {
+            if (segment == null)
+            {
+                return;
+            }
+            if (segments == null)
+            {
+                segments = new List<VerticalFrameSegment>();
+            }
+            segments.AddRange(GetSeparateSegments(segment, doc, framingSymbol, startToEndDirection, tag, allowDiagonal,
+                initalizeNewFramingManager, includeSegmentsWithNoBeams));
+        }
+
+        private static List<VerticalFrameSegment> GetSeparateSegments(VerticalFrameSegment segment, Document doc,
+            FamilySymbol framingSymbol, XYZ startToEndDirection, string tag, bool allowDiagonal,
+            bool initalizeNewFramingManager, bool includeSegmentsWithNoBeams)
+        {
+            var result = new List<VerticalFrameSegment>();
+            List<FramingBeam> framingBeams = segment.ProfileCurve?.FramingBeamsMngr?.FramingBeams ?? new List<FramingBeam>();
+            bool anyMember = false;
+            foreach (FramingBeam framingBeam in framingBeams.Where(x => x != null))
+            {
+                foreach (FamilyInstance beam in framingBeam.GetBeamAndSplittedBeams(doc))
+                {
+                    Curve curve = beam?.GetLocationCurveCurve();
+                    if (curve == null)
+                    {
+                        continue;
+                    }
+                    anyMember = true;
+                    if (!allowDiagonal && startToEndDirection != null
+                        && Math.Abs(curve.GetVectorOfCurve().Normalize().DotProduct(startToEndDirection.Normalize())) > Tolerance)
+                    {
+                        continue;
+                    }
+                    var single = new VerticalFrameSegment(curve, segment.Number, segment.Side, beam.Symbol ?? framingSymbol)
+                    {
+                        TMP_TAG = string.IsNullOrEmpty(tag) ? segment.TMP_TAG : tag,
+                        TMP_TAG2 = segment.TMP_TAG2,
+                        TMP_TAG3 = segment.TMP_TAG3,
+                        UID = segment.UID,
+                        TopUID = segment.TopUID,
+                        BottomUID = segment.BottomUID
+                    };
+                    if (initalizeNewFramingManager)
+                    {
+                        single.ProfileCurve.FramingBeamsMngr = new FramingBeamsManager(beam.Symbol ?? framingSymbol);
+                    }
+                    single.ProfileCurve.FramingBeamsMngr.FramingBeams = new List<FramingBeam> { new FramingBeam(beam, framingBeam, framingBeam.Tag) };
+                    result.Add(single);
+                }
+            }
+            if (!anyMember && includeSegmentsWithNoBeams && segment.ProfileCurve?.GetCurve() != null)
+            {
+                result.Add(new VerticalFrameSegment(segment.ProfileCurve.GetCurve(), segment.Number, segment.Side, framingSymbol)
+                {
+                    TMP_TAG = string.IsNullOrEmpty(tag) ? segment.TMP_TAG : tag,
+                    UID = segment.UID,
+                    TopUID = segment.TopUID,
+                    BottomUID = segment.BottomUID
+                });
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// The members of the plate segment nearest its profile curve (the outermost plates: the
+        /// lowest bottom plates, the highest top plates).
+        /// </summary>
+        public static List<FamilyInstance> GetSegmentMostBottomBeam(Document doc, ProfileSegment segment, bool includeHeaderBraceBeams)
+        {
+            return GetBeamsByDistanceToProfile(doc, segment, includeHeaderBraceBeams, true);
+        }
+
+        /// <summary>
+        /// The top plate segment's members farthest from its profile curve (its lowest plates).
+        /// </summary>
+        public static List<FamilyInstance> GetTopSegmentMostBottomBeams(Document doc, ProfileSegment segment, bool includeHeaderBraceBeams)
+        {
+            return GetBeamsByDistanceToProfile(doc, segment, includeHeaderBraceBeams, false);
+        }
+
+        /// <summary>
+        /// The bottom plate segment's members farthest from its profile curve (its highest plates).
+        /// </summary>
+        public static List<FamilyInstance> GetBottomSegmentMostTopBeams(Document doc, ProfileSegment segment, bool includeHeaderBraceBeams)
+        {
+            return GetBeamsByDistanceToProfile(doc, segment, includeHeaderBraceBeams, false);
+        }
+
+        private static List<FamilyInstance> GetBeamsByDistanceToProfile(Document doc, ProfileSegment segment, bool includeHeaderBraceBeams, bool nearest)
+        {
+            Curve profile = segment?.ProfileCurve?.GetCurve();
+            if (profile == null)
+            {
+                return new List<FamilyInstance>();
+            }
+            Curve unbound = profile.Clone();
+            if (unbound.IsBound)
+            {
+                unbound.MakeUnbound();
+            }
+            var withDistance = segment.ProfileCurve.GetAllBeams(doc, includeHeaderBraceBeams)
+                .Where(x => x?.GetLocationCurveCurve() != null)
+                .Select(x => new { Beam = x, Distance = unbound.Distance(x.GetLocationCurveCurve().Evaluate(0.5, true)) })
+                .ToList();
+            if (!withDistance.Any())
+            {
+                return new List<FamilyInstance>();
+            }
+            double wanted = nearest ? withDistance.Min(x => x.Distance) : withDistance.Max(x => x.Distance);
+            return withDistance.Where(x => Math.Abs(x.Distance - wanted) < Tolerance).Select(x => x.Beam).ToList();
+        }
+
+        /// <summary>
+        /// The frame's width from the outer face of its left end stud to the outer face of its
+        /// right one (without end studs, the host profile's extent along the frame).
+        /// </summary>
+        public static double GetFrameWidth(Document doc, List<EndFrameSegment> sideSegments, HostObjectProfileInLayer hostProfile, TotalFrame frame)
+        {
+            return GetFrameWidth(doc, sideSegments, hostProfile, frame, out _, out _);
+        }
+
+        /// <summary>
+        /// As above; the offsets are the halves of the end studs' widths (how far the frame's
+        /// outer faces lie beyond the end stud lines).
+        /// </summary>
+        public static double GetFrameWidth(Document doc, List<EndFrameSegment> sideSegments, HostObjectProfileInLayer hostProfile,
+            TotalFrame frame, out double leftOffset, out double rightOffset)
+        {
+            leftOffset = 0;
+            rightOffset = 0;
+            XYZ leftToRight = frame?.CommonWallFrameInfo?.FrameV?.LeftToRight ?? hostProfile?.ProfilePlane?.LeftToRight;
+            if (leftToRight == null)
+            {
+                return 0;
+            }
+            var ends = (sideSegments ?? new List<EndFrameSegment>())
+                .Where(x => x?.ProfileCurve?.GetCurve() != null)
+                .Select(x => new { Segment = x, Position = x.ProfileCurve.GetCurve().Evaluate(0.5, true).DotProduct(leftToRight) })
+                .OrderBy(x => x.Position)
+                .ToList();
+            if (ends.Count >= 2)
+            {
+                leftOffset = ends.First().Segment.ProfileCurve.GetB() / 2;
+                rightOffset = ends.Last().Segment.ProfileCurve.GetB() / 2;
+                return ends.Last().Position - ends.First().Position + leftOffset + rightOffset;
+            }
+            if (hostProfile?.Profile != null)
+            {
+                var positions = new List<double>();
+                foreach (Curve curve in hostProfile.Profile)
+                {
+                    positions.Add(curve.GetEndPoint(0).DotProduct(leftToRight));
+                    positions.Add(curve.GetEndPoint(1).DotProduct(leftToRight));
+                }
+                if (positions.Any())
+                {
+                    return positions.Max() - positions.Min();
+                }
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// The frame's studs with their lines and segment UIDs, for placing splits at a stud.
+        /// </summary>
+        public static List<LineBeamAndSegmentUID> GetFrameVerticalsForSplitPurposes(TotalFrame frame, Document doc)
+        {
+            var result = new List<LineBeamAndSegmentUID>();
+            if (frame?.VerticalSegmentGroups == null)
+            {
+                return result;
+            }
+            foreach (var group in frame.VerticalSegmentGroups.Where(x => x?.Segments != null))
+            {
+                foreach (VerticalFrameSegment segment in group.Segments.Where(x => x?.ProfileCurve != null))
+                {
+                    foreach (FamilyInstance beam in segment.ProfileCurve.GetAllBeams(doc))
+                    {
+                        if (beam?.GetLocationCurveCurve() is Line line)
+                        {
+                            result.Add(new LineBeamAndSegmentUID(line, segment.UID, beam, StudType.VerticalStud));
+                        }
+                    }
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Whether members turned at a join face away from it (the frame's setting).
+        /// </summary>
+        public static bool RotateFacingAwayFromJoin(TotalFrame frame)
+        {
+            return frame != null && frame.RotateFacingAwayFromJoin();
+        }
+    }
+}
