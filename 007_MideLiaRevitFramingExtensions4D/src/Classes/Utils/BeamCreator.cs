@@ -21,8 +21,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
     public static class BeamCreator
     {
         public const string LOCKED = "#Locked";
-        public const string HOST_UID = "#Frame_Host_UID";
-        public const string OPENING_UID = "#Opening_UID";
         public const string IS_ROTATED_180 = "#Is_Rotated_180";
         public const string IS_STUD = "#Is_Stud";
         public const string START_FLANGE = "#Start_Flange";
@@ -53,7 +51,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
 
         /// <summary>
         /// Places a structural framing member of the symbol along the curve on the level (a column
-        /// when asked), remembers the framed host and the opening it belongs to and, when asked,
+        /// when asked), records the framed host and the opening it belongs to on it and, when asked,
         /// keeps it from joining other members at its ends.
         /// </summary>
         public static FamilyInstance CreateBeam(this TotalFrame.CreateBeamSettings settings, string frameHostUid, Document doc,
@@ -70,11 +68,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
             }
             FamilyInstance beam = doc.Create.NewFamilyInstance(insertCurve, symbol, level,
                 isColumn ? StructuralType.Column : StructuralType.Beam);
-            FramingParameterUtils.SetParameterValue(beam, HOST_UID, frameHostUid ?? string.Empty);
-            if (!string.IsNullOrEmpty(openingUid))
-            {
-                FramingParameterUtils.SetParameterValue(beam, OPENING_UID, openingUid);
-            }
+            // The member remembers the framed host and the opening it belongs to.
+            StudInfo.PersistOn(beam, frameHostUid ?? string.Empty, openingUid ?? string.Empty);
             if (disallowJoins)
             {
                 DisallowJoins(beam);

@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
+using MideLia.Revit.FramingExtensions4D.Classes.Utils;
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs
+{
+    /// <summary>
+    /// Placing the stud of a vertical segment, and taking in calculated segments beyond the
+    /// existing ones.
+    /// </summary>
+    public partial class StudsUpdater
+    {
+        /// <summary>
+        /// Overwrites the existing segments from the first calculated ones, then adds the
+        /// remaining calculated segments with new studs.
+        /// </summary>
+        private void UpdateUnEqualCountAddVerticalSegmentGroup(VerticalFrameSegmentGroup toUpdateSegmentGroup, VerticalFrameSegmentGroup updateFromSegmentGroup)
+        {
+            try
+            {
+                UpdateEqualCountOrLessVerticalSegmentGroup(toUpdateSegmentGroup, updateFromSegmentGroup);
+                for (int i = toUpdateSegmentGroup.Segments.Count; i < updateFromSegmentGroup.Segments.Count; i++)
+                {
+                    VerticalFrameSegment added = updateFromSegmentGroup.Segments[i];
+                    toUpdateSegmentGroup.Segments.Add(added);
+                    UpdateVertical(added);
+                }
+            }
+            catch
+            {
+                // ignored
+            }
+        }
+
+        /// <summary>
+        /// Fits the segment's stud to the segment's insert line between the plates: a placed,
+        /// unlocked stud is moved there, a missing one is created (with the stud type of the
+        /// frame), and the stud gets the frame's common parameters.
+        /// </summary>
+        internal void UpdateVertical(VerticalFrameSegment segment)
+        {
+            if (segment?.ProfileCurve == null)
+            {
+                return;
+            }
+            Line insertCurve = segment.GetInsertCurve(_frameManager.DatumPlane, _doc, _frame,
+                uid => _frame.SearchTopProfileSegment(uid), uid => _frame.SearchBottomProfileSegment(uid));
+            if (insertCurve == null)
+            {
+                return;
+            }
+            FamilySymbol symbol = segment.ProfileCurve.FramingBeamsMngr?.GetDefaultSymbol(_doc)
+                                  ?? _frameManager.FramingSymbols.VerticalStudSymbol.Symbol;
+            bool disallowJoins = _frame.CommonWallFrameInfo.ToolsSettings.DissallowJoins ?? false;
+
+            if (segment.ProfileCurve.FramingBeamsMngr == null)
+            {
+                segment.ProfileCurve.FramingBeamsMngr = new Profile.FramingBeamsManager(symbol);
+            }
+            List<FramingBeam> slots = segment.ProfileCurve.FramingBeamsMngr.FramingBeams ??
+                                      (segment.ProfileCurve.FramingBeamsMngr.FramingBeams = new List<FramingBeam>());
+            FamilyInstance beam = slots.FirstOrDefault()?.GetBeam(_doc) as FamilyInstance;
+            if (BeamCreator.IsBeamLocked(beam))
+            {
+                return;
+            }
+            if (beam != null)
+            {
+                beam.AssignLocationCurve(insertCurve, symbol, segment.ProfileCurve.FramingBeamsMngr, disallowJoins);
+            }
+            else
+            {
+                beam = _frame.GetCreateBeamData().CreateBeam(_frameManager.FrameHost.UniqueId, _doc, symbol,
+                    _frameManager.FrameHostLevel, insertCurve, disallowJoins);
+                if (beam == null)
+                {
+                    return;
+                }
+                if (slots.Any())
+                {
+                    slots[0] = new FramingBeam(beam, slots[0]);
+                }
+                else
+                {
+                    slots.Add(new FramingBeam(beam));
+                }
+            }
+            beam.SetCenterAndOtherCommonParameters(_frame.GetCreateBeamData(), isForCompundStructur: false);
+            VerticalFrameSegment.SetSideParameterToBeam(beam, segment.Side);
+        }
+    }
+}
