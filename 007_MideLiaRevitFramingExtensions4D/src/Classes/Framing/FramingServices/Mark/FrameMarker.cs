@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using MideLia.CompoundStructureExtensions.Classes;
+using MideLia.ElementUtils;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
+using MideLia.Revit.FramingExtensions4D.Classes.Mark;
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Mark
+{
+    /// <summary>
+    /// Writes the marks of the frame's members: the mark configuration of the frame's kind (for
+    /// its host and layer) gives each kind of member (stud type) its framing member name,
+    /// description, type and mark, which go into the members' "FM ..." parameters.
+    /// </summary>
+    public class FrameMarker
+    {
+        public const string FramingMemberParameter = "FM Framing Member";
+        public const string FramingMemberDescriptionParameter = "FM Framing Member Description";
+        public const string FramingMemberTypeParameter = "FM Framing Member Type";
+        public const string FramingMemberMarkParameter = "FM Framing Member Mark";
+
+        private readonly TotalFrame _frame;
+        private readonly FramingHost _frameHost;
+        private readonly MarkConfig _config;
+
+        public FrameMarker(TotalFrame frame, FramingHost frameHost, CompoundStructureLayerInfo layer)
+        {
+            _frame = frame;
+            _frameHost = frameHost;
+            _config = MarkConfig.GetConfig(frame.GetConfigurationType(), frameHost, layer);
+        }
+
+        public static FrameMarker GetFrameMarker(TotalFrame frame, FramingHost frameHost)
+        {
+            return new FrameMarker(frame, frameHost, frame.LayerInfo?.MainLayer);
+        }
+
+        /// <summary>
+        /// Marks every member of the frame after its kind. Members that already carry a mark keep
+        /// it unless asked to overwrite.
+        /// </summary>
+        public void SetFramingMark(TotalFrame frame, bool overwriteExisting = false)
+        {
+            Document doc = _frameHost.Document;
+            foreach (StudType studType in Enum.GetValues(typeof(StudType)).Cast<StudType>())
+            {
+                if (studType == StudType.INVALID)
+                {
+                    continue;
+                }
+                List<FamilyInstance> beams = frame.GetBeams(doc, new List<StudType> { studType });
+                if (!overwriteExisting)
+                {
+                    beams = beams.Where(x => string.IsNullOrEmpty(x.LookupParameter(FramingMemberMarkParameter)?.AsString())).ToList();
+                }
+                SetFramingMark(beams, studType);
+            }
+        }
+
+        /// <summary>
+        /// Marks the members as members of the kind.
+        /// </summary>
+        public void SetFramingMark(List<FamilyInstance> beams, StudType studType)
+        {
+            MarkParameters mark = _config?.GetMarkParameters(studType);
+            if (mark == null || beams == null)
+            {
+                return;
+            }
+            foreach (FamilyInstance beam in beams.Where(x => x != null))
+            {
+                beam.SetParameterValue(FramingMemberParameter, mark.FramingMember ?? string.Empty);
+                beam.SetParameterValue(FramingMemberDescriptionParameter, mark.FramingMemberDescription ?? string.Empty);
+                beam.SetParameterValue(FramingMemberTypeParameter, mark.FramingMemberType ?? string.Empty);
+                beam.SetParameterValue(FramingMemberMarkParameter, mark.FramingMemberMark ?? string.Empty);
+            }
+        }
+    }
+}
