@@ -1,6 +1,6 @@
 using System.Linq;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
-using static MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Mark
 {

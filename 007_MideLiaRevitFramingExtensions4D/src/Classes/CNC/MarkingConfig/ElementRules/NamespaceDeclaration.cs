@@ -1,0 +1,4 @@
+// NamingRuleCommon imports this namespace but uses no type of it.
+namespace MideLia.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.ElementRules
+{
+}
