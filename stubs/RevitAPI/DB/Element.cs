@@ -117,10 +117,11 @@ namespace Autodesk.Revit.DB
         }
 
         internal Parameter AddParameter(BuiltInParameter id, string name, ParameterType type, object value,
-            BuiltInParameterGroup group = BuiltInParameterGroup.PG_CONSTRAINTS, bool readOnly = false, Func<object> computed = null)
+            BuiltInParameterGroup group = BuiltInParameterGroup.PG_CONSTRAINTS, bool readOnly = false, Func<object> computed = null,
+            Action<object> assign = null)
         {
             var definition = new InternalDefinition(name, type, id) { ParameterGroup = group };
-            var parameter = new Parameter(this, definition, value, readOnly, computed);
+            var parameter = new Parameter(this, definition, value, readOnly, computed, assign);
             _parameters.RemoveAll(p => p.Definition is InternalDefinition d && d.BuiltInParameter == id && id != BuiltInParameter.INVALID);
             _parameters.Add(parameter);
             return parameter;
@@ -243,12 +244,31 @@ namespace Autodesk.Revit.DB
             {
                 throw new Exceptions.ArgumentException("The entity is not valid.");
             }
-            _entities[entity.Schema.GUID] = entity.Copy();
+            var guid = entity.Schema.GUID;
+            var had = _entities.TryGetValue(guid, out var old);
+            _entities[guid] = entity.Copy();
+            Document.Record(() =>
+            {
+                if (had)
+                {
+                    _entities[guid] = old;
+                }
+                else
+                {
+                    _entities.Remove(guid);
+                }
+            });
         }
 
         public bool DeleteEntity(Schema schema)
         {
-            return _entities.Remove(schema.GUID);
+            if (!_entities.TryGetValue(schema.GUID, out var old))
+            {
+                return false;
+            }
+            _entities.Remove(schema.GUID);
+            Document.Record(() => _entities[schema.GUID] = old);
+            return true;
         }
 
         public IList<Guid> GetEntitySchemaGuids()
