@@ -272,7 +272,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.TrimExtend
                     }
 
                     // Only the formulas of the end that moved are recalculated.
-                    var calculateFormulasForEnds = pointIndex == 0 ? CalculateFormulasForEnds.StartOnly : CalculateFormulasForEnds.EndOnly;
+                    var calculateFormulasForEnds = pointIndex == 0 ? CalculateFormulasForEnds.Start : CalculateFormulasForEnds.End;
                     BeamAutoParameterFiller.AutoCalculateFormulas(_uiDoc.Document, extendElementFrame, new List<FamilyInstance> { extendElement }, null, calculateFormulasForEnds, false);
 
                     // Re-pin only members of the current tool; other members stay unpinned after

@@ -126,7 +126,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
             return beam != null && Is180OrMinus180(beam.GetParameterValueAsDoubleNotNullable(CROSS_SECTION_ROTATION));
         }
 
-        public static void SetIsRotated180(FamilyInstance beam, bool isRotated)
+        public static void SetIsRotated180(this FamilyInstance beam, bool isRotated)
         {
             FramingParameterUtils.SetParameterValue(beam, IS_ROTATED_180, isRotated);
         }
@@ -151,7 +151,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// <summary>
         /// A member the user locked keeps its place and parameters when the frame is updated.
         /// </summary>
-        public static bool IsBeamLocked(Element beam)
+        public static bool IsBeamLocked(this Element beam)
         {
             return beam != null && beam.GetParameterValueAsBooleanNotNullable(LOCKED);
         }
@@ -220,13 +220,13 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// start is marked as joined. With no element met the start is cut square; a header that
         /// ignores trimmers and stays at its height keeps no lengthening.
         /// </summary>
-        public static void SetStartData(FamilyInstance beam, Element connectedElement, bool connectEnds = false,
+        public static void SetStartData(this FamilyInstance beam, Element connectedElement, bool connectEnds = false,
             bool ignoreTrimmers = false, bool stayAtZHeader = false, bool flip = false)
         {
             SetEndOrStartData(beam, connectedElement, true, connectEnds, ignoreTrimmers, stayAtZHeader, flip);
         }
 
-        public static void SetEndData(FamilyInstance beam, Element connectedElement, bool connectEnds = false,
+        public static void SetEndData(this FamilyInstance beam, Element connectedElement, bool connectEnds = false,
             bool ignoreTrimmers = false, bool stayAtZHeader = false, bool flip = false)
         {
             SetEndOrStartData(beam, connectedElement, false, connectEnds, ignoreTrimmers, stayAtZHeader, flip);
@@ -363,12 +363,12 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
 
         #region slopes
 
-        public static void SetTopSlope(FamilyInstance beam, double angle)
+        public static void SetTopSlope(this FamilyInstance beam, double angle)
         {
             FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.SLOPE_END, angle);
         }
 
-        public static void SetBottomSlope(FamilyInstance beam, double angle)
+        public static void SetBottomSlope(this FamilyInstance beam, double angle)
         {
             FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.SLOPE_START, angle);
         }
@@ -456,6 +456,28 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         {
             Curve curve = beam?.GetLocationCurveCurve();
             return curve == null ? 0 : GetSlope(curve.GetVectorOfCurve(), fv, rotateBySlope);
+        }
+
+        /// <summary>
+        /// The cut angle of the member's end where it meets the other line, seen in the frame
+        /// plane (0 when they are square); on the Z plane when not rotated by the slope.
+        /// </summary>
+        public static double GetSlope(this FamilyInstance beam, Curve otherLine, FrameVectorBase fv, bool rotateBySlope)
+        {
+            Curve curve = beam?.GetLocationCurveCurve();
+            if (curve == null || otherLine == null)
+            {
+                return 0;
+            }
+            XYZ beamVector = curve.GetVectorOfCurve();
+            XYZ otherVector = otherLine.GetVectorOfCurve();
+            if (!rotateBySlope || fv == null)
+            {
+                return NormalizeToHalfTurn(GetSlopeOnZPlane(otherVector) - GetSlopeOnZPlane(beamVector));
+            }
+            double beamAngle = GetSignedAngleInPlane(fv.LeftToRight, beamVector, fv.BottomToTop);
+            double otherAngle = GetSignedAngleInPlane(fv.LeftToRight, otherVector, fv.BottomToTop);
+            return NormalizeToHalfTurn(otherAngle - beamAngle - Math.PI / 2);
         }
 
         /// <summary>
@@ -783,7 +805,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// <summary>
         /// Plates (top and bottom) get the plate formulas.
         /// </summary>
-        public static bool IsPlateForFormulas(Element beam)
+        public static bool IsPlateForFormulas(this Element beam)
         {
             return beam != null && beam.HasParameter(GLOBAL_PARAMETERS.TOP_BOTTOM_PLATE)
                 && beam.LookupParameter(GLOBAL_PARAMETERS.TOP_BOTTOM_PLATE).HasValue
@@ -793,7 +815,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// <summary>
         /// Vertical members (studs, kings, trimmers, cripples) get the stud formulas.
         /// </summary>
-        public static bool IsStudForFormulas(Element beam)
+        public static bool IsStudForFormulas(this Element beam)
         {
             return beam != null && !IsHorizontalInFrame(beam);
         }
