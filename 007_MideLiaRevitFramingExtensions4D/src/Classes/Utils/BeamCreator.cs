@@ -47,6 +47,13 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
 
         private const double Tolerance = 1e-9;
 
+        /// <summary>
+        /// The members' turned (180 degree) flags are written from the custom join items they
+        /// are placed from (see SetRotatedParametersSpecialCase180), not worked out afterwards
+        /// from the members' facing.
+        /// </summary>
+        public static bool SetRotate180ParameterFromCustomJoins { get; set; } = true;
+
         #region creation
 
         /// <summary>

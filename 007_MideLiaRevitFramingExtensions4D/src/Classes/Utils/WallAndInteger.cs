@@ -15,20 +15,20 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// <summary>
         /// The end of the wall that meets the other wall.
         /// </summary>
-        public int _integer;
+        public int _wall0End;
 
         public WallConnectionType _connectionType;
 
         public WallAndInteger(Wall wall, int end, WallConnectionType connectionType)
         {
             _wall = wall;
-            _integer = end;
+            _wall0End = end;
             _connectionType = connectionType;
         }
 
         public Wall Wall => _wall;
 
-        public int End => _integer;
+        public int End => _wall0End;
 
         /// <summary>
         /// The two walls of a cross join (empty for a plain T).

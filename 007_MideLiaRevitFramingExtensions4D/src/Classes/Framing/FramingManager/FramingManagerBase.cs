@@ -1,4 +1,8 @@
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
+using MideLia.Revit.Extentions.Calculate.Intersections;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using MideLia.CompoundStructureExtensions.Classes;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
@@ -86,6 +90,32 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingManager
                 }
                 return _frameHostLevel;
             }
+        }
+    
+        /// <summary>
+        /// The boxes the frame's openings take in the framed layer (with their real height and
+        /// width), each tagged with its opening.
+        /// </summary>
+        public List<OrientedXYZBox> GetBoxes()
+        {
+            var boxes = new List<OrientedXYZBox>();
+            var fv = Frame?.CommonWallFrameInfo?.FrameV;
+            if (fv == null)
+            {
+                return boxes;
+            }
+            foreach (FrameOpening opening in Frame.FrameOpenings ?? new List<FrameOpening>())
+            {
+                OrientedXYZBox box = opening?.GetOpeningBox(Frame, FrameHost.Document, fv.LeftToRight, CurrentLayerWidth,
+                    fv.Normal, fv.BottomToTop, true, true, true);
+                if (box == null)
+                {
+                    continue;
+                }
+                box.OpeningUID = opening.OpeningInfo?.OpeningUID;
+                boxes.Add(box);
+            }
+            return boxes;
         }
     }
 }

@@ -36,6 +36,14 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Mod
         }
 
         /// <summary>
+        /// True when the join places members (an item with a count and a type).
+        /// </summary>
+        public bool HasDefinedBeams()
+        {
+            return Definition?.Items?.Any(x => x?.JoinItemDefinition?.Count > 0 && x.TypeDefinition != null) == true;
+        }
+
+        /// <summary>
         /// The spacing of the first item that places members (0 when none does).
         /// </summary>
         public double GetFirstItemSpacing()
