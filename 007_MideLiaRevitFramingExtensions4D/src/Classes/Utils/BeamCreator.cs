@@ -97,7 +97,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// for members of a compound structure layer) and turns its section so it faces the
         /// frame's draw direction.
         /// </summary>
-        public static void SetCenterAndOtherCommonParameters(this FamilyInstance beam, TotalFrame.CreateBeamSettings settings,
+        public static void SetCenterAndOtherCommonParameters(this Element beam, TotalFrame.CreateBeamSettings settings,
             bool isForCompundStructur = false, bool? setCenter = true)
         {
             if (beam == null || settings == null)

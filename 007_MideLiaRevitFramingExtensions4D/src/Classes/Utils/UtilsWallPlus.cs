@@ -23,10 +23,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// Moves the member onto the curve and gives it the type (the slot in the manager that
         /// holds it takes the type too); joins at its ends are kept off when asked.
         /// </summary>
-        public static void AssignLocationCurve(this FamilyInstance beam, Curve curve, FamilySymbol symbol,
+        public static void AssignLocationCurve(this Element element, Curve curve, FamilySymbol symbol,
             FramingBeamsManager framingBeamsManager, bool disallowJoins)
         {
-            if (beam == null || curve == null)
+            if (!(element is FamilyInstance beam) || curve == null)
             {
                 return;
             }
