@@ -4,6 +4,10 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using MideLia.Geometry;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using MideLia.Revit.FramingExtensions4D.Classes.Utils;
+using MideLia.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 using MideLia.Revit.FramingExtensions4D.Classes.Mark;
 using MideLia.Revit.FramingExtensions4D.Classes.Profile;
 using MideLia.Revit.FramingExtensions4D.Frame;
@@ -243,6 +247,81 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
         public static bool RotateFacingAwayFromJoin(TotalFrame frame)
         {
             return frame != null && frame.RotateFacingAwayFromJoin();
+        }
+    
+        /// <summary>
+        /// A T join of the framed wall with the wall meeting it: its centre line where the wall
+        /// meets the framed layer, the stud type, the join type of the configuration; a cross join
+        /// is marked as such and named after its second wall.
+        /// </summary>
+        public static TJoinInfo CreateTJoinInfo(WallAndInteger connection, Document doc, FramingHost frameHost, Wall connectingWall,
+            FamilySymbol studSymbol, TJoinType tJoinType, HostObjectProfileInLayer profile)
+        {
+            var tJoin = new TJoinInfo
+            {
+                JoinType = tJoinType,
+                ConnectorWallUID = connectingWall?.UniqueId
+            };
+            Line center = GetCenterLine(connection, doc, frameHost, connectingWall, profile);
+            if (connection != null && connection.IsCrossJoin)
+            {
+                Curve coreLine = connection.GetCrossJoinMainCoreLine(out Wall joinedWall);
+                if (coreLine != null)
+                {
+                    tJoin.TConnectionType = TJoinConnectionType.Cross;
+                    if (joinedWall != null)
+                    {
+                        tJoin.ConnectorWallUID = joinedWall.UniqueId;
+                    }
+                }
+            }
+            tJoin.CenterSegment = new VerticalFrameSegment(center, 0, FrameSide.Undefined, studSymbol);
+            return tJoin;
+        }
+
+        /// <summary>
+        /// The centre line of a T join: through the point where the meeting wall's end (or, for a
+        /// cross join, the main wall's line) reaches the framed layer's plane, up the frame over
+        /// the whole height of the host's profile.
+        /// </summary>
+        public static Line GetCenterLine(WallAndInteger connection, Document doc, FramingHost frameHost, Wall connectingWall,
+            HostObjectProfileInLayer profile)
+        {
+            Curve wallLine = connection != null && connection.IsCrossJoin
+                ? connection.GetCrossJoinMainCoreLine(out _)
+                : (connectingWall?.Location as LocationCurve)?.Curve;
+            if (wallLine == null || profile?.ProfilePlane?.FramePlane == null)
+            {
+                return null;
+            }
+            int end = connection != null && !connection.IsCrossJoin ? connection.End : 0;
+            Plane plane = profile.ProfilePlane.FramePlane;
+            XYZ bottomToTop = profile.ProfilePlane.BottomToTop.Normalize();
+
+            // Where the meeting wall's line crosses the plane (its end when it runs along it).
+            XYZ start = wallLine.GetEndPoint(end);
+            XYZ other = wallLine.GetEndPoint(1 - end);
+            double d0 = plane.Normal.DotProduct(start - plane.Origin);
+            double d1 = plane.Normal.DotProduct(other - plane.Origin);
+            XYZ point = Math.Abs(d0 - d1) > Tolerance ? start + (other - start) * (d0 / (d0 - d1)) : start - plane.Normal * d0;
+
+            var heights = new List<double>();
+            if (profile.Profile != null)
+            {
+                foreach (Curve curve in profile.Profile)
+                {
+                    heights.Add(curve.GetEndPoint(0).DotProduct(bottomToTop));
+                    heights.Add(curve.GetEndPoint(1).DotProduct(bottomToTop));
+                }
+            }
+            if (!heights.Any())
+            {
+                return null;
+            }
+            double pointHeight = point.DotProduct(bottomToTop);
+            XYZ bottom = point + bottomToTop * (heights.Min() - pointHeight);
+            XYZ top = point + bottomToTop * (heights.Max() - pointHeight);
+            return bottom.DistanceTo(top) > Tolerance ? Line.CreateBound(bottom, top) : null;
         }
     }
 }
