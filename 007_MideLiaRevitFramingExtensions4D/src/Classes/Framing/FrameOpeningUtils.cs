@@ -5,6 +5,7 @@ using Autodesk.Revit.DB;
 using MideLia.GeometryAnalyzer.ValueObjects;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
+using MideLia.Revit.FramingExtensions4D.Classes.Intersect;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Framing
 {
@@ -149,6 +150,32 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing
                  || opening.OpeningSill?.BottomSegment?.UID == segmentUid
                  || opening.GetAllKingStudSegments().Any(x => x?.UID == segmentUid)
                  || opening.GetAllTrimmerStudSegments().Any(x => x?.UID == segmentUid)));
+        }
+    
+        /// <summary>
+        /// True when the middle point and both end points reach the host's profile going in the
+        /// direction (a header can be stood on the profile above it, a sill on the one below).
+        /// </summary>
+        public static bool CanPointsConnectToProfileByDirection(IProfileIntersectionProvider intersectManager, XYZ middlePoint,
+            XYZ startPoint, XYZ endPoint, XYZ direction)
+        {
+            if (intersectManager == null || direction == null)
+            {
+                return false;
+            }
+            foreach (XYZ point in new[] { middlePoint, startPoint, endPoint })
+            {
+                if (point == null)
+                {
+                    return false;
+                }
+                intersectManager.ProvideIntersection(null, point, direction, out _, out XYZ reached);
+                if (reached == null)
+                {
+                    return false;
+                }
+            }
+            return true;
         }
     }
 }
