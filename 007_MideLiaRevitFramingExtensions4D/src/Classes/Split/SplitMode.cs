@@ -10,6 +10,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Split
 		[Localized("globalCaptionSplit", "Split")]
 		Split,
 		[Localized("globalCaptionShorten", "Shorten")]
-		Shorten
+		Shorten,
+		[Localized("globalCaptionJoinTopAndBottom", "Join Top and Bottom")]
+		JoinTopAndBottom
 	}
 }
