@@ -1,10 +1,13 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using MideLia.Revit.Extentions.Calculate.Intersections;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using MideLia.Revit.FramingExtensions4D.Classes.Profile;
+using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges
 {
@@ -120,6 +123,151 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges
             XYZ higherMiddle = firstIsHigher ? middle1 : middle2;
             XYZ toLower = (lowerMiddle - higherMiddle).DotProduct(fv.LeftToRight) >= 0 ? fv.LeftToRight : fv.LeftToRight.Negate();
             return new CornerRidgeHelper(higher, lower, toLower);
+        }
+    
+        /// <summary>
+        /// The insert line of a stud at the node's ridge: the ridge's line, ending at the profile
+        /// segment (at the top for a top node, at the bottom for a bottom node) where the segment
+        /// is lowest (highest) over the stud's width, so the stud stays under (over) it. The side
+        /// is the segment's end at the node (or the one given).
+        /// </summary>
+        protected Line GetInsertCurve(Ridge ridge, ProfileNode profileNode, ProfileSegment segment, XYZ direction,
+            out int segmentSide, FamilySymbol symbol, int? forcedSide = null)
+        {
+            Curve segmentCurve = segment?.ProfileCurve?.GetCurve();
+            segmentSide = forcedSide ?? GetNeededEndPontForProfileNode(profileNode, segmentCurve);
+            Line ridgeLine = GetRidgeLine(ridge);
+            if (ridgeLine == null || segmentCurve == null)
+            {
+                return ridgeLine;
+            }
+            double halfWidth = symbol == null ? 0 : FramingBeamUtils.GetB(symbol) / 2;
+            return profileNode is BottomProfileNode
+                ? ClipEnd(ridgeLine, segmentCurve, false, halfWidth)
+                : ClipEnd(ridgeLine, segmentCurve, true, halfWidth);
+        }
+
+        /// <summary>
+        /// After the stud line was moved aside, its top ends again at the top segment and its
+        /// bottom where the ridge starts.
+        /// </summary>
+        protected Line FixTopRidgeCurveWhenPushedToSide(Line line, Curve topSegmentCurve, Ridge ridge)
+        {
+            if (line == null)
+            {
+                return null;
+            }
+            Line ridgeLine = GetRidgeLine(ridge);
+            Line result = line;
+            if (ridgeLine != null)
+            {
+                result = SetEndHeight(result, false, Height(ridgeLine.GetEndPoint(0)));
+            }
+            return topSegmentCurve == null ? result : ClipEnd(result, topSegmentCurve, true, 0);
+        }
+
+        /// <summary>
+        /// After the stud line was moved aside, its bottom ends again at the bottom segment and
+        /// its top where the ridge ends.
+        /// </summary>
+        protected Line FixBottomRidgeCurveWhenPushedToSide(Line line, Curve bottomSegmentCurve, Ridge ridge)
+        {
+            if (line == null)
+            {
+                return null;
+            }
+            Line ridgeLine = GetRidgeLine(ridge);
+            Line result = line;
+            if (ridgeLine != null)
+            {
+                result = SetEndHeight(result, true, Height(ridgeLine.GetEndPoint(1)));
+            }
+            return bottomSegmentCurve == null ? result : ClipEnd(result, bottomSegmentCurve, false, 0);
+        }
+
+        /// <summary>
+        /// The ridge's line running up the frame.
+        /// </summary>
+        private Line GetRidgeLine(Ridge ridge)
+        {
+            if (!(ridge?.ProfileCurve?.GetCurve() is Curve curve))
+            {
+                return null;
+            }
+            XYZ a = curve.GetEndPoint(0);
+            XYZ b = curve.GetEndPoint(1);
+            if (a.DistanceTo(b) < 1e-9)
+            {
+                return null;
+            }
+            return Height(a) <= Height(b) ? Line.CreateBound(a, b) : Line.CreateBound(b, a);
+        }
+
+        private double Height(XYZ point)
+        {
+            return point.DotProduct(_fv.BottomToTop.Normalize());
+        }
+
+        private double Across(XYZ point)
+        {
+            return point.DotProduct(_fv.LeftToRight.Normalize());
+        }
+
+        /// <summary>
+        /// Moves the line's top (or bottom) end to the segment curve's height at the line's place,
+        /// taking over the width the lowest (or highest) height of the curve.
+        /// </summary>
+        private Line ClipEnd(Line line, Curve segmentCurve, bool top, double halfWidth)
+        {
+            double u = Across(line.GetEndPoint(0));
+            var heights = new[] { u - halfWidth, u, u + halfWidth }
+                .Select(x => HeightOnCurveAt(segmentCurve, x))
+                .Where(x => x.HasValue)
+                .Select(x => x.Value)
+                .ToList();
+            if (!heights.Any())
+            {
+                return line;
+            }
+            return SetEndHeight(line, top, top ? heights.Min() : heights.Max());
+        }
+
+        private Line SetEndHeight(Line line, bool top, double height)
+        {
+            XYZ up = _fv.BottomToTop.Normalize();
+            XYZ bottomPoint = line.GetEndPoint(0);
+            XYZ topPoint = line.GetEndPoint(1);
+            if (top)
+            {
+                topPoint = topPoint + up * (height - Height(topPoint));
+            }
+            else
+            {
+                bottomPoint = bottomPoint + up * (height - Height(bottomPoint));
+            }
+            return bottomPoint.DistanceTo(topPoint) > 1e-9 && Height(topPoint) > Height(bottomPoint)
+                ? Line.CreateBound(bottomPoint, topPoint)
+                : line;
+        }
+
+        /// <summary>
+        /// The height of the curve at the place along the frame (null when it does not reach it).
+        /// </summary>
+        private double? HeightOnCurveAt(Curve curve, double u)
+        {
+            IList<XYZ> points = curve is Line ? new List<XYZ> { curve.GetEndPoint(0), curve.GetEndPoint(1) } : curve.Tessellate();
+            for (int i = 0; i < points.Count - 1; i++)
+            {
+                double u0 = Across(points[i]);
+                double u1 = Across(points[i + 1]);
+                if (Math.Abs(u1 - u0) < 1e-9 || u < Math.Min(u0, u1) - 1e-6 || u > Math.Max(u0, u1) + 1e-6)
+                {
+                    continue;
+                }
+                double t = (u - u0) / (u1 - u0);
+                return Height(points[i]) + t * (Height(points[i + 1]) - Height(points[i]));
+            }
+            return null;
         }
     }
 }
