@@ -152,7 +152,7 @@ public class RidgeBlockUpdater : RidgeUpdaterBase
 
     protected virtual bool IsAllowedToPlace(Line insertLine)
     {
-        return !insertLine.IsLineIntersectingBoxes(cxj, true);
+        return !insertLine.IsLineIntersectingBoxes(_openingBoxes, true);
     }
 
     /// <summary>

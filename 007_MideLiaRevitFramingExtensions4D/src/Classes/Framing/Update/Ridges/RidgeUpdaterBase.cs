@@ -4,6 +4,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using MideLia.Revit.Extentions.Calculate.Intersections;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using MideLia.Revit.FramingExtensions4D.Classes.Profile;
@@ -183,6 +184,37 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges
                 result = SetEndHeight(result, true, Height(ridgeLine.GetEndPoint(1)));
             }
             return bottomSegmentCurve == null ? result : ClipEnd(result, bottomSegmentCurve, false, 0);
+        }
+
+        /// <summary>
+        /// Turns the ridge stud to face out of the frame: away from the frame's middle, along the
+        /// frame. False when the stud stands at the middle (no outside to face).
+        /// </summary>
+        protected bool RotateRidge(ProfileNode profileNode, FamilyInstance beam)
+        {
+            Line ridgeLine = GetRidgeLine(profileNode?.Ridge);
+            if (beam == null || ridgeLine == null)
+            {
+                return false;
+            }
+            var ends = (_frame.SideSegments ?? new List<EndFrameSegment>())
+                .Select(x => x?.ProfileCurve?.GetCurve())
+                .Where(x => x != null)
+                .Select(x => Across(x.Evaluate(0.5, true)))
+                .ToList();
+            if (ends.Count < 2)
+            {
+                return false;
+            }
+            double middle = (ends.Min() + ends.Max()) / 2;
+            double place = Across(ridgeLine.GetEndPoint(0));
+            if (Math.Abs(place - middle) < 1e-6)
+            {
+                return false;
+            }
+            XYZ outside = place > middle ? _fv.LeftToRight : _fv.LeftToRight.Negate();
+            CommonTypeInfoBase.RotateBeamRevit(_frame.GetCreateBeamData(), beam, outside, false, null);
+            return true;
         }
 
         /// <summary>
