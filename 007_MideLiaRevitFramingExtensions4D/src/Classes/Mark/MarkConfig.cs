@@ -10,6 +10,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 using MideLia.Revit.FramingExtensions4D.Frame.FramingTool;
 using MideLia.Revit.FramingExtensions4D.Frame.Layers;
 using MideLia.Utilities.AppDomainUtils;
+using MideLia.Utilities;
 using Ac.Gui.Forms;
 
 
@@ -200,9 +201,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Mark
             {
                 SetFraming();
 
-                // Floor validation only runs for wood framing when the frame host type is not ALL.
-                if (GLOBAL_STATE.FRAME_HOST_TYPE != Classes.Framing.FramingServices.FramingHostType.ALL &&
-                FrameConfigurationType == ConfigurationType.WoodFraming)
+                // Floor validation only runs for wood framing.
+                if (FrameConfigurationType == ConfigurationType.Wood)
                 {
                     FloorMarkConfigValidator.Validate(this);
                 }
@@ -290,9 +290,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Mark
                         if (hog != null)
                             fromXml.FrameLinkInfoLayerType = hog.FindInConfig(frameHost.Document, layer).FramingLayerType;
                     }
-                    // An Undefined layer type leaves FrameHostLinkFramingType on each entry
+                    // An INVALID (unset) layer type leaves FrameHostLinkFramingType on each entry
                     // untouched.
-                    if (fromXml.FrameLinkInfoLayerType != FrameLayerType.Undefined)
+                    if (fromXml.FrameLinkInfoLayerType != FrameLayerType.INVALID)
                     {
                         fromXml.StudsMarkParameters.ForEach(x => x.FrameHostLinkFramingType = (fromXml.FrameLinkInfoLayerType).GetDescription());
                     }

@@ -174,7 +174,15 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
             ConfigurationName = name;
             foreach (var rules in new[] { PlatesMarkingRules, StudsMarkingRules, CltPanelsMarkingRules, WoodenDetailsMarkingRules })
             {
-                rules?.SyncRulesFromItems();
+                if (rules == null)
+                {
+                    continue;
+                }
+                rules.CommonNamingRule?.SyncRulesFromItems();
+                rules.MarkNamingRule?.SyncRulesFromItems();
+                rules.PositionNamingRule?.SyncRulesFromItems();
+                rules.ModuleMarkNamingRule?.SyncRulesFromItems();
+                rules.AnnotationNamingRule?.SyncRulesFromItems();
             }
 
             if (!string.IsNullOrEmpty(folder) && !Directory.Exists(folder))

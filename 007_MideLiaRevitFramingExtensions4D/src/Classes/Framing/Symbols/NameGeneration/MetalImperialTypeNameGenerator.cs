@@ -46,13 +46,13 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Symbols.NameGenerati
         private static string ToHundredthsOfInch(double internalValue)
         {
             double inches = UnitUtils.ConvertFromInternalUnits(internalValue, DisplayUnitType.DUT_DECIMAL_INCHES);
-            return ((int)Math.Floor(inches * 100 + Tolerance)).ToString();
+            return ((int)System.Math.Floor(inches * 100 + Tolerance)).ToString();
         }
 
         private static string ToMils(double internalValue)
         {
             double inches = UnitUtils.ConvertFromInternalUnits(internalValue, DisplayUnitType.DUT_DECIMAL_INCHES);
-            return ((int)Math.Round(inches * 1000, MidpointRounding.AwayFromZero)).ToString();
+            return ((int)System.Math.Round(inches * 1000, MidpointRounding.AwayFromZero)).ToString();
         }
     }
 }
