@@ -21,8 +21,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
     public static class BeamCreator
     {
         public const string LOCKED = "#Locked";
-        public const string HOST_UID = "#Frame_Host_UID";
-        public const string OPENING_UID = "#Opening_UID";
         public const string IS_ROTATED_180 = "#Is_Rotated_180";
         public const string IS_STUD = "#Is_Stud";
         public const string START_FLANGE = "#Start_Flange";
@@ -53,7 +51,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
 
         /// <summary>
         /// Places a structural framing member of the symbol along the curve on the level (a column
-        /// when asked), remembers the framed host and the opening it belongs to and, when asked,
+        /// when asked), records the framed host and the opening it belongs to on it and, when asked,
         /// keeps it from joining other members at its ends.
         /// </summary>
         public static FamilyInstance CreateBeam(this TotalFrame.CreateBeamSettings settings, string frameHostUid, Document doc,
@@ -70,11 +68,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
             }
             FamilyInstance beam = doc.Create.NewFamilyInstance(insertCurve, symbol, level,
                 isColumn ? StructuralType.Column : StructuralType.Beam);
-            FramingParameterUtils.SetParameterValue(beam, HOST_UID, frameHostUid ?? string.Empty);
-            if (!string.IsNullOrEmpty(openingUid))
-            {
-                FramingParameterUtils.SetParameterValue(beam, OPENING_UID, openingUid);
-            }
+            // The member remembers the framed host and the opening it belongs to.
+            StudInfo.PersistOn(beam, frameHostUid ?? string.Empty, openingUid ?? string.Empty);
             if (disallowJoins)
             {
                 DisallowJoins(beam);
@@ -131,7 +126,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
             return beam != null && Is180OrMinus180(beam.GetParameterValueAsDoubleNotNullable(CROSS_SECTION_ROTATION));
         }
 
-        public static void SetIsRotated180(FamilyInstance beam, bool isRotated)
+        public static void SetIsRotated180(this FamilyInstance beam, bool isRotated)
         {
             FramingParameterUtils.SetParameterValue(beam, IS_ROTATED_180, isRotated);
         }
@@ -156,7 +151,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// <summary>
         /// A member the user locked keeps its place and parameters when the frame is updated.
         /// </summary>
-        public static bool IsBeamLocked(Element beam)
+        public static bool IsBeamLocked(this Element beam)
         {
             return beam != null && beam.GetParameterValueAsBooleanNotNullable(LOCKED);
         }
@@ -225,13 +220,13 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// start is marked as joined. With no element met the start is cut square; a header that
         /// ignores trimmers and stays at its height keeps no lengthening.
         /// </summary>
-        public static void SetStartData(FamilyInstance beam, Element connectedElement, bool connectEnds = false,
+        public static void SetStartData(this FamilyInstance beam, Element connectedElement, bool connectEnds = false,
             bool ignoreTrimmers = false, bool stayAtZHeader = false, bool flip = false)
         {
             SetEndOrStartData(beam, connectedElement, true, connectEnds, ignoreTrimmers, stayAtZHeader, flip);
         }
 
-        public static void SetEndData(FamilyInstance beam, Element connectedElement, bool connectEnds = false,
+        public static void SetEndData(this FamilyInstance beam, Element connectedElement, bool connectEnds = false,
             bool ignoreTrimmers = false, bool stayAtZHeader = false, bool flip = false)
         {
             SetEndOrStartData(beam, connectedElement, false, connectEnds, ignoreTrimmers, stayAtZHeader, flip);
@@ -368,12 +363,12 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
 
         #region slopes
 
-        public static void SetTopSlope(FamilyInstance beam, double angle)
+        public static void SetTopSlope(this FamilyInstance beam, double angle)
         {
             FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.SLOPE_END, angle);
         }
 
-        public static void SetBottomSlope(FamilyInstance beam, double angle)
+        public static void SetBottomSlope(this FamilyInstance beam, double angle)
         {
             FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.SLOPE_START, angle);
         }
@@ -461,6 +456,28 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         {
             Curve curve = beam?.GetLocationCurveCurve();
             return curve == null ? 0 : GetSlope(curve.GetVectorOfCurve(), fv, rotateBySlope);
+        }
+
+        /// <summary>
+        /// The cut angle of the member's end where it meets the other line, seen in the frame
+        /// plane (0 when they are square); on the Z plane when not rotated by the slope.
+        /// </summary>
+        public static double GetSlope(this FamilyInstance beam, Curve otherLine, FrameVectorBase fv, bool rotateBySlope)
+        {
+            Curve curve = beam?.GetLocationCurveCurve();
+            if (curve == null || otherLine == null)
+            {
+                return 0;
+            }
+            XYZ beamVector = curve.GetVectorOfCurve();
+            XYZ otherVector = otherLine.GetVectorOfCurve();
+            if (!rotateBySlope || fv == null)
+            {
+                return NormalizeToHalfTurn(GetSlopeOnZPlane(otherVector) - GetSlopeOnZPlane(beamVector));
+            }
+            double beamAngle = GetSignedAngleInPlane(fv.LeftToRight, beamVector, fv.BottomToTop);
+            double otherAngle = GetSignedAngleInPlane(fv.LeftToRight, otherVector, fv.BottomToTop);
+            return NormalizeToHalfTurn(otherAngle - beamAngle - Math.PI / 2);
         }
 
         /// <summary>
@@ -788,7 +805,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// <summary>
         /// Plates (top and bottom) get the plate formulas.
         /// </summary>
-        public static bool IsPlateForFormulas(Element beam)
+        public static bool IsPlateForFormulas(this Element beam)
         {
             return beam != null && beam.HasParameter(GLOBAL_PARAMETERS.TOP_BOTTOM_PLATE)
                 && beam.LookupParameter(GLOBAL_PARAMETERS.TOP_BOTTOM_PLATE).HasValue
@@ -798,7 +815,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// <summary>
         /// Vertical members (studs, kings, trimmers, cripples) get the stud formulas.
         /// </summary>
-        public static bool IsStudForFormulas(Element beam)
+        public static bool IsStudForFormulas(this Element beam)
         {
             return beam != null && !IsHorizontalInFrame(beam);
         }
