@@ -1,3 +1,4 @@
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 namespace MideLia.Revit.FramingExtensions4D.Classes.Mark;
 

@@ -1,6 +1,7 @@
 using Ac.Mui;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Mark;
 
