@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using MideLia.Revit.FramingExtensions4D.Frame.Layers;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.WorkShop
 {
@@ -32,7 +33,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.WorkShop
             }
             var layerType = AssemblyViewConfigItem.GetLayerType(view);
             return candidates.FirstOrDefault(x => x.LayerType == layerType)
-                   ?? candidates.FirstOrDefault(x => x.LayerType == Frame.Layers.FrameLayerType.INVALID);
+                   ?? candidates.FirstOrDefault(x => x.LayerType == FrameLayerType.INVALID);
         }
     }
 }

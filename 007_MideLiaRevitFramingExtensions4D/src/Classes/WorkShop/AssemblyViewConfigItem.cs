@@ -60,20 +60,20 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.WorkShop
             {
                 return RevitAssemblyViewType.Invalid;
             }
-            if (view is View3D || view.ViewType == Autodesk.Revit.DB.ViewType.ThreeD)
+            if (view is View3D || view.ViewType == global::Autodesk.Revit.DB.ViewType.ThreeD)
             {
                 return RevitAssemblyViewType.View3D;
             }
 
             var transform = assembly.GetTransform();
             var direction = view.ViewDirection.Normalize();
-            if (view.ViewType == Autodesk.Revit.DB.ViewType.FloorPlan
-                || view.ViewType == Autodesk.Revit.DB.ViewType.EngineeringPlan
-                || view.ViewType == Autodesk.Revit.DB.ViewType.CeilingPlan)
+            if (view.ViewType == global::Autodesk.Revit.DB.ViewType.FloorPlan
+                || view.ViewType == global::Autodesk.Revit.DB.ViewType.EngineeringPlan
+                || view.ViewType == global::Autodesk.Revit.DB.ViewType.CeilingPlan)
             {
                 return RevitAssemblyViewType.PlanDetail;
             }
-            if (view.ViewType == Autodesk.Revit.DB.ViewType.Section || view.ViewType == Autodesk.Revit.DB.ViewType.Detail)
+            if (view.ViewType == global::Autodesk.Revit.DB.ViewType.Section || view.ViewType == global::Autodesk.Revit.DB.ViewType.Detail)
             {
                 if (IsParallel(direction, transform.BasisX))
                 {
