@@ -120,7 +120,11 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.WorkShop
             return members.Any(x => x is Part) ? FrameLayerType.Sheeting : FrameLayerType.INVALID;
         }
 
-        private static FrameLayerType ToFrameLayerType(ConfigurationType configurationType)
+        /// <summary>
+        /// The kind of frame layer a frame of the configuration type is (wood and steel frames are
+        /// Frame).
+        /// </summary>
+        internal static FrameLayerType ToFrameLayerType(ConfigurationType configurationType)
         {
             switch (configurationType)
             {
