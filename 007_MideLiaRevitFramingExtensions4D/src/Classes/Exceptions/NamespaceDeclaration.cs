@@ -1,0 +1,4 @@
+// FrameElementsAnalyticalLinesOnFramePlane imports this namespace but uses no type of it.
+namespace MideLia.Revit.FramingExtensions4D.Classes.Exceptions
+{
+}
