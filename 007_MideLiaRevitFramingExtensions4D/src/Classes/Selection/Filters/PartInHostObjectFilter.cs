@@ -19,14 +19,37 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Selection.Filters
             try
             {
                 var categories = GLOBAL_STATE.GetBuiltinCategoriesOfToolInt(false);
-                return part.GetSourceElementIds()
-                    .Select(x => part.Document.GetElement(x.HostElementId))
-                    .Any(x => x is HostObject && x.Category != null && categories.Contains(x.Category.Id.IntegerValue));
+                var host = GetSourceHost(part, 0);
+                return host?.Category != null && categories.Contains(host.Category.Id.IntegerValue);
             }
             catch
             {
                 return false;
             }
+        }
+
+        /// <summary>
+        /// The host object the part was made from, through the parts it was divided from.
+        /// </summary>
+        private static HostObject GetSourceHost(Part part, int depth)
+        {
+            if (part == null || depth > 32)
+            {
+                return null;
+            }
+            foreach (var source in part.GetSourceElementIds().Select(x => part.Document.GetElement(x.HostElementId)))
+            {
+                if (source is HostObject host)
+                {
+                    return host;
+                }
+                var fromParent = GetSourceHost(source as Part, depth + 1);
+                if (fromParent != null)
+                {
+                    return fromParent;
+                }
+            }
+            return null;
         }
 
         public bool AllowReference(Reference refer, XYZ point)
