@@ -113,7 +113,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// <summary>
         /// Turns the member's section by half a turn from where the frame's settings put it.
         /// </summary>
-        public static void FlipRotationForBeamByParameter(FamilyInstance beam, TotalFrame.CreateBeamSettings settings)
+        public static void FlipRotationForBeamByParameter(this FamilyInstance beam, TotalFrame.CreateBeamSettings settings)
         {
             if (beam == null)
             {
@@ -142,8 +142,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// For items of a custom join turned by half a turn, records the turn and swaps the
         /// member's left and right side flags, which are seen from the other face.
         /// </summary>
-        public static void SetRotatedParametersSpecialCase180(FamilyInstance beam, CustomJoinItemAnalyzed item)
+        public static void SetRotatedParametersSpecialCase180(this Element element, CustomJoinItemAnalyzed item)
         {
+            var beam = element as FamilyInstance;
             if (beam == null || item?.Item?.JoinItemDefinition == null || !item.Item.JoinItemDefinition.Rotate180)
             {
                 return;
@@ -167,13 +168,13 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
 
         #region joins
 
-        public static void DisallowJoins(FamilyInstance beam)
+        public static void DisallowJoins(this FamilyInstance beam)
         {
             DisallowJoin(beam, 0);
             DisallowJoin(beam, 1);
         }
 
-        public static void AllowJoins(FamilyInstance beam)
+        public static void AllowJoins(this FamilyInstance beam)
         {
             if (beam == null)
             {
@@ -191,7 +192,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// <summary>
         /// Keeps the member from joining others at its start (0) or end (1).
         /// </summary>
-        public static void DisallowJoin(FamilyInstance beam, int getPointIndex)
+        public static void DisallowJoin(this FamilyInstance beam, int getPointIndex)
         {
             if (beam == null || !(beam.Location is LocationCurve))
             {
@@ -206,13 +207,13 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// <summary>
         /// Lets the member's ends reach to a mitre with the members they meet (both ends).
         /// </summary>
-        public static void SetExtended(FamilyInstance beam, bool extend)
+        public static void SetExtended(this FamilyInstance beam, bool extend)
         {
             SetExtended(beam, 0, extend);
             SetExtended(beam, 1, extend);
         }
 
-        public static void SetExtended(FamilyInstance beam, int getPointIndex, bool extend)
+        public static void SetExtended(this FamilyInstance beam, int getPointIndex, bool extend)
         {
             FramingParameterUtils.SetParameterValue(beam, getPointIndex == 0 ? EXTENDED_START : EXTENDED_END, extend);
         }
@@ -269,58 +270,58 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// <summary>
         /// Lengthening of the member past its start and end (to reach into the members it meets).
         /// </summary>
-        public static void SetLengthenParameters(FamilyInstance beam, double lengthenStart, double lengthenEnd)
+        public static void SetLengthenParameters(this FamilyInstance beam, double lengthenStart, double lengthenEnd)
         {
             FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.BEAM_LENGTHEN_START, lengthenStart);
             FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.BEAM_LENGTHEN_END, lengthenEnd);
         }
 
-        public static void SetStartFlange(FamilyInstance beam, double flange)
+        public static void SetStartFlange(this FamilyInstance beam, double flange)
         {
             FramingParameterUtils.SetParameterValue(beam, START_FLANGE, flange);
         }
 
-        public static void SetEndFlange(FamilyInstance beam, double flange)
+        public static void SetEndFlange(this FamilyInstance beam, double flange)
         {
             FramingParameterUtils.SetParameterValue(beam, END_FLANGE, flange);
         }
 
-        public static void SetTopFlange(FamilyInstance beam, double flange)
+        public static void SetTopFlange(this FamilyInstance beam, double flange)
         {
             FramingParameterUtils.SetParameterValue(beam, TOP_FLANGE, flange);
         }
 
-        public static void SetBottomFlange(FamilyInstance beam, double flange)
+        public static void SetBottomFlange(this FamilyInstance beam, double flange)
         {
             FramingParameterUtils.SetParameterValue(beam, BOTTOM_FLANGE, flange);
         }
 
-        public static void SetStartTF(FamilyInstance beam, double value)
+        public static void SetStartTF(this FamilyInstance beam, double value)
         {
             SetRequired(beam, START_TF, value);
         }
 
-        public static void SetEndTF(FamilyInstance beam, double value)
+        public static void SetEndTF(this FamilyInstance beam, double value)
         {
             SetRequired(beam, END_TF, value);
         }
 
-        public static void SetStartOffset(FamilyInstance beam, double value)
+        public static void SetStartOffset(this FamilyInstance beam, double value)
         {
             SetRequired(beam, START_OFFSET, value);
         }
 
-        public static void SetEndOffset(FamilyInstance beam, double value)
+        public static void SetEndOffset(this FamilyInstance beam, double value)
         {
             SetRequired(beam, END_OFFSET, value);
         }
 
-        public static void SetStartCutOffset(FamilyInstance beam, double value)
+        public static void SetStartCutOffset(this FamilyInstance beam, double value)
         {
             SetRequired(beam, START_CUT_OFFSET, value);
         }
 
-        public static void SetEndCutOffset(FamilyInstance beam, double value)
+        public static void SetEndCutOffset(this FamilyInstance beam, double value)
         {
             SetRequired(beam, END_CUT_OFFSET, value);
         }
@@ -356,12 +357,12 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
             }
         }
 
-        public static void SetStartRimSlope(FamilyInstance beam, double angle)
+        public static void SetStartRimSlope(this FamilyInstance beam, double angle)
         {
             FramingParameterUtils.SetParameterValue(beam, START_RIM_SLOPE, angle);
         }
 
-        public static void SetEndRimSlope(FamilyInstance beam, double angle)
+        public static void SetEndRimSlope(this FamilyInstance beam, double angle)
         {
             FramingParameterUtils.SetParameterValue(beam, END_RIM_SLOPE, angle);
         }
@@ -384,24 +385,24 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// The member's top (end) cut: square to the element on top, or, with none, square
         /// (when asked); negated or measured on the Z plane when asked.
         /// </summary>
-        public static void SetTopSlope(FamilyInstance beam, Element elementOnTop, FrameVectorBase fv, bool squareIfNone,
+        public static void SetTopSlope(this FamilyInstance beam, Element elementOnTop, FrameVectorBase fv, bool squareIfNone,
             bool negate, bool onZPlane, bool setT)
         {
             SetSlopeFromElement(beam, elementOnTop, fv, squareIfNone, negate, onZPlane, setT, false);
         }
 
-        public static void SetBottomSlope(FamilyInstance beam, Element elementOnBottom, FrameVectorBase fv, bool squareIfNone,
+        public static void SetBottomSlope(this FamilyInstance beam, Element elementOnBottom, FrameVectorBase fv, bool squareIfNone,
             bool negate, bool onZPlane, bool setT)
         {
             SetSlopeFromElement(beam, elementOnBottom, fv, squareIfNone, negate, onZPlane, setT, true);
         }
 
-        public static void SetTopSlopeFromElementOnTop(FamilyInstance beam, Element elementOnTop, TotalFrame frame, FrameDatumPlane datumPlane)
+        public static void SetTopSlopeFromElementOnTop(this FamilyInstance beam, Element elementOnTop, TotalFrame frame, FrameDatumPlane datumPlane)
         {
             SetSlopeFromElement(beam, elementOnTop, (FrameVectorBase)datumPlane ?? frame?.CommonWallFrameInfo?.FrameV, false, false, false, true, false);
         }
 
-        public static void SetBottomSlopeFromElementOnBottom(FamilyInstance beam, Element elementOnBottom, TotalFrame frame, FrameDatumPlane datumPlane)
+        public static void SetBottomSlopeFromElementOnBottom(this FamilyInstance beam, Element elementOnBottom, TotalFrame frame, FrameDatumPlane datumPlane)
         {
             SetSlopeFromElement(beam, elementOnBottom, (FrameVectorBase)datumPlane ?? frame?.CommonWallFrameInfo?.FrameV, false, false, false, true, true);
         }
@@ -459,7 +460,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
             return NormalizeToHalfTurn(angle);
         }
 
-        public static double GetSlope(FamilyInstance beam, FrameVectorBase fv, bool rotateBySlope)
+        public static double GetSlope(this FamilyInstance beam, FrameVectorBase fv, bool rotateBySlope)
         {
             Curve curve = beam?.GetLocationCurveCurve();
             return curve == null ? 0 : GetSlope(curve.GetVectorOfCurve(), fv, rotateBySlope);
@@ -573,7 +574,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// The roof slope of a vertical member under a sloped profile segment: the slope of the
         /// segment it meets at its top (or bottom); the cut ends are written as not connected.
         /// </summary>
-        public static void SetRoofSlope(FamilyInstance beam, VerticalFrameSegment segment, TotalFrame frame,
+        public static void SetRoofSlope(this FamilyInstance beam, VerticalFrameSegment segment, TotalFrame frame,
             ExtendEndsData extendEnds, bool topNotConnected, bool bottomNotConnected, ProfileSegment topSegment,
             ProfileSegment bottomSegment, bool withMinusSign, bool onZPlane, bool setTopBottom)
         {
@@ -612,7 +613,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// <summary>
         /// The slope of the roof the plate's segment is attached to.
         /// </summary>
-        public static void SetAttachedRoofSlope(FamilyInstance beam, ProfileSegment segment, TotalFrame frame)
+        public static void SetAttachedRoofSlope(this FamilyInstance beam, ProfileSegment segment, TotalFrame frame)
         {
             if (beam == null || segment?.ProfileCurve == null || frame == null)
             {
@@ -625,7 +626,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// The slope of the plate (its roof slope; with the opposite sense for plates set from the
         /// other side).
         /// </summary>
-        public static void SetAngle(FamilyInstance beam, double angle, bool oppositeSide = false)
+        public static void SetAngle(this FamilyInstance beam, double angle, bool oppositeSide = false)
         {
             FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.ROOF_SLOPE, oppositeSide ? -angle : angle);
         }
@@ -634,7 +635,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// Start and end cut angles of a nogging, from the segment's angles; a split part keeps a
         /// square cut where it was split.
         /// </summary>
-        public static void SetAngleParametersNoggngs(FamilyInstance beam, HorizontalFrameSegment segment, FramingBeam splitFramingBeam)
+        public static void SetAngleParametersNoggngs(this FamilyInstance beam, HorizontalFrameSegment segment, FramingBeam splitFramingBeam)
         {
             if (beam == null || segment == null)
             {
@@ -669,7 +670,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
 
         #region flags
 
-        public static void SetTopBottomPlate(FamilyInstance beam, bool isBottom, TotalFrame frame)
+        public static void SetTopBottomPlate(this FamilyInstance beam, bool isBottom, TotalFrame frame)
         {
             FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.TOP_BOTTOM_PLATE, isBottom ? 0 : 1);
         }
@@ -692,7 +693,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// <summary>
         /// Marks the brace as placed on the external or internal side (neither for NONE).
         /// </summary>
-        public static void SetSide(FamilyInstance beam, BraceAddPossiton position)
+        public static void SetSide(this FamilyInstance beam, BraceAddPossiton position)
         {
             FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.External, position == BraceAddPossiton.ToExternalSide);
             FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.Internal, position == BraceAddPossiton.ToInternalSide);
@@ -702,12 +703,12 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// Whether the member's start meets a plate (written for the module marks only when the
         /// frame numbers them, or when forced).
         /// </summary>
-        public static void SetFmStart(FamilyInstance beam, bool fmStart, TotalFrame frame, bool force)
+        public static void SetFmStart(this FamilyInstance beam, bool fmStart, TotalFrame frame, bool force)
         {
             FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.FM_START, fmStart);
         }
 
-        public static void SetFmEnd(FamilyInstance beam, bool fmEnd, TotalFrame frame, bool force)
+        public static void SetFmEnd(this FamilyInstance beam, bool fmEnd, TotalFrame frame, bool force)
         {
             FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.FM_END, fmEnd);
         }
@@ -717,7 +718,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// angle: the mitre angle is half the angle between the segments. At a corner ridge the
         /// ridge takes the corner, so the plate is cut square there.
         /// </summary>
-        public static void MitterByParameter(FamilyInstance beam, CustomJoinItemAnalyzed item, ProfileSegment segment,
+        public static void MitterByParameter(this FamilyInstance beam, CustomJoinItemAnalyzed item, ProfileSegment segment,
             TotalFrame frame, bool isCornerRidges, bool onlyStart = false)
         {
             if (beam == null || segment?.ProfileCurve == null)
