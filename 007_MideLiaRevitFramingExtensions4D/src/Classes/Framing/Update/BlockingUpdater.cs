@@ -24,7 +24,7 @@ using MideLia.GeometryAnalyzer.Analyze.Sloped;
 using MideLia.GeometryAnalyzer.Scan.Base;
 using MideLia.GeometryAnalyzer.ValueObjects;
 
-
+using XYZ = Autodesk.Revit.DB.XYZ;
 
 using Plane = Autodesk.Revit.DB.Plane;
 
