@@ -5,7 +5,7 @@ using MideLia.Revit.FramingExtensions4D.Forms.HatchBuilder.ViewModel;
 using MideLia.Revit.FramingExtensions4D.Forms.Legend.ViewModel;
 using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
 
-namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.Repository
+namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
 {
     /// <summary>
     /// Holds a single sheathing configuration and fills its model-dependent data as soon as it is

@@ -14,7 +14,7 @@ using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.View;
 using MideLia.Revit.FramingExtensions4D.Frame.Layers;
 using Ac.Mui;
 
-namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.Repository
+namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
 {
     /// <summary>
     /// Stored sheathing configurations, read from the split sheathing config path. Each one is
