@@ -1,0 +1,40 @@
+using MideLia.CommonControls.UI.TreeConfiguration.Classes;
+using MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig;
+
+namespace MideLia.Revit.FramingExtensions4D.Forms
+{
+    /// <summary>
+    /// Tab of the positioning rule of the hosted metal details' dimensions.
+    /// </summary>
+    public class HdDimensioningRulesTabProvider : TreeViewTabProviderBase
+    {
+        public HdDimensioningRulesTabProvider()
+        {
+            TAG = "HdDimensioningRules";
+            DisplayName = "Dimensioning Rules";
+            TabOutterImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\SM\TabSide\DimensioningRulesSide.png";
+        }
+
+        public void RefreshTabImages(SmartAssembliesSettingsVM settings)
+        {
+            try
+            {
+                string TabName = "HdDimensioningRules";
+                switch (settings.PositioningRule)
+                {
+                    case DimensionPositioningRules.TopLeft:
+                        TabName += "TL";
+                        break;
+                    case DimensionPositioningRules.NoRule:
+                        TabName += "NS";
+                        break;
+                }
+                TabName += ".png";
+                TabInnerImage = @"..\Resources\Images\SM\Tabs\" + TabName;
+            }
+            catch
+            {
+            }
+        }
+    }
+}
