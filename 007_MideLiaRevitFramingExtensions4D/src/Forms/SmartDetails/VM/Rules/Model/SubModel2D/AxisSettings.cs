@@ -1,0 +1,15 @@
+using MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop;
+
+namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules.Model.SubModel2D
+{
+    /// <summary>
+    /// Where a rule's axis lies on the element (Location) and whether the detail placed along it
+    /// is turned by 90 degrees.
+    /// </summary>
+    public class AxisSettings
+    {
+        public Location Location { get; set; } = Location.Bottom;
+
+        public bool IsRotated90Degrees { get; set; }
+    }
+}
