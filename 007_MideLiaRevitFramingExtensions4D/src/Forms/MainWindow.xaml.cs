@@ -1,0 +1,138 @@
+using System;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using Autodesk.Revit.DB.Structure;
+using MideLia.CommonControls.Filtering.Implementations.Persistance;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.LayeredConfigs;
+using MideLia.Revit.FramingExtensions4D.Classes.Mark;
+using MideLia.Revit.FramingExtensions4D.Forms.MarkupExtensions.EnumerationExtension;
+
+namespace MideLia.Revit.FramingExtensions4D.Forms
+{
+    /// <summary>
+    /// The framing configuration window: the saved configurations on top (with the configuration
+    /// type and material), the tabs of the bound configuration, a preview of the chosen member
+    /// type, and OK/Cancel. The configuration managers fill cbConfigs and bind the chosen
+    /// configuration with BindCurrentConfig; a bound configuration is told to the
+    /// ConfigurationChanged (framing) or OpenningConfigurationChanged (others) listener, which
+    /// checks it for types missing in the project.
+    /// </summary>
+    public partial class MainWindow : Window, INotifyPropertyChanged
+    {
+        private ImageSource _imageTypePreview;
+
+        // What the configuration shown now was bound with; a new choice in cbConfigs is bound
+        // the same way.
+        private StructuralMaterialType _materialType;
+        private TypesFilter _typesFilter;
+        private bool? _extendEndsEnabled;
+        private ConfigurationType _configType;
+
+        public MainWindow()
+        {
+            InitializeComponent();
+            cbMaterialType.ItemsSource = Enum.GetValues(typeof(StructuralMaterialType))
+                .Cast<StructuralMaterialType>()
+                .Select(x => new EnumerationMember { Value = x, Description = x.ToString() })
+                .ToList();
+            buttonOk.Click += (s, e) => CloseWith(true);
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// The tabs of the bound configuration.
+        /// </summary>
+        public DefaultFrameInfoWPF WPF { get; set; }
+
+        /// <summary>
+        /// The mark settings of the bound configuration's type.
+        /// </summary>
+        public MarkConfig MarkConf { get; set; }
+
+        /// <summary>
+        /// The picture of the member type chosen last.
+        /// </summary>
+        public ImageSource ImageTypePreview
+        {
+            get { return _imageTypePreview; }
+            set
+            {
+                _imageTypePreview = value;
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(ImageTypePreview)));
+            }
+        }
+
+        /// <summary>
+        /// Told of each framing configuration bound.
+        /// </summary>
+        public Action<FrameConfigurationInfo> ConfigurationChanged { get; set; }
+
+        /// <summary>
+        /// Told of each other configuration (opening, joined opening) bound.
+        /// </summary>
+        public Action<IXmlConfigurationBase> OpenningConfigurationChanged { get; set; }
+
+        /// <summary>
+        /// Shows configBase: selects its material, shows the tabs of WPF (when set), and tells the
+        /// listener of its kind.
+        /// </summary>
+        public void BindCurrentConfig(IXmlConfigurationBase configBase, StructuralMaterialType materialType,
+            TypesFilter typesFilter, bool? extendEndsEnabled, ConfigurationType ct)
+        {
+            _materialType = materialType;
+            _typesFilter = typesFilter;
+            _extendEndsEnabled = extendEndsEnabled;
+            _configType = ct;
+
+            cbMaterialType.SelectedItem = (cbMaterialType.ItemsSource as System.Collections.IEnumerable)?
+                .OfType<EnumerationMember>()
+                .FirstOrDefault(x => Equals(x.Value, materialType));
+            tabs.ItemsSource = WPF?.TreeTabs;
+            if (tabs.Items.Count > 0 && tabs.SelectedIndex < 0)
+            {
+                tabs.SelectedIndex = 0;
+            }
+
+            var frameConfiguration = configBase as FrameConfigurationInfo;
+            if (frameConfiguration != null)
+            {
+                ConfigurationChanged?.Invoke(frameConfiguration);
+            }
+            else if (configBase != null)
+            {
+                OpenningConfigurationChanged?.Invoke(configBase);
+            }
+        }
+
+        /// <summary>
+        /// Binds the configuration chosen in cbConfigs again (whatever sender is), with what the
+        /// last configuration was bound with.
+        /// </summary>
+        public void cbConfigs_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            var chosen = cbConfigs.SelectedItem as IXmlConfigurationBase;
+            if (chosen != null)
+            {
+                BindCurrentConfig(chosen, _materialType, _typesFilter, _extendEndsEnabled, _configType);
+            }
+        }
+
+        private void CloseWith(bool result)
+        {
+            try
+            {
+                DialogResult = result;
+            }
+            catch (InvalidOperationException)
+            {
+                Close();
+            }
+        }
+    }
+}
