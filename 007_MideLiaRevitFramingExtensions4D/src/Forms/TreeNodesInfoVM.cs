@@ -12,6 +12,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.Mark;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 using MideLia.Revit.FramingExtensions4D.Forms.RP;
 using MideLia.Revit.WPFStyles.ObservableCollections;
+using Config = MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 
 namespace MideLia.Revit.FramingExtensions4D.Forms
 {

@@ -177,7 +177,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Parts.Split.Modify
 
 
                     var selectionResult = TMainWindow2SPartConfigurationShower.ShowForm(
-                           new UIApplication(_uiDoc.Application.Application), repository, isFirstLoad: false);
+                           new UIApplication(_uiDoc.Application.Application), repository);
 
                     // Only an explicit true accepts the edit. False or null counts as cancel.
                     if (selectionResult == true)
@@ -250,7 +250,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Parts.Split.Modify
 
 
                     var selectionResult = TMainWindow2SheathingConfigurationShower.ShowForm(
-                           new UIApplication(_uiDoc.Application.Application), repository, isFirstLoad: false);
+                           new UIApplication(_uiDoc.Application.Application), repository);
 
                     if (selectionResult == true)
                     {
