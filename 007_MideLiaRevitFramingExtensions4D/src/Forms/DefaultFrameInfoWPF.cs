@@ -41,7 +41,6 @@ using MideLia.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups.VM;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Create;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.ViewModel;
-using MideLia.Revit.FramingExtensions4D.Forms.Element;
 using MideLia.Revit.FramingExtensions4D.Forms.HashMaker;
 using MideLia.Revit.FramingExtensions4D.Forms.Opennings.FrameOpenings;
 using MideLia.Revit.FramingExtensions4D.Forms.RP;

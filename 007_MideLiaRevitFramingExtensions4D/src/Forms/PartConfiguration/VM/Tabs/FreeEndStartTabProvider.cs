@@ -1,7 +1,6 @@
 using MideLia.CommonControls.UI.TreeConfiguration.Classes;
 using System.Text;
 using System.Xml.Serialization;
-using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.Classes;
 using MideLia.BimCore.HostSubParts;
 using MideLia.Revit.FramingExtensions4D.ConnectionOps;
 using MideLia.CollectionExtensions;

@@ -1,4 +1,3 @@
-using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.Classes;
 using System.Text;
 
 namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs

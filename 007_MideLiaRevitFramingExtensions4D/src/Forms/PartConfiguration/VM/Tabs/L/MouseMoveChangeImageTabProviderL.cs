@@ -1,5 +1,4 @@
 using System.Text;
-using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.Classes;
 
 namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.L
 {
