@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using Ac.Mui;
 
 namespace MideLia.Revit.FramingExtensions4D.Forms.FramingMissingTypes
 {
@@ -72,7 +71,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.FramingMissingTypes
             {
                 return;
             }
-            form.Title = Localization.GetString("captionMissingTypes", "Missing Types") + " - " + configurationName;
+            form.Title = Ac.Mui.Localization.GetString("captionMissingTypes", "Missing Types") + " - " + configurationName;
             form.SetItems((LogItems ?? new List<AssemblyErrorLogItemFraming>()).Where(x => x != null));
             form.buttonRecheck.Tag = recheck;
             form.buttonRecheck.Click -= OnRecheck;
