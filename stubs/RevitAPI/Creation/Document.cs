@@ -68,6 +68,13 @@ namespace Autodesk.Revit.Creation
         {
             var instance = new FamilyInstance(Check(symbol), null, level, structuralType);
             instance.SetLocation(new LocationCurve(curve));
+            if (structuralType != StructuralType.NonStructural)
+            {
+                instance.AddParameter(BuiltInParameter.Z_JUSTIFICATION, "z Justification", ParameterType.Integer,
+                    (int)(structuralType == StructuralType.Column ? ZJustification.Center : ZJustification.Top), BuiltInParameterGroup.PG_GEOMETRY);
+                instance.AddParameter(BuiltInParameter.STRUCTURAL_BEND_DIR_ANGLE, "Cross-Section Rotation", ParameterType.Angle, 0.0,
+                    BuiltInParameterGroup.PG_GEOMETRY);
+            }
             if (structuralType == StructuralType.Beam || structuralType == StructuralType.Brace)
             {
                 instance.AddParameter(BuiltInParameter.START_EXTENSION, "Start Extension", ParameterType.Length, 0.0, BuiltInParameterGroup.PG_CONSTRUCTION);
@@ -135,6 +142,23 @@ namespace Autodesk.Revit.Creation
             }
             _document.AddElement(roof);
             return roof;
+        }
+
+        /// <summary>A model line on the sketch plane; the curve must lie in the plane.</summary>
+        public ModelCurve NewModelCurve(Curve geometryCurve, SketchPlane sketchPlane)
+        {
+            var plane = sketchPlane.GetPlane();
+            foreach (var point in geometryCurve.Tessellate())
+            {
+                plane.Project(point, out _, out var distance);
+                if (System.Math.Abs(distance) > 1e-6)
+                {
+                    throw new Exceptions.ArgumentException("The curve does not lie in the sketch plane.");
+                }
+            }
+            var modelCurve = new ModelCurve(_document, geometryCurve) { SketchPlane = sketchPlane };
+            _document.AddElement(modelCurve);
+            return modelCurve;
         }
 
         /// <summary>A rectangular opening cut in a wall between two corner points.</summary>
