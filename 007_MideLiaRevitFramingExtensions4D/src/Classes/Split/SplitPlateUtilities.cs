@@ -1,6 +1,7 @@
 using MideLia.CollectionExtensions;
 using MideLia.Revit.Extentions;
 using MideLia.Revit.Extentions.Calculate;
+using Intersections = MideLia.Revit.Extentions.Calculate.Intersections;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.CustomJoins;
@@ -609,8 +610,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Split
 
                         // The remaining tail from the last cut to the line end becomes the final
                         // piece.
-                        var newEnd = MideLia.Geometry.CurveUtils.GetEndPoint(line, 1/*CurveEnd.End*/);
-                        var newLine2 = MideLia.Geometry.LineUtils.NewLineBound(start, newEnd);
+                        var lineEnd = MideLia.Geometry.CurveUtils.GetEndPoint(line, 1/*CurveEnd.End*/);
+                        var newLine2 = MideLia.Geometry.LineUtils.NewLineBound(start, lineEnd);
 
                         // If the tail equals the whole line within 0.0001, no cut took effect, so
                         // no extra piece is added. This avoids duplicating the unsplit plate.
