@@ -4,6 +4,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Joins;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.OpeningElementUpdaters;
 using MideLia.Revit.FramingExtensions4D.Classes.Mark;
 using MideLia.Revit.FramingExtensions4D.Classes.Profile;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 using Autodesk.Revit.DB;
 

@@ -3,6 +3,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.Framing.CustomJoins;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Joins;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.OpeningElementUpdaters;
 using MideLia.Revit.FramingExtensions4D.Classes.Profile;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using Autodesk.Revit.DB;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.HeaderFrame
