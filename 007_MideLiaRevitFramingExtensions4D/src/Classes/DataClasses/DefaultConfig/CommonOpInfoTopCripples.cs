@@ -3,6 +3,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
     using System.Linq;
     using MideLia.CollectionExtensions;
     using MideLia.Revit.FramingExtensions4D.Forms.RP;
+    using MideLia.Revit.WPFStyles.ObservableCollections;
 
     /// <summary>
     ///     Класс описывающий общие настройки для стоек.

@@ -61,6 +61,7 @@ using MideLia.Revit.FramingExtensions4D.Forms.EntryPointWindowRules;
 using MideLia.Revit.FramingExtensions4D.Forms.FinishSettings;
 using MideLia.Revit.FramingExtensions4D.Forms.RP;
 using MideLia.Revit.FramingExtensions4D.Forms.RP.GetValueFromBeamProfile;
+using MideLia.Revit.WPFStyles.ObservableCollections;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config
 {
