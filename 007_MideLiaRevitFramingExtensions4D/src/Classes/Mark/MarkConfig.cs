@@ -10,7 +10,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 using MideLia.Revit.FramingExtensions4D.Frame.FramingTool;
 using MideLia.Revit.FramingExtensions4D.Frame.Layers;
 using MideLia.Utilities.AppDomainUtils;
-using MideLia.Utilities;
+using AppDomainUtils = MideLia.Utilities.AppDomainUtils;
 using Ac.Gui.Forms;
 
 

@@ -5,6 +5,7 @@ using MideLia.CommonControls.UI.TreeConfiguration;
 using MideLia.Common.UI;
 using MideLia.ElementExtentions;
 using MideLia.Utilities.AppDomainUtils;
+using AppDomainUtils = MideLia.Utilities.AppDomainUtils;
 using Autodesk.Revit.UI;
 using Ac.Gui.Forms;
 
