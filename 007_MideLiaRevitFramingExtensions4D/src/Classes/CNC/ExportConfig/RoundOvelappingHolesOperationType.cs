@@ -10,6 +10,12 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
         [LocalizationKey("globalCaptionKB", "KB")]
         KB = 0,
         [LocalizationKey("globalCaptionMP", "MP")]
-        MP = 1
+        MP = 1,
+        /// <summary>
+        /// Holes made only of arcs are drilled one by one, each from its centre (as the CNC export
+        /// does for this setting).
+        /// </summary>
+        [LocalizationKey("globalCaptionPK", "PK")]
+        PK = 2
     }
 }

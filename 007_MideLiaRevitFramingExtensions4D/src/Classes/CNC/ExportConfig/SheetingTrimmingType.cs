@@ -10,6 +10,19 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
         SheetingSides_Nr3 = 2,
         SheetingHoles_Nr4 = 3,
         SheetingHoles_Nr5 = 4,
-        InternalSheatingEdges_Nr6 = 5
+        InternalSheatingEdges_Nr6 = 5,
+
+        // The trimmings the CNC export (002) configures per sheathing layer.
+        MainContour = 6,
+        Left = 7,
+        Bottom = 8,
+        InnerAreas = 9,
+        InnerBounds = 10,
+        RoundAreas = 11,
+        InsideBorders = 12,
+        FrameElementPartsIntersectionContourTrimming = 13,
+        FrameElementFaceSideContourTrimming = 14,
+        FrameElementIntersectionFacesContourTrimming = 15,
+        IsolatedSheetingPartsEdgesTrimming = 16
     }
 }

@@ -10,6 +10,14 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
         OpeningBottomEdge_Nr3 = 2,
         VerticalPanelTopEnd_Nr4 = 3,
         VerticalPanelBottomEnd_Nr5 = 4,
-        HorizontalPanelEnds = 5
+        HorizontalPanelEnds = 5,
+
+        // The trimmings the CNC export (002) configures for siding layers.
+        BottomFramesTrimming = 6,
+        SideFramesTrimming = 7,
+        DistanceFromNearesEdgeFramesTrimming = 8,
+        OpeningLeftSideContourTrimming = 9,
+        OpeningTopSideContourTrimming = 10,
+        OpeningBottomSideContourTrimming = 11
     }
 }

@@ -12,6 +12,24 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
         InnerSideLoop = 4,
         InnerLoop = 5,
         RoundLoop = 6,
-        InternalPartCurves = 7
+        InternalPartCurves = 7,
+
+        // The names the CNC export (002) uses for the same categories.
+        LeftSide = Left,
+        LEFT_SIDE = Left,
+        RightSide = Right,
+        RIGHT_SIDE = Right,
+        BottomSide = Bottom,
+        BOTTOM_SIDE = Bottom,
+        TopSide = Top,
+        TOP_SIDE = Top,
+        InnerContours = InnerSideLoop,
+        INSIDE_AREAS_SIDES = InnerSideLoop,
+        InnerLoops = InnerLoop,
+        INSIDE_AREAS = InnerLoop,
+        RoundInnerLoops = RoundLoop,
+        ROUND_AREAS = RoundLoop,
+        AdditionalHelper = InternalPartCurves,
+        TRIM_BOUNDS = InternalPartCurves
     }
 }
