@@ -109,6 +109,54 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Bounding
             return false;
         }
 
+        /// <summary>
+        /// Where a ray from the origin along the direction first enters the box (the origin itself
+        /// when it lies in the box); null when the ray misses it.
+        /// </summary>
+        public static XYZ GetRayEntryPoint(OrientedXYZBox box, XYZ origin, XYZ direction, bool includeOnEdge = true)
+        {
+            if (box == null || origin == null || direction == null || direction.IsZeroLength())
+            {
+                return null;
+            }
+            XYZ dir = direction.Normalize();
+            box.GetBoxPointsTransformed(out XYZ min, out XYZ max);
+            double grow = includeOnEdge ? Tolerance : -Tolerance;
+            XYZ[] axes = { box.XAxis, box.YAxis, box.ZAxis };
+            double[] mins = { min.X - grow, min.Y - grow, min.Z - grow };
+            double[] maxs = { max.X + grow, max.Y + grow, max.Z + grow };
+            double t0 = 0;
+            double t1 = double.MaxValue;
+            for (int i = 0; i < 3; i++)
+            {
+                double s = origin.DotProduct(axes[i]);
+                double d = dir.DotProduct(axes[i]);
+                if (Math.Abs(d) < 1e-12)
+                {
+                    if (s < mins[i] || s > maxs[i])
+                    {
+                        return null;
+                    }
+                    continue;
+                }
+                double ta = (mins[i] - s) / d;
+                double tb = (maxs[i] - s) / d;
+                if (ta > tb)
+                {
+                    double swap = ta;
+                    ta = tb;
+                    tb = swap;
+                }
+                t0 = Math.Max(t0, ta);
+                t1 = Math.Min(t1, tb);
+                if (t0 > t1)
+                {
+                    return null;
+                }
+            }
+            return origin + dir * t0;
+        }
+
         /// <summary>Slab test of the segment against the box in the box's own axes.</summary>
         private static bool IsSegmentIntersectingBox(OrientedXYZBox box, XYZ start, XYZ end, bool includeOnEdge)
         {
