@@ -1,5 +1,5 @@
-// Declares the namespace MideLia.Revit.FramingExtensions4D.Classes.Roof.Settings. Files of the add-in import it with a using line, but none of
-// its types has been written yet (or none is used), so it holds no types.
+// Declares the namespace MideLia.Revit.FramingExtensions4D.Classes.Roof.Settings. The add-in's files import it with a using line, but none of
+// them calls a type of it, so it holds no types.
 namespace MideLia.Revit.FramingExtensions4D.Classes.Roof.Settings
 {
 }
