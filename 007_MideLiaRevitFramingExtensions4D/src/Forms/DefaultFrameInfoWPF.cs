@@ -1,4 +1,5 @@
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using Tallenex.Revit.AC3DWrapper;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;

@@ -4,6 +4,7 @@ using System.Windows.Input;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using MideLia.Utilities;
+using AppDomainUtils = MideLia.Utilities.AppDomainUtils;
 using MideLia.Revit.WPFStyles.Base;
 using System.Windows.Forms;
 

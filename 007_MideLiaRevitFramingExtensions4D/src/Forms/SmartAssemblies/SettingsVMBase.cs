@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using System.ComponentModel;
 using MideLia.Utilities;
+using AppDomainUtils = MideLia.Utilities.AppDomainUtils;
 using MideLia.Revit.WPFStyles.Base;
 using System.Windows;
 using System.Windows.Media.Media3D;

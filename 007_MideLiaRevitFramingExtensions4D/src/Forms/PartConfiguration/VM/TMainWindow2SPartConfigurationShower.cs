@@ -61,7 +61,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
                 sh.Form.Width = 1310;
                 sh.Form.Height = 700;
                 sh.Form.HelpUrl = Utilities.AppDomainUtils.ConfigAppDomain.GetHelpUrl();
-                sh.Form.Title = Utilities.AppDomainUtils.ConfigAppDomain.GetComponentDisplayName() + ". " + Localization.GetString("globalCaptionPartSettingsForm");
+                sh.Form.Title = Utilities.AppDomainUtils.ConfigAppDomain.GetComponentDisplayName() + ". " + Ac.Mui.Localization.GetString("globalCaptionPartSettingsForm");
                 Common.UI.ConfigurabelWindowSettingsAutomatic.BindWindowSettingsToFile(sh.Form, "PartConfigutationWindowSettings.xml");
 
                 return sh.Form.ShowDialog();

@@ -76,7 +76,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
                 viewer.Form.HelpUrl = ConfigAppDomain
                     .GetHelpUrl(Classes.Utils.FramingHelpUrlCodes.FormSheathingConfiguration);
                 viewer.Form.Title = ConfigAppDomain.GetComponentDisplayName() + ". " +
-                                    Localization.GetString("cPartConfigurationForm");
+                                    Ac.Mui.Localization.GetString("cPartConfigurationForm");
 
                 // Get may return null, for example when no settings file exists yet, and then the
                 // default size above stays in effect.

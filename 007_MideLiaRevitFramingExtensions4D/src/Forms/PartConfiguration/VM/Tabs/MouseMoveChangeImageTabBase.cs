@@ -57,7 +57,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs
                 img = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component" + "\\Forms\\PartConfiguration\\Resources\\NonSheathingParts\\Images";
                 // When a non-sheathing wall is not steel, control falls through. The replacement
                 // then searches for the NonSheathingParts prefix, which leaves the path unchanged.
-                if (GLOBAL_STATE.FRAME_HOST_TYPE != STRUCTURE_TYPE.WALL)
+                if (GLOBAL_STATE.FRAME_HOST_TYPE != Classes.DataClasses.FrameHostType.WallFrame)
                 {
                     if (GLOBAL_STATE.IsSteelTool())
                         return BaseImagePath.Replace(img,
@@ -76,7 +76,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs
                 }
             }
 
-            if (GLOBAL_STATE.FRAME_HOST_TYPE != STRUCTURE_TYPE.WALL)
+            if (GLOBAL_STATE.FRAME_HOST_TYPE != Classes.DataClasses.FrameHostType.WallFrame)
             {
                 if (GLOBAL_STATE.IsSteelTool())
                     return BaseImagePath.Replace(img,

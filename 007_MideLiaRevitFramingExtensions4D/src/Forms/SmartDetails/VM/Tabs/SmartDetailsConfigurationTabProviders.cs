@@ -1,4 +1,5 @@
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using MideLia.Common;
 using MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.SmartDetailConfigSmartRelationships;
 using MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM;
