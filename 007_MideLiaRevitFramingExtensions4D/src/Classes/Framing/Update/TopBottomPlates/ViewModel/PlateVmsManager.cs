@@ -12,11 +12,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlat
     {
         public List<PlateBlockVm> ViewModels = new List<PlateBlockVm>();
 
-        public void Add(PlateBlockVm plateVm)
-        {
-            ViewModels.Add(plateVm);
-        }
-
         /// <summary>
         /// Runs actionToExecute on the rule parameters of every editor. An exception from one
         /// editor is swallowed and skips the remaining editors.
