@@ -8,17 +8,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.WorkShop.VM
     /// </summary>
     public class ElementAndIdAndName
     {
-        public ElementAndIdAndName()
-        {
-        }
-
-        public ElementAndIdAndName(Element elem, string name)
-        {
-            Elem = elem;
-            Id = elem?.Id ?? ElementId.InvalidElementId;
-            Name = name;
-        }
-
         public Element Elem { get; set; }
 
         public ElementId Id { get; set; } = ElementId.InvalidElementId;
