@@ -153,6 +153,21 @@ namespace MideLia.ElementUtils
             return count;
         }
 
+        /// <summary>
+        /// Copies the connected element's own (not built-in) parameter values into the same-named
+        /// parameters of the target, e.g. a detail placed at the connection. Missing, empty or
+        /// read-only parameters are skipped. Returns how many values were written.
+        /// </summary>
+        public static int CopyParametersFromConnectToElement(this Element connectedElement, Element target)
+        {
+            if (connectedElement == null || target == null)
+                return 0;
+            var names = connectedElement.GetOrderedParameters()
+                .Where(p => !(p.Definition is InternalDefinition internalDefinition) || internalDefinition.BuiltInParameter == BuiltInParameter.INVALID)
+                .Select(p => p.Definition.Name);
+            return connectedElement.CopyParameterValues(target, names.Select(n => Tuple.Create(n, n)));
+        }
+
         private static bool AsBoolean(Parameter p)
         {
             if (p == null || !p.HasValue)

@@ -1,5 +1,6 @@
 using System.Xml.Serialization;
 using MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules.Model.SubModel2D;
+using MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop;
 
 namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules
 {
@@ -29,5 +30,24 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules
 
         public DocumentsType Documents { get; set; } = DocumentsType.CurrentDocument;
 
+        public DetailSettings DetailSettings { get; set; } = new DetailSettings();
+
+        /// <summary>A rule whose axis lies on a side face of the element (left, right or both).</summary>
+        public bool IsSideRule()
+        {
+            return XAxis.Location == Location.Left || XAxis.Location == Location.Right || XAxis.Location == Location.LeftAndRight;
+        }
+
+        /// <summary>A rule whose axis lies on the top or bottom face of the element, across its height.</summary>
+        public bool IsHeightRule()
+        {
+            return XAxis.Location == Location.Top || XAxis.Location == Location.Bottom || XAxis.Location == Location.TopAndBottom;
+        }
+
+        /// <summary>A rule whose axis lies on an end face of the element (start, end or both), across its depth.</summary>
+        public bool IsDepthRule()
+        {
+            return XAxis.Location == Location.Start || XAxis.Location == Location.End || XAxis.Location == Location.StartAndEnd;
+        }
     }
 }
