@@ -65,9 +65,10 @@ namespace Autodesk.Revit.DB
 
         public bool Mirrored => FacingFlipped ^ HandFlipped;
 
-        public bool CanFlipFacing => Location is LocationPoint;
+        /// <summary>Point-placed instances and view-owned detail items (flipped across their line) can flip.</summary>
+        public bool CanFlipFacing => Location is LocationPoint || ViewSpecific;
 
-        public bool CanFlipHand => Location is LocationPoint;
+        public bool CanFlipHand => Location is LocationPoint || ViewSpecific;
 
         public bool CanRotate => Location is LocationPoint;
 
