@@ -45,6 +45,7 @@ namespace MideLia.Tests
             Bind(doc, group, "BottomGap", ParameterType.Length, BuiltInParameterGroup.PG_TEXT, BuiltInCategory.OST_Walls);
             Bind(doc, group, "FrameLayer", ParameterType.Text, BuiltInParameterGroup.PG_CONSTRUCTION, BuiltInCategory.OST_Walls,
                 BuiltInCategory.OST_DetailComponents);
+            File.Delete(model.App.SharedParametersFilename);
             wall.SetParameterValue("FrameLayer", "Structure");
             doc.LoadFamilySymbol("Sill Seal.rfa", "45", out FamilySymbol sealType);
             sealType.Family.FamilyCategory = Category.GetCategory(doc, BuiltInCategory.OST_DetailComponents);

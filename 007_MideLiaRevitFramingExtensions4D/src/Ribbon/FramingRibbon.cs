@@ -20,6 +20,7 @@ namespace MideLia.Revit.FramingExtensions4D.Ribbon
 
             RibbonPanel dimensions = application.CreateRibbonPanel(tabName, "Dimensions");
             AddButton<SmartDimensionsCommand>(dimensions, "Smart Dimensions");
+            AddButton<SmartDetailsCommand>(application.CreateRibbonPanel(tabName, "Details"), "Smart Details");
         }
 
         private static PushButton AddButton<TCommand>(RibbonPanel panel, string text) where TCommand : IExternalCommand
