@@ -13,6 +13,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using MideLia.Revit.FramingExtensions4D.Classes.Mark;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Trimmer;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.TrimmerStudManagers;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Header;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Walls;
 using MideLia.Revit.Extentions;
