@@ -12,6 +12,7 @@ using MideLia.Revit.FramingExtensions4D.Forms.RP;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel.Configurations;
 using MideLia.Revit.FramingExtensions4D.Frame;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
+using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
 using MideLia.Revit.WPFStyles.ObservableCollections;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Openings.CustomJoins
