@@ -30,6 +30,7 @@ using MideLia.Revit.FramingExtensions4D.Properties;
 using MideLia.Revit.WPFStyles.ObservableCollections;
 using MideLia.Revit.FramingExtensions4D.Classes.LoggerSetup;
 using MideLia.CollectionExtensions;
+using MideLia.CommonControls.Filtering.Implementations.Persistance;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils.FramingAppAssistant.CommitableAppSettings;
 using MessageBoxEx;
 using static MideLia.Revit.FramingExtensions4D.Forms.RP.ObservableCollectionExOfRuleParameterExtendedExtensions;
