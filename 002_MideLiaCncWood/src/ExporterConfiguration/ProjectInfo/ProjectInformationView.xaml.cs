@@ -4,7 +4,6 @@ namespace MideLia.CncWood.ExporterConfiguration.ProjectInfo
     using System.Windows.Controls;
 
     using MideLia.GeometryAnalyzer.GA;
-    using MideLia.Revit.FramingExtensions4D.GA;
 
     public partial class ProjectInformationView : UserControl
     {
