@@ -20,6 +20,8 @@ using MideLia.Revit.FramingExtensions4D.Classes.Analysis.FrameSolidBage;
 using MideLia.Revit.FramingExtensions4D.Classes.Analysis.OpeningsInLayerProfile;
 using MideLia.Revit.FramingExtensions4D.Classes.Analysis.Profile.FrameProfileWithOffset;
 using MideLia.Revit.FramingExtensions4D.Classes.CNC;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
+using MideLia.Geometry.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.CNC.ExportConfig;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using MideLia.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.CncNailing;

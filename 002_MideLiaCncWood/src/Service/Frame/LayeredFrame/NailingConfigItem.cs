@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using MideLia.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.CncNailing;
 
 namespace MideLia.CncWood.Service.Frame.LayeredFrame
 {

@@ -6,6 +6,7 @@ using Autodesk.Revit.DB;
 using System.ComponentModel;
 using MideLia.Revit.WPFStyles.ObservableCollections;
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using System.Windows;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 using MideLia.CommonControls.Filtering.Implementations.Persistance;

@@ -1,3 +1,5 @@
+using MideLia.Common.Filtering.Interfaces;
+
 namespace MideLia.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
 {
     /// <summary>
@@ -5,7 +7,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
     /// IFilterBy Name, e.g. a parameter name), the value compared with, and how the filter is
     /// combined with the one before it ("And" or "Or"). An empty FilterName is an unused filter.
     /// </summary>
-    public class PersistedFilterConfig
+    public class PersistedFilterConfig : IPersistedFilterWithBooleanOperation
     {
         public string FilterName { get; set; } = "";
 
