@@ -14,6 +14,12 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
         [LocalizationKey("globalCaptionInner", "Inner")]
         Inner = 2,
         [LocalizationKey("globalCaptionOuter", "Outer")]
-        Outer = 3
+        Outer = 3,
+        // The CNC export (002, BtlxCutsManager.GetTextReferenceSide) also places markings on the
+        // element's top and bottom sides.
+        [LocalizationKey("globalCaptionTop", "Top")]
+        Top = 4,
+        [LocalizationKey("globalCaptionBottom", "Bottom")]
+        Bottom = 5
     }
 }
