@@ -1,5 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
+using Autodesk.Revit.DB;
+using MideLia.Common.Filtering.Interfaces;
+using MideLia.CommonControls.Filtering.Implementations.BuildInFilters;
+using MideLia.ElementExtentions;
 using MideLia.CncWood.ExporterConfiguration.Models;
 using MideLia.CncWood.Service.Frame.LayeredFrame;
 using MideLia.CncWood.Service.Frame.LayeredFrame.Parsed;
@@ -58,6 +62,60 @@ namespace MideLia.CncWood.ExporterConfiguration
             }
 
             return this;
+        }
+
+        /// <summary>
+        /// The parameter filters the marking configuration offers for frame members: the
+        /// parameters of the document's structural framing instances (and of their types with
+        /// includeTypeParameters). Empty without a document.
+        /// </summary>
+        public static List<IFilterBy<Element, Parameter, object>> CollectFrameElementAvailableFilters(DocumentContainer docH,
+            bool includeTypeParameters)
+        {
+            return ParameterFiltersCollector.Collect(
+                CollectInstances(docH, BuiltInCategory.OST_StructuralFraming), includeTypeParameters);
+        }
+
+        /// <summary>
+        /// The parameter filters offered for CLT panels: the parameters of the document's walls and
+        /// floors (and of their types with includeTypeParameters).
+        /// </summary>
+        public static List<IFilterBy<Element, Parameter, object>> CollectFrameCltPanelsAvailableFilters(DocumentContainer docH,
+            bool includeTypeParameters)
+        {
+            return ParameterFiltersCollector.Collect(
+                CollectInstances(docH, BuiltInCategory.OST_Walls).Concat(CollectInstances(docH, BuiltInCategory.OST_Floors)),
+                includeTypeParameters);
+        }
+
+        /// <summary>
+        /// The parameter filters offered for frame details: the parameters of the document's
+        /// family instances that are neither frame members nor doors or windows, and of their types.
+        /// </summary>
+        public static List<IFilterBy<Element, Parameter, object>> CollectFrameDetailsAvailableFilters(DocumentContainer docH)
+        {
+            var doc = docH?.Doc;
+            if (doc == null)
+            {
+                return new List<IFilterBy<Element, Parameter, object>>();
+            }
+
+            var excluded = new[] { BuiltInCategory.OST_StructuralFraming, BuiltInCategory.OST_Doors, BuiltInCategory.OST_Windows }
+                .Select(x => (int)x)
+                .ToList();
+            var details = new FilteredElementCollector(doc)
+                .OfClass(typeof(FamilyInstance))
+                .WhereElementIsNotElementType()
+                .Where(x => x.Category != null && !excluded.Contains(x.Category.Id.IntegerValue));
+            return ParameterFiltersCollector.Collect(details, true);
+        }
+
+        private static IEnumerable<Element> CollectInstances(DocumentContainer docH, BuiltInCategory category)
+        {
+            var doc = docH?.Doc;
+            return doc == null
+                ? Enumerable.Empty<Element>()
+                : new FilteredElementCollector(doc).OfCategory(category).WhereElementIsNotElementType().ToElements();
         }
     }
 }

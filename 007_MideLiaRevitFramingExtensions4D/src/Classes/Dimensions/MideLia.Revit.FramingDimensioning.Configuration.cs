@@ -166,7 +166,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Dimensions
         {
             try
             {
-                conf.Rules.Where(r => r.Category.IsCategoryOneOf(Autodesk.Revit.DB.BuiltInCategory.OST_Grids, Autodesk.Revit.DB.BuiltInCategory.OST_Levels)).ForEachExt(r => r.CommonDetails.JoinMeasures = false);
+                conf.Rules.Where(r => r.Category == (int)Autodesk.Revit.DB.BuiltInCategory.OST_Grids || r.Category == (int)Autodesk.Revit.DB.BuiltInCategory.OST_Levels).ForEachExt(r => r.CommonDetails.JoinMeasures = false);
             }
             catch
             { 
@@ -186,15 +186,15 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Dimensions
             {
                 // Only an exact count of one triggers this; zero or more than one structural
                 // framing rule is left as it is.
-                if (conf.Rules.Count(x => x.Category == Autodesk.Revit.DB.BuiltInCategory.OST_StructuralFraming) == 1)
+                if (conf.Rules.Count(x => x.Category == (int)Autodesk.Revit.DB.BuiltInCategory.OST_StructuralFraming) == 1)
                 {
                     var str = new MeasureRule(DefaultMeasureConfigurationFactory.GetStandardAvailableViews())
                     {
                         Name = "Structural Framing (Dim 2)",
-                        Category = Autodesk.Revit.DB.BuiltInCategory.OST_StructuralFraming
+                        Category = (int)Autodesk.Revit.DB.BuiltInCategory.OST_StructuralFraming
                     };
 
-                    var i = conf.Rules.FindIndex(x => x.Category == Autodesk.Revit.DB.BuiltInCategory.OST_StructuralFraming);
+                    var i = conf.Rules.FindIndex(x => x.Category == (int)Autodesk.Revit.DB.BuiltInCategory.OST_StructuralFraming);
                     conf.Rules[i].Name = "Structural Framing (Dim 1)";
                     // The new rule goes straight after the existing one, which is renamed to Dim
                     // 1, so the two stay next to each other.
@@ -253,7 +253,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Dimensions
 
                 // The rebar rule is added at the end of the list and only when no rebar rule
                 // exists at all.
-                if (!conf.Rules.Any(x => x.Category == Autodesk.Revit.DB.BuiltInCategory.OST_Rebar))
+                if (!conf.Rules.Any(x => x.Category == (int)Autodesk.Revit.DB.BuiltInCategory.OST_Rebar))
                 {
                     conf.Rules.Add(DefaultMeasureConfigurationFactory.GetRebarRule(DefaultMeasureConfigurationFactory.GetStandardAvailableViews()));
                 }
