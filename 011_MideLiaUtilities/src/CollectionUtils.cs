@@ -10,7 +10,7 @@ namespace MideLia.Utilities
         /// <summary>
         /// True when list is null or holds no item.
         /// </summary>
-        public static bool IsNullOrEmptyIList(IEnumerable list)
+        public static bool IsNullOrEmptyIList(this IEnumerable list)
         {
             if (list == null)
             {

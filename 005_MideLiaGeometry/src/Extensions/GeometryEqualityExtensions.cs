@@ -18,6 +18,18 @@ namespace MideLia.Geometry.Extensions
             return first.DistanceTo(second) <= Tolerance;
         }
 
+        /// <summary>AreEqual under the name the CNC export calls it by.</summary>
+        public static bool ArePointsEqual(this XYZ first, XYZ second)
+        {
+            return first.AreEqual(second);
+        }
+
+        /// <summary>The point halfway along the curve, under the name the CNC export calls it by.</summary>
+        public static XYZ MiddlePoint(this Curve curve)
+        {
+            return curve.GetMiddlePointOfCurve();
+        }
+
         /// <summary>True when the curves have the same ends (either way round) and, for curved ones, the same middle.</summary>
         public static bool AreEqual(this Curve first, Curve second)
         {

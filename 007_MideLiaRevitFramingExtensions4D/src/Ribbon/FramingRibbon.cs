@@ -21,6 +21,7 @@ namespace MideLia.Revit.FramingExtensions4D.Ribbon
             RibbonPanel dimensions = application.CreateRibbonPanel(tabName, "Dimensions");
             AddButton<SmartDimensionsCommand>(dimensions, "Smart Dimensions");
             AddButton<SmartDetailsCommand>(application.CreateRibbonPanel(tabName, "Details"), "Smart Details");
+            AddButton<MideLia.CncWood.Commands.ExportConfigurationCommand>(application.CreateRibbonPanel(tabName, "CNC"), "Export Configuration");
         }
 
         private static PushButton AddButton<TCommand>(RibbonPanel panel, string text) where TCommand : IExternalCommand
