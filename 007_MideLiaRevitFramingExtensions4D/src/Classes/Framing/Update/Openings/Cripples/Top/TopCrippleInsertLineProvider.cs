@@ -25,13 +25,13 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Crip
 		private readonly Document _doc;
 		private readonly SharedSegmentAndHeader _openingHeader;
 		private readonly OpeningOverlayManager _overlayManager;
-		private readonly Intersect.IProfileIntersectionProvider _intersectManager;
+		private readonly Classes.Intersect.IProfileIntersectionProvider _intersectManager;
 		private readonly string _openingUid;
 		private readonly FrameOpening _fOpening;
 		private readonly double _topOffset;
 
 		public TopCrippleInsertLineProvider(TotalFrame frame, Document doc, SharedSegmentAndHeader openingHeader,
-			OpeningOverlayManager overlayManager, Intersect.IProfileIntersectionProvider intersectManager,
+			OpeningOverlayManager overlayManager, Classes.Intersect.IProfileIntersectionProvider intersectManager,
 			string openingUid, FrameOpening fOpening, double topOffset)
 		{
 			_frame = frame;

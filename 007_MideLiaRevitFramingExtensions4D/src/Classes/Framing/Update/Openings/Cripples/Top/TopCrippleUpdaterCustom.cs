@@ -44,7 +44,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Crip
 		private readonly OpeningOverlayManager _overlayManagerSingleton;
 		protected readonly CrippleStudManager _topCrippleStudsManager;
 		private readonly DataClasses.Opening.FrameOpening _fOpening;
-		protected readonly Intersect.IProfileIntersectionProvider _intersectManager;
+		protected readonly Classes.Intersect.IProfileIntersectionProvider _intersectManager;
 		protected readonly List<VerticalFrameSegment> TopCripplesFroBottomCrippleAlign;
 		private readonly RotateBySlopeAndPushToSideReCalculator _topBottomRotateBySlopeCalculator;
 
@@ -54,7 +54,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Crip
 		}
 		
 
-		public TopCrippleUpdaterCustom(WallFramingManager frameManager, OpeningOverlayManager overlayManagerSingleton, DataClasses.Opening.FrameOpening fOpening, Intersect.IProfileIntersectionProvider intersectManager, SharedSegmentAndHeader openingHeader,
+		public TopCrippleUpdaterCustom(WallFramingManager frameManager, OpeningOverlayManager overlayManagerSingleton, DataClasses.Opening.FrameOpening fOpening, Classes.Intersect.IProfileIntersectionProvider intersectManager, SharedSegmentAndHeader openingHeader,
 			CrippleStudManager topCrippleStudsManager, string openingUid, double topOffset, List<VerticalFrameSegment> verticalSegments = null,
 			bool useVerticalSegments = false, List<VerticalFrameSegment> topCripplesFroBottomCrippleAlign = null, SerializedTypeByDepth topBottomTrimmerSymbol=null) {
 

@@ -28,7 +28,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Crip
 		public static ITopCrippleUpdater Create(
 			WallFramingManager frameManager,
 			DataClasses.Opening.FrameOpening fOpening,
-			Intersect.IProfileIntersectionProvider intersectManager,
+			Classes.Intersect.IProfileIntersectionProvider intersectManager,
 			FamilySymbol topCrippleSymbol,
 			DataClasses.Opening.SharedSegmentAndHeader openingHeader,
 			DataClasses.Opening.CrippleStudManager topCrippleStudsManager,
