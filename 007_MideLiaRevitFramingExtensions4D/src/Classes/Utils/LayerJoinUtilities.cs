@@ -7,6 +7,7 @@ using MideLia.CompoundStructureExtensions.Utilities;      // HostObjectProfileUt
 using MideLia.ElementUtils;                               // HostObjectUtilities
 using MideLia.Geometry;                                   // LocationUtils, CurveUtils, VectorUtils
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig; // Config.ConfigurationType
+using Config = MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using MideLia.Revit.FramingExtensions4D.Frame.Layers;      // HostObjectLayerConfigVM, FrameLayerType, LayerComparer
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Utils

@@ -5,6 +5,7 @@ using MideLia.Revit.Extentions.Calculate.Intersections;
 using MideLia.Revit.FramingExtensions4D.Classes.Bounding;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using Config = MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingElement;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Nogging;

@@ -1,5 +1,3 @@
-using System.ComponentModel;
-using System.Runtime.CompilerServices;
 using MideLia.Utilities.SerializationUtils;
 using MideLia.Revit.WPFStyles.ObservableCollections;
 
@@ -8,10 +6,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vie
     /// <summary>
     /// A custom join configuration as the editor and the repository of its identity handle it.
     /// </summary>
-    public class CustomJoinVm : CustomJoinVmBase, INotifyPropertyChanged
+    public class CustomJoinVm : CustomJoinVmBase
     {
-        public event PropertyChangedEventHandler PropertyChanged;
-
         /// <summary>
         /// The configurations the user can pick from in the editor (not stored).
         /// </summary>
@@ -40,11 +36,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vie
             var clone = Serializer.CloneObjectByXmlSerialization(this);
             clone.Identity = Identity;
             return clone;
-        }
-
-        public void OnPropertyChanged([CallerMemberName] string propertyName = null)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
     }
 }

@@ -24,7 +24,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vie
     /// definition and UI data to the available beam types and a preview, and exposes the whole
     /// connection as one rule parameter.
     /// </summary>
-    public class CustomJoinVmBase : RuleParameterProviderBase
+    public partial class CustomJoinVmBase : RuleParameterProviderBase
     {
         protected readonly Document _doc;
         protected readonly CustomConnectionBase ddl;

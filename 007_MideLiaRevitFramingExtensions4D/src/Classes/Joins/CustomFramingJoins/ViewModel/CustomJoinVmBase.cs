@@ -11,14 +11,13 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vie
     /// Base for editable join setups stored as XML configurations. Each new instance gets a fresh
     /// GUID unless a stored one is assigned.
     /// </summary>
-    public class CustomJoinVmBase : IXmlConfiguration, IConfiguration
+    public partial class CustomJoinVmBase : IXmlConfiguration, IConfiguration
     {
         private string _GUID = System.Guid.NewGuid().ToString();
         private string _configurationName = "";
 
         private bool _isPedefinedConfig = false;
 
-        private WallJoinType _connectionType = WallJoinType.F;
         private CustomJoinTypeIdentity _identity;
 
         public ObservableCollectionEx<ItemInJoinVm> Items { get; set; }

@@ -1,7 +1,7 @@
 using Autodesk.Revit.DB;
 using MideLia.GeometryAnalyzer.ValueObjects;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
-using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.TotalFrame;
+using static MideLia.Revit.FramingExtensions4D.Classes.DataClasses.TotalFrame;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
