@@ -53,7 +53,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlat
     /// View model for the settings rows of a plate block: slope rotation, cut type and the count of
     /// plates left uncut through openings, followed by the custom join rows of the block.
     /// </summary>
-    public class PlateBlockVm : CustomJoinVmBase
+    public class PlateBlockVm : Joins.CustomFramingJoins.ViewModel.CustomJoinVmBase
     {
         private readonly PlateSettings _plateSettings;
         private Mark.StudType _studType;
