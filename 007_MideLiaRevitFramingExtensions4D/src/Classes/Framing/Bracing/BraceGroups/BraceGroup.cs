@@ -6,8 +6,9 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups
 {
     /// <summary>
-    /// A group of braces placed together (for example the braces over a header) with the settings
-    /// they were placed by. It is stored as XML on the beam it belongs to.
+    /// A group of braces placed together (e.g. the braces over a header) with the settings they
+    /// were placed after. It is stored as XML on a framing beam, so it keeps public settable
+    /// members and a parameterless constructor.
     /// </summary>
     public class BraceGroup
     {
@@ -15,42 +16,35 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups
 
         public List<DiagonalFrameSegment> Items { get; set; } = new List<DiagonalFrameSegment>();
 
-        /// <summary>
-        /// The beams of all braces of the group; a brace that throws is skipped.
-        /// </summary>
+        /// <summary>The beams of every brace; a brace that fails is skipped.</summary>
         public List<FamilyInstance> GetAllBeams(Document doc)
         {
-            var beams = new List<FamilyInstance>();
+            var result = new List<FamilyInstance>();
             if (Items == null)
             {
-                return beams;
+                return result;
             }
-
             foreach (DiagonalFrameSegment item in Items)
             {
                 try
                 {
-                    beams.AddRange(item.GetAllBeams(doc));
+                    result.AddRange(item.GetAllBeams(doc));
                 }
                 catch
                 {
-                    // the brace's beams are gone; the others are still collected
+                    // a brace whose beams cannot be read adds none
                 }
             }
-
-            return beams;
+            return result;
         }
 
-        /// <summary>
-        /// Reads the beam elements of all braces again from the document.
-        /// </summary>
+        /// <summary>Re-reads the beams of every brace from the document; a brace that fails is skipped.</summary>
         public void RefreshB(Document doc)
         {
             if (Items == null)
             {
                 return;
             }
-
             foreach (DiagonalFrameSegment item in Items)
             {
                 try
@@ -59,7 +53,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups
                 }
                 catch
                 {
-                    // a brace that throws is skipped; the rest are still refreshed
+                    // a brace that cannot be refreshed keeps what it had
                 }
             }
         }

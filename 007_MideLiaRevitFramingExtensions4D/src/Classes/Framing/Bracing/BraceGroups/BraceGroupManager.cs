@@ -5,47 +5,39 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups
 {
     /// <summary>
-    /// The brace groups of a frame with the default settings new groups are placed by.
+    /// The brace groups of a frame, with the settings new groups are placed after.
     /// </summary>
     public class BraceGroupManager
     {
-        public BraceGroupSettings Settings { get; set; }
-
-        public List<BraceGroup> Groups { get; set; }
-
-        /// <summary>
-        /// Leaves Settings null (a frame fills it from its configuration); Groups starts empty.
-        /// </summary>
         public BraceGroupManager()
         {
-            Groups = new List<BraceGroup>();
         }
 
-        public BraceGroupManager(BraceGroupSettings settings) : this()
+        public BraceGroupManager(BraceGroupSettings settings)
         {
             Settings = settings;
         }
 
-        /// <summary>
-        /// The beams of all groups.
-        /// </summary>
+        public BraceGroupSettings Settings { get; set; }
+
+        public List<BraceGroup> Groups { get; set; } = new List<BraceGroup>();
+
+        /// <summary>The beams of every group, group after group.</summary>
         public List<FamilyInstance> GetAllBeams(Document doc)
         {
-            var beams = new List<FamilyInstance>();
+            var result = new List<FamilyInstance>();
             if (Groups == null)
             {
-                return beams;
+                return result;
             }
-
             foreach (BraceGroup group in Groups)
             {
                 if (group != null)
                 {
-                    beams.AddRange(group.GetAllBeams(doc));
+                    result.AddRange(group.GetAllBeams(doc));
                 }
             }
-
-            return beams;
+            return result;
         }
 
         public void RefreshB(Document doc)
@@ -54,7 +46,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups
             {
                 return;
             }
-
             foreach (BraceGroup group in Groups)
             {
                 group?.RefreshB(doc);
