@@ -1,4 +1,0 @@
-// NamingRuleCommon imports this namespace but uses no type of it.
-namespace MideLia.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.ElementRules
-{
-}

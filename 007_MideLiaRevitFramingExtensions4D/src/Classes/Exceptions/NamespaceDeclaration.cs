@@ -1,4 +1,0 @@
-// FrameElementsAnalyticalLinesOnFramePlane imports this namespace but uses no type of it.
-namespace MideLia.Revit.FramingExtensions4D.Classes.Exceptions
-{
-}

@@ -1,5 +1,0 @@
-// Declares the namespace MideLia.Revit.Extentions.Snoop. The add-in's files import it with a using line, but none of
-// them calls a type of it that belongs here so far, so it holds no types.
-namespace MideLia.Revit.Extentions.Snoop
-{
-}

@@ -1,5 +1,0 @@
-// Declares the namespace CommonControls.Converters. The add-in's files import it with a using line, but none of
-// them calls a type of it, so it holds no types.
-namespace CommonControls.Converters
-{
-}

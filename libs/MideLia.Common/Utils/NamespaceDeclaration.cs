@@ -1,5 +1,0 @@
-// Declares the namespace MideLia.Common.Utils. The add-in's files import it with a using line, but none of
-// them calls a type of it, so it holds no types.
-namespace MideLia.Common.Utils
-{
-}

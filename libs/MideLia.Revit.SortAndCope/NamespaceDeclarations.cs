@@ -1,0 +1,22 @@
+// Namespaces that the add-in's files import with a using line but from which none of them uses a type:
+// declared here with no types, so those using lines stand.
+
+namespace MideLia.Revit.SortAndCope.Classes.AssemblyExtentions
+{
+}
+
+namespace MideLia.Revit.SortAndCope.Classes.FramingWallExtentions
+{
+}
+
+namespace MideLia.Revit.SortAndCope.Core
+{
+}
+
+namespace MideLia.Revit.SortAndCope.ExternalCommands
+{
+}
+
+namespace MideLia.Revit.SortAndCope.Wall
+{
+}
