@@ -78,5 +78,17 @@ namespace MideLia.Tests
             Assert.Equal(Result.Succeeded, result);
             Assert.Contains("host Timber 145", shown.ToString());
         }
+
+        [Fact]
+        public void CncExportStopsAtTheRefusedLicenceWithTheProductInformationLoaded()
+        {
+            var model = new Model();
+            string message = null;
+
+            Result result = new MideLia.CncWood.Commands.ExportConfigurationCommand()
+                .Execute(new ExternalCommandData(model.UiApp), ref message, new ElementSet());
+
+            Assert.Equal(Result.Cancelled, result);
+        }
     }
 }
