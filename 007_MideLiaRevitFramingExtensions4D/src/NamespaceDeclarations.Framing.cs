@@ -109,9 +109,6 @@ namespace MideLia.Revit.FramingDimensioning.Managers.FrameAndProgressBarRefreshe
 {
 }
 
-namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DataObjects
-{
-}
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Items
 {
@@ -162,5 +159,25 @@ namespace MideLia.Revit.UnitUtilities.Parameters.Services
 }
 
 namespace MideLia.Revit.UnitsUtil
+{
+}
+
+namespace CommonLibraryUnitType1
+{
+}
+
+namespace ConversionFactors
+{
+}
+
+namespace DefaultTemplatesExtentions
+{
+}
+
+namespace ExtensionMethods
+{
+}
+
+namespace MoreProcessor
 {
 }
