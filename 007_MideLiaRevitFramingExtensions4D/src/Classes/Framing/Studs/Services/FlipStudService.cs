@@ -6,7 +6,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
     using System.Collections.Generic;
     using System.Linq;
     using DataClasses;
-    using DataClasses.Framing;
 	using DataClasses.Opening;
     using Autodesk.Revit.DB;
     using Selection.Filters;

@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using System.Collections.Generic;
 using System.Linq;
-using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Framing;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Joins;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.JoinedOpening;

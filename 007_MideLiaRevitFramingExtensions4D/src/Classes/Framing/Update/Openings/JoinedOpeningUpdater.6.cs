@@ -22,7 +22,6 @@ using MideLia.Revit.FramingExtensions4D.Classes.InBetweenLogic.LineLogic;
 using MideLia.Revit.FramingExtensions4D.Classes.Intersect;
 using MideLia.Revit.FramingExtensions4D.Classes.Mark;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
-using MideLia.Revit.FramingExtensions4D.Extentions;
 using MideLia.Revit.FramingExtensions4D.Frame;
 using MideLia.Revit.FramingExtensions4D.Frame.FrameExtentions;
 using Autodesk.Revit.DB;

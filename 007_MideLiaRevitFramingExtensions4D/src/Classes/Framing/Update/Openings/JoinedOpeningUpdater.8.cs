@@ -20,8 +20,6 @@ using MideLia.Revit.FramingExtensions4D.Classes.Framing.Model;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Symbols;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.JoinedOpening;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.WallTypeManager.CustomJoins;
-using MideLia.Revit.FramingExtensions4D.Classes.Geometry;
-using MideLia.Revit.FramingExtensions4D.Classes.Geometry.Analyzer.IntersectionUtilities;
 using MideLia.Revit.FramingExtensions4D.Classes.Modifiers;
 using MideLia.Revit.FramingExtensions4D.Classes.Parameters;
 using MideLia.Revit.FramingExtensions4D.Classes.Parameters.Opening;

@@ -5,7 +5,6 @@ using System.Linq;
 using Ac.ProgressBar;
 using MideLia.Revit.FramingExtensions4D.Classes.AcadApp;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
-using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DataObjects;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Settings;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Windows;

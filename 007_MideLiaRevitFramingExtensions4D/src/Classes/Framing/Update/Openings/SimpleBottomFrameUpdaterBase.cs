@@ -5,8 +5,6 @@ using MideLia.Revit.FramingExtensions4D.Classes.Framing.Creators.Openings.Creato
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Model;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.JoinedOpening;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Symbols;
-using MideLia.Revit.FramingExtensions4D.Classes.Geometry.Analyzer.IntersectionUtilities;
-using MideLia.Revit.FramingExtensions4D.Classes.Math;
 using MideLia.Revit.FramingExtensions4D.Classes.RevitElements;
 using MideLia.Revit.Extentions.UnitUtilities;
 using Line = Autodesk.Revit.DB.Line;

@@ -3,7 +3,6 @@ using System.Linq;
 using MideLia.ElementUtils;
 using MideLia.EXTENTIONS;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
-using MideLia.Revit.FramingExtensions4D.Classes.Framing.Utils.SortCopeUtilities;
 using MideLia.Revit.FramingExtensions4D.Classes.Mark;
 using MideLia.Revit.FramingExtensions4D.Classes.OpeningWithOptions.Elements;
 using MideLia.Revit.FramingExtensions4D.Classes.OpeningWithOptions.Settings;

@@ -5,7 +5,6 @@ using MideLia.Geometry;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile.Common;
-using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingExtensions4D.TimberFrame;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 using MideLia.Revit.FramingExtensions4D.Frame;
 using MideLia.Revit.NewElementTools;
