@@ -4,7 +4,6 @@ using MideLia.Geometry;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using MideLia.Revit.FramingExtensions4D.Classes.Split;
-using ProfileModelExtension = MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Common.ProfileModelExtension;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate;
 
