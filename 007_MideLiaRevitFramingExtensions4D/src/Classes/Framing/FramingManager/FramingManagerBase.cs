@@ -49,12 +49,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingManager
         public bool ProfileTopCenterPointIsLocked { get; set; }
 
         /// <summary>
-        /// The openings' real boxes kept for the stud passes of the current framing (set by
-        /// FrameBoxes.GetRealOpeningBoxesAndSetProtectionBounds).
-        /// </summary>
-        public List<OrientedXYZBox> ProtectionBounds { get; set; }
-
-        /// <summary>
         /// The host's profile in the framed layer, taken once (on the layer's face when the frame's
         /// settings ask for it, moved by the frame's offsets).
         /// </summary>

@@ -111,7 +111,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator
             var boxes = GetOpeningBoxesOf(frameManager, true, true);
             if (frameManager != null)
             {
-                frameManager.ProtectionBounds = boxes;
+                frameManager.ProtectionBounds = new ProtectionZones(boxes);
             }
             return boxes;
         }
