@@ -10,6 +10,7 @@ using MideLia.Geometry.Comparers;
 using MideLia.Geometry.DataClasses;
 using MideLia.GeometryAnalyzer.Analyzers;
 using MideLia.GeometryAnalyzer.Analyzers.EdgesDataAnalyzer;
+using MideLia.GeometryAnalyzer.Analyzers.ReintersectOnLayerByPlane;
 using MideLia.GeometryAnalyzer.ValueObjects;
 using MideLia.Repository.Log;
 using MideLia.Revit.CompoundStructureExtensions.ExtendedModels.Wall;
@@ -178,7 +179,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing
             get { return _modifiedByRotateBySlopeButNotByOffsets; }
         }
 
-        public ReintersectOnLayerByPlane.ProfileEdgeCurvesWithSlopedFaceInfo ProfileCurvesWithJoinedSlopedFaceInfo { get; private set; }
+        public ProfileEdgeCurvesWithSlopedFaceInfo ProfileCurvesWithJoinedSlopedFaceInfo { get; private set; }
 
         #region frame host
 

@@ -27,7 +27,6 @@ using MideLia.Revit.FramingExtensions4D.Frame.SystemModels;
 using MideLia.Utilities;
 using CommonLibraryUnitType1;
 using System.Collections.Generic;
-using ViewExtentions = MideLia.ElementExtentions.Views.ViewExtentions;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
 {
