@@ -21,17 +21,12 @@ using MideLia.Revit.FramingDimensioning.DataAccess.ConfigurationRepositories;
 using MideLia.Revit.FramingExtensions4D.Classes.Configuration;
 using MideLia.Revit.FramingExtensions4D.Classes.DimensionDescription;
 using MideLia.Revit.FramingExtensions4D.Classes.Dimensions;
-using MideLia.Revit.FramingExtensions4D.Classes.Geometry;
-using MideLia.Revit.FramingExtensions4D.Classes.Geometry.Options;
-using MideLia.Revit.FramingExtensions4D.Classes.Geometry.Options.Implementation.CenterLineOptionStrategies;
-using MideLia.Revit.FramingExtensions4D.Classes.Geometry.Options.Implementation.PointsOptionsStategies;
 using MideLia.Revit.FramingExtensions4D.Classes.WorkShop;
 using MideLia.Revit.FramingExtensions4D.Frame.Layers;
 using MideLia.Revit.FramingExtensions4D.Frame.SystemModels;
 using MideLia.Utilities;
 using CommonLibraryUnitType1;
 using System.Collections.Generic;
-using ViewExtentions = MideLia.ElementExtentions.Views.ViewExtentions;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
 {
