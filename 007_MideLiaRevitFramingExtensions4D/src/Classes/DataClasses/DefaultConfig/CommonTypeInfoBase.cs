@@ -32,6 +32,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 
         public string GroupName { get; set; }
 
+        public bool IsVisible { get; set; } = true;
+
         public string TypeUID { get; set; }
 
         public string TypeFamilyName { get; set; }
