@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using MideLia.GeometryAnalyzer.ValueObjects;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.JoinedOpening;
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
+{
+    /// <summary>
+    /// The headers of a joined opening, one a shared header segment, from left to right. Top
+    /// support headers are kept apart in <see cref="SharedHeadersSimple"/>.
+    /// </summary>
+    public class SharedHeaders
+    {
+        public List<SharedSegmentAndHeader> SharedSegments { get; set; } = new List<SharedSegmentAndHeader>();
+
+        /// <summary>
+        /// Adds a header on the shared segment, of the header type and custom header settings of
+        /// the given opening configuration.
+        /// </summary>
+        public SharedSegmentAndHeader AddSharedSegment(SharedOpeningSegmentWithInBetweens sharedSegment, FamilySymbol framingSymbol,
+            DefaultOpeningFrameInfoBase settings, Document doc, FrameVectorBase fv, double currentLayerWidth)
+        {
+            var header = new OpeningHeader(sharedSegment.SharedSegment.Segment.ProfileCurve.GetLine(), framingSymbol);
+            var pair = new SharedSegmentAndHeader
+            {
+                Uid = Guid.NewGuid().ToString(),
+                SharedSegment = sharedSegment,
+                Header = header,
+                Doc = doc,
+                Fv = fv,
+                CurrentLayerWidth = currentLayerWidth
+            };
+            if (settings != null)
+            {
+                header.HeaderType = settings.HeaderType;
+                pair.HeaderSettings = new OpeningHorizontalElementSettings(settings.CustommHeaderType);
+            }
+            SharedSegments.Add(pair);
+            return pair;
+        }
+
+        /// <summary>
+        /// The headers whose segment has the in-between under it, from left to right.
+        /// </summary>
+        public List<SharedSegmentAndHeader> FindSegmentByInBetween(InBetweenVerticalOpeningJoin inBetween)
+        {
+            return SharedSegments.Where(x => x.SharedSegment?.InBetweens != null && x.SharedSegment.InBetweens.Contains(inBetween)).ToList();
+        }
+    }
+}
