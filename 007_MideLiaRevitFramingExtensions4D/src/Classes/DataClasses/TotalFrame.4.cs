@@ -4,6 +4,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Vertical;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.AdditionalVerticalBlock;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using Config = MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.VerticalHoles;
