@@ -33,9 +33,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElemen
         public AdditionalVerticalInfo AdditionalVerElementSettings { get; set; }
 
         /// <summary>
-        /// Ids of the details placed on the vertical face of the added elements.
+        /// UniqueIds of the details placed on the vertical face of the added elements.
         /// </summary>
-        public List<ElementId> DetailsOnVericalFace { get; set; } = new List<ElementId>();
+        public List<string> DetailsOnVericalFace { get; set; } = new List<string>();
 
         /// <summary>
         /// All added horizontal elements (an empty list when there are none).
