@@ -1,6 +1,150 @@
 // Namespaces that the add-in's files import with a using line but from which none of them uses a type:
 // declared here with no types, so those using lines stand.
 
+namespace CommonLibraryUnitType1
+{
+}
+
+namespace ConversionFactors
+{
+}
+
+namespace DefaultTemplatesExtentions
+{
+}
+
+namespace DimensionGenerator
+{
+}
+
+namespace ExtensionMethods
+{
+}
+
+namespace GongSolutions.Wpf.DragDrop.Context
+{
+}
+
+namespace MideLia.BimCore.Classes.ElementsHolder
+{
+}
+
+namespace MideLia.BimCore.Codes
+{
+}
+
+namespace MideLia.BimCore.Common.Json
+{
+}
+
+namespace MideLia.BimCore.HostSubParts
+{
+}
+
+namespace MideLia.BimModeling
+{
+}
+
+namespace MideLia.BimModeling.MarkPlacement.NameIRule
+{
+}
+
+namespace MideLia.Bindings
+{
+}
+
+namespace MideLia.CompoundStructureExtensions.Enums
+{
+}
+
+namespace MideLia.EXTENTIONS
+{
+}
+
+namespace MideLia.Elements.Analytical.Last
+{
+}
+
+namespace MideLia.Geometry.ElementGeometryExtensions
+{
+}
+
+namespace MideLia.Geometry.Interfaces
+{
+}
+
+namespace MideLia.GeometryAnalyzer.Analyze.Sloped
+{
+}
+
+namespace MideLia.GeometryAnalyzer.Analyzers.EdgesDataAnalyzer
+{
+}
+
+namespace MideLia.GeometryAnalyzer.Enumerations
+{
+}
+
+namespace MideLia.GeometryAnalyzer.Scan.Base
+{
+}
+
+namespace MideLia.GeometryExtensions
+{
+}
+
+namespace MideLia.Revit.App
+{
+}
+
+namespace MideLia.Revit.App.Localization
+{
+}
+
+namespace MideLia.Revit.App.PickSearch.ExactObject
+{
+}
+
+namespace MideLia.Revit.CompoundStructureExtensions.ExtendedModels.Wall
+{
+}
+
+namespace MideLia.Revit.Frame2
+{
+}
+
+namespace MideLia.Revit.FramingDimensioning.BusinessLogic.Helpers.Assemblies
+{
+}
+
+namespace MideLia.Revit.FramingDimensioning.BusinessLogic.Strategies.Measures.JoinDivide
+{
+}
+
+namespace MideLia.Revit.FramingDimensioning.BusinessLogic.ViewModel.MainView.Actions.AutoMeasure.Helper
+{
+}
+
+namespace MideLia.Revit.FramingDimensioning.BusinessLogic.ViewModel.MainView.Common.Model
+{
+}
+
+namespace MideLia.Revit.FramingDimensioning.BusinessLogic.ViewModel.MainView.Common.Model.Enumerations
+{
+}
+
+namespace MideLia.Revit.FramingDimensioning.BusinessLogic.ViewModel.MainView.Configuration
+{
+}
+
+namespace MideLia.Revit.FramingDimensioning.DataClasses.Profiles
+{
+}
+
+namespace MideLia.Revit.FramingDimensioning.Managers.FrameAndProgressBarRefresherMiddleware
+{
+}
+
 namespace MideLia.Revit.FramingExtensions4D.Classes.APITransactions
 {
 }
@@ -41,6 +185,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Configuration
 {
 }
 
+namespace MideLia.Revit.FramingExtensions4D.Classes.Configuration.ConfigurationFilters
+{
+}
+
 namespace MideLia.Revit.FramingExtensions4D.Classes.Contract.Data.External
 {
 }
@@ -57,11 +205,19 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElemen
 {
 }
 
+namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Creation.Configuration
+{
+}
+
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Horizontal
 {
 }
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Horizontal.Nogging
+{
+}
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Model
 {
 }
 
@@ -125,6 +281,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Id
 {
 }
 
+namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Items
+{
+}
+
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes.BottomTrimmer
 {
 }
@@ -141,6 +301,26 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.VM
 {
 }
 
+namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.ConfigTemplates
+{
+}
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.DetailVm
+{
+}
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.DetailVm.AdditionalDetailsVm
+{
+}
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Details
+{
+}
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.FilterTypes
+{
+}
+
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Framing
 {
 }
@@ -154,6 +334,18 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Vi
 }
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings.ViewModels
+{
+}
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Ridge
+{
+}
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Storage
+{
+}
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Storage.StorageAdapters
 {
 }
 
@@ -209,6 +401,18 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.GirderSettings
 {
 }
 
+namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.GlobalConstants.GlobalParameters.OpeningProfileParameters
+{
+}
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Header
+{
+}
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Hosts
+{
+}
+
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Internal.Noggings.NoggingGroup
 {
 }
@@ -226,6 +430,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Joining.TrimmerJ
 }
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Joins.CustomFramingJoins.Model
+{
+}
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Jsons
 {
 }
 
@@ -322,6 +530,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Round
 }
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Services
+{
+}
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Settings
 {
 }
 
@@ -1093,6 +1305,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Split.StudSplit
 {
 }
 
+namespace MideLia.Revit.FramingExtensions4D.Classes.Split.StudSplit.ViewModel
+{
+}
+
 namespace MideLia.Revit.FramingExtensions4D.Classes.Stairs
 {
 }
@@ -1222,6 +1438,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Walls
 }
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.XmlConfigurations
+{
+}
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.XmlInfoClasses.FilterClasses
 {
 }
 
@@ -1365,6 +1585,10 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.ViewModels
 {
 }
 
+namespace MideLia.Revit.FramingExtensions4D.Frame.Beams
+{
+}
+
 namespace MideLia.Revit.FramingExtensions4D.Frame.FrameElements.Opening.Push
 {
 }
@@ -1470,5 +1694,49 @@ namespace MideLia.Revit.FramingExtensions4D.Windows
 }
 
 namespace MideLia.Revit.FramingExtensions4D.Windows.DefaultValues.Windows.TreeUserControls.MainTreeUserControls
+{
+}
+
+namespace MideLia.Revit.Gables4D.Classes.Framing.Query.QueryIJoists
+{
+}
+
+namespace MideLia.Revit.Global
+{
+}
+
+namespace MideLia.Revit.Global.Families
+{
+}
+
+namespace MideLia.Revit.LinearTransactions.Services
+{
+}
+
+namespace MideLia.Revit.NewElementTools
+{
+}
+
+namespace MideLia.Revit.Stairs.Plates.Forms.TreeViewInfo
+{
+}
+
+namespace MideLia.Revit.Support
+{
+}
+
+namespace MideLia.Revit.UnitUtilities.Parameters.Services
+{
+}
+
+namespace MideLia.Revit.UnitsUtil
+{
+}
+
+namespace MoreProcessor
+{
+}
+
+namespace Tallenex.Revit.AC3DWrapper
 {
 }
