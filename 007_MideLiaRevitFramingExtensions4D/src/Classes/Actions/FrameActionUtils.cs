@@ -159,7 +159,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Actions
             };
 
             Progress.Hide(false);
-            var result = MessageBoxEx.Show(optns);
+            var result = Brite.Controls.MessageBoxEx.Show(optns);
             // The checkbox state is read back after the dialog closes.
             useForNextConflicts = optns.OptionCheckValue.Value;
             if(string.IsNullOrWhiteSpace(result))

@@ -1,0 +1,6 @@
+namespace MideLia.Revit.FramingExtensions4D.FramingJoins
+{
+    public static class FrameEndTypeUtils
+    {
+    }
+}
