@@ -7,6 +7,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.JoinedOpening;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.TrimmerStudManagers;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Trimmer;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;

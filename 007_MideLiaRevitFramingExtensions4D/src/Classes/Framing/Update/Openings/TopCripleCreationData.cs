@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.JoinedOpening;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.TrimmerStudManagers;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Cripple;
 using MideLia.Revit.FramingExtensions4D.Classes.Enums;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.JoinedOpening;
