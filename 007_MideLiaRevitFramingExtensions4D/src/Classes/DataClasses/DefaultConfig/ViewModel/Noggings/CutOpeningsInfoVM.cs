@@ -3,6 +3,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using MideLia.CommonControls.Filtering.Implementations.Persistance;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Beams;
 using MideLia.Revit.FramingExtensions4D.Classes.Mark;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
