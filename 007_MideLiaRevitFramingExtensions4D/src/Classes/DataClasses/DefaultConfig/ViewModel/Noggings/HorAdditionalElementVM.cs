@@ -43,7 +43,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Vi
                 _settings.GroupName = TypeOfNogging.HorizontalAdditionalNogging.ToString();
             }
             GroupName = _settings.GroupName;
-            StudsType = StudType.NoggingStud;
+            StudsType = StudType.HorAdditionalElementStud;
             DisplayName = FramingLocalizationUtils.GetString("globalCaptionAdditionalNogging", "Additional nogging");
         }
 
