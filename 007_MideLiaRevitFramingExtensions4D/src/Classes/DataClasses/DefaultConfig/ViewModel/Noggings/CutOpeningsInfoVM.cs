@@ -43,7 +43,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Vi
             Init(doc, beamCache, ct);
             GroupName = _base1.GroupName;
 
-            NoggingTypeRules.Add(_ruleParameters, _base1, doc, GlobalBeams, _typesFilter, ct, mt, GroupIdent);
+            NoggingTypeRules.Add(_ruleParameters, _base1, doc, GlobalBeams, _typesFilter, ct, mt, GroupIdent, _base1.UseCoreData);
 
             _ruleParameters.Add(RuleParameterExtended.CreateBooleanParameter("ruleCrossTopToStud",
                 GroupIdent + FramingLocalizationUtils.GetString("globalCaptionCrossTopBottomToStud", "Cross top and bottom to stud"),
@@ -63,6 +63,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Vi
         public void UpdateFromRuleParameters(Document doc)
         {
             NoggingTypeRules.Read(_ruleParameters, _base1, doc);
+            _base1.UseCoreData = _ruleParameters.UpdateBoolean(GroupName + NoggingTypeRules.DepthByCoreKey, _base1.UseCoreData);
             _base1.CrossTopBottomToStud = _ruleParameters.UpdateBoolean("ruleCrossTopToStud", _base1.CrossTopBottomToStud);
             _base1.CrossDiagonalCrippleStuds = _ruleParameters.UpdateBoolean("ruleCrossDiagonalCripple", _base1.CrossDiagonalCrippleStuds);
             _base1.CrossVerticalCrippleStuds = _ruleParameters.UpdateBoolean("ruleCrossVerticalCripple", _base1.CrossVerticalCrippleStuds);

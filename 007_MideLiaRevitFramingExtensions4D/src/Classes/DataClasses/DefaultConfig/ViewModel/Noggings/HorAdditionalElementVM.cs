@@ -68,7 +68,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Vi
             elementType.SetDataType(typeof(string));
             _ruleParameters.Add(elementType);
 
-            NoggingTypeRules.Add(_ruleParameters, _settings, doc, GlobalBeams, _typesFilter, ct, mt, GroupIdent);
+            NoggingTypeRules.Add(_ruleParameters, _settings, doc, GlobalBeams, _typesFilter, ct, mt, GroupIdent, _settings.UseCoreData);
 
             _ruleParameters.Add(RuleParameterExtended.CreateBooleanParameter("ruleRotateBySlope",
                 GroupIdent + FramingLocalizationUtils.GetString("globalCaptionRotateBySlope", "Rotate by slope"),
@@ -83,6 +83,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Vi
         {
             _settings.HorizontalAdditionalElementType = _ruleParameters.UpdateEnum(ElementTypeRuleName, _settings.HorizontalAdditionalElementType);
             NoggingTypeRules.Read(_ruleParameters, _settings, doc);
+            _settings.UseCoreData = _ruleParameters.UpdateBoolean(GroupName + NoggingTypeRules.DepthByCoreKey, _settings.UseCoreData);
             _settings.RotateBySlope = _ruleParameters.UpdateBoolean("ruleRotateBySlope", _settings.RotateBySlope);
             _settings.CutType = _ruleParameters.UpdateEnum("ruleCutType", _settings.CutType);
         }

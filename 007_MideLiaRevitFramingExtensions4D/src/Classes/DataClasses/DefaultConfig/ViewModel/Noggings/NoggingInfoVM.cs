@@ -95,7 +95,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Vi
             _ruleParameters.Add(RuleParameterExtended.CreateBooleanParameter(InsertNoggingsRuleName,
                 GetInsertNoggingsCaption(), _base1.InsertNoggings, true, null, readOnly));
 
-            NoggingTypeRules.Add(_ruleParameters, _base1, doc, GlobalBeams, _typesFilter, ct, mt, GroupIdent);
+            NoggingTypeRules.Add(_ruleParameters, _base1, doc, GlobalBeams, _typesFilter, ct, mt, GroupIdent, _base1.UseCoreData);
 
             _ruleParameters.Add(RuleParameterExtended.CreateBooleanParameter("ruleRotateBySlope",
                 GroupIdent + FramingLocalizationUtils.GetString("globalCaptionRotateBySlope", "Rotate by slope"),
@@ -127,6 +127,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Vi
         {
             _base1.InsertNoggings = _ruleParameters.UpdateBoolean(InsertNoggingsRuleName, _base1.InsertNoggings);
             NoggingTypeRules.Read(_ruleParameters, _base1, doc);
+            _base1.UseCoreData = _ruleParameters.UpdateBoolean(GroupName + NoggingTypeRules.DepthByCoreKey, _base1.UseCoreData);
             _base1.RotateBySlope = _ruleParameters.UpdateBoolean("ruleRotateBySlope", _base1.RotateBySlope);
             _base1.ExtendEnds = _ruleParameters.UpdateBoolean("ruleExtendEnds", _base1.ExtendEnds);
             _base1.UseShortNoggings = _ruleParameters.UpdateBoolean("ruleUseShortNoggings", _base1.UseShortNoggings);

@@ -11,14 +11,20 @@ using MideLia.Revit.WPFStyles.ObservableCollections;
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings
 {
     /// <summary>
-    /// The member type rows of a nogging tab (type, width, depth, depth by core, turn by 180
+    /// The member type rows of a nogging-like tab (type, width, depth, depth by core, turn by 180
     /// degrees), named GroupName + key like the other type tabs, and their read back into the
-    /// nogging settings.
+    /// type settings; the depth-by-core row is read by the tab that owns the value.
     /// </summary>
     public static class NoggingTypeRules
     {
-        public static void Add(ObservableCollectionEx<RuleParameterExtended> parameters, NoggingInfo info, Document doc,
-            BeamTypesCahce beamCache, TypesFilter typesFilter, ConfigurationType ct, StructuralMaterialType mt, string groupIdent)
+        /// <summary>
+        /// Added to the group name: the depth-by-core row (made only when a value is given to Add).
+        /// </summary>
+        public const string DepthByCoreKey = "ruleDepthByCore";
+
+        public static void Add(ObservableCollectionEx<RuleParameterExtended> parameters, CommonTypeInfoBase info, Document doc,
+            BeamTypesCahce beamCache, TypesFilter typesFilter, ConfigurationType ct, StructuralMaterialType mt, string groupIdent,
+            bool? useCoreData)
         {
             var groupName = info.GroupName;
             var typeRule = new RuleParameterExtended
@@ -47,11 +53,14 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Vi
                 groupIdent + FramingLocalizationUtils.GetString("ruleDepth", "Depth"), depthUnit, info.Depth, groupName, true, false, null)
             { ValidationCallback = Validator.ValidateDoubleValuePossitive });
 
-            var depthByCore = RuleParameterExtended.CreateBooleanParameter(groupName + "ruleDepthByCore",
-                groupIdent + FramingLocalizationUtils.GetString("globalCaptionDepthByCore", "Depth by core"), info.UseCoreData,
-                GLOBAL_STATE.IsWoodTool() || GLOBAL_SETTINGS.OPEN_ALL_TREE);
-            depthByCore.Group = groupName;
-            parameters.Add(depthByCore);
+            if (useCoreData.HasValue)
+            {
+                var depthByCore = RuleParameterExtended.CreateBooleanParameter(groupName + DepthByCoreKey,
+                    groupIdent + FramingLocalizationUtils.GetString("globalCaptionDepthByCore", "Depth by core"), useCoreData.Value,
+                    GLOBAL_STATE.IsWoodTool() || GLOBAL_SETTINGS.OPEN_ALL_TREE);
+                depthByCore.Group = groupName;
+                parameters.Add(depthByCore);
+            }
 
             var rotate180 = RuleParameterExtended.CreateBooleanParameter(groupName + "ruleRotate180",
                 groupIdent + FramingLocalizationUtils.GetString("globalCaptionRotate180", "Rotate 180"), info.Rotate180,
@@ -63,7 +72,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Vi
         /// <summary>
         /// Rows that are missing or don't parse leave their value.
         /// </summary>
-        public static void Read(ObservableCollectionEx<RuleParameterExtended> parameters, NoggingInfo info, Document doc)
+        public static void Read(ObservableCollectionEx<RuleParameterExtended> parameters, CommonTypeInfoBase info, Document doc)
         {
             var groupName = info.GroupName;
             try
@@ -92,7 +101,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Vi
             {
                 // The type rows stay as they were.
             }
-            info.UseCoreData = parameters.UpdateBoolean(groupName + "ruleDepthByCore", info.UseCoreData);
             info.Rotate180 = parameters.UpdateBoolean(groupName + "ruleRotate180", info.Rotate180);
         }
     }
