@@ -12,7 +12,6 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Horizontal;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Horizontal.Nogging;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Bottom.Pad;
-using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Config;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Details.Additional;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Internal.Noggings.NoggingGroup;

@@ -13,6 +13,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.Framing.Bracing;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T;
 using MideLia.Revit.FramingExtensions4D.Classes.Profile;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.TrimmerStudManagers;
 using MideLia.Revit.FramingExtensions4D.Classes.Services;
 using Autodesk.Revit.DB;
 using System.Collections.Generic;

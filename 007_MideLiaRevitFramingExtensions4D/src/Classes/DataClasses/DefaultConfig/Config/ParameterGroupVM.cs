@@ -13,7 +13,6 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.BeamSchedules.Except
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.BeamSchedules.PolygonsStiffener;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.CustmonSpanReplacement.Exceptions;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.CutJoins;
-using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Opening.Validation;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Elevations;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Elevations.ForExistingDocuments.Printables;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Elevations.ForExistingDocuments.RuleParameters;
@@ -24,7 +23,6 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Exceptions.JoinCut;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Exceptions.UIExceptions;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Joining;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Joining.TrimmerJoining;
-using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Localization;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Online;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.FormulaClasses;
