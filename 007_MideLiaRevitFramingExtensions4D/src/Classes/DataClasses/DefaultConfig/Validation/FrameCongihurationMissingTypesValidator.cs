@@ -1,7 +1,5 @@
 using MideLia.ElementExtentions.Json;
 using MideLia.ElementUtils.ReflectionUtils;
-using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Framing;
-using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Framing.FramingModel;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.LayeredConfigs;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel;
