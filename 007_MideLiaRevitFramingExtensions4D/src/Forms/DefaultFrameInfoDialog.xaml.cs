@@ -29,6 +29,12 @@ namespace MideLia.Revit.FramingExtensions4D.Forms {
             _frameType = ft;
         }
         /// <summary>
+        /// A new types filter that holds no saved choice, so every type is offered.
+        /// </summary>
+        private static TypesFilter GetEmptyTypesFilter() {
+            return new TypesFilter();
+        }
+        /// <summary>
         /// This is to refresh the top framings whenever user is adding or updating standard noggings lists
         /// </summary>
         public Action RefreshStandardNoggingManagers = delegate { };

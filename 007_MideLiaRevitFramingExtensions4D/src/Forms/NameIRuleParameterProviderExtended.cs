@@ -19,7 +19,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
         private ObservableCollectionEx<IRuleParameterExtendedProvider> _ruleParamProvider;
 
         public NameIRuleParameterProviderExtended(string name,
-            ObservableCollectionEx<IRuleParameterExtendedProvider> ruleParamProvider, string tag, Visibility visibility)
+            ObservableCollectionEx<IRuleParameterExtendedProvider> ruleParamProvider, string tag, Visibility visibility = Visibility.Visible)
         {
             _name = name;
             _ruleParamProvider = ruleParamProvider ?? new ObservableCollectionEx<IRuleParameterExtendedProvider>();

@@ -1,4 +1,5 @@
 using Ac.Mui;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
@@ -12,7 +13,7 @@ public static class BridgingCutTypeutils
     /// "Cut" for other elements cutting them; unmatched cases fall back to the general captions
     /// below.
     /// </summary>
-    public static string GetCutTypeCaption(BridgingCutType cutType, BridgingCutTypeSubTypes type)
+    public static string GetCutTypeCaption(this BridgingCutType cutType, BridgingCutTypeSubTypes type)
     {
         try
         {
@@ -44,7 +45,7 @@ public static class BridgingCutTypeutils
                         case BridgingCutType.OtherElementsCutsBridgingElement:
                             return Localization.GetString("globalCaptionCutBracing");
                         case BridgingCutType.BridgingElementCutsOtherElements:
-                            return GLOBAL_STATE.FRAME_HOST_TYPE == FrameCreateType.Beams_Timber_SLB_GLB_LVL_Metal_Studs
+                            return GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.FloorFrame
                                        ? Localization.GetString("globalCaptionBracingCutBridgingNoggingBlocking")
                                        : Localization.GetString("globalCaptionBracingCutBridgingNogging");
                     }
@@ -81,7 +82,7 @@ public static class BridgingCutTypeutils
 
             if (cutType == BridgingCutType.OtherElementsCutsBridgingElement)
             {
-                return GLOBAL_STATE.FRAME_HOST_TYPE == FrameCreateType.Beams_Timber_SLB_GLB_LVL_Metal_Studs
+                return GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.FloorFrame
                            ? Localization.GetString("globalCaptionBracingCutBridgingNoggingBlocking")
                            : Localization.GetString("globalCaptionCutNogging");
             }
