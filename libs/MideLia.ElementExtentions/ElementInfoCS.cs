@@ -1,15 +1,56 @@
+using System.Collections.Generic;
 using Autodesk.Revit.DB;
 
 namespace MideLia.ElementExtentions
 {
-    /// <summary>Facts about an element's place in the model.</summary>
-    public static class ElementInfoCS
+    /// <summary>
+    /// One element as the element browser lists it: the element, its document and name, and
+    /// (when read) the shown values of its parameters by parameter name. Two infos are equal when
+    /// they stand for the same element of the same document.
+    /// </summary>
+    public class ElementInfoCS
     {
+        public ElementInfoCS(Element element, bool readParameters)
+        {
+            Element = element;
+            Name = element.Name;
+            Values = new Dictionary<string, string>();
+            if (readParameters)
+            {
+                foreach (Parameter parameter in element.Parameters)
+                {
+                    Values[parameter.Definition.Name] = parameter.StorageType == StorageType.String
+                        ? parameter.AsString()
+                        : parameter.AsValueString();
+                }
+            }
+        }
+
+        public Element Element { get; }
+
+        public string Name { get; }
+
+        /// <summary>
+        /// The shown value of each read parameter, by parameter name.
+        /// </summary>
+        public Dictionary<string, string> Values { get; }
+
+        public override bool Equals(object obj)
+        {
+            var other = obj as ElementInfoCS;
+            return other != null && other.Element.Id == Element.Id && ReferenceEquals(other.Element.Document, Element.Document);
+        }
+
+        public override int GetHashCode()
+        {
+            return Element.Id.GetHashCode();
+        }
+
         /// <summary>
         /// The element that hosts this one: a family instance's host, or for a part the element
         /// it was made from; null when it has none.
         /// </summary>
-        public static Element GetHostElement(this Element element)
+        public static Element GetHostElement(Element element)
         {
             var instance = element as FamilyInstance;
             if (instance != null)
