@@ -1,3 +1,4 @@
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using MideLia.Revit.WPFStyles.ObservableCollections;
 
 namespace MideLia.Revit.FramingExtensions4D.Forms
@@ -20,6 +21,11 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
         /// True when the editor belongs to the default configuration (not to a frame instance).
         /// </summary>
         public bool FormDefaultConfig { get; }
+
+        /// <summary>
+        /// Which gaps the stud spacing is used for (first, last, both, ...), as chosen in the editor.
+        /// </summary>
+        public SpacingType StudSpacingType { get; set; }
 
         /// <summary>
         /// Calculated distance from the start of the frame to the first stud.

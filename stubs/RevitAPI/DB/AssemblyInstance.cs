@@ -36,7 +36,7 @@ namespace Autodesk.Revit.DB
             {
                 throw new Exceptions.ArgumentException("An assembly needs members.");
             }
-            var category = document.Settings.Categories.get_Item((BuiltInCategory)namingCategoryId.IntegerValue);
+            var category = document.Settings.Categories[(BuiltInCategory)namingCategoryId.IntegerValue];
             var count = document.GetElementsOfType(typeof(AssemblyType)).Count + 1;
             var type = new AssemblyType(document, (category?.Name ?? "Assembly") + " " + count.ToString("000"));
             document.AddElement(type);

@@ -17,6 +17,7 @@ namespace Autodesk.Revit.DB
         OST_Dimensions = -2000260,
         OST_Assemblies = -2000267,
         OST_Parts = -2000269,
+        OST_DivisionProfiles = -2000344,
         OST_Views = -2000279,
         OST_TextNotes = -2000300,
         OST_Viewports = -2000510,

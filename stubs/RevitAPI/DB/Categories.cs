@@ -25,10 +25,7 @@ namespace Autodesk.Revit.DB
 
         public bool IsEmpty => _items.Count == 0;
 
-        public Category get_Item(BuiltInCategory categoryId)
-        {
-            return _items.TryGetValue(categoryId, out var category) ? category : null;
-        }
+        public Category this[BuiltInCategory categoryId] => _items.TryGetValue(categoryId, out var category) ? category : null;
 
         public Category get_Item(string name)
         {

@@ -67,12 +67,12 @@ namespace Autodesk.Revit.DB
 
         public static Category GetCategory(Document document, BuiltInCategory categoryId)
         {
-            return document.Settings.Categories.get_Item(categoryId);
+            return document.Settings.Categories[categoryId];
         }
 
         public static Category GetCategory(Document document, ElementId categoryId)
         {
-            return document.Settings.Categories.get_Item((BuiltInCategory)categoryId.IntegerValue);
+            return document.Settings.Categories[(BuiltInCategory)categoryId.IntegerValue];
         }
     }
 

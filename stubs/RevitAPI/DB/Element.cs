@@ -17,7 +17,7 @@ namespace Autodesk.Revit.DB
         internal Element(Document document, BuiltInCategory category)
         {
             Document = document;
-            _category = category == BuiltInCategory.INVALID ? null : document.Settings.Categories.get_Item(category);
+            _category = category == BuiltInCategory.INVALID ? null : document.Settings.Categories[category];
             Id = document.NextElementId();
             UniqueId = Guid.NewGuid().ToString() + "-" + Id.IntegerValue.ToString("x8");
             AddParameter(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS, "Comments", ParameterType.Text, null, BuiltInParameterGroup.PG_IDENTITY_DATA);

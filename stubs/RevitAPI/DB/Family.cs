@@ -10,7 +10,7 @@ namespace Autodesk.Revit.DB
             : base(document, BuiltInCategory.INVALID)
         {
             Name = name;
-            FamilyCategory = document.Settings.Categories.get_Item(category);
+            FamilyCategory = document.Settings.Categories[category];
         }
 
         /// <summary>The category of the family's types and instances; the family element itself has none.</summary>

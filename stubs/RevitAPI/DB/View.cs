@@ -39,6 +39,9 @@ namespace Autodesk.Revit.DB
 
         public bool CanBePrinted => true;
 
+        /// <summary>The assembly an assembly view shows; invalid for other views.</summary>
+        public ElementId AssociatedAssemblyInstanceId { get; internal set; } = ElementId.InvalidElementId;
+
         public string Title => ViewType + ": " + Name;
 
         public void HideElements(ICollection<ElementId> elementIds)

@@ -13,7 +13,7 @@ namespace Autodesk.Revit.DB
 
         public static ViewSchedule CreateSchedule(Document document, ElementId categoryId)
         {
-            var category = document.Settings.Categories.get_Item((BuiltInCategory)categoryId.IntegerValue);
+            var category = document.Settings.Categories[(BuiltInCategory)categoryId.IntegerValue];
             var schedule = new ViewSchedule(document, (category?.Name ?? "Multi-Category") + " Schedule", categoryId);
             document.AddElement(schedule);
             return schedule;

@@ -6,6 +6,7 @@ using MideLia.ElementUtils;
 using MideLia.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Parts;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using MideLia.Revit.FramingExtensions4D.Frame.Layers;
+using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Assemblies
 {

@@ -57,7 +57,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Selection
             {
                 return null;
             }
-            return Frames.FirstOrDefault(x => x != null && LayerComparer.IsEqual(doc, x.LayerInfo, layer));
+            return Frames.FirstOrDefault(x => x != null && LayerComparer.IsEqual(doc, x.LayerInfo?.MainLayer, layer));
         }
     }
 }

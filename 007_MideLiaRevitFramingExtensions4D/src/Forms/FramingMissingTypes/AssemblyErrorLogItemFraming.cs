@@ -15,6 +15,8 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.FramingMissingTypes
 
         public object TypeInfo2 { get; set; }
 
+        public object TypeInfo3 { get; set; }
+
         public string Message { get; set; }
 
         public string LocationOnForm { get; set; }

@@ -38,6 +38,12 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
 
         public CornerConnectionSet LCornerSettings { get; set; } = new CornerConnectionSet();
 
+        /// <summary>
+        /// The L corner settings under the name the framing of L corners reads them by.
+        /// </summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public CornerConnectionSet LConnectionSettings => LCornerSettings;
+
         public CornerConnectionSet VCornerSettings { get; set; } = new CornerConnectionSet();
 
         public CornerConnectionSettings TConnectionSettings { get; set; } = new CornerConnectionSettings();
