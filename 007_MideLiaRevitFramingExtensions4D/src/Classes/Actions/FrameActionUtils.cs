@@ -16,6 +16,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 using System.Windows.Forms;
 using Ac.ProgressBar;
 using MideLia.Utilities;
+using AppDomainUtils = MideLia.Utilities.AppDomainUtils;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Actions
 {

@@ -88,10 +88,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Bracing {
                         // lines meet to the start's projection on the stud line. For example, 3 ×
                         // tan(π/4) + 0.5 = 3.5.
                         Curve vertLocCurve = endBeamV.GetLocationCurveCurve();
-                        XYZ projectedSideVer = ProjectionUtils.GetPointProjected(vertLocCurve.MakeUnbound(), startWithOffset);
+                        XYZ projectedSideVer = ProjectionUtils.GetPointProjected(CurveUtils.MakeUnbound(vertLocCurve), startWithOffset);
                         double horLen = MideLia.Geometry.PointUtils.GetDistance(startWithOffset, projectedSideVer, 0);
                         double verOffsetFromFixedSlope = horLen * DoubleUtilities.SafeTan(bracingSettings.CornerBraceSlope);
-                        XYZ interseWithHor = startBeamH.GetLocationCurveCurve().MakeUnbound().GetCurvesIntersectionPoint(vertLocCurve.MakeUnbound());
+                        XYZ interseWithHor = CurveUtils.MakeUnbound(startBeamH.GetLocationCurveCurve()).GetCurvesIntersectionPoint(CurveUtils.MakeUnbound(vertLocCurve));
                         // Parallel lines have no intersection, so the second term is dropped.
                         if(interseWithHor != null) {
                             double fromMeddleToIntersection = MideLia.Geometry.PointUtils.GetDistance(interseWithHor, projectedSideVer, 0);
@@ -106,7 +106,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Bracing {
                             sideVertical = startInfo.HorizontalPlatePickedToSideVector.GetXYZ().Negate();
                         }
                         endWithOffset = ProjectionUtils.GetPointProjected(
-                            startBeamH.GetLocationCurveCurve().MakeUnbound(), endWithOffset)
+                            CurveUtils.MakeUnbound(startBeamH.GetLocationCurveCurve()), endWithOffset)
                             + sideVertical * verOffsetFromFixedSlope;
                     } else {
                         // Without a fixed slope the rise is VerticalOffset, whichever offset the
@@ -119,7 +119,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Bracing {
                             sideVertical = startInfo.HorizontalPlatePickedToSideVector.GetXYZ().Negate();
                         }
                         endWithOffset = ProjectionUtils.GetPointProjected(
-                            startBeamH.GetLocationCurveCurve().MakeUnbound(), endWithOffset)
+                            CurveUtils.MakeUnbound(startBeamH.GetLocationCurveCurve()), endWithOffset)
                             + sideVertical * bracingSettings.VerticalOffset;
                     }
                 } else if(endInfo.PickedSegmentType == BracePickedType.Horizontal) {
@@ -179,10 +179,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Bracing {
 
                 if(bracingSettings.CornerBracePlacementType == CornerBracePlacementType.FixedSlope) {
                     Curve vertLocCurve = endBeamV;
-                    XYZ projectedSideVer = ProjectionUtils.GetPointProjected(vertLocCurve.MakeUnbound(), startWithOffset);
+                    XYZ projectedSideVer = ProjectionUtils.GetPointProjected(CurveUtils.MakeUnbound(vertLocCurve), startWithOffset);
                     double horLen = MideLia.Geometry.PointUtils.GetDistance(startWithOffset, projectedSideVer, 0);
                     double verOffsetFromFixedSlope = horLen * DoubleUtilities.SafeTan(bracingSettings.CornerBraceSlope);
-                    XYZ interseWithHor = startBeamH.MakeUnbound().GetCurvesIntersectionPoint(vertLocCurve.MakeUnbound());
+                    XYZ interseWithHor = CurveUtils.MakeUnbound(startBeamH).GetCurvesIntersectionPoint(CurveUtils.MakeUnbound(vertLocCurve));
                     if(interseWithHor != null) {
                         double fromMeddleToIntersection = MideLia.Geometry.PointUtils.GetDistance(interseWithHor, projectedSideVer, 0);
                         verOffsetFromFixedSlope += fromMeddleToIntersection;
@@ -195,7 +195,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Bracing {
                         sideVertical = startInfo.HorizontalPlatePickedToSideVector.GetXYZ().Negate();
                     }
                     endWithOffset = ProjectionUtils.GetPointProjected(
-                        startBeamH.MakeUnbound(), endWithOffset)
+                        CurveUtils.MakeUnbound(startBeamH), endWithOffset)
                         + sideVertical * verOffsetFromFixedSlope;
                 } else if(endInfo.PickedSegmentType == BracePickedType.Horizontal) {
                     XYZ toPointSide = endInfo.VerticalStudPickedToSideVector.GetXYZ().Negate();

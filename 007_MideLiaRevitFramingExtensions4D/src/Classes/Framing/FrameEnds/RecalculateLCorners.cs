@@ -23,6 +23,7 @@ using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using MideLia.Revit.FramingExtensions4D.FramingModeling;
 using MideLia.Revit.FramingExtensions4D.FramingModeling.Managers;
 using MideLia.Revit.FramingExtensions4D.FramingJoins;
+using JoinTypes = MideLia.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.FrameEnds
 {

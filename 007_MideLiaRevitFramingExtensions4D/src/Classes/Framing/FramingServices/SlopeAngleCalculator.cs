@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using MideLia.Geometry;
+using AngleUtils = MideLia.Geometry.AngleUtils;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 
@@ -45,7 +46,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices
         {
             try
             {
-                if (GLOBAL_STATE.FRAME_HOST_TYPE != FramingType.WallType)
+                if (GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.WallFrame)
                 {
                     TotalFrame frame = frameManager.Frame;
                     List<FamilyInstance> beams = frame.GetAllFrameBeams(doc, true);
@@ -71,7 +72,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices
         {
             try
             {
-                if (GLOBAL_STATE.FRAME_HOST_TYPE != FramingType.WallType)
+                if (GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.WallFrame)
                 {
                     TotalFrame frame = frameManager.Frame;
 
@@ -228,8 +229,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices
         public void ReacalculateStartEndSlopesForRoofsFloors()
         {
 
-            List<LineBeamAndSegmentUID> horizontalForCalculation = _totalWallFrame.GetHorizontalLinesAndBeams(_doc, generateStudFlatForJoinSearch: false,
-                updateParamsEvenThereIsMore: false, controlJoinColors: true, correctStartEndAngleIntsectionParams: true);
+            List<LineBeamAndSegmentUID> horizontalForCalculation = _totalWallFrame.GetHorizontalLinesAndBeams(_doc);
 
             RecalculateStartEndSlopesFroRoofsAndFloors(horizontalForCalculation);
 
@@ -239,9 +239,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices
         {
             try
             {
-                if (GLOBAL_STATE.FRAME_HOST_TYPE != FramingType.WallType)
+                if (GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.WallFrame)
                 {
-                    ToolSettings curProfile = _totalWallFrame.CommonWallFrameInfo.ToolsSettings.FrameLayersByCurrentLayerProfile;
+                    bool curProfile = _totalWallFrame.CommonWallFrameInfo.ToolsSettings.FrameLayersByCurrentLayerProfile;
                 }
             }
             catch { }

@@ -25,5 +25,22 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Mod
         {
             return IsRidgeLowerSide(position);
         }
+
+        /// <summary>
+        /// Items of the trimmer shared by two joined openings that stand on its left side (side 1,
+        /// drawn first from left to right).
+        /// </summary>
+        public static bool IsJoinedBottomTrimmerLeftSide(this JoinItemPossition position)
+        {
+            return IsRidgeHigherSide(position);
+        }
+
+        /// <summary>
+        /// Items of the trimmer shared by two joined openings that stand on its right side (side 2).
+        /// </summary>
+        public static bool IsJoinedBottomTrimmerRightSide(this JoinItemPossition position)
+        {
+            return IsSide2(position);
+        }
     }
 }

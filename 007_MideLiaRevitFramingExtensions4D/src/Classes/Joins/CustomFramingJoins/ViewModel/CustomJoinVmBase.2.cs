@@ -60,7 +60,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vie
             ddl = customConnection;
             TAG = "CustomHeaderSill";
             StudsType = studType;
-            _drawDirection = isLeft ? CustomJoinDrawDirection.Left : CustomJoinDrawDirection.Right;
+            _drawDirection = isLeft ? CustomJoinDrawDirection.LeftToRight : CustomJoinDrawDirection.RightToLeft;
             _openingType = openingType;
             _connectionType = connectionType;
         }

@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Collections.Specialized;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using MideLia.Revit.FramingExtensions4D.FramingJoins;
+using JoinTypes = MideLia.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 using MideLia.Revit.WPFStyles.EventsHandlers;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.View.UserControls
