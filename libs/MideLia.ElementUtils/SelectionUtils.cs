@@ -73,5 +73,26 @@ namespace MideLia.ElementUtils
             }
             return uiDoc.Document.GetElement(reference);
         }
+    
+
+        /// <summary>
+        /// Asks the user to pick one element that passes the filter and returns it with the point
+        /// where it was picked (null for both when the user picks nothing).
+        /// </summary>
+        public static Element PromptUserToSelectInModel(this UIDocument uiDoc, ObjectType objectType,
+            ISelectionFilter filter, string prompt, out XYZ pickedPoint)
+        {
+            pickedPoint = null;
+            if (uiDoc == null)
+                return null;
+            var reference = PromptUserToSelectInModelReference(uiDoc, objectType, filter, prompt);
+            if (reference == null)
+            {
+                TaskDialog.Show(prompt ?? string.Empty, "Nothing was selected.");
+                return null;
+            }
+            pickedPoint = reference.GlobalPoint;
+            return uiDoc.Document.GetElement(reference);
+        }
     }
 }

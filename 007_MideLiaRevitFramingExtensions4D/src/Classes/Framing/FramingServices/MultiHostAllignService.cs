@@ -23,6 +23,7 @@ using MideLia.ElementUtils;
 using MideLia.ElementUtils.SelectionFilter;
 using MideLia.Revit.Extentions.Utilities;
 using MideLia.Utilities.GenericUtils;
+using ArrayFromTopBottomUtils = MideLia.Revit.FramingExtensions4D.Classes.Mark.ArrayFromTopBottomUtils;
 
 using System.Linq;
 using System.Windows.Forms;
@@ -248,7 +249,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                             anchorLine = anchorLine.CreateTransformed(Transform.CreateTranslation(wallWithFrame.Frames[0].CommonWallFrameInfo.FrameV.LeftToRight * manager.FramingSymbols.VerticalStudSymbol.B / 2)) as Line;
                             secondLine = secondLine.CreateTransformed(Transform.CreateTranslation(wallWithFrame.Frames[0].CommonWallFrameInfo.FrameV.LeftToRight.Negate() * manager.FramingSymbols.VerticalStudSymbol.B / 2)) as Line;
 
-                            if (framingUpdater.UpdateStudAlignmentByTwoExternalStuds(uiDoc.Document, wallWithFrame, null, manager, anchorLine, secondLine))
+                            if (framingUpdater.UpdateStudAlignmentByTwoExternalStuds(uiDoc.Document, wallWithFrame, null, manager, anchorLine, secondLine, false, stud.UniqueId))
                             {
                                 return Result.Cancelled;
                             }

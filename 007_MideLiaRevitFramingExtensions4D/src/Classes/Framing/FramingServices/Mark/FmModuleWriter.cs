@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using MideLia.CollectionExtensions;
+using MideLia.ElementUtils;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.AdditionalVerticalBlock;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.CustomJoins;
