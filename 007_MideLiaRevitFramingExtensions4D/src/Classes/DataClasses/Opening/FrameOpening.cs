@@ -44,7 +44,6 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel
 using MideLia.CommonControls.ControlWindow.SelectionForm;
 using MideLia.CollectionExtensions;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Trusses;
-using MideLia.Revit.FramingExtensions4D.Classes.Opening.CreateOpening;
 using MideLia.Revit.FramingExtensions4D.Classes.UpdateFraming;
 using System.Runtime.CompilerServices;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel;
@@ -670,7 +669,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 
                 double width, height;
 
-                FrameOpeningUtils.GetWidthAndHeight(opening, wallsProfile.Host, out width, out height);
+                FrameOpeningUtils.GetWidthAndHeight(opening, wallsProfile.Host.ParentHost, out width, out height);
                 FrameConfigurationData frameConfigurationData = frame.GetFrameConfigurationData(wallsProfile.Host, WallOpeningType.Window);
                 this.OpeningSettings = frame.DefaultFrameInfo.GetDefaultOpeningFramingSettings(frameConfigurationData, opening, width);
 
@@ -697,7 +696,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 
                 double width, height;
 
-                FrameOpeningUtils.GetWidthAndHeight(opening, wallsProfile.Host, out width, out height);
+                FrameOpeningUtils.GetWidthAndHeight(opening, wallsProfile.Host.ParentHost, out width, out height);
                 FrameConfigurationData frameConfigurationData = frame.GetFrameConfigurationData(wallsProfile.Host, WallOpeningType.Window);
                 this.OpeningSettings = frame.DefaultFrameInfo.GetDefaultOpeningFramingSettings(frameConfigurationData, opening, width);
 
