@@ -149,7 +149,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
             int last = (OpeningsInJoin?.Count ?? 0) - 1;
             if (openingIndex == 0)
             {
-                result.LeftKingManager = LeftKingManager;
+                result.LeftKingManager = GetCustomKingManager(LeftKingManager, doc, frame);
                 result.LeftMainTrimmerStudsManager = LeftTrimmerManager;
                 result.LeftTrimmerManager = LeftTrimmerManager;
             }
@@ -164,7 +164,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
             }
             if (openingIndex == last)
             {
-                result.RightKingManager = RightKingManager;
+                result.RightKingManager = GetCustomKingManager(RightKingManager, doc, frame);
                 result.RightMainTrimmerStudsManager = RightTrimmerManager;
                 result.RightTrimmerManager = RightTrimmerManager;
             }
@@ -177,6 +177,13 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
                 }
             }
             return result;
+        }
+
+        private static CustomJoinKingStudManager GetCustomKingManager(KingStudManagerWithCustomBlock king, Document doc, TotalFrame frame)
+        {
+            return king?.CustomKingType == null
+                ? null
+                : new CustomJoinKingStudManager(king, king.CustomKingType, doc, frame.GetCurrentLayerWidth(), frame.CommonWallFrameInfo.FrameV);
         }
 
         private InBetweenTrimmers GetInBetweenTrimmers(int index)

@@ -65,6 +65,20 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         }
 
         /// <summary>
+        /// The name shown in lists for a cripple type (the Description), or the member name.
+        /// </summary>
+        public static string GetDescription(CrippleType crippleType)
+        {
+            var name = Enum.GetName(typeof(CrippleType), crippleType);
+            if (name == null)
+            {
+                return crippleType.ToString();
+            }
+            var attribute = typeof(CrippleType).GetField(name)?.GetCustomAttribute<DescriptionAttribute>();
+            return attribute?.Description ?? name;
+        }
+
+        /// <summary>
         /// Whether the header type may be chosen for the stud kind: the header takes every type;
         /// the top support header takes neither the custom type nor the gap-filling ones.
         /// </summary>

@@ -6,9 +6,13 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
     /// </summary>
     public class OpeningInJoinSideTrimmersKings
     {
-        public KingStudManager LeftKingManager { get; set; }
+        /// <summary>
+        /// The join's outer kings measured with their custom king configuration (null between
+        /// two openings of the join).
+        /// </summary>
+        public CustomJoinKingStudManager LeftKingManager { get; set; }
 
-        public KingStudManager RightKingManager { get; set; }
+        public CustomJoinKingStudManager RightKingManager { get; set; }
 
         public SingleTrimmerStudManager LeftTrimmerManager { get; set; }
 

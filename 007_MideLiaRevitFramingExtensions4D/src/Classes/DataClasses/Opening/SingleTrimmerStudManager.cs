@@ -69,6 +69,15 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         }
 
         /// <summary>
+        /// Width the trimmer studs take on the left side (a middle trimmer of a join keeps its
+        /// studs there).
+        /// </summary>
+        public double GetWidthLeft()
+        {
+            return GetOffsetWidth(FrameSide.Left);
+        }
+
+        /// <summary>
         /// Width of the stud nearest the opening on the side.
         /// </summary>
         public double GetFirstItemDimension(FrameSide side)

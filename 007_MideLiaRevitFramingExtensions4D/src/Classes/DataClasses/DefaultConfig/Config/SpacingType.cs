@@ -16,6 +16,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Co
         [Description("Middle")]Middle,
         [Description("Maximal Spacing")]MaximalSpacing,
         [Description("From Middle")]ArrayFromMiddle,
-        [Description("By Middle and Array")]ByMiddleAndArray
+        [Description("By Middle and Array")]ByMiddleAndArray,
+        [Description("From Openings and Ends")]FromOpeningsAndEnds,
+        [Description("Double From Openings and Ends")]DoubleFromOpeningsAndEnds
     }
 }

@@ -1,3 +1,8 @@
+using System.Linq;
+using Autodesk.Revit.DB;
+using MideLia.GeometryAnalyzer.ValueObjects;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.CustomJoins;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.JoinedOpening;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel
@@ -20,6 +25,19 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningM
         /// The trimmers between the openings are delivered assembled with the openings.
         /// </summary>
         public bool IsPreassembled { get; set; }
+
+        /// <summary>
+        /// The clear distance between a side trimmer and the middle trimmer when the middle trimmer
+        /// stands in the middle of the gap between the openings: what the gap leaves beside the
+        /// left, middle and right trimmers, halved.
+        /// </summary>
+        public double GetDistanceFromSideOuterToOuterMiddle(FrameVectorBase fv, InBetweenVerticalOpeningJoin inBetween, Document doc,
+            double layerWidth)
+        {
+            double trimmersWidth = new[] { LeftCustom, CenterCustom, RightCustom }
+                .Sum(x => new CustomJoinDimensionAnalyzer(x, layerWidth, doc).GetCustomDimension(fv.LeftToRight, fv.BottomToTop));
+            return (inBetween.InBetween.GapWidth - trimmersWidth) / 2;
+        }
 
         /// <summary>
         /// Clears the trimmers, for a gap too narrow to hold any.

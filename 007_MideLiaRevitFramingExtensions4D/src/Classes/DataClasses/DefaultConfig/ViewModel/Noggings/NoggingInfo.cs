@@ -112,6 +112,12 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Vi
         /// </summary>
         public bool UseAlternatingOffset { get; set; }
 
+        /// <summary>
+        /// Number of bays (spaces between studs) a nogging spans; 0 where noggings are not laid
+        /// by bays (free vertical noggings, cut opening noggings).
+        /// </summary>
+        public int NumberOfBays { get; set; }
+
         public ArrayNoggings Array1 { get; set; } = new ArrayNoggings();
 
         public ArrayNoggings Array2 { get; set; } = new ArrayNoggings();

@@ -7,9 +7,11 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningM
 {
     /// <summary>
     /// The custom trimmers above the header (top) or below the sill (bottom) of an opening, left
-    /// and right. When they are symmetrical the right side is a copy of the left one.
+    /// and right. When they are symmetrical the right side is a copy of the left one. As a
+    /// connection itself it is the one block of trimmers placed where only one side is framed
+    /// (the bottom trimmers between joined openings); made from older settings it is the left one.
     /// </summary>
-    public class CustomTopBottomTrimmerType
+    public class CustomTopBottomTrimmerType : CustomConnectionBase
     {
         public CustomTopBottomTrimmerType()
         {
@@ -25,6 +27,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningM
             Left = Create(type, studCount);
             Right = Create(type, studCount);
             IsSymetrical = true;
+            Definition = Left.Definition;
         }
 
         public bool IsPreassembled { get; set; }
@@ -56,6 +59,20 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningM
         {
             var connection = GetSide(side != FrameSide.Right);
             return connection?.Definition != null && connection.Definition.GetTotalBeamCount() > 0;
+        }
+
+        /// <summary>
+        /// Makes the side place no members; symmetrical trimmers stop being symmetrical first, so
+        /// the other side keeps its members.
+        /// </summary>
+        public void NullifyBeamCount(FrameSide side)
+        {
+            if (IsSymetrical)
+            {
+                CopyLeftToRight();
+                IsSymetrical = false;
+            }
+            (side == FrameSide.Right ? Right : Left)?.NullifyBeamCount();
         }
 
         public void CopyLeftToRight()

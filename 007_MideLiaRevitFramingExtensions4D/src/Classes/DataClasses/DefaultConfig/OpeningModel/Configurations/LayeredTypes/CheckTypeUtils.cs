@@ -1,4 +1,6 @@
 using Autodesk.Revit.DB;
+using System.Linq;
+using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes
@@ -46,6 +48,29 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Op
                 type.Width = FramingBeamUtils.GetB(symbol);
                 type.Depth = FramingBeamUtils.GetH(symbol);
             }
+        }
+
+        /// <summary>
+        /// The same for every item type of a custom join.
+        /// </summary>
+        public static void SetType(CustomConnectionBase connection, FamilySymbol symbol, bool setSize)
+        {
+            if (connection?.Definition?.Items == null || symbol == null)
+            {
+                return;
+            }
+            foreach (var item in connection.Definition.Items.Where(x => x?.TypeDefinition != null))
+            {
+                SetType(item.TypeDefinition, symbol, setSize);
+            }
+        }
+
+        /// <summary>
+        /// The same for the custom join of a frame end join (a join without one changes nothing).
+        /// </summary>
+        public static void SetTypeConnection(RotatableConnectionBase connection, FamilySymbol symbol, bool setSize)
+        {
+            SetType(connection?.CustomConnection, symbol, setSize);
         }
     }
 }

@@ -5,6 +5,7 @@ using Autodesk.Revit.DB.Structure;
 using MideLia.CommonControls.Filtering.Implementations.Persistance;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
+using MideLia.Revit.FramingExtensions4D.Forms.FramingMissingTypes;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes
 {
@@ -128,6 +129,56 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Op
         public FamilySymbol FindAndSetType(CommonTypeInfoBase typeInfo, BeamTypesCahce beamCache, StructuralMaterialType mt)
         {
             return FindAndSetType(beamCache, mt, typeInfo, true);
+        }
+
+        /// <summary>
+        /// Finds and sets the type of every item of a custom join (see FindAndSetType); returns
+        /// false when a type is not in the project.
+        /// </summary>
+        public bool FindAndSetType(CustomConnectionBase connection, BeamTypesCahce beamCache, StructuralMaterialType mt)
+        {
+            var result = true;
+            foreach (var type in connection?.Definition?.Items?.Where(x => x?.TypeDefinition != null).Select(x => x.TypeDefinition)
+                                 ?? Enumerable.Empty<SerializedTypeByDepth>())
+            {
+                var symbol = Find(beamCache, mt, type.TypeUID, type.TypeFamilyName, type.TypeName);
+                if (symbol != null)
+                {
+                    CheckTypeUtils.SetType(type, symbol, true);
+                }
+                result &= symbol != null;
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// The same for the blocks of all ridge settings.
+        /// </summary>
+        public void FindAndSetType(FrameRidgeSettings ridges, BeamTypesCahce beamCache, StructuralMaterialType mt)
+        {
+            if (ridges == null)
+            {
+                return;
+            }
+            foreach (var ridge in new[] { ridges.SteppedTopPlateRidge, ridges.SteppedBottomPlateRidge, ridges.SimpleTopPlateRidge,
+                         ridges.SimpleBottomPlateRidge, ridges.CrippleTopPlateRidge, ridges.CrippledBottomPlateRidge })
+            {
+                FindAndSetType(ridge?.Block, beamCache, mt);
+            }
+        }
+
+        /// <summary>
+        /// The same for the custom join of a frame end join; a join whose types are not all in the
+        /// project is entered in the missing-types report of the configuration.
+        /// </summary>
+        public void FindAndSetType(FrameConfigurationInfo config, RotatableConnectionBase connection, BeamTypesCahce beamCache,
+            StructuralMaterialType mt)
+        {
+            if (!FindAndSetType(connection?.CustomConnection, beamCache, mt))
+            {
+                FramingMissingTypesErrorLoger.Log(connection.CustomConnection, config.GUID,
+                    "A type of the custom join " + connection.CustomConnection.Definition.ConfigurationName + " is missing in the project.");
+            }
         }
     }
 }
