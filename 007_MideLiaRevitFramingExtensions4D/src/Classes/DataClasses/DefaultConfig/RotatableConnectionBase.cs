@@ -103,7 +103,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         /// </summary>
         public double BlockMaxSpacing { get; set; }
 
-        public double BlockBottomOffset { get; set; }
+        /// <summary>
+        /// The lowest block stands off the bottom plate instead of on it.
+        /// </summary>
+        public bool BlockBottomOffset { get; set; }
 
         /// <summary>
         /// The end studs are linked to the other wall's frame.
