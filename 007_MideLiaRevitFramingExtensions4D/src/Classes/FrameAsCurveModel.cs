@@ -37,6 +37,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes
     using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
     using MideLia.Revit.FramingExtensions4D.Classes.Framing.CustomJoins;
     using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.AdditionalVerticalBlock.RawForCut;
+    using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.TrimmerStudManagers;
 
     public class FrameAsCurveModel
     {

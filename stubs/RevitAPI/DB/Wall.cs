@@ -147,8 +147,27 @@ namespace Autodesk.Revit.DB
 
     public class CurtainGrid
     {
+        private readonly List<ElementId> _vGridLineIds = new List<ElementId>();
+
         private CurtainGrid()
         {
         }
+
+        /// <summary>The vertical grid lines of the grid.</summary>
+        public ICollection<ElementId> GetVGridLineIds()
+        {
+            return new List<ElementId>(_vGridLineIds);
+        }
+    }
+
+    /// <summary>A line of a curtain grid: its full curve across the wall.</summary>
+    public class CurtainGridLine : CurveElement
+    {
+        internal CurtainGridLine(Document document, Curve curve)
+            : base(document, curve)
+        {
+        }
+
+        public Curve FullCurve => GeometryCurve;
     }
 }

@@ -67,7 +67,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing
                 height = GetSize(instance, BuiltInParameter.FAMILY_HEIGHT_PARAM, "Height");
                 return;
             }
-            if (opening is Opening hostOpening && hostOpening.BoundaryRect != null && hostOpening.BoundaryRect.Count >= 2)
+            if (opening is Autodesk.Revit.DB.Opening hostOpening && hostOpening.BoundaryRect != null && hostOpening.BoundaryRect.Count >= 2)
             {
                 XYZ start = hostOpening.BoundaryRect[0];
                 XYZ end = hostOpening.BoundaryRect[1];

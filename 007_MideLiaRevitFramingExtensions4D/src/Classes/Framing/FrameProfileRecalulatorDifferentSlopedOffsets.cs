@@ -195,8 +195,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing
                 {
                     // Only the bottom curve is extended at the left end. The right-side branch
                     // below reverses the flags.
-                    WallFramingManager.CloseTwoLines(topCurve, bottomCurve, out var line1, out var line2, extendFirst: false,
-                        extendSecond: true);
+                    WallFramingManager.CloseTwoLines(topCurve, bottomCurve, out var line1, out var line2, false,
+                        true);
 
                     if (line1 != null && line2 != null)
                     {
@@ -245,8 +245,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing
 
                 if (bottomCurve != null && topCurve != null)
                 {
-                    WallFramingManager.CloseTwoLines(topCurve, bottomCurve, out var line1, out var line2, extendFirst: true,
-                        extendSecond: false);
+                    WallFramingManager.CloseTwoLines(topCurve, bottomCurve, out var line1, out var line2, true,
+                        false);
 
                     if (line1 != null && line2 != null)
                     {

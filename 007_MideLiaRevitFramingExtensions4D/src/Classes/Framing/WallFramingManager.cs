@@ -448,7 +448,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing
                         FrameDetailsConfigurationUtils.IsAllTypesValid(frameDetailsConfiguration,
                             GLOBAL_SETTINGS.GlobalDetailsStatic);
                         AddDetailsInFrame.AssignDetailsConfiguration(Frame, frameDetailsConfiguration);
-                        FramingUpdater.DeleteAllDetails(Frame, FrameHost.Document, false);
+                        FramingUpdater.DeleteAllDetails(Frame, FrameHost.Document, false, false);
                         if (updater.UpdateDetails(true))
                         {
                             return true;
@@ -784,7 +784,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing
                     return true;
                 }
 
-                updaterTopCover.Update(Frame.GetCurrentTopCoverProfileModel(), neededTopCover, shortenStartOnTopCover: false);
+                updaterTopCover.Update(Frame.GetCurrentTopCoverProfileModel(), neededTopCover);
 
                 BottomProfileUpdater updaterBottom =
                     BottomProfileUpdaterFactory.Create(Frame, this, FramingSymbols,
@@ -797,7 +797,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing
 
                 updaterBottom.UpdateBottomSegments(Frame.GetCurrentBottomPlatesBottomProfileModel(),
                     NeededBottomProfileModel);
-                updaterBottomPadd.UpdateBottomSegments(Frame.GetCurrentBottomPadProfileModel(), neededBottomPad, shortenStartOnTopCover: false);
+                updaterBottomPadd.UpdateBottomSegments(Frame.GetCurrentBottomPadProfileModel(), neededBottomPad);
                 if (Progress.IsShown && Progress.WasTerminatedByUser)
                 {
                     return true;
@@ -2399,8 +2399,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing
 
                 if (topLine != null && bottomLine != null)
                 {
-                    XYZ intLeft = IntersectionUtils.GetCurvesIntersectionPoint(topLine.MakeUnbound(),
-                        bottomLine.MakeUnbound());
+                    XYZ intLeft = IntersectionUtils.GetCurvesIntersectionPoint(CurveUtils.MakeUnbound(topLine),
+                        CurveUtils.MakeUnbound(bottomLine));
                     if (intLeft != null)
                     {
                         // The plane keeps its normal but passes through the intersection. The
@@ -2542,8 +2542,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing
 
                 if (topLine != null && bottomLine != null)
                 {
-                    XYZ intLeft = IntersectionUtils.GetCurvesIntersectionPoint(topLine.MakeUnbound(),
-                        bottomLine.MakeUnbound());
+                    XYZ intLeft = IntersectionUtils.GetCurvesIntersectionPoint(CurveUtils.MakeUnbound(topLine),
+                        CurveUtils.MakeUnbound(bottomLine));
                     if (intLeft != null)
                     {
                         startPlane = startPlane.Normal.NewPlane(intLeft);
@@ -3304,8 +3304,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing
                 for (int i = 0; i < list.Count - 1; i++)
                 {
                     XYZ intersectionPoint = IntersectionUtils.GetCurvesIntersectionPoint(
-                        list[i].MakeUnbound(), 
-                        list[i + 1].MakeUnbound() 
+                        CurveUtils.MakeUnbound(list[i]), 
+                        CurveUtils.MakeUnbound(list[i + 1]) 
                         
                         );
                     if (intersectionPoint != null)
@@ -3441,8 +3441,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing
                 if (c != null && c1 != null)
                 {
                     XYZ intersectionPoint = IntersectionUtils.GetCurvesIntersectionPoint(
-                        c.MakeUnbound(), 
-                        c1.MakeUnbound() 
+                        CurveUtils.MakeUnbound(c), 
+                        CurveUtils.MakeUnbound(c1) 
                     );
 
                     if (intersectionPoint != null)

@@ -37,12 +37,12 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// <summary>
         /// The unit type of the type's B parameter (length when it has none).
         /// </summary>
-        public static UnitType GetBParameterUnitType(Element symbol)
+        public static UnitType GetBParameterUnitType(this Element symbol)
         {
             return GetUnitType(symbol, B_PARAMETER);
         }
 
-        public static UnitType GetHParameterUnitType(Element symbol)
+        public static UnitType GetHParameterUnitType(this Element symbol)
         {
             return GetUnitType(symbol, H_PARAMETER);
         }

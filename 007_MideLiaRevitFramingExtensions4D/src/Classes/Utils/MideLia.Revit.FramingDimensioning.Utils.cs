@@ -58,7 +58,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
                             FrameLayerType layerType = AssemblyViewConfigItem.GetLayerType(view);
                             // Floor framing is checked against a narrower set of views than the
                             // other host types: no bottom, left, right or section B views.
-                            if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.Floor)
+                            if (GLOBAL_STATE.FRAME_HOST_TYPE == FramingExtensions4D.Classes.DataClasses.FrameHostType.FloorFrame)
                             {
                                 if (layerType == FrameLayerType.Frame || layerType.IsSecomdaryFrame() || layerType.IsSheathingOrPaneling())
                                 {

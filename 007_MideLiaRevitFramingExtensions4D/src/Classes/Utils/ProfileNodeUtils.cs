@@ -9,7 +9,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// Left nodes come first in input order, then right nodes in reverse input order. Nodes of
         /// any other type are dropped, and an empty input gives an empty list.
         /// </summary>
-        public static List<BottomProfileNode> SortFromLeftToRight(List<BottomProfileNode> topProfileNodes)
+        public static List<BottomProfileNode> SortFromLeftToRight(this List<BottomProfileNode> topProfileNodes)
         {
             var sorted = new List<BottomProfileNode>();
 
@@ -27,7 +27,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// <summary>
         /// Same ordering for top nodes: left nodes as given, then right nodes reversed.
         /// </summary>
-        public static List<TopProfileNode> SortFromLeftToRight(List<TopProfileNode> topProfileNodes)
+        public static List<TopProfileNode> SortFromLeftToRight(this List<TopProfileNode> topProfileNodes)
         {
             var sorted = new List<TopProfileNode>();
 

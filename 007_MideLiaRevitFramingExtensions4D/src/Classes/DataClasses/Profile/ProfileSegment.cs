@@ -21,7 +21,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile
     [XmlInclude(typeof(TopProfileSegment))]
     [XmlInclude(typeof(BottomProfileSegment))]
     [XmlInclude(typeof(FrameOpeningSegment))]
-    public class ProfileSegment : IAdditionalSettings
+    public class ProfileSegment : Intersect.IntersectableObjectBase, IAdditionalSettings
     {
         private const double AngleTolerance = 1e-6;
 
