@@ -6,6 +6,14 @@ using MideLia.GeometryAnalyzer.ValueObjects;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using MideLia.Revit.FramingExtensions4D.Classes.Intersect;
+using MideLia.Geometry;
+using MideLia.Geometry.DataClasses;
+using MideLia.GeometryAnalyzer.Analyzers;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using MideLia.Revit.FramingExtensions4D.Classes.Profile;
+using MideLia.Utilities.SerializationUtils;
+using Autodesk.Revit.DB.ExtensibleStorage;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Framing
 {
@@ -176,6 +184,167 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing
                 }
             }
             return true;
+        }
+
+        /// <summary>
+        /// The openings of the host to frame: a FrameOpening for every door, window and
+        /// rectangular opening hosted by it (only those in onlyOpeningIds when given), each with
+        /// its outline on the frame plane. onProfileAnalysed is called last with the host's
+        /// profile model, so the caller can rebuild its models if the profile changed meanwhile.
+        /// </summary>
+        public static List<FrameOpening> GetOpeningsForFraming(FramingHost frameHost, FamilySymbol framingSymbol,
+            TotalFrame frame, HostObjectProfileInLayer wallsProfile, ICollection<ElementId> onlyOpeningIds,
+            ProfileCurveModel profileCurveModel, ProfileCurveModel profileWithOpeningsCurveModel,
+            Func<ProfileCurveModel, Tuple<ProfileCurveModel, ProfileCurveModel>> onProfileAnalysed)
+        {
+            var result = new List<FrameOpening>();
+            Document doc = frameHost.Document;
+            foreach (ElementId id in frameHost.ParentHost.FindInserts(true, false, false, false))
+            {
+                if (onlyOpeningIds != null && !onlyOpeningIds.Contains(id))
+                {
+                    continue;
+                }
+                Element opening = doc.GetElement(id);
+                ProfileCurveModel profileOfOpening = GetOpeningProfile(opening, wallsProfile.ProfilePlane);
+                if (profileOfOpening == null)
+                {
+                    continue;
+                }
+                if (opening is FamilyInstance)
+                {
+                    result.Add(new FrameOpening(opening, framingSymbol, frame, wallsProfile, profileOfOpening));
+                }
+                else if (opening is Autodesk.Revit.DB.Opening hostOpening)
+                {
+                    result.Add(new FrameOpening(hostOpening, framingSymbol, frame, wallsProfile, profileOfOpening));
+                }
+            }
+            onProfileAnalysed?.Invoke(profileCurveModel);
+            return result;
+        }
+
+        /// <summary>
+        /// The opening's box on the frame plane as a rectangle split into bottom, right, top and
+        /// left; null when the opening has no box or no extent on the plane.
+        /// </summary>
+        private static ProfileCurveModel GetOpeningProfile(Element opening, FrameDatumPlane plane)
+        {
+            BoundingBoxXYZ box = opening?.get_BoundingBox(null);
+            if (box == null)
+            {
+                return null;
+            }
+            XYZ x = plane.LeftToRight.Normalize();
+            XYZ y = plane.BottomToTop.Normalize();
+            Transform transform = box.Transform ?? Transform.Identity;
+            var corners = new List<XYZ>();
+            foreach (double px in new[] { box.Min.X, box.Max.X })
+            {
+                foreach (double py in new[] { box.Min.Y, box.Max.Y })
+                {
+                    foreach (double pz in new[] { box.Min.Z, box.Max.Z })
+                    {
+                        corners.Add(transform.OfPoint(new XYZ(px, py, pz)));
+                    }
+                }
+            }
+            double minU = corners.Min(p => p.DotProduct(x)), maxU = corners.Max(p => p.DotProduct(x));
+            double minV = corners.Min(p => p.DotProduct(y)), maxV = corners.Max(p => p.DotProduct(y));
+            if (maxU - minU < Tolerance || maxV - minV < Tolerance)
+            {
+                return null;
+            }
+            XYZ Point(double u, double v) => plane.PushPointsOnPlane(x * u + y * v);
+            var curves = new List<Curve>
+            {
+                Line.CreateBound(Point(minU, minV), Point(maxU, minV)),
+                Line.CreateBound(Point(maxU, minV), Point(maxU, maxV)),
+                Line.CreateBound(Point(maxU, maxV), Point(minU, maxV)),
+                Line.CreateBound(Point(minU, maxV), Point(minU, minV))
+            };
+            return ProfileCurveModelAnalyzer.GetProfileCurveModel(curves, x, y, true);
+        }
+
+        /// <summary>
+        /// Joins the openings the host stores as joined (a map on the host: joined opening uid to
+        /// the list of the uids of its openings): the first opening of each join found holds the
+        /// join with all its openings, and the other openings of the join leave the list. Openings
+        /// of joins no longer stored lose their join. A join with fewer than two openings of the
+        /// list is dropped.
+        /// </summary>
+        public static void RecalculateJoinedOpenings(List<FrameOpening> frameOpenings, TotalFrame frame,
+            FramingHost frameHost, FrameDatumPlane profilePlane)
+        {
+            // Joined openings are taken apart first, so each join is rebuilt from its members.
+            foreach (FrameOpening joined in frameOpenings.Where(x => x.JoinedOpening != null).ToList())
+            {
+                foreach (FrameOpening member in joined.JoinedOpening.OpeningsInJoin.Where(x => x != joined && !frameOpenings.Contains(x)))
+                {
+                    member.JoinedOpening = null;
+                    frameOpenings.Add(member);
+                }
+                joined.JoinedOpening = null;
+            }
+
+            Schema schema = FrameHostJoinedOpeningsExtendedData.GetSchema();
+            Entity entity = schema == null ? null : frameHost.DirectFrameHost.GetEntity(schema);
+            if (entity == null || !entity.IsValid())
+            {
+                return;
+            }
+            IDictionary<string, string> joins = entity.Get<IDictionary<string, string>>(FrameHostJoinedOpeningsExtendedData.FieldName);
+            foreach (KeyValuePair<string, string> join in joins ?? new Dictionary<string, string>())
+            {
+                var uids = Serializer.DeserializeXml(join.Value, typeof(JoinedOpenig), true) as JoinedOpenig;
+                List<FrameOpening> members = frameOpenings
+                    .Where(x => x.OpeningInfo != null && uids != null && uids.JoinedOpenings.Contains(x.OpeningInfo.OpeningUID))
+                    .ToList();
+                if (members.Count < 2)
+                {
+                    continue;
+                }
+                FrameOpening first = members[0];
+                first.JoinedOpening = new JoinedFrameOpening { OpeningUid = join.Key, OpeningsInJoin = members };
+                frameOpenings.RemoveAll(x => members.Contains(x) && x != first);
+            }
+        }
+
+        /// <summary>
+        /// The UID of the first segment (left group first) at whose end, lengthened by
+        /// lengthenDist, a king stud standing along bottomToTop passes through the point; the
+        /// point on that king stud line level with the segment end is given out. Null when none.
+        /// </summary>
+        public static string FindJoinsToKingStud<T>(XYZ point, LeftProfileSegmentGroup<T> leftSegmentGroup,
+            RightProfileSegmentGroup<T> rightSegmentGroup, out XYZ intersectionPoint, XYZ bottomToTop,
+            double lengthenDist = 0) where T : ProfileSegment
+        {
+            intersectionPoint = null;
+            XYZ up = bottomToTop.Normalize();
+            IEnumerable<T> segments = (leftSegmentGroup?.Segments ?? new List<T>())
+                .Concat(rightSegmentGroup?.Segments ?? new List<T>());
+            foreach (T segment in segments)
+            {
+                Curve curve = segment.ProfileCurve?.GetCurve();
+                if (curve == null)
+                {
+                    continue;
+                }
+                if (lengthenDist > Tolerance)
+                {
+                    curve = CurveUtils.LenthenCurve(curve, lengthenDist, lengthenDist);
+                }
+                foreach (XYZ end in new[] { curve.GetEndPoint(0), curve.GetEndPoint(1) })
+                {
+                    XYZ offset = point - end;
+                    if ((offset - up * offset.DotProduct(up)).GetLength() < Tolerance)
+                    {
+                        intersectionPoint = end;
+                        return segment.UID;
+                    }
+                }
+            }
+            return null;
         }
     }
 }
