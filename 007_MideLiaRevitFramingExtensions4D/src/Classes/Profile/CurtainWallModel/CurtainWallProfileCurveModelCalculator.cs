@@ -21,7 +21,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Profile.CurtainWallModel
         {
             _frameHost = frameHost;
             VerticalLines = new List<Curve>();
-            var wall = frameHost.DirectFrameHost as Wall;
+            var wall = frameHost.ParentHost as Wall;
             if (wall == null || !wall.IsCurtainWall() || wall.CurtainGrid == null)
             {
                 return;
@@ -56,7 +56,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Profile.CurtainWallModel
         /// </summary>
         public void SetWallSideToZeroIfNoCurtainLines(List<EndFrameSegment> sideSegments)
         {
-            if (sideSegments != null && (_frameHost.DirectFrameHost as HostObject)?.IsCurtainWall() == true && VerticalLines.Count == 0)
+            if (sideSegments != null && _frameHost.ParentHost?.IsCurtainWall() == true && VerticalLines.Count == 0)
             {
                 sideSegments.Clear();
             }
