@@ -7,6 +7,11 @@ using MideLia.Revit.FramingExtensions4D.Frame;
 using MideLia.Geometry;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.CustomJoins;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate.Common;
+using MideLia.Revit.FramingExtensions4D.Classes.Mark;
+using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.OpeningElementUpdaters
 {
@@ -86,5 +91,87 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Open
             {
             }
         }
+         /// <summary>
+      /// Frames the kings of one side: one stud per item of the king connection, standing offset
+      /// away from the opening along pushVector, from the bottom plates up to the top plates. A
+      /// king that would be shorter than the minimal stud length is deleted, and the deletion is
+      /// reported so the horizontal elements joined to it can be freed.
+      /// </summary>
+      public void CreateUpdateKingStudsBySide(CustomConnectionBase kingConnection, VerticalFrameSegment segment, XYZ pushVector, double offset, FrameSide side)
+      {
+         if (segment?.ProfileCurve == null || kingConnection == null)
+         {
+            return;
+         }
+
+         UtilsWallPlus.RemoveAddSegmentFramingBeams(segment, kingConnection.Definition.GetTotalBeamCount(), _doc);
+         XYZ up = _frame.CommonWallFrameInfo.FrameV.BottomToTop;
+         XYZ basePoint = segment.ProfileCurve.GetStartPoint().Add(pushVector * offset);
+         double topPlates = PlateFrameExtensionUtils.GetTop_Plate_h(_frame);
+         double bottomPlates = _frame.GetBottom_Plate_h();
+         bool disallowJoins = _frame.CommonWallFrameInfo.ToolsSettings.DissallowJoins ?? false;
+
+         var items = new CustomJoinAnalyzer(kingConnection, _frameManager).AnalyzeEnd(basePoint, pushVector, _frame.CommonWallFrameInfo.FrameV.Normal);
+         int counter = 0;
+         foreach (var item in items)
+         {
+            var framingBeam = segment.ProfileCurve.FramingBeamsMngr.FramingBeams[counter];
+            var beam = framingBeam.GetBeam(_doc) as FamilyInstance;
+            if (!BeamCreator.IsBeamLocked(beam))
+            {
+               XYZ point = basePoint.Add(item.TranslationFromZeroXAxis);
+               _intersectManager.ProvideIntersection(_doc, point, up, out XYZ profileBottom, out XYZ profileTop);
+               Line insertLine = null;
+               if (profileBottom != null && profileTop != null)
+               {
+                  XYZ start = profileBottom.Add(up * bottomPlates).Add(item.TranslationFromXAxisToYAxis);
+                  XYZ end = profileTop.Subtract(up * topPlates).Add(item.TranslationFromXAxisToYAxis);
+                  if ((end - start).DotProduct(up) > _frame.CommonWallFrameInfo.ToolsSettings.GetMinimalDistanceWithDeleteSetting(StudType.KingStud))
+                  {
+                     insertLine = LineUtils.NewLineBound(start, end);
+                  }
+               }
+
+               if (insertLine == null)
+               {
+                  if (beam != null)
+                  {
+                     _deletedElementManager?.Add(new DeletedVerticalOpeningElementInfo(beam.UniqueId, StudType.KingStud, side, _openingUid));
+                     framingBeam.RemoveAll(_doc);
+                  }
+               }
+               else
+               {
+                  if (beam != null)
+                  {
+                     UtilsWallPlus.AssignLocationCurve(beam, insertLine, item.Symbol.Symbol, segment.ProfileCurve.FramingBeamsMngr, disallowJoins);
+                  }
+                  else
+                  {
+                     beam = BeamCreator.CreateBeam(_frame.GetCreateBeamData(), _frameHost.UniqueId, _doc, item.Symbol.Symbol,
+                        _frameHostLevel, insertLine, disallowJoins, false, _openingUid);
+                     segment.ProfileCurve.FramingBeamsMngr.FramingBeams[counter] = new FramingBeam(beam, framingBeam);
+                  }
+
+                  if (beam != null)
+                  {
+                     BeamCreator.SetCenterAndOtherCommonParameters(beam, _frame.GetCreateBeamData(), false);
+                     CommonTypeInfoBase.RotateByRightSideRotateType(_frame, beam, side, item.Item.JoinItemDefinition.Rotate180);
+                     CustomJoinUpdaterUtils.SetRowParameter(beam, item);
+                     BeamCreator.SetRotatedParametersSpecialCase180(beam, item);
+                     if (_frame.CommonWallFrameInfo.ToolsSettings.WriteLeftRightToRightSideRotateType)
+                     {
+                        VerticalFrameSegment.SetSideParameterToBeam(beam, side);
+                     }
+                  }
+               }
+            }
+
+            counter++;
+         }
+
+         segment.ProfileCurve.RefreshB(_doc);
+         CustomJoinUpdaterUtils.SetBuildInPlaceParameter(segment, _doc, kingConnection);
+      }
    }
 }

@@ -92,7 +92,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Crip
 				if (symbol!=null) {
 					// The block is cloned by serialization so the shared default block is not
 					// changed for other studs.
-					CustomConnectionBase newblock = SerializationUtils.Serializer.CloneObjectByXmlSerialization(block);
+					CustomConnectionBase newblock = MideLia.Utilities.SerializationUtils.Serializer.CloneObjectByXmlSerialization(block);
 					newblock.Definition.Items.ForEachExt(x => x.TypeDefinition = new SerializedTypeByDepth(topBottomTrimmerType));
 					return newblock;
 				}

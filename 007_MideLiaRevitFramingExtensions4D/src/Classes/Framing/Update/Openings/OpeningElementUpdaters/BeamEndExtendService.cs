@@ -1,0 +1,62 @@
+using Autodesk.Revit.DB;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Joins;
+using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
+using MideLia.Revit.FramingExtensions4D.Classes.Mark;
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.OpeningElementUpdaters
+{
+    /// <summary>
+    /// Writes the extend flags of the ends of a header or sill: an end is extended (into the member
+    /// it meets) when the settings ask to extend at the kind of join that end has.
+    /// </summary>
+    public static class BeamEndExtendService
+    {
+        public static void SetStartExtended(Element beam, HorOpeningElementConnectionData connectionData,
+            ExtendEndsData settings, StudType headerType)
+        {
+            if (settings == null)
+            {
+                return;
+            }
+
+            beam.SetStartExtended(IsExtended(settings.ExtendStart, connectionData, headerType));
+        }
+
+        public static void SetEndExtended(Element beam, HorOpeningElementConnectionData connectionData,
+            ExtendEndsData settings, StudType headerType)
+        {
+            if (settings == null)
+            {
+                return;
+            }
+
+            beam.SetEndExtended(IsExtended(settings.ExtendEnd, connectionData, headerType));
+        }
+
+        /// <summary>
+        /// L joins are extended for "L" and "any", T joins for "T" and "any"; an end that meets
+        /// nothing, and the ends of top support headers (they lie on the top plates), are not.
+        /// </summary>
+        private static bool IsExtended(ExtendEndType extendType, HorOpeningElementConnectionData connectionData,
+            StudType headerType)
+        {
+            if (connectionData == null || headerType == StudType.TopSupportHeaderStud)
+            {
+                return false;
+            }
+
+            switch (connectionData.Connection)
+            {
+                case TwoElementsConnectionType.L:
+                    return extendType == ExtendEndType.ExtendWhenLConnection ||
+                           extendType == ExtendEndType.ExtendWhenAnyConnection;
+                case TwoElementsConnectionType.T:
+                    return extendType == ExtendEndType.ExtendWhenTConnection ||
+                           extendType == ExtendEndType.ExtendWhenAnyConnection;
+                default:
+                    return false;
+            }
+        }
+    }
+}
