@@ -3,6 +3,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Symbols;
 using MideLia.Revit.FramingExtensions4D.Classes.Intersect;
 using MideLia.Revit.FramingExtensions4D.Classes.Mark;

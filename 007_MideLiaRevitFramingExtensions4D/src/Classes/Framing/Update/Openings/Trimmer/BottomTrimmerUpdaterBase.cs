@@ -1,4 +1,6 @@
+using System.Linq;
 using MideLia.Common;
+using MideLia.Geometry;
 using MideLia.ElementUtils;
 using MideLia.ElementUtils.StorageClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
@@ -162,6 +164,78 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Trim
             }
             catch
             {
+            }
+        }
+
+        /// <summary>
+        /// The line of a bottom trimmer through the given start: from the bottom plate straight
+        /// below (or the frame's profile when no plate is met) up to the underside of the sill's
+        /// members, or to what the sill frame or the bottom cripples give there. point is the
+        /// bottom plate member met, topOffsetParam gets that member's width. Without a sill line
+        /// the given end is kept.
+        /// </summary>
+        protected Curve GetBottomTrimmerInsertCurve(VerticalFrameSegment segment, SharedSegmentAndSill sill, string openingUid,
+                                                    XYZ insertCurveEnd, XYZ frameBottomToTop, int totalCounter, XYZ insertCurveStart,
+                                                    out PointAndElement point, ref double topOffsetParam)
+        {
+            point = null;
+            XYZ end = insertCurveEnd;
+            Line sillLine = CustomSillFramer.GetSillLine(sill);
+            XYZ onSill = sillLine == null ? null : IntersectVertical(sillLine, insertCurveStart, frameBottomToTop);
+            if (onSill != null)
+            {
+                end = onSill - frameBottomToTop * sill.GetTopOffsetForBottomTrimmer(0, out double _);
+            }
+
+            FrameOpening fOpening = null;
+            if (sill?.Sill != null)
+            {
+                fOpening = _frame.FrameOpenings?.FirstOrDefault(x => x?.OpeningSill == sill.Sill);
+            }
+
+            var framingBeam = segment.ProfileCurve.FramingBeamsMngr.FramingBeams[totalCounter];
+            end = OpeningUpdater.GetEndIntersectionWithSillFrameIfNeeded(_doc, fOpening, end, _frame.CommonWallFrameInfo.FrameV,
+                framingBeam, sill, openingUid, _frame).Point;
+
+            XYZ bottom = null;
+            double best = double.MaxValue;
+            foreach (var plate in _frame.GetBottomPlateSegments())
+            {
+                Curve curve = plate?.ProfileCurve?.GetCurve();
+                XYZ hit = curve == null ? null : IntersectVertical(curve, end, frameBottomToTop);
+                double distance = hit == null ? 0 : (end - hit).DotProduct(frameBottomToTop);
+                if (hit != null && distance > 0 && distance < best)
+                {
+                    best = distance;
+                    bottom = hit;
+                    Element plateBeam = plate.ProfileCurve.GetAllBeams(_doc).FirstOrDefault();
+                    point = new PointAndElement(hit, plateBeam);
+                    topOffsetParam = plateBeam != null ? plateBeam.GetB() : plate.ProfileCurve.GetB();
+                }
+            }
+
+            if (bottom == null)
+            {
+                _intersectManager?.ProvideIntersection(_doc, end, frameBottomToTop.Negate(), out XYZ _, out bottom);
+            }
+
+            if (bottom == null || (end - bottom).DotProduct(frameBottomToTop) <= 0)
+            {
+                return LineUtils.NewLineBound(insertCurveStart, insertCurveEnd);
+            }
+
+            return LineUtils.NewLineBound(bottom, end);
+        }
+
+        private static XYZ IntersectVertical(Curve curve, XYZ point, XYZ up)
+        {
+            try
+            {
+                return curve.GetIntersectPointsReal(LineUtils.NewLineUnbound(point, up))?.FirstOrDefault();
+            }
+            catch
+            {
+                return null;
             }
         }
 

@@ -13,6 +13,8 @@ using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.OpeningE
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.GetData;
 using MideLia.Revit.FramingExtensions4D.Classes.Intersect;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
+using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cripples.Top;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 using Autodesk.Revit.DB;
 
@@ -74,6 +76,94 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Trim
             {
                 // ignored
             }
+        }
+
+        /// <summary>
+        /// Rebuilds the top trimmers of one side of the opening from the block: one stud per item,
+        /// standing offset from the side's segment against the push vector and stepped along it
+        /// by the item's place in the block.
+        /// </summary>
+        public void Update(VerticalFrameSegment segment, CustomConnectionBase block, XYZ pushVector, double offset)
+        {
+            if (segment?.ProfileCurve == null || block == null)
+            {
+                return;
+            }
+
+            string openingUid = _fOpening.OpeningInfo.OpeningUID;
+            var openingHeader = new SharedSegmentAndHeader(_fOpening, _doc, _frame);
+            UtilsWallPlus.RemoveAddSegmentFramingBeams(segment, block.Definition.GetTotalBeamCount(), _doc);
+
+            var offsetVector = pushVector.Negate() * offset;
+            var topStartPoint = segment.ProfileCurve.GetStartPoint().Add(offsetVector);
+            var topEndPoint = segment.ProfileCurve.GetEndPoint().Add(offsetVector);
+            var bottomToTop = _frame.CommonWallFrameInfo.FrameV.BottomToTop;
+            var analyzed = new CustomJoinAnalyzer(block, _frameManager).AnalyzeT(topStartPoint, pushVector,
+                _frame.CommonWallFrameInfo.FrameV.Normal, _frame.CommonWallFrameInfo.FrameV.Normal);
+
+            int totalCounter = 0;
+            foreach (var item in analyzed)
+            {
+                var insertLine = GetTopTrimmerInsertLine(segment, openingHeader, openingUid, topEndPoint.Add(item.TranslationFromZeroXAxis),
+                    bottomToTop, totalCounter, topStartPoint.Add(item.TranslationFromZeroXAxis), out var point, out var headerExists,
+                    out var bottomFlange, out var topFlange);
+                double elementCutLength = insertLine.Length - bottomFlange / 2 - topFlange / 2;
+                bool cutLengthTooLow = elementCutLength < _frame.CommonWallFrameInfo.ToolsSettings.GetMinimalDistanceWithDeleteSetting(Mark.StudType.TopTrimmerStud);
+                Update(segment, totalCounter, cutLengthTooLow, insertLine.Direction, bottomToTop, headerExists, insertLine, item, point,
+                    openingUid, elementCutLength, openingHeader);
+                totalCounter++;
+            }
+
+            CustomJoinUpdaterUtils.SetBuildInPlaceParameter(segment, _doc, block);
+        }
+
+        /// <summary>
+        /// The line of a top trimmer: from the top of the header's members (at the point straight
+        /// under the given start) up to the top plate, with the top plate met (point), whether the
+        /// header exists, and the flanges met at the bottom (the last header member) and at the
+        /// top. Without a header below, the given start and end are used as they are.
+        /// </summary>
+        protected Line GetTopTrimmerInsertLine(VerticalFrameSegment segment, SharedSegmentAndHeader openingHeader, string openingUid,
+            XYZ insertCurveEnd, XYZ frameBottomToTop, int totalCounter, XYZ insertCurveStart, out PointAndElement point,
+            out bool headerExists, out double bottomFlange, out double topFlange)
+        {
+            return GetTopTrimmerLine(_frame, _doc, _intersectManager, _fOpening, openingHeader, openingUid, insertCurveStart,
+                insertCurveEnd, frameBottomToTop, out point, out headerExists, out bottomFlange, out topFlange);
+        }
+
+        internal static Line GetTopTrimmerLine(TotalFrame frame, Document doc, IProfileIntersectionProvider intersectManager,
+            FrameOpening fOpening, SharedSegmentAndHeader openingHeader, string openingUid, XYZ start, XYZ end, XYZ frameBottomToTop,
+            out PointAndElement point, out bool headerExists, out double bottomFlange, out double topFlange)
+        {
+            point = null;
+            bottomFlange = 0;
+            topFlange = 0;
+            headerExists = openingHeader?.Header != null && openingHeader.Header.HeaderExists(doc);
+
+            XYZ position = start;
+            var lineProvider = new TopCrippleInsertLineProvider(frame, doc, openingHeader, OpeningUpdater.OverlayManagerSingelton,
+                intersectManager, openingUid, fOpening, TopBottomPlates.CreateUpdate.Common.PlateFrameExtensionUtils.GetTop_Plate_h(frame));
+            var data = lineProvider.GetTopCrippleInsertLineData(ref position);
+            if (data?.InsertLine == null)
+            {
+                return LineUtils.NewLineBound(start, end);
+            }
+
+            XYZ bottom = data.InsertLine.GetEndPoint(0);
+            XYZ top = data.InsertLine.GetEndPoint(1);
+            if (headerExists)
+            {
+                bottom = bottom + frameBottomToTop * openingHeader.GetBottomOffsetForTopTrimmer(0, out bottomFlange);
+            }
+
+            if ((top - bottom).DotProduct(frameBottomToTop) <= 0)
+            {
+                return LineUtils.NewLineBound(start, end);
+            }
+
+            point = data.TopIntersectCustom;
+            topFlange = data.TopFlange;
+            return LineUtils.NewLineBound(bottom, top);
         }
 
         /// <summary>

@@ -10,6 +10,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.Services.Search;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 using MideLia.Revit.FramingExtensions4D.Classes.Intersect;
 using Autodesk.Revit.DB;
+using FramingBeam = MideLia.Revit.FramingExtensions4D.Classes.DataClasses.FramingBeam;
 using ConnectsToTopBottomProfileHelper = MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator.ConnectsToTopBottomProfileHelper;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Trimmer
@@ -77,6 +78,72 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Trim
             catch
             {
                 // ignored
+            }
+        }
+            /// <summary>
+        /// Frames count top trimmers of the symbol side by side on one side of the opening: the
+        /// first stands offset from the side's segment along insertVector, each next one a member
+        /// width further, from the top of the header up to the top plate. Studs past the count are
+        /// removed.
+        /// </summary>
+        public static void CreateUpdateTopTrimmerBySide(FramingHost frameHost, Document doc, FamilySymbolAndDimensionData fs, Level l,
+            int count, VerticalFrameSegment segment, XYZ insertVector, TotalFrame totalWallFrame, FrameOpening fOpening, double offset,
+            IProfileIntersectionProvider intersectManager)
+        {
+            if (segment?.ProfileCurve == null || fs?.Symbol == null)
+            {
+                return;
+            }
+
+            string openingUid = fOpening.OpeningInfo.OpeningUID;
+            var openingHeader = new SharedSegmentAndHeader(fOpening, doc, totalWallFrame);
+            var bottomToTop = totalWallFrame.CommonWallFrameInfo.FrameV.BottomToTop;
+            bool disallowJoins = totalWallFrame.CommonWallFrameInfo.ToolsSettings.DissallowJoins ?? false;
+            UtilsWallPlus.RemoveAddSegmentFramingBeams(segment, count, doc);
+
+            for (int i = 0; i < count; i++)
+            {
+                XYZ shift = insertVector * (offset + fs.B / 2 + i * fs.B);
+                var insertLine = TopTrimmerUpdaterCustom.GetTopTrimmerLine(totalWallFrame, doc, intersectManager, fOpening, openingHeader,
+                    openingUid, segment.ProfileCurve.GetStartPoint() + shift, segment.ProfileCurve.GetEndPoint() + shift, bottomToTop,
+                    out var point, out var headerExists, out var bottomFlange, out var topFlange);
+                var framingBeam = segment.ProfileCurve.FramingBeamsMngr.FramingBeams[i];
+                var beam = framingBeam.GetBeam(doc) as FamilyInstance;
+                if (BeamCreator.IsBeamLocked(beam))
+                {
+                    continue;
+                }
+
+                double cutLength = insertLine.Length - bottomFlange / 2 - topFlange / 2;
+                if (!headerExists ||
+                    cutLength < totalWallFrame.CommonWallFrameInfo.ToolsSettings.GetMinimalDistanceWithDeleteSetting(Mark.StudType.TopTrimmerStud) ||
+                    !OpeningUpdater.OverlayManagerSingelton.CanAddElement(insertLine, fs.Symbol, point, Mark.StudType.TopTrimmerStud, openingUid, totalWallFrame.Get180()))
+                {
+                    framingBeam.RemoveAll(doc);
+                    continue;
+                }
+
+                if (beam != null)
+                {
+                    UtilsWallPlus.AssignLocationCurve(beam, insertLine, fs.Symbol, segment.ProfileCurve.FramingBeamsMngr, disallowJoins);
+                }
+                else
+                {
+                    beam = BeamCreator.CreateBeam(totalWallFrame.GetCreateBeamData(), frameHost.UniqueId, doc, fs.Symbol, l, insertLine,
+                        disallowJoins, false, openingUid);
+                    segment.ProfileCurve.FramingBeamsMngr.FramingBeams[i] = new FramingBeam(beam, framingBeam);
+                }
+
+                if (beam == null)
+                {
+                    continue;
+                }
+
+                segment.ProfileCurve.FramingBeamsMngr.FramingBeams[i].JoinstoOnEnd = point;
+                BeamCreator.SetCenterAndOtherCommonParameters(beam, totalWallFrame.GetCreateBeamData(), false);
+                BeamCreator.SetTopFlange(beam, topFlange);
+                OpeningUpdater.SetTopSlopeAndFlangeForTopOpening(openingHeader, beam, segment.ProfileCurve.FramingBeamsMngr.FramingBeams[i], totalWallFrame, true);
+                OpeningUpdater.OverlayManagerSingelton.Add(beam, Mark.StudType.TopTrimmerStud, openingUid, segment.TMP_TAG);
             }
         }
     }
