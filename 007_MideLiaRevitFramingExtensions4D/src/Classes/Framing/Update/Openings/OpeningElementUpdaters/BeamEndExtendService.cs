@@ -8,7 +8,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Open
 {
     /// <summary>
     /// Writes the extend flags of the ends of a header or sill: an end is extended (into the member
-    /// it meets) when the settings ask to extend at the kind of join that end has.
+    /// it meets) when the settings ask to extend at the kind of join that end has. Headers, sills
+    /// and top support headers (the member type given) follow the same rule.
     /// </summary>
     public static class BeamEndExtendService
     {
@@ -20,7 +21,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Open
                 return;
             }
 
-            beam.SetStartExtended(IsExtended(settings.ExtendStart, connectionData, headerType));
+            beam.SetStartExtended(IsExtended(settings.ExtendStart, connectionData));
         }
 
         public static void SetEndExtended(Element beam, HorOpeningElementConnectionData connectionData,
@@ -31,19 +32,19 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Open
                 return;
             }
 
-            beam.SetEndExtended(IsExtended(settings.ExtendEnd, connectionData, headerType));
+            beam.SetEndExtended(IsExtended(settings.ExtendEnd, connectionData));
         }
 
         /// <summary>
-        /// L joins are extended for "L" and "any", T joins for "T" and "any"; an end that meets
-        /// nothing, and the ends of top support headers (they lie on the top plates), are not.
+        /// L joins are extended for "L" and "any", T joins for "T" and "any", an end that meets
+        /// nothing is not. Members whose ends have no join data (the members of header and sill
+        /// frames) are extended whenever the setting asks for any join, like plates.
         /// </summary>
-        private static bool IsExtended(ExtendEndType extendType, HorOpeningElementConnectionData connectionData,
-            StudType headerType)
+        private static bool IsExtended(ExtendEndType extendType, HorOpeningElementConnectionData connectionData)
         {
-            if (connectionData == null || headerType == StudType.TopSupportHeaderStud)
+            if (connectionData == null)
             {
-                return false;
+                return extendType != ExtendEndType.None;
             }
 
             switch (connectionData.Connection)
