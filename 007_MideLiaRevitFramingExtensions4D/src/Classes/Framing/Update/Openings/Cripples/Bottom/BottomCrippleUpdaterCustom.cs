@@ -79,8 +79,13 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Crip
         {
             try
             {
+                if (_crippleStudManager == null)
+                {
+                    return;
+                }
+
                 Line sillLine = CustomSillFramer.GetSillLine(_openingSill);
-                if (sillLine == null || _crippleStudManager == null)
+                if (sillLine == null)
                 {
                     FrameDeleter.Delete(_crippleStudManager, _doc);
                     return;
@@ -112,6 +117,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Crip
             _sillLine = sillLine;
             new CrippleSegmentSyncWithNeeded(_crippleStudManager, this, _doc).Sync(placementData);
             _crippleStudManager.Length = placementData.Length;
+            var joinsToTop = _openingSill.Sill.GetMostBottomSillBeam(_doc, true);
 
             foreach (VerticalFrameSegment segment in _crippleStudManager.LeftStuds.Segments)
             {
@@ -137,7 +143,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Crip
 
                     XYZ translation = item.TranslationFromZeroXAxis + item.TranslationFromXAxisToYAxis;
                     Line insertLine = (Line)line.CreateTransformed(Transform.CreateTranslation(translation));
-                    var joinsToTop = _openingSill.Sill.GetMostBottomSillBeam(_doc, true);
                     var topIntersect = new PointAndElement(insertLine.GetEndPoint(1), joinsToTop);
                     if (!IsAllowedToPlace(insertLine, item.Symbol.Symbol, topIntersect))
                     {
