@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using System.Linq;
+using MideLia.Revit.Extentions.Calculate.Intersections;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges;
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate
+{
+    /// <summary>
+    /// Brings the bottom profile nodes of the frame (and the ridges placed at them) in line with
+    /// the nodes of the needed bottom profile: a node still needed (the same kind and number) keeps
+    /// the members of its ridge, which the ridge stud update then moves; the ridge members of a
+    /// node no longer needed are deleted. The frame takes the needed nodes.
+    /// </summary>
+    public class BottomRidgeUpdater : RidgeUpdaterBase
+    {
+        public BottomRidgeUpdater(WallFramingManager frameManager, List<OrientedXYZBox> openingBoxes)
+            : base(frameManager, openingBoxes)
+        {
+        }
+
+        public void UpdateProfileNodes(List<BottomProfileNode> current, List<BottomProfileNode> needed)
+        {
+            var result = (needed ?? new List<BottomProfileNode>()).Where(x => x != null).ToList();
+            foreach (var node in (current ?? new List<BottomProfileNode>()).Where(x => x != null))
+            {
+                var same = result.FirstOrDefault(x => x.GetType() == node.GetType() && x.Number == node.Number);
+                if (same?.Ridge?.ProfileCurve != null && node.Ridge?.ProfileCurve?.FramingBeamsMngr != null)
+                {
+                    same.Ridge.ProfileCurve.FramingBeamsMngr = node.Ridge.ProfileCurve.FramingBeamsMngr;
+                }
+                else
+                {
+                    node.Ridge?.RemoveAllBeams(_doc);
+                }
+            }
+            _frame.BottomProfileNodes = result;
+        }
+    }
+}
