@@ -19,6 +19,14 @@ namespace MideLia.Utilities
             return Math.Abs(a - b) < Epsilon;
         }
 
+        /// <summary>
+        /// a and b differ by less than the tolerance given.
+        /// </summary>
+        public static bool IsDoublesEqual(this double a, double b, double tolerance)
+        {
+            return Math.Abs(a - b) < tolerance;
+        }
+
         public static bool IsZero(this double a)
         {
             return Math.Abs(a) < Epsilon;

@@ -25,7 +25,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Profile
         /// (of the core unless useCurrentLayerAsProfileFace). Any other host gives the rectangle
         /// of its extent on its top face. The frame's offsets, when given, move each edge inwards.
         /// </summary>
-        public static HostObjectProfileInLayer GetFrameHostsProfileInLayer(Element host, CompoundStructureLayerInfo layer,
+        public static HostObjectProfileInLayer GetFrameHostsProfileInLayer(this Element host, CompoundStructureLayerInfo layer,
             bool? useCurrentLayerAsProfileFace, OffsetInfo offsetInfo = null)
         {
             var frameHost = new FramingHost(host);

@@ -85,6 +85,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using Localization = Ac.Mui.Localization;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
 {
@@ -514,9 +515,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
 
                         Curve studProfileCurve = null, studProfileCurve2 = null;
 
-                        var startLine = vecToUseProfilePlane.LineProjectationOnPlane(startL as Line);
+                        var startLine = vecToUseProfilePlane.FramePlane.LineProjectationOnPlane(startL as Line);
 
-                        var endLine = vecToUseProfilePlane.LineProjectationOnPlane(endL as Line);
+                        var endLine = vecToUseProfilePlane.FramePlane.LineProjectationOnPlane(endL as Line);
 
                         var vec = mainFrame.CommonWallFrameInfo.StartToEndDirection.GetXYZ();
 
@@ -621,10 +622,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
                                 frameToAlign.CommonWallFrameInfo.SetDGLR(startSide, mainFrame.CommonWallFrameInfo.DGR1);
                             }
 
-                            // Except for StandartWood, the top centre point is copied from the
+                            // Except for Wood, the top centre point is copied from the
                             // main frame, and a centre stud is requested when the main frame needs
                             // one between its offset start and end points.
-                            if (frameToAlign.GetConfigurationType() != ConfigurationType.StandartWood)
+                            if (frameToAlign.GetConfigurationType() != ConfigurationType.Wood)
                             {
                                 var frameManager = new WallFramingManager(_frameHost, mainFrame.LayerInfo.MainLayer);
 
@@ -1105,8 +1106,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
             {
                 if (totalWallFrame != null && totalWallFrame.CommonWallFrameInfo != null)
                 {
-                    // Auto-joining host openings only happens for the StandartWood configuration.
-                    if (totalWallFrame.GetConfigurationType() == ConfigurationType.StandartWood)
+                    // Auto-joining host openings only happens for the Wood configuration.
+                    if (totalWallFrame.GetConfigurationType() == ConfigurationType.Wood)
                     {
                         JoinedOpeningManager.AutoJoinFrameHostOpenings(_frameHost, new Autodesk.Revit.UI.UIDocument(_doc));
                     }
@@ -2078,7 +2079,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
 
                                         if (totalFrames != null)
                                         {
-                                            var isAt = totalFrames.Find(x => MideLia.Revit.FramingExtensions4D.Frame.Layers.LayerComparer.IsEqual(_doc, x.LayerInfo, intersectingLayer));
+                                            var isAt = totalFrames.Find(x => MideLia.Revit.FramingExtensions4D.Frame.Layers.LayerComparer.IsEqual(_doc, x.LayerInfo.MainLayer, intersectingLayer));
                                             if (isAt != null
                                                 && TopBottomExtender.ValidateForExtendingTop(isAt)
                                                 && TopBottomExtender.ValidateForExtendingTop(this._frame, isAt))
@@ -2825,7 +2826,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
             try
             {
                 var topProfileUpdater = TopProfileUpdaterFactory.Create(_frameManager, OpeningBoxes, _neededTJoinSplits, _neededTopBottomPlateSplits, SetFlangeForTop, false);
-                topProfileUpdater.ApplyOffsets(_frameManager.NeededTopProfileModel, curtainWallOffsetsWere: true, isTopRotateBySlope: _frameManager.Frame.IsTopRotateBySlope());
+                topProfileUpdater.ApplyOffsets(_frameManager.NeededTopProfileModel, true, _frameManager.Frame.IsTopRotateBySlope());
                 foreach (var j in _frameManager.NeededTopProfileModel.LeftSegmentGroup.Segments)
                 {
                     topCurvesWithOfffsets.Add(new TopProfileInsertLineCalculator(_frameManager, 0.0).GetTopInsertCurve(j));
@@ -2844,7 +2845,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
             try
             {
                 var bottomProfileUpdater = BottomProfileUpdaterFactory.Create(_frame, _frameManager, _frameManager.FramingSymbols, OpeningBoxes, _neededTJoinSplits, _neededTopBottomPlateSplits, SetFlangeForTop, false);
-                bottomProfileUpdater.ApplyOffsets(_frameManager.NeededBottomProfileModel, curtainWallOffsetsWere: true, isTopRotateBySlope: _frame.IsBottomRotateBySlope());
+                bottomProfileUpdater.ApplyOffsets(_frameManager.NeededBottomProfileModel, true, _frame.IsBottomRotateBySlope());
 
                 var calculator = new BottomProfileInsertLineCalculator(_frameManager, 0.0);
                 foreach (var j in _frameManager.NeededBottomProfileModel.LeftSegmentGroup.Segments)
@@ -2878,7 +2879,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
             try
             {
                 var topProfileUpdater = TopProfileUpdaterFactory.Create(_frameManager, OpeningBoxes, _neededTJoinSplits, _neededTopBottomPlateSplits, SetFlangeForTop, false);
-                topProfileUpdater.ApplyOffsets(_frameManager.NeededTopProfileModel, curtainWallOffsetsWere: true, isTopRotateBySlope: _frameManager.Frame.IsTopRotateBySlope());
+                topProfileUpdater.ApplyOffsets(_frameManager.NeededTopProfileModel, true, _frameManager.Frame.IsTopRotateBySlope());
                 foreach (var j in _frameManager.NeededTopProfileModel.LeftSegmentGroup.Segments)
                 {
                     topCurvesWithOfffsets.Add(new TopProfileInsertLineCalculator(_frameManager, 0.0).GetTopInsertCurve(j));
@@ -2896,7 +2897,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
             try
             {
                 var bottomProfileUpdater = BottomProfileUpdaterFactory.Create(_frame, _frameManager, _frameManager.FramingSymbols, OpeningBoxes, _neededTJoinSplits, _neededTopBottomPlateSplits, SetFlangeForTop, false);
-                bottomProfileUpdater.ApplyOffsets(_frameManager.NeededBottomProfileModel, curtainWallOffsetsWere: true, isTopRotateBySlope: _frame.IsBottomRotateBySlope());
+                bottomProfileUpdater.ApplyOffsets(_frameManager.NeededBottomProfileModel, true, _frame.IsBottomRotateBySlope());
 
                 var calculator = new BottomProfileInsertLineCalculator(_frameManager, 0.0);
                 foreach (var j in _frameManager.NeededBottomProfileModel.LeftSegmentGroup.Segments)

@@ -9,6 +9,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewMo
 using MideLia.Revit.FramingExtensions4D.Classes.Profile;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging;
+using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 using Autodesk.Revit.DB;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
@@ -40,6 +41,61 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
                 framingUpdater, openingBoxes ?? new List<OrientedXYZBox>(),
                 openingBoxesRealHeight ?? openingBoxes ?? new List<OrientedXYZBox>(), isCutOpenings, verticalSymbol,
                 openingBoxesFromElements ?? new List<OrientedBoundingBoxFromElements>());
+        }
+
+        /// <summary>
+        /// Builds one array (1 or 2) of the manager: the manager lays out the rows' pieces, each
+        /// piece gets a nogging of the settings' type (the vertical symbol when that type is not
+        /// found), reusing the array's members placed before, and its ends are fitted to the
+        /// members it runs between. Unless the openings cut the noggings, a piece running into an
+        /// opening's elements is left out. Members left over are deleted.
+        /// </summary>
+        public static void CreateUpdateNoggngsInner(TwoArrayNoggingsManager manager, NoggingsManager nm, Document doc,
+            TotalFrame frame, FramingHost frameHost, FramingUpdater framingUpdater, bool isCutOpenings, int arrayIndex,
+            FamilySymbol verticalSymbol, List<OrientedBoundingBoxFromElements> openingBoxesFromElements)
+        {
+            var previous = (arrayIndex == 1 ? nm.Noggings : nm.Noggings2) ?? new List<HorizontalFrameSegment>();
+            var oldBeams = previous.Where(x => x != null).SelectMany(x => x.GetAllBeams(doc)).ToList();
+            var pieces = manager.CalculateArrayNoggings(arrayIndex) ?? new List<HorizontalFrameSegment>();
+
+            NoggingInfo settings = nm.Settings.Settings;
+            settings.UpdateTypeInfo(doc);
+            FamilySymbol symbol = (settings.IsTypeFoundInCurrentProject ? doc.GetElement(settings.TypeUID) as FamilySymbol : null) ?? verticalSymbol;
+            Level level = framingUpdater._frameManager.FrameHostLevel;
+            bool disallowJoins = frame.CommonWallFrameInfo.ToolsSettings.DissallowJoins ?? false;
+            int reused = 0;
+            foreach (HorizontalFrameSegment piece in pieces.Where(x => x?.ProfileCurve != null))
+            {
+                Curve curve = piece.ProfileCurve.GetCurve();
+                FamilyInstance beam;
+                if (reused < oldBeams.Count)
+                {
+                    beam = oldBeams[reused++];
+                    beam.AssignLocationCurve(curve, symbol, null, disallowJoins);
+                }
+                else
+                {
+                    beam = frame.GetCreateBeamData().CreateBeam(frameHost.UniqueId, doc, symbol, level, curve, disallowJoins);
+                }
+                if (beam == null)
+                {
+                    continue;
+                }
+                if (!isCutOpenings && (openingBoxesFromElements ?? new List<OrientedBoundingBoxFromElements>())
+                        .Any(x => x != null && !x.IsEmpty && x.IsIntersecting(beam, false)))
+                {
+                    doc.Delete(beam.Id);
+                    continue;
+                }
+                piece.ProfileCurve.FramingBeamsMngr = new FramingBeamsManager(symbol);
+                piece.ProfileCurve.FramingBeamsMngr.AddFramingBeam(new FramingBeam(beam));
+                beam.SetStartData(piece.JoinsToOnStart);
+                beam.SetEndData(piece.JoinsToOnEnd);
+            }
+            for (int i = reused; i < oldBeams.Count; i++)
+            {
+                doc.Delete(oldBeams[i].Id);
+            }
         }
 
         /// <summary>

@@ -113,7 +113,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update {
             CompoundStructureLayerInfo intersectingLayer, Document doc, List<TotalFrame> frames)
         {
             var connectingFrame =
-                frames?.Find(x => LayerComparer.IsEqual(doc, x.LayerInfo, intersectingLayer));
+                frames?.Find(x => LayerComparer.IsEqual(doc, x.LayerInfo.MainLayer, intersectingLayer));
             if (connectingFrame != null && ValidateForExtendingBottom(connectingFrame) &&
                 !connectingFrame.DefaultFrameInfo.DefaultCommonFramingSettings.FramePanels) {
                 var endForExtending = "";
@@ -206,7 +206,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update {
         private void ExtendTop(WallJoinInfo connectionInfo, XYZ coreEndPoint, CompoundStructureLayerInfo intersectingLayer,
             Document doc, List<TotalFrame> frames) {
             var connectingFrame =
-                frames?.Find(x => LayerComparer.IsEqual(doc, x.LayerInfo, intersectingLayer));
+                frames?.Find(x => LayerComparer.IsEqual(doc, x.LayerInfo.MainLayer, intersectingLayer));
             // The two-frame check is applied on top only. Bottom extension at this point relies
             // only on the single-frame check.
             if (connectingFrame != null && ValidateForExtendingTop(connectingFrame) &&
@@ -290,10 +290,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update {
                     {
                         var number2 = PlateFrameExtensionUtils.GetBottomPlateCount(connectingFrame);
                         if (number2 >= 2) {
-                            // Bottom segments are taken with reversed curve direction, matching
-                            // the single-frame bottom check.
-                            var currentBottomPLateSegments = currentFrame.GetBottomPlateSegments(reverseCurveDirection: true);
-                            var connectingBottomPlateSegments = connectingFrame.GetBottomPlateSegments(reverseCurveDirection: true);
+                            // Bottom segments are taken with the uncut plates too, matching the
+                            // single-frame bottom check.
+                            var currentBottomPLateSegments = currentFrame.GetBottomPlateSegments(true);
+                            var connectingBottomPlateSegments = connectingFrame.GetBottomPlateSegments(true);
 
                             if (currentBottomPLateSegments.All(x => DoubleUtilities.IsDoublesEqual(x.ProfileCurve.GetStartPoint().Z, x.ProfileCurve.GetEndPoint().Z))) {
                                 if (connectingBottomPlateSegments.All(x => DoubleUtilities.IsDoublesEqual(x.ProfileCurve.GetStartPoint().Z
@@ -467,8 +467,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update {
             {
                 if (connectingFrame != null && PlateFrameExtensionUtils.GetBottomPlateCount(connectingFrame) >= 2)
                 {
-                    // true reverses the curve direction, the same as the named argument used in
-                    // the two-frame bottom check.
+                    // true takes the uncut plates too, as the two-frame bottom check does.
                     var connectingBottomPlateSegments = connectingFrame.GetBottomPlateSegments(true);
 
                     if (connectingBottomPlateSegments.All(x => DoubleUtilities.IsDoublesEqual(x.ProfileCurve.GetStartPoint().Z

@@ -121,5 +121,87 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
                 })
                 .ToList();
         }
+        /// <summary>
+        /// For two walls already checked against the join rules: whether they meet by their ends
+        /// (an end of each within half their widths of the other's), which ends meet, and the
+        /// other walls meeting each of those ends. With allowEndOnSide an end of the second wall
+        /// lying on the first wall's line away from its ends counts too (wall0End is then the
+        /// nearer end of the first wall).
+        /// </summary>
+        public static bool ConnectingByEndsCallOnlyPrechecked(Wall wall0, Wall wall1, out int wall0End, out int wall1End,
+            out WallConnectionType joinType, out List<Wall> joinedWalls0, out List<Wall> joinedWalls1, bool allowEndOnSide)
+        {
+            wall0End = -1;
+            wall1End = -1;
+            joinType = WallConnectionType.NotJoined;
+            joinedWalls0 = new List<Wall>();
+            joinedWalls1 = new List<Wall>();
+            Curve curve0 = (wall0?.Location as LocationCurve)?.Curve;
+            Curve curve1 = (wall1?.Location as LocationCurve)?.Curve;
+            if (curve0 == null || curve1 == null)
+            {
+                return false;
+            }
+            double reach = (wall0.Width + wall1.Width) / 2 + Tolerance;
+            double best = double.MaxValue;
+            for (int i = 0; i < 2; i++)
+            {
+                for (int j = 0; j < 2; j++)
+                {
+                    double distance = Flat(curve0.GetEndPoint(i)).DistanceTo(Flat(curve1.GetEndPoint(j)));
+                    if (distance <= reach && distance < best)
+                    {
+                        best = distance;
+                        wall0End = i;
+                        wall1End = j;
+                    }
+                }
+            }
+            if (wall0End < 0 && allowEndOnSide)
+            {
+                for (int j = 0; j < 2 && wall0End < 0; j++)
+                {
+                    XYZ point = Flat(curve1.GetEndPoint(j));
+                    Curve flat0 = Line.CreateBound(Flat(curve0.GetEndPoint(0)), Flat(curve0.GetEndPoint(1)));
+                    if (flat0.Distance(point) <= reach)
+                    {
+                        wall1End = j;
+                        wall0End = Flat(curve0.GetEndPoint(0)).DistanceTo(point) <= Flat(curve0.GetEndPoint(1)).DistanceTo(point) ? 0 : 1;
+                    }
+                }
+            }
+            if (wall0End < 0)
+            {
+                return false;
+            }
+            joinType = WallConnectionType.Joined;
+            joinedWalls0 = GetWallsAtEnd(wall0, wall0End, wall1);
+            joinedWalls1 = GetWallsAtEnd(wall1, wall1End, wall0);
+            return true;
+        }
+
+        /// <summary>
+        /// The walls (other than the one left out) with an end within half their widths of the
+        /// wall's end.
+        /// </summary>
+        private static List<Wall> GetWallsAtEnd(Wall wall, int end, Wall leaveOut)
+        {
+            XYZ point = Flat(((LocationCurve)wall.Location).Curve.GetEndPoint(end));
+            return GetNearWallsByBbox(wall.Document, wall, GetAllowedOffset(wall))
+                .OfType<Wall>()
+                .Where(x => x.Id != leaveOut.Id && (x.Location as LocationCurve)?.Curve != null)
+                .Where(x =>
+                {
+                    Curve curve = ((LocationCurve)x.Location).Curve;
+                    double reach = (wall.Width + x.Width) / 2 + Tolerance;
+                    return Flat(curve.GetEndPoint(0)).DistanceTo(point) <= reach || Flat(curve.GetEndPoint(1)).DistanceTo(point) <= reach;
+                })
+                .ToList();
+        }
+
+        private static XYZ Flat(XYZ point)
+        {
+            return new XYZ(point.X, point.Y, 0);
+        }
     }
 }

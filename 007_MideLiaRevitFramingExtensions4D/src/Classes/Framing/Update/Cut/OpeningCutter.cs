@@ -270,22 +270,22 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Cut
                         var copingDistance = frame.CommonWallFrameInfo.ToolsSettings.CopingDistance;
 
 
-                        // The cut command runs a single non-extending pass against the stud
-                        // targets. The normal update runs two extending passes, one against the
-                        // studs and one against the trimmer targets; the second always uses an
-                        // inverted end cut.
+                        // The cut command runs a single pass against the stud targets, the
+                        // normal update two, one against the studs and one against the trimmer
+                        // targets; the second always uses an inverted end cut. Those two passes
+                        // cope only against the beams in the king's box.
                         if (!cutCommand)
                         {
-                            frame.CopeBeamsNEW(doc, kingBeams, copingDistance, cutBeams, studBeams, false, extendBeam: true,
-                                empty, true, false, boundingBoxOnlyFromPassedAllBeams, inverseEndCut, isSteelFrame, useAllBeams: false);
-                            frame.CopeBeamsNEW(doc, kingBeams, copingDistance, cutBeams, trimerBeams, false, extendBeam: true,
+                            frame.CopeBeamsNEW(doc, kingBeams, copingDistance, cutBeams, studBeams, false, true,
+                                empty, true, false, boundingBoxOnlyFromPassedAllBeams, inverseEndCut, isSteelFrame);
+                            frame.CopeBeamsNEW(doc, kingBeams, copingDistance, cutBeams, trimerBeams, false, true,
                                 empty, true, false, boundingBoxOnlyFromPassedAllBeams, true, isSteelFrame);
                         }
 
                         else
                         {
-                            frame.CopeBeamsNEW(doc, kingBeams, copingDistance, cutCommand, studBeams, true, extendBeam: false,
-                                empty, true, false, boundingBoxOnlyFromPassedAllBeams, inverseEndCut, isSteelFrame, useAllBeams: false);
+                            frame.CopeBeamsNEW(doc, kingBeams, copingDistance, cutCommand, studBeams, true, false,
+                                empty, true, false, boundingBoxOnlyFromPassedAllBeams, inverseEndCut, isSteelFrame);
                         }
 
                         // From here on, trimmer beams join the studs list, so the king-beam pass
@@ -322,7 +322,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Cut
                         if (kingBeams != null && cutBeams)
                         {
                             frame.CopeBeamsNEW(doc, kingBeams, copingDistance, cutBeams, headerSillBeamsNoRoof, false, false, empty, true, false, boundingBoxOnlyFromPassedAllBeams,
-                                inverseEndCut, isSteelFrame, useAllBeams: false);
+                                inverseEndCut, isSteelFrame);
                         }
 
 
@@ -380,7 +380,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Cut
                                     studBeams2 = new List<FamilyInstance>();
                                 }
                                  frame.CopeBeamsNEW(doc, trimerBeamsIn, copingDistance, cutBeams, studBeams2, false, false, 
-                                    empty, true, false, boundingBoxOnlyFromPassedAllBeams, inverseEndCut, isSteelFrame, useAllBeams: false);
+                                    empty, true, false, boundingBoxOnlyFromPassedAllBeams, inverseEndCut, isSteelFrame);
                                 
                             }
                         }
@@ -450,7 +450,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Cut
                 if (beams.Count > 0)
                 {
                     totalWallFrame.CopeBeamsNEW(doc, beams, totalWallFrame.CommonWallFrameInfo.ToolsSettings.CopingDistance, cutBeams, cutAgainst, false, false,
-                        noggingBeams, true, false, boundingBoxOnlyFromPassedAllBeams, inverseEndCut, isSteelFrame, useAllBeams: false);
+                        noggingBeams, true, false, boundingBoxOnlyFromPassedAllBeams, inverseEndCut, isSteelFrame);
                 }
             }
 

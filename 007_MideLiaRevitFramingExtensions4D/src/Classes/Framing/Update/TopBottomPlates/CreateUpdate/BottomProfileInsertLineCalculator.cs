@@ -43,7 +43,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlat
         /// Arcs are only pushed along the bottom-to-top vector; the pitch correction, the extra
         /// height and the lengthening to planes apply to straight segments only.
         /// </summary>
-        public Curve GetBottomSegmentInsertCurve2(ProfileSegment segment, PlateInsertLineType insertLineType)
+        public Curve GetBottomSegmentInsertCurve2(ProfileSegment segment, PlateInsertLineType insertLineType = PlateInsertLineType.FirstBeamBottom)
         {
             var pushV = _profilePlane.BottomToTop;
 

@@ -39,7 +39,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlat
             _fv = frameManager.FrameHost.Fv;
         }
 
-        public Curve GetTopInsertCurve(ProfileSegment segment, PlateInsertLineType insertLineType)
+        public Curve GetTopInsertCurve(ProfileSegment segment, PlateInsertLineType insertLineType = PlateInsertLineType.FirstBeamBottom)
         {
             var topToBottom = _profilePlane.BottomToTop.Negate();
             var offset = WallFramingManager.GetTopPlateAppliedOffset(segment, _offset, _frame.IsTopRotateBySlope(segment));
@@ -83,7 +83,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlat
                 toLastConnectableMidPoint = BeamCreator.RecalculateBIfNotRotateBySlopeTopPlate(_frame.IsTopRotateBySlope(segment), _fv, segment, toLastConnectableMidPoint);
 
                 var pitch = segment.Pitch;
-                var dist = toLastConnectableMidPoint / SafeCos(pitch);
+                var dist = toLastConnectableMidPoint / pitch.SafeCos();
                 start += topToBottom * dist;
                 end += topToBottom * dist;
             }

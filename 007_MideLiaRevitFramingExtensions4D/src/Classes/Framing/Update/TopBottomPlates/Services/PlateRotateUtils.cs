@@ -28,7 +28,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlat
     /// </summary>
     public static class PlateRotateUtils
     {
-        public static void RotateTopBottomPlate(WallFramingManager frameManager, ItemInJoinVm item, FamilyInstance beam, CreateBeamSettings settings, FrameVectorBase fv, bool top = true)
+        public static void RotateTopBottomPlate(WallFramingManager frameManager, ItemInJoinVm item, FamilyInstance beam, CreateBeamSettings settings, FrameVectorBase fv, bool isTop = true)
         {
             try
             {
@@ -45,7 +45,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlat
                     {
                         if (!item.Rotate90)
                         {
-                            CommonTypeInfoBase.RotateStudLikeElementToFaceOutsideOfFrame(beam, top, vectorOfPieceLine, fv, settings);
+                            CommonTypeInfoBase.RotateStudLikeElementToFaceOutsideOfFrame(beam, isTop, vectorOfPieceLine, fv, settings);
                         }
                         else
                         {

@@ -60,7 +60,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlat
 
         public PlateBlockVm(PlateSettings plateSettings, bool extendEndsEnabed, StudType studType, bool isInstanceConfiguration,
             TypesFilter typesFilter, Document doc, bool newFormulasEnabled)
-            : base(plateSettings.Block, extendEndsEnabed, studType, isInstanceConfiguration, typesFilter, doc)
+            : base(plateSettings.Block, extendEndsEnabed, studType, isInstanceConfiguration, typesFilter, doc, false)
         {
             // The cut type row is shown only when this flag is set, so it has to be stored before
             // CreateRuleParameters runs.
