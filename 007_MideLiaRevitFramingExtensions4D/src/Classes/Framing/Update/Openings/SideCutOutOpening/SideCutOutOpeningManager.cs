@@ -67,7 +67,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Side
                     double place = sideCurve.Evaluate(0.5, true).DotProduct(leftToRight);
                     if (place >= from - Tolerance && place <= to + Tolerance)
                     {
-                        side.ConnectionConfig.CustomConnection.NullifyBeamCount();
+                        side.ConnectionConfig?.CustomConnection?.NullifyBeamCount();
                     }
                 }
             }
