@@ -13,7 +13,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElemen
     /// <summary>
     /// Updates the studs added to a frame by the user: the groups marked for deletion are
     /// removed, every other added stud is fitted again between the plates at its place (a stud
-    /// standing in an opening is removed).
+    /// standing in an opening or running into an opening's elements loses its member).
     /// </summary>
     public class AdditionalStudUpdater
     {
@@ -48,8 +48,21 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElemen
                 }
                 FamilySymbol symbol = stud.CreatedSegment.ProfileCurve.FramingBeamsMngr?.GetDefaultSymbol(_doc)
                                       ?? frameManager.FramingSymbols.VerticalStudSymbol.Symbol;
-                PlaceStud(frameManager, stud.CreatedSegment, insertLine, symbol);
+                var beam = PlaceStud(frameManager, stud.CreatedSegment, insertLine, symbol);
+                if (IsInOpeningElements(beam, openingBoxesFromElements))
+                {
+                    stud.CreatedSegment.RemoveAllBeams(_doc);
+                }
             }
+        }
+
+        /// <summary>
+        /// True when the member runs into the elements of an opening (a door or window body).
+        /// </summary>
+        internal static bool IsInOpeningElements(FamilyInstance beam, List<OrientedBoundingBoxFromElements> openingBoxesFromElements)
+        {
+            return beam != null && (openingBoxesFromElements ?? new List<OrientedBoundingBoxFromElements>())
+                .Any(x => x != null && !x.IsEmpty && x.IsIntersecting(beam, false));
         }
 
         /// <summary>

@@ -13,7 +13,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElemen
     /// Updates the support studs added to a frame by the user: a support stud stands on the
     /// horizontal member found under its place and reaches up to the one found over it (the
     /// members are found again on each update). Groups marked for deletion are removed; a stud
-    /// with no member under or over it, or standing in an opening, loses its beam.
+    /// with no member under or over it, standing in an opening or running into an opening's
+    /// elements loses its beam.
     /// </summary>
     public class AdditionalVerticalSupportStudGroupUpdater
     {
@@ -71,7 +72,11 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElemen
                 }
                 FamilySymbol symbol = stud.CreatedSegment.ProfileCurve.FramingBeamsMngr?.GetDefaultSymbol(doc)
                                       ?? frameManager.FramingSymbols.VerticalStudSymbol.Symbol;
-                AdditionalStudUpdater.PlaceStud(frameManager, stud.CreatedSegment, insertLine, symbol);
+                var beam = AdditionalStudUpdater.PlaceStud(frameManager, stud.CreatedSegment, insertLine, symbol);
+                if (AdditionalStudUpdater.IsInOpeningElements(beam, openingBoxesFromElements))
+                {
+                    stud.CreatedSegment.RemoveAllBeams(doc);
+                }
             }
         }
 
