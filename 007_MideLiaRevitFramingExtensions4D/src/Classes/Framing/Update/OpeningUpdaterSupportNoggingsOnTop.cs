@@ -7,7 +7,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 
-namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
+namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
 {
     /// <summary>
     /// Where a horizontal nogging runs over an opening below the top plate, the top cripples of
