@@ -51,6 +51,38 @@ namespace MideLia.ElementUtils
             return upSlope.Normalize();
         }
 
+        /// <summary>
+        /// The outward normal of a host: a wall's exterior facing, a floor's or roof's top face
+        /// normal (straight up when it has no planar top face).
+        /// </summary>
+        public static XYZ GetHostObjectNormal(this Element host)
+        {
+            if (host is Wall wall)
+                return wall.GetWallNormal(false);
+            var hostObject = host as HostObject;
+            XYZ normal = hostObject == null ? null : FaceNormal(hostObject, HostObjectUtils.GetTopFaces(hostObject));
+            return normal ?? XYZ.BasisZ;
+        }
+
+        /// <summary>
+        /// The wall's horizontal normal toward its exterior side, or toward its interior side when
+        /// asked.
+        /// </summary>
+        public static XYZ GetWallNormal(this Wall wall, bool towardInterior)
+        {
+            var normal = new XYZ(wall.Orientation.X, wall.Orientation.Y, 0).Normalize();
+            return towardInterior ? normal.Negate() : normal;
+        }
+
+        /// <summary>The planar faces on the host's top.</summary>
+        public static System.Collections.Generic.List<PlanarFace> GetTopFaces(this HostObject host)
+        {
+            return HostObjectUtils.GetTopFaces(host)
+                .Select(x => host.GetGeometryObjectFromReference(x) as PlanarFace)
+                .Where(x => x != null)
+                .ToList();
+        }
+
         private static XYZ FaceNormal(HostObject host, System.Collections.Generic.IList<Reference> references)
         {
             if (references == null)

@@ -41,11 +41,11 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
         {
             get
             {
-                // Built lazily from NoggingSettings with a null second argument; once built, later
+                // Built lazily from NoggingSettings (migrated to a block, no frame); once built, later
                 // changes to NoggingSettings are ignored.
                 if (_settings == null)
                 {
-                    _settings = new NoggingSettings(NoggingSettings, null);
+                    _settings = new NoggingSettings(NoggingSettings);
                 }
                 return _settings;
             }

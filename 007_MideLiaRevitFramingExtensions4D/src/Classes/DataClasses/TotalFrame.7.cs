@@ -460,13 +460,13 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
                 {
                     AdditionalElementsManager = new AdditionalElementManager()
                     {
-                        AdditionalHorizontalElementSettings = new NoggingSettings(nggInfo, null),
+                        AdditionalHorizontalElementSettings = new NoggingSettings(nggInfo),
                         AdditionalVerElementSettings = additionalStudsSettings
                     };
                 }
                 if (AdditionalElementsManager.AdditionalHorizontalElementSettings == null)
                 {
-                    AdditionalElementsManager.AdditionalHorizontalElementSettings = new NoggingSettings(nggInfo, null);
+                    AdditionalElementsManager.AdditionalHorizontalElementSettings = new NoggingSettings(nggInfo);
                 }
                 if (AdditionalElementsManager.AdditionalVerElementSettings == null)
                 {

@@ -2,6 +2,9 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate.Common;
+using System.Linq;
+using Autodesk.Revit.DB;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
 {
@@ -55,6 +58,46 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
         public static int GetTopPlateCount(this TotalFrame frame)
         {
             return PlateFrameExtensionUtils.GetTopPlateCount(frame);
+        }
+
+        public static int GetBottomPlateCount(this TotalFrame frame)
+        {
+            return PlateFrameExtensionUtils.GetBottomPlateCount(frame);
+        }
+
+        /// <summary>
+        /// The rows of bottom plates: the bottom block's items that place plates.
+        /// </summary>
+        public static int GetBottomPlateRowCount(this TotalFrame frame)
+        {
+            return frame?.GetDefaultFrameInfo()?.BottomPlateSettings?.Block?.Definition?.Items?
+                .Count(x => x?.JoinItemDefinition != null && x.JoinItemDefinition.Count > 0) ?? 0;
+        }
+
+        public static double GetTop_Plate_h(this TotalFrame frame)
+        {
+            return PlateFrameExtensionUtils.GetTop_Plate_h(frame);
+        }
+
+        /// <summary>
+        /// The height of the frame's bottom plates: each row's spacing and its plates' thickness.
+        /// </summary>
+        public static double GetBottom_Plate_h(this TotalFrame frame)
+        {
+            var items = frame?.GetDefaultFrameInfo()?.BottomPlateSettings?.Block?.Definition?.Items;
+            if (items == null)
+            {
+                return 0;
+            }
+            return items
+                .Where(x => x?.JoinItemDefinition != null && x.JoinItemDefinition.Count > 0)
+                .Sum(x => x.JoinItemDefinition.Spacing + x.JoinItemDefinition.Count
+                          * (x.JoinItemDefinition.Rotate90 ? x.TypeDefinition?.Depth ?? 0 : x.TypeDefinition?.Width ?? 0));
+        }
+
+        public static double GetLastConnectableElementFlangeTopPlate(this TotalFrame frame, Document doc, bool fromConfiguration = false)
+        {
+            return PlateFrameExtensionUtils.GetLastConnectableElementFlangeTopPlate(frame, doc, fromConfiguration);
         }
 
         /// <summary>

@@ -125,7 +125,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses {
         /// </summary>
         public static VerticalFrameSegment Convert(FamilyInstance beam, IProfileCurve profileCurveImplementation, string takeOnlySignleFramingBeamWithUid = "") {
             try {
-                var segment = new VerticalFrameSegment( GetLocationCurveCurve( beam ), 0, FrameSide.Left, beam.Symbol );
+                var segment = new VerticalFrameSegment( MideLia.Geometry.LocationUtils.GetLocationCurveCurve( beam ), 0, FrameSide.Left, beam.Symbol );
                 // Shares the source manager by reference unless a single beam UID is given, in
                 // which case an XML clone is filtered down to that one beam.
                 segment.ProfileCurve.FramingBeamsMngr = profileCurveImplementation.ProfileCurve.FramingBeamsMngr;
@@ -282,8 +282,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses {
                     // extension.
                     targetTopCurve.MakeUnbound();
                     targetBottomCurve.MakeUnbound();
-                    var topIntesections = GetIntersectPoints(toIntertsectCurve, targetTopCurve);
-                    var bottomIntesections = GetIntersectPoints(toIntertsectCurve, targetBottomCurve);
+                    var topIntesections = MideLia.Geometry.IntersectionUtils.GetIntersectPointsReal(toIntertsectCurve, targetTopCurve);
+                    var bottomIntesections = MideLia.Geometry.IntersectionUtils.GetIntersectPointsReal(toIntertsectCurve, targetBottomCurve);
 
                     var topIntersection = topIntesections.FirstOrDefault();
                     var bottomIntersection = bottomIntesections.FirstOrDefault();
@@ -301,7 +301,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses {
                     Curve targetTopCurve = joinsToTopSegment.ProfileCurve.GetCurve();
                     Line toIntertsectCurve = NewLineUnbound(curve.GetEndPoint(0), curve.GetVectorOfCurve());
                     targetTopCurve.MakeUnbound();
-                    var topIntesections = GetIntersectPoints(toIntertsectCurve, targetTopCurve);
+                    var topIntesections = MideLia.Geometry.IntersectionUtils.GetIntersectPointsReal(toIntertsectCurve, targetTopCurve);
 
                     var topIntersection = topIntesections.FirstOrDefault();
 
@@ -315,7 +315,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses {
                     Curve targetBottomCurve = joinsToBottomSegment.ProfileCurve.GetCurve();
                     Line toIntertsectCurve = NewLineUnbound(curve.GetEndPoint(0), curve.GetVectorOfCurve());
                     targetBottomCurve.MakeUnbound();
-                    var bottomIntesections = GetIntersectPoints(toIntertsectCurve, targetBottomCurve);
+                    var bottomIntesections = MideLia.Geometry.IntersectionUtils.GetIntersectPointsReal(toIntertsectCurve, targetBottomCurve);
                     var bottomIntersection = bottomIntesections.FirstOrDefault();
 
                     // Only the start point is replaced; the end keeps its original position.
@@ -377,23 +377,23 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses {
                     // wall plane; width is split evenly about the stud along direction.
                     if (frameHost.ParentHost is Autodesk.Revit.DB.Wall) {
                         var n = dir.CrossProduct(XYZ.BasisZ);
-                        var start1 = GetXYZWithZ(start, 1500)
+                        var start1 = MideLia.Geometry.PointUtils.GetXYZWithZ(start, 1500)
                             .Add(dir * -width / 2)
                             .Add(n * 10);
-                        var end1 = GetXYZWithZ(end, -1500)
+                        var end1 = MideLia.Geometry.PointUtils.GetXYZWithZ(end, -1500)
                             .Add(dir * width / 2)
                             .Add(n.Negate() * 10);
-                        var start2 = GetXYZWithZ(start, 1500)
+                        var start2 = MideLia.Geometry.PointUtils.GetXYZWithZ(start, 1500)
                             .Add(dir * -width / 2)
                             .Add(n.Negate() * 10);
-                        var end2 = GetXYZWithZ(end, -1500)
+                        var end2 = MideLia.Geometry.PointUtils.GetXYZWithZ(end, -1500)
                             .Add(dir * width / 2)
                             .Add(n * 10);
                         ret = new OrientedXYZBox(start1, end1, start2, end2, boxFacingDirection, direction, false);
                     } else {
                         // For roofs the box is extended along the stud's own start-to-end vector
                         // instead of Z, with the side axis taken from the host normal.
-                        var m = dir.CrossProduct(GetHostObjectNormal(frameHost.ParentHost));
+                        var m = dir.CrossProduct(MideLia.ElementUtils.HostObjectUtilities.GetHostObjectNormal(frameHost.ParentHost));
                         var vRoof = start.GetVector(end);
                         var start1 = start.Add(vRoof * 1500)
                             .Add(dir * -width / 2)

@@ -52,7 +52,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile
 
             var resultBottomModel = new BottomProfileModel
             {
-                MathModel = new FrameInfo(bottom, bottomDimB)
+                MathModel = new FrameInfo(bottom, bottomDimB, false)
                 {
                     Left = DatumPlane.LeftToRight,
                     Right = DatumPlane.LeftToRight.Negate(),
@@ -669,7 +669,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile
                 // node is marked deleted. When it points the opposite way, the later node is
                 // marked deleted.
                 frameBottomToTopDirection = frameBottomToTopDirection.Negate();
-                var sortedFromLeftToRight = topProfileNodes.SortFromLeftToRight();
+                var sortedFromLeftToRight = ProfileNodeUtils.SortFromLeftToRight(topProfileNodes);
                 if (sortedFromLeftToRight.Count > 1)
                 {
                     for (int i = 0; i < sortedFromLeftToRight.Count - 1; i++)

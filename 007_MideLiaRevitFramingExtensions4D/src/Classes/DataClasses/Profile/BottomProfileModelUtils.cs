@@ -75,7 +75,7 @@ public class BottomProfileModelUtils
 
                 // Both points are read once and used for the start planes and the end planes
                 // below.
-                frameManager.GetStartEndPointsForVerticalStudPlacement(frameManager.Frame, frameManager.Frame.CommonWallFrameInfo.FrameV.LeftToRight, out lengthenStart, out lengthenEnd);
+                frameManager.GetStartEndPointsForVerticalStudPlacement(frameManager.Frame, frameManager.Frame.CommonWallFrameInfo.FrameV.LeftToRight, ref lengthenStart, ref lengthenEnd);
                 
                 try
                 {

@@ -4,6 +4,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using MideLia.CompoundStructureExtensions.Classes;
 using MideLia.Utilities;
+using MideLia.ElementUtils;
 using DimensionGenerator;
 using MideLia.BimCore.Revit2019.ElementProrertyManagers;
 using MideLia.COMInterop;
@@ -684,7 +685,7 @@ public class TopProfileModelCalculator : ProfileModelCalculatorBase
         {
             // Nodes are taken in order from left to right, so neighbouring nodes can be compared
             // by the vector between their points.
-            var sortedFromLeftToRight = topProfileNodes.SortFromLeftToRight();
+            var sortedFromLeftToRight = ProfileNodeUtils.SortFromLeftToRight(topProfileNodes);
             if (sortedFromLeftToRight.Count > 1)
             {
                 for (var i = 0; i < sortedFromLeftToRight.Count - 1; i++)

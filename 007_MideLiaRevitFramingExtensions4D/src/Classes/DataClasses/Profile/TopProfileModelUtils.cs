@@ -146,7 +146,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile
                             // end end, further down, is checked against one on the right.
                             if (!CornerCutOutOpeningManager.IsMostLeftTopBottomProfileCutByCornerOpening(closestPlaneSegment))
                             {
-                                ProfileSegmentUtils.ShothenLenghenSegmentToPlane(planeStart, closestPlaneSegment);
+                                ProfileSegmentUtils.ShothenLenghenSegmentToPlane(planeStart, closestPlaneSegment, false);
                             }
 
 
@@ -160,7 +160,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile
                                 planeStart = MideLia.Geometry.PlaneUtils.NewPlane(startToEndDirection, frameManager.WallConnectionInfoValidForLenthenAnalytical.CoreEnd);
                                 if (!CornerCutOutOpeningManager.IsMostRightTopBottomProfileCutByCornerOpening(closestPlaneSegment))
                                 {
-                                    ProfileSegmentUtils.ShothenLenghenSegmentToPlane(planeStart, closestPlaneSegment);
+                                    ProfileSegmentUtils.ShothenLenghenSegmentToPlane(planeStart, closestPlaneSegment, false);
                                 }
                             }
                         }
@@ -184,7 +184,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile
                         {
                             if (!CornerCutOutOpeningManager.IsMostRightTopBottomProfileCutByCornerOpening(closestPlaneSegment))
                             {
-                                ProfileSegmentUtils.ShothenLenghenSegmentToPlane(planeEnd, closestPlaneSegment);
+                                ProfileSegmentUtils.ShothenLenghenSegmentToPlane(planeEnd, closestPlaneSegment, false);
                             }
 
                             // The end pass finds the same single segment again and fits it to the
@@ -195,7 +195,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile
                                 planeEnd = MideLia.Geometry.PlaneUtils.NewPlane(startToEndDirection, frameManager.WallConnectionInfoValidForLenthenAnalytical.CoreStart);
                                 if (!CornerCutOutOpeningManager.IsMostLeftTopBottomProfileCutByCornerOpening(closestPlaneSegment))
                                 {
-                                    ProfileSegmentUtils.ShothenLenghenSegmentToPlane(planeEnd, closestPlaneSegment);
+                                    ProfileSegmentUtils.ShothenLenghenSegmentToPlane(planeEnd, closestPlaneSegment, false);
                                 }
                             }
                         }
@@ -243,7 +243,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile
                                 if (!CornerCutOutOpeningManager.IsMostLeftTopBottomProfileCutByCornerOpening(closestPlaneSegment))
                                 {
 
-                                    ProfileSegmentUtils.ShothenLenghenSegmentToPlane(planeStart, closestPlaneSegment);
+                                    ProfileSegmentUtils.ShothenLenghenSegmentToPlane(planeStart, closestPlaneSegment, false);
                                 }
 
                                 // The single segment also gets the end join data and is fitted to
@@ -263,7 +263,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile
 
                                     if (!CornerCutOutOpeningManager.IsMostRightTopBottomProfileCutByCornerOpening(closestPlaneSegment))
                                     {
-                                        ProfileSegmentUtils.ShothenLenghenSegmentToPlane(planeStart, closestPlaneSegment);
+                                        ProfileSegmentUtils.ShothenLenghenSegmentToPlane(planeStart, closestPlaneSegment, false);
                                     }
 
 
@@ -309,7 +309,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile
                                 if (!CornerCutOutOpeningManager.IsMostRightTopBottomProfileCutByCornerOpening(closestPlaneSegment))
                                 {
 
-                                    ProfileSegmentUtils.ShothenLenghenSegmentToPlane(planeEnd, closestPlaneSegment);
+                                    ProfileSegmentUtils.ShothenLenghenSegmentToPlane(planeEnd, closestPlaneSegment, false);
                                 }
 
 
@@ -330,7 +330,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile
                                     if (!CornerCutOutOpeningManager.IsMostLeftTopBottomProfileCutByCornerOpening(closestPlaneSegment))
                                     {
 
-                                        ProfileSegmentUtils.ShothenLenghenSegmentToPlane(planeEnd, closestPlaneSegment);
+                                        ProfileSegmentUtils.ShothenLenghenSegmentToPlane(planeEnd, closestPlaneSegment, false);
                                     }
 
 
