@@ -1,4 +1,6 @@
+using System.Linq;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
+using MideLia.Revit.FramingExtensions4D.Frame.FrameElements.Opening;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
 {
@@ -13,5 +15,14 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
         /// joined to the top plate instead.
         /// </summary>
         public bool ConnectToTopPlateIfTrimmerToSupportHeaderJoinsWithEndPoints { get; set; }
+
+        /// <summary>
+        /// True when one of the trimmer members placed by the connection is of the given kind.
+        /// </summary>
+        public bool ContainsTrimmerPosition(TrimmerType trimmerType)
+        {
+            return Definition?.Items?.Any(x => x?.JoinItemDefinition != null && x.JoinItemDefinition.Count > 0
+                                               && x.JoinItemDefinition.TrimmerData?.TrimmerType == trimmerType) == true;
+        }
     }
 }

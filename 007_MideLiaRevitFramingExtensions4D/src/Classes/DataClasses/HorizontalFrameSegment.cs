@@ -4,6 +4,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using MideLia.Revit.FramingExtensions4D.Classes.Profile;
 using MideLia.Revit.FramingExtensions4D.Classes.Split;
 using MideLia.Revit.FramingExtensions4D.Frame;
+using MideLia.Utilities.SerializationUtils;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
 {
@@ -179,6 +180,56 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
             _number = number;
             _side = side;
             _UID = Guid.NewGuid().ToString();
+        }
+
+        /// <summary>
+        /// Named settings stored with the segment; values set with SetSerializedSetting are kept
+        /// as their XML text.
+        /// </summary>
+        public SerializableDictionary<string, object> Settings { get; set; }
+
+        public bool HasSetting(string key)
+        {
+            if (Settings == null)
+            {
+                Settings = new SerializableDictionary<string, object>();
+                return false;
+            }
+            return Settings.ContainsKey(key);
+        }
+
+        public bool GetSetting<T>(string key, out T value)
+        {
+            value = default(T);
+            if (HasSetting(key) && Settings[key] is T typed)
+            {
+                value = typed;
+                return true;
+            }
+            return false;
+        }
+
+        public void SetSetting<T>(string key, T value)
+        {
+            HasSetting(key);
+            Settings[key] = value;
+        }
+
+        /// <summary>
+        /// True when a value was stored under the key (by SetSerializedSetting or SetSetting).
+        /// </summary>
+        public bool HasSerializedSetting(string key)
+        {
+            return HasSetting(key);
+        }
+
+        /// <summary>
+        /// Stores the value under the key as its XML text.
+        /// </summary>
+        public void SetSerializedSetting<T>(string key, T value)
+        {
+            HasSetting(key);
+            Settings[key] = Serializer.SerializeXml(value);
         }
 
         public System.Collections.Generic.List<FamilyInstance> GetAllBeams(Document doc)

@@ -14,6 +14,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
             SegmentLine = segmentLine;
             SegmentUID = segmentUID;
             SegmentBeamUID = beam?.UniqueId;
+            SegmentBeam = beam as FamilyInstance;
             TypeOfStud = typeOfStud;
         }
 
@@ -22,6 +23,11 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
         public string SegmentUID { get; set; }
 
         public string SegmentBeamUID { get; set; }
+
+        /// <summary>
+        /// The placed member itself, or null when the line has none.
+        /// </summary>
+        public FamilyInstance SegmentBeam { get; set; }
 
         public StudType TypeOfStud { get; set; }
     }

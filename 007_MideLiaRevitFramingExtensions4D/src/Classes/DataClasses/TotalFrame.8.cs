@@ -324,5 +324,25 @@ public partial class TotalFrame
             public bool RotateFacingLeftToRight;
             public ZJustification ZJusztification;
             public ConfigurationType FrameType;
+
+            /// <summary>
+            /// Turns the member about its axis (the framing beam's stored line when given) so it
+            /// faces the direction, after these settings and rotate180.
+            /// </summary>
+            public void RotateBeamRevit(FamilyInstance beam, XYZ direction, bool rotate180, FramingBeam framingBeam)
+            {
+                XYZ axis = framingBeam?.LocationCurve?.GetVector();
+                DefaultConfig.CommonTypeInfoBase.RotateBeamRevit(this, beam, direction, rotate180, axis == null || axis.IsZeroLength() ? null : axis.Normalize());
+            }
+
+            public void RotateBeamByParameter(FamilyInstance beam, bool rotate180, bool addToCurrent = false)
+            {
+                DefaultConfig.CommonTypeInfoBase.RotateBeamByParameter(this, beam, rotate180, addToCurrent);
+            }
+
+            public void RotateBeamByParameterToRotate90Possition(FamilyInstance beam, bool rotate180, bool isCustom = false)
+            {
+                DefaultConfig.CommonTypeInfoBase.RotateBeamByParameterToRotate90Possition(this, beam, rotate180, isCustom);
+            }
         }
     }

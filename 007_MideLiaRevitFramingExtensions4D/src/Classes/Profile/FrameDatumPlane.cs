@@ -144,6 +144,77 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Profile
             return point + d * t;
         }
 
+        /// <summary>
+        /// The orthogonal projection of the point on the plane (same as PushPointsOnPlane).
+        /// </summary>
+        public XYZ PointProjectionOnPlane(XYZ point)
+        {
+            return PushPointsOnPlane(point);
+        }
+
+        /// <summary>
+        /// A distance measured on the plane, taken onto the frame's surface: unchanged on a straight
+        /// host; on a curved host the chord of that length becomes the arc it spans.
+        /// </summary>
+        public double GetDistanceOnSurface(double distance)
+        {
+            if (CurrentArc == null || CurrentArc.Radius < Tolerance)
+            {
+                return distance;
+            }
+            double half = distance / (2 * CurrentArc.Radius);
+            if (Math.Abs(half) >= 1)
+            {
+                return distance;
+            }
+            return 2 * CurrentArc.Radius * Math.Asin(half);
+        }
+
+        /// <summary>
+        /// The distance between two points on the frame's surface: along the direction on a straight
+        /// host, along the arc (at the arc's radius) on a curved host.
+        /// </summary>
+        public double GetDistanceOnSurface(XYZ p1, XYZ p2, XYZ direction)
+        {
+            if (CurrentArc == null)
+            {
+                return Math.Abs((p2 - p1).DotProduct(direction.Normalize()));
+            }
+            XYZ r1 = new XYZ(p1.X - CurrentArc.Center.X, p1.Y - CurrentArc.Center.Y, 0);
+            XYZ r2 = new XYZ(p2.X - CurrentArc.Center.X, p2.Y - CurrentArc.Center.Y, 0);
+            if (r1.GetLength() < Tolerance || r2.GetLength() < Tolerance)
+            {
+                return p1.DistanceTo(p2);
+            }
+            return r1.AngleTo(r2) * CurrentArc.Radius;
+        }
+
+        /// <summary>
+        /// The point where the line really crosses the plane (not the projection of the line on
+        /// it); null when the line runs parallel to the plane or, for a bound line, crosses it
+        /// beyond its ends.
+        /// </summary>
+        public XYZ LinePlaneIntersectionRealNotProjection(Line line)
+        {
+            if (line == null)
+            {
+                return null;
+            }
+            XYZ origin = line.GetEndPoint(0);
+            XYZ direction = line.IsBound ? line.GetEndPoint(1) - origin : line.Direction;
+            double denominator = direction.DotProduct(Normal);
+            if (Math.Abs(denominator) < Tolerance)
+            {
+                return null;
+            }
+            double t = (FramePlane.Origin - origin).DotProduct(Normal) / denominator;
+            if (line.IsBound && (t < -1e-6 || t > 1 + 1e-6))
+            {
+                return null;
+            }
+            return origin + direction * t;
+        }
+
         private XYZ PushPointAlongZ(XYZ point)
         {
             double t = (FramePlane.Origin - point).DotProduct(Normal) / Normal.Z;

@@ -41,6 +41,16 @@ namespace MideLia.Revit.FramingExtensions4D.Frame.Layers
         Sheeting2,
         [LocalizationKey("enumFrameLayerTypePaneling", "Paneling")]
         Paneling,
+        /// <summary>
+        /// A layer given no framing kind; appended so earlier values stay unchanged.
+        /// </summary>
+        [LocalizationKey("enumFrameLayerTypeNone", "None")]
+        None,
+        /// <summary>
+        /// A layer framed freely, outside the wall's layer joins.
+        /// </summary>
+        [LocalizationKey("enumFrameLayerTypeFree", "Free")]
+        Free,
 
     }
 }

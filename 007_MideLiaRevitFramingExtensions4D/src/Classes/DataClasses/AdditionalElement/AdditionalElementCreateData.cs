@@ -31,6 +31,17 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElemen
         public AdditionalHorizontalElementType HorizontalAdditionalElementType { get; set; } = AdditionalHorizontalElementType.Standart;
 
         /// <summary>
+        /// The element splits the studs it crosses (they stop at it instead of running through).
+        /// </summary>
+        public bool SplitCrossedStuds { get; set; }
+
+        /// <summary>
+        /// With SplitCrossedStuds on a sloped frame: the studs are split by a vertical cut rather
+        /// than one along the element.
+        /// </summary>
+        public bool SplitCrossedStudsVertically { get; set; }
+
+        /// <summary>
         /// The segment whose profile curve holds the beams of the group.
         /// </summary>
         public VerticalFrameSegment CreatedSegment { get; set; }

@@ -31,6 +31,12 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile
 
         public ProfileCurve ProfileCurve { get; set; }
 
+        /// <summary>
+        /// Temporary tag of the pass that built the segment; never stored with the frame.
+        /// </summary>
+        [XmlIgnore]
+        public string TMP_TAG { get; set; }
+
         public int Number { get; set; }
 
         public FrameSide Side { get; set; }

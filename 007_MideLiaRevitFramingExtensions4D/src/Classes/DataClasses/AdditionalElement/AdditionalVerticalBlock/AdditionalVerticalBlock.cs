@@ -11,6 +11,11 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElemen
         public VerticalFrameSegment CreatedSegment { get; set; }
 
         /// <summary>
+        /// The settings the block was placed with (its stud block among them).
+        /// </summary>
+        public AdditionalVerticalBlockSettings Settings { get; set; }
+
+        /// <summary>
         /// The beams created for the block (none before it is framed).
         /// </summary>
         public List<FamilyInstance> GetAllBeams(Document doc)

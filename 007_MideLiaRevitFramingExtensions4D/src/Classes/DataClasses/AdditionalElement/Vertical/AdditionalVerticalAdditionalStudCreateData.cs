@@ -1,4 +1,5 @@
 using System.Xml.Serialization;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Vertical
 {
@@ -19,5 +20,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElemen
         /// </summary>
         [XmlIgnore]
         public LineBeamAndSegmentUID EndSegment { get; set; }
+
+        /// <summary>
+        /// How the support stud and the members it crosses cut each other.
+        /// </summary>
+        public BridgingCutType CutType { get; set; }
     }
 }

@@ -35,5 +35,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElemen
         public double Offset { get; set; }
 
         public double DistanceFromLock { get; set; }
+
+        /// <summary>
+        /// The lock-to-element part of these settings (where the added studs stand).
+        /// </summary>
+        public IVerticalElementLockToElementSettings LockToElementSettings => this;
     }
 }
