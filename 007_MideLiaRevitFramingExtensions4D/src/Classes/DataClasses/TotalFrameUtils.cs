@@ -11,6 +11,12 @@ using MideLia.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 using MideLia.Revit.FramingExtensions4D.Classes.Mark;
 using MideLia.Revit.FramingExtensions4D.Classes.Profile;
 using MideLia.Revit.FramingExtensions4D.Frame;
+using Autodesk.Revit.DB.ExtensibleStorage;
+using MideLia.CompoundStructureExtensions.Utilities;
+using MideLia.CompoundStructureExtensions.Classes;
+using MideLia.Revit.FramingExtensions4D.Classes.Peristance;
+using MideLia.Revit.FramingExtensions4D.Classes.Peristance.Frame;
+using MideLia.Utilities.SerializationUtils;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
 {
@@ -239,6 +245,165 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
                 }
             }
             return result;
+        }
+
+        /// <summary>
+        /// Key of the framed layer list in an element's frame data (layer keys always hold ':').
+        /// </summary>
+        private const string FramedLayersKey = "FramedLayers";
+
+        /// <summary>
+        /// The framed layer list kept in an element's frame data (empty when there is none).
+        /// </summary>
+        public static LayerFramesInfo GetLayerFramesInfo(this IDictionary<string, string> dict)
+        {
+            if (dict != null && dict.TryGetValue(FramedLayersKey, out string xml) && !string.IsNullOrEmpty(xml)
+                && Serializer.DeserializeXml(xml, typeof(LayerFramesInfo), true) is LayerFramesInfo info)
+            {
+                return info;
+            }
+            return new LayerFramesInfo();
+        }
+
+        /// <summary>
+        /// Writes the framed layer list into the frame data.
+        /// </summary>
+        public static void SaveLayerFramesToStringMap(IDictionary<string, string> dict, LayerFramesInfo layersFramesInfo)
+        {
+            dict[FramedLayersKey] = Serializer.SerializeXml(layersFramesInfo ?? new LayerFramesInfo());
+        }
+
+        /// <summary>
+        /// Removes the frame stored for the layer from the frame data.
+        /// </summary>
+        public static void DeleteLayerFromStringMap(IDictionary<string, string> dict, HostObjectLayerForConfig layer)
+        {
+            if (dict != null && layer != null)
+            {
+                dict.Remove(layer.Key);
+            }
+        }
+
+        /// <summary>
+        /// Removes all frame data from the framed element.
+        /// </summary>
+        public static void DeleteEntity(FramingHost frameHost)
+        {
+            frameHost?.DirectFrameHost?.DeleteEntity(WallFrameDataPerisistance.GetOrCreateSchema());
+        }
+
+        /// <summary>
+        /// The frame stored on the element for the layer, with its layer set; null when the layer
+        /// has no frame.
+        /// </summary>
+        public static TotalFrame GetTotalFrameFromElement(FramingHost frameHost, CompoundStructureLayerInfo layer)
+        {
+            if (frameHost == null || layer == null)
+            {
+                return null;
+            }
+            var layerInfo = new HostObjectLayerForConfig(frameHost.Document, layer);
+            IDictionary<string, string> dict = GetFrameData(frameHost.DirectFrameHost);
+            if (dict == null || !dict.TryGetValue(layerInfo.Key, out string xml))
+            {
+                return null;
+            }
+            TotalFrame frame = ReadFrame(xml);
+            if (frame != null)
+            {
+                frame.LayerInfo = layerInfo;
+            }
+            return frame;
+        }
+
+        /// <summary>
+        /// All frames stored on the element, in the order their layers were framed, each with its
+        /// layer set where the host still has that layer.
+        /// </summary>
+        public static List<TotalFrame> GetTotalFramesFromElement(Element element)
+        {
+            var result = new List<TotalFrame>();
+            IDictionary<string, string> dict = GetFrameData(element);
+            if (dict == null)
+            {
+                return result;
+            }
+            List<CompoundStructureLayerInfo> layers = null;
+            try
+            {
+                layers = new FramingHost(element).ParentHost?.GetAllLayers();
+            }
+            catch { }
+            foreach (string key in dict.GetLayerFramesInfo().FramedLayers)
+            {
+                if (!dict.TryGetValue(key, out string xml))
+                {
+                    continue;
+                }
+                TotalFrame frame = ReadFrame(xml);
+                if (frame == null)
+                {
+                    continue;
+                }
+                if (layers != null && int.TryParse(key.Substring(key.LastIndexOf(':') + 1), out int layerIndex))
+                {
+                    CompoundStructureLayerInfo layer = layers.FirstOrDefault(x => x.LayerIndex == layerIndex);
+                    if (layer != null)
+                    {
+                        frame.LayerInfo = new HostObjectLayerForConfig(element.Document, layer);
+                    }
+                }
+                result.Add(frame);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Takes the host's data into the frame: its UniqueId and kind, and the frame directions
+        /// (the given ones, or the host's when none are given).
+        /// </summary>
+        public static void RefreshInfo(TotalFrame frame, FramingHost frameHost, FrameVectors frameVectors)
+        {
+            if (frame == null || frameHost == null)
+            {
+                return;
+            }
+            if (frame.CommonWallFrameInfo == null)
+            {
+                frame.CommonWallFrameInfo = new CommonFrameInfo();
+            }
+            CommonFrameInfo info = frame.CommonWallFrameInfo;
+            info.WallUID = frameHost.UniqueId;
+            if (frameHost.ParentHost is Wall)
+            {
+                info.FrameHostType = FrameHostType.WallFrame;
+            }
+            else if (frameHost.ParentHost is Floor)
+            {
+                info.FrameHostType = FrameHostType.FloorFrame;
+            }
+            else if (frameHost.ParentHost is RoofBase)
+            {
+                info.FrameHostType = FrameHostType.RoofFrame;
+            }
+            info.FrameV = frameVectors ?? frameHost.Fv;
+            info.StartToEndDirection = info.FrameV?.LeftToRight == null ? null : new MideLia.Revit.Extentions.Serialization.XYZ(info.FrameV.LeftToRight);
+        }
+
+        private static IDictionary<string, string> GetFrameData(Element element)
+        {
+            if (element == null)
+            {
+                return null;
+            }
+            Schema schema = WallFrameDataPerisistance.GetOrCreateSchema();
+            Entity entity = element.GetEntity(schema);
+            return entity.IsValid() ? entity.Get<IDictionary<string, string>>(schema.GetField(WallFrameDataPerisistance.FieldName)) : null;
+        }
+
+        private static TotalFrame ReadFrame(string xml)
+        {
+            return string.IsNullOrEmpty(xml) ? null : Serializer.DeserializeXml(xml, typeof(TotalFrame), true) as TotalFrame;
         }
 
         /// <summary>

@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
+
+namespace MideLia.Geometry
+{
+    /// <summary>
+    /// Small measures of frame member lines: their length, slope and direction, which end is
+    /// nearer a point, and where member ends lie against a plane.
+    /// </summary>
+    public static class FrameGeometryUtils
+    {
+        private const double Tolerance = 1e-9;
+
+        /// <summary>The length of the curve.</summary>
+        public static double GetLength(this Curve curve)
+        {
+            return curve.Length;
+        }
+
+        /// <summary>
+        /// The curve running the way of the direction: reversed when it runs against it, else
+        /// itself.
+        /// </summary>
+        public static Curve MakeCurveGoDirection(this Curve curve, XYZ direction)
+        {
+            XYZ along = curve.GetEndPoint(1) - curve.GetEndPoint(0);
+            return along.DotProduct(direction) < 0 ? curve.CreateReversed() : curve;
+        }
+
+        /// <summary>
+        /// The angle of the curve's chord with the ground (the XY plane): 0 when level, π/2 when
+        /// upright.
+        /// </summary>
+        public static double SlopeAngle(this Curve curve)
+        {
+            XYZ along = curve.GetEndPoint(1) - curve.GetEndPoint(0);
+            double length = along.GetLength();
+            if (length < Tolerance)
+            {
+                return 0;
+            }
+            return Math.Asin(Math.Min(1.0, Math.Abs(along.Z) / length));
+        }
+
+        /// <summary>0 when the point is nearer the line's start, 1 when nearer its end.</summary>
+        public static int GetCurveEndIndexCloserToPoint(this Line line, XYZ point)
+        {
+            return line.GetEndPoint(0).DistanceTo(point) <= line.GetEndPoint(1).DistanceTo(point) ? 0 : 1;
+        }
+
+        /// <summary>
+        /// The direction across the line in the plane with the given normal, turned to point up
+        /// (its Z not negative; for a level plane, its Y); null when the line runs along the
+        /// normal.
+        /// </summary>
+        public static XYZ GetPerpendicularVectorToCurveUp(this Line line, XYZ planeNormal)
+        {
+            XYZ across = planeNormal.CrossProduct(line.Direction);
+            if (across.GetLength() < Tolerance)
+            {
+                return null;
+            }
+            across = across.Normalize();
+            bool down = Math.Abs(across.Z) > Tolerance ? across.Z < 0 : across.Y < 0;
+            return down ? across.Negate() : across;
+        }
+
+        /// <summary>
+        /// The member end nearest the plane (by distance to it) among the beams' location curve
+        /// ends, with the beam it belongs to; null (and no beam) when no beam has a curve.
+        /// </summary>
+        public static XYZ GetEndPointClosestToPlane(this Plane plane, List<FamilyInstance> beams, out FamilyInstance closestBeam)
+        {
+            closestBeam = null;
+            XYZ closest = null;
+            double best = double.MaxValue;
+            foreach (FamilyInstance beam in beams)
+            {
+                Curve curve = beam?.GetLocationCurveCurve();
+                if (curve == null)
+                {
+                    continue;
+                }
+                for (int i = 0; i < 2; i++)
+                {
+                    XYZ end = curve.GetEndPoint(i);
+                    double distance = Math.Abs((end - plane.Origin).DotProduct(plane.Normal));
+                    if (distance < best)
+                    {
+                        best = distance;
+                        closest = end;
+                        closestBeam = beam;
+                    }
+                }
+            }
+            return closest;
+        }
+
+        /// <summary>True when the point lies on the plane within the tolerance.</summary>
+        public static bool IsOnPlane(this Plane plane, XYZ point, double tolerance)
+        {
+            return Math.Abs((point - plane.Origin).DotProduct(plane.Normal.Normalize())) <= tolerance;
+        }
+
+        /// <summary>True for a zero-length vector.</summary>
+        public static bool IsZero(this XYZ vector)
+        {
+            return vector.IsZeroLength();
+        }
+
+        /// <summary>True for an angle of +90 or -90 degrees (in radians, within 1e-6).</summary>
+        public static bool Is90OrMinus90Angle(this double angle)
+        {
+            return Math.Abs(Math.Abs(angle) - Math.PI / 2) < 1e-6;
+        }
+    }
+}
