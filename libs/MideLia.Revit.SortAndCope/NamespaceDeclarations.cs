@@ -9,14 +9,6 @@ namespace MideLia.Revit.SortAndCope.Classes.FramingWallExtentions
 {
 }
 
-namespace MideLia.Revit.SortAndCope.Core
-{
-}
-
-namespace MideLia.Revit.SortAndCope.ExternalCommands
-{
-}
-
 namespace MideLia.Revit.SortAndCope.Wall
 {
 }

@@ -28,6 +28,25 @@ namespace MideLia.CompoundStructureExtensions.Utilities
         }
 
         /// <summary>
+        /// A core layer of the host: with preferStructural, the core's structure layer when it has
+        /// one; otherwise (or when it has none) the core layer nearest the exterior, or nearest the
+        /// interior when asked. Null when the host has no core.
+        /// </summary>
+        public static CompoundStructureLayerInfo GetCoreLayer(this HostObject host, bool preferStructural, bool fromInterior = false)
+        {
+            var core = GetAllLayers(host).FindAll(x => x.IsCore);
+            if (core.Count == 0)
+                return null;
+            if (preferStructural)
+            {
+                var structural = core.Find(x => x.Layer?.Function == MaterialFunctionAssignment.Structure);
+                if (structural != null)
+                    return structural;
+            }
+            return fromInterior ? core[core.Count - 1] : core[0];
+        }
+
+        /// <summary>
         /// The wall's location curve moved to the middle of its core; distanceFromReferenceLine
         /// tells how far the core's middle lies from the location curve towards the exterior
         /// (negative towards the interior). Null for hosts that are not walls or have no structure.
