@@ -105,6 +105,75 @@ namespace MideLia.ElementUtils
             return SetValue(element?.get_Parameter(parameter), value);
         }
 
+        /// <summary>The element's type (family symbol, wall type, ...), or null.</summary>
+        public static Element GetElementType(this Element element)
+        {
+            ElementId typeId = element?.GetTypeId();
+            return typeId == null || typeId == ElementId.InvalidElementId ? null : element.Document.GetElement(typeId);
+        }
+
+        /// <summary>
+        /// "Family : Type" of the element (only the type's name when asked); the element's own
+        /// name when it has no type.
+        /// </summary>
+        public static string GetFamilyAndTypeName(this Element element, bool typeNameOnly)
+        {
+            Element type = element.GetElementType();
+            if (type == null)
+                return element.Name;
+            string family = (type as FamilySymbol)?.FamilyName ?? (type as ElementType)?.FamilyName;
+            return typeNameOnly || string.IsNullOrEmpty(family) ? type.Name : family + " : " + type.Name;
+        }
+
+        /// <summary>The names of the element's instance parameters in the group.</summary>
+        public static List<string> GetParameterNamesInGroup(this Element element, BuiltInParameterGroup group)
+        {
+            return GetParameterNamesAndValuesInGroup(element, group).Select(x => x.Name).ToList();
+        }
+
+        /// <summary>
+        /// Sets the parameter only when its value differs from the one it holds (so unchanged
+        /// values are not written again); true when the parameter holds the value afterwards.
+        /// </summary>
+        public static bool SetCachedParameterValue(this Element element, string name, object value)
+        {
+            Parameter parameter = element?.LookupParameter(name);
+            if (parameter == null)
+                return false;
+            object current = parameter.GetParameterValue();
+            if (current != null && value != null && Equals(current, ConvertLike(current, value)))
+                return true;
+            return SetValue(parameter, value);
+        }
+
+        /// <summary>Switches the member's start extension (EXTEND_START parameter) on or off.</summary>
+        public static bool SetStartExtended(this Element element, bool extended)
+        {
+            return element.SetParameterValue("EXTEND_START", extended);
+        }
+
+        /// <summary>Switches the member's end extension (EXTEND_END parameter) on or off.</summary>
+        public static bool SetEndExtended(this Element element, bool extended)
+        {
+            return element.SetParameterValue("EXTEND_END", extended);
+        }
+
+        private static object ConvertLike(object current, object value)
+        {
+            try
+            {
+                if (value is bool b && current is int)
+                    return b ? 1 : 0;
+                if (value is Enum && current is int)
+                    return Convert.ToInt32(value);
+                return Convert.ChangeType(value, current.GetType(), System.Globalization.CultureInfo.InvariantCulture);
+            }
+            catch
+            {
+                return value;
+            }
+        }
+
         /// <summary>
         /// The names and values of the element's parameters in the group (instance parameters,
         /// then the type's), ordered by name.

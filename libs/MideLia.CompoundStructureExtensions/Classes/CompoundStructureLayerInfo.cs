@@ -52,6 +52,14 @@ namespace MideLia.CompoundStructureExtensions.Classes
         /// </summary>
         public Curve CenterCurve { get; }
 
+        /// <summary>
+        /// True for a layer with no thickness (a membrane), which no frame can be made in.
+        /// </summary>
+        public bool IsVirtualLayer()
+        {
+            return Layer == null || Layer.Width <= 1e-9;
+        }
+
         private Curve CalculateCenterCurve()
         {
             var wall = Host as Wall;

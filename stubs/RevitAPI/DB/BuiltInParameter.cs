@@ -27,5 +27,6 @@ namespace Autodesk.Revit.DB
         END_EXTENSION = -1013428,
         Z_JUSTIFICATION = -1013429,
         STRUCTURAL_BEND_DIR_ANGLE = -1013430,
+        DPART_LAYER_INDEX = -1152395,
     }
 }

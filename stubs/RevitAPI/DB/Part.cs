@@ -26,6 +26,9 @@ namespace Autodesk.Revit.DB
                 MaterialId = layers[layerIndex].MaterialId;
             }
             Name = "Part";
+            // The layer the part was made from, counted from 1 at the exterior face as the host shows it.
+            AddParameter(BuiltInParameter.DPART_LAYER_INDEX, "Layer Index", ParameterType.Integer, layerIndex + 1,
+                BuiltInParameterGroup.PG_CONSTRUCTION, true);
         }
 
         /// <summary>The wall or floor the part comes from.</summary>
