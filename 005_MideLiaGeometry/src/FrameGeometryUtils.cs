@@ -18,6 +18,18 @@ namespace MideLia.Geometry
             return curve.Length;
         }
 
+        /// <summary>The element's location line (null when it is not placed by a line).</summary>
+        public static Line GetLocationCurveLine(this Element element)
+        {
+            return element.GetLocationCurveCurve() as Line;
+        }
+
+        /// <summary>The start point of the element's location curve (null when it has none).</summary>
+        public static XYZ GetLocationCurvesStartPoint(this Element element)
+        {
+            return element.GetLocationCurveCurve()?.GetEndPoint(0);
+        }
+
         /// <summary>
         /// The curve running the way of the direction: reversed when it runs against it, else
         /// itself.

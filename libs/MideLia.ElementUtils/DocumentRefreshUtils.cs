@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
 
 namespace MideLia.ElementUtils
 {
@@ -14,6 +15,17 @@ namespace MideLia.ElementUtils
             if (doc == null || doc.IsReadOnly || !doc.IsModifiable)
                 return;
             doc.Regenerate();
+        }
+
+        /// <summary>
+        /// Regenerates the document (see RegenerateDocument) and redraws the active view.
+        /// </summary>
+        public static void RegenerateWithRefreshActiveView(this UIDocument uiDoc)
+        {
+            if (uiDoc == null)
+                return;
+            uiDoc.Document.RegenerateDocument();
+            uiDoc.RefreshActiveView();
         }
     }
 }

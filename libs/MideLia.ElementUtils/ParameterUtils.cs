@@ -105,6 +105,12 @@ namespace MideLia.ElementUtils
             return SetValue(element?.get_Parameter(parameter), value);
         }
 
+        /// <summary>The element's Mark (empty when not set).</summary>
+        public static string GetMark(this Element element)
+        {
+            return element?.get_Parameter(BuiltInParameter.ALL_MODEL_MARK)?.AsString() ?? string.Empty;
+        }
+
         /// <summary>The element's type (family symbol, wall type, ...), or null.</summary>
         public static Element GetElementType(this Element element)
         {

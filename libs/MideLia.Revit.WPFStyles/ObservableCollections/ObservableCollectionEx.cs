@@ -16,6 +16,11 @@ namespace MideLia.Revit.WPFStyles.ObservableCollections
         {
         }
 
+        /// <summary>
+        /// Whether the editor showing the collection shows the symbolic preview of its items.
+        /// </summary>
+        public bool IsSymbolicPreviewVisible { get; set; } = true;
+
         public ObservableCollectionEx(IEnumerable<T> items)
         {
             if (items != null)

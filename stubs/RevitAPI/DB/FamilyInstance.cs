@@ -51,6 +51,12 @@ namespace Autodesk.Revit.DB
 
         public StructuralInstanceUsage StructuralUsage { get; set; }
 
+        /// <summary>
+        /// The extension of a framing member's ends (beams and braces); null for other instances.
+        /// </summary>
+        public IExtension ExtensionUtility =>
+            StructuralType == StructuralType.Beam || StructuralType == StructuralType.Brace ? new FramingEndExtension(this) : null;
+
         public StructuralMaterialType StructuralMaterialType => Symbol?.Family.StructuralMaterialType ?? StructuralMaterialType.Undefined;
 
         public ElementId StructuralMaterialId { get; set; } = ElementId.InvalidElementId;

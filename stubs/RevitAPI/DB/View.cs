@@ -17,6 +17,9 @@ namespace Autodesk.Revit.DB
 
         public ViewType ViewType { get; }
 
+        /// <summary>The assembly the view was made for; invalid for views of the model.</summary>
+        public ElementId AssociatedAssemblyInstanceId { get; internal set; } = ElementId.InvalidElementId;
+
         public int Scale { get; set; } = 100;
 
         public XYZ Origin { get; internal set; } = XYZ.Zero;

@@ -390,6 +390,27 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
             info.StartToEndDirection = info.FrameV?.LeftToRight == null ? null : new MideLia.Revit.Extentions.Serialization.XYZ(info.FrameV.LeftToRight);
         }
 
+        /// <summary>
+        /// The frame holding the member: among the frames stored on the framed element its link
+        /// data names, the one with the member (found by its segment, else among all its members).
+        /// Null when the member has no link data or no frame holds it.
+        /// </summary>
+        public static TotalFrame GetFrameFromStud(this FamilyInstance stud)
+        {
+            if (stud == null || !StudInfo.HasStudInfo(stud))
+            {
+                return null;
+            }
+            FramingHost frameHost = StudInfo.GetStudInfoFromElement(stud)?.GetFrameHost(stud.Document);
+            if (frameHost == null)
+            {
+                return null;
+            }
+            List<TotalFrame> frames = frameHost.GetTotalFramesFromElement();
+            return frames.FirstOrDefault(x => x.FindAnySegmentByBeamUid(stud.UniqueId, out StudType _) != null)
+                   ?? frames.FirstOrDefault(x => x.GetAllFrameBeams(stud.Document, true).Any(b => b.Id == stud.Id));
+        }
+
         private static IDictionary<string, string> GetFrameData(Element element)
         {
             if (element == null)
