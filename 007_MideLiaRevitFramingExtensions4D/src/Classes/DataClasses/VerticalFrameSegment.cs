@@ -500,7 +500,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses {
         /// </summary>
         public VerticalFrameSegmentGroup() { }
 
-        public VerticalFrameSegmentGroup(FrameSide side, int number) {
+        public VerticalFrameSegmentGroup(FrameSide side, int number = 0) {
 
             _side = side;
             _number = number;

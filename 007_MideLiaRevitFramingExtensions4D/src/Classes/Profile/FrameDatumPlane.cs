@@ -215,6 +215,23 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Profile
             return origin + direction * t;
         }
 
+        /// <summary>
+        /// The line moved orthogonally onto the plane.
+        /// </summary>
+        public Line LineProjectationOnPlane(Line line)
+        {
+            return PushCurveOnPlane(line) as Line;
+        }
+
+        /// <summary>
+        /// The point where the curve crosses the plane (taken as unbound when asked); null when it
+        /// does not.
+        /// </summary>
+        public XYZ CurvePlaneIntersection(Curve curve, bool asUnbound)
+        {
+            return MideLia.Geometry.IntersectionUtils.CurvePlaneIntersection(curve, FramePlane, asUnbound);
+        }
+
         private XYZ PushPointAlongZ(XYZ point)
         {
             double t = (FramePlane.Origin - point).DotProduct(Normal) / Normal.Z;
