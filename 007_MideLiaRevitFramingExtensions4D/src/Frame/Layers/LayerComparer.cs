@@ -1,6 +1,7 @@
 using System;
 using Autodesk.Revit.DB;
 using MideLia.CompoundStructureExtensions.Classes;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 
 namespace MideLia.Revit.FramingExtensions4D.Frame.Layers
 {
@@ -25,6 +26,14 @@ namespace MideLia.Revit.FramingExtensions4D.Frame.Layers
             return first.Layer.Function == second.Layer.Function
                    && first.Layer.MaterialId == second.Layer.MaterialId
                    && Math.Abs(first.Layer.Width - second.Layer.Width) <= WidthTolerance;
+        }
+
+        /// <summary>
+        /// A frame's layer against a layer of a host: the frame's main layer compared as above.
+        /// </summary>
+        public static bool IsEqual(Document doc, HostObjectLayerForConfig frameLayer, CompoundStructureLayerInfo layer)
+        {
+            return IsEqual(doc, frameLayer?.MainLayer, layer);
         }
 
         /// <summary>
