@@ -79,13 +79,13 @@ namespace MideLia.Geometry
         }
 
         /// <summary>
-        /// The member end nearest the plane (by distance to it) among the beams' location curve
-        /// ends, with the beam it belongs to; null (and no beam) when no beam has a curve.
+        /// Which end (0 start, 1 end) of the beams' location curves lies nearest the plane (by
+        /// distance to it), with the beam it belongs to; -1 (and no beam) when no beam has a curve.
         /// </summary>
-        public static XYZ GetEndPointClosestToPlane(this Plane plane, List<FamilyInstance> beams, out FamilyInstance closestBeam)
+        public static int GetEndPointClosestToPlane(this Plane plane, List<FamilyInstance> beams, out FamilyInstance closestBeam)
         {
             closestBeam = null;
-            XYZ closest = null;
+            int closest = -1;
             double best = double.MaxValue;
             foreach (FamilyInstance beam in beams)
             {
@@ -96,12 +96,11 @@ namespace MideLia.Geometry
                 }
                 for (int i = 0; i < 2; i++)
                 {
-                    XYZ end = curve.GetEndPoint(i);
-                    double distance = Math.Abs((end - plane.Origin).DotProduct(plane.Normal));
+                    double distance = Math.Abs((curve.GetEndPoint(i) - plane.Origin).DotProduct(plane.Normal));
                     if (distance < best)
                     {
                         best = distance;
-                        closest = end;
+                        closest = i;
                         closestBeam = beam;
                     }
                 }

@@ -65,6 +65,12 @@ namespace MideLia.Geometry.DataClasses
             return result;
         }
 
+        /// <summary>True when the outline is made of three curves, as a triangular opening's is.</summary>
+        public bool IsTriangle()
+        {
+            return AllCurves.Count == 3;
+        }
+
         /// <summary>Moves every curve (also the uncut ones) by the transform.</summary>
         public void ApplyTransform(Transform transform)
         {

@@ -54,7 +54,7 @@ namespace MideLia.Revit.WPFStyles.ObservableCollections
         /// <summary>
         /// The caption of an enum member in the user's language.
         /// </summary>
-        protected string GetMultilanguageString(object enumValue)
+        public static string GetMultilanguageString(object enumValue)
         {
             if (enumValue == null)
             {

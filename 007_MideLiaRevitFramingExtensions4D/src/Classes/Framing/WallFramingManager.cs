@@ -30,6 +30,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Ve
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Vertical.AdditionalStud.Service;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using Config = MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Details;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.FrameEndsNumberingLayerType;

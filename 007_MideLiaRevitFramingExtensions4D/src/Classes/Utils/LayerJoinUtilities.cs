@@ -22,9 +22,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         public static bool IsTJoinAllowedWithoutSplits(
             Config.ConfigurationType ct)
         {
-            // Only wood stud and wood log configurations let a T-join pass without splitting
+            // Only wood and wood log configurations let a T-join pass without splitting
             // layers.
-            return (ct == Config.ConfigurationType.WoodStud
+            return (ct == Config.ConfigurationType.Wood
                 || ct == Config.ConfigurationType.WoodLog);
         }
 

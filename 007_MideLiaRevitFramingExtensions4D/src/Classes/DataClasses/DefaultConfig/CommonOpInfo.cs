@@ -254,8 +254,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
                         type, num, (StructuralMaterialType)openingInfo.MaterialClassHeader, out var ruleParameterExtended, _typesFilter);
                     TopBottomTrimmerType = ruleParameterExtended;
                     var fSymbol= FillTypeDimensions(type, typeOpeningRule);
-                    var widthUnitType = GetBParameterUnitType(fSymbol);
-                    var depthUnitType = GetHParameterUnitType(fSymbol);
+                    var widthUnitType = fSymbol.GetBParameterUnitType();
+                    var depthUnitType = fSymbol.GetHParameterUnitType();
                     TopBottomTrimmerTypeWidth = AddBeamWidthRule(type, $"ruleWidth{num}", Localization.GetString("ruleWidth"), widthUnitType);
                     TopBottomTrimmerTypeDepth = AddBeamDepthRule(type, $"ruleDepth{num}", Localization.GetString("ruleDepth"), depthUnitType);
                     TopBottomTrimmerTypeDepthByCore = AddDepthByCoreRule(type, curentNum);

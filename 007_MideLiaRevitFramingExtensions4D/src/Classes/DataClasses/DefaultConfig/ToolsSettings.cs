@@ -96,5 +96,15 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
                     return 0;
             }
         }
+
+        /// <summary>
+        /// Keeps these options as the user's last edited tool options, in ToolsSettings.xml of the
+        /// tools folder.
+        /// </summary>
+        public void Persist()
+        {
+            MideLia.Utilities.AppDomainUtils.ApplicationData.SerializeXmlWithPath(this,
+                MideLia.Utilities.AppDomainUtils.ApplicationData.GetFileNameInToolsFolder("ToolsSettings.xml", false));
+        }
     }
 }

@@ -1,3 +1,4 @@
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Openings;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,4 @@
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Openings;
 using Autodesk.Revit.DB;
 using MideLia.GeometryAnalyzer.ValueObjects;
 using System.Windows;

@@ -253,9 +253,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices
         /// </summary>
         private double GetSlopevalueFromJoiningElement(LineBeamAndSegmentUID joinsToHor, bool bottomRotateBySlope, bool topRotateBySlope, double frameHostSlope, double defaultSlopeValue)
         {
-            // Common studs follow the bottom rotation setting, and top studs follow the top
+            // Bottom plates (BottomStud) follow the bottom rotation setting, and top studs follow the top
             // rotation setting.
-            if (joinsToHor.TypeOfStud == StudType.CommonStud)
+            if (joinsToHor.TypeOfStud == StudType.BottomStud)
             {
                 if (bottomRotateBySlope == false)
                 {

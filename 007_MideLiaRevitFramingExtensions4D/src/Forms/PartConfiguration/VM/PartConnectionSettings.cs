@@ -3,11 +3,11 @@ using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.View;
 namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
 {
     /// <summary>
-    /// How the sheets of one layer end at a wall join: Offset is the distance the layer's edge is
-    /// moved from the join line (positive extends the layer past it, negative keeps it back).
+    /// How the sheets of one layer end at a wall join: PartExtension is the distance the layer's
+    /// edge is moved from the join line (positive extends the layer past it, negative keeps it back).
     /// </summary>
     public class PartConnectionSettings : UiGroupCaption
     {
-        public double Offset { get; set; }
+        public double PartExtension { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes;
 using MideLia.ElementExtentions.Json;
 using MideLia.ElementUtils.ReflectionUtils;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.LayeredConfigs;
@@ -313,8 +314,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Va
                         var logItemCount = logItem.Count;
                         // Only TypeInfo and TypeInfo2 are checked for a user fix; TypeInfo3 is not
                         // considered here.
-                        logItem.RemoveAll(x => x.TypeInfo != null && x.TypeInfo.FixedByUserSelection != null);
-                        logItem.RemoveAll(x => x.TypeInfo2 != null && x.TypeInfo2.FixedByUserSelection != null);
+                        logItem.RemoveAll(x => (x.TypeInfo as SerializedType)?.FixedByUserSelection != null);
+                        logItem.RemoveAll(x => (x.TypeInfo2 as SerializedType)?.FixedByUserSelection != null);
                         var itemCount = logItem.Count;
                         if (itemCount == 0)
                         {

@@ -30,7 +30,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlat
         public static HorizontalVerticalPlateLimits Create(TotalFrame frame, StudType studType)
         {
             HorizontalVerticalPlateLimits hvPlateLimits = new HorizontalVerticalPlateLimits(frame);
-            if (studType == StudType.Bottom)
+            if (studType == StudType.BottomStud)
             {
                 hvPlateLimits.AllowOnlyOnSloped = frame.CommonWallFrameInfo.ToolsSettings.BottomPlateAllowOnlyOnSloped;
                 hvPlateLimits.AllowOnlyOnHorizontal = frame.CommonWallFrameInfo.ToolsSettings.BottomPlateAllowOnlyOnHorizontal;

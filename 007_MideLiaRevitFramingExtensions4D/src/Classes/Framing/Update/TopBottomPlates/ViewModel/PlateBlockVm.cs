@@ -81,7 +81,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlat
             // inverts it again when saving, so the two must stay paired.
             RuleParameters = new ObservableCollectionEx<RuleParameterExtended>
             {
-                RuleParameterExtended.CreateBooleanParameter("DoNotRotateBySlope", Ac.Mui.Localization.GetString("globalCaptionRotateBySlope"), !_plateSettings.Settings.DoNotRotateBySlope, !_studType.IsTopCoverOrBottomPad() && GLOBAL_STATE.FRAME_HOST_TYPE != CompoundStructure.CompoundStructureFrameWorkType.Base),
+                RuleParameterExtended.CreateBooleanParameter("DoNotRotateBySlope", Ac.Mui.Localization.GetString("globalCaptionRotateBySlope"), !_plateSettings.Settings.DoNotRotateBySlope, !_studType.IsTopCoverOrBottomPad() && GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.FloorFrame),
                 CreateCutTypeRule(),
                 RuleParameterExtended.CreateIntParameter("CountOfUncutPlatesThroughOpening", Ac.Mui.Localization.GetString("globalCaptionCountOfUncutPlatesThroughOpeningRule"), _plateSettings.Settings.CountOfUncutPlatesThroughOpening, _studType.IsBottomPlateOrBottomPad(), null)
             };

@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Header;
 using MideLia.Revit.FramingExtensions4D.Classes.Mark;
