@@ -1,0 +1,65 @@
+using System.Linq;
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.UI;
+using MideLia.CompoundStructureExtensions.Classes;
+using MideLia.CompoundStructureExtensions.Utilities;
+using MideLia.Revit.FramingExtensions4D.Classes.Actions;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update;
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
+{
+    /// <summary>
+    /// Job 1: frames the core layer of the picked hosts. A host framed before is updated,
+    /// reframed or skipped as FrameActionUtils decides (asking the user); after framing, the
+    /// sheathing parts are split where the settings ask for it.
+    /// </summary>
+    [Transaction(TransactionMode.Manual)]
+    public class FrameCommand : FramingCommandBase
+    {
+        protected override string Caption => "Frame";
+
+        protected override Result Run(UIDocument uiDoc, ref string message)
+        {
+            var frameActionForAll = FrameAction.PromtToSelectAction;
+            foreach (FramingHost frameHost in PickFrameHosts(uiDoc, "Select the walls to frame"))
+            {
+                CompoundStructureLayerInfo layer = frameHost.ParentHost.GetCoreLayer(true);
+                if (layer == null)
+                {
+                    continue;
+                }
+                FrameAction action = FrameActionUtils.PreProccessFrameHost(frameHost, layer, out WallAndFrames layerFrames, ref frameActionForAll);
+                TotalFrame framed = layerFrames?.Frames.FirstOrDefault();
+                switch (action)
+                {
+                    case FrameAction.Skip:
+                    case FrameAction.SkipAll:
+                        continue;
+                    case FrameAction.Update:
+                        if (FramingUpdater.GetUpdaterForFrame(frameHost, framed).UpdateFrame(framed))
+                        {
+                            return Result.Cancelled;
+                        }
+                        continue;
+                    case FrameAction.DeleteAndReframe:
+                        new FrameDeleter(frameHost.Document).Delete(framed);
+                        framed.DeleteFrameFrom(frameHost);
+                        break;
+                    case FrameAction.ClearAndReFrame:
+                        TotalFrameUtils.DeleteEntity(frameHost);
+                        break;
+                }
+                var manager = new WallFramingManager(frameHost, layer);
+                if (manager.FrameWall())
+                {
+                    return Result.Cancelled;
+                }
+                WallFramingManager.SplitPartsAndCutIfNeeded(frameHost, manager.Frame);
+            }
+            return Result.Succeeded;
+        }
+    }
+}

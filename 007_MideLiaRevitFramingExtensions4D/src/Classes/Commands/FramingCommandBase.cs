@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Autodesk.Revit.UI.Selection;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using MideLia.Revit.Extentions.InsertElements;
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
+{
+    /// <summary>
+    /// What the framing commands share: the document the framing classes read through
+    /// GLOBAL_SETTINGS.DocumentStatic, and the command's transaction in GlobalTransaction (the
+    /// framing commits it on the way and starts it again). A job that succeeds is committed, any
+    /// other result is rolled back.
+    /// </summary>
+    [Transaction(TransactionMode.Manual)]
+    public abstract class FramingCommandBase : IExternalCommand
+    {
+        protected abstract string Caption { get; }
+
+        protected abstract Result Run(UIDocument uiDoc, ref string message);
+
+        public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+        {
+            UIDocument uiDoc = commandData.Application.ActiveUIDocument;
+            GLOBAL_SETTINGS.DocumentStatic = uiDoc.Document;
+            using (var transaction = new Transaction(uiDoc.Document, Caption))
+            {
+                GlobalTransaction.Transaction = transaction;
+                transaction.Start();
+                Result result;
+                try
+                {
+                    result = Run(uiDoc, ref message);
+                }
+                catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+                {
+                    result = Result.Cancelled;
+                }
+                finally
+                {
+                    GlobalTransaction.Transaction = null;
+                }
+                if (result == Result.Succeeded)
+                {
+                    transaction.Commit();
+                }
+                else
+                {
+                    transaction.RollBack();
+                }
+                return result;
+            }
+        }
+
+        /// <summary>
+        /// The walls, floors and roofs the user picks, as framing hosts; elements that are not
+        /// host objects are passed over.
+        /// </summary>
+        protected static List<FramingHost> PickFrameHosts(UIDocument uiDoc, string prompt)
+        {
+            return uiDoc.Selection.PickObjects(ObjectType.Element, prompt)
+                .Select(reference => uiDoc.Document.GetElement(reference))
+                .OfType<HostObject>()
+                .Select(host => new FramingHost(host))
+                .ToList();
+        }
+    }
+}
