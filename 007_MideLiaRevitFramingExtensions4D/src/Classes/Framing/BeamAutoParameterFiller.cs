@@ -90,7 +90,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing
             }
         }
 
-        public static string GetBeamUsage(Element beam)
+        public static string GetBeamUsage(this Element beam)
         {
             var result = ParameterUtils.GetParameterValueInstaceOrTypeAsStringNotNullable(beam, "Usage");
 

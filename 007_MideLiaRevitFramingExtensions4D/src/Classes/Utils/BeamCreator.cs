@@ -133,7 +133,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
             return beam != null && Is180OrMinus180(beam.GetParameterValueAsDoubleNotNullable(CROSS_SECTION_ROTATION));
         }
 
-        public static void SetIsRotated180(this FamilyInstance beam, bool isRotated)
+        public static void SetIsRotated180(this Element beam, bool isRotated)
         {
             FramingParameterUtils.SetParameterValue(beam, IS_ROTATED_180, isRotated);
         }
@@ -270,7 +270,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// <summary>
         /// Lengthening of the member past its start and end (to reach into the members it meets).
         /// </summary>
-        public static void SetLengthenParameters(this FamilyInstance beam, double lengthenStart, double lengthenEnd)
+        public static void SetLengthenParameters(this Element beam, double lengthenStart, double lengthenEnd)
         {
             FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.BEAM_LENGTHEN_START, lengthenStart);
             FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.BEAM_LENGTHEN_END, lengthenEnd);
@@ -286,60 +286,71 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
             FramingParameterUtils.SetParameterValue(beam, END_FLANGE, flange);
         }
 
-        public static void SetTopFlange(this FamilyInstance beam, double flange)
+        public static void SetTopFlange(this Element beam, double flange)
         {
             FramingParameterUtils.SetParameterValue(beam, TOP_FLANGE, flange);
         }
 
-        public static void SetBottomFlange(this FamilyInstance beam, double flange)
+        public static void SetBottomFlange(this Element beam, double flange)
         {
             FramingParameterUtils.SetParameterValue(beam, BOTTOM_FLANGE, flange);
         }
 
-        public static void SetStartTF(this FamilyInstance beam, double value)
+        /// <summary>
+        /// The end data of a member that stops at another member (a trimmer at the sill or header
+        /// beam it meets) is taken over from that member: its TF, offset, cut offset and extension.
+        /// A member (or family) without the parameter throws, so the caller goes on with the next.
+        /// </summary>
+        public static void SetStartTF(Element beam, Element source)
         {
-            SetRequired(beam, START_TF, value);
+            CopyRequired(beam, source, START_TF);
         }
 
-        public static void SetEndTF(this FamilyInstance beam, double value)
+        public static void SetEndTF(Element beam, Element source)
         {
-            SetRequired(beam, END_TF, value);
+            CopyRequired(beam, source, END_TF);
         }
 
-        public static void SetStartOffset(this FamilyInstance beam, double value)
+        public static void SetStartOffset(this Element beam, double value)
         {
             SetRequired(beam, START_OFFSET, value);
         }
 
-        public static void SetEndOffset(this FamilyInstance beam, double value)
+        public static void SetStartOffset(Element beam, Element source)
         {
-            SetRequired(beam, END_OFFSET, value);
+            CopyRequired(beam, source, START_OFFSET);
         }
 
-        public static void SetStartCutOffset(this FamilyInstance beam, double value)
+        public static void SetEndOffset(Element beam, Element source)
         {
-            SetRequired(beam, START_CUT_OFFSET, value);
+            CopyRequired(beam, source, END_OFFSET);
         }
 
-        public static void SetEndCutOffset(this FamilyInstance beam, double value)
+        public static void SetStartCutOffset(Element beam, Element source)
         {
-            SetRequired(beam, END_CUT_OFFSET, value);
+            CopyRequired(beam, source, START_CUT_OFFSET);
+        }
+
+        public static void SetEndCutOffset(Element beam, Element source)
+        {
+            CopyRequired(beam, source, END_CUT_OFFSET);
         }
 
         /// <summary>
-        /// The host's start extension of the member (the length added past its start point).
+        /// The host's start extension of the member (the length added past its start point), as
+        /// the source member has it.
         /// </summary>
-        public static void SetStartExtension(FamilyInstance beam, double value)
+        public static void SetStartExtension(Element beam, Element source)
         {
-            if (!beam.SetParameterValue(BuiltInParameter.START_EXTENSION, value))
+            if (!beam.SetParameterValue(BuiltInParameter.START_EXTENSION, GetRequired(source, source?.get_Parameter(BuiltInParameter.START_EXTENSION), "start extension")))
             {
                 throw new InvalidOperationException("The member has no start extension.");
             }
         }
 
-        public static void SetEndExtension(FamilyInstance beam, double value)
+        public static void SetEndExtension(Element beam, Element source)
         {
-            if (!beam.SetParameterValue(BuiltInParameter.END_EXTENSION, value))
+            if (!beam.SetParameterValue(BuiltInParameter.END_EXTENSION, GetRequired(source, source?.get_Parameter(BuiltInParameter.END_EXTENSION), "end extension")))
             {
                 throw new InvalidOperationException("The member has no end extension.");
             }
@@ -349,12 +360,26 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// Writes a parameter the callers try in turn: a family without it throws, so the caller
         /// can go on with the next form.
         /// </summary>
-        private static void SetRequired(FamilyInstance beam, string name, double value)
+        private static void SetRequired(Element beam, string name, double value)
         {
             if (!FramingParameterUtils.SetParameterValue(beam, name, value))
             {
                 throw new InvalidOperationException("The member has no parameter " + name + ".");
             }
+        }
+
+        private static void CopyRequired(Element beam, Element source, string name)
+        {
+            SetRequired(beam, name, GetRequired(source, source?.LookupParameter(name), name));
+        }
+
+        private static double GetRequired(Element source, Parameter parameter, string name)
+        {
+            if (parameter == null || !parameter.HasValue || parameter.StorageType != StorageType.Double)
+            {
+                throw new InvalidOperationException("The member " + source?.Id + " has no " + name + ".");
+            }
+            return parameter.AsDouble();
         }
 
         public static void SetStartRimSlope(this FamilyInstance beam, double angle)
@@ -371,12 +396,12 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
 
         #region slopes
 
-        public static void SetTopSlope(this FamilyInstance beam, double angle)
+        public static void SetTopSlope(this Element beam, double angle)
         {
             FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.SLOPE_END, angle);
         }
 
-        public static void SetBottomSlope(this FamilyInstance beam, double angle)
+        public static void SetBottomSlope(this Element beam, double angle)
         {
             FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.SLOPE_START, angle);
         }
@@ -385,13 +410,13 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// The member's top (end) cut: square to the element on top, or, with none, square
         /// (when asked); negated or measured on the Z plane when asked.
         /// </summary>
-        public static void SetTopSlope(this FamilyInstance beam, Element elementOnTop, FrameVectorBase fv, bool squareIfNone,
+        public static void SetTopSlope(this Element beam, Element elementOnTop, FrameVectorBase fv, bool squareIfNone,
             bool negate, bool onZPlane, bool setT)
         {
             SetSlopeFromElement(beam, elementOnTop, fv, squareIfNone, negate, onZPlane, setT, false);
         }
 
-        public static void SetBottomSlope(this FamilyInstance beam, Element elementOnBottom, FrameVectorBase fv, bool squareIfNone,
+        public static void SetBottomSlope(this Element beam, Element elementOnBottom, FrameVectorBase fv, bool squareIfNone,
             bool negate, bool onZPlane, bool setT)
         {
             SetSlopeFromElement(beam, elementOnBottom, fv, squareIfNone, negate, onZPlane, setT, true);
@@ -407,7 +432,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
             SetSlopeFromElement(beam, elementOnBottom, (FrameVectorBase)datumPlane ?? frame?.CommonWallFrameInfo?.FrameV, false, false, false, true, true);
         }
 
-        private static void SetSlopeFromElement(FamilyInstance beam, Element other, FrameVectorBase fv, bool squareIfNone,
+        private static void SetSlopeFromElement(Element beam, Element other, FrameVectorBase fv, bool squareIfNone,
             bool negate, bool onZPlane, bool setT, bool isStart)
         {
             if (beam == null)
@@ -467,18 +492,17 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         }
 
         /// <summary>
-        /// The cut angle of the member's end where it meets the other line, seen in the frame
-        /// plane (0 when they are square); on the Z plane when not rotated by the slope.
+        /// The cut angle of the member's end where it meets a line of the other direction, seen in
+        /// the frame plane (0 when they are square); on the Z plane when not rotated by the slope.
         /// </summary>
-        public static double GetSlope(this FamilyInstance beam, Curve otherLine, FrameVectorBase fv, bool rotateBySlope)
+        public static double GetSlope(this FamilyInstance beam, XYZ otherVector, FrameVectorBase fv, bool rotateBySlope)
         {
             Curve curve = beam?.GetLocationCurveCurve();
-            if (curve == null || otherLine == null)
+            if (curve == null || otherVector == null)
             {
                 return 0;
             }
             XYZ beamVector = curve.GetVectorOfCurve();
-            XYZ otherVector = otherLine.GetVectorOfCurve();
             if (!rotateBySlope || fv == null)
             {
                 return NormalizeToHalfTurn(GetSlopeOnZPlane(otherVector) - GetSlopeOnZPlane(beamVector));
@@ -574,9 +598,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// The roof slope of a vertical member under a sloped profile segment: the slope of the
         /// segment it meets at its top (or bottom); the cut ends are written as not connected.
         /// </summary>
-        public static void SetRoofSlope(this FamilyInstance beam, VerticalFrameSegment segment, TotalFrame frame,
+        public static void SetRoofSlope(this Element beam, VerticalFrameSegment segment, TotalFrame frame,
             ExtendEndsData extendEnds, bool topNotConnected, bool bottomNotConnected, ProfileSegment topSegment,
-            ProfileSegment bottomSegment, bool withMinusSign, bool onZPlane, bool setTopBottom)
+            ProfileSegment bottomSegment = null, bool withMinusSign = false, bool onZPlane = false, bool setTopBottom = true)
         {
             if (beam == null || frame == null)
             {
@@ -626,7 +650,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// The slope of the plate (its roof slope; with the opposite sense for plates set from the
         /// other side).
         /// </summary>
-        public static void SetAngle(this FamilyInstance beam, double angle, bool oppositeSide = false)
+        public static void SetAngle(this Element beam, double angle, bool oppositeSide = false)
         {
             FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.ROOF_SLOPE, oppositeSide ? -angle : angle);
         }
@@ -670,12 +694,12 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
 
         #region flags
 
-        public static void SetTopBottomPlate(this FamilyInstance beam, bool isBottom, TotalFrame frame)
+        public static void SetTopBottomPlate(this Element beam, bool isBottom, TotalFrame frame)
         {
             FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.TOP_BOTTOM_PLATE, isBottom ? 0 : 1);
         }
 
-        public static void SetBuildInPlace(this FamilyInstance beam, bool buildInPlace)
+        public static void SetBuildInPlace(this Element beam, bool buildInPlace)
         {
             FramingParameterUtils.SetParameterValue(beam, BUILD_IN_PLACE, buildInPlace);
         }
@@ -718,7 +742,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// angle: the mitre angle is half the angle between the segments. At a corner ridge the
         /// ridge takes the corner, so the plate is cut square there.
         /// </summary>
-        public static void MitterByParameter(this FamilyInstance beam, CustomJoinItemAnalyzed item, ProfileSegment segment,
+        public static void MitterByParameter(this Element beam, CustomJoinItemAnalyzed item, ProfileSegment segment,
             TotalFrame frame, bool isCornerRidges, bool onlyStart = false)
         {
             if (beam == null || segment?.ProfileCurve == null)

@@ -101,7 +101,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// Turns the member's section about its axis so its Y side faces the direction (or the
         /// other way when the frame is drawn turned or the item asks for a half turn).
         /// </summary>
-        public static void RotateBeamY(bool frameRotated180, XYZ referenceDirection, FamilyInstance beam, bool rotate180, XYZ direction)
+        public static void RotateBeamY(bool frameRotated180, XYZ referenceDirection, Element beam, bool rotate180, XYZ direction)
         {
             Curve curve = beam?.GetLocationCurveCurve();
             if (curve == null || direction == null)

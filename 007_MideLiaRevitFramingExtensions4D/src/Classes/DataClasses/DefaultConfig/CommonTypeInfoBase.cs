@@ -138,7 +138,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         /// Turns the member about its axis so it faces the direction (part of it across the
         /// axis). The frame's left-to-right setting reverses the direction, rotate180 once more.
         /// </summary>
-        public static void RotateBeamRevit(CreateBeamSettings settings, FamilyInstance beam, XYZ direction, bool rotate180, XYZ axis)
+        public static void RotateBeamRevit(CreateBeamSettings settings, FamilyInstance beam, XYZ direction, bool rotate180, XYZ axis = null)
         {
             if (beam == null || direction == null)
             {
@@ -178,6 +178,40 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         {
             double angle = (settings != null && settings.RotateFacingLeftToRight ? Math.PI : 0) + (rotate180 ? Math.PI : 0);
             SetSectionRotation(beam, addToCurrent ? GetSectionRotation(beam) + angle : angle);
+        }
+
+        /// <summary>
+        /// Turns a member placed with this type by the type's Rotate90 and Rotate180: a member
+        /// running up the frame (fv's bottom to top) faces the direction when Rotate90, else it
+        /// faces out of the frame (up when at the top); any other member gets the section
+        /// rotation by parameter, lying flat when Rotate90.
+        /// </summary>
+        public void RotateBeamByParameter(CreateBeamSettings settings, FrameVectorBase fv, FamilyInstance beam, XYZ direction, bool isTop)
+        {
+            XYZ axis = beam == null ? null : GetAxis(beam);
+            if (axis == null)
+            {
+                return;
+            }
+            if (fv?.BottomToTop != null && axis.CrossProduct(fv.BottomToTop.Normalize()).GetLength() < 1e-6)
+            {
+                if (Rotate90)
+                {
+                    RotateBeamRevit(settings, beam, direction, Rotate180);
+                }
+                else
+                {
+                    RotateStudLikeElementToFaceOutsideOfFrame(beam, isTop, axis, fv, settings);
+                }
+            }
+            else if (Rotate90)
+            {
+                RotateBeamByParameterToRotate90Possition(settings, beam, Rotate180);
+            }
+            else
+            {
+                RotateBeamByParameter(settings, beam, Rotate180);
+            }
         }
 
         /// <summary>

@@ -62,7 +62,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.CustomJoins
             double previousStart = 0;
             foreach (CustomJoinItemWithType item in GetPlacedItems())
             {
-                cursor = PlaceItem(item, cursor, ref previousStart, xAxis, yAxis, 1, result);
+                cursor = PlaceItem(item, cursor, ref previousStart, xAxis, yAxis, 1, 0, result);
             }
             return result;
         }
@@ -70,10 +70,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.CustomJoins
         /// <summary>
         /// The members of a join at a T (or a ridge): items of side 1 run from the point along the
         /// X direction, items of side 2 the other way, centre items straddle the point. Side 1
-        /// lies across the layer along the first normal, side 2 along the second; the Z direction,
-        /// when given, replaces both for members turned by 90 degrees.
+        /// lies across the layer along the first normal, side 2 along the second; every member is
+        /// moved further along its normal by the normal offset (the layer's centre off the point).
         /// </summary>
-        public List<CustomJoinItemAnalyzed> AnalyzeT(XYZ zero, XYZ xDirection, XYZ normal1, XYZ normal2, XYZ zDirection = null)
+        public List<CustomJoinItemAnalyzed> AnalyzeT(XYZ zero, XYZ xDirection, XYZ normal1, XYZ normal2, double normalOffset = 0)
         {
             var result = new List<CustomJoinItemAnalyzed>();
             List<CustomJoinItemWithType> items = GetPlacedItems();
@@ -86,18 +86,17 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.CustomJoins
             foreach (CustomJoinItemWithType item in items)
             {
                 ItemInJoinVm definition = item.JoinItemDefinition;
-                XYZ rotatedAxis = definition.Rotate90 && zDirection != null ? zDirection : null;
                 if (IsCentre(definition.Position))
                 {
-                    centreCursor = PlaceItem(item, centreCursor, ref previousCentre, xDirection, rotatedAxis ?? normal1, 1, result);
+                    centreCursor = PlaceItem(item, centreCursor, ref previousCentre, xDirection, normal1, 1, normalOffset, result);
                 }
                 else if (definition.Position.IsSide2())
                 {
-                    cursor2 = PlaceItem(item, cursor2, ref previous2, xDirection, rotatedAxis ?? normal2, -1, result);
+                    cursor2 = PlaceItem(item, cursor2, ref previous2, xDirection, normal2, -1, normalOffset, result);
                 }
                 else
                 {
-                    cursor1 = PlaceItem(item, cursor1, ref previous1, xDirection, rotatedAxis ?? normal1, 1, result);
+                    cursor1 = PlaceItem(item, cursor1, ref previous1, xDirection, normal1, 1, normalOffset, result);
                 }
             }
             return result;
@@ -121,7 +120,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.CustomJoins
         /// returns the cursor after them.
         /// </summary>
         private double PlaceItem(CustomJoinItemWithType item, double cursor, ref double previousStart, XYZ xAxis, XYZ yAxis,
-            int sign, List<CustomJoinItemAnalyzed> result)
+            int sign, double offsetAlongY, List<CustomJoinItemAnalyzed> result)
         {
             ItemInJoinVm definition = item.JoinItemDefinition;
             FamilySymbolAndDimensionData symbol = GetSymbol(item);
@@ -140,7 +139,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.CustomJoins
 
             JoinItemRotatedPositionType face;
             double offsetY = GetOffsetAcrossLayer(definition, sizeY, out face);
-            XYZ translationY = yAxis == null || yAxis.IsZeroLength() ? XYZ.Zero : yAxis.Normalize() * ModifyY(offsetY);
+            XYZ translationY = yAxis == null || yAxis.IsZeroLength() ? XYZ.Zero : yAxis.Normalize() * (ModifyY(offsetY) + offsetAlongY);
 
             for (int i = 0; i < definition.Count; i++)
             {

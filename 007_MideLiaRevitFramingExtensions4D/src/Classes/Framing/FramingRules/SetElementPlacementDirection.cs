@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using MideLia.CollectionExtensions;
+using MideLia.ElementUtils;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.Services.GetFrameElement;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;

@@ -63,9 +63,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
         /// <summary>Members marked out: kings overlapping another opening's kings, and members the updaters flagged.</summary>
         public IReadOnlyList<ElementId> MarkedOut => _markedOut;
 
-        public void Add(FamilyInstance beam, StudType type, string openingUid, string tag = null)
+        public void Add(Element beam, StudType type, string openingUid, string tag = null)
         {
-            Register(_members, beam, type, openingUid, tag);
+            Register(_members, beam as FamilyInstance, type, openingUid, tag);
         }
 
         public void AddKing(FamilyInstance beam, StudType type, string openingUid)
@@ -78,7 +78,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
             Register(_sillsAndHeaders, beam, type, openingUid, null);
         }
 
-        public void AddElementToMarkOut(FamilyInstance beam)
+        public void AddElementToMarkOut(Element beam)
         {
             if (beam != null && !_markedOut.Contains(beam.Id))
             {

@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using MideLia.ElementUtils;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Joins;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;

@@ -70,7 +70,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Open
         /// The row number is the item's index in its group. Nothing is written if either argument
         /// is null.
         /// </summary>
-        public static void SetRowParameter(Element beam, CustomJoinItemAnalyzed item)
+        public static void SetRowParameter(this Element beam, CustomJoinItemAnalyzed item)
         {
             if (beam != null && item != null)
             {
