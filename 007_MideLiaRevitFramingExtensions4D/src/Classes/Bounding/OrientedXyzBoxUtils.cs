@@ -26,7 +26,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Bounding
         #region intersections
 
         /// <summary>True when the curve passes through (or, with includeOnEdge, touches) one of the boxes.</summary>
-        public static bool IsLineIntersectingBoxes(Curve curve, List<OrientedXYZBox> boxes, bool includeOnEdge)
+        public static bool IsLineIntersectingBoxes(this Curve curve, List<OrientedXYZBox> boxes, bool includeOnEdge)
         {
             if (curve == null || boxes == null)
             {

@@ -4,6 +4,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.Analysis.AnalyticalModel;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using MideLia.Revit.FramingExtensions4D.Classes.Profile;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
 {

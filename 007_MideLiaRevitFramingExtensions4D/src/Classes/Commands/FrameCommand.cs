@@ -8,6 +8,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update;
+using MideLia.Revit.FramingExtensions4D.Classes.Selection;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
 {

@@ -14,7 +14,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
         /// <summary>
         /// Noggings placed upright between the horizontal members.
         /// </summary>
-        public static bool IsVerticalNogging(StudType studType)
+        public static bool IsVerticalNogging(this StudType studType)
         {
             return studType == StudType.VerticalNoggingStud
                    || studType == StudType.VerticalFreeNoggingStud;
@@ -31,7 +31,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
         /// <summary>
         /// Noggings (and blockings) placed lying between the studs.
         /// </summary>
-        public static bool IsHorizontalNogging(StudType studType)
+        public static bool IsHorizontalNogging(this StudType studType)
         {
             return studType == StudType.NoggingStud
                    || studType == StudType.NoggingStud2

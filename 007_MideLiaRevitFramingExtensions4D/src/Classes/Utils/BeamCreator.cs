@@ -228,19 +228,19 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// start is marked as joined. With no element met the start is cut square; a header that
         /// ignores trimmers and stays at its height keeps no lengthening.
         /// </summary>
-        public static void SetStartData(this FamilyInstance beam, Element connectedElement, bool connectEnds = false,
+        public static void SetStartData(this Element beam, Element connectedElement, bool connectEnds = false,
             bool ignoreTrimmers = false, bool stayAtZHeader = false, bool flip = false)
         {
             SetEndOrStartData(beam, connectedElement, true, connectEnds, ignoreTrimmers, stayAtZHeader, flip);
         }
 
-        public static void SetEndData(this FamilyInstance beam, Element connectedElement, bool connectEnds = false,
+        public static void SetEndData(this Element beam, Element connectedElement, bool connectEnds = false,
             bool ignoreTrimmers = false, bool stayAtZHeader = false, bool flip = false)
         {
             SetEndOrStartData(beam, connectedElement, false, connectEnds, ignoreTrimmers, stayAtZHeader, flip);
         }
 
-        private static void SetEndOrStartData(FamilyInstance beam, Element connectedElement, bool isStart, bool connectEnds,
+        private static void SetEndOrStartData(Element beam, Element connectedElement, bool isStart, bool connectEnds,
             bool ignoreTrimmers, bool stayAtZHeader, bool flip)
         {
             if (beam == null)
