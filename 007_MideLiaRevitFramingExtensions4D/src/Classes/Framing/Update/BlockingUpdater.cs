@@ -561,7 +561,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
                                                     if (tstPoint != null)
                                                     {
                                                         noggingSegment.ProfileCurve.Curve.StartPoint =
-                                                            new XYZ(tstPoint);
+                                                            new Extentions.Serialization.XYZ(tstPoint);
                                                     }
                                                 }
 
@@ -585,7 +585,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
                                                     if (tstPoint != null)
                                                     {
                                                         noggingSegment.ProfileCurve.Curve.EndPoint =
-                                                            new XYZ(tstPoint);
+                                                            new Extentions.Serialization.XYZ(tstPoint);
                                                     }
                                                 }
 
@@ -610,7 +610,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
                                                     if (tstPoint != null)
                                                     {
                                                         noggingSegment.ProfileCurve.Curve.StartPoint =
-                                                            new XYZ(tstPoint);
+                                                            new Extentions.Serialization.XYZ(tstPoint);
                                                     }
                                                 }
 
@@ -633,7 +633,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
                                                     if (tstPoint != null)
                                                     {
                                                         noggingSegment.ProfileCurve.Curve.EndPoint =
-                                                            new XYZ(tstPoint);
+                                                            new Extentions.Serialization.XYZ(tstPoint);
                                                     }
                                                 }
                                             }
@@ -1307,7 +1307,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
 
             try
             {
-                if (!ConfigurationTypeUtils.IsSidingConfiguration(ct))
+                if (!ConfigurationTypeExtensions.IsSidingConfiguration(ct))
                 {
                     if (frameHost is Wall)
                     {

@@ -5,6 +5,7 @@ using MideLia.Revit.Extentions.Calculate.Intersections;
 using MideLia.Revit.FramingExtensions4D.Classes.Bounding;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using Config = MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingElement;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
@@ -57,7 +58,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging
             try
             {
                 // When a diagonal placement type is set, one diagonal manager serves both rows.
-                bool useDiagonalFirstArray = nm.Settings.Settings.DiagonalSettings.PlacementType != DiagonalPlacementType.None;
+                bool useDiagonalFirstArray = nm.Settings.Settings.DiagonalSettings.PlacementType != DiagonalNoggingPlacementType.None;
                 TwoArrayNoggingsManager noggingManager1 = null;
                 TwoArrayNoggingsManager noggingManager2 = null;
                 if (useDiagonalFirstArray)

@@ -337,7 +337,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging
                 }
 
 
-                if (_noggingInfo.DiagonalSettings.PlacementType != DiagonalPlacementTypeEnum.None)
+                if (_noggingInfo.DiagonalSettings.PlacementType != DiagonalNoggingPlacementType.None)
                 {
                     // An end counts as a wall end stud only if its joined element is found among
                     // the frame's wall end studs by UniqueId; a null join counts as false.
