@@ -28,6 +28,12 @@ namespace MideLia.WorkshopDrawings.Model
             return IsPointBetweenBoundsWithTolerance(point, 1e-9);
         }
 
+        /// <summary>True when the point is behind both planes; on a plane counts only with includeOnBounds.</summary>
+        public bool IsPointBetweenBounds(XYZ point, bool includeOnBounds)
+        {
+            return IsPointBetweenBoundsWithTolerance(point, includeOnBounds ? 1e-9 : -1e-9);
+        }
+
         /// <summary>True when the point is behind both planes or less than tolerance in front of either.</summary>
         public bool IsPointBetweenBoundsWithTolerance(XYZ point, double tolerance)
         {

@@ -160,7 +160,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging
                     // NON PARAMETRIC NOGGING
                     if (!(DoubleUtilities.IsDoublesEqual(segment.StartFlange, 0)) && segment.JoinsToOnStart == null)
                     {
-                        beam.SetStartFlange(segment.StartFlange, false);
+                        beam.SetStartFlange(segment.StartFlange);
                     }
 
                     // NO CONDITION REQUIERED: DOUBLE PARAMETRIC
@@ -170,7 +170,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging
                     // NON PARAMETRIC NOGGING
                     if (!(DoubleUtilities.IsDoublesEqual(segment.endFlange, 0)) && segment.JoinsToOnEnd == null)
                     {
-                        beam.SetEndFlange(segment.endFlange, false);
+                        beam.SetEndFlange(segment.endFlange);
                     }
 
                     // NO CONDITION REQUIERED: DOUBLE PARAMETRIC
