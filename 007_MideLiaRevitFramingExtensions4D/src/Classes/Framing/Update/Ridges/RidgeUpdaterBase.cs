@@ -301,5 +301,35 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges
             }
             return null;
         }
+    
+        /// <summary>
+        /// The part of a member line on one side of the level (along the frame's bottom-to-top
+        /// direction) of the point: above it with <paramref name="keepHigherEnd"/>, else below it.
+        /// Null when nothing of the line is left on that side; the line itself when it runs across
+        /// the frame.
+        /// </summary>
+        protected Line CutAtLevel(Line line, XYZ point, bool keepHigherEnd)
+        {
+            if (line == null || point == null)
+            {
+                return line;
+            }
+            XYZ up = _fv.BottomToTop;
+            XYZ start = line.GetEndPoint(0);
+            XYZ end = line.GetEndPoint(1);
+            double along = line.Direction.DotProduct(up);
+            if (Math.Abs(along) < 1e-6)
+            {
+                return line;
+            }
+            XYZ kept = (end - start).DotProduct(up) > 0 == keepHigherEnd ? end : start;
+            XYZ cut = start + line.Direction * ((point - start).DotProduct(up) / along);
+            double keptOverCut = (kept - cut).DotProduct(up);
+            if (keepHigherEnd ? keptOverCut < 1e-6 : keptOverCut > -1e-6)
+            {
+                return null;
+            }
+            return keepHigherEnd ? Line.CreateBound(cut, kept) : Line.CreateBound(kept, cut);
+        }
     }
 }
