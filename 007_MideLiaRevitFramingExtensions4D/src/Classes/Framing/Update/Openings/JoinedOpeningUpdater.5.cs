@@ -117,7 +117,7 @@ public partial class JoinedOpeningUpdater : InBetweenBase
 					// the framer places them.
 					UtilsWallPlus.RemoveAddSegmentFramingBeams(bottomSegment, openingSill.SillSettings.CustomConnection.Definition.GetTotalBeamCount(), _wallFramingManager.FrameHost.Document);
 					CustomSillFramer customSillFramer = new CustomSillFramer(_wallFramingManager);
-					customSillFramer.CreateUpdateCustomSill(openingSill.SillSettings.CustomConnection, startPoint, vectorToBottom, endPoint, bottomSegment, _frameVectors.BottomToTop, firstElementConnectionData, secondElementConnectionData, openingUid);
+					customSillFramer.CreateUpdateCustomSill(openingSill.SillSettings.CustomConnection, startPoint, vectorToBottom, endPoint, bottomSegment, _frameVectors.BottomToTop, firstElementConnectionData, secondElementConnectionData, openingUid, true);
 				}
 				else
 				{

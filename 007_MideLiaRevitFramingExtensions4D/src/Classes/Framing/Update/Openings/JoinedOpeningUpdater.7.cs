@@ -8,6 +8,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Openin
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Cripple;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel.Configurations;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.TrimmerStudManagers;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Allign;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cripples.Lengthen;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Symbols;

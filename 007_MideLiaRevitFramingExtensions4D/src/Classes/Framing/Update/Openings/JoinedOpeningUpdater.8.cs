@@ -136,7 +136,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
 				// Pick any other named join that has a type
 				JoinedOpeningConfig otherCripple = allConfigsInJoin.Where(x =>
 						!string.IsNullOrWhiteSpace(x.ConfigurationName))
-					.FirstOrDefault(x => x.JoinType != OpeningOpeningJoinType.NoType);
+					.FirstOrDefault(x => x.JoinType != OpeningOpeningJoinType.Invalid);
 
 				if (otherCripple != null)
 					return otherCripple.CrippleSettings;
