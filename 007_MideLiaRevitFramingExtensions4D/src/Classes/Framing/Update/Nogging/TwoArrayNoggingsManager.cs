@@ -158,7 +158,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging
         {
             var tspPlane = Plane.CreateByNormalAndOrigin(noggingDirection, start);
             int number = noggings.Count + 1;
-            int rowNumber = noggings.Count == 0 ? 0 : noggings.Max(x => x.RowNumber);
+            // Rows are counted from the end the array is laid from (the first row is 1), the same
+            // on every run of rows.
+            int rowNumber = 0;
 
             foreach (double offset in GetRowOffsets(array, length, plateWidth))
             {
