@@ -6,7 +6,11 @@ using MideLia.Revit.FramingExtensions4D.Classes.Bounding;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.CustomJoins;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
+using MideLia.Revit.FramingExtensions4D.Classes.Mark;
+using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 using MideLia.Revit.FramingExtensions4D.Classes.Profile;
 using MideLia.WorkshopDrawings.Model;
 using Autodesk.Revit.DB;
@@ -15,7 +19,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging
 {
     /// <summary>
     /// Lays out the two arrays (row sets) of one nogging manager: where each row of an array lies
-    /// over the frame height, and the nogging pieces of each row between the frame members.
+    /// over the frame height, the nogging pieces of each row between the frame members, and the
+    /// members placed on the pieces.
     /// </summary>
     public class TwoArrayNoggingsManager
     {
@@ -110,6 +115,96 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging
                 _nm.Noggings2 = noggings;
             }
             return noggings;
+        }
+
+        /// <summary>
+        /// Lays out the rows of the array and places the nogging members: each piece gets the
+        /// members of the nogging block (the block's items laid beside the piece's line), reusing
+        /// the beams the piece at the same place had; members are fitted and their parameters set
+        /// by the nogging parameter updater. Pieces no longer laid out lose their beams.
+        /// </summary>
+        public List<HorizontalFrameSegment> CreateUpdateArray(int arrayIndex, FamilySymbol verticalSymbol,
+            bool isCutOpenings, List<OrientedBoundingBoxFromElements> protectionBoxes)
+        {
+            var previous = (arrayIndex == 1 ? _nm.Noggings : _nm.Noggings2) ?? new List<HorizontalFrameSegment>();
+            var noggings = CalculateArrayNoggings(arrayIndex);
+            var block = _nm.Settings.Block?.Block;
+
+            if (block?.Definition != null && noggings.Any())
+            {
+                var array = GetArraySettings(arrayIndex);
+                var parametersUpdater = new NoggingParametersUpdater(_frameManager, Settings, verticalSymbol, isCutOpenings,
+                    protectionBoxes ?? new List<OrientedBoundingBoxFromElements>());
+                var sideBoxes = Settings.StudsType == StudType.VerticalFreeNoggingStud
+                    ? OrientedBoundingBoxFromElements.GetWallEndBoxes(_frame, _doc)
+                    : new List<OrientedBoundingBoxFromElements>();
+                bool disallowJoins = _frame.CommonWallFrameInfo.ToolsSettings.DissallowJoins ?? false;
+                bool setLeftRight = _ct.IsSidingConfiguration();
+                bool isRight = setLeftRight && _frame.LayerInfo != null && _frame.LayerInfo.IsExteriorFromCore;
+                bool isLeft = setLeftRight && _frame.LayerInfo != null && !_frame.LayerInfo.IsExteriorFromCore;
+                int maxRow = noggings.Max(x => x.RowNumber);
+                int beamCount = block.Definition.GetTotalBeamCount();
+
+                for (int i = 0; i < noggings.Count; i++)
+                {
+                    var segment = noggings[i];
+                    if (i < previous.Count && previous[i]?.ProfileCurve?.FramingBeamsMngr != null)
+                    {
+                        segment.ProfileCurve.FramingBeamsMngr = previous[i].ProfileCurve.FramingBeamsMngr;
+                    }
+                    UtilsWallPlus.RemoveAddSegmentFramingBeams(segment.ProfileCurve, beamCount, _doc);
+                    CreateUpdateSegmentBeams(segment, block, array, parametersUpdater, sideBoxes, disallowJoins,
+                        setLeftRight, isLeft, isRight, maxRow);
+                }
+            }
+
+            for (int i = block?.Definition != null ? noggings.Count : 0; i < previous.Count; i++)
+            {
+                previous[i]?.ProfileCurve?.RemoveAllBeams(_doc);
+            }
+            return noggings;
+        }
+
+        private void CreateUpdateSegmentBeams(HorizontalFrameSegment segment, CustomConnectionBase block, ArrayNoggings array,
+            NoggingParametersUpdater parametersUpdater, List<OrientedBoundingBoxFromElements> sideBoxes, bool disallowJoins,
+            bool setLeftRight, bool isLeft, bool isRight, int maxRow)
+        {
+            Line line = segment.ProfileCurve.GetLine();
+            // The block's items are laid beside the piece across it in the frame plane, upwards.
+            XYZ across = _datumPlane.Normal.CrossProduct(line.Direction).Normalize();
+            if (across.DotProduct(_datumPlane.BottomToTop) < 0)
+            {
+                across = across.Negate();
+            }
+            var items = new CustomJoinAnalyzer(block, _frame.GetCurrentLayerWidth(), _doc)
+                .AnalyzeT(line.GetEndPoint(0), across, _datumPlane.Normal, _datumPlane.Normal);
+
+            var framingBeams = segment.ProfileCurve.FramingBeamsMngr.FramingBeams;
+            for (int index = 0; index < items.Count && index < framingBeams.Count; index++)
+            {
+                var item = items[index];
+                Curve insertCurve = line.CreateTransformed(
+                    Transform.CreateTranslation(item.TranslationFromZeroXAxis + item.TranslationFromXAxisToYAxis));
+                var framingBeam = framingBeams[index];
+                var beam = framingBeam?.GetBeam(_doc) as FamilyInstance;
+                if (BeamCreator.IsBeamLocked(beam))
+                {
+                    continue;
+                }
+                if (beam != null)
+                {
+                    beam.AssignLocationCurve(insertCurve, item.Symbol.Symbol, segment.ProfileCurve.FramingBeamsMngr, disallowJoins);
+                }
+                else
+                {
+                    beam = BeamCreator.CreateBeam(_frame.GetCreateBeamData(), _frameHost.UniqueId, _doc, item.Symbol.Symbol,
+                        _frameManager.FrameHostLevel, insertCurve, disallowJoins);
+                    framingBeam = framingBeam == null ? new FramingBeam(beam) : new FramingBeam(beam, framingBeam);
+                    framingBeams[index] = framingBeam;
+                }
+                parametersUpdater.UpdateSetParametersValues(item, array, beam, framingBeam, sideBoxes, segment, true,
+                    setLeftRight, isLeft, isRight, insertCurve, maxRow);
+            }
         }
 
         /// <summary>
