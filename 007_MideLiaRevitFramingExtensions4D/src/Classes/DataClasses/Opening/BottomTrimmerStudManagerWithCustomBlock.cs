@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel.Configurations;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.CustomJoins;
 using MideLia.Revit.FramingExtensions4D.Frame;
@@ -6,7 +7,8 @@ using MideLia.Revit.FramingExtensions4D.Frame;
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 {
     /// <summary>
-    /// Bottom trimmers made from a custom top/bottom trimmer configuration.
+    /// Bottom trimmers made from a custom block: a top/bottom trimmer configuration (a block a
+    /// side) or the custom join of a joined opening's bottom trimmer.
     /// </summary>
     public class BottomTrimmerStudManagerWithCustomBlock : BottomTrimmerStudManager
     {
@@ -14,12 +16,12 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         {
         }
 
-        public BottomTrimmerStudManagerWithCustomBlock(int count, CustomTopBottomTrimmerType customTrimmerType) : base(count)
+        public BottomTrimmerStudManagerWithCustomBlock(int count, CustomConnectionBase customTrimmerType) : base(count)
         {
             CustomTrimmerType = customTrimmerType;
         }
 
-        public CustomTopBottomTrimmerType CustomTrimmerType { get; set; }
+        public CustomConnectionBase CustomTrimmerType { get; set; }
 
         /// <summary>
         /// Width of the custom block on the side its studs stand.
@@ -31,7 +33,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 
         public double GetWidth(TotalFrame frame, Document doc, FrameSide side)
         {
-            return new BlockAnalyzer(side == FrameSide.Left ? CustomTrimmerType?.Left : CustomTrimmerType?.Right, frame, doc).GetBlockWidth(true);
+            CustomConnectionBase block = CustomTrimmerType is CustomTopBottomTrimmerType bySide
+                ? (side == FrameSide.Left ? bySide.Left : bySide.Right)
+                : CustomTrimmerType;
+            return new BlockAnalyzer(block, frame, doc).GetBlockWidth(true);
         }
     }
 }

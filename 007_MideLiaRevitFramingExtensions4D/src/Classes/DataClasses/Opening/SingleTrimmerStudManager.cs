@@ -119,6 +119,17 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         }
 
         /// <summary>
+        /// The same, with the placed stud of the side farthest from the opening instead of the
+        /// width of the nearest one (null when none is placed).
+        /// </summary>
+        public bool GetPassThroughDistanceTop(Document doc, out double widthUnderHeader, out FamilyInstance lastStud,
+            StudType headerStudType, FrameSide side)
+        {
+            lastStud = GetLastPlacedStud(doc, side);
+            return GetPassThroughDistanceTop(doc, out widthUnderHeader, out double _, headerStudType, side);
+        }
+
+        /// <summary>
         /// Width of the layers that stand on the bottom plate on the side, with the width of the
         /// stud nearest the opening; true when a layer starts above the bottom plate (on the sill).
         /// </summary>
@@ -139,6 +150,21 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
             }
             firstStudWidth = GetB(doc, side);
             return startsAbove;
+        }
+
+        /// <summary>
+        /// The same, with the placed stud of the side farthest from the opening instead of the
+        /// width of the nearest one (null when none is placed).
+        /// </summary>
+        public bool GetPassThroughDistanceBottom(Document doc, out double widthOnBottomPlate, out FamilyInstance lastStud, FrameSide side)
+        {
+            lastStud = GetLastPlacedStud(doc, side);
+            return GetPassThroughDistanceBottom(doc, out widthOnBottomPlate, out double _, side);
+        }
+
+        private FamilyInstance GetLastPlacedStud(Document doc, FrameSide side)
+        {
+            return GetSideSegments(side).LastOrDefault()?.GetAllBeams(doc).LastOrDefault();
         }
 
         /// <summary>

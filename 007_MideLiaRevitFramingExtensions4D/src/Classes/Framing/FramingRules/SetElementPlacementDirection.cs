@@ -27,7 +27,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingRules
         /// <summary>
         /// Both flags are written on every element, so any earlier placement value is overwritten.
         /// </summary>
-        public static void SetPlacementDirection(this IEnumerable<Element> elements, bool isFromStart, bool isFromEnd)
+        public static void SetPlacementDirection(IEnumerable<Element> elements, bool isFromStart, bool isFromEnd)
         {
             elements.ForEachExt(el =>
             {

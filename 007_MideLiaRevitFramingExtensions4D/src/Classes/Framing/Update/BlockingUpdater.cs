@@ -695,7 +695,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
         /// Trims piece ends back to studs. It returns true when the piece must be dropped. A piece
         /// ending on a top or bottom plate has its plate end moved to the nearest stud, unless the
         /// plate runs along the wall or lies square to the frame's bottom-to-top direction.
-        /// Diagonal placements other than AlwaysFit are then held inside the valid stud range. With
+        /// Every placement (the placement types have no always-fit mode) is then held inside the
+        /// valid stud range. With
         /// short noggings, a piece that sticks out too far is dropped. Without them, the outlying
         /// ends are moved to the nearest stud inside the range. current, next and the centre line
         /// are changed through ref.
@@ -807,7 +808,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
 
             try
             {
-                bool shortenInEitherDirection = noggingInfo.DiagonalSettings.PlacementType != Classes.Utils.DiagonalNoggings.DiagonalNoggingsPlacementType.AlwaysFit;
+                bool shortenInEitherDirection = true;
 
 
                 if (shortenInEitherDirection && bouningRangeOfValidShorthenToStud != null && noggingInfo.UseShortNoggings) //siding to corener if nogging edge stick out of corner too much

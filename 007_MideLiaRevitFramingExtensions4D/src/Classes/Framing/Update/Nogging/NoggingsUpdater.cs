@@ -99,7 +99,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging
                 bool? fromStartToEnd;
                 if (segment.GetSetting<bool?>("NoggingIsFromStartToEnd", out fromStartToEnd) && fromStartToEnd.HasValue)
                 {
-                    new[] { beam }.SetPlacementDirection(fromStartToEnd.Value, !fromStartToEnd.Value);
+                    SetElementPlacementDirection.SetPlacementDirection(new[] { beam }, fromStartToEnd.Value, !fromStartToEnd.Value);
                 }
 
                 if (_frame.GetConfigurationType().IsSidingNoggings(_studType))
@@ -283,7 +283,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging
                 beam.SetParameterValue("Base Offset", currentArray.Offset);
 
                 //то что CONFIG_ARRAY_DIRECTION нужно было копировать и установить для нормального нумерования перемычек
-                new[] { beam }.SetPlacementDirection(
+                SetElementPlacementDirection.SetPlacementDirection(new[] { beam },
                     currentArray.ArrayDirection.IsFromBottomWithCenter(),
                     currentArray.ArrayDirection.IsFromTop()
                 );

@@ -3,6 +3,7 @@ using System.Linq;
 using MideLia.Geometry;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Trimmer;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.OpeningElementUpdaters;
 using MideLia.Revit.FramingExtensions4D.Classes.Intersect;
 using MideLia.Revit.FramingExtensions4D.Classes.Mark;
