@@ -18,6 +18,17 @@ namespace MideLia.Revit.FramingExtensions4D.Ribbon
             AddButton<HelpCommand>(settings, "Help");
             AddButton<ElementInfoCommand>(settings, "Element Info");
 
+            RibbonPanel framing = application.CreateRibbonPanel(tabName, "Framing");
+            AddButton<FrameCommand>(framing, "Frame");
+            AddButton<UpdateFrameCommand>(framing, "Update Frame");
+            AddButton<DeleteFrameCommand>(framing, "Delete Frame");
+            AddButton<ResetFrameCommand>(framing, "Reset to Default");
+            AddButton<AnalyticalLinesCommand>(framing, "Analytical Lines");
+
+            RibbonPanel members = application.CreateRibbonPanel(tabName, "Frame Members");
+            AddButton<FlipStudCommand>(members, "Flip Stud");
+            AddButton<TrimExtendCommand>(members, "Trim/Extend");
+
             RibbonPanel dimensions = application.CreateRibbonPanel(tabName, "Dimensions");
             AddButton<SmartDimensionsCommand>(dimensions, "Smart Dimensions");
             AddButton<SmartDetailsCommand>(application.CreateRibbonPanel(tabName, "Details"), "Smart Details");
