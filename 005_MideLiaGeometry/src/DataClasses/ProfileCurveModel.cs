@@ -7,8 +7,8 @@ namespace MideLia.Geometry.DataClasses
 {
     /// <summary>
     /// A host's closed outline split into its four sides: bottom curves (running left to right),
-    /// right side curves (bottom to top), top curves (right to left) and left side curves (top
-    /// to bottom). The uncut lists keep the top and bottom as they were before any later cut.
+    /// right side curves (bottom to top), top curves (left to right, as the plates are laid from
+    /// the left end) and left side curves (top to bottom). The uncut lists keep the top and bottom as they were before any later cut.
     /// </summary>
     public class ProfileCurveModel
     {
@@ -54,13 +54,14 @@ namespace MideLia.Geometry.DataClasses
         /// <summary>All curves, bottom first, then right, top and left: the outline's loop order.</summary>
         public List<Curve> AllCurves => GetAllCurvesInContiniousManerLikeInCurveArray();
 
-        /// <summary>The curves in the order they follow each other round the outline, starting at the bottom left.</summary>
+        /// <summary>The curves in the order they follow each other round the outline, starting at the bottom left
+        /// (the top is walked back from right to left).</summary>
         public List<Curve> GetAllCurvesInContiniousManerLikeInCurveArray()
         {
             var result = new List<Curve>();
             result.AddRange(BottomCurves);
             result.AddRange(RightSideCurves);
-            result.AddRange(TopCurves);
+            result.AddRange(Enumerable.Reverse(TopCurves).Select(c => c.CreateReversed()));
             result.AddRange(LeftSideCurves);
             return result;
         }

@@ -18,8 +18,9 @@ namespace MideLia.GeometryAnalyzer.Analyzers
         /// <summary>
         /// Sides are the curves that run along bottomToTop at the outline's leftmost or rightmost
         /// extent; every other curve is bottom or top by whether its middle lies below or above
-        /// the middle of the outline. Each side is ordered and oriented to follow the loop
-        /// bottom → right → top → left. The transform, when given, is applied first. With
+        /// the middle of the outline. Bottom and top run (and are ordered) left to right, so their
+        /// first curves meet the left side; the right side runs bottom to top and the left side top
+        /// to bottom. The transform, when given, is applied first. With
         /// keepUnCut the uncut lists get copies of the bottom and top.
         /// </summary>
         public static ProfileCurveModel GetProfileCurveModel(CurveArray profile, Transform transform, XYZ leftToRight,
@@ -62,12 +63,12 @@ namespace MideLia.GeometryAnalyzer.Analyzers
                 else if (curve.Evaluate(0.5, true).DotProduct(y) < midY)
                     model.BottomCurves.Add(Orient(curve, x));
                 else
-                    model.TopCurves.Add(Orient(curve, x.Negate()));
+                    model.TopCurves.Add(Orient(curve, x));
             }
 
-            model.BottomCurves = model.BottomCurves.OrderBy(c => Middle(c).DotProduct(x)).ToList();
+            model.BottomCurves = Chain(model.BottomCurves, x);
             model.RightSideCurves = model.RightSideCurves.OrderBy(c => Middle(c).DotProduct(y)).ToList();
-            model.TopCurves = model.TopCurves.OrderByDescending(c => Middle(c).DotProduct(x)).ToList();
+            model.TopCurves = Chain(model.TopCurves, x);
             model.LeftSideCurves = model.LeftSideCurves.OrderByDescending(c => Middle(c).DotProduct(y)).ToList();
             if (keepUnCut)
             {
@@ -75,6 +76,36 @@ namespace MideLia.GeometryAnalyzer.Analyzers
                 model.TopCurvesUnCut = model.TopCurves.ToList();
             }
             return model;
+        }
+
+        /// <summary>
+        /// The curves as chains running left to right: each chain starts at the leftmost end left
+        /// and goes on through the curve that starts where the last one ends (an upright step
+        /// included, turned to follow); a curve that meets none starts the next chain.
+        /// </summary>
+        private static List<Curve> Chain(List<Curve> curves, XYZ x)
+        {
+            var rest = curves.ToList();
+            var result = new List<Curve>();
+            while (rest.Count > 0)
+            {
+                var current = rest.OrderBy(c => Math.Min(c.GetEndPoint(0).DotProduct(x), c.GetEndPoint(1).DotProduct(x)))
+                    .ThenBy(c => Middle(c).DotProduct(x)).First();
+                rest.Remove(current);
+                current = Orient(current, x);
+                result.Add(current);
+                while (true)
+                {
+                    var end = current.GetEndPoint(1);
+                    var next = rest.FirstOrDefault(c => c.GetEndPoint(0).IsAlmostEqualTo(end) || c.GetEndPoint(1).IsAlmostEqualTo(end));
+                    if (next == null)
+                        break;
+                    rest.Remove(next);
+                    current = next.GetEndPoint(0).IsAlmostEqualTo(end) ? next : next.CreateReversed();
+                    result.Add(current);
+                }
+            }
+            return result;
         }
 
         private static XYZ Middle(Curve curve)

@@ -1,4 +1,5 @@
-// Stands in for the host's API (Autodesk.Revit.DB.Wall): a wall along a location curve, on a level, with a height.
+// Stands in for the host's API (Autodesk.Revit.DB.Wall): a wall along a location curve, on a level, with a height,
+// or a wall made from a vertical profile (e.g. a gable), whose body is the profile thickened to the wall's width.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -6,6 +7,9 @@ namespace Autodesk.Revit.DB
 {
     public class Wall : HostObject
     {
+        /// <summary>The vertical profile of a wall made from one (on its location line); null for a plain wall.</summary>
+        private List<Curve> _profile;
+
         private Wall(Document document, Curve curve, WallType wallType, ElementId levelId, double height, double offset, bool structural)
             : base(document, BuiltInCategory.OST_Walls)
         {
@@ -51,6 +55,48 @@ namespace Autodesk.Revit.DB
                 wall.Flip();
             }
             document.AddElement(wall);
+            return wall;
+        }
+
+        /// <summary>
+        /// A wall whose elevation is the profile (closed planar curves in a vertical plane): its location line runs
+        /// at the profile's lowest point between the two points farthest apart in plan, in the order the profile
+        /// meets them; its base offset and height span the profile.
+        /// </summary>
+        public static Wall Create(Document document, IList<Curve> profile, ElementId wallTypeId, ElementId levelId, bool structural)
+        {
+            if (profile == null || profile.Count < 3)
+            {
+                throw new Exceptions.ArgumentException("The profile must have at least three curves.");
+            }
+            if (!(document.GetElement(levelId) is Level level))
+            {
+                throw new Exceptions.ArgumentException("levelId is not a level of the document.");
+            }
+            var points = profile.SelectMany(c => c.Tessellate()).ToList();
+            double bottom = points.Min(p => p.Z), top = points.Max(p => p.Z);
+            XYZ start = null, end = null;
+            double longest = 0;
+            for (var i = 0; i < points.Count; i++)
+            {
+                for (var j = i + 1; j < points.Count; j++)
+                {
+                    var d = new XYZ(points[j].X - points[i].X, points[j].Y - points[i].Y, 0).GetLength();
+                    if (d > longest + 1e-9)
+                    {
+                        longest = d;
+                        start = points[i];
+                        end = points[j];
+                    }
+                }
+            }
+            if (start == null || top - bottom < 1e-9)
+            {
+                throw new Exceptions.ArgumentException("The profile is not a vertical planar loop.");
+            }
+            var line = Line.CreateBound(new XYZ(start.X, start.Y, bottom), new XYZ(end.X, end.Y, bottom));
+            var wall = Create(document, line, wallTypeId, levelId, top - bottom, bottom - level.Elevation, false, structural);
+            wall._profile = profile.ToList();
             return wall;
         }
 
@@ -113,6 +159,12 @@ namespace Autodesk.Revit.DB
         /// <summary>The slab between two offsets from the location line, positive towards the exterior.</summary>
         internal Solid LayerSolid(double exteriorOffset, double interiorOffset)
         {
+            if (_profile != null)
+            {
+                var shift = Transform.CreateTranslation(Orientation.Multiply(exteriorOffset));
+                var loop = CurveLoop.Create(_profile.Select(c => c.CreateTransformed(shift)).ToList());
+                return GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop> { loop }, Orientation.Negate(), exteriorOffset - interiorOffset);
+            }
             var curve = ((LocationCurve)Location).Curve;
             return SweepAlongPath(curve.Tessellate(), p => NormalAt(curve, p), exteriorOffset, interiorOffset, BaseElevation, Height);
         }
@@ -131,6 +183,15 @@ namespace Autodesk.Revit.DB
             var bottom = BaseElevation;
             var top = bottom + Height;
             var points = new List<XYZ>();
+            if (_profile != null)
+            {
+                foreach (var p in _profile.SelectMany(c => c.Tessellate()))
+                {
+                    points.Add(p.Add(Orientation.Multiply(half)));
+                    points.Add(p.Add(Orientation.Multiply(-half)));
+                }
+                return points;
+            }
             foreach (var p in curve.Tessellate())
             {
                 var normal = Orientation;

@@ -22,7 +22,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Profile
         /// The host's profile in the layer (the layer of this host like the one asked for, the
         /// core when none is asked). A wall's profile is its elevation: its location curve at the
         /// base and at the top, closed by its ends, on the plane through the middle of the layer
-        /// (of the core unless useCurrentLayerAsProfileFace). Any other host gives the rectangle
+        /// (of the core unless useCurrentLayerAsProfileFace); a straight wall's elevation is the outline of its
+        /// exterior face, so a sloped or gable top is kept. Any other host gives the rectangle
         /// of its extent on its top face. The frame's offsets, when given, move each edge inwards.
         /// </summary>
         public static HostObjectProfileInLayer GetFrameHostsProfileInLayer(this Element host, CompoundStructureLayerInfo layer,
@@ -60,6 +61,11 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Profile
             XYZ start = baseCurve.GetEndPoint(0);
             XYZ end = baseCurve.GetEndPoint(1);
             var plane = new FrameDatumPlane(frameHost, Plane.CreateByNormalAndOrigin(fv.Normal, new XYZ(start.X, start.Y, bottom)), arc);
+            CurveArray outline = arc == null ? SideFaceOutline(wall, plane.FramePlane, start, end, offsetInfo) : null;
+            if (outline != null)
+            {
+                return new HostObjectProfileInLayer(frameHost, layer, plane, outline, WithOpenings(frameHost, plane, outline));
+            }
 
             if (offsetInfo != null)
             {
@@ -79,6 +85,68 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Profile
             profile.Append(Line.CreateBound(new XYZ(start.X, start.Y, top), new XYZ(start.X, start.Y, bottom)));
 
             return new HostObjectProfileInLayer(frameHost, layer, plane, profile, WithOpenings(frameHost, plane, profile));
+        }
+
+        /// <summary>
+        /// The outer loop of the wall's exterior face moved onto the plane, running from the bottom corner at start
+        /// along the bottom first (as the rectangle of a plain wall); the offsets move the lowest points up, every
+        /// other point down and the points at the start or end inwards. Null when the wall shows no exterior face.
+        /// </summary>
+        private static CurveArray SideFaceOutline(Wall wall, Plane plane, XYZ start, XYZ end, OffsetInfo offsetInfo)
+        {
+            PlanarFace face = HostObjectUtils.GetSideFaces(wall, ShellLayerType.Exterior)
+                .Select(wall.GetGeometryObjectFromReference).OfType<PlanarFace>().FirstOrDefault();
+            CurveLoop loop = face?.GetEdgesAsCurveLoops().FirstOrDefault();
+            if (loop == null)
+            {
+                return null;
+            }
+            XYZ along = new XYZ(end.X - start.X, end.Y - start.Y, 0).Normalize();
+            List<XYZ> points = loop.Select(c => c.GetEndPoint(0))
+                .Select(p => p - plane.Normal * (p - plane.Origin).DotProduct(plane.Normal)).ToList();
+            double minX = points.Min(p => (p - start).DotProduct(along));
+            double maxX = points.Max(p => (p - start).DotProduct(along));
+            double minZ = points.Min(p => p.Z);
+            if (offsetInfo != null)
+            {
+                points = points.Select(p =>
+                {
+                    double x = (p - start).DotProduct(along);
+                    XYZ moved = p + XYZ.BasisZ * (Math.Abs(p.Z - minZ) < Tolerance ? offsetInfo.BottomOffset : -offsetInfo.TopOffset);
+                    if (Math.Abs(x - minX) < Tolerance)
+                    {
+                        moved += along * offsetInfo.LeftOffset;
+                    }
+                    else if (Math.Abs(x - maxX) < Tolerance)
+                    {
+                        moved -= along * offsetInfo.RightOffset;
+                    }
+                    return moved;
+                }).ToList();
+            }
+            double area = 0;
+            for (int i = 0; i < points.Count; i++)
+            {
+                XYZ a = points[i];
+                XYZ b = points[(i + 1) % points.Count];
+                area += (a - start).DotProduct(along) * b.Z - (b - start).DotProduct(along) * a.Z;
+            }
+            if (area < 0)
+            {
+                points.Reverse();
+            }
+            int first = points.IndexOf(points.OrderBy(p => Math.Round(p.Z, 6)).ThenBy(p => (p - start).DotProduct(along)).First());
+            var profile = new CurveArray();
+            for (int i = 0; i < points.Count; i++)
+            {
+                XYZ a = points[(first + i) % points.Count];
+                XYZ b = points[(first + i + 1) % points.Count];
+                if (a.DistanceTo(b) > Tolerance)
+                {
+                    profile.Append(Line.CreateBound(a, b));
+                }
+            }
+            return profile.Size >= 3 ? profile : null;
         }
 
         /// <summary>

@@ -1,0 +1,85 @@
+using System;
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using MideLia.Repository.Configuration;
+using MideLia.Revit.FramingExtensions4D;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
+using MideLia.Utilities.AppDomainUtils;
+using Xunit;
+using ConfigurationType = MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config.ConfigurationType;
+
+namespace MideLia.Tests
+{
+    /// <summary>Job 8 (issue 9): framing configuration files and the opening configuration picked by width.</summary>
+    public class FrameConfigurationTests : IDisposable
+    {
+        // An absolute product folder puts every settings folder of the add-in under the temporary folder.
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "MideLiaConf" + Guid.NewGuid().ToString("N"));
+
+        public FrameConfigurationTests()
+        {
+            ConfigAppDomain.SetValue("ApplicationData_ProductC9", _folder);
+        }
+
+        public void Dispose()
+        {
+            GLOBAL_SETTINGS.CONF = false;
+            ConfigAppDomain.SetValue("ApplicationData_ProductC9", null);
+            if (Directory.Exists(_folder))
+            {
+                Directory.Delete(_folder, true);
+            }
+        }
+
+        private static string FileOf(string name) => Path.Combine(WallPlusConfigRepository.GetConfigurationsRepositoryPath(true), name + ".xml");
+
+        [Fact]
+        public void ConfigurationIsReadBackWithItsRangesAndMaterialClassAndPersistingUnderANewNameKeepsTheOldFile()
+        {
+            var configuration = new FrameConfigurationInfo("Wall A");
+            configuration.DefaultCommonFramingSettings.MaterialClass = 7;
+            configuration.WindowOpeningsRanges.BearingWalls.Ranges.Add(new CobnfigurationFromToItem { From = 1, To = 3, IsPreassembled = true });
+            configuration.Persist();
+
+            FrameConfigurationInfo read = FrameConfigurationInfo.Deserialize(FileOf("Wall A"));
+
+            Assert.Equal((configuration.GUID, "Wall A"), (read.GUID, read.ConfigurationName));
+            Assert.Equal(7, read.DefaultVerticalStudsInfo.MaterialClass);
+            Assert.Equal(new[] { (0d, false), (1d, true) }, read.WindowOpeningsRanges.BearingWalls.Ranges.Select(x => (x.From, x.IsPreassembled)));
+            read.Persist("Wall B");
+            new FrameConfigurationInfo("Select Configuration").Persist();
+            Assert.Equal(new[] { "Wall A", "Wall B" }, WallPlusConfigRepository.GetConfigurationsRepository().Configurations
+                .Select(x => x.Item.ConfigurationName).OrderBy(x => x));
+            Assert.Null(FrameConfigurationInfo.Deserialize(FileOf("Missing")));
+        }
+
+        [Fact]
+        public void OpeningConfigurationIsPickedByCategoryAndTheWidthRangeItFallsIn()
+        {
+            GLOBAL_SETTINGS.CONF = true;
+            var configuration = new FrameConfigurationInfo("Wall A");
+            configuration.Persist();
+            var data = new FrameConfigurationData(configuration.GUID, "Wall A", ConfigurationType.Wood, BearingType.Bearing);
+            var narrow = new FrameInfoOpeningConfig { ConfigurationName = "Narrow" };
+            var wide = new FrameInfoOpeningConfig { ConfigurationName = "Wide" };
+            narrow.Persist(data);
+            wide.Persist(data);
+            var ranges = configuration.WindowOpeningsRanges.BearingWalls.Ranges;
+            ranges.Clear();
+            ranges.Add(new CobnfigurationFromToItem { From = 0, To = 1, ConfigurationGUID = new ConfigurationNameAndGuid { GUID = narrow.GUID } });
+            ranges.Add(new CobnfigurationFromToItem { From = 1, To = 3, ConfigurationGUID = new ConfigurationNameAndGuid { GUID = wide.GUID }, IsPreassembled = true });
+            ranges.Add(new CobnfigurationFromToItem { From = 3, To = 9 });
+
+            string Picked(BuiltInCategory category, double width) =>
+                (configuration.GetDefaultOpeningFramingSettings(data, (int)category, width) as FrameInfoOpeningConfig)?.ConfigurationName;
+
+            Assert.Equal(new[] { "Narrow", "Wide", "Wide", "Wide" }, new[] { 0.5, 1, 2, 5 }.Select(w => Picked(BuiltInCategory.OST_Windows, w)));
+            Assert.True(configuration.GetDefaultOpeningFramingSettings(data, (int)BuiltInCategory.OST_Windows, 2).IsPreassembled);
+            // Door ranges name no configuration: the default opening framing is used.
+            Assert.Null(Picked(BuiltInCategory.OST_Doors, 2));
+            Assert.Equal(WallOpeningType.Door, data.OpeningType);
+        }
+    }
+}
