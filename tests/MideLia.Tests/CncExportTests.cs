@@ -1,0 +1,170 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using MideLia.CncUtils.ExportDestination.Model;
+using MideLia.CncUtils.Model.FileNamimg.Providers;
+using MideLia.CncWood.ExporterConfiguration;
+using MideLia.CncWood.Service.CncDataFormat;
+using MideLia.CncWood.Service.Frame;
+using MideLia.CncWood.Service.Frame.LayeredFrame.Parsed;
+using MideLia.ElementExtentions;
+using MideLia.ElementExtentions.StorageClasses.CNC;
+using MideLia.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
+using MideLia.Revit.FramingExtensions4D.Classes.CNC.ExportConfig;
+using MideLia.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig;
+using MideLia.Revit.FramingExtensions4D.Classes.Library;
+using MideLia.Revit.FramingExtensions4D.Classes.Profile;
+using Autodesk.Revit.DB.Structure;
+using BTLxXml;
+using MideLia.CncWood.Service.CncDataFormat.Implementations.Btlx;
+using MideLia.GeometryAnalyzer.Enums;
+using MideLia.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations;
+using MideLia.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
+using MideLia.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes;
+using MideLia.GeometryAnalyzer.ValueObjects;
+using Xunit;
+
+namespace MideLia.Tests
+{
+    /// <summary>Job 15: CNC export of frames (CDT v4, BTLx parts, WUP trimming, folders and file names).</summary>
+    public class CncExportTests
+    {
+        private static FrameAnalyzerConfiguration Config(Document doc)
+        {
+            return new FrameAnalyzerConfiguration(new ExportConfiguration { DocH = new DocumentContainer(new UIDocument(doc)) },
+                new MarkingConfigVM(), new AdvancedConfigVM());
+        }
+
+        private static string SavedProject(Model model)
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "cnc-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            model.Doc.SaveAs(Path.Combine(folder, "House.rvt"));
+            return folder;
+        }
+
+        [Fact]
+        public void ExportFoldersAreMadeBesideTheProjectAndFilesNamedAfterTheirFrames()
+        {
+            var model = new Model();
+            var folder = SavedProject(model);
+            var docH = new DocumentContainer(model.UiApp);
+            var config = Config(model.Doc);
+
+            var wup = new FolderCreatorWup(docH, HostType.Wall, config).Create();
+            var general = new FolderCreatorGeneral(docH, HostType.Wall, config).Create();
+            var general2 = new FolderCreatorGeneral(docH, HostType.Wall, config).Create();
+
+            Assert.Equal(folder, Path.GetDirectoryName(wup));
+            Assert.StartsWith("House_Wall_", Path.GetFileName(wup));
+            Assert.True(Directory.Exists(general) && Directory.Exists(general2));
+            Assert.NotEqual(general, general2);
+
+            var provider = new FileNameProviderBtl(new SortMarkName());
+            var frames = new[] { "W1", "W2" }.Select(n => (IParsedHost)new TestFrame(model.Named[n], config)).ToList();
+            Assert.Equal(model.Named["W1"].Id + "_" + model.Named["W2"].Id + ".btl", provider.GenerateFileName(frames));
+        }
+
+        [Fact]
+        public void AChosenExportFolderIsUsedAsItIsAndRandekNestsTheObjectNumber()
+        {
+            var model = new Model();
+            var folder = SavedProject(model);
+            var docH = new DocumentContainer(model.UiApp);
+            var config = Config(model.Doc);
+
+            model.Doc.ProjectInformation.Number = "17-042";
+            config.ExportConfig.ProjectInfo.ObjectNumberParameter = "Project Number";
+
+            var randek = new FolderCreatorRandekRCS(docH, HostType.Wall, config).Create();
+            Assert.Equal("17-042", Path.GetFileName(randek));
+            Assert.Equal(folder, Path.GetDirectoryName(Path.GetDirectoryName(randek)));
+
+            config.ExportConfig.ExportPersistanceLocation.ExportDirectoryType = CncExportDirectoryLocation.Folder;
+            config.ExportConfig.ExportPersistanceLocation.Items.Add(new SelectItemModel<string>(@"C:\Machines\Wup"));
+            Assert.Equal(@"C:\Machines\Wup", new FolderCreatorWup(docH, HostType.Wall, config).Create());
+        }
+
+        [Fact]
+        public void ABeamBecomesABtlxPartWithItsCutsAsProcessings()
+        {
+            var model = new Model();
+            var config = Config(model.Doc);
+            var frame = new TestFrame(model.Named["W1"], config);
+            var plate = Member(model, frame, new XYZ(0, 0, 0), new XYZ(Mm(3000), 0, 0));
+            plate.Cuts.Add(new MachineOperation { Position = CutPosition.Start1, Angle = Math.PI / 4 });
+            plate.Cuts.Add(new MachineOperation { Position = CutPosition.End1, Angle = Math.PI / 2, DistanceFromStart1 = Mm(3000) });
+            var layer = new ParsedLayerFrame(1, null, new List<IParsedBeamWithCuts> { plate });
+
+            var part = new BeamAsPartProvider(new DocumentContainer(model.UiApp), new BtlxCutsManager(new DocumentContainer(model.UiApp)))
+                .Provide(new BeamAsPartProviderArgs(frame, layer, plate));
+
+            Assert.NotNull(part);
+            Assert.Equal(3000, part.Length, 3);
+            Assert.Equal(1, part.Layer);
+            var cuts = part.Processings.Items.OfType<JackRafterCutType>().ToList();
+            Assert.Equal(new[] { BTLxXml.OrientationType.start, BTLxXml.OrientationType.end }, cuts.Select(c => c.Orientation).ToArray());
+            Assert.Equal(new[] { 45.0, 90.0 }, cuts.Select(c => c.Angle).ToArray());
+            Assert.Equal(3000, cuts[1].StartX, 3);
+        }
+
+        private static double Mm(double mm)
+        {
+            return mm / 304.8;
+        }
+
+        /// <summary>A stud-type member on the line, parsed against the frame's planes.</summary>
+        private static ParsedBeamWithCuts Member(Model model, TestFrame frame, XYZ start, XYZ end)
+        {
+            FamilyInstance member;
+            using (var t = new Transaction(model.Doc, "member"))
+            {
+                t.Start();
+                var symbol = new FilteredElementCollector(model.Doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
+                    .First(s => s.Family.Name == "Stud");
+                member = model.Doc.Create.NewFamilyInstance(Line.CreateBound(start, end), symbol,
+                    (Level)model.Doc.GetElement(model.Named["W1"].LevelId), StructuralType.Beam);
+                t.Commit();
+            }
+            return new ParsedBeamWithCuts { ParsedBeam = new ParsedBeam(member, frame.BP) };
+        }
+
+        private class SortMarkName : INameProvider<Element>
+        {
+            public string Provide(Element item)
+            {
+                return item.GetFM_SortMark(true);
+            }
+        }
+
+        private class TestFrame : IParsedHost
+        {
+            public TestFrame(Element host, FrameAnalyzerConfiguration config)
+            {
+                Frame = new ExportedFrame(host, config, new FrameVectors(host));
+                // W1 runs 6000 mm along X, 2700 mm high and 170 mm thick about its line on Y = 0.
+                BoundingL = Mm(6000);
+                BoundingH = Mm(2700);
+                BoundingThickness = Mm(170);
+                BP = new BoundingPlanes(Plane.CreateByNormalAndOrigin(XYZ.BasisX, XYZ.Zero),
+                    Plane.CreateByNormalAndOrigin(-XYZ.BasisX, new XYZ(BoundingL, 0, 0)),
+                    Plane.CreateByNormalAndOrigin(-XYZ.BasisZ, new XYZ(0, 0, BoundingH)),
+                    Plane.CreateByNormalAndOrigin(XYZ.BasisZ, XYZ.Zero),
+                    Plane.CreateByNormalAndOrigin(XYZ.BasisY, new XYZ(0, -Mm(85), 0)),
+                    Plane.CreateByNormalAndOrigin(-XYZ.BasisY, new XYZ(0, Mm(85), 0)));
+            }
+
+            public ExportedFrame Frame { get; }
+            public BoundingPlanes BP { get; }
+            public Autodesk.Revit.DB.Transform RotationToXYZTransform { get; } = Autodesk.Revit.DB.Transform.Identity;
+            public FrameVectors FrameVectors => Frame.FrameVectors;
+            public double BoundingL { get; set; }
+            public double BoundingH { get; set; }
+            public double BoundingThickness { get; set; }
+            public List<IParsedLayer> Layers { get; } = new List<IParsedLayer>();
+        }
+    }
+}
