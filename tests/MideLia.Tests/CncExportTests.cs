@@ -6,7 +6,9 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using MideLia.CncUtils.ExportDestination.Model;
 using MideLia.CncUtils.Model.FileNamimg.Providers;
+using MideLia.CncWood.BuisnessLogic.CncDataFormat.Implementations;
 using MideLia.CncWood.ExporterConfiguration;
+using MideLia.CompoundStructureExtensions.Utilities;
 using MideLia.CncWood.Service.CncDataFormat;
 using MideLia.CncWood.Service.Frame;
 using MideLia.CncWood.Service.Frame.LayeredFrame.Parsed;
@@ -111,13 +113,50 @@ namespace MideLia.Tests
             Assert.Equal(3000, cuts[1].StartX, 3);
         }
 
+        [Fact]
+        public void Cdt4FormatWritesTheCdtFileOfAParsedFrame()
+        {
+            var model = new Model();
+            var folder = SavedProject(model);
+            var docH = new DocumentContainer(model.UiApp);
+            var frame = new TestFrame(model.Named["W1"], Config(model.Doc));
+            var beams = new List<IParsedBeamWithCuts>
+            {
+                Member(model, frame, new XYZ(0, 0, Mm(22.5)), new XYZ(Mm(6000), 0, Mm(22.5)), true),
+                Member(model, frame, new XYZ(0, 0, Mm(2677.5)), new XYZ(Mm(6000), 0, Mm(2677.5)), true),
+                Member(model, frame, new XYZ(Mm(22.5), 0, Mm(45)), new XYZ(Mm(22.5), 0, Mm(2655))),
+            };
+            var core = ((HostObject)model.Named["W1"]).GetAllLayers()[1];
+            frame.Layers.Add(new ParsedLayerFrame(1, new List<ParsedSubLayer>
+            {
+                new ParsedSubLayer(LayerDesignationType.MainFrame, frame.BP.Back, core, null)
+            }, beams));
+            var files = new FileNameAndFolderCachedProvider(c => new FileNameProviderBtl(new SortMarkName()) { FileExtention = ".cdt" },
+                c => new FolderCreatorGeneral(docH, HostType.Wall, c));
+            var cdt = new Cdt4Format(docH, files);
+
+            Assert.True(cdt.FormatDataForPersistance(new List<IParsedHost> { frame }));
+            Assert.True(cdt.PersistData());
+
+            var file = Directory.GetFiles(folder, "*.cdt", SearchOption.AllDirectories).Single();
+            Assert.Equal(model.Named["W1"].Id + ".cdt", Path.GetFileName(file));
+            var lines = File.ReadAllLines(file);
+            Assert.Equal("VERSION:4.0;", lines[0]);
+            Assert.Contains("ELD:EXTERIOR;", lines);
+            Assert.Contains("ELM: 6000: 2700: 170: 1: 6000: 2700: 170;", lines);
+            var members = lines.SkipWhile(l => l != "TXT:<FRM>;").Skip(1).TakeWhile(l => l != "TXT:</FRM>;").ToList();
+            Assert.Equal(new[] { "BS:6000:45:145:0:0:", "TS:6000:45:145:0:2655:", "ST:2610:45:145:45:45:" },
+                members.Select(l => string.Join(":", l.Split(':').Take(6)) + ":"));
+            Assert.Equal("EOF;", lines.Last());
+        }
+
         private static double Mm(double mm)
         {
             return mm / 304.8;
         }
 
         /// <summary>A stud-type member on the line, parsed against the frame's planes.</summary>
-        private static ParsedBeamWithCuts Member(Model model, TestFrame frame, XYZ start, XYZ end)
+        private static ParsedBeamWithCuts Member(Model model, TestFrame frame, XYZ start, XYZ end, bool plate = false)
         {
             FamilyInstance member;
             using (var t = new Transaction(model.Doc, "member"))
@@ -127,6 +166,13 @@ namespace MideLia.Tests
                     .First(s => s.Family.Name == "Stud");
                 member = model.Doc.Create.NewFamilyInstance(Line.CreateBound(start, end), symbol,
                     (Level)model.Doc.GetElement(model.Named["W1"].LevelId), StructuralType.Beam);
+                // Centred on its line and turned a quarter, the 145 mm side lies across the wall.
+                member.get_Parameter(BuiltInParameter.Z_JUSTIFICATION).Set((int)ZJustification.Center);
+                member.get_Parameter(BuiltInParameter.STRUCTURAL_BEND_DIR_ANGLE).Set(Math.PI / 2);
+                if (plate)
+                {
+                    member.StructuralUsage = StructuralInstanceUsage.Girder;
+                }
                 t.Commit();
             }
             return new ParsedBeamWithCuts { ParsedBeam = new ParsedBeam(member, frame.BP) };
