@@ -7,7 +7,9 @@ using Autodesk.Revit.UI;
 using MideLia.CncUtils.ExportDestination.Model;
 using MideLia.CncUtils.Model.FileNamimg.Providers;
 using MideLia.CncWood.BuisnessLogic.CncDataFormat.Implementations;
+using MideLia.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachine;
 using MideLia.CncWood.ExporterConfiguration;
+using MideLia.GeometryAnalyzer.Analyzers;
 using MideLia.CompoundStructureExtensions.Utilities;
 using MideLia.CncWood.Service.CncDataFormat;
 using MideLia.CncWood.Service.Frame;
@@ -148,6 +150,65 @@ namespace MideLia.Tests
             Assert.Equal(new[] { "BS:6000:45:145:0:0:", "TS:6000:45:145:0:2655:", "ST:2610:45:145:45:45:" },
                 members.Select(l => string.Join(":", l.Split(':').Take(6)) + ":"));
             Assert.Equal("EOF;", lines.Last());
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void SheetingTrimmerCutsTheSameEdgesOfNeighbouringLayersInOnePassOnlyWithEqualSettings(bool innerBoardTiltedOtherwise)
+        {
+            var model = new Model();
+            var wall = (Wall)model.Named["W1"];
+            var config = Config(model.Doc);
+            var inner = Config(model.Doc);
+            foreach (var item in config.AdvancedConfig.SheetingTrimmingSettings.ConfigItems.Concat(inner.AdvancedConfig.SheetingTrimmingSettings.ConfigItems))
+            {
+                item.Perform = true;
+                item.CombineTrimmingBetweenLayers = true;
+                item.TiltAngle = innerBoardTiltedOtherwise && inner.AdvancedConfig.SheetingTrimmingSettings.ConfigItems.Contains(item) ? Math.PI / 4 : 0;
+            }
+            config.LayerConfigurations[2] = inner;
+            var frame = new TestFrame(wall, config);
+            using (var t = new Transaction(model.Doc, "parts"))
+            {
+                t.Start();
+                PartUtils.CreateParts(model.Doc, new List<ElementId> { wall.Id });
+                t.Commit();
+            }
+            var parts = PartUtils.GetAssociatedParts(model.Doc, wall.Id, false, false).Select(model.Doc.GetElement).ToList();
+            var infos = wall.GetAllLayers();
+            // The outer board (13 mm) and the inner board (12 mm) of W1 have the same outline.
+            var layers = new[] { 0, 2 }.Select(i =>
+            {
+                var contour = new ContourAnalyzerByVectors(new[] { parts[i] }, frame.FrameVectors, frame.BP);
+                contour.CalculateProfileFromParts(false);
+                var plane = Plane.CreateByNormalAndOrigin(frame.FrameVectors.Normal, frame.FrameVectors.Normal * (i == 0 ? Mm(72) : -Mm(73)));
+                var paneling = new ParsedLayerPaneling(i, new List<ParsedSubLayer> { new ParsedSubLayer(LayerDesignationType.Sheathing, plane, infos[i], null) },
+                    null, new List<ContourAnalyzerByVectors> { contour }, contour);
+                return new HostLayer(paneling, LayerType.front, infos[i].Layer.Width);
+            }).ToList();
+            var docH = new DocumentContainer(model.UiApp);
+
+            new SheetingLayersTrimmer(docH, new SheatingLayersProfileCurvesCollector(docH))
+                .CombineTrimingOperationsBetweenLayers(config, frame, layers, LayerType.front);
+
+            // Bottom, top, left and right: each a start reference and the two corner points of the edge.
+            var outer = layers[0].Operations;
+            Assert.Equal(12, outer.Count);
+            Assert.Equal(4, outer.Count(o => o.OperationType == ComponentOperationType.PSGRef));
+            Assert.Equal(new[] { 6000.0, 0 }, outer.Skip(1).Take(2).Select(o => o.lx));
+            var points = outer.Where(o => o.OperationType == ComponentOperationType.PP).ToList();
+            if (innerBoardTiltedOtherwise)
+            {
+                Assert.All(points, o => Assert.Equal(-13, o.tz));
+                Assert.Equal(12, layers[1].Operations.Count);
+                Assert.All(layers[1].Operations.Where(o => o.OperationType == ComponentOperationType.PP), o => Assert.Equal(-12, o.tz));
+            }
+            else
+            {
+                Assert.All(points, o => Assert.Equal(-25, o.tz));
+                Assert.Empty(layers[1].Operations);
+            }
         }
 
         private static double Mm(double mm)
