@@ -9,6 +9,7 @@ using MideLia.CncUtils.Model.FileNamimg.Providers;
 using MideLia.CncWood.BuisnessLogic.CncDataFormat.Implementations;
 using MideLia.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachine;
 using MideLia.CncWood.ExporterConfiguration;
+using MideLia.CncWood.FileNamings;
 using MideLia.GeometryAnalyzer.Analyzers;
 using MideLia.CompoundStructureExtensions.Utilities;
 using MideLia.CncWood.Service.CncDataFormat;
@@ -67,8 +68,8 @@ namespace MideLia.Tests
             Assert.True(Directory.Exists(general) && Directory.Exists(general2));
             Assert.NotEqual(general, general2);
 
-            var provider = new FileNameProviderBtl(new SortMarkName());
-            var frames = new[] { "W1", "W2" }.Select(n => (IParsedHost)new TestFrame(model.Named[n], config)).ToList();
+            var provider = new FileNameProviderBtl(new NameProviderCnc(config.ExportConfig));
+            var frames = new[] { "W1", "W2" }.Select(n => (IParsedHost)Frame(model.Named[n], config)).ToList();
             Assert.Equal(model.Named["W1"].Id + "_" + model.Named["W2"].Id + ".btl", provider.GenerateFileName(frames));
         }
 
@@ -97,7 +98,7 @@ namespace MideLia.Tests
         {
             var model = new Model();
             var config = Config(model.Doc);
-            var frame = new TestFrame(model.Named["W1"], config);
+            var frame = Frame(model.Named["W1"], config);
             var plate = Member(model, frame, new XYZ(0, 0, 0), new XYZ(Mm(3000), 0, 0));
             plate.Cuts.Add(new MachineOperation { Position = CutPosition.Start1, Angle = Math.PI / 4 });
             plate.Cuts.Add(new MachineOperation { Position = CutPosition.End1, Angle = Math.PI / 2, DistanceFromStart1 = Mm(3000) });
@@ -116,12 +117,41 @@ namespace MideLia.Tests
         }
 
         [Fact]
+        public void SeatCutsFacingEachOtherAtOnePlaceBecomeOneLogHouseJointAfterTheOtherCuts()
+        {
+            var model = new Model();
+            var frame = Frame(model.Named["W1"], Config(model.Doc));
+            var plate = Member(model, frame, new XYZ(0, 0, 0), new XYZ(Mm(3000), 0, 0));
+            Func<CutPosition, double, SeatCut> seat = (side, centre) => new SeatCut(CutType.Seet)
+            {
+                Position = side, DistanceFromStartByCenter = Mm(centre), DistanceFromStart1 = Mm(centre - 50), CutLenght = Mm(100),
+                CutDepth = Mm(20), Angle = Math.PI / 2, RotationAngle = Math.PI / 2, CutData = new CutData { CutFaces = new List<CutFace> { new CutFace() } }
+            };
+            plate.Cuts.AddRange(new ICut[]
+            {
+                seat(CutPosition.Side1, 1000), seat(CutPosition.Side3, 1000), seat(CutPosition.Side1, 2000),
+                new MachineOperation { Position = CutPosition.End1, Angle = Math.PI / 2, DistanceFromStart1 = Mm(3000) }
+            });
+
+            var part = new BeamAsPartProvider(new DocumentContainer(model.UiApp), new BtlxCutsManager(new DocumentContainer(model.UiApp)))
+                .Provide(new BeamAsPartProviderArgs(frame, new ParsedLayerFrame(1, null, null), plate));
+
+            // The lone seat cut at 2000 mm has no processing of its own.
+            var processings = part.Processings.Items.Where(p => !(p is TextType)).ToList();
+            Assert.Equal(2, processings.Count);
+            Assert.IsType<JackRafterCutType>(processings[0]);
+            var joint = Assert.IsType<LogHouseJointType>(processings[1]);
+            Assert.Equal(950, joint.StartX, 3);
+            Assert.Equal(new[] { 20.0, 100, 20, 100 }, new[] { joint.DepthRefSide, joint.LengthRefSide, joint.DepthOppSide, joint.LengthOppSide });
+        }
+
+        [Fact]
         public void Cdt4FormatWritesTheCdtFileOfAParsedFrame()
         {
             var model = new Model();
             var folder = SavedProject(model);
             var docH = new DocumentContainer(model.UiApp);
-            var frame = new TestFrame(model.Named["W1"], Config(model.Doc));
+            var frame = Frame(model.Named["W1"], Config(model.Doc));
             var beams = new List<IParsedBeamWithCuts>
             {
                 Member(model, frame, new XYZ(0, 0, Mm(22.5)), new XYZ(Mm(6000), 0, Mm(22.5)), true),
@@ -133,7 +163,7 @@ namespace MideLia.Tests
             {
                 new ParsedSubLayer(LayerDesignationType.MainFrame, frame.BP.Back, core, null)
             }, beams));
-            var files = new FileNameAndFolderCachedProvider(c => new FileNameProviderBtl(new SortMarkName()) { FileExtention = ".cdt" },
+            var files = new FileNameAndFolderCachedProvider(c => new FileNameProviderBtl(new NameProviderCnc(c.ExportConfig)) { FileExtention = ".cdt" },
                 c => new FolderCreatorGeneral(docH, HostType.Wall, c));
             var cdt = new Cdt4Format(docH, files);
 
@@ -168,7 +198,7 @@ namespace MideLia.Tests
                 item.TiltAngle = innerBoardTiltedOtherwise && inner.AdvancedConfig.SheetingTrimmingSettings.ConfigItems.Contains(item) ? Math.PI / 4 : 0;
             }
             config.LayerConfigurations[2] = inner;
-            var frame = new TestFrame(wall, config);
+            var frame = Frame(wall, config);
             using (var t = new Transaction(model.Doc, "parts"))
             {
                 t.Start();
@@ -211,13 +241,33 @@ namespace MideLia.Tests
             }
         }
 
+        [Fact]
+        public void ExportToCncStopsAtTheRefusedLicenceBeforeAskingForFrames()
+        {
+            var model = new Model();
+            var picks = model.UiApp.ActiveUIDocument.Selection.QueuedMultiPicks;
+            picks.Enqueue(new[] { new Reference(model.Named["W1"]) });
+            string message = null;
+
+            Result result = new MideLia.CncWood.Commands.ExportToCncCommand()
+                .Execute(new ExternalCommandData(model.UiApp), ref message, new ElementSet());
+
+            Assert.Equal(Result.Cancelled, result);
+            Assert.Single(picks);
+        }
+
+        private static ParsedHost Frame(Element host, FrameAnalyzerConfiguration config)
+        {
+            return new ParsedHost(new ExportedFrame(host, config, new FrameVectors(host)), new List<IParsedLayer>());
+        }
+
         private static double Mm(double mm)
         {
             return mm / 304.8;
         }
 
         /// <summary>A stud-type member on the line, parsed against the frame's planes.</summary>
-        private static ParsedBeamWithCuts Member(Model model, TestFrame frame, XYZ start, XYZ end, bool plate = false)
+        private static ParsedBeamWithCuts Member(Model model, ParsedHost frame, XYZ start, XYZ end, bool plate = false)
         {
             FamilyInstance member;
             using (var t = new Transaction(model.Doc, "member"))
@@ -237,41 +287,6 @@ namespace MideLia.Tests
                 t.Commit();
             }
             return new ParsedBeamWithCuts { ParsedBeam = new ParsedBeam(member, frame.BP) };
-        }
-
-        private class SortMarkName : INameProvider<Element>
-        {
-            public string Provide(Element item)
-            {
-                return item.GetFM_SortMark(true);
-            }
-        }
-
-        private class TestFrame : IParsedHost
-        {
-            public TestFrame(Element host, FrameAnalyzerConfiguration config)
-            {
-                Frame = new ExportedFrame(host, config, new FrameVectors(host));
-                // W1 runs 6000 mm along X, 2700 mm high and 170 mm thick about its line on Y = 0.
-                BoundingL = Mm(6000);
-                BoundingH = Mm(2700);
-                BoundingThickness = Mm(170);
-                BP = new BoundingPlanes(Plane.CreateByNormalAndOrigin(XYZ.BasisX, XYZ.Zero),
-                    Plane.CreateByNormalAndOrigin(-XYZ.BasisX, new XYZ(BoundingL, 0, 0)),
-                    Plane.CreateByNormalAndOrigin(-XYZ.BasisZ, new XYZ(0, 0, BoundingH)),
-                    Plane.CreateByNormalAndOrigin(XYZ.BasisZ, XYZ.Zero),
-                    Plane.CreateByNormalAndOrigin(XYZ.BasisY, new XYZ(0, -Mm(85), 0)),
-                    Plane.CreateByNormalAndOrigin(-XYZ.BasisY, new XYZ(0, Mm(85), 0)));
-            }
-
-            public ExportedFrame Frame { get; }
-            public BoundingPlanes BP { get; }
-            public Autodesk.Revit.DB.Transform RotationToXYZTransform { get; } = Autodesk.Revit.DB.Transform.Identity;
-            public FrameVectors FrameVectors => Frame.FrameVectors;
-            public double BoundingL { get; set; }
-            public double BoundingH { get; set; }
-            public double BoundingThickness { get; set; }
-            public List<IParsedLayer> Layers { get; } = new List<IParsedLayer>();
         }
     }
 }

@@ -32,7 +32,9 @@ namespace MideLia.Revit.FramingExtensions4D.Ribbon
             RibbonPanel dimensions = application.CreateRibbonPanel(tabName, "Dimensions");
             AddButton<SmartDimensionsCommand>(dimensions, "Smart Dimensions");
             AddButton<SmartDetailsCommand>(application.CreateRibbonPanel(tabName, "Details"), "Smart Details");
-            AddButton<MideLia.CncWood.Commands.ExportConfigurationCommand>(application.CreateRibbonPanel(tabName, "CNC"), "Export Configuration");
+            RibbonPanel cnc = application.CreateRibbonPanel(tabName, "CNC");
+            AddButton<MideLia.CncWood.Commands.ExportConfigurationCommand>(cnc, "Export Configuration");
+            AddButton<MideLia.CncWood.Commands.ExportToCncCommand>(cnc, "Export to CNC");
         }
 
         private static PushButton AddButton<TCommand>(RibbonPanel panel, string text) where TCommand : IExternalCommand
