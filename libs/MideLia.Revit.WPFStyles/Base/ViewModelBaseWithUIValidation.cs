@@ -11,9 +11,10 @@ namespace MideLia.Revit.WPFStyles.Base
     public abstract class ViewModelBaseWithUIValidation : ViewModelBase
     {
         /// <summary>
-        /// The validation errors the view shows now.
+        /// The validation errors (ValidationError) the view shows now. Kept as objects so the view
+        /// model loads without the WPF assemblies (tests, hosts without WPF).
         /// </summary>
-        protected readonly List<ValidationError> _uiErrors = new List<ValidationError>();
+        protected readonly List<object> _uiErrors = new List<object>();
 
         /// <summary>
         /// True while the view shows no validation error.
