@@ -145,6 +145,43 @@ namespace MideLia.Tests
             Assert.Equal(new[] { 20.0, 100, 20, 100 }, new[] { joint.DepthRefSide, joint.LengthRefSide, joint.DepthOppSide, joint.LengthOppSide });
         }
 
+        [Theory]
+        [InlineData("")]
+        [InlineData("Comments")]
+        public void BtlxFilesHoldTheFramesPartsAndFramesOfOneStationShareAFile(string joinedByParameter)
+        {
+            var model = new Model();
+            var folder = SavedProject(model);
+            var docH = new DocumentContainer(model.UiApp);
+            var config = Config(model.Doc);
+            config.ExportConfig.AssemblyStationConfig.JoinedFileNameParameter = joinedByParameter;
+            var frames = new[] { "W1", "W2" }.Select(name =>
+            {
+                var frame = Frame(model.Named[name], config);
+                using (var t = new Transaction(model.Doc, "station"))
+                {
+                    t.Start();
+                    model.Named[name].LookupParameter("Comments").Set("Station A");
+                    t.Commit();
+                }
+                var beam = Member(model, frame, XYZ.Zero, new XYZ(0, 0, Mm(2400)));
+                frame.Layers.Add(new ParsedLayerFrame(1, null, new List<IParsedBeamWithCuts> { beam }));
+                return (IParsedHost)frame;
+            }).ToList();
+            var btlx = new BtlxFormat(docH, new FileNameAndFolderCachedProvider(c => new FileNameProviderBtl(new NameProviderCnc(c.ExportConfig)),
+                c => new FolderCreatorGeneral(docH, HostType.Wall, c)), new BeamAsPartProvider(docH, new BtlxCutsManager(docH)));
+
+            Assert.True(btlx.FormatDataForPersistance(frames));
+            Assert.True(btlx.PersistData());
+
+            var files = Directory.GetFiles(folder, "*.btl", SearchOption.AllDirectories).Select(Path.GetFileName).OrderBy(f => f).ToList();
+            string w1 = model.Named["W1"].Id.ToString(), w2 = model.Named["W2"].Id.ToString();
+            Assert.Equal(joinedByParameter == "" ? new[] { w1 + ".btl", w2 + ".btl" } : new[] { w1 + "_" + w2 + ".btl" }, files);
+            var parts = Directory.GetFiles(folder, "*.btl", SearchOption.AllDirectories)
+                .Sum(f => System.Xml.Linq.XDocument.Load(f).Descendants(System.Xml.Linq.XName.Get("Part", BtlxFormat.BtlxNamespace)).Count());
+            Assert.Equal(2, parts);
+        }
+
         [Fact]
         public void Cdt4FormatWritesTheCdtFileOfAParsedFrame()
         {
