@@ -244,12 +244,12 @@ namespace MideLia.Tests
             }
             var parts = PartUtils.GetAssociatedParts(model.Doc, wall.Id, false, false).Select(model.Doc.GetElement).ToList();
             var infos = wall.GetAllLayers();
-            // The outer board (13 mm) and the inner board (12 mm) of W1 have the same outline.
-            var layers = new[] { 0, 2 }.Select(i =>
+            // W1's outer board (13 mm), core (145 mm) and inner board (12 mm) have the same outline.
+            var layers = new[] { 0, 1, 2 }.Select(i =>
             {
                 var contour = new ContourAnalyzerByVectors(new[] { parts[i] }, frame.FrameVectors, frame.BP);
                 contour.CalculateProfileFromParts(false);
-                var plane = Plane.CreateByNormalAndOrigin(frame.FrameVectors.Normal, frame.FrameVectors.Normal * (i == 0 ? Mm(72) : -Mm(73)));
+                var plane = Plane.CreateByNormalAndOrigin(frame.FrameVectors.Normal, frame.FrameVectors.Normal * (i < 2 ? Mm(72) : -Mm(73)));
                 var paneling = new ParsedLayerPaneling(i, new List<ParsedSubLayer> { new ParsedSubLayer(LayerDesignationType.Sheathing, plane, infos[i], null) },
                     null, new List<ContourAnalyzerByVectors> { contour }, contour);
                 return new HostLayer(paneling, LayerType.front, infos[i].Layer.Width);
@@ -265,16 +265,17 @@ namespace MideLia.Tests
             Assert.Equal(4, outer.Count(o => o.OperationType == ComponentOperationType.PSGRef));
             Assert.Equal(new[] { 6000.0, 0 }, outer.Skip(1).Take(2).Select(o => o.lx));
             var points = outer.Where(o => o.OperationType == ComponentOperationType.PP).ToList();
+            Assert.Empty(layers[1].Operations);
             if (innerBoardTiltedOtherwise)
             {
-                Assert.All(points, o => Assert.Equal(-13, o.tz));
-                Assert.Equal(12, layers[1].Operations.Count);
-                Assert.All(layers[1].Operations.Where(o => o.OperationType == ComponentOperationType.PP), o => Assert.Equal(-12, o.tz));
+                Assert.All(points, o => Assert.Equal(-158, o.tz));
+                Assert.Equal(12, layers[2].Operations.Count);
+                Assert.All(layers[2].Operations.Where(o => o.OperationType == ComponentOperationType.PP), o => Assert.Equal(-12, o.tz));
             }
             else
             {
-                Assert.All(points, o => Assert.Equal(-25, o.tz));
-                Assert.Empty(layers[1].Operations);
+                Assert.All(points, o => Assert.Equal(-170, o.tz));
+                Assert.Empty(layers[2].Operations);
             }
         }
 

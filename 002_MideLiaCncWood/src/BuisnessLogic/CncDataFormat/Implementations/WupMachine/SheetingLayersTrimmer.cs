@@ -504,11 +504,12 @@ namespace MideLia.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachine
 
                                 for (int j = startFromLayerIndex + 1; j < layersTrimCurves.Count; j++)
                                 {
-                                    foreach (var nextLayerCurves in layersTrimCurves[startFromLayerIndex + 1].ContourCurves[trimCurvesCat])
+                                    var combinedBefore = curveAndLayers.CombinedCurves.Count;
+                                    foreach (var nextLayerCurves in layersTrimCurves[j].ContourCurves[trimCurvesCat])
                                     {
                                         if (!nextLayerCurves.IsNullOrEmptyIList())
                                         {
-                                            var nextSheetingCOnfigNItem = layersTrimCurves[startFromLayerIndex + 1].LayerConfiguration.AdvancedConfig.SheetingTrimmingSettings.CombineCurvesForSide(trimCurvesCat);
+                                            var nextSheetingCOnfigNItem = layersTrimCurves[j].LayerConfiguration.AdvancedConfig.SheetingTrimmingSettings.CombineCurvesForSide(trimCurvesCat);
 
 
                                             // Joining stops as soon as the next layer does not
@@ -534,8 +535,8 @@ namespace MideLia.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachine
                                                     // outlines coincide in plan.
                                                     if (projectedCurveInitial.AreEqual(projectedCurve))
                                                     {
-                                                        curveAndLayers.Layers.Add(layersTrimCurves[startFromLayerIndex + 1].Layer);
-                                                        curveAndLayers.PanelingLayers.Add(layersTrimCurves[startFromLayerIndex + 1].PanelingLayer);
+                                                        curveAndLayers.Layers.Add(layersTrimCurves[j].Layer);
+                                                        curveAndLayers.PanelingLayers.Add(layersTrimCurves[j].PanelingLayer);
                                                         curveAndLayers.CombinedCurves.Add(nextLayerCurve);
                                                     }
                                                 }
@@ -548,7 +549,7 @@ namespace MideLia.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachine
                                                     // same cut a second time. This changes the
                                                     // collector's data in place, so it depends on the
                                                     // order in which layers are processed.
-                                                    layersTrimCurves[startFromLayerIndex + 1].ContourCurves[trimCurvesCat].ForEach(set =>
+                                                    layersTrimCurves[j].ContourCurves[trimCurvesCat].ForEach(set =>
 
                                                     {
                                                         set.RemoveAll(x => curveAndLayers.CombinedCurves.Any(c => c.AreEqual(x)));
@@ -561,7 +562,7 @@ namespace MideLia.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachine
                                     // Combining stops at the first layer that contributed no
                                     // matching curve. A match can only extend through an unbroken
                                     // run of neighbouring layers.
-                                    if (curveAndLayers.CombinedCurves.IsNullOrEmptyIList())
+                                    if (curveAndLayers.CombinedCurves.Count == combinedBefore)
                                     {
                                         break;
                                     }
