@@ -182,13 +182,17 @@ namespace MideLia.Tests
             Assert.Equal(2, parts);
         }
 
-        [Fact]
-        public void Cdt4FormatWritesTheCdtFileOfAParsedFrame()
+        [Theory]
+        [InlineData(false, "ST:2610:45:145:45:45:")]
+        [InlineData(true, "ST:2610:45:145:45:5955:")]
+        public void Cdt4FormatWritesTheCdtFileOfAParsedFrame(bool rotated, string stud)
         {
             var model = new Model();
             var folder = SavedProject(model);
             var docH = new DocumentContainer(model.UiApp);
             var frame = Frame(model.Named["W1"], Config(model.Doc));
+            // Turned 90 degrees clockwise, points are measured from the old bottom and the old right side.
+            frame.Frame.FrameAnalyzerConfig.ExportConfig.FrameElementsConfig.ExportRotated90Clocwise = rotated;
             var beams = new List<IParsedBeamWithCuts>
             {
                 Member(model, frame, new XYZ(0, 0, Mm(22.5)), new XYZ(Mm(6000), 0, Mm(22.5)), true),
@@ -214,8 +218,12 @@ namespace MideLia.Tests
             Assert.Contains("ELD:EXTERIOR;", lines);
             Assert.Contains("ELM: 6000: 2700: 170: 1: 6000: 2700: 170;", lines);
             var members = lines.SkipWhile(l => l != "TXT:<FRM>;").Skip(1).TakeWhile(l => l != "TXT:</FRM>;").ToList();
-            Assert.Equal(new[] { "BS:6000:45:145:0:0:", "TS:6000:45:145:0:2655:", "ST:2610:45:145:45:45:" },
-                members.Select(l => string.Join(":", l.Split(':').Take(6)) + ":"));
+            Assert.Equal(stud, members.Select(l => string.Join(":", l.Split(':').Take(6)) + ":").Last());
+            if (!rotated)
+            {
+                Assert.Equal(new[] { "BS:6000:45:145:0:0:", "TS:6000:45:145:0:2655:" },
+                    members.Take(2).Select(l => string.Join(":", l.Split(':').Take(6)) + ":"));
+            }
             Assert.Equal("EOF;", lines.Last());
         }
 

@@ -204,7 +204,9 @@ namespace MideLia.CncWood.Service.Frame.LayeredFrame
                     continue;
                 }
 
-                var boxes = members.Select(m => ToLocalBox(m.CornerPoints)).ToList();
+                // The sub-frame's corner and sizes are written as the members' are: measured from
+                // ParentBP, in the export's (possibly rotated) axes.
+                var boxes = members.Select(m => ToBox(m.CornerPoints.BLP, m.CornerPoints.TRP, ParentBP)).ToList();
                 var minX = boxes.Min(b => b.MinX);
                 var minY = boxes.Min(b => b.MinY);
                 var minZ = boxes.Min(b => b.MinZ);
@@ -303,7 +305,9 @@ namespace MideLia.CncWood.Service.Frame.LayeredFrame
         }
 
         /// <summary>
-        /// A box given by model points, measured from ParentBP.
+        /// A box given by model points, measured from the host's own planes (FramedHost.BP): the
+        /// analysis of plates, studs, openings and sidings works in the host's width and height,
+        /// which an export rotated 90 degrees does not change.
         /// </summary>
         internal LocalBox ToLocalBox(BoxCornerPoints cornerPoints)
         {
@@ -312,17 +316,21 @@ namespace MideLia.CncWood.Service.Frame.LayeredFrame
 
         internal LocalBox ToLocalBox(XYZ a, XYZ b)
         {
-            var pa = ToLocal(a);
-            var pb = ToLocal(b);
+            return ToBox(a, b, FramedHost.BP);
+        }
+
+        private static LocalBox ToBox(XYZ a, XYZ b, BoundingPlanes bp)
+        {
+            var pa = ToLocal(a, bp);
+            var pb = ToLocal(b, bp);
             return new LocalBox(
                 Math.Min(pa.X, pb.X), Math.Max(pa.X, pb.X),
                 Math.Min(pa.Y, pb.Y), Math.Max(pa.Y, pb.Y),
                 Math.Min(pa.Z, pb.Z), Math.Max(pa.Z, pb.Z));
         }
 
-        private XYZ ToLocal(XYZ point)
+        private static XYZ ToLocal(XYZ point, BoundingPlanes bp)
         {
-            var bp = ParentBP;
             return new XYZ(
                 (point - bp.Left.Origin).DotProduct(bp.Left.Normal.Normalize()),
                 (point - bp.Bottom.Origin).DotProduct(bp.Bottom.Normal.Normalize()),
@@ -331,7 +339,7 @@ namespace MideLia.CncWood.Service.Frame.LayeredFrame
 
         private XYZ ToModel(double x, double y, double z)
         {
-            var bp = ParentBP;
+            var bp = FramedHost.BP;
             var origin = BoundingPlanes.ThreePlanesPoint(bp.Left, bp.Bottom, bp.Back);
             return origin + bp.Left.Normal.Normalize() * x + bp.Bottom.Normal.Normalize() * y + bp.Back.Normal.Normalize() * z;
         }
@@ -347,7 +355,7 @@ namespace MideLia.CncWood.Service.Frame.LayeredFrame
 
         private double FrameHeight()
         {
-            var bp = ParentBP;
+            var bp = FramedHost.BP;
             return Math.Abs((bp.Top.Origin - bp.Bottom.Origin).DotProduct(bp.Bottom.Normal.Normalize()));
         }
 
@@ -438,7 +446,7 @@ namespace MideLia.CncWood.Service.Frame.LayeredFrame
         }
 
         /// <summary>
-        /// A box measured from ParentBP: X from the left plane, Y from the bottom plane, Z from
+        /// A box measured from a host's planes: X from the left plane, Y from the bottom plane, Z from
         /// the back plane.
         /// </summary>
         internal class LocalBox
