@@ -183,8 +183,8 @@ namespace MideLia.Tests
         }
 
         [Theory]
-        [InlineData(false, "ST:2610:45:145:45:45:")]
-        [InlineData(true, "ST:2610:45:145:45:5955:")]
+        [InlineData(false, "ST:2610:45:145:0:45:12.5:")]
+        [InlineData(true, "ST:2610:45:145:45:5955:12.5:")]
         public void Cdt4FormatWritesTheCdtFileOfAParsedFrame(bool rotated, string stud)
         {
             var model = new Model();
@@ -218,7 +218,7 @@ namespace MideLia.Tests
             Assert.Contains("ELD:EXTERIOR;", lines);
             Assert.Contains("ELM: 6000: 2700: 170: 1: 6000: 2700: 170;", lines);
             var members = lines.SkipWhile(l => l != "TXT:<FRM>;").Skip(1).TakeWhile(l => l != "TXT:</FRM>;").ToList();
-            Assert.Equal(stud, members.Select(l => string.Join(":", l.Split(':').Take(6)) + ":").Last());
+            Assert.Equal(stud, members.Select(l => string.Join(":", l.Split(':').Take(7)) + ":").Last());
             if (!rotated)
             {
                 Assert.Equal(new[] { "BS:6000:45:145:0:0:", "TS:6000:45:145:0:2655:" },

@@ -28,7 +28,7 @@ namespace MideLia.CncWood.Service.Frame.LayeredFrame
             Length = beam.L_by_Solids;
             Width = beam.W_by_Solids;
             Height = beam.H_by_Solids;
-            CornerPoints = new BoxCornerPoints(beam.BP, parentHost.ParentBP);
+            CornerPoints = new BoxCornerPoints(AlignedToPanel(beam.BP, parentHost.ParentBP), parentHost.ParentBP);
             Excluded = IsBuiltInPlace(beam.E);
         }
 
@@ -75,6 +75,27 @@ namespace MideLia.CncWood.Service.Frame.LayeredFrame
                 Width = Height;
                 Height = width;
             }
+        }
+
+        /// <summary>
+        /// The member's box with its sides named as the panel's: its left, bottom and back are the
+        /// sides nearest the panel's left, bottom and back planes, whichever way the member itself
+        /// runs, so BLPbyFrameBP is the member's corner nearest the panel's origin.
+        /// </summary>
+        private static BoundingPlanes AlignedToPanel(BoundingPlanes member, BoundingPlanes panel)
+        {
+            var a = BoundingPlanes.ThreePlanesPoint(member.Left, member.Bottom, member.Back);
+            var b = BoundingPlanes.ThreePlanesPoint(member.Right, member.Top, member.Front);
+            if (a == null || b == null || panel == null)
+            {
+                return member;
+            }
+
+            bool AIsLower(Plane p) => (a - p.Origin).DotProduct(p.Normal) <= (b - p.Origin).DotProduct(p.Normal);
+            Plane Low(Plane p) => Plane.CreateByNormalAndOrigin(p.Normal, AIsLower(p) ? a : b);
+            Plane High(Plane p) => Plane.CreateByNormalAndOrigin(p.Normal.Negate(), AIsLower(p) ? b : a);
+            return new BoundingPlanes(Low(panel.Left), High(panel.Left), High(panel.Bottom), Low(panel.Bottom),
+                High(panel.Back), Low(panel.Back));
         }
 
         private static bool IsBuiltInPlace(Element element)
