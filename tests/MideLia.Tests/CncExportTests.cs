@@ -174,7 +174,8 @@ namespace MideLia.Tests
             Assert.True(btlx.FormatDataForPersistance(frames));
             Assert.True(btlx.PersistData());
 
-            var files = Directory.GetFiles(folder, "*.btl", SearchOption.AllDirectories).Select(Path.GetFileName).OrderBy(f => f).ToList();
+            // Frames of one configuration go to one export folder.
+            var files = Directory.GetFiles(Directory.GetDirectories(folder).Single(), "*.btl").Select(Path.GetFileName).OrderBy(f => f).ToList();
             string w1 = model.Named["W1"].Id.ToString(), w2 = model.Named["W2"].Id.ToString();
             Assert.Equal(joinedByParameter == "" ? new[] { w1 + ".btl", w2 + ".btl" } : new[] { w1 + "_" + w2 + ".btl" }, files);
             var parts = Directory.GetFiles(folder, "*.btl", SearchOption.AllDirectories)
