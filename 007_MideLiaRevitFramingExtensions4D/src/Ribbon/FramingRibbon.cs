@@ -24,6 +24,14 @@ namespace MideLia.Revit.FramingExtensions4D.Ribbon
             AddButton<DeleteFrameCommand>(framing, "Delete Frame");
             AddButton<ResetFrameCommand>(framing, "Reset to Default");
             AddButton<AnalyticalLinesCommand>(framing, "Analytical Lines");
+            AddButton<FrameAreaCommand>(framing, "Frame Area");
+            AddButton<ModifyPartSplitCommand>(framing, "Modify Part Split");
+
+            RibbonPanel marks = application.CreateRibbonPanel(tabName, "Marks");
+            AddButton<NumberingSetupCommand>(marks, "Numbering Setup");
+
+            RibbonPanel assemblies = application.CreateRibbonPanel(tabName, "Assemblies");
+            AddButton<AssemblyCopiesCommand>(assemblies, "Assembly Copies");
 
             RibbonPanel members = application.CreateRibbonPanel(tabName, "Frame Members");
             AddButton<FlipStudCommand>(members, "Flip Stud");
@@ -32,7 +40,9 @@ namespace MideLia.Revit.FramingExtensions4D.Ribbon
             RibbonPanel dimensions = application.CreateRibbonPanel(tabName, "Dimensions");
             AddButton<SmartDimensionsCommand>(dimensions, "Smart Dimensions");
             AddButton<SmartDetailsCommand>(application.CreateRibbonPanel(tabName, "Details"), "Smart Details");
-            AddButton<MideLia.CncWood.Commands.ExportConfigurationCommand>(application.CreateRibbonPanel(tabName, "CNC"), "Export Configuration");
+            RibbonPanel cnc = application.CreateRibbonPanel(tabName, "CNC");
+            AddButton<MideLia.CncWood.Commands.ExportConfigurationCommand>(cnc, "Export Configuration");
+            AddButton<MideLia.CncWood.Commands.MarkingConfigurationCommand>(cnc, "Marking Configuration");
         }
 
         private static PushButton AddButton<TCommand>(RibbonPanel panel, string text) where TCommand : IExternalCommand
