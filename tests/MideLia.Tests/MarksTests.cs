@@ -1,0 +1,101 @@
+using System;
+using System.IO;
+using Autodesk.Revit.DB;
+using MideLia.ElementUtils;
+using MideLia.Revit.FramingExtensions4D;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Number;
+using MideLia.Revit.FramingExtensions4D.Classes.Mark;
+using MideLia.Revit.FramingExtensions4D.Frame;
+using MideLia.CompoundStructureExtensions.Utilities;
+using MideLia.Revit.Extentions.InsertElements;
+using MideLia.Utilities.AppDomainUtils;
+using Xunit;
+
+namespace MideLia.Tests
+{
+    /// <summary>Job 6: the mark definitions of frame members and the numbering of opening members.</summary>
+    public class MarksTests : IDisposable
+    {
+        private readonly string _product = "MideLiaTest" + Guid.NewGuid().ToString("N");
+
+        public MarksTests()
+        {
+            ConfigAppDomain.SetValue("ApplicationData_ProductC9", _product);
+        }
+
+        public void Dispose()
+        {
+            ConfigAppDomain.SetValue("ApplicationData_ProductC9", null);
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), _product);
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        private static string Mark(MarkConfig config, StudType type) => config.GetMarkParameters(type).FramingMemberMark;
+
+        [Fact]
+        public void DefaultMarkDefinitionsAreWrittenAndReadBackPerConfigurationType()
+        {
+            MarkConfig config = MarkConfig.GetConfig(ConfigurationType.Wood);
+            Assert.Equal("KS", Mark(config, StudType.KingStud));
+            Assert.Equal("SH", Mark(config, StudType.Sheeting2));
+            Assert.Equal(GLOBAL_STATE.GetToolFrameHostString(), config.GetMarkParameters(StudType.HeaderStud).Framing);
+
+            config.GetMarkParameters(StudType.KingStud).FramingMemberMark = "K";
+            config.Persist();
+
+            Assert.Equal("K", Mark(MarkConfig.GetConfig(ConfigurationType.Wood), StudType.KingStud));
+            Assert.Equal("KS", Mark(MarkConfig.GetConfig(ConfigurationType.Steel), StudType.KingStud));
+        }
+
+        [Fact]
+        public void ASavedFileGainsTheMissingPadFromItsPlateAndWoodCopiesTheTopTrimmerMarkDown()
+        {
+            foreach (ConfigurationType type in new[] { ConfigurationType.Wood, ConfigurationType.Steel })
+            {
+                MarkConfig config = MarkConfig.GetConfig(type);
+                config.GetMarkParameters(StudType.BottomStud).FramingMemberMark = "BX";
+                config.GetMarkParameters(StudType.TopTrimmerStud).FramingMemberMark = "T2";
+                config.StudsMarkParameters.RemoveAll(x => x.StudsType == StudType.BottomPad);
+                config.Persist();
+            }
+
+            MarkConfig wood = MarkConfig.GetConfig(ConfigurationType.Wood);
+            int pad = wood.StudsMarkParameters.FindIndex(x => x.StudsType == StudType.BottomPad);
+            Assert.Equal("BX", wood.StudsMarkParameters[pad].FramingMemberMark);
+            Assert.Equal(StudType.BottomStud, wood.StudsMarkParameters[pad + 1].StudsType);
+            Assert.Equal("T2", Mark(wood, StudType.BottomTrimmerStud));
+            Assert.Equal("BT", Mark(MarkConfig.GetConfig(ConfigurationType.Steel), StudType.BottomTrimmerStud));
+        }
+
+        [Fact(Skip = "The framing pipeline places no members on the example wall yet (job 1), so the window has no trimmers to number.")]
+        public void TheInnermostMembersOfTheFramedWindowAreNumbered101AndTheOthers0()
+        {
+            var model = new Model();
+            GLOBAL_SETTINGS.DocumentStatic = model.Doc;
+            var host = new FramingHost((HostObject)model.Named["W1"]);
+            using (var t = new Transaction(model.Doc, "Frame"))
+            {
+                GlobalTransaction.Transaction = t;
+                t.Start();
+                var manager = new WallFramingManager(host, host.ParentHost.GetCoreLayer(true));
+                manager.FrameWall();
+                FrameOpening window = manager.Frame.FrameOpenings[0];
+
+                new MostInsideOpeningElementsNumbering(window, model.Doc).Number();
+
+                FamilyInstance trimmer = window.GetMostInsideTrimmerOrKingStud(model.Doc, FrameSide.Left);
+                Assert.NotNull(trimmer);
+                Assert.Equal(101, trimmer.GetParameterValue(GLOBAL_PARAMETERS.SIDING_NUMBER));
+                Assert.Contains(window.GetAllBeams(model.Doc), x => Equals(x.GetParameterValue(GLOBAL_PARAMETERS.SIDING_NUMBER), 0));
+                GlobalTransaction.Transaction = null;
+            }
+        }
+    }
+}
