@@ -5,12 +5,13 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using MideLia.Revit.FramingExtensions4D;
 using MideLia.Revit.FramingExtensions4D.Classes.Assembly.MainAssembly;
+using MideLia.Revit.FramingExtensions4D.Classes.Assembly.Views.Annotations;
 using MideLia.Revit.FramingExtensions4D.Classes.Commands;
 using Xunit;
 
 namespace MideLia.Tests
 {
-    /// <summary>Job 7: assemblies grouped with their identical copies for the shop drawings.</summary>
+    /// <summary>Job 7: assemblies grouped with their identical copies, and where grid annotations go on the shop drawings.</summary>
     public class AssemblyTests
     {
         /// <summary>Assemblies of W1, W2 and the door; the one of W2 is made a copy of the one of W1.</summary>
@@ -50,6 +51,26 @@ namespace MideLia.Tests
             // No assembly owns a view yet, so the picked one of each type is the main one.
             Assert.Contains($"main {assemblies[1].Id.IntegerValue}, copies {assemblies[0].Id.IntegerValue}", shown.ToString());
             Assert.Contains($"main {assemblies[2].Id.IntegerValue}, copies \n", shown.ToString().Replace("\r", ""));
+        }
+
+        [Fact]
+        public void GridAnnotationsGoOnlyWhereAGridCutsThroughTheHost()
+        {
+            var model = new Model();
+            const double mm = 1 / 304.8;
+            Grid across;
+            using (var t = new Transaction(model.Doc, "Grids"))
+            {
+                t.Start();
+                across = Grid.Create(model.Doc, Line.CreateBound(new XYZ(3000 * mm, -2000 * mm, 0), new XYZ(3000 * mm, 2000 * mm, 0)));
+                Grid.Create(model.Doc, Line.CreateBound(new XYZ(0, 5000 * mm, 0), new XYZ(6000 * mm, 5000 * mm, 0)));
+                Grid.Create(model.Doc, Line.CreateBound(new XYZ(7000 * mm, -2000 * mm, 0), new XYZ(7000 * mm, 2000 * mm, 0)));
+                t.Commit();
+            }
+
+            var planes = GridAnnotationPlacer.GetGridPlanesIntersectingElement(model.Named["W1"]);
+
+            Assert.Equal(across.Id, Assert.Single(planes).Grid.Id);
         }
 
         [Fact]
