@@ -6,7 +6,10 @@ using MideLia.Revit.FramingExtensions4D;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Mark;
+using MideLia.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Number;
 using MideLia.Revit.FramingExtensions4D.Classes.Mark;
 using MideLia.Revit.FramingExtensions4D.Frame;
@@ -17,7 +20,7 @@ using Xunit;
 
 namespace MideLia.Tests
 {
-    /// <summary>Job 6: the mark definitions of frame members and the numbering of opening members.</summary>
+    /// <summary>Job 6: the mark definitions of frame members, FM module marks and the numbering of opening members.</summary>
     public class MarksTests : IDisposable
     {
         private readonly string _product = "MideLiaTest" + Guid.NewGuid().ToString("N");
@@ -72,6 +75,18 @@ namespace MideLia.Tests
             Assert.Equal(StudType.BottomStud, wood.StudsMarkParameters[pad + 1].StudsType);
             Assert.Equal("T2", Mark(wood, StudType.BottomTrimmerStud));
             Assert.Equal("BT", Mark(MarkConfig.GetConfig(ConfigurationType.Steel), StudType.BottomTrimmerStud));
+        }
+
+        [Fact]
+        public void FrameEndModuleMarksCarryTheJoinCodeTheSideLetterAndTheWallMark()
+        {
+            string EndMark(WallJoinType join, FrameSide side) =>
+                FmModuleWriter.GetFrameEndSegmentFmModuleMark(new EndFrameSegment { JoinType = join, Side = side }, "W1");
+
+            Assert.Equal("L L W1", EndMark(WallJoinType.L, FrameSide.Left));
+            Assert.Equal("V R W1", EndMark(WallJoinType.V, FrameSide.Right));
+            Assert.Equal("T W1", EndMark(WallJoinType.T, FrameSide.Center));
+            Assert.Equal("", FmModuleWriter.GetFrameEndSegmentFmModuleMark(null, "W1"));
         }
 
         [Fact(Skip = "The framing pipeline places no members on the example wall yet (job 1), so the window has no trimmers to number.")]
