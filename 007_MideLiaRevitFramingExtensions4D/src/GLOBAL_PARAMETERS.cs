@@ -71,8 +71,8 @@ namespace MideLia.Revit.FramingExtensions4D
         public const string COMPANY_HELP_SETTINGS_VM = "CompanySettings";
 
         private const string DimensioningConfigFolder = "Dimensioning";
-        private const string SplitPartsConfigFile = "SplitPartsConfigurations.xml";
-        private const string SplitSheathingPartsConfigFile = "SplitSheathingPartsConfigurations.xml";
+        private const string SplitPartsConfigFolder = "Split Parts Configurations";
+        private const string SplitSheathingPartsConfigFolder = "Split Sheathing Configurations";
 
         /// <summary>
         /// Unit system of the project; the configurations are kept apart per unit system.
@@ -107,19 +107,21 @@ namespace MideLia.Revit.FramingExtensions4D
         }
 
         /// <summary>
-        /// File of the part split configurations of the current unit system.
+        /// Folder of the part split configurations of the current unit system, one XML file a
+        /// configuration.
         /// </summary>
         public static string GetSplitPartsConfigPath()
         {
-            return Path.Combine(ApplicationData.GetFolderInApplicationDataAndToolFolder(CONF_PREFIX), SplitPartsConfigFile);
+            return Path.Combine(ApplicationData.GetFolderInApplicationDataAndToolFolder(CONF_PREFIX), SplitPartsConfigFolder);
         }
 
         /// <summary>
-        /// File of the sheathing split configurations of the current unit system.
+        /// Folder of the sheathing split configurations of the current unit system, one XML file a
+        /// configuration.
         /// </summary>
         public static string GetSplitSheathingPartsConfigPath()
         {
-            return Path.Combine(ApplicationData.GetFolderInApplicationDataAndToolFolder(CONF_PREFIX), SplitSheathingPartsConfigFile);
+            return Path.Combine(ApplicationData.GetFolderInApplicationDataAndToolFolder(CONF_PREFIX), SplitSheathingPartsConfigFolder);
         }
     }
 }

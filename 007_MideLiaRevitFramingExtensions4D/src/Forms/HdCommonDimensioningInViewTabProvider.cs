@@ -12,7 +12,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
         {
             TAG = "HdCommonDimensioningInView";
             DisplayName = "Common Dimensioning in View";
-            TabOutterImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\SM\TabSide\CommonDimensioningSide.png";
+            TabOutterImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\SM\TabSide\CommonDimensioningSide.png";
         }
 
         public void RefreshTabImages(SmartAssembliesSettingsVM settings)

@@ -12,7 +12,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
         {
             TAG = "HdDimensioningRules";
             DisplayName = "Dimensioning Rules";
-            TabOutterImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\SM\TabSide\DimensioningRulesSide.png";
+            TabOutterImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\SM\TabSide\DimensioningRulesSide.png";
         }
 
         public void RefreshTabImages(SmartAssembliesSettingsVM settings)

@@ -12,7 +12,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
         {
             TAG = "HdSplitOnEquality";
             DisplayName = "Split on Equality";
-            TabOutterImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\SM\TabSide\SplitOnEqualitySide.png";
+            TabOutterImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\SM\TabSide\SplitOnEqualitySide.png";
         }
 
         public void RefreshTabImages(SmartAssembliesSettingsVM settings)

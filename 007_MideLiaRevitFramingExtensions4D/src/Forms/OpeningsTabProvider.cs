@@ -12,7 +12,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
         {
             TAG = "Openings";
             DisplayName = "Openings";
-            TabOutterImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\SM\TabSide\OpeningsSide.png";
+            TabOutterImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\SM\TabSide\OpeningsSide.png";
         }
 
         public void RefreshTabImages(SmartAssembliesSettingsVM settings)

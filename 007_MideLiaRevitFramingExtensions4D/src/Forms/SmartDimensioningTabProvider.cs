@@ -12,7 +12,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
         {
             TAG = "SmartDimensioning";
             DisplayName = "Smart Dimensions";
-            TabOutterImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\SM\TabSide\SmartDimensionsSide.png";
+            TabOutterImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\SM\TabSide\SmartDimensionsSide.png";
         }
 
         public void RefreshTabImages(SmartAssembliesSettingsVM settings)

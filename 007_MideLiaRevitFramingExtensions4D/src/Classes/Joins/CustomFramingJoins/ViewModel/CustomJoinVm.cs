@@ -1,3 +1,5 @@
+using System.IO;
+using MideLia.Utilities;
 using MideLia.Utilities.SerializationUtils;
 using MideLia.Revit.WPFStyles.ObservableCollections;
 
@@ -21,11 +23,14 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vie
         public bool IsWallReinforcementEnviroment { get; set; }
 
         /// <summary>
-        /// Saves the configuration in the repository of its identity.
+        /// Saves the configuration as "&lt;name&gt;.xml" in the folder of its identity's
+        /// repository. The repository itself is not opened: opening an empty one saves its default
+        /// configuration through this method.
         /// </summary>
         public void Persist()
         {
-            CustomJoinVmRepository.GetCustomJoinRepository(Identity).Persist(this);
+            Serializer.SerializeXml(this, Path.Combine(CustomJoinVmRepository.GetPathToConfigs(Identity),
+                StringUtils.PrepareFileName(ConfigurationName) + ".xml"));
         }
 
         /// <summary>
