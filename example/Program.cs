@@ -18,7 +18,10 @@ namespace MideLia.Example
     /// prints the result, what the document gained or lost and the files written.
     /// Usage: MideLia.Example.exe                      lists the buttons
     ///        MideLia.Example.exe BUTTON [MODEL] [PICK...]   runs a button on the model; PICKs are element names
-    ///                                                 (walls by name, inserts by family) answered to the picks
+    ///                                                 (walls by name, inserts by family) answered to the picks,
+    ///                                                 or dialog=ANSWER (OK, Cancel, Yes, No...) answered, in
+    ///                                                 turn, to the WinForms dialogs the command opens (Cancel
+    ///                                                 when no answer is left)
     /// </summary>
     public static class Program
     {
@@ -65,7 +68,8 @@ namespace MideLia.Example
             Document doc = new Document(app, "Example");
             var names = LoadModel(doc, args.Length > 1 ? args[1] : Path.Combine(folder, "model.xml"));
             var uiApp = new UIApplication(app);
-            QueuePicks(uiApp.ActiveUIDocument, names, args.Skip(2));
+            QueuePicks(uiApp.ActiveUIDocument, names, args.Skip(2).Where(a => !a.StartsWith(DialogAnswer)));
+            AnswerDialogs(args.Skip(2).Where(a => a.StartsWith(DialogAnswer)));
 
             Dictionary<int, string> before = Snapshot(doc);
             DateTime started = DateTime.Now;
@@ -172,6 +176,28 @@ namespace MideLia.Example
                 uiDoc.Selection.QueuedPicks.Enqueue(reference);
             }
             uiDoc.Selection.QueuedMultiPicks.Enqueue(references);
+        }
+
+        private const string DialogAnswer = "dialog=";
+
+        /// <summary>
+        /// Answers the WinForms dialogs the command opens, as a user would click: once the dialog's
+        /// message loop is idle, it is closed with the next answer given (Cancel when none is left).
+        /// </summary>
+        private static void AnswerDialogs(IEnumerable<string> answers)
+        {
+            var queue = new Queue<System.Windows.Forms.DialogResult>(answers.Select(a =>
+                (System.Windows.Forms.DialogResult)Enum.Parse(typeof(System.Windows.Forms.DialogResult), a.Substring(DialogAnswer.Length), true)));
+            System.Windows.Forms.Application.Idle += (sender, e) =>
+            {
+                foreach (System.Windows.Forms.Form form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>()
+                    .Where(f => f.Modal && f.Visible && f.DialogResult == System.Windows.Forms.DialogResult.None).ToList())
+                {
+                    System.Windows.Forms.DialogResult answer = queue.Count > 0 ? queue.Dequeue() : System.Windows.Forms.DialogResult.Cancel;
+                    Console.WriteLine($"  dialog \"{form.Text}\": {answer}");
+                    form.DialogResult = answer;
+                }
+            };
         }
 
         private static Dictionary<int, string> Snapshot(Document doc)

@@ -25,6 +25,13 @@ namespace MideLia.Revit.FramingExtensions4D.Ribbon
             AddButton<ResetFrameCommand>(framing, "Reset to Default");
             AddButton<AnalyticalLinesCommand>(framing, "Analytical Lines");
 
+            RibbonPanel configurations = application.CreateRibbonPanel(tabName, "Configurations");
+            AddButton<FramingConfigurationsCommand>(configurations, "Framing Configurations");
+            AddButton<PartConfigurationsCommand>(configurations, "Sheathing and Parts");
+            AddButton<CustomJoinsCommand>(configurations, "Custom Joined Studs");
+            AddButton<ModifyFramingTypesCommand>(configurations, "Modify Framing Types");
+            AddButton<SmartAssembliesCommand>(configurations, "Smart Assemblies");
+
             RibbonPanel members = application.CreateRibbonPanel(tabName, "Frame Members");
             AddButton<FlipStudCommand>(members, "Flip Stud");
             AddButton<TrimExtendCommand>(members, "Trim/Extend");
