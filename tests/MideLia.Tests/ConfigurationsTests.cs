@@ -1,0 +1,177 @@
+using System;
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB.Structure;
+using MideLia.Revit.FramingExtensions4D;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel;
+using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
+using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
+using MideLia.Revit.FramingExtensions4D.Classes.Utils;
+using MideLia.Revit.FramingExtensions4D.Forms;
+using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
+using MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies;
+using MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig;
+using MideLia.Revit.FramingExtensions4D.Frame.Layers;
+using MideLia.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
+using MideLia.Utilities.AppDomainUtils;
+using Xunit;
+using ConfigurationType = MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config.ConfigurationType;
+
+namespace MideLia.Tests
+{
+    /// <summary>
+    /// Jobs 8-12: the configuration files behind the configuration windows (framing, openings,
+    /// sheathing and parts, custom joined studs, Smart Assemblies) and where they are kept.
+    /// </summary>
+    public class ConfigurationsTests : IDisposable
+    {
+        private readonly string _product = "MideLiaTest" + Guid.NewGuid().ToString("N");
+
+        public ConfigurationsTests()
+        {
+            ConfigAppDomain.SetValue("ApplicationData_ProductC9", _product);
+        }
+
+        public void Dispose()
+        {
+            ConfigAppDomain.SetValue("ApplicationData_ProductC9", null);
+            string folder = ApplicationData.GetApplicationData();
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void FramingConfigurationIsSavedAndReadBackWithItsMaterialClassSpread()
+        {
+            var configuration = new FrameConfigurationInfo("Wall A");
+            configuration.DefaultCommonFramingSettings.MaterialClass = 3;
+            configuration.Persist();
+
+            string file = Path.Combine(WallPlusConfigRepository.GetConfigurationsRepositoryPath(false), "Wall A.xml");
+            FrameConfigurationInfo read = FrameConfigurationInfo.Deserialize(file);
+
+            Assert.Equal(configuration.GUID, read.GUID);
+            Assert.Equal("Wall A", read.ConfigurationName);
+            Assert.Equal(3, read.DefaultVerticalStudsInfo.MaterialClass);
+            Assert.Null(FrameConfigurationInfo.Deserialize(Path.Combine(Path.GetDirectoryName(file), "missing.xml")));
+        }
+
+        [Fact]
+        public void OpeningConfigurationsLiveInTheFolderOfTheirFramingConfigurationAndBearingType()
+        {
+            var data = new FrameConfigurationData("", "Wall A", ConfigurationType.Wood, BearingType.NonBearing);
+            var opening = new MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.FrameInfoOpeningConfig { ConfigurationName = "Window 1" };
+
+            Assert.Equal("Window 1", opening.Persist(data, "", true).ConfigurationName);
+            Assert.Equal(Path.Combine(ConfigurationRepositoryPathUtils.GetPathToFramingConfigurations(), "Wall A", "Non-bearing Walls"),
+                MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.FrameInfoOpeningConfig.GetPath(data));
+        }
+
+        [Fact]
+        public void JoinedOpeningRepositoryKeepsOnlyTheConfigurationsOfItsJoinType()
+        {
+            var data = new FrameConfigurationData("", "Wall A", ConfigurationType.Wood, BearingType.Bearing,
+                openingToOpeningJoinType: OpeningOpeningJoinType.DoorToWindow);
+            new JoinedOpeningConfig { ConfigurationName = "Windows", JoinType = OpeningOpeningJoinType.WindowToWindow }.Persist(data);
+            new JoinedOpeningConfig { ConfigurationName = "Door", JoinType = OpeningOpeningJoinType.DoorToWindow }.Persist(data);
+
+            var repository = JoinedOpeningConfigRepository<JoinedOpeningConfig>.GetRepository(data, StructuralMaterialType.Wood, new BeamTypesCahce());
+
+            Assert.Equal(new[] { "Door" }, repository.Configurations.Select(x => x.Item.ConfigurationName));
+        }
+
+        [Fact]
+        public void LayerGetsTheSheathingOrThePartConfigurationByItsLayerType()
+        {
+            GLOBAL_SETTINGS.DocumentStatic = new Model().Doc;
+            var repository = new PartOrSheathingConfigurationVirtualRepository();
+            // The name is stale: the configuration is found by its GUID.
+            var layer = new HostObjectLayerConfigVM
+            {
+                FramingLayerType = FrameLayerType.Sheeting,
+                SheathingConfigurationGUID = "6EA1B26B-37FE-482B-B1E6-39F32D67C063",
+                SheathingConfigurationName = "Renamed"
+            };
+
+            PartOrSheathingConfiguration sheathing = repository.GetConfiguration(layer);
+            layer.FramingLayerType = FrameLayerType.Paneling;
+            PartOrSheathingConfiguration part = repository.GetConfiguration(layer);
+
+            Assert.Equal("Default Configuration", sheathing.SheathingConfiguration.ConfigurationName);
+            Assert.Null(sheathing.PanelingConfiguration);
+            Assert.Equal("Default Configuration", part.PanelingConfiguration.ConfigurationName);
+            Assert.Null(part.SheathingConfiguration);
+            Assert.Null(repository.GetConfiguration(null));
+        }
+
+        [Fact]
+        public void EmptyCustomJoinRepositoryGetsItsDefaultOnce()
+        {
+            var identity = new CustomJoinTypeIdentity(WallJoinType.L, false);
+
+            CustomJoinVmRepository.GetCustomJoinRepository(identity);
+            CustomJoinVmRepository repository = CustomJoinVmRepository.GetCustomJoinRepository(identity);
+
+            CustomJoinVm configuration = repository.Configurations.Single().Item;
+            Assert.Equal("Default Configuration", configuration.ConfigurationName);
+            Assert.Equal(new[] { false, true }, configuration.Items.Select(x => x.Rotate90));
+            Assert.Equal(Path.Combine(ApplicationData.GetApplicationDataAndToolFolder(), "CustomFramingJoins", "L", GLOBAL_PARAMETERS.CONF_PREFIX),
+                repository.GetPath());
+        }
+
+        [Fact]
+        public void CustomJoinFilesOfTheOldCommonFolderMoveToTheMetricAndImperialFolders()
+        {
+            string old = Path.Combine(ConfigurationRepositoryPathUtils.GetFramingToolsMainToolFolder(), "CustomFramingJoins", "T");
+            Directory.CreateDirectory(old);
+            File.WriteAllText(Path.Combine(old, "old.xml"), "<x />");
+
+            CustomJoinVmRepository.GetPathToConfigs(new CustomJoinTypeIdentity(WallJoinType.T, false));
+
+            Assert.False(File.Exists(Path.Combine(old, "old.xml")));
+            Assert.True(File.Exists(Path.Combine(old, "Metric", "old.xml")));
+            Assert.True(File.Exists(Path.Combine(old, "Imperial", "old.xml")));
+        }
+
+        [Fact]
+        public void SmartAssembliesSettingsAreSavedUnderTheirNameAndTheTreeFollowsThem()
+        {
+            var settings = new SmartAssembliesSettingsVM { ConfigurationName = "Assemblies" };
+            var tree = new SmartAssembliesTreeWindowVM(settings);
+            settings.RebarSettings.CommonDimensioningInView.UseMaxDistance = true;
+            settings.Persist();
+
+            var rules = tree.TreeNodes.SelectMany(x => x.TabsProvider).OfType<RebarDimRulesTabProvider>().Single();
+            Assert.Equal(7, tree.TreeNodes.Count);
+            Assert.EndsWith("E.png", rules.TabInnerImage);
+            var read = (SmartAssembliesSettingsVM)ApplicationData.DeserializeXmlFromPath(typeof(SmartAssembliesSettingsVM),
+                Path.Combine(GLOBAL_PARAMETERS.GetDimensioningConfigPath(), "Assemblies.xml"), false);
+            Assert.Equal(settings.GUID, read.GUID);
+            Assert.True(read.RebarSettings.CommonDimensioningInView.UseMaxDistance);
+        }
+
+        [Fact]
+        public void ConfigurationFolderChoiceIsKeptAndTheFirstCheckedExistingFolderIsUsed()
+        {
+            string folder = ConfigurationRepositoryPathUtils.GetPathToCommonToolFolder();
+            var paths = new ConfigurationPathConfig(Path.Combine(folder, "gone"))
+            {
+                Shared2 = true,
+                SharedPath2 = folder
+            };
+            paths.Persist(Path.Combine(folder, "settings"));
+
+            ConfigurationPathConfig read = ConfigurationPathConfig.GetSettings(false, "", Path.Combine(folder, "settings"));
+
+            Assert.Equal(folder, read.GetPath());
+            read.SetAllPathToFalse();
+            Assert.Null(read.GetPath());
+            Assert.Null(ConfigurationPathConfig.GetSettings(false, "", Path.Combine(folder, "none")));
+        }
+    }
+}
