@@ -11,6 +11,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 using MideLia.Revit.FramingExtensions4D.Forms;
+using MideLia.Revit.FramingExtensions4D.Forms.FramingMissingTypes;
 using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
 using MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies;
 using MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig;
@@ -59,6 +60,32 @@ namespace MideLia.Tests
             Assert.Equal("Wall A", read.ConfigurationName);
             Assert.Equal(3, read.DefaultVerticalStudsInfo.MaterialClass);
             Assert.Null(FrameConfigurationInfo.Deserialize(Path.Combine(Path.GetDirectoryName(file), "missing.xml")));
+        }
+
+        [Fact]
+        public void ConfigurationNamingTheProjectsTypeIsValidAndOneNamingNoneReportsItsTypes()
+        {
+            var model = new Model();
+            var types = new BeamTypesCahce();
+            types.Fill(model.Doc, Autodesk.Revit.DB.BuiltInCategory.OST_StructuralFraming);
+            var named = new FrameConfigurationInfo("Named");
+            named.DefaultCommonFramingSettings.UseForAllFramingElements = true;
+            foreach (CommonTypeInfoBase info in new[]
+                     {
+                         named.DefaultCommonFramingSettings, named.DefaultCommonFramingSettings.HorizontalPlatesTypeInfo,
+                         named.DefaultBracingInfo, named.DefaultCornerBracingInfo, named.DefaultBracingGroupSettings
+                     })
+            {
+                info.TypeFamilyName = "Stud";
+                info.TypeName = "45 x 145";
+            }
+            var unnamed = new FrameConfigurationInfo("Unnamed");
+
+            Assert.True(named.IsAllTypesValid(model.Doc, types, types));
+            Assert.Equal("45 x 145", named.DefaultVerticalStudsInfo.TypeName);
+            Assert.DoesNotContain(FramingMissingTypesErrorLoger.LogItems, x => x.FramingUid == named.GUID);
+            Assert.False(unnamed.IsAllTypesValid(model.Doc, types, types));
+            Assert.Contains(FramingMissingTypesErrorLoger.LogItems, x => x.FramingUid == unnamed.GUID);
         }
 
         [Fact]

@@ -14,8 +14,14 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.FramingMissingTypes
     {
         private const string ClosedTag = "closed";
 
-        private static FramingMissingTypesReportWindow _form;
-        private static FramingMissingTypesReportWindow _formOpeningConfigurations;
+        /// <summary>
+        /// The report windows, kept apart so that the log loads where the windows' WPF types don't.
+        /// </summary>
+        private static class ReportWindows
+        {
+            public static FramingMissingTypesReportWindow Framing;
+            public static FramingMissingTypesReportWindow OpeningConfigurations;
+        }
 
         public static List<AssemblyErrorLogItemFraming> LogItems { get; set; } = new List<AssemblyErrorLogItemFraming>();
 
@@ -47,8 +53,8 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.FramingMissingTypes
         /// </summary>
         public static FramingMissingTypesReportWindow GetForm(string configurationName, Window owner = null)
         {
-            _form = GetOrCreate(_form, configurationName, owner);
-            return _form;
+            ReportWindows.Framing = GetOrCreate(ReportWindows.Framing, configurationName, owner);
+            return ReportWindows.Framing;
         }
 
         /// <summary>
@@ -56,8 +62,8 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.FramingMissingTypes
         /// </summary>
         public static FramingMissingTypesReportWindow GetFormOpeningConfigurations(string configurationName, Window owner = null)
         {
-            _formOpeningConfigurations = GetOrCreate(_formOpeningConfigurations, configurationName, owner);
-            return _formOpeningConfigurations;
+            ReportWindows.OpeningConfigurations = GetOrCreate(ReportWindows.OpeningConfigurations, configurationName, owner);
+            return ReportWindows.OpeningConfigurations;
         }
 
         /// <summary>

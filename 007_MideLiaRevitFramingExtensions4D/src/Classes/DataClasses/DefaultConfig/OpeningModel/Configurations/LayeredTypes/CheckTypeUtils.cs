@@ -48,6 +48,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Op
                 type.Width = FramingBeamUtils.GetB(symbol);
                 type.Depth = FramingBeamUtils.GetH(symbol);
             }
+            type.FoundInCurrentProject = true;
         }
 
         /// <summary>

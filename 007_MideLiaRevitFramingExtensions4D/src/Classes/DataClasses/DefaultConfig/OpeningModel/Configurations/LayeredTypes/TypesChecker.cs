@@ -90,6 +90,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Op
                     type.TypeName = typeName;
                     type.TypeUID = uid;
                 }
+                type.FoundInCurrentProject = found;
                 result &= found;
             }
             return result;
