@@ -7,6 +7,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
@@ -86,6 +87,28 @@ namespace MideLia.Tests
             Assert.DoesNotContain(FramingMissingTypesErrorLoger.LogItems, x => x.FramingUid == named.GUID);
             Assert.False(unnamed.IsAllTypesValid(model.Doc, types, types));
             Assert.Contains(FramingMissingTypesErrorLoger.LogItems, x => x.FramingUid == unnamed.GUID);
+        }
+
+        [Fact]
+        public void FramingTreeIconsAreResourcesOfTheAddIn()
+        {
+            var trees = new[]
+            {
+                new TreeNodesInfoVM(FrameHostType.WallFrame), new TreeNodesInfoVM(FrameHostType.WallFrame, StructuralMaterialType.Steel),
+                new TreeNodesInfoVM(FrameHostType.FloorFrame, StructuralMaterialType.Steel), TreeNodesInfoVM.GetLogInfo(FrameHostType.WallFrame),
+                TreeNodesInfoVM.GetNailerInfo(FrameHostType.WallFrame, ConfigurationType.Wood), TreeNodesInfoVM.GetVerticalSidingInfo(FrameHostType.WallFrame),
+                TreeNodesInfoVM.GetSidingInfo(FrameHostType.WallFrame), TreeNodesInfoVM.GetBattenInfo(FrameHostType.FloorFrame)
+            };
+            var resources = new System.Resources.ResourceReader(typeof(TreeNodesInfoVM).Assembly.GetManifestResourceStream("MideLia.g.resources"))
+                .Cast<System.Collections.DictionaryEntry>().Select(x => (string)x.Key).ToList();
+
+            var icons = trees.SelectMany(tree => typeof(TreeNodesInfoVM).GetProperties().Where(x => x.PropertyType == typeof(TreeNodeInfoVM))
+                    .Select(x => ((TreeNodeInfoVM)x.GetValue(tree))?.ResourceImage))
+                .Where(x => !string.IsNullOrEmpty(x)).Distinct().ToList();
+
+            const string Prefix = "pack://application:,,,/MideLia;component";
+            Assert.Contains(Prefix + @"\Forms\Resources\Images\Tree\FloorFrame\Noging.png", icons);
+            Assert.All(icons, icon => Assert.Contains(icon.Substring(Prefix.Length + 1).Replace('\\', '/').ToLowerInvariant(), resources));
         }
 
         [Fact]
