@@ -183,9 +183,14 @@ namespace MideLia.Example
         /// <summary>
         /// Answers the WinForms dialogs the command opens, as a user would click: once the dialog's
         /// message loop is idle, it is closed with the next answer given (Cancel when none is left).
+        /// Without a display (DISPLAY unset) no WinForms window can open, and nothing is hooked.
         /// </summary>
         private static void AnswerDialogs(IEnumerable<string> answers)
         {
+            if (Environment.OSVersion.Platform == PlatformID.Unix && string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY")))
+            {
+                return;
+            }
             var queue = new Queue<System.Windows.Forms.DialogResult>(answers.Select(a =>
                 (System.Windows.Forms.DialogResult)Enum.Parse(typeof(System.Windows.Forms.DialogResult), a.Substring(DialogAnswer.Length), true)));
             System.Windows.Forms.Application.Idle += (sender, e) =>
