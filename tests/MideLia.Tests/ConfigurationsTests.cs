@@ -189,6 +189,26 @@ namespace MideLia.Tests
         }
 
         [Fact]
+        public void FramingTypesAreListedWithTheirEditableParametersAndAnEditIsWritten()
+        {
+            var model = new Model();
+            var types = new MideLia.Revit.Extentions.UValue.ElementBrowserInh.SelectCategoryInh(model.UiApp, null)
+            {
+                PredefinedCategory = Autodesk.Revit.DB.BuiltInCategory.OST_StructuralFraming
+            };
+            types.GetAllCategories();
+            var infos = types.Elements.Select(x => new MideLia.ElementExtentions.ElementInfoCS(x, true)).ToList();
+            var controller = new MideLia.Revit.Extentions.UValue.UValueElementInfoControlerTruss("columns.xml");
+            controller.SaveColumns(new System.Collections.Generic.List<string> { "Width", "Gone" });
+
+            Assert.Equal(new[] { "45 x 145" }, infos.Select(x => x.Element.Name));
+            Assert.Equal(new[] { "Width", "Comments", "Height", "Mark" }, controller.GetColumns(infos));
+            Assert.True(controller.SetValue(infos[0], "Mark", "S1"));
+            Assert.Equal("S1", infos[0].Element.LookupParameter("Mark").AsString());
+            Assert.False(controller.SetValue(infos[0], "Missing", "1"));
+        }
+
+        [Fact]
         public void SmartAssembliesSettingsAreSavedUnderTheirNameAndTheTreeFollowsThem()
         {
             var settings = new SmartAssembliesSettingsVM { ConfigurationName = "Assemblies" };
