@@ -4,6 +4,7 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Validation;
 using MideLia.Revit.FramingExtensions4D.Forms;
 
@@ -11,9 +12,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
 {
     /// <summary>
     /// Framing Configurations (job 8): the framing configuration window with the saved
-    /// configurations of the current unit system; a configuration that names types the project
-    /// lacks is reported by FrameCongihurationMissingTypesValidator, which may load them (hence the
-    /// transaction). OK saves the chosen configuration.
+    /// configurations of the current unit system, each checked against the project's framing
+    /// types; a configuration that names types the project lacks is reported by
+    /// FrameCongihurationMissingTypesValidator, which may load them (hence the transaction). OK
+    /// saves the chosen configuration.
     /// </summary>
     [Transaction(TransactionMode.Manual)]
     public class FramingConfigurationsCommand : FramingCommandBase
@@ -23,6 +25,14 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
         protected override Result Run(UIDocument uiDoc, ref string message)
         {
             WallPlusConfigRepository repository = WallPlusConfigRepository.GetConfigurationsRepository();
+            // Each configuration is checked for the member types it names, so the window reports
+            // the ones the project lacks.
+            var types = new BeamTypesCahce();
+            types.Fill(uiDoc.Document, BuiltInCategory.OST_StructuralFraming);
+            foreach (FrameConfigurationInfo configuration in repository.Configurations.Select(x => x.Item))
+            {
+                configuration.IsValid = configuration.IsAllTypesValid(uiDoc.Document, types, types);
+            }
             return ShowWindow(uiDoc.Document, repository);
         }
 
