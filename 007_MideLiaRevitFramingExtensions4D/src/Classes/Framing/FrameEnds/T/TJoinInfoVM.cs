@@ -15,12 +15,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
     /// or, for a type configuration, the default T connection of the wall frame.
     /// UpdateFromRuleParameters writes the rows back into the same settings object.
     /// </summary>
-    public class TJoinInfoVM : RotatableConnectionBaseVM
+    public class TJoinInfoVM : JoinInfoVMBase
     {
-        private RotatableConnectionBase _config;
-
         public TJoinInfoVM(TypesFilter typesFilter, bool enableAdvancedForWood)
-            : base(typesFilter, enableAdvancedForWood)
+            : base(WallJoinType.T, GetJoinTypeInfo(), typesFilter, enableAdvancedForWood)
         {
             GroupName = WallJoinType.T.ToString();
             DisplayName = Ac.Mui.Localization.GetString("globalCaptionTConnection");
@@ -35,6 +33,11 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
             return new JoinTypeInfo(false, true, true, true, true, true);
         }
 
+        protected override void CreateLinkToWallRows()
+        {
+            CreateLinkToWallRuleParameters(false, true);
+        }
+
         /// <summary>
         /// Rows of one T junction; a junction without settings takes a copy of the frame's
         /// default T connection.
@@ -46,19 +49,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
                 tJoinInfo.ConnectionConfig = new RotatableConnectionBase(
                     EndFrameSegment.PickConnectionConfigFromDefaultConfiguration(frame.DefaultFrameInfo.DefaultWallFrame, WallJoinType.T));
             }
-            _config = tJoinInfo.ConnectionConfig;
-            Init(doc, beamCache, ct, _config, GLOBAL_STATE.GetCurrentStructuralMaterialType(), WallJoinType.T, true);
-            var jti = GetJoinTypeInfo();
-            CreateFrameEndOffsetRuleParameters(false);
-            CreateSideStudOffsetRuleParameters(jti, FrameEndType._0Y0X0Z);
-            SetSideStudOffsetRuleParametersVisibility(jti, FrameEndType._0Y0X0Z);
-            CreateLinkToWallRuleParameters(false, true);
-            CreateBlockRuleParameters(jti, false);
-            SetBlockingRuleParametersVisibility(jti);
-            if (_config.CustomConnection != null)
-            {
-                CreateCustomJoinRuleParameters();
-            }
+            Build(doc, beamCache, ct, tJoinInfo.ConnectionConfig, FrameEndType._0Y0X0Z, true);
         }
 
         /// <summary>
@@ -66,8 +57,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
         /// </summary>
         public void UpdateFromRuleParameters(TJoinInfo tJoinInfo, Document doc)
         {
-            WriteBack(doc);
-            tJoinInfo.ConnectionConfig = _config;
+            tJoinInfo.ConnectionConfig = WriteBack(doc);
         }
 
         /// <summary>
@@ -76,27 +66,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
         public void UpdateFromRuleParameters(DefaultWallFrameInfo defaultWallFrameInfo, Document doc)
         {
             WriteBack(doc);
-            var target = defaultWallFrameInfo.TConnectionConfig;
-            if (target == null || ReferenceEquals(target, _config))
-            {
-                return;
-            }
-            foreach (var property in typeof(RotatableConnectionBase).GetProperties())
-            {
-                if (property.CanRead && property.CanWrite && property.GetIndexParameters().Length == 0)
-                {
-                    property.SetValue(target, property.GetValue(_config));
-                }
-            }
-        }
-
-        private void WriteBack(Document doc)
-        {
-            this.doc = doc;
-            UpdateFrameEndOffsetRuleParameters();
-            UpdateSideStudOffsetRuleParameters();
-            UpdateBlockRuleParameters();
-            UpdateLinkToWallRuleParameters();
+            CopyInto(defaultWallFrameInfo.TConnectionConfig);
         }
     }
 }
