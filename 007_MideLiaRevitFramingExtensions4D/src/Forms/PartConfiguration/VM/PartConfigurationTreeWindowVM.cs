@@ -1,12 +1,8 @@
-using MideLia.CommonControls.UI.TreeConfiguration.Classes;
-using MideLia.CommonControls.UI.TreeConfiguration.Classes.Interfaces;
-using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs;
 using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.F;
 using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.L;
 using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Layout;
 using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Shared;
-using MideLia.Revit.WPFStyles.ObservableCollections;
 
 namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
 {
@@ -15,11 +11,11 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
     /// the sheet size, the opening offset, the division profiles, the marks, the L, V and T joins
     /// and the free ends, each with its tabs bound to that part of the configuration.
     /// </summary>
-    public class PartConfigurationTreeWindowVM : TreeWindowVM
+    public class PartConfigurationTreeWindowVM : ConfigurationTreeWindowVMBase<PartConfigurationVM>
     {
         public PartConfigurationTreeWindowVM(PartConfigurationVM configuration)
+            : base(configuration)
         {
-            Configuration = configuration;
             configuration.InitDisplayAttributes();
 
             AddNode("globalCaptionSheathingLayout", "Layout", "SheathingLayout",
@@ -46,25 +42,6 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
                 Tab(new FreeEndStartTabProvider(), configuration.FreeEndSettings.FreeEndConnectionSheatingSettings),
                 Tab(new FreeEndEndTabProvider(), configuration.FreeEndSettings.FreeEndEndConnectionSheatingSettings),
                 Tab(new FreeStartEndInner(), configuration.FreeEndSettings.StartEndConnectionSheatingSettings));
-        }
-
-        /// <summary>
-        /// The configuration the tree edits.
-        /// </summary>
-        public PartConfigurationVM Configuration { get; }
-
-        private static ITreeViewTabProvider Tab(ITreeViewTabProvider tab, object data)
-        {
-            tab.Data = data;
-            return tab;
-        }
-
-        private void AddNode(string captionKey, string defaultCaption, string tag, params ITreeViewTabProvider[] tabs)
-        {
-            var node = new TreeViewNodeProvider(FramingLocalizationUtils.GetString(captionKey, defaultCaption),
-                new ObservableCollectionEx<ITreeViewTabProvider>(tabs), tag);
-            node.Data = Configuration;
-            TreeNodes.Add(node);
         }
     }
 }

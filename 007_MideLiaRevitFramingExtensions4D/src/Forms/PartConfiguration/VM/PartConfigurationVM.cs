@@ -1,9 +1,5 @@
-using System.IO;
-using MideLia.Repository.Configuration.Interfaces;
 using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.Model;
 using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.SheetingDimensions;
-using MideLia.Utilities;
-using MideLia.Utilities.SerializationUtils;
 
 namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
 {
@@ -12,18 +8,12 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
     /// marks, offset from openings, sheet size, special layout, and how the part ends at L, V and
     /// T joins and at free wall ends. Kept as an XML file in the split parts configuration folder.
     /// </summary>
-    public class PartConfigurationVM : IXmlConfiguration
+    public class PartConfigurationVM : ConfigurationVMBase
     {
         public PartConfigurationVM()
         {
             InitDisplayAttributes();
         }
-
-        public string GUID { get; set; } = string.Empty;
-
-        public string ConfigurationName { get; set; } = string.Empty;
-
-        public bool IsPedefinedConfig { get; set; }
 
         public SheathingLayout SheatingLayoutSettings { get; set; } = new SheathingLayout();
 
@@ -67,11 +57,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
             {
                 folder = GLOBAL_PARAMETERS.GetSplitPartsConfigPath();
             }
-            if (!Directory.Exists(folder))
-            {
-                Directory.CreateDirectory(folder);
-            }
-            Serializer.SerializeXml(this, Path.Combine(folder, StringUtils.PrepareFileName(ConfigurationName) + ".xml"));
+            PersistTo(folder);
         }
 
         /// <summary>
@@ -80,11 +66,6 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
         public void UpdateDivisionProfileInfo()
         {
             SheatingLayoutSettings.UpdateTypeInfo(GLOBAL_SETTINGS.DocumentStatic);
-        }
-
-        public override string ToString()
-        {
-            return ConfigurationName ?? string.Empty;
         }
     }
 }

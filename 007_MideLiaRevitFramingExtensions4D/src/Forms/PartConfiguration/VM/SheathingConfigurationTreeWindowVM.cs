@@ -1,12 +1,8 @@
-using MideLia.CommonControls.UI.TreeConfiguration.Classes;
-using MideLia.CommonControls.UI.TreeConfiguration.Classes.Interfaces;
-using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs;
 using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.F;
 using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.L;
 using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Layout;
 using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Shared;
-using MideLia.Revit.WPFStyles.ObservableCollections;
 
 namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
 {
@@ -15,11 +11,11 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
     /// layout, the sheet size, the opening offsets, the division profiles, the marks, the L, V
     /// and T joins and the free ends, each with its tabs bound to that part of the configuration.
     /// </summary>
-    public class SheathingConfigurationTreeWindowVM : TreeWindowVM
+    public class SheathingConfigurationTreeWindowVM : ConfigurationTreeWindowVMBase<SheathingConfigurationVM>
     {
         public SheathingConfigurationTreeWindowVM(SheathingConfigurationVM configuration)
+            : base(configuration)
         {
-            Configuration = configuration;
             configuration.InitDisplayAttributes();
 
             AddNode("globalCaptionSheathingLayout", "Sheathing Layout", "SheathingLayout",
@@ -54,25 +50,6 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
                 Tab(new FreeEndEndTabProvider(), configuration.FreeEndSettings.FreeEndEndConnectionSheatingSettings),
                 Tab(new FreeStartEndInner(), configuration.FreeEndSettings.StartEndConnectionInnerSheatingSettings),
                 Tab(new FreeStartEndOuter(), configuration.FreeEndSettings.StartEndConnectionOuterSheatingSettings));
-        }
-
-        /// <summary>
-        /// The configuration the tree edits.
-        /// </summary>
-        public SheathingConfigurationVM Configuration { get; }
-
-        private static ITreeViewTabProvider Tab(ITreeViewTabProvider tab, object data)
-        {
-            tab.Data = data;
-            return tab;
-        }
-
-        private void AddNode(string captionKey, string defaultCaption, string tag, params ITreeViewTabProvider[] tabs)
-        {
-            var node = new TreeViewNodeProvider(FramingLocalizationUtils.GetString(captionKey, defaultCaption),
-                new ObservableCollectionEx<ITreeViewTabProvider>(tabs), tag);
-            node.Data = Configuration;
-            TreeNodes.Add(node);
         }
     }
 }

@@ -1,9 +1,5 @@
-using System.IO;
-using MideLia.Repository.Configuration.Interfaces;
 using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.Model;
 using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.SheetingDimensions;
-using MideLia.Utilities;
-using MideLia.Utilities.SerializationUtils;
 
 namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
 {
@@ -13,18 +9,12 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
     /// its sheets end at L, V and T joins and at free wall ends. Kept as an XML file in the split
     /// sheathing configuration folder.
     /// </summary>
-    public class SheathingConfigurationVM : IXmlConfiguration
+    public class SheathingConfigurationVM : ConfigurationVMBase
     {
         public SheathingConfigurationVM()
         {
             InitDisplayAttributes();
         }
-
-        public string GUID { get; set; } = string.Empty;
-
-        public string ConfigurationName { get; set; } = string.Empty;
-
-        public bool IsPedefinedConfig { get; set; }
 
         public SheathingLayoutSet SheatingLayoutSettings { get; set; } = new SheathingLayoutSet();
 
@@ -71,12 +61,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
         /// </summary>
         public void Persist()
         {
-            var folder = GLOBAL_PARAMETERS.GetSplitSheathingPartsConfigPath();
-            if (!Directory.Exists(folder))
-            {
-                Directory.CreateDirectory(folder);
-            }
-            Serializer.SerializeXml(this, Path.Combine(folder, StringUtils.PrepareFileName(ConfigurationName) + ".xml"));
+            PersistTo(GLOBAL_PARAMETERS.GetSplitSheathingPartsConfigPath());
         }
 
         /// <summary>
@@ -89,11 +74,6 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
             SheatingLayoutSettings.InnerSheathing.SecondLayer.UpdateTypeInfo(doc);
             SheatingLayoutSettings.OuterSheathing.FirstLayer.UpdateTypeInfo(doc);
             SheatingLayoutSettings.OuterSheathing.SecondLayer.UpdateTypeInfo(doc);
-        }
-
-        public override string ToString()
-        {
-            return ConfigurationName ?? string.Empty;
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using MideLia.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
 using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.Model;
 using MideLia.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
@@ -15,37 +16,30 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
         public static SheathingLayout GetSheathingLayout(SheathingConfigurationVM configuration, PartJoinInfo partJoinInfo)
         {
             var side = configuration?.SheatingLayoutSettings;
-            if (side == null)
-            {
-                return null;
-            }
-            partJoinInfo = partJoinInfo ?? new PartJoinInfo();
-            var layers = partJoinInfo.IsInnerSheathing ? side.InnerSheathing : side.OuterSheathing;
-            return partJoinInfo.IsFirst ? layers.FirstLayer : layers.SecondLayer;
+            return side == null ? null : PickLayer(side.InnerSheathing, side.OuterSheathing, partJoinInfo, l => l.FirstLayer, l => l.SecondLayer);
         }
 
         public static SheathingOpeningOffset GetSheathingOpeningOffsetAdditional(SheathingConfigurationVM configuration, PartJoinInfo partJoinInfo)
         {
             var offsets = configuration?.AdditionalOpeningOffsets;
-            if (offsets == null)
-            {
-                return null;
-            }
-            partJoinInfo = partJoinInfo ?? new PartJoinInfo();
-            var layers = partJoinInfo.IsInnerSheathing ? offsets.InnerSheathing : offsets.OuterSheathing;
-            return partJoinInfo.IsFirst ? layers.FirstLayer : layers.SecondLayer;
+            return offsets == null ? null : PickLayer(offsets.InnerSheathing, offsets.OuterSheathing, partJoinInfo, l => l.FirstLayer, l => l.SecondLayer);
         }
 
         public static SheathingMarks GetSheathingMarks(SheathingConfigurationVM configuration, PartJoinInfo partJoinInfo)
         {
             var marks = configuration?.SheatingMarkSettings;
-            if (marks == null)
-            {
-                return null;
-            }
+            return marks == null ? null : PickLayer(marks.InnerSheathing, marks.OuterSheathing, partJoinInfo, l => l.FirstLayer, l => l.SecondLayer);
+        }
+
+        /// <summary>
+        /// The layer of the part's side: the inner or outer side's first or second layer.
+        /// </summary>
+        private static T PickLayer<TSide, T>(TSide inner, TSide outer, PartJoinInfo partJoinInfo,
+            Func<TSide, T> firstLayer, Func<TSide, T> secondLayer)
+        {
             partJoinInfo = partJoinInfo ?? new PartJoinInfo();
-            var layers = partJoinInfo.IsInnerSheathing ? marks.InnerSheathing : marks.OuterSheathing;
-            return partJoinInfo.IsFirst ? layers.FirstLayer : layers.SecondLayer;
+            var layers = partJoinInfo.IsInnerSheathing ? inner : outer;
+            return partJoinInfo.IsFirst ? firstLayer(layers) : secondLayer(layers);
         }
 
         /// <summary>
