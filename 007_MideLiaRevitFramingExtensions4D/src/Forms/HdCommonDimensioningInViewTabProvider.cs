@@ -1,4 +1,3 @@
-using MideLia.CommonControls.UI.TreeConfiguration.Classes;
 using MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig;
 
 namespace MideLia.Revit.FramingExtensions4D.Forms
@@ -6,38 +5,16 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
     /// <summary>
     /// Tab of the views the hosted metal details are dimensioned in; its picture shows the chosen views.
     /// </summary>
-    public class HdCommonDimensioningInViewTabProvider : TreeViewTabProviderBase
+    public class HdCommonDimensioningInViewTabProvider : SmartAssembliesTabProviderBase
     {
         public HdCommonDimensioningInViewTabProvider()
+            : base("HdCommonDimensioningInView", "Common Dimensioning in View", "CommonDimensioningSide")
         {
-            TAG = "HdCommonDimensioningInView";
-            DisplayName = "Common Dimensioning in View";
-            TabOutterImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\SM\TabSide\CommonDimensioningSide.png";
         }
 
-        public void RefreshTabImages(SmartAssembliesSettingsVM settings)
+        protected override string GetTabImageName(SmartAssembliesSettingsVM settings)
         {
-            try
-            {
-                string TabName = "HdCommonDimensioning";
-                if (settings.VisibilitySteelDetails.Front)
-                {
-                    TabName += "F";
-                }
-                if (settings.VisibilitySteelDetails.Side)
-                {
-                    TabName += "S";
-                }
-                if (settings.VisibilitySteelDetails.Back)
-                {
-                    TabName += "B";
-                }
-                TabName += ".png";
-                TabInnerImage = @"..\Resources\Images\SM\Tabs\" + TabName;
-            }
-            catch
-            {
-            }
+            return "HdCommonDimensioning" + ViewsSuffix(settings.VisibilitySteelDetails);
         }
     }
 }

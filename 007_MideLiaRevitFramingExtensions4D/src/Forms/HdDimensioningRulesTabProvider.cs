@@ -1,4 +1,3 @@
-using MideLia.CommonControls.UI.TreeConfiguration.Classes;
 using MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig;
 
 namespace MideLia.Revit.FramingExtensions4D.Forms
@@ -6,35 +5,16 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
     /// <summary>
     /// Tab of the positioning rule of the hosted metal details' dimensions.
     /// </summary>
-    public class HdDimensioningRulesTabProvider : TreeViewTabProviderBase
+    public class HdDimensioningRulesTabProvider : SmartAssembliesTabProviderBase
     {
         public HdDimensioningRulesTabProvider()
+            : base("HdDimensioningRules", "Dimensioning Rules", "DimensioningRulesSide")
         {
-            TAG = "HdDimensioningRules";
-            DisplayName = "Dimensioning Rules";
-            TabOutterImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\SM\TabSide\DimensioningRulesSide.png";
         }
 
-        public void RefreshTabImages(SmartAssembliesSettingsVM settings)
+        protected override string GetTabImageName(SmartAssembliesSettingsVM settings)
         {
-            try
-            {
-                string TabName = "HdDimensioningRules";
-                switch (settings.PositioningRule)
-                {
-                    case DimensionPositioningRules.TopLeft:
-                        TabName += "TL";
-                        break;
-                    case DimensionPositioningRules.NoRule:
-                        TabName += "NS";
-                        break;
-                }
-                TabName += ".png";
-                TabInnerImage = @"..\Resources\Images\SM\Tabs\" + TabName;
-            }
-            catch
-            {
-            }
+            return "HdDimensioningRules" + PositioningRuleSuffix(settings.PositioningRule);
         }
     }
 }

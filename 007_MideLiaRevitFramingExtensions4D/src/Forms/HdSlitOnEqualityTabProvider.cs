@@ -1,4 +1,3 @@
-using MideLia.CommonControls.UI.TreeConfiguration.Classes;
 using MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig;
 
 namespace MideLia.Revit.FramingExtensions4D.Forms
@@ -6,30 +5,16 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
     /// <summary>
     /// Tab of merging equal dimension segments of hosted metal details.
     /// </summary>
-    public class HdSlitOnEqualityTabProvider : TreeViewTabProviderBase
+    public class HdSlitOnEqualityTabProvider : SmartAssembliesTabProviderBase
     {
         public HdSlitOnEqualityTabProvider()
+            : base("HdSplitOnEquality", "Split on Equality", "SplitOnEqualitySide")
         {
-            TAG = "HdSplitOnEquality";
-            DisplayName = "Split on Equality";
-            TabOutterImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\SM\TabSide\SplitOnEqualitySide.png";
         }
 
-        public void RefreshTabImages(SmartAssembliesSettingsVM settings)
+        protected override string GetTabImageName(SmartAssembliesSettingsVM settings)
         {
-            try
-            {
-                string TabName = "SplitOnEquality";
-                if (settings.HostedSteelSplitOnEquality.SplitOnEquality)
-                {
-                    TabName += "E";
-                }
-                TabName += ".png";
-                TabInnerImage = @"..\Resources\Images\SM\Tabs\" + TabName;
-            }
-            catch
-            {
-            }
+            return SplitOnEqualityImageName(settings.HostedSteelSplitOnEquality);
         }
     }
 }

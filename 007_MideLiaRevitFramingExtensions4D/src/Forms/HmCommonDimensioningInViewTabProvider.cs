@@ -1,4 +1,3 @@
-using MideLia.CommonControls.UI.TreeConfiguration.Classes;
 using MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig;
 
 namespace MideLia.Revit.FramingExtensions4D.Forms
@@ -6,38 +5,16 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
     /// <summary>
     /// Tab of the views the hosted concrete details are dimensioned in; its picture shows the chosen views.
     /// </summary>
-    public class HmCommonDimensioningInViewTabProvider : TreeViewTabProviderBase
+    public class HmCommonDimensioningInViewTabProvider : SmartAssembliesTabProviderBase
     {
         public HmCommonDimensioningInViewTabProvider()
+            : base("HmCommonDimensioningInView", "Common Dimensioning in View", "CommonDimensioningSide")
         {
-            TAG = "HmCommonDimensioningInView";
-            DisplayName = "Common Dimensioning in View";
-            TabOutterImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\SM\TabSide\CommonDimensioningSide.png";
         }
 
-        public void RefreshTabImages(SmartAssembliesSettingsVM settings)
+        protected override string GetTabImageName(SmartAssembliesSettingsVM settings)
         {
-            try
-            {
-                string TabName = "HmCommonDimensioning";
-                if (settings.VisibilityConcreteDetails.Front)
-                {
-                    TabName += "F";
-                }
-                if (settings.VisibilityConcreteDetails.Side)
-                {
-                    TabName += "S";
-                }
-                if (settings.VisibilityConcreteDetails.Back)
-                {
-                    TabName += "B";
-                }
-                TabName += ".png";
-                TabInnerImage = @"..\Resources\Images\SM\Tabs\" + TabName;
-            }
-            catch
-            {
-            }
+            return "HmCommonDimensioning" + ViewsSuffix(settings.VisibilityConcreteDetails);
         }
     }
 }

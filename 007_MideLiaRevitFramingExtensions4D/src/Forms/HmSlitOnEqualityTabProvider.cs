@@ -1,4 +1,3 @@
-using MideLia.CommonControls.UI.TreeConfiguration.Classes;
 using MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig;
 
 namespace MideLia.Revit.FramingExtensions4D.Forms
@@ -6,30 +5,16 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
     /// <summary>
     /// Tab of merging equal dimension segments of hosted concrete details.
     /// </summary>
-    public class HmSlitOnEqualityTabProvider : TreeViewTabProviderBase
+    public class HmSlitOnEqualityTabProvider : SmartAssembliesTabProviderBase
     {
         public HmSlitOnEqualityTabProvider()
+            : base("HmSplitOnEquality", "Split on Equality", "SplitOnEqualitySide")
         {
-            TAG = "HmSplitOnEquality";
-            DisplayName = "Split on Equality";
-            TabOutterImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\SM\TabSide\SplitOnEqualitySide.png";
         }
 
-        public void RefreshTabImages(SmartAssembliesSettingsVM settings)
+        protected override string GetTabImageName(SmartAssembliesSettingsVM settings)
         {
-            try
-            {
-                string TabName = "SplitOnEquality";
-                if (settings.HostedConcreteSplitOnEquality.SplitOnEquality)
-                {
-                    TabName += "E";
-                }
-                TabName += ".png";
-                TabInnerImage = @"..\Resources\Images\SM\Tabs\" + TabName;
-            }
-            catch
-            {
-            }
+            return SplitOnEqualityImageName(settings.HostedConcreteSplitOnEquality);
         }
     }
 }

@@ -1,4 +1,3 @@
-using MideLia.CommonControls.UI.TreeConfiguration.Classes;
 using MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig;
 
 namespace MideLia.Revit.FramingExtensions4D.Forms
@@ -6,30 +5,16 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
     /// <summary>
     /// Tab of merging equal dimension segments of the main element; its picture shows whether they are merged.
     /// </summary>
-    public class MeSlitOnEqualityTabProvider : TreeViewTabProviderBase
+    public class MeSlitOnEqualityTabProvider : SmartAssembliesTabProviderBase
     {
         public MeSlitOnEqualityTabProvider()
+            : base("MeSplitOnEquality", "Split on Equality", "SplitOnEqualitySide")
         {
-            TAG = "MeSplitOnEquality";
-            DisplayName = "Split on Equality";
-            TabOutterImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\SM\TabSide\SplitOnEqualitySide.png";
         }
 
-        public void RefreshTabImages(SmartAssembliesSettingsVM settings)
+        protected override string GetTabImageName(SmartAssembliesSettingsVM settings)
         {
-            try
-            {
-                string TabName = "SplitOnEquality";
-                if (settings.MainElementSplitOnEquality.SplitOnEquality)
-                {
-                    TabName += "E";
-                }
-                TabName += ".png";
-                TabInnerImage = @"..\Resources\Images\SM\Tabs\" + TabName;
-            }
-            catch
-            {
-            }
+            return SplitOnEqualityImageName(settings.MainElementSplitOnEquality);
         }
     }
 }

@@ -1,4 +1,3 @@
-using MideLia.CommonControls.UI.TreeConfiguration.Classes;
 using MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig;
 
 namespace MideLia.Revit.FramingExtensions4D.Forms
@@ -6,38 +5,16 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
     /// <summary>
     /// Tab of the smart dimensions of the main element; its picture shows the views the main element is shown in.
     /// </summary>
-    public class SmartDimensioningTabProvider : TreeViewTabProviderBase
+    public class SmartDimensioningTabProvider : SmartAssembliesTabProviderBase
     {
         public SmartDimensioningTabProvider()
+            : base("SmartDimensioning", "Smart Dimensions", "SmartDimensionsSide")
         {
-            TAG = "SmartDimensioning";
-            DisplayName = "Smart Dimensions";
-            TabOutterImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\SM\TabSide\SmartDimensionsSide.png";
         }
 
-        public void RefreshTabImages(SmartAssembliesSettingsVM settings)
+        protected override string GetTabImageName(SmartAssembliesSettingsVM settings)
         {
-            try
-            {
-                string TabName = "SmartDimensioning";
-                if (settings.VisibilityMainElement.Front)
-                {
-                    TabName += "F";
-                }
-                if (settings.VisibilityMainElement.Side)
-                {
-                    TabName += "S";
-                }
-                if (settings.VisibilityMainElement.Back)
-                {
-                    TabName += "B";
-                }
-                TabName += ".png";
-                TabInnerImage = @"..\Resources\Images\SM\Tabs\" + TabName;
-            }
-            catch
-            {
-            }
+            return "SmartDimensioning" + ViewsSuffix(settings.VisibilityMainElement);
         }
     }
 }
