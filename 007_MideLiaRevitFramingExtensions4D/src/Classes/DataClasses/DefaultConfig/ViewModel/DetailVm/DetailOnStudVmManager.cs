@@ -1,37 +1,10 @@
-using System.Collections.Generic;
-using Autodesk.Revit.DB;
-using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
-using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
-
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.DetailVm
 {
     /// <summary>
     /// Holds the tabs of the details on the studs (main tab and further tabs) and applies each operation to
     /// every tab in list order.
     /// </summary>
-    public class DetailOnStudVmManager
+    public class DetailOnStudVmManager : FaceBasedElementVmManager<VerticalHolesElementVM>
     {
-        public List<VerticalHolesElementVM> ViewModels = new List<VerticalHolesElementVM>();
-
-        public void Add(VerticalHolesElementVM vm)
-        {
-            ViewModels.Add(vm);
-        }
-
-        public void CreateRuleParameters(Document doc, string lengthFormat, BeamTypesCahce beamCache, ConfigurationType ct)
-        {
-            foreach (var vm in ViewModels)
-            {
-                vm.CreateRuleParameters(doc, lengthFormat, beamCache, ct);
-            }
-        }
-
-        public void UpdateFromRuleParameters(Document doc)
-        {
-            foreach (var vm in ViewModels)
-            {
-                vm.UpdateFromRuleParameters(doc);
-            }
-        }
     }
 }

@@ -1,10 +1,7 @@
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Structure;
 using MideLia.CommonControls.Filtering.Implementations.Persistance;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
-using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Beams;
-using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.FaceBasedObjects;
 using MideLia.Revit.FramingExtensions4D.Classes.Mark;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
@@ -14,53 +11,33 @@ using MideLia.Revit.WPFStyles.ObservableCollections;
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.DetailVm
 {
     /// <summary>
-    /// One tab of face-based elements on a frame (vertical holes, details on plates or details on
-    /// studs): the element type and whether the elements follow frame updates. The rows are built
-    /// from the tab's settings and written back to them by UpdateFromRuleParameters.
+    /// One tab of vertical holes, details on plates or details on studs; besides the rows of every
+    /// face-based tab, whether the elements are placed by the add details command.
     /// </summary>
-    public class VerticalHolesElementVM : ComponentWithTypeVM
+    public class VerticalHolesElementVM : FaceBasedElementVMBase
     {
-        private readonly VerticalHolesInfo _info;
-
         /// <summary>
         /// isDetails: details (else vertical holes); isOnStud: details on studs (else on plates).
         /// </summary>
         public VerticalHolesElementVM(VerticalHolesInfo info, ConfigurationType ct, bool isDetails, bool isOnStud, string displayName,
             TypesFilter typesFilter)
-            : base(typesFilter)
+            : base(info, isDetails ? (isOnStud ? StudType.DetailsOnStud : StudType.DetailsOnHorizontal) : StudType.VerHoleElement,
+                displayName, typesFilter)
         {
-            _info = info;
             this.ct = ct;
-            _info.StudsType = isDetails
-                ? (isOnStud ? StudType.DetailsOnStud : StudType.DetailsOnHorizontal)
-                : StudType.VerHoleElement;
-            if (string.IsNullOrEmpty(_info.GroupName))
-            {
-                _info.GroupName = _info.StudsType + displayName.Replace(" ", "");
-            }
-            GroupName = _info.GroupName;
-            StudsType = _info.StudsType;
-            TAG = "CustomDisplayName";
-            DisplayName = displayName;
         }
 
-        public void CreateRuleParameters(Document doc, string lengthFormat, BeamTypesCahce beamCache, ConfigurationType ct)
+        public override void CreateRuleParameters(Document doc, string lengthFormat, BeamTypesCahce beamCache, ConfigurationType ct)
         {
-            Init(doc, beamCache, ct);
-            GroupName = _info.GroupName;
-            var mt = _info.MaterialClass != 0 ? (StructuralMaterialType)_info.MaterialClass : StructuralMaterialType.Undefined;
-            NoggingTypeRules.Add(_ruleParameters, _info, doc, GlobalBeams, _typesFilter, ct, mt, GroupIdent, null);
-            _ruleParameters.Add(RuleParameterExtended.CreateBooleanParameter(GroupName + "ruleUpdateHolesPositions",
-                GroupIdent + FramingLocalizationUtils.GetString("globalCaptionUpdateWithFrame", "Update with frame"), _info.UpdateHolesPositions));
+            base.CreateRuleParameters(doc, lengthFormat, beamCache, ct);
             _ruleParameters.Add(RuleParameterExtended.CreateBooleanParameter(GroupName + "ruleUseAddDetailsCommand",
                 GroupIdent + FramingLocalizationUtils.GetString("globalCaptionUseAddDetailsCommand", "Place by the add details command"),
                 _info.UseAddDetailsCommand));
         }
 
-        public void UpdateFromRuleParameters(Document doc)
+        public override void UpdateFromRuleParameters(Document doc)
         {
-            NoggingTypeRules.Read(_ruleParameters, _info, doc);
-            _info.UpdateHolesPositions = _ruleParameters.UpdateBoolean(GroupName + "ruleUpdateHolesPositions", _info.UpdateHolesPositions);
+            base.UpdateFromRuleParameters(doc);
             _info.UseAddDetailsCommand = _ruleParameters.UpdateBoolean(GroupName + "ruleUseAddDetailsCommand", _info.UseAddDetailsCommand);
         }
     }
