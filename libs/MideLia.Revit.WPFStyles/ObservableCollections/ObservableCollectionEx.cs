@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
-using System.Collections.Specialized;
 using System.ComponentModel;
 
 namespace MideLia.Revit.WPFStyles.ObservableCollections
@@ -10,7 +8,7 @@ namespace MideLia.Revit.WPFStyles.ObservableCollections
     /// item raises PropertyChanged, the collection raises PropertyChanged and ItemPropertyChanged
     /// with that item as the sender. Items added later are watched too, removed items no longer.
     /// </summary>
-    public class ObservableCollectionEx<T> : ObservableCollection<T>
+    public class ObservableCollectionEx<T> : ItemWatchingObservableCollection<T>
     {
         public ObservableCollectionEx()
         {
@@ -22,11 +20,8 @@ namespace MideLia.Revit.WPFStyles.ObservableCollections
         public bool IsSymbolicPreviewVisible { get; set; } = true;
 
         public ObservableCollectionEx(IEnumerable<T> items)
+            : base(items)
         {
-            if (items != null)
-            {
-                AddRange(items);
-            }
         }
 
         /// <summary>
@@ -62,57 +57,13 @@ namespace MideLia.Revit.WPFStyles.ObservableCollections
             }
         }
 
-        protected override void InsertItem(int index, T item)
-        {
-            base.InsertItem(index, item);
-            Watch(item);
-        }
-
-        protected override void SetItem(int index, T item)
-        {
-            Unwatch(this[index]);
-            base.SetItem(index, item);
-            Watch(item);
-        }
-
-        protected override void RemoveItem(int index)
-        {
-            Unwatch(this[index]);
-            base.RemoveItem(index);
-        }
-
-        protected override void ClearItems()
-        {
-            foreach (var item in this)
-            {
-                Unwatch(item);
-            }
-            base.ClearItems();
-        }
-
         protected override void OnPropertyChanged(PropertyChangedEventArgs e)
         {
             base.OnPropertyChanged(e);
             PropertyChanged?.Invoke(this, e);
         }
 
-        private void Watch(T item)
-        {
-            if (item is INotifyPropertyChanged notifying)
-            {
-                notifying.PropertyChanged += OnItemPropertyChanged;
-            }
-        }
-
-        private void Unwatch(T item)
-        {
-            if (item is INotifyPropertyChanged notifying)
-            {
-                notifying.PropertyChanged -= OnItemPropertyChanged;
-            }
-        }
-
-        private void OnItemPropertyChanged(object sender, PropertyChangedEventArgs e)
+        protected override void OnItemPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             ItemPropertyChanged?.Invoke(sender, e);
             PropertyChanged?.Invoke(sender, e);
