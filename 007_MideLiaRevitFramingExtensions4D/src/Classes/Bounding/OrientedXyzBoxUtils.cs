@@ -120,45 +120,26 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Bounding
                 return null;
             }
             XYZ dir = direction.Normalize();
-            box.GetBoxPointsTransformed(out XYZ min, out XYZ max);
-            double grow = includeOnEdge ? Tolerance : -Tolerance;
-            XYZ[] axes = { box.XAxis, box.YAxis, box.ZAxis };
-            double[] mins = { min.X - grow, min.Y - grow, min.Z - grow };
-            double[] maxs = { max.X + grow, max.Y + grow, max.Z + grow };
-            double t0 = 0;
-            double t1 = double.MaxValue;
-            for (int i = 0; i < 3; i++)
+            if (!ClipToBox(box, origin, (axis, s) => dir.DotProduct(axis), double.MaxValue, includeOnEdge, out double t0))
             {
-                double s = origin.DotProduct(axes[i]);
-                double d = dir.DotProduct(axes[i]);
-                if (Math.Abs(d) < 1e-12)
-                {
-                    if (s < mins[i] || s > maxs[i])
-                    {
-                        return null;
-                    }
-                    continue;
-                }
-                double ta = (mins[i] - s) / d;
-                double tb = (maxs[i] - s) / d;
-                if (ta > tb)
-                {
-                    double swap = ta;
-                    ta = tb;
-                    tb = swap;
-                }
-                t0 = Math.Max(t0, ta);
-                t1 = Math.Min(t1, tb);
-                if (t0 > t1)
-                {
-                    return null;
-                }
+                return null;
             }
             return origin + dir * t0;
         }
 
         /// <summary>Slab test of the segment against the box in the box's own axes.</summary>
         private static bool IsSegmentIntersectingBox(OrientedXYZBox box, XYZ start, XYZ end, bool includeOnEdge)
+        {
+            return ClipToBox(box, start, (axis, s) => end.DotProduct(axis) - s, 1, includeOnEdge, out _);
+        }
+
+        /// <summary>
+        /// Slab test in the box's own axes of the points start + t * direction for t from 0 to
+        /// tMax; rate gives the direction's component along an axis from the axis and the start's
+        /// component s. True when some of them lie in the box; t0 is the first of them.
+        /// </summary>
+        private static bool ClipToBox(OrientedXYZBox box, XYZ start, Func<XYZ, double, double> rate, double tMax,
+            bool includeOnEdge, out double t0)
         {
             box.GetBoxPointsTransformed(out XYZ min, out XYZ max);
             // On-edge contact counts only when asked for; otherwise the box is shrunk a little.
@@ -167,12 +148,12 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Bounding
             double[] mins = { min.X - grow, min.Y - grow, min.Z - grow };
             double[] maxs = { max.X + grow, max.Y + grow, max.Z + grow };
 
-            double t0 = 0;
-            double t1 = 1;
+            t0 = 0;
+            double t1 = tMax;
             for (int i = 0; i < 3; i++)
             {
                 double s = start.DotProduct(axes[i]);
-                double d = end.DotProduct(axes[i]) - s;
+                double d = rate(axes[i], s);
                 if (Math.Abs(d) < 1e-12)
                 {
                     if (s < mins[i] || s > maxs[i])
@@ -372,16 +353,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Bounding
                     {
                         double joinWidth = tJoin.GetWidth(doc);
                         var points = new List<XYZ>();
-                        foreach (XYZ p in new[] { center.GetEndPoint(0), center.GetEndPoint(1) })
-                        {
-                            foreach (double across in new[] { -joinWidth / 2, joinWidth / 2 })
-                            {
-                                foreach (double depth in new[] { -layerWidth / 2, layerWidth / 2 })
-                                {
-                                    points.Add(p + fv.LeftToRight * across + fv.Normal * depth);
-                                }
-                            }
-                        }
+                        AddSectionCorners(points, center, fv.LeftToRight, joinWidth, fv.Normal, layerWidth);
                         var box = MakeBox(points, fv.LeftToRight, fv.Normal, fv.BottomToTop);
                         if (box != null)
                         {
@@ -430,19 +402,27 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Bounding
                 {
                     continue;
                 }
-                double b = beam.GetB();
-                foreach (XYZ p in new[] { curve.GetEndPoint(0), curve.GetEndPoint(1) })
+                AddSectionCorners(points, curve, leftToRight.Normalize(), beam.GetB(), normal.Normalize(), depth);
+            }
+            return MakeBox(points, leftToRight, normal, up);
+        }
+
+        /// <summary>
+        /// Adds the corners of a width by depth section at both ends of the curve: width along
+        /// across, depth along through, centred on the curve.
+        /// </summary>
+        private static void AddSectionCorners(List<XYZ> points, Curve curve, XYZ across, double width, XYZ through, double depth)
+        {
+            foreach (XYZ p in new[] { curve.GetEndPoint(0), curve.GetEndPoint(1) })
+            {
+                foreach (double a in new[] { -width / 2, width / 2 })
                 {
-                    foreach (double across in new[] { -b / 2, b / 2 })
+                    foreach (double t in new[] { -depth / 2, depth / 2 })
                     {
-                        foreach (double through in new[] { -depth / 2, depth / 2 })
-                        {
-                            points.Add(p + leftToRight.Normalize() * across + normal.Normalize() * through);
-                        }
+                        points.Add(p + across * a + through * t);
                     }
                 }
             }
-            return MakeBox(points, leftToRight, normal, up);
         }
 
         /// <summary>
