@@ -1,6 +1,7 @@
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Selection;
+using MideLia.Revit.FramingExtensions4D.Classes.Parts;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Selection.Filters
 {
@@ -19,37 +20,13 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Selection.Filters
             try
             {
                 var categories = GLOBAL_STATE.GetBuiltinCategoriesOfToolInt(false);
-                var host = GetSourceHost(part, 0);
+                var host = PartSourceUtils.GetSourceHost(part);
                 return host?.Category != null && categories.Contains(host.Category.Id.IntegerValue);
             }
             catch
             {
                 return false;
             }
-        }
-
-        /// <summary>
-        /// The host object the part was made from, through the parts it was divided from.
-        /// </summary>
-        private static HostObject GetSourceHost(Part part, int depth)
-        {
-            if (part == null || depth > 32)
-            {
-                return null;
-            }
-            foreach (var source in part.GetSourceElementIds().Select(x => part.Document.GetElement(x.HostElementId)))
-            {
-                if (source is HostObject host)
-                {
-                    return host;
-                }
-                var fromParent = GetSourceHost(source as Part, depth + 1);
-                if (fromParent != null)
-                {
-                    return fromParent;
-                }
-            }
-            return null;
         }
 
         public bool AllowReference(Reference refer, XYZ point)
