@@ -139,6 +139,7 @@ namespace MideLia.Example
                                 symbol.get_Parameter(BuiltInParameter.FAMILY_HEIGHT_PARAM).Set(Mm(type, "Height"));
                                 symbols[name + ": " + symbol.Name] = symbol;
                             }
+                            SetTypeParameters(doc, item);
                             break;
                         case "Wall":
                             XYZ start = Point(item, "Start"), end = Point(item, "End");
@@ -162,6 +163,38 @@ namespace MideLia.Example
                 transaction.Commit();
             }
             return names;
+        }
+
+        /// <summary>
+        /// The family's own type parameters (lengths, e.g. a framing section's b and h), which the format lists
+        /// as Parameter elements and each Type gives a value as an attribute of the same name. The stand-in
+        /// can't read the family file, so they reach the types as shared type parameters of the category.
+        /// </summary>
+        private static void SetTypeParameters(Document doc, XElement family)
+        {
+            List<string> parameters = family.Elements("Parameter").Select(p => (string)p.Attribute("Name")).ToList();
+            if (parameters.Count == 0)
+            {
+                return;
+            }
+            string file = doc.Application.SharedParametersFilename;
+            doc.Application.SharedParametersFilename = Path.Combine(Path.GetTempPath(), "model-" + Guid.NewGuid() + ".txt");
+            DefinitionGroup group = doc.Application.OpenSharedParameterFile().Groups.Create((string)family.Attribute("Name"));
+            var categories = new CategorySet();
+            categories.Insert(Category.GetCategory(doc, (BuiltInCategory)Enum.Parse(typeof(BuiltInCategory), (string)family.Attribute("Category"))));
+            foreach (string name in parameters)
+            {
+                Definition definition = group.Definitions.Create(new ExternalDefinitionCreationOptions(name, ParameterType.Length));
+                doc.ParameterBindings.Insert(definition, new TypeBinding(categories), BuiltInParameterGroup.PG_GEOMETRY);
+            }
+            File.Delete(doc.Application.SharedParametersFilename);
+            doc.Application.SharedParametersFilename = file;
+            foreach (XElement type in family.Elements("Type"))
+            {
+                FamilySymbol symbol = new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
+                    .First(s => s.FamilyName == (string)family.Attribute("Name") && s.Name == (string)type.Attribute("Name"));
+                parameters.ForEach(name => symbol.LookupParameter(name).Set(Mm(type, name)));
+            }
         }
 
         private static void QueuePicks(UIDocument uiDoc, Dictionary<string, Element> names, IEnumerable<string> picks)

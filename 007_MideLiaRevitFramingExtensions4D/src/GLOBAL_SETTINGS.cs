@@ -21,7 +21,7 @@ namespace MideLia.Revit.FramingExtensions4D
         public static bool ROTATE180_READONLY_WOOD = true;
         public static bool ROTATE90_TOP_BOTTOM_PLATE_VISIBLE = false;
         public static bool USE_WEAK_EVENTS = true;
-        public static bool CONF = false;
+        public static bool CONF = true;
 
         // Framing behaviour.
         public static bool LENGTHEN_ANALYTICAL_LINES = false;

@@ -18,8 +18,9 @@ namespace MideLia.GeometryAnalyzer.Analyzers
         /// <summary>
         /// Sides are the curves that run along bottomToTop at the outline's leftmost or rightmost
         /// extent; every other curve is bottom or top by whether its middle lies below or above
-        /// the middle of the outline. Each side is ordered and oriented to follow the loop
-        /// bottom → right → top → left. The transform, when given, is applied first. With
+        /// the middle of the outline. The sides are ordered to follow the loop bottom → right →
+        /// top → left; the sides run up the right and down the left, and the bottom and top both
+        /// run right to left (the plates are placed inwards of them by the same rule). The transform, when given, is applied first. With
         /// keepUnCut the uncut lists get copies of the bottom and top.
         /// </summary>
         public static ProfileCurveModel GetProfileCurveModel(CurveArray profile, Transform transform, XYZ leftToRight,
@@ -60,7 +61,7 @@ namespace MideLia.GeometryAnalyzer.Analyzers
                 else if (isAlongY && Math.Abs(atX - maxX) < 1e-4)
                     model.RightSideCurves.Add(Orient(curve, y));
                 else if (curve.Evaluate(0.5, true).DotProduct(y) < midY)
-                    model.BottomCurves.Add(Orient(curve, x));
+                    model.BottomCurves.Add(Orient(curve, x.Negate()));
                 else
                     model.TopCurves.Add(Orient(curve, x.Negate()));
             }

@@ -9,6 +9,13 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
     /// </summary>
     public class LineBeamAndSegmentUID
     {
+        /// <summary>
+        /// For the frame's XML (a brace's picked ends keep the segment and member by UniqueId).
+        /// </summary>
+        public LineBeamAndSegmentUID()
+        {
+        }
+
         public LineBeamAndSegmentUID(Line segmentLine, string segmentUID, Element beam, StudType typeOfStud = StudType.INVALID)
         {
             SegmentLine = segmentLine;
@@ -18,6 +25,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
             TypeOfStud = typeOfStud;
         }
 
+        [System.Xml.Serialization.XmlIgnore]
         public Line SegmentLine { get; set; }
 
         public string SegmentUID { get; set; }
@@ -27,6 +35,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
         /// <summary>
         /// The placed member itself, or null when the line has none.
         /// </summary>
+        [System.Xml.Serialization.XmlIgnore]
         public FamilyInstance SegmentBeam { get; set; }
 
         public StudType TypeOfStud { get; set; }

@@ -16,8 +16,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Split
         public SplitReasons SplitReason { get; set; }
 
         /// <summary>
-        /// The plane the members are split at.
+        /// The plane the members are split at (built from the host, not stored with the frame).
         /// </summary>
+        [System.Xml.Serialization.XmlIgnore]
         public FrameDatumPlane SplitPlane { get; set; }
 
         /// <summary>

@@ -14,14 +14,15 @@ namespace Tallenex.Revit.Framing4D.UI.ViewModels
     /// </summary>
     public class HostObjAttributesInfoExtended : HostObjAttributesInfoBase
     {
-        private BitmapSource _previewImage;
+        // Held as object so the class loads where the WPF assemblies are missing (the host stand-in).
+        private object _previewImage;
         private bool _curtainWallCenterlineIsInCoreLayer;
         private HostObjAttributes _frameHostType;
 
         [XmlIgnore]
         public BitmapSource PreviewImage
         {
-            get { return _previewImage; }
+            get { return (BitmapSource)_previewImage; }
             set { _previewImage = value; }
         }
 

@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using MideLia.Revit.FramingExtensions4D;
+using MideLia.Revit.FramingExtensions4D.Classes.Commands;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes;
+using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
+using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
+using MideLia.Revit.FramingExtensions4D.Classes.Settings;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using MideLia.CompoundStructureExtensions.Utilities;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace MideLia.Tests
+{
+    /// <summary>Jobs 1, 2, 3 and 22: framing a wall, updating and deleting the frame, editing its members.</summary>
+    public class FramingTests
+    {
+        private const double Mm = 1 / 304.8;
+        private readonly ITestOutputHelper _out;
+
+        public FramingTests(ITestOutputHelper output)
+        {
+            _out = output;
+        }
+
+        /// <summary>
+        /// Saves what the framing configuration window saves: a default framing configuration whose studs and
+        /// plates are the model's "Stud: 45 x 145", and the default window framing of that configuration
+        /// (header, sill, kings and trimmers of the same type).
+        /// </summary>
+        internal static void SaveStudConfiguration(Document doc)
+        {
+            FamilySymbol stud = new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
+                .First(x => x.FamilyName == "Stud");
+            var config = new FrameConfigurationInfo { ConfigurationName = "Stud 45 x 145" };
+            config.DefaultVerticalStudsInfo.Block = new CustomConnectionBase();
+            config.DefaultVerticalStudsInfo.Block.Definition.Items.Add(new CustomJoinItemWithType
+            {
+                TypeDefinition = new SerializedTypeByDepth(stud),
+                JoinItemDefinition = new ItemInJoinVm { Count = 1, DepthByLayer = true }
+            });
+            CheckTypeUtils.SetType(config.TopPlateSettings.Block, stud, true);
+            CheckTypeUtils.SetType(config.BottomPlateSettings.Block, stud, true);
+            WallPlusConfigRepository repository = WallPlusConfigRepository.GetCachedConfigurationsRepository(true);
+            repository.Persist(config, doc, null);
+            repository.DefaultConfigInfo.ConfigurationName = config.ConfigurationName;
+            repository.DefaultConfigInfo.Persist();
+
+            var window = new FrameInfoOpeningConfig();
+            window.HeaderTypeFamilyName = window.SillTypeFamilyName = window.KingTypeFamilyName = window.TrimmerTypeFamilyName = stud.FamilyName;
+            window.HeaderTypeName = window.SillTypeName = window.KingTypeName = window.TrimmerTypeName = stud.Name;
+            window.HeaderTypeUID = window.SillTypeUID = window.KingStudTypeUID = window.TrimmerStudTypeUID = stud.UniqueId;
+            window.WidthHeader = window.WidthSill = window.WidthKing = window.WidthTrimmer = 45 * Mm;
+            window.DepthHeader = window.DepthSill = window.DepthKing = window.DepthTrimmer = 145 * Mm;
+            var windows = new FrameConfigurationData(config.GUID, config.ConfigurationName, ConfigurationType.Wood, BearingType.NonBearing);
+            window.Persist(windows, "M_" + GlobalOpeningSettings.NonBearingWindowFrame);
+        }
+
+        internal static Result Run(Model model, IExternalCommand command, params string[] picks)
+        {
+            List<Reference> references = picks.Select(p => new Reference(model.Named[p])).ToList();
+            references.ForEach(model.UiApp.ActiveUIDocument.Selection.QueuedPicks.Enqueue);
+            model.UiApp.ActiveUIDocument.Selection.QueuedMultiPicks.Enqueue(references);
+            string message = string.Empty;
+            return command.Execute(new ExternalCommandData(model.UiApp), ref message, new ElementSet());
+        }
+
+        /// <summary>The members' axes in millimetres, as "x0,z0 x1,z1" with the ends ordered left to right, bottom to top.</summary>
+        internal static List<string> Members(Document doc)
+        {
+            return new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
+                .Where(x => x.Symbol.FamilyName == "Stud")
+                .Select(x => ((LocationCurve)x.Location).Curve)
+                .Select(c => new[] { c.GetEndPoint(0), c.GetEndPoint(1) }.OrderBy(p => p.X + p.Z).Select(p => $"{Math.Round(p.X / Mm, 1)},{Math.Round(p.Z / Mm, 1)}"))
+                .Select(ends => string.Join(" ", ends))
+                .ToList();
+        }
+
+        [Fact]
+        public void FrameCommandFramesW1WithPlatesStudsAndWindowMembers()
+        {
+            var model = new Model();
+            SaveStudConfiguration(model.Doc);
+            Assert.Equal(Result.Succeeded, Run(model, new FrameCommand(), "W1"));
+
+            List<string> members = Members(model.Doc);
+            _out.WriteLine(string.Join("\n", members));
+            // Plates under and over the studs, the end studs and the studs every 400 mm between them.
+            Assert.Contains("0,22.5 6000,22.5", members);
+            Assert.Contains("0,2677.5 6000,2677.5", members);
+            foreach (double x in new[] { 22.5, 422.5, 822.5, 1222.5, 2822.5, 3222.5, 3622.5, 4022.5, 4422.5, 4822.5, 5222.5, 5622.5, 5977.5 })
+            {
+                Assert.Contains($"{x},45 {x},2655", members);
+            }
+            // The window (1400 to 2600, 900 to 2100): sill under it, header over it, trimmers beside it up to the
+            // header and kings outside them from plate to plate; no stud stands in the opening.
+            Assert.Contains("1400,877.5 2600,877.5", members);
+            Assert.Contains("1400,2122.5 2600,2122.5", members);
+            Assert.Contains(members, m => m.StartsWith("1377.5,") && m.EndsWith(" 1377.5,2100"));
+            Assert.Contains(members, m => m.StartsWith("2632.5,") && m.EndsWith(" 2632.5,2100"));
+            Assert.Contains("1332.5,45 1332.5,2655", members);
+            Assert.Contains("2677.5,45 2677.5,2655", members);
+            Assert.DoesNotContain(members, m => m.EndsWith(",2655") && double.Parse(m.Split(',')[0]) > 1400 && double.Parse(m.Split(',')[0]) < 2600);
+            // The frame is stored on the wall.
+            var host = new FramingHost((Wall)model.Named["W1"]);
+            Assert.NotNull(TotalFrameUtils.GetTotalFrameFromElement(host, host.ParentHost.GetCoreLayer(true)));
+        }
+    }
+}
