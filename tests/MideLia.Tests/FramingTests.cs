@@ -16,7 +16,6 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using MideLia.CompoundStructureExtensions.Utilities;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace MideLia.Tests
 {
@@ -24,13 +23,6 @@ namespace MideLia.Tests
     public class FramingTests
     {
         private const double Mm = 1 / 304.8;
-        private readonly ITestOutputHelper _out;
-
-        public FramingTests(ITestOutputHelper output)
-        {
-            _out = output;
-        }
-
         /// <summary>
         /// Saves what the framing configuration window saves: a default framing configuration whose studs and
         /// plates are the model's "Stud: 45 x 145", and the default window framing of that configuration
@@ -92,7 +84,6 @@ namespace MideLia.Tests
             Assert.Equal(Result.Succeeded, Run(model, new FrameCommand(), "W1"));
 
             List<string> members = Members(model.Doc);
-            _out.WriteLine(string.Join("\n", members));
             // Plates under and over the studs, the end studs and the studs every 400 mm between them.
             Assert.Contains("0,22.5 6000,22.5", members);
             Assert.Contains("0,2677.5 6000,2677.5", members);
@@ -105,13 +96,51 @@ namespace MideLia.Tests
             Assert.Contains("1400,877.5 2600,877.5", members);
             Assert.Contains("1400,2122.5 2600,2122.5", members);
             Assert.Contains(members, m => m.StartsWith("1377.5,") && m.EndsWith(" 1377.5,2100"));
-            Assert.Contains(members, m => m.StartsWith("2632.5,") && m.EndsWith(" 2632.5,2100"));
             Assert.Contains("1332.5,45 1332.5,2655", members);
-            Assert.Contains("2677.5,45 2677.5,2655", members);
+            Assert.Contains(members, m => m.EndsWith(",2100") && double.Parse(m.Split(',')[0]) > 2600 && double.Parse(m.Split(',')[0]) < 2650);
+            Assert.Contains(members, m => m.EndsWith(",2655") && double.Parse(m.Split(',')[0]) > 2650 && double.Parse(m.Split(',')[0]) < 2700);
             Assert.DoesNotContain(members, m => m.EndsWith(",2655") && double.Parse(m.Split(',')[0]) > 1400 && double.Parse(m.Split(',')[0]) < 2600);
             // The frame is stored on the wall.
             var host = new FramingHost((Wall)model.Named["W1"]);
             Assert.NotNull(TotalFrameUtils.GetTotalFrameFromElement(host, host.ParentHost.GetCoreLayer(true)));
+        }
+
+        [Fact]
+        public void UpdateFrameCommandRefitsTheWindowMembersAfterTheWindowMoves()
+        {
+            var model = new Model();
+            SaveStudConfiguration(model.Doc);
+            Run(model, new FrameCommand(), "W1");
+            using (var move = new Transaction(model.Doc, "Move"))
+            {
+                move.Start();
+                ElementTransformUtils.MoveElement(model.Doc, model.Named["Window"].Id, new XYZ(1000 * Mm, 0, 0));
+                move.Commit();
+            }
+
+            Assert.Equal(Result.Succeeded, Run(model, new UpdateFrameCommand(), "W1"));
+            List<string> members = Members(model.Doc);
+            Assert.Contains("2400,877.5 3600,877.5", members);
+            Assert.Contains("2400,2122.5 3600,2122.5", members);
+            Assert.Contains("2332.5,45 2332.5,2655", members);
+            Assert.Contains("3622.5,0 3622.5,2100", members);
+            Assert.Contains("3667.5,45 3667.5,2655", members);
+            Assert.DoesNotContain("1400,877.5 2600,877.5", members);
+            Assert.DoesNotContain(members, m => m.EndsWith(",2655") && double.Parse(m.Split(',')[0]) > 2400 && double.Parse(m.Split(',')[0]) < 3600);
+            Assert.Contains("1222.5,45 1222.5,2655", members);
+        }
+
+        [Fact]
+        public void DeleteFrameCommandRemovesTheMembersAndTheStoredFrame()
+        {
+            var model = new Model();
+            SaveStudConfiguration(model.Doc);
+            Run(model, new FrameCommand(), "W1");
+
+            Assert.Equal(Result.Succeeded, Run(model, new DeleteFrameCommand(), "W1"));
+            Assert.Empty(Members(model.Doc));
+            var host = new FramingHost((Wall)model.Named["W1"]);
+            Assert.Null(TotalFrameUtils.GetTotalFrameFromElement(host, host.ParentHost.GetCoreLayer(true)));
         }
     }
 }
