@@ -70,10 +70,23 @@ namespace MideLia.Tests
         {
             return new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
                 .Where(x => x.Symbol.FamilyName == "Stud")
-                .Select(x => ((LocationCurve)x.Location).Curve)
-                .Select(c => new[] { c.GetEndPoint(0), c.GetEndPoint(1) }.OrderBy(p => p.X + p.Z).Select(p => $"{Math.Round(p.X / Mm, 1)},{Math.Round(p.Z / Mm, 1)}"))
-                .Select(ends => string.Join(" ", ends))
+                .Select(x => Members(doc, x))
                 .ToList();
+        }
+
+        /// <summary>The frame member whose axis starts at the point (millimetres, as Members gives it).</summary>
+        internal static FamilyInstance Member(Document doc, string start)
+        {
+            return new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
+                .Where(x => x.Symbol.FamilyName == "Stud")
+                .First(x => Members(doc, x).StartsWith(start + " "));
+        }
+
+        private static string Members(Document doc, FamilyInstance member)
+        {
+            Curve c = ((LocationCurve)member.Location).Curve;
+            return string.Join(" ", new[] { c.GetEndPoint(0), c.GetEndPoint(1) }.OrderBy(p => p.X + p.Z)
+                .Select(p => $"{Math.Round(p.X / Mm, 1)},{Math.Round(p.Z / Mm, 1)}"));
         }
 
         [Fact]
@@ -141,6 +154,25 @@ namespace MideLia.Tests
             Assert.Empty(Members(model.Doc));
             var host = new FramingHost((Wall)model.Named["W1"]);
             Assert.Null(TotalFrameUtils.GetTotalFrameFromElement(host, host.ParentHost.GetCoreLayer(true)));
+        }
+
+        private static double Turn(FamilyInstance member)
+        {
+            return member.get_Parameter(BuiltInParameter.STRUCTURAL_BEND_DIR_ANGLE).AsDouble();
+        }
+
+        [Fact]
+        public void FlipStudCommandTurnsThePickedStudAndTheFrameKeepsItTurned()
+        {
+            var model = new Model();
+            SaveStudConfiguration(model.Doc);
+            Run(model, new FrameCommand(), "W1");
+            model.Named["stud"] = Member(model.Doc, "422.5,45");
+
+            Assert.Equal(Result.Succeeded, Run(model, new FlipStudCommand(), "stud"));
+            Assert.Equal(Math.PI, Math.Abs(Turn(Member(model.Doc, "422.5,45")) - Turn(Member(model.Doc, "822.5,45"))), 6);
+            Run(model, new UpdateFrameCommand(), "W1");
+            Assert.Equal(Math.PI, Math.Abs(Turn(Member(model.Doc, "422.5,45")) - Turn(Member(model.Doc, "822.5,45"))), 6);
         }
     }
 }
