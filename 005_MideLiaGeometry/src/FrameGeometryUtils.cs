@@ -62,13 +62,14 @@ namespace MideLia.Geometry
         }
 
         /// <summary>
-        /// The direction across the line in the plane with the given normal, turned to point up
-        /// (its Z not negative; for a level plane, its Y); null when the line runs along the
-        /// normal.
+        /// The given normal made perpendicular to the line (its part across the line), turned to
+        /// point up (its Z not negative; when level, its Y): with the line it spans the plane the
+        /// line lies on across the frame. Null when the normal runs along the line.
         /// </summary>
         public static XYZ GetPerpendicularVectorToCurveUp(this Line line, XYZ planeNormal)
         {
-            XYZ across = planeNormal.CrossProduct(line.Direction);
+            XYZ direction = line.Direction.Normalize();
+            XYZ across = planeNormal - direction * planeNormal.DotProduct(direction);
             if (across.GetLength() < Tolerance)
             {
                 return null;

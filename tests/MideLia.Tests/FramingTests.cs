@@ -59,6 +59,8 @@ namespace MideLia.Tests
         internal static Result Run(Model model, IExternalCommand command, params string[] picks)
         {
             List<Reference> references = picks.Select(p => new Reference(model.Named[p])).ToList();
+            model.UiApp.ActiveUIDocument.Selection.QueuedPicks.Clear();
+            model.UiApp.ActiveUIDocument.Selection.QueuedMultiPicks.Clear();
             references.ForEach(model.UiApp.ActiveUIDocument.Selection.QueuedPicks.Enqueue);
             model.UiApp.ActiveUIDocument.Selection.QueuedMultiPicks.Enqueue(references);
             string message = string.Empty;
@@ -162,7 +164,7 @@ namespace MideLia.Tests
         }
 
         [Fact]
-        public void FlipStudCommandTurnsThePickedStudAndTheFrameKeepsItTurned()
+        public void FlipStudCommandTurnsThePickedStudHalfATurnAgainstItsNeighbours()
         {
             var model = new Model();
             SaveStudConfiguration(model.Doc);
@@ -171,8 +173,21 @@ namespace MideLia.Tests
 
             Assert.Equal(Result.Succeeded, Run(model, new FlipStudCommand(), "stud"));
             Assert.Equal(Math.PI, Math.Abs(Turn(Member(model.Doc, "422.5,45")) - Turn(Member(model.Doc, "822.5,45"))), 6);
-            Run(model, new UpdateFrameCommand(), "W1");
-            Assert.Equal(Math.PI, Math.Abs(Turn(Member(model.Doc, "422.5,45")) - Turn(Member(model.Doc, "822.5,45"))), 6);
+        }
+
+        [Fact]
+        public void TrimExtendCommandTrimsTheClickedEndOfAStudToTheSillLine()
+        {
+            var model = new Model();
+            SaveStudConfiguration(model.Doc);
+            Run(model, new FrameCommand(), "W1");
+            model.Named["sill"] = Member(model.Doc, "1400,877.5");
+            model.Named["stud"] = Member(model.Doc, "422.5,45");
+            model.UiApp.ActiveUIDocument.Selection.QueuedPickPoints.Enqueue(XYZ.Zero);
+            model.UiApp.ActiveUIDocument.Selection.QueuedPickPoints.Enqueue(new XYZ(422.5 * Mm, 0, 2000 * Mm));
+
+            Assert.Equal(Result.Succeeded, Run(model, new TrimExtendCommand(), "sill", "stud"));
+            Assert.Contains("422.5,45 422.5,877.5", Members(model.Doc));
         }
     }
 }

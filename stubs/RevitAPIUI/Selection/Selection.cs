@@ -23,6 +23,9 @@ namespace Autodesk.Revit.UI.Selection
         /// <summary>Answers for PickObjects and PickElementsByRectangle, in order.</summary>
         public Queue<IList<Reference>> QueuedMultiPicks { get; set; } = new Queue<IList<Reference>>();
 
+        /// <summary>Where the queued picks are clicked, in order (their GlobalPoint); a pick with none left has no point.</summary>
+        public Queue<XYZ> QueuedPickPoints { get; set; } = new Queue<XYZ>();
+
         /// <summary>Answers for PickPoint, in order.</summary>
         public Queue<XYZ> QueuedPoints { get; set; } = new Queue<XYZ>();
 
@@ -48,8 +51,10 @@ namespace Autodesk.Revit.UI.Selection
             while (QueuedPicks.Count > 0)
             {
                 var reference = QueuedPicks.Dequeue();
+                XYZ clicked = QueuedPickPoints.Count > 0 ? QueuedPickPoints.Dequeue() : null;
                 if (Allowed(reference, selectionFilter, objectType))
                 {
+                    reference.GlobalPoint = clicked ?? reference.GlobalPoint;
                     return reference;
                 }
             }

@@ -3,6 +3,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.CustomJoins;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs.Services;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.OpeningElementUpdaters;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
@@ -21,27 +22,30 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs
         /// <summary>
         /// A member turned by 90 degrees lies across the frame (on walls about the frame's
         /// normal, elsewhere facing it); any other member is turned by the frame's right side
-        /// rotate type. Returns whether the top and bottom slopes are written with a minus sign.
+        /// rotate type. A member the user flipped (its beam record flagged) is turned the other
+        /// way. Returns whether the top and bottom slopes are written with a minus sign.
         /// </summary>
-        public static bool Rotate(WallFramingManager frameManager, FamilyInstance beam, VerticalFrameSegment segment, ItemInJoinVm item)
+        public static bool Rotate(WallFramingManager frameManager, FamilyInstance beam, VerticalFrameSegment segment, ItemInJoinVm item,
+            FramingBeam fb = null)
         {
             var frame = frameManager.Frame;
+            bool rotate180 = FlipStudService.CalculateFlipIfHasSettings(fb, item.Rotate180);
             if (item.Rotate90)
             {
                 XYZ baseVec = frame.CommonWallFrameInfo.FrameV.Normal.Negate();
                 if (GLOBAL_STATE.IsWall())
                 {
-                    UtilsWallPlus.RotateBeamY(frame.Get180(), null, beam, item.Rotate180, baseVec);
+                    UtilsWallPlus.RotateBeamY(frame.Get180(), null, beam, rotate180, baseVec);
                 }
                 else
                 {
-                    CommonTypeInfoBase.RotateBeamRevit(frame.GetCreateBeamData(), beam, baseVec.Negate(), item.Rotate180, null);
+                    CommonTypeInfoBase.RotateBeamRevit(frame.GetCreateBeamData(), beam, baseVec.Negate(), rotate180, null);
                 }
 
                 return false;
             }
 
-            return CommonTypeInfoBase.RotateByRightSideRotateType(frame, beam, segment?.Side ?? FrameSide.Undefined, item.Rotate180);
+            return CommonTypeInfoBase.RotateByRightSideRotateType(frame, beam, segment?.Side ?? FrameSide.Undefined, rotate180);
         }
 
         /// <summary>
@@ -53,7 +57,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs
         {
             var frame = frameManager.Frame;
             BeamCreator.SetCenterAndOtherCommonParameters(beam, frame.GetCreateBeamData(), false);
-            bool rotateWithMinusY = Rotate(frameManager, beam, segment, item.Item.JoinItemDefinition);
+            bool rotateWithMinusY = Rotate(frameManager, beam, segment, item.Item.JoinItemDefinition, fb);
             CustomJoinUpdaterUtils.SetRowParameter(beam, item);
             BeamCreator.SetRotatedParametersSpecialCase180(beam, item);
 
