@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using MideLia.Revit.FramingExtensions4D;
 using MideLia.Revit.FramingExtensions4D.Classes.Commands;
@@ -188,6 +189,28 @@ namespace MideLia.Tests
 
             Assert.Equal(Result.Succeeded, Run(model, new TrimExtendCommand(), "sill", "stud"));
             Assert.Contains("422.5,45 422.5,877.5", Members(model.Doc));
+        }
+
+        [Fact]
+        public void AnalyticalLinesCommandPutsTheLineOfAStudMovedOffTheFrameBackOnTheFramePlane()
+        {
+            var model = new Model();
+            SaveStudConfiguration(model.Doc);
+            Run(model, new FrameCommand(), "W1");
+            FamilyInstance stud = Member(model.Doc, "422.5,45");
+            using (var move = new Transaction(model.Doc, "Move"))
+            {
+                move.Start();
+                ElementTransformUtils.MoveElement(model.Doc, stud.Id, new XYZ(0, 20 * Mm, 0));
+                move.Commit();
+            }
+
+            Assert.Equal(Result.Succeeded, Run(model, new AnalyticalLinesCommand(), "W1"));
+            Curve line = stud.GetAnalyticalModel().GetCurve();
+            Assert.Equal(-0.5, line.GetEndPoint(0).Y / Mm, 6);
+            Assert.Equal(-0.5, line.GetEndPoint(1).Y / Mm, 6);
+            Assert.Equal(19.5, ((LocationCurve)stud.Location).Curve.GetEndPoint(0).Y / Mm, 6);
+            Assert.True(Member(model.Doc, "822.5,45").GetAnalyticalModel().GetOffset(AnalyticalElementSelector.Whole).IsZeroLength());
         }
     }
 }
