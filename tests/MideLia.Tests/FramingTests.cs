@@ -13,6 +13,10 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Openin
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
 using MideLia.Revit.FramingExtensions4D.Classes.Settings;
+using MideLia.Revit.FramingExtensions4D.Classes.Split;
+using MideLia.Revit.FramingExtensions4D.Classes.Split.PlateSplit;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using MideLia.CompoundStructureExtensions.Utilities;
@@ -211,6 +215,39 @@ namespace MideLia.Tests
             Assert.Equal(-0.5, line.GetEndPoint(1).Y / Mm, 6);
             Assert.Equal(19.5, ((LocationCurve)stud.Location).Curve.GetEndPoint(0).Y / Mm, 6);
             Assert.True(Member(model.Doc, "822.5,45").GetAnalyticalModel().GetOffset(AnalyticalElementSelector.Whole).IsZeroLength());
+        }
+
+        [Fact]
+        public void PlatesLongerThanAllowedAreSplitAtTheLastStudWithinTheLengthAndTheUpdateBuildsThemInPieces()
+        {
+            var model = new Model();
+            SaveStudConfiguration(model.Doc);
+            Run(model, new FrameCommand(), "W1");
+            var host = new FramingHost((Wall)model.Named["W1"]);
+            TotalFrame frame = TotalFrameUtils.GetTotalFrameFromElement(host, host.ParentHost.GetCoreLayer(true));
+            var manager = WallFramingManager.GetFrameManager(host, frame);
+
+            List<SegmentSplitInfo> splits = new AutoPlateSplitter(manager, new AutoSplitPlateData { MaxPlateLength = 2500 * Mm })
+                .CalculateAutoSplitsOfPlates();
+            Assert.Equal(new[] { 1222.5, 3622.5 }, splits.Select(x => Math.Round(x.SplitPlane.FramePlane.Origin.X / Mm, 1)));
+            Assert.All(splits, x => Assert.Equal("TrueTrue", x.GetSetting(SettingsConstants.SplitTop) + x.GetSetting(SettingsConstants.SplitBottom)));
+            frame.SplitsOfFrame.AddRange(splits);
+            using (var t = new Transaction(model.Doc, "Split"))
+            {
+                t.Start();
+                FramingUpdater.GetUpdaterForFrame(host, frame).UpdateFrame(frame);
+                t.Commit();
+            }
+            List<string> members = Members(model.Doc);
+            foreach (string z in new[] { "22.5", "2677.5" })
+            {
+                Assert.Contains($"0,{z} 1222.5,{z}", members);
+                Assert.Contains($"1222.5,{z} 3622.5,{z}", members);
+                Assert.Contains($"3622.5,{z} 6000,{z}", members);
+            }
+            // The splits are stored with the frame, their planes with them.
+            TotalFrame stored = TotalFrameUtils.GetTotalFrameFromElement(host, host.ParentHost.GetCoreLayer(true));
+            Assert.Equal(new[] { 1222.5, 3622.5 }, stored.SplitsOfFrame.Splits.Select(x => Math.Round(x.SplitPlane.FramePlane.Origin.X / Mm, 1)).OrderBy(x => x));
         }
     }
 }

@@ -15,11 +15,40 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Split
     {
         public SplitReasons SplitReason { get; set; }
 
+        private FrameDatumPlane _splitPlane;
+        private Revit.Extentions.Serialization.XYZ _splitPlaneOrigin;
+        private Revit.Extentions.Serialization.XYZ _splitPlaneNormal;
+
         /// <summary>
-        /// The plane the members are split at (built from the host, not stored with the frame).
+        /// The plane the members are split at. The frame's XML keeps its origin and normal; a
+        /// split read back gets a plane from them (without the host's directions).
         /// </summary>
         [System.Xml.Serialization.XmlIgnore]
-        public FrameDatumPlane SplitPlane { get; set; }
+        public FrameDatumPlane SplitPlane
+        {
+            get
+            {
+                if (_splitPlane == null && _splitPlaneOrigin != null && _splitPlaneNormal != null)
+                {
+                    _splitPlane = new FrameDatumPlane(null,
+                        Autodesk.Revit.DB.Plane.CreateByNormalAndOrigin(_splitPlaneNormal.GetXYZ(), _splitPlaneOrigin.GetXYZ()));
+                }
+                return _splitPlane;
+            }
+            set { _splitPlane = value; }
+        }
+
+        public Revit.Extentions.Serialization.XYZ SplitPlaneOrigin
+        {
+            get { return _splitPlane?.FramePlane != null ? new Revit.Extentions.Serialization.XYZ(_splitPlane.FramePlane.Origin) : _splitPlaneOrigin; }
+            set { _splitPlaneOrigin = value; }
+        }
+
+        public Revit.Extentions.Serialization.XYZ SplitPlaneNormal
+        {
+            get { return _splitPlane?.FramePlane != null ? new Revit.Extentions.Serialization.XYZ(_splitPlane.FramePlane.Normal) : _splitPlaneNormal; }
+            set { _splitPlaneNormal = value; }
+        }
 
         /// <summary>
         /// Width of the gap at the split (centred on the plane); 0 for a plain cut.
