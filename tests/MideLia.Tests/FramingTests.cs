@@ -151,6 +151,25 @@ namespace MideLia.Tests
         }
 
         [Fact]
+        public void ResetFrameCommandReframesWithTheConfigurationAsSavedNow()
+        {
+            var model = new Model();
+            SaveStudConfiguration(model.Doc);
+            Run(model, new FrameCommand(), "W1");
+            WallPlusConfigRepository repository = WallPlusConfigRepository.GetCachedConfigurationsRepository(true);
+            FrameConfigurationInfo configuration = repository.GetDefaultConfig().Item;
+            configuration.DefaultVerticalStudsInfo.SPLM = 600 * Mm;
+            repository.Persist(configuration, model.Doc, null);
+
+            // The reset works on the walls selected beforehand.
+            model.UiApp.ActiveUIDocument.Selection.SetElementIds(new List<ElementId> { model.Named["W1"].Id });
+            Assert.Equal(Result.Succeeded, Run(model, new ResetFrameCommand()));
+            List<string> members = Members(model.Doc);
+            Assert.Contains("622.5,45 622.5,2655", members);
+            Assert.DoesNotContain("422.5,45 422.5,2655", members);
+        }
+
+        [Fact]
         public void DeleteFrameCommandRemovesTheMembersAndTheStoredFrame()
         {
             var model = new Model();

@@ -20,7 +20,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes
     public static class FrameDefaultUtilities
     {
         /// <summary>
-        /// Resets every selected frame to its configuration and updates it. A frame whose host's
+        /// Resets every selected frame to its configuration as saved now and updates it. A frame whose host's
         /// layers changed since it was framed is reported (and left as it is). Cancelled when
         /// nothing was selected or the user stopped an update.
         /// </summary>
@@ -40,7 +40,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes
                         frameHostStructureChanged?.Invoke(hostAndFrames.FrameHost);
                         continue;
                     }
-                    DefaultFrameInfo configuration = frame.GetDefaultFrameInfo();
+                    DefaultFrameInfo configuration = GetConfiguration(frame);
                     frame.SetDefault(configuration, true, true);
                     if (configuration is FrameConfigurationInfo frameConfiguration)
                     {
@@ -56,6 +56,21 @@ namespace MideLia.Revit.FramingExtensions4D.Classes
                 }
             }
             return Result.Succeeded;
+        }
+
+        /// <summary>
+        /// The configuration as saved now: the one the frame was made with (by its GUID, else its
+        /// name), or the default configuration when that one is gone.
+        /// </summary>
+        private static DefaultFrameInfo GetConfiguration(TotalFrame frame)
+        {
+            var configurations = WallPlusConfigRepository.GetCachedConfigurationsRepository(true).Configurations?
+                .Select(x => x.Item).Where(x => x != null).ToList() ?? new List<FrameConfigurationInfo>();
+            string guid = (frame.GetDefaultFrameInfo() as FrameConfigurationInfo)?.GUID;
+            string name = frame.CommonWallFrameInfo?.InitialConfigurationName;
+            FrameConfigurationInfo saved = configurations.FirstOrDefault(x => !string.IsNullOrEmpty(guid) && x.GUID == guid)
+                                           ?? configurations.FirstOrDefault(x => !string.IsNullOrEmpty(name) && x.ConfigurationName == name);
+            return saved ?? DataClasses.DefaultConfig.Config.DefaultConfigurationName.GetCurrentConfig();
         }
 
         /// <summary>
