@@ -6,7 +6,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Profile
 {
     /// <summary>
     /// The directions of a frame on its host: left to right along the frame, bottom to top across
-    /// it, and the normal of the frame plane (pointing to the host's exterior side).
+    /// it, and the normal of the frame plane, LeftToRight × BottomToTop (the plate and trim code
+    /// places members inwards by that rule: bottom to top is normal × left to right).
     /// </summary>
     public class FrameVectors : FrameVectorBase
     {
@@ -15,8 +16,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Profile
         }
 
         /// <summary>
-        /// A wall is framed from its start to its end, bottom to top, with its exterior orientation
-        /// as normal. A floor or roof is framed on its top face: the normal is the face normal, left
+        /// A wall is framed from its start to its end, bottom to top; its normal is their cross
+        /// product (to the right of the location line seen from above, the interior side of a wall
+        /// that is not flipped). A floor or roof is framed on its top face: the normal is the face normal, left
         /// to right runs level along the face and bottom to top runs up the slope (world X and Y
         /// for a flat host).
         /// </summary>
@@ -28,7 +30,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Profile
                 XYZ direction = (curve.GetEndPoint(1) - curve.GetEndPoint(0)).Normalize();
                 LeftToRight = new XYZ(direction.X, direction.Y, 0).Normalize();
                 BottomToTop = XYZ.BasisZ;
-                Normal = wall.Orientation.Normalize();
+                Normal = LeftToRight.CrossProduct(BottomToTop).Normalize();
                 return;
             }
 
