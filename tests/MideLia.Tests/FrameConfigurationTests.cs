@@ -17,6 +17,8 @@ namespace MideLia.Tests
     {
         // An absolute product folder puts every settings folder of the add-in under the temporary folder.
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "MideLiaConf" + Guid.NewGuid().ToString("N"));
+        // The switch a test turns on goes back to what it was (the add-in's default) for the tests after it.
+        private readonly bool _conf = GLOBAL_SETTINGS.CONF;
 
         public FrameConfigurationTests()
         {
@@ -25,7 +27,7 @@ namespace MideLia.Tests
 
         public void Dispose()
         {
-            GLOBAL_SETTINGS.CONF = false;
+            GLOBAL_SETTINGS.CONF = _conf;
             ConfigAppDomain.SetValue("ApplicationData_ProductC9", null);
             if (Directory.Exists(_folder))
             {

@@ -1,0 +1,272 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+using Autodesk.Revit.UI;
+using MideLia.Revit.FramingExtensions4D;
+using MideLia.Revit.FramingExtensions4D.Classes.Commands;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes;
+using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
+using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
+using MideLia.Revit.FramingExtensions4D.Classes.Settings;
+using MideLia.Revit.FramingExtensions4D.Classes.Split;
+using MideLia.Revit.FramingExtensions4D.Classes.Split.PlateSplit;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using MideLia.CompoundStructureExtensions.Utilities;
+using Xunit;
+
+namespace MideLia.Tests
+{
+    /// <summary>Jobs 1, 2, 3 and 22: framing a wall, updating and deleting the frame, editing its members.</summary>
+    public class FramingTests
+    {
+        private const double Mm = 1 / 304.8;
+        /// <summary>
+        /// Saves what the framing configuration window saves: a default framing configuration whose studs and
+        /// plates are the model's "Stud: 45 x 145", and the default window framing of that configuration
+        /// (header, sill, kings and trimmers of the same type).
+        /// </summary>
+        internal static void SaveStudConfiguration(Document doc)
+        {
+            FamilySymbol stud = new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
+                .First(x => x.FamilyName == "Stud");
+            var config = new FrameConfigurationInfo { ConfigurationName = "Stud 45 x 145" };
+            config.DefaultVerticalStudsInfo.Block = new CustomConnectionBase();
+            config.DefaultVerticalStudsInfo.Block.Definition.Items.Add(new CustomJoinItemWithType
+            {
+                TypeDefinition = new SerializedTypeByDepth(stud),
+                JoinItemDefinition = new ItemInJoinVm { Count = 1, DepthByLayer = true }
+            });
+            CheckTypeUtils.SetType(config.TopPlateSettings.Block, stud, true);
+            CheckTypeUtils.SetType(config.BottomPlateSettings.Block, stud, true);
+            WallPlusConfigRepository repository = WallPlusConfigRepository.GetCachedConfigurationsRepository(true);
+            repository.Persist(config, doc, null);
+            repository.DefaultConfigInfo.ConfigurationName = config.ConfigurationName;
+            repository.DefaultConfigInfo.Persist();
+
+            var window = new FrameInfoOpeningConfig();
+            window.HeaderTypeFamilyName = window.SillTypeFamilyName = window.KingTypeFamilyName = window.TrimmerTypeFamilyName = stud.FamilyName;
+            window.HeaderTypeName = window.SillTypeName = window.KingTypeName = window.TrimmerTypeName = stud.Name;
+            window.HeaderTypeUID = window.SillTypeUID = window.KingStudTypeUID = window.TrimmerStudTypeUID = stud.UniqueId;
+            window.WidthHeader = window.WidthSill = window.WidthKing = window.WidthTrimmer = 45 * Mm;
+            window.DepthHeader = window.DepthSill = window.DepthKing = window.DepthTrimmer = 145 * Mm;
+            var windows = new FrameConfigurationData(config.GUID, config.ConfigurationName, ConfigurationType.Wood, BearingType.NonBearing);
+            window.Persist(windows, "M_" + GlobalOpeningSettings.NonBearingWindowFrame);
+        }
+
+        internal static Result Run(Model model, IExternalCommand command, params string[] picks)
+        {
+            List<Reference> references = picks.Select(p => new Reference(model.Named[p])).ToList();
+            model.UiApp.ActiveUIDocument.Selection.QueuedPicks.Clear();
+            model.UiApp.ActiveUIDocument.Selection.QueuedMultiPicks.Clear();
+            references.ForEach(model.UiApp.ActiveUIDocument.Selection.QueuedPicks.Enqueue);
+            model.UiApp.ActiveUIDocument.Selection.QueuedMultiPicks.Enqueue(references);
+            string message = string.Empty;
+            return command.Execute(new ExternalCommandData(model.UiApp), ref message, new ElementSet());
+        }
+
+        /// <summary>The members' axes in millimetres, as "x0,z0 x1,z1" with the ends ordered left to right, bottom to top.</summary>
+        internal static List<string> Members(Document doc)
+        {
+            return new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
+                .Where(x => x.Symbol.FamilyName == "Stud")
+                .Select(x => Members(doc, x))
+                .ToList();
+        }
+
+        /// <summary>The frame member whose axis starts at the point (millimetres, as Members gives it).</summary>
+        internal static FamilyInstance Member(Document doc, string start)
+        {
+            return new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
+                .Where(x => x.Symbol.FamilyName == "Stud")
+                .First(x => Members(doc, x).StartsWith(start + " "));
+        }
+
+        private static string Members(Document doc, FamilyInstance member)
+        {
+            Curve c = ((LocationCurve)member.Location).Curve;
+            return string.Join(" ", new[] { c.GetEndPoint(0), c.GetEndPoint(1) }.OrderBy(p => p.X + p.Z)
+                .Select(p => $"{Math.Round(p.X / Mm, 1)},{Math.Round(p.Z / Mm, 1)}"));
+        }
+
+        [Fact]
+        public void FrameCommandFramesW1WithPlatesStudsAndWindowMembers()
+        {
+            var model = new Model();
+            SaveStudConfiguration(model.Doc);
+            Assert.Equal(Result.Succeeded, Run(model, new FrameCommand(), "W1"));
+
+            List<string> members = Members(model.Doc);
+            // Plates under and over the studs, the end studs and the studs every 400 mm between them.
+            Assert.Contains("0,22.5 6000,22.5", members);
+            Assert.Contains("0,2677.5 6000,2677.5", members);
+            foreach (double x in new[] { 22.5, 422.5, 822.5, 1222.5, 2822.5, 3222.5, 3622.5, 4022.5, 4422.5, 4822.5, 5222.5, 5622.5, 5977.5 })
+            {
+                Assert.Contains($"{x},45 {x},2655", members);
+            }
+            // The window (1400 to 2600, 900 to 2100): sill under it, header over it, trimmers beside it up to the
+            // header and kings outside them from plate to plate; no stud stands in the opening.
+            Assert.Contains("1400,877.5 2600,877.5", members);
+            Assert.Contains("1400,2122.5 2600,2122.5", members);
+            Assert.Contains(members, m => m.StartsWith("1377.5,") && m.EndsWith(" 1377.5,2100"));
+            Assert.Contains("1332.5,45 1332.5,2655", members);
+            Assert.Contains(members, m => m.EndsWith(",2100") && double.Parse(m.Split(',')[0]) > 2600 && double.Parse(m.Split(',')[0]) < 2650);
+            Assert.Contains(members, m => m.EndsWith(",2655") && double.Parse(m.Split(',')[0]) > 2650 && double.Parse(m.Split(',')[0]) < 2700);
+            Assert.DoesNotContain(members, m => m.EndsWith(",2655") && double.Parse(m.Split(',')[0]) > 1400 && double.Parse(m.Split(',')[0]) < 2600);
+            // The frame is stored on the wall.
+            var host = new FramingHost((Wall)model.Named["W1"]);
+            Assert.NotNull(TotalFrameUtils.GetTotalFrameFromElement(host, host.ParentHost.GetCoreLayer(true)));
+        }
+
+        [Fact]
+        public void UpdateFrameCommandRefitsTheWindowMembersAfterTheWindowMoves()
+        {
+            var model = new Model();
+            SaveStudConfiguration(model.Doc);
+            Run(model, new FrameCommand(), "W1");
+            using (var move = new Transaction(model.Doc, "Move"))
+            {
+                move.Start();
+                ElementTransformUtils.MoveElement(model.Doc, model.Named["Window"].Id, new XYZ(1000 * Mm, 0, 0));
+                move.Commit();
+            }
+
+            Assert.Equal(Result.Succeeded, Run(model, new UpdateFrameCommand(), "W1"));
+            List<string> members = Members(model.Doc);
+            Assert.Contains("2400,877.5 3600,877.5", members);
+            Assert.Contains("2400,2122.5 3600,2122.5", members);
+            Assert.Contains("2332.5,45 2332.5,2655", members);
+            Assert.Contains("3622.5,0 3622.5,2100", members);
+            Assert.Contains("3667.5,45 3667.5,2655", members);
+            Assert.DoesNotContain("1400,877.5 2600,877.5", members);
+            Assert.DoesNotContain(members, m => m.EndsWith(",2655") && double.Parse(m.Split(',')[0]) > 2400 && double.Parse(m.Split(',')[0]) < 3600);
+            Assert.Contains("1222.5,45 1222.5,2655", members);
+        }
+
+        [Fact]
+        public void ResetFrameCommandReframesWithTheConfigurationAsSavedNow()
+        {
+            var model = new Model();
+            SaveStudConfiguration(model.Doc);
+            Run(model, new FrameCommand(), "W1");
+            WallPlusConfigRepository repository = WallPlusConfigRepository.GetCachedConfigurationsRepository(true);
+            FrameConfigurationInfo configuration = repository.GetDefaultConfig().Item;
+            configuration.DefaultVerticalStudsInfo.SPLM = 600 * Mm;
+            repository.Persist(configuration, model.Doc, null);
+
+            // The reset works on the walls selected beforehand.
+            model.UiApp.ActiveUIDocument.Selection.SetElementIds(new List<ElementId> { model.Named["W1"].Id });
+            Assert.Equal(Result.Succeeded, Run(model, new ResetFrameCommand()));
+            List<string> members = Members(model.Doc);
+            Assert.Contains("622.5,45 622.5,2655", members);
+            Assert.DoesNotContain("422.5,45 422.5,2655", members);
+        }
+
+        [Fact]
+        public void DeleteFrameCommandRemovesTheMembersAndTheStoredFrame()
+        {
+            var model = new Model();
+            SaveStudConfiguration(model.Doc);
+            Run(model, new FrameCommand(), "W1");
+
+            Assert.Equal(Result.Succeeded, Run(model, new DeleteFrameCommand(), "W1"));
+            Assert.Empty(Members(model.Doc));
+            var host = new FramingHost((Wall)model.Named["W1"]);
+            Assert.Null(TotalFrameUtils.GetTotalFrameFromElement(host, host.ParentHost.GetCoreLayer(true)));
+        }
+
+        private static double Turn(FamilyInstance member)
+        {
+            return member.get_Parameter(BuiltInParameter.STRUCTURAL_BEND_DIR_ANGLE).AsDouble();
+        }
+
+        [Fact]
+        public void FlipStudCommandTurnsThePickedStudHalfATurnAgainstItsNeighbours()
+        {
+            var model = new Model();
+            SaveStudConfiguration(model.Doc);
+            Run(model, new FrameCommand(), "W1");
+            model.Named["stud"] = Member(model.Doc, "422.5,45");
+
+            Assert.Equal(Result.Succeeded, Run(model, new FlipStudCommand(), "stud"));
+            Assert.Equal(Math.PI, Math.Abs(Turn(Member(model.Doc, "422.5,45")) - Turn(Member(model.Doc, "822.5,45"))), 6);
+        }
+
+        [Fact]
+        public void TrimExtendCommandTrimsTheClickedEndOfAStudToTheSillLine()
+        {
+            var model = new Model();
+            SaveStudConfiguration(model.Doc);
+            Run(model, new FrameCommand(), "W1");
+            model.Named["sill"] = Member(model.Doc, "1400,877.5");
+            model.Named["stud"] = Member(model.Doc, "422.5,45");
+            model.UiApp.ActiveUIDocument.Selection.QueuedPickPoints.Enqueue(XYZ.Zero);
+            model.UiApp.ActiveUIDocument.Selection.QueuedPickPoints.Enqueue(new XYZ(422.5 * Mm, 0, 2000 * Mm));
+
+            Assert.Equal(Result.Succeeded, Run(model, new TrimExtendCommand(), "sill", "stud"));
+            Assert.Contains("422.5,45 422.5,877.5", Members(model.Doc));
+        }
+
+        [Fact]
+        public void AnalyticalLinesCommandPutsTheLineOfAStudMovedOffTheFrameBackOnTheFramePlane()
+        {
+            var model = new Model();
+            SaveStudConfiguration(model.Doc);
+            Run(model, new FrameCommand(), "W1");
+            FamilyInstance stud = Member(model.Doc, "422.5,45");
+            using (var move = new Transaction(model.Doc, "Move"))
+            {
+                move.Start();
+                ElementTransformUtils.MoveElement(model.Doc, stud.Id, new XYZ(0, 20 * Mm, 0));
+                move.Commit();
+            }
+
+            Assert.Equal(Result.Succeeded, Run(model, new AnalyticalLinesCommand(), "W1"));
+            Curve line = stud.GetAnalyticalModel().GetCurve();
+            Assert.Equal(-0.5, line.GetEndPoint(0).Y / Mm, 6);
+            Assert.Equal(-0.5, line.GetEndPoint(1).Y / Mm, 6);
+            Assert.Equal(19.5, ((LocationCurve)stud.Location).Curve.GetEndPoint(0).Y / Mm, 6);
+            Assert.True(Member(model.Doc, "822.5,45").GetAnalyticalModel().GetOffset(AnalyticalElementSelector.Whole).IsZeroLength());
+        }
+
+        [Fact]
+        public void PlatesLongerThanAllowedAreSplitAtTheLastStudWithinTheLengthAndTheUpdateBuildsThemInPieces()
+        {
+            var model = new Model();
+            SaveStudConfiguration(model.Doc);
+            Run(model, new FrameCommand(), "W1");
+            var host = new FramingHost((Wall)model.Named["W1"]);
+            TotalFrame frame = TotalFrameUtils.GetTotalFrameFromElement(host, host.ParentHost.GetCoreLayer(true));
+            var manager = WallFramingManager.GetFrameManager(host, frame);
+
+            List<SegmentSplitInfo> splits = new AutoPlateSplitter(manager, new AutoSplitPlateData { MaxPlateLength = 2500 * Mm })
+                .CalculateAutoSplitsOfPlates();
+            Assert.Equal(new[] { 1222.5, 3622.5 }, splits.Select(x => Math.Round(x.SplitPlane.FramePlane.Origin.X / Mm, 1)));
+            Assert.All(splits, x => Assert.Equal("TrueTrue", x.GetSetting(SettingsConstants.SplitTop) + x.GetSetting(SettingsConstants.SplitBottom)));
+            frame.SplitsOfFrame.AddRange(splits);
+            using (var t = new Transaction(model.Doc, "Split"))
+            {
+                t.Start();
+                FramingUpdater.GetUpdaterForFrame(host, frame).UpdateFrame(frame);
+                t.Commit();
+            }
+            List<string> members = Members(model.Doc);
+            foreach (string z in new[] { "22.5", "2677.5" })
+            {
+                Assert.Contains($"0,{z} 1222.5,{z}", members);
+                Assert.Contains($"1222.5,{z} 3622.5,{z}", members);
+                Assert.Contains($"3622.5,{z} 6000,{z}", members);
+            }
+            // The splits are stored with the frame, their planes with them.
+            TotalFrame stored = TotalFrameUtils.GetTotalFrameFromElement(host, host.ParentHost.GetCoreLayer(true));
+            Assert.Equal(new[] { 1222.5, 3622.5 }, stored.SplitsOfFrame.Splits.Select(x => Math.Round(x.SplitPlane.FramePlane.Origin.X / Mm, 1)).OrderBy(x => x));
+        }
+    }
+}
