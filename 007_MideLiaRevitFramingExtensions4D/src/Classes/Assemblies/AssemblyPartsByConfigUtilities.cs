@@ -19,8 +19,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Assemblies
         /// The host's sheathing and paneling layers (layers whose linked configuration is a
         /// sheathing kind or has a sheathing configuration assigned), each with the parts made of
         /// it. A part knows its layer by its "layer index" (1-based). With includeDividedParts the
-        /// parts divided from those parts are listed too, at every depth. Layers without parts
-        /// are left out.
+        /// parts divided from those parts are listed too, at every depth; without it parts that
+        /// were divided already are left out. Layers without parts are left out.
         /// </summary>
         public static List<LayerWithLayerLinkInfoAndParts> GetSheathingPartsWithLinkInfo(FramingHost frameHost, bool includeDividedParts)
         {
@@ -36,7 +36,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Assemblies
             {
                 return result;
             }
-            var hostParts = PartUtils.GetAssociatedParts(doc, host.Id, false, false)
+            var hostParts = PartUtils.GetAssociatedParts(doc, host.Id, includeDividedParts, false)
                 .Select(doc.GetElement).OfType<Part>().ToList();
 
             foreach (var layer in host.GetAllLayers())
@@ -72,7 +72,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Assemblies
             {
                 yield break;
             }
-            var children = PartUtils.GetAssociatedParts(part.Document, part.Id, false, false)
+            var children = PartUtils.GetAssociatedParts(part.Document, part.Id, true, false)
                 .Select(part.Document.GetElement).OfType<Part>();
             foreach (var child in children)
             {

@@ -1,3 +1,4 @@
+using System.Xml.Serialization;
 using MideLia.CompoundStructureExtensions.Classes;
 using MideLia.Revit.WPFStyles.Base;
 
@@ -96,6 +97,7 @@ namespace MideLia.Revit.FramingExtensions4D.Frame.Layers
         /// The host layer this row was matched with while framing (kept for messages that name the
         /// layer); not part of the stored settings.
         /// </summary>
+        [XmlIgnore]
         public CompoundStructureLayerInfo TmpLayerInfo { get; set; }
 
         public bool HasSheathingConfigAssigned()

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Serialization;
 using Autodesk.Revit.DB;
@@ -66,6 +67,62 @@ namespace Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes
             }
 
             return info;
+        }
+
+        /// <summary>
+        /// The layer settings of the host type as the host-type window edits them: the stored
+        /// settings (matched with the type's layers), with a new row for every layer of the type
+        /// that has none yet (no framing, no configuration linked).
+        /// </summary>
+        public static HostObjectAttrbutesAndLayerInfo GetHostObjectLinkInfo(HostObjAttributes hostType)
+        {
+            if (hostType == null)
+                return null;
+
+            IList<CompoundStructureLayerInfo> hostLayers = GetTypeLayers(hostType);
+            HostObjectAttrbutesAndLayerInfo info = GetHostObjectLinkInfoUpdatedLightweightVersion(hostType, hostLayers)
+                                                   ?? new HostObjectAttrbutesAndLayerInfo
+                                                   {
+                                                       FrameHostType = hostType,
+                                                       Name = hostType.Name,
+                                                       UniqueId = hostType.UniqueId
+                                                   };
+            foreach (CompoundStructureLayerInfo layer in hostLayers)
+            {
+                if (info.LayerInfo.Any(x => x != null && x.TmpLayerInfo == layer))
+                    continue;
+                info.LayerInfo.Add(new HostObjectLayerConfigVM
+                {
+                    Function = layer.Layer.Function.ToString(),
+                    Number = layer.LayerIndexByLayer,
+                    Material = LayerComparer.GetMaterialName(hostType.Document, layer.Layer.MaterialId),
+                    // Shown in millimetres.
+                    Thickness = (layer.Layer.Width * 304.8).ToString("0.##", CultureInfo.InvariantCulture),
+                    IsInCoreBoundary = layer.IsCore,
+                    TmpLayerInfo = layer
+                });
+            }
+            return info;
+        }
+
+        /// <summary>
+        /// Stores the layer settings on the host type, as XML under StorageKey of the type's
+        /// string dictionary entity (other entries of the entity are kept). Needs an open
+        /// transaction.
+        /// </summary>
+        public void PersistOn(HostObjAttributes hostType)
+        {
+            Schema schema = StudDataPersistance.GetOrCreateSchema();
+            Entity entity = hostType.GetEntity(schema);
+            IDictionary<string, string> dict = null;
+            if (entity != null && entity.IsValid())
+                dict = entity.Get<IDictionary<string, string>>(StudDataPersistance.FieldName);
+            else
+                entity = new Entity(schema);
+            dict = dict == null ? new Dictionary<string, string>() : new Dictionary<string, string>(dict);
+            dict[StorageKey] = MideLia.Utilities.SerializationUtils.Serializer.SerializeXml(this);
+            entity.Set(StudDataPersistance.FieldName, dict);
+            hostType.SetEntity(entity);
         }
 
         private static HostObjectAttrbutesAndLayerInfo Read(Element hostType)

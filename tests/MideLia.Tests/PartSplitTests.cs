@@ -1,0 +1,141 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using MideLia.Revit.FramingExtensions4D;
+using MideLia.Revit.FramingExtensions4D.Classes.Commands;
+using MideLia.Revit.FramingExtensions4D.Classes.Parts.Split.Modify;
+using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
+using MideLia.Revit.FramingExtensions4D.Frame.Layers;
+using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
+using Xunit;
+
+namespace MideLia.Tests
+{
+    /// <summary>Job 4: splitting the sheathing parts of a framed wall into sheets, and re-splitting one part.</summary>
+    public class PartSplitTests
+    {
+        private const double Mm = 1 / 304.8;
+
+        /// <summary>
+        /// Saves a sheathing configuration of 2400 x 1200 mm sheets (standing 1200 x 2700) and links the wall
+        /// type's Substrate layer (3) with it as a sheathing layer, as the host-type window does.
+        /// </summary>
+        private static SheathingConfigurationVM LinkSubstrateLayer(Model model)
+        {
+            var config = new SheathingConfigurationVM { ConfigurationName = "Board 12", GUID = Guid.NewGuid().ToString() };
+            config.SheatingDimensionSettings.Horizontal.Length = 2400 * Mm;
+            config.SheatingDimensionSettings.Horizontal.Width = 1200 * Mm;
+            config.SheatingDimensionSettings.Vertical.Length = 2700 * Mm;
+            config.SheatingDimensionSettings.Vertical.Width = 1200 * Mm;
+            config.Persist();
+
+            var wallType = (WallType)model.Doc.GetElement(model.Named["W1"].GetTypeId());
+            var info = HostObjectAttrbutesAndLayerInfo.GetHostObjectLinkInfo(wallType);
+            HostObjectLayerConfigVM substrate = info.LayerInfo.Single(x => x.Number == 3);
+            substrate.FramingLayerType = FrameLayerType.Sheeting;
+            substrate.SheathingConfigurationGUID = config.GUID;
+            substrate.SheathingConfigurationName = config.ConfigurationName;
+            using (var t = new Transaction(model.Doc, "Link layers"))
+            {
+                t.Start();
+                info.PersistOn(wallType);
+                t.Commit();
+            }
+            return config;
+        }
+
+        /// <summary>
+        /// Frames W1 with the split after framing switched on; the sheathing configuration the layer is linked with.
+        /// </summary>
+        private static SheathingConfigurationVM FrameW1WithSplit(Model model)
+        {
+            GLOBAL_SETTINGS.DocumentStatic = model.Doc;
+            FramingTests.SaveStudConfiguration(model.Doc);
+            SheathingConfigurationVM config = LinkSubstrateLayer(model);
+            GLOBAL_SETTINGS.SplitPartsWithFrameCommand = true;
+            try
+            {
+                Assert.Equal(Result.Succeeded, FramingTests.Run(model, new FrameCommand(), "W1"));
+            }
+            finally
+            {
+                GLOBAL_SETTINGS.SplitPartsWithFrameCommand = false;
+            }
+            return config;
+        }
+
+        /// <summary>The undivided parts of the wall's layer (1-based number).</summary>
+        private static List<Part> Sheets(Model model, int layerNumber)
+        {
+            return new FilteredElementCollector(model.Doc).OfClass(typeof(Part)).Cast<Part>()
+                .Where(p => p.get_Parameter(BuiltInParameter.DPART_LAYER_INDEX).AsInteger() == layerNumber)
+                .Where(p => !PartUtils.GetAssociatedParts(model.Doc, p.Id, true, false).Any())
+                .ToList();
+        }
+
+        /// <summary>The part's extent in millimetres along the wall (x) and up (z): {x0, x1, z0, z1}.</summary>
+        private static double[] Extent(Part part)
+        {
+            BoundingBoxXYZ box = part.get_BoundingBox(null);
+            return new[] { box.Min.X, box.Max.X, box.Min.Z, box.Max.Z }.Select(x => Math.Round(x / Mm, 1)).ToArray();
+        }
+
+        /// <summary>Positions along W1 (mm) of the frame's vertical members' centre lines.</summary>
+        private static List<double> VerticalMembers(Model model)
+        {
+            return FramingTests.Members(model.Doc).Select(m => m.Split(' ', ','))
+                .Where(m => m[0] == m[2]).Select(m => double.Parse(m[0])).ToList();
+        }
+
+        [Fact]
+        public void FramingSplitsTheLinkedSheathingLayerIntoSheetsJoinedOnStuds()
+        {
+            var model = new Model();
+            FrameW1WithSplit(model);
+
+            List<double[]> sheets = Sheets(model, 3).Select(Extent).ToList();
+            // Rows of sheets 1200 high from the bottom; columns at most 2400 long, each joint on a stud's centre
+            // line, from one end of the wall to the other.
+            Assert.Equal(new[] { 0.0, 1200, 2400 }, sheets.Select(x => x[2]).Distinct().OrderBy(x => x));
+            List<double> joints = sheets.Select(x => x[0]).Distinct().OrderBy(x => x).ToList();
+            Assert.True(joints.Count >= 3);
+            Assert.Equal(0, joints[0]);
+            Assert.All(joints.Skip(1), x => Assert.Contains(x, VerticalMembers(model)));
+            Assert.All(sheets, x => Assert.True(x[1] - x[0] <= 2400 && x[3] - x[2] <= 1200));
+            Assert.Equal(6000, sheets.Max(x => x[1]));
+            Assert.Equal(sheets.Count, joints.Count * 3);
+            // The other layers stay whole.
+            Assert.Single(Sheets(model, 1));
+        }
+
+        [Fact]
+        public void ModifyPartSplitSplitsThePickedSheetAgainByTheEditedSheetSize()
+        {
+            var model = new Model();
+            SheathingConfigurationVM config = FrameW1WithSplit(model);
+            Part sheet = Sheets(model, 3).OrderBy(x => Extent(x)[0]).ThenBy(x => Extent(x)[2]).First();
+            double[] before = Extent(sheet);
+            // What the configuration window gives back: the layer's configuration with 600 mm long sheets.
+            config.SheatingDimensionSettings.Horizontal.Length = 600 * Mm;
+            var modify = new ModifyPartSplit(model.UiApp.ActiveUIDocument)
+            {
+                SheathingConfigRepository = new DummyPartOrSheathingRepository(new PartOrSheathingConfiguration(config, null, FrameLayerType.Sheeting))
+            };
+
+            using (var t = new Transaction(model.Doc, "Modify Part Split"))
+            {
+                t.Start();
+                Assert.Equal(Result.Succeeded, modify.ResetAndSplitSelectedPart(sheet, model.Doc));
+                t.Commit();
+            }
+
+            List<double[]> pieces = PartUtils.GetAssociatedParts(model.Doc, sheet.Id, false, false)
+                .Select(model.Doc.GetElement).Cast<Part>().Select(Extent).ToList();
+            Assert.True(pieces.Count > 1);
+            Assert.All(pieces, x => Assert.True(x[1] - x[0] <= 600 && x[2] == before[2] && x[3] == before[3]));
+            Assert.Equal(new[] { before[0], before[1] }, new[] { pieces.Min(x => x[0]), pieces.Max(x => x[1]) });
+        }
+    }
+}
