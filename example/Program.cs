@@ -9,6 +9,14 @@ using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes;
+using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
+using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
+using MideLia.Revit.FramingExtensions4D.Classes.Settings;
 
 namespace MideLia.Example
 {
@@ -66,7 +74,9 @@ namespace MideLia.Example
             }
 
             Document doc = new Document(app, "Example");
-            var names = LoadModel(doc, args.Length > 1 ? args[1] : Path.Combine(folder, "model.xml"));
+            string modelPath = args.Length > 1 ? args[1] : Path.Combine(folder, "model.xml");
+            var names = LoadModel(doc, modelPath);
+            SaveFramingConfigurations(doc, modelPath);
             var uiApp = new UIApplication(app);
             QueuePicks(uiApp.ActiveUIDocument, names, args.Skip(2).Where(a => !a.StartsWith(DialogAnswer)));
             AnswerDialogs(args.Skip(2).Where(a => a.StartsWith(DialogAnswer)));
@@ -167,6 +177,46 @@ namespace MideLia.Example
                 transaction.Commit();
             }
             return names;
+        }
+
+        /// <summary>
+        /// Saves the framing configurations the model file says the user has saved (FramingConfiguration
+        /// elements naming the family and type of the studs, as Family="Stud" Type="45 x 145"), as the framing
+        /// configuration window saves them: a configuration whose studs and plates are of that type, made the
+        /// default, and its default window framing (header, sill, kings and trimmers of the same type). The
+        /// saved configurations name the types by their UniqueId, which is the document's own, so they are
+        /// saved for each document built.
+        /// </summary>
+        public static void SaveFramingConfigurations(Document doc, string path)
+        {
+            foreach (XElement item in XDocument.Load(path).Root.Elements("FramingConfiguration"))
+            {
+                FamilySymbol stud = new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
+                    .First(x => x.FamilyName == (string)item.Attribute("Family") && x.Name == (string)item.Attribute("Type"));
+                var config = new FrameConfigurationInfo { ConfigurationName = (string)item.Attribute("Name") };
+                config.DefaultVerticalStudsInfo.Block = new CustomConnectionBase();
+                config.DefaultVerticalStudsInfo.Block.Definition.Items.Add(new CustomJoinItemWithType
+                {
+                    TypeDefinition = new SerializedTypeByDepth(stud),
+                    JoinItemDefinition = new ItemInJoinVm { Count = 1, DepthByLayer = true }
+                });
+                CheckTypeUtils.SetType(config.TopPlateSettings.Block, stud, true);
+                CheckTypeUtils.SetType(config.BottomPlateSettings.Block, stud, true);
+                WallPlusConfigRepository repository = WallPlusConfigRepository.GetCachedConfigurationsRepository(true);
+                repository.Persist(config, doc, null);
+                repository.DefaultConfigInfo.ConfigurationName = config.ConfigurationName;
+                repository.DefaultConfigInfo.Persist();
+
+                double width = stud.LookupParameter("b").AsDouble(), depth = stud.LookupParameter("h").AsDouble();
+                var window = new FrameInfoOpeningConfig();
+                window.HeaderTypeFamilyName = window.SillTypeFamilyName = window.KingTypeFamilyName = window.TrimmerTypeFamilyName = stud.FamilyName;
+                window.HeaderTypeName = window.SillTypeName = window.KingTypeName = window.TrimmerTypeName = stud.Name;
+                window.HeaderTypeUID = window.SillTypeUID = window.KingStudTypeUID = window.TrimmerStudTypeUID = stud.UniqueId;
+                window.WidthHeader = window.WidthSill = window.WidthKing = window.WidthTrimmer = width;
+                window.DepthHeader = window.DepthSill = window.DepthKing = window.DepthTrimmer = depth;
+                var windows = new FrameConfigurationData(config.GUID, config.ConfigurationName, ConfigurationType.Wood, BearingType.NonBearing);
+                window.Persist(windows, "M_" + GlobalOpeningSettings.NonBearingWindowFrame);
+            }
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
@@ -20,6 +21,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using MideLia.CompoundStructureExtensions.Utilities;
+using MideLia.Example;
 using Xunit;
 
 namespace MideLia.Tests
@@ -28,37 +30,10 @@ namespace MideLia.Tests
     public class FramingTests
     {
         private const double Mm = 1 / 304.8;
-        /// <summary>
-        /// Saves what the framing configuration window saves: a default framing configuration whose studs and
-        /// plates are the model's "Stud: 45 x 145", and the default window framing of that configuration
-        /// (header, sill, kings and trimmers of the same type).
-        /// </summary>
+        /// <summary>Saves the framing configuration the example's model file names, as the example host does.</summary>
         internal static void SaveStudConfiguration(Document doc)
         {
-            FamilySymbol stud = new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
-                .First(x => x.FamilyName == "Stud");
-            var config = new FrameConfigurationInfo { ConfigurationName = "Stud 45 x 145" };
-            config.DefaultVerticalStudsInfo.Block = new CustomConnectionBase();
-            config.DefaultVerticalStudsInfo.Block.Definition.Items.Add(new CustomJoinItemWithType
-            {
-                TypeDefinition = new SerializedTypeByDepth(stud),
-                JoinItemDefinition = new ItemInJoinVm { Count = 1, DepthByLayer = true }
-            });
-            CheckTypeUtils.SetType(config.TopPlateSettings.Block, stud, true);
-            CheckTypeUtils.SetType(config.BottomPlateSettings.Block, stud, true);
-            WallPlusConfigRepository repository = WallPlusConfigRepository.GetCachedConfigurationsRepository(true);
-            repository.Persist(config, doc, null);
-            repository.DefaultConfigInfo.ConfigurationName = config.ConfigurationName;
-            repository.DefaultConfigInfo.Persist();
-
-            var window = new FrameInfoOpeningConfig();
-            window.HeaderTypeFamilyName = window.SillTypeFamilyName = window.KingTypeFamilyName = window.TrimmerTypeFamilyName = stud.FamilyName;
-            window.HeaderTypeName = window.SillTypeName = window.KingTypeName = window.TrimmerTypeName = stud.Name;
-            window.HeaderTypeUID = window.SillTypeUID = window.KingStudTypeUID = window.TrimmerStudTypeUID = stud.UniqueId;
-            window.WidthHeader = window.WidthSill = window.WidthKing = window.WidthTrimmer = 45 * Mm;
-            window.DepthHeader = window.DepthSill = window.DepthKing = window.DepthTrimmer = 145 * Mm;
-            var windows = new FrameConfigurationData(config.GUID, config.ConfigurationName, ConfigurationType.Wood, BearingType.NonBearing);
-            window.Persist(windows, "M_" + GlobalOpeningSettings.NonBearingWindowFrame);
+            Program.SaveFramingConfigurations(doc, Path.Combine(Path.GetDirectoryName(new Uri(typeof(Model).Assembly.CodeBase).LocalPath), "model.xml"));
         }
 
         internal static Result Run(Model model, IExternalCommand command, params string[] picks)
