@@ -220,14 +220,17 @@ namespace MideLia.Example
         }
 
         /// <summary>
-        /// The family's own type parameters (lengths, e.g. a framing section's b and h), which the format lists
-        /// as Parameter elements and each Type gives a value as an attribute of the same name. The stand-in
-        /// can't read the family file, so they reach the types as shared type parameters of the category.
+        /// The family's own parameters, which the format lists as Parameter elements: type parameters (lengths,
+        /// e.g. a framing section's b and h), to which each Type gives a value as an attribute of the same name,
+        /// and instance parameters (Instance="true", of the ParameterType given by Type, e.g. Integer), which
+        /// the add-in writes on the instances. The stand-in can't read the family file, so they reach the types
+        /// and instances as shared parameters bound to the category.
         /// </summary>
         private static void SetTypeParameters(Document doc, XElement family)
         {
-            List<string> parameters = family.Elements("Parameter").Select(p => (string)p.Attribute("Name")).ToList();
-            if (parameters.Count == 0)
+            List<XElement> declared = family.Elements("Parameter").ToList();
+            List<string> parameters = declared.Where(p => !((bool?)p.Attribute("Instance") ?? false)).Select(p => (string)p.Attribute("Name")).ToList();
+            if (declared.Count == 0)
             {
                 return;
             }
@@ -236,10 +239,14 @@ namespace MideLia.Example
             DefinitionGroup group = doc.Application.OpenSharedParameterFile().Groups.Create((string)family.Attribute("Name"));
             var categories = new CategorySet();
             categories.Insert(Category.GetCategory(doc, (BuiltInCategory)Enum.Parse(typeof(BuiltInCategory), (string)family.Attribute("Category"))));
-            foreach (string name in parameters)
+            foreach (XElement parameter in declared)
             {
-                Definition definition = group.Definitions.Create(new ExternalDefinitionCreationOptions(name, ParameterType.Length));
-                doc.ParameterBindings.Insert(definition, new TypeBinding(categories), BuiltInParameterGroup.PG_GEOMETRY);
+                bool instance = (bool?)parameter.Attribute("Instance") ?? false;
+                ParameterType type = parameter.Attribute("Type") == null ? ParameterType.Length
+                    : (ParameterType)Enum.Parse(typeof(ParameterType), (string)parameter.Attribute("Type"));
+                Definition definition = group.Definitions.Create(new ExternalDefinitionCreationOptions((string)parameter.Attribute("Name"), type));
+                doc.ParameterBindings.Insert(definition, instance ? (Binding)new InstanceBinding(categories) : new TypeBinding(categories),
+                    BuiltInParameterGroup.PG_GEOMETRY);
             }
             File.Delete(doc.Application.SharedParametersFilename);
             doc.Application.SharedParametersFilename = file;

@@ -89,10 +89,11 @@ namespace MideLia.Tests
             Assert.Equal("", FmModuleWriter.GetFrameEndSegmentFmModuleMark(null, "W1"));
         }
 
-        [Fact(Skip = "The framing pipeline places no members on the example wall yet (job 1), so the window has no trimmers to number.")]
+        [Fact]
         public void TheInnermostMembersOfTheFramedWindowAreNumbered101AndTheOthers0()
         {
             var model = new Model();
+            FramingTests.SaveStudConfiguration(model.Doc);
             GLOBAL_SETTINGS.DocumentStatic = model.Doc;
             var host = new FramingHost((HostObject)model.Named["W1"]);
             using (var t = new Transaction(model.Doc, "Frame"))
