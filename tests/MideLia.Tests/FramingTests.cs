@@ -163,7 +163,7 @@ namespace MideLia.Tests
         }
 
         [Fact]
-        public void FlipStudCommandTurnsThePickedStudHalfATurnAgainstItsNeighbours()
+        public void FlipStudCommandTurnsThePickedStudHalfATurnAgainstItsNeighboursAndAnUpdateKeepsIt()
         {
             var model = new Model();
             SaveStudConfiguration(model.Doc);
@@ -171,6 +171,10 @@ namespace MideLia.Tests
             model.Named["stud"] = Member(model.Doc, "422.5,45");
 
             Assert.Equal(Result.Succeeded, Run(model, new FlipStudCommand(), "stud"));
+            Assert.Equal(Math.PI, Math.Abs(Turn(Member(model.Doc, "422.5,45")) - Turn(Member(model.Doc, "822.5,45"))), 6);
+
+            // The frame's update keeps the flip.
+            Assert.Equal(Result.Succeeded, Run(model, new UpdateFrameCommand(), "W1"));
             Assert.Equal(Math.PI, Math.Abs(Turn(Member(model.Doc, "422.5,45")) - Turn(Member(model.Doc, "822.5,45"))), 6);
         }
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
+using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs
@@ -37,7 +38,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs
         /// <summary>
         /// Fits the segment's stud to the segment's insert line between the plates: a placed,
         /// unlocked stud is moved there, a missing one is created (with the stud type of the
-        /// frame), and the stud gets the frame's common parameters.
+        /// frame), and the stud gets the frame's common parameters and is turned as the first
+        /// item of the frame's stud block says, the other way when the user flipped it.
         /// </summary>
         internal void UpdateVertical(VerticalFrameSegment segment)
         {
@@ -88,6 +90,11 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs
                 }
             }
             beam.SetCenterAndOtherCommonParameters(_frame.GetCreateBeamData(), isForCompundStructur: false);
+            ItemInJoinVm item = _frame.DefaultFrameInfo?.DefaultVerticalStudsInfo?.Block?.Definition?.Items?.FirstOrDefault()?.JoinItemDefinition;
+            if (item != null)
+            {
+                StudCreatorUpdaterBase.Rotate(_frameManager, beam, segment, item, slots[0]);
+            }
             VerticalFrameSegment.SetSideParameterToBeam(beam, segment.Side);
         }
     }
