@@ -90,7 +90,10 @@ namespace MideLia.Tests
             // header and kings outside them from plate to plate; no stud stands in the opening.
             Assert.Contains("1400,877.5 2600,877.5", members);
             Assert.Contains("1400,2122.5 2600,2122.5", members);
-            Assert.Contains(members, m => m.StartsWith("1377.5,") && m.EndsWith(" 1377.5,2100"));
+            Assert.Contains("1377.5,45 1377.5,2100", members);
+            // Under the sill a cripple from the bottom plate; nothing stands below the bottom plate.
+            Assert.Contains("2000,45 2000,855", members);
+            Assert.DoesNotContain(members, m => m.Split(' ').Any(p => p.EndsWith(",0")));
             Assert.Contains("1332.5,45 1332.5,2655", members);
             Assert.Contains(members, m => m.EndsWith(",2100") && double.Parse(m.Split(',')[0]) > 2600 && double.Parse(m.Split(',')[0]) < 2650);
             Assert.Contains(members, m => m.EndsWith(",2655") && double.Parse(m.Split(',')[0]) > 2650 && double.Parse(m.Split(',')[0]) < 2700);
@@ -118,7 +121,7 @@ namespace MideLia.Tests
             Assert.Contains("2400,877.5 3600,877.5", members);
             Assert.Contains("2400,2122.5 3600,2122.5", members);
             Assert.Contains("2332.5,45 2332.5,2655", members);
-            Assert.Contains("3622.5,0 3622.5,2100", members);
+            Assert.Contains("3622.5,45 3622.5,2100", members);
             Assert.Contains("3667.5,45 3667.5,2655", members);
             Assert.DoesNotContain("1400,877.5 2600,877.5", members);
             Assert.DoesNotContain(members, m => m.EndsWith(",2655") && double.Parse(m.Split(',')[0]) > 2400 && double.Parse(m.Split(',')[0]) < 3600);

@@ -12,6 +12,8 @@ using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 using MideLia.Revit.FramingExtensions4D.Frame.FrameElements.Opening;
 using Autodesk.Revit.DB;
 
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate.Common;
+
 namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Joins
 {
     /// <summary>
@@ -172,7 +174,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Join
 
         /// <summary>
         /// Runs the ends of trimmers standing on the bottom plate (reaching the top plate) down
-        /// (up) to the host's profile. An end at a sloped header or sill reaches the sloped face
+        /// (up) to the host's profile less the plates there, as the kings stand. An end at a sloped header or sill reaches the sloped face
         /// over the trimmer's width: the end moves by half the rise over the width and the rise is
         /// given as the flange to add at that end (<paramref name="pToAdd2"/> at the bottom,
         /// <paramref name="pToAdd3"/> at the top).
@@ -190,7 +192,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Join
                 intersectManager.ProvideIntersection(doc, p1, zUp, out start, out end);
                 if (start != null)
                 {
-                    p1 = start;
+                    p1 = start + zUp * frame.GetBottom_Plate_h();
                 }
             }
             if (EndsAtTopPlate(trimmerType) && intersectManager != null)
@@ -198,7 +200,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Join
                 intersectManager.ProvideIntersection(doc, p2, zUp, out start, out end);
                 if (end != null)
                 {
-                    p2 = end;
+                    p2 = end - zUp * PlateFrameExtensionUtils.GetTop_Plate_h(frame);
                 }
             }
 

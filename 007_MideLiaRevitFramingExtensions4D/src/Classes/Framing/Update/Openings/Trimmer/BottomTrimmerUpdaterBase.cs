@@ -168,8 +168,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Trim
         }
 
         /// <summary>
-        /// The line of a bottom trimmer through the given start: from the bottom plate straight
-        /// below (or the frame's profile when no plate is met) up to the underside of the sill's
+        /// The line of a bottom trimmer through the given start: from the top of the bottom plates
+        /// straight below (their profile line raised by the plates' height; the frame's profile
+        /// when no plate is met) up to the underside of the sill's
         /// members, or to what the sill frame or the bottom cripples give there. point is the
         /// bottom plate member met, topOffsetParam gets that member's width. Without a sill line
         /// the given end is kept.
@@ -207,7 +208,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Trim
                 if (hit != null && distance > 0 && distance < best)
                 {
                     best = distance;
-                    bottom = hit;
+                    bottom = hit + frameBottomToTop * _frame.GetBottom_Plate_h();
                     Element plateBeam = plate.ProfileCurve.GetAllBeams(_doc).FirstOrDefault();
                     point = new PointAndElement(hit, plateBeam);
                     topOffsetParam = plateBeam != null ? plateBeam.GetB() : plate.ProfileCurve.GetB();

@@ -245,8 +245,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Crip
 
         /// <summary>
         /// Below the sill's members (the sill line lowered by what the sill passes through and the
-        /// opening's bottom offset) down to the bottom plate straight below, or to the frame's
-        /// profile when no plate is met. Null when there is no room for a stud.
+        /// opening's bottom offset) down to the top of the bottom plates straight below (their
+        /// profile line raised by the plates' height), or to the frame's profile when no plate is
+        /// met. Null when there is no room for a stud.
         /// </summary>
         private Line GetInsertLine(XYZ pointOnSill, out string bottomUid)
         {
@@ -270,7 +271,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Crip
                 if (distance > Tolerance && distance < best)
                 {
                     best = distance;
-                    bottom = hit;
+                    bottom = hit + up * _frame.GetBottom_Plate_h();
                     bottomUid = plate.UID;
                 }
             }
