@@ -9,6 +9,7 @@ using MideLia.Revit.FramingExtensions4D;
 using MideLia.Revit.FramingExtensions4D.Classes.Commands;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
@@ -101,6 +102,29 @@ namespace MideLia.Tests
             // The frame is stored on the wall.
             var host = new FramingHost((Wall)model.Named["W1"]);
             Assert.NotNull(TotalFrameUtils.GetTotalFrameFromElement(host, host.ParentHost.GetCoreLayer(true)));
+        }
+
+        [Fact]
+        public void NoggingsOfTheConfigurationAreLaidInARowBetweenTheStudsAndNotThroughTheWindow()
+        {
+            var model = new Model();
+            SaveStudConfiguration(model.Doc);
+            WallPlusConfigRepository repository = WallPlusConfigRepository.GetCachedConfigurationsRepository(true);
+            FrameConfigurationInfo configuration = repository.GetDefaultConfig().Item;
+            NoggingSettings nogging = configuration.NoggingsConfiguration.Noggings[0];
+            CheckTypeUtils.SetType(nogging.Block.Block, new FilteredElementCollector(model.Doc).OfClass(typeof(FamilySymbol))
+                .Cast<FamilySymbol>().First(x => x.FamilyName == "Stud"), true);
+            nogging.Settings.InsertNoggings = true;
+            nogging.Settings.Array1.ArrayDirection = ArrayFromTopBottom.FromBottom;
+            nogging.Settings.Array1.Offset = 1200 * Mm;
+            repository.Persist(configuration, model.Doc, null);
+
+            Assert.Equal(Result.Succeeded, Run(model, new FrameCommand(), "W1"));
+            List<string> row = Members(model.Doc).Where(m => m.EndsWith(",1200")).ToList();
+            Assert.Contains("22.5,1200 422.5,1200", row);
+            Assert.Contains("822.5,1200 1222.5,1200", row);
+            Assert.Contains("5622.5,1200 5977.5,1200", row);
+            Assert.DoesNotContain(row, m => m.StartsWith("1400,"));
         }
 
         [Fact]

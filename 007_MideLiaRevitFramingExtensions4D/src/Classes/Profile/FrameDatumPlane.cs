@@ -70,17 +70,19 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Profile
             {
                 push = PushPointAlongZ;
             }
+            if (!curve.IsBound && curve is Line unbound)
+            {
+                // An unbound line has no end points: its origin and direction are pushed.
+                XYZ origin = push(unbound.Origin);
+                XYZ direction = (push(unbound.Origin + unbound.Direction) - origin).Normalize();
+                return Line.CreateUnbound(origin, direction);
+            }
             XYZ p0 = push(curve.GetEndPoint(0));
             XYZ p1 = push(curve.GetEndPoint(1));
             if (curve is Arc)
             {
                 XYZ mid = push(curve.Evaluate(0.5, true));
                 return Arc.Create(p0, p1, mid);
-            }
-            if (!curve.IsBound)
-            {
-                XYZ direction = (push(curve.GetEndPoint(0) + ((Line)curve).Direction) - p0).Normalize();
-                return Line.CreateUnbound(p0, direction);
             }
             return Line.CreateBound(p0, p1);
         }
