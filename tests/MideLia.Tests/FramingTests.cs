@@ -91,6 +91,8 @@ namespace MideLia.Tests
             // header and kings outside them from plate to plate; no stud stands in the opening.
             Assert.Contains("1400,877.5 2600,877.5", members);
             Assert.Contains("1400,2122.5 2600,2122.5", members);
+            // The default top support header lays no members: nothing spans the window under the top plate.
+            Assert.DoesNotContain(members, m => m.EndsWith(",2510"));
             Assert.Contains("1377.5,45 1377.5,2100", members);
             // Under the sill a cripple from the bottom plate; nothing stands below the bottom plate.
             Assert.Contains("2000,45 2000,855", members);

@@ -93,6 +93,15 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         }
 
         /// <summary>
+        /// How many members the header type lays, over all its groups (0 for the custom type,
+        /// whose members its custom connection gives).
+        /// </summary>
+        public static int GetMemberCount(OpeningHeaderType headerType)
+        {
+            return GetGroups(headerType).Sum(x => x.Count);
+        }
+
+        /// <summary>
         /// The count of the first group of members standing on edge, and their place.
         /// </summary>
         public static int GetCountAndSindeInXDirectionFirst(OpeningHeaderType headerType, out FrameSide side)

@@ -22,7 +22,12 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
             if (settings != null)
             {
                 HeaderSettings = new OpeningHorizontalElementSettings(settings.CustommHeaderType);
-                TopSupportHeaderSettings = new OpeningHorizontalElementSettings(settings.CustommTopSupportHeaderType);
+                // The top support header can't be of the custom type: it is framed with the custom
+                // connection only when its own header type lays members (none by default).
+                if (TopSupportHeader != null && OpeningHeaderTypeUtils.GetMemberCount(TopSupportHeader.HeaderType) > 0)
+                {
+                    TopSupportHeaderSettings = new OpeningHorizontalElementSettings(settings.CustommTopSupportHeaderType);
+                }
             }
             Doc = doc;
             Fv = frame.CommonWallFrameInfo.FrameV;
