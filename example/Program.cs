@@ -9,6 +9,14 @@ using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes;
+using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
+using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
+using MideLia.Revit.FramingExtensions4D.Classes.Settings;
 
 namespace MideLia.Example
 {
@@ -66,7 +74,9 @@ namespace MideLia.Example
             }
 
             Document doc = new Document(app, "Example");
-            var names = LoadModel(doc, args.Length > 1 ? args[1] : Path.Combine(folder, "model.xml"));
+            string modelPath = args.Length > 1 ? args[1] : Path.Combine(folder, "model.xml");
+            var names = LoadModel(doc, modelPath);
+            SaveFramingConfigurations(doc, modelPath);
             var uiApp = new UIApplication(app);
             QueuePicks(uiApp.ActiveUIDocument, names, args.Skip(2).Where(a => !a.StartsWith(DialogAnswer)));
             AnswerDialogs(args.Skip(2).Where(a => a.StartsWith(DialogAnswer)));
@@ -170,14 +180,57 @@ namespace MideLia.Example
         }
 
         /// <summary>
-        /// The family's own type parameters (lengths, e.g. a framing section's b and h), which the format lists
-        /// as Parameter elements and each Type gives a value as an attribute of the same name. The stand-in
-        /// can't read the family file, so they reach the types as shared type parameters of the category.
+        /// Saves the framing configurations the model file says the user has saved (FramingConfiguration
+        /// elements naming the family and type of the studs, as Family="Stud" Type="45 x 145"), as the framing
+        /// configuration window saves them: a configuration whose studs and plates are of that type, made the
+        /// default, and its default window framing (header, sill, kings and trimmers of the same type). The
+        /// saved configurations name the types by their UniqueId, which is the document's own, so they are
+        /// saved for each document built.
+        /// </summary>
+        public static void SaveFramingConfigurations(Document doc, string path)
+        {
+            foreach (XElement item in XDocument.Load(path).Root.Elements("FramingConfiguration"))
+            {
+                FamilySymbol stud = new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
+                    .First(x => x.FamilyName == (string)item.Attribute("Family") && x.Name == (string)item.Attribute("Type"));
+                var config = new FrameConfigurationInfo { ConfigurationName = (string)item.Attribute("Name") };
+                config.DefaultVerticalStudsInfo.Block = new CustomConnectionBase();
+                config.DefaultVerticalStudsInfo.Block.Definition.Items.Add(new CustomJoinItemWithType
+                {
+                    TypeDefinition = new SerializedTypeByDepth(stud),
+                    JoinItemDefinition = new ItemInJoinVm { Count = 1, DepthByLayer = true }
+                });
+                CheckTypeUtils.SetType(config.TopPlateSettings.Block, stud, true);
+                CheckTypeUtils.SetType(config.BottomPlateSettings.Block, stud, true);
+                WallPlusConfigRepository repository = WallPlusConfigRepository.GetCachedConfigurationsRepository(true);
+                repository.Persist(config, doc, null);
+                repository.DefaultConfigInfo.ConfigurationName = config.ConfigurationName;
+                repository.DefaultConfigInfo.Persist();
+
+                double width = stud.LookupParameter("b").AsDouble(), depth = stud.LookupParameter("h").AsDouble();
+                var window = new FrameInfoOpeningConfig();
+                window.HeaderTypeFamilyName = window.SillTypeFamilyName = window.KingTypeFamilyName = window.TrimmerTypeFamilyName = stud.FamilyName;
+                window.HeaderTypeName = window.SillTypeName = window.KingTypeName = window.TrimmerTypeName = stud.Name;
+                window.HeaderTypeUID = window.SillTypeUID = window.KingStudTypeUID = window.TrimmerStudTypeUID = stud.UniqueId;
+                window.WidthHeader = window.WidthSill = window.WidthKing = window.WidthTrimmer = width;
+                window.DepthHeader = window.DepthSill = window.DepthKing = window.DepthTrimmer = depth;
+                var windows = new FrameConfigurationData(config.GUID, config.ConfigurationName, ConfigurationType.Wood, BearingType.NonBearing);
+                window.Persist(windows, "M_" + GlobalOpeningSettings.NonBearingWindowFrame);
+            }
+        }
+
+        /// <summary>
+        /// The family's own parameters, which the format lists as Parameter elements: type parameters (lengths,
+        /// e.g. a framing section's b and h), to which each Type gives a value as an attribute of the same name,
+        /// and instance parameters (Instance="true", of the ParameterType given by Type, e.g. Integer), which
+        /// the add-in writes on the instances. The stand-in can't read the family file, so they reach the types
+        /// and instances as shared parameters bound to the category.
         /// </summary>
         private static void SetTypeParameters(Document doc, XElement family)
         {
-            List<string> parameters = family.Elements("Parameter").Select(p => (string)p.Attribute("Name")).ToList();
-            if (parameters.Count == 0)
+            List<XElement> declared = family.Elements("Parameter").ToList();
+            List<string> parameters = declared.Where(p => !((bool?)p.Attribute("Instance") ?? false)).Select(p => (string)p.Attribute("Name")).ToList();
+            if (declared.Count == 0)
             {
                 return;
             }
@@ -186,10 +239,14 @@ namespace MideLia.Example
             DefinitionGroup group = doc.Application.OpenSharedParameterFile().Groups.Create((string)family.Attribute("Name"));
             var categories = new CategorySet();
             categories.Insert(Category.GetCategory(doc, (BuiltInCategory)Enum.Parse(typeof(BuiltInCategory), (string)family.Attribute("Category"))));
-            foreach (string name in parameters)
+            foreach (XElement parameter in declared)
             {
-                Definition definition = group.Definitions.Create(new ExternalDefinitionCreationOptions(name, ParameterType.Length));
-                doc.ParameterBindings.Insert(definition, new TypeBinding(categories), BuiltInParameterGroup.PG_GEOMETRY);
+                bool instance = (bool?)parameter.Attribute("Instance") ?? false;
+                ParameterType type = parameter.Attribute("Type") == null ? ParameterType.Length
+                    : (ParameterType)Enum.Parse(typeof(ParameterType), (string)parameter.Attribute("Type"));
+                Definition definition = group.Definitions.Create(new ExternalDefinitionCreationOptions((string)parameter.Attribute("Name"), type));
+                doc.ParameterBindings.Insert(definition, instance ? (Binding)new InstanceBinding(categories) : new TypeBinding(categories),
+                    BuiltInParameterGroup.PG_GEOMETRY);
             }
             File.Delete(doc.Application.SharedParametersFilename);
             doc.Application.SharedParametersFilename = file;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
@@ -8,6 +9,7 @@ using MideLia.Revit.FramingExtensions4D;
 using MideLia.Revit.FramingExtensions4D.Classes.Commands;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
@@ -20,6 +22,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using MideLia.CompoundStructureExtensions.Utilities;
+using MideLia.Example;
 using Xunit;
 
 namespace MideLia.Tests
@@ -28,37 +31,10 @@ namespace MideLia.Tests
     public class FramingTests
     {
         private const double Mm = 1 / 304.8;
-        /// <summary>
-        /// Saves what the framing configuration window saves: a default framing configuration whose studs and
-        /// plates are the model's "Stud: 45 x 145", and the default window framing of that configuration
-        /// (header, sill, kings and trimmers of the same type).
-        /// </summary>
+        /// <summary>Saves the framing configuration the example's model file names, as the example host does.</summary>
         internal static void SaveStudConfiguration(Document doc)
         {
-            FamilySymbol stud = new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
-                .First(x => x.FamilyName == "Stud");
-            var config = new FrameConfigurationInfo { ConfigurationName = "Stud 45 x 145" };
-            config.DefaultVerticalStudsInfo.Block = new CustomConnectionBase();
-            config.DefaultVerticalStudsInfo.Block.Definition.Items.Add(new CustomJoinItemWithType
-            {
-                TypeDefinition = new SerializedTypeByDepth(stud),
-                JoinItemDefinition = new ItemInJoinVm { Count = 1, DepthByLayer = true }
-            });
-            CheckTypeUtils.SetType(config.TopPlateSettings.Block, stud, true);
-            CheckTypeUtils.SetType(config.BottomPlateSettings.Block, stud, true);
-            WallPlusConfigRepository repository = WallPlusConfigRepository.GetCachedConfigurationsRepository(true);
-            repository.Persist(config, doc, null);
-            repository.DefaultConfigInfo.ConfigurationName = config.ConfigurationName;
-            repository.DefaultConfigInfo.Persist();
-
-            var window = new FrameInfoOpeningConfig();
-            window.HeaderTypeFamilyName = window.SillTypeFamilyName = window.KingTypeFamilyName = window.TrimmerTypeFamilyName = stud.FamilyName;
-            window.HeaderTypeName = window.SillTypeName = window.KingTypeName = window.TrimmerTypeName = stud.Name;
-            window.HeaderTypeUID = window.SillTypeUID = window.KingStudTypeUID = window.TrimmerStudTypeUID = stud.UniqueId;
-            window.WidthHeader = window.WidthSill = window.WidthKing = window.WidthTrimmer = 45 * Mm;
-            window.DepthHeader = window.DepthSill = window.DepthKing = window.DepthTrimmer = 145 * Mm;
-            var windows = new FrameConfigurationData(config.GUID, config.ConfigurationName, ConfigurationType.Wood, BearingType.NonBearing);
-            window.Persist(windows, "M_" + GlobalOpeningSettings.NonBearingWindowFrame);
+            Program.SaveFramingConfigurations(doc, Path.Combine(Path.GetDirectoryName(new Uri(typeof(Model).Assembly.CodeBase).LocalPath), "model.xml"));
         }
 
         internal static Result Run(Model model, IExternalCommand command, params string[] picks)
@@ -115,7 +91,12 @@ namespace MideLia.Tests
             // header and kings outside them from plate to plate; no stud stands in the opening.
             Assert.Contains("1400,877.5 2600,877.5", members);
             Assert.Contains("1400,2122.5 2600,2122.5", members);
-            Assert.Contains(members, m => m.StartsWith("1377.5,") && m.EndsWith(" 1377.5,2100"));
+            // The default top support header lays no members: nothing spans the window under the top plate.
+            Assert.DoesNotContain(members, m => m.EndsWith(",2510"));
+            Assert.Contains("1377.5,45 1377.5,2100", members);
+            // Under the sill a cripple from the bottom plate; nothing stands below the bottom plate.
+            Assert.Contains("2000,45 2000,855", members);
+            Assert.DoesNotContain(members, m => m.Split(' ').Any(p => p.EndsWith(",0")));
             Assert.Contains("1332.5,45 1332.5,2655", members);
             Assert.Contains(members, m => m.EndsWith(",2100") && double.Parse(m.Split(',')[0]) > 2600 && double.Parse(m.Split(',')[0]) < 2650);
             Assert.Contains(members, m => m.EndsWith(",2655") && double.Parse(m.Split(',')[0]) > 2650 && double.Parse(m.Split(',')[0]) < 2700);
@@ -123,6 +104,29 @@ namespace MideLia.Tests
             // The frame is stored on the wall.
             var host = new FramingHost((Wall)model.Named["W1"]);
             Assert.NotNull(TotalFrameUtils.GetTotalFrameFromElement(host, host.ParentHost.GetCoreLayer(true)));
+        }
+
+        [Fact]
+        public void NoggingsOfTheConfigurationAreLaidInARowBetweenTheStudsAndNotThroughTheWindow()
+        {
+            var model = new Model();
+            SaveStudConfiguration(model.Doc);
+            WallPlusConfigRepository repository = WallPlusConfigRepository.GetCachedConfigurationsRepository(true);
+            FrameConfigurationInfo configuration = repository.GetDefaultConfig().Item;
+            NoggingSettings nogging = configuration.NoggingsConfiguration.Noggings[0];
+            CheckTypeUtils.SetType(nogging.Block.Block, new FilteredElementCollector(model.Doc).OfClass(typeof(FamilySymbol))
+                .Cast<FamilySymbol>().First(x => x.FamilyName == "Stud"), true);
+            nogging.Settings.InsertNoggings = true;
+            nogging.Settings.Array1.ArrayDirection = ArrayFromTopBottom.FromBottom;
+            nogging.Settings.Array1.Offset = 1200 * Mm;
+            repository.Persist(configuration, model.Doc, null);
+
+            Assert.Equal(Result.Succeeded, Run(model, new FrameCommand(), "W1"));
+            List<string> row = Members(model.Doc).Where(m => m.EndsWith(",1200")).ToList();
+            Assert.Contains("22.5,1200 422.5,1200", row);
+            Assert.Contains("822.5,1200 1222.5,1200", row);
+            Assert.Contains("5622.5,1200 5977.5,1200", row);
+            Assert.DoesNotContain(row, m => m.StartsWith("1400,"));
         }
 
         [Fact]
@@ -143,7 +147,7 @@ namespace MideLia.Tests
             Assert.Contains("2400,877.5 3600,877.5", members);
             Assert.Contains("2400,2122.5 3600,2122.5", members);
             Assert.Contains("2332.5,45 2332.5,2655", members);
-            Assert.Contains("3622.5,0 3622.5,2100", members);
+            Assert.Contains("3622.5,45 3622.5,2100", members);
             Assert.Contains("3667.5,45 3667.5,2655", members);
             Assert.DoesNotContain("1400,877.5 2600,877.5", members);
             Assert.DoesNotContain(members, m => m.EndsWith(",2655") && double.Parse(m.Split(',')[0]) > 2400 && double.Parse(m.Split(',')[0]) < 3600);
@@ -188,7 +192,7 @@ namespace MideLia.Tests
         }
 
         [Fact]
-        public void FlipStudCommandTurnsThePickedStudHalfATurnAgainstItsNeighbours()
+        public void FlipStudCommandTurnsThePickedStudHalfATurnAgainstItsNeighboursAndAnUpdateKeepsIt()
         {
             var model = new Model();
             SaveStudConfiguration(model.Doc);
@@ -196,6 +200,10 @@ namespace MideLia.Tests
             model.Named["stud"] = Member(model.Doc, "422.5,45");
 
             Assert.Equal(Result.Succeeded, Run(model, new FlipStudCommand(), "stud"));
+            Assert.Equal(Math.PI, Math.Abs(Turn(Member(model.Doc, "422.5,45")) - Turn(Member(model.Doc, "822.5,45"))), 6);
+
+            // The frame's update keeps the flip.
+            Assert.Equal(Result.Succeeded, Run(model, new UpdateFrameCommand(), "W1"));
             Assert.Equal(Math.PI, Math.Abs(Turn(Member(model.Doc, "422.5,45")) - Turn(Member(model.Doc, "822.5,45"))), 6);
         }
 
