@@ -322,9 +322,8 @@ namespace MideLia.Tests
                     .First(s => s.Family.Name == "Stud");
                 member = model.Doc.Create.NewFamilyInstance(Line.CreateBound(start, end), symbol,
                     (Level)model.Doc.GetElement(model.Named["W1"].LevelId), StructuralType.Beam);
-                // Centred on its line and turned a quarter, the 145 mm side lies across the wall.
+                // Centred on its line, as the framing places it: the 145 mm side lies across the wall.
                 member.get_Parameter(BuiltInParameter.Z_JUSTIFICATION).Set((int)ZJustification.Center);
-                member.get_Parameter(BuiltInParameter.STRUCTURAL_BEND_DIR_ANGLE).Set(Math.PI / 2);
                 if (plate)
                 {
                     member.StructuralUsage = StructuralInstanceUsage.Girder;

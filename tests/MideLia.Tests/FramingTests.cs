@@ -98,8 +98,8 @@ namespace MideLia.Tests
             Assert.Contains("2000,45 2000,855", members);
             Assert.DoesNotContain(members, m => m.Split(' ').Any(p => p.EndsWith(",0")));
             Assert.Contains("1332.5,45 1332.5,2655", members);
-            Assert.Contains(members, m => m.EndsWith(",2100") && double.Parse(m.Split(',')[0]) > 2600 && double.Parse(m.Split(',')[0]) < 2650);
-            Assert.Contains(members, m => m.EndsWith(",2655") && double.Parse(m.Split(',')[0]) > 2650 && double.Parse(m.Split(',')[0]) < 2700);
+            Assert.Contains("2622.5,45 2622.5,2100", members);
+            Assert.Contains("2667.5,45 2667.5,2655", members);
             Assert.DoesNotContain(members, m => m.EndsWith(",2655") && double.Parse(m.Split(',')[0]) > 1400 && double.Parse(m.Split(',')[0]) < 2600);
             // The frame is stored on the wall.
             var host = new FramingHost((Wall)model.Named["W1"]);

@@ -61,7 +61,10 @@ namespace Autodesk.Revit.DB
 
         public ElementId StructuralMaterialId { get; set; } = ElementId.InvalidElementId;
 
-        public XYZ FacingOrientation => _facing;
+        /// <summary>A framing member along a straight curve faces the way its section's Width runs (see BuildSolid: a
+        /// stud along its wall, a plate up), turned by its cross-section rotation; other instances face as placed.</summary>
+        public XYZ FacingOrientation => Location is LocationCurve locationCurve && locationCurve.Curve is Line
+            ? SectionAxes().Item2 : _facing;
 
         public XYZ HandOrientation => _hand;
 
@@ -202,8 +205,10 @@ namespace Autodesk.Revit.DB
 
         /// <summary>
         /// A curve-driven instance (beam, brace, column along a curve) is a box along its straight location curve,
-        /// lengthened by its start and end extensions: the symbol's Width across and Height up, turned by its
-        /// cross-section rotation and placed by its z justification. Other instances have no geometry in the stand-in.
+        /// lengthened by its start and end extensions. The section (a stud family's) has its Height (depth) level across
+        /// the curve (the frame's Y: a stud or plate of a wall is as deep as the wall) and its Width along the frame's Z
+        /// (a stud's width runs along its wall, a plate lies flat), turned by its cross-section rotation; the z
+        /// justification puts the axis at the Width's top, centre or bottom. Other instances have no geometry in the stand-in.
         /// </summary>
         internal override Solid BuildSolid()
         {
@@ -213,24 +218,32 @@ namespace Autodesk.Revit.DB
             {
                 return null;
             }
-            var frame = GetTransform();
             var startExtension = get_Parameter(BuiltInParameter.START_EXTENSION)?.AsDouble() ?? 0;
             var endExtension = get_Parameter(BuiltInParameter.END_EXTENSION)?.AsDouble() ?? 0;
             var a = line.GetEndPoint(0).Subtract(line.Direction.Multiply(startExtension));
             var b = line.GetEndPoint(1).Add(line.Direction.Multiply(endExtension));
             // The section turns about the axis by the cross-section rotation; the z justification puts the axis at
             // the section's top, centre or bottom.
-            var rotation = get_Parameter(BuiltInParameter.STRUCTURAL_BEND_DIR_ANGLE)?.AsDouble() ?? 0;
-            var turn = Transform.CreateRotation(frame.BasisX, rotation);
-            var sideAxis = turn.OfVector(frame.BasisY);
-            var upAxis = turn.OfVector(frame.BasisZ);
+            var axes = SectionAxes();
+            var depthAxis = axes.Item1;
+            var upAxis = axes.Item2;
             var justification = (ZJustification)(get_Parameter(BuiltInParameter.Z_JUSTIFICATION)?.AsInteger() ?? (int)ZJustification.Center);
-            var bottom = justification == ZJustification.Top ? -height : justification == ZJustification.Bottom ? 0 : -height / 2;
-            var side = sideAxis.Multiply(width / 2);
+            var bottom = justification == ZJustification.Top ? -width : justification == ZJustification.Bottom ? 0 : -width / 2;
+            var side = depthAxis.Multiply(height / 2);
             var low = upAxis.Multiply(bottom);
-            var high = upAxis.Multiply(bottom + height);
+            var high = upAxis.Multiply(bottom + width);
             var section = new List<XYZ> { a.Subtract(side).Add(low), a.Add(side).Add(low), a.Add(side).Add(high), a.Subtract(side).Add(high) };
             return new Solid(new List<IList<XYZ>> { section }, b.Subtract(a));
+        }
+
+        /// <summary>The section's depth and width axes: the member's frame's Y and Z turned about its axis by the
+        /// cross-section rotation.</summary>
+        private System.Tuple<XYZ, XYZ> SectionAxes()
+        {
+            var frame = GetTransform();
+            var rotation = get_Parameter(BuiltInParameter.STRUCTURAL_BEND_DIR_ANGLE)?.AsDouble() ?? 0;
+            var turn = Transform.CreateRotation(frame.BasisX, rotation);
+            return System.Tuple.Create(turn.OfVector(frame.BasisY), turn.OfVector(frame.BasisZ));
         }
 
         internal override IEnumerable<XYZ> GetExtentPoints()
