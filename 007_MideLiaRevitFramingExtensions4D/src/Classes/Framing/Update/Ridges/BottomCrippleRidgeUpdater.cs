@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using MideLia.ElementUtils.StorageClasses;
 using MideLia.Revit.Extentions.Calculate.Intersections;
-using MideLia.Revit.FramingExtensions4D.Classes.Framing.CustomJoins;
-using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
-using Autodesk.Revit.DB;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges
 {
@@ -11,29 +8,12 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges
     /// Places the studs of a bottom ridge standing under an opening: each member runs up from the
     /// bottom plates only as far as the element over the ridge (the opening's sill).
     /// </summary>
-    public class BottomCrippleRidgeUpdater : NonSteepedRidgeUpdater
+    public class BottomCrippleRidgeUpdater : CrippleRidgeUpdaterBase
     {
-        private readonly PointAndElement _pointAndElement;
-
         public BottomCrippleRidgeUpdater(WallFramingManager frameManager, List<OrientedXYZBox> openingBoxes,
             PointAndElement pointAndElement, RidgeBlock ridgeBlock)
-            : base(frameManager, openingBoxes, ridgeBlock)
+            : base(frameManager, openingBoxes, pointAndElement, ridgeBlock, false)
         {
-            _pointAndElement = pointAndElement;
-        }
-
-        protected override Line GetInsertLineOnVerticalRidgeProfile(CustomJoinItemAnalyzed item, ProfileNode profileNode, out int neededEndPoint)
-        {
-            var line = base.GetInsertLineOnVerticalRidgeProfile(item, profileNode, out neededEndPoint);
-            return CutAtLevel(line, _pointAndElement?.Point, false);
-        }
-
-        /// <summary>
-        /// The cut member ends on the element hit, not in the opening, so it only has to be left.
-        /// </summary>
-        protected override bool IsAllowedToPlace(Line insertLine)
-        {
-            return insertLine != null;
         }
     }
 }

@@ -48,6 +48,30 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges
         }
 
         /// <summary>
+        /// Brings the current profile nodes (and the ridges placed at them) in line with the needed
+        /// nodes: a node still needed (the same kind and number) keeps the members of its ridge,
+        /// which the ridge stud update then moves; the ridge members of a node no longer needed are
+        /// deleted. Returns the needed nodes, for the frame to take.
+        /// </summary>
+        protected List<T> SyncProfileNodes<T>(List<T> current, List<T> needed) where T : ProfileNode
+        {
+            var result = (needed ?? new List<T>()).Where(x => x != null).ToList();
+            foreach (var node in (current ?? new List<T>()).Where(x => x != null))
+            {
+                var same = result.FirstOrDefault(x => x.GetType() == node.GetType() && x.Number == node.Number);
+                if (same?.Ridge?.ProfileCurve != null && node.Ridge?.ProfileCurve?.FramingBeamsMngr != null)
+                {
+                    same.Ridge.ProfileCurve.FramingBeamsMngr = node.Ridge.ProfileCurve.FramingBeamsMngr;
+                }
+                else
+                {
+                    node.Ridge?.RemoveAllBeams(_doc);
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
         /// The curve of a top plate segment the ridge studs end at.
         /// </summary>
         protected Curve GetTopSegmentCurve(ProfileSegment segment)

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using MideLia.Revit.Extentions.Calculate.Intersections;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges;
@@ -21,20 +20,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlat
 
         public void UpdateProfileNodes(List<TopProfileNode> current, List<TopProfileNode> needed)
         {
-            var result = (needed ?? new List<TopProfileNode>()).Where(x => x != null).ToList();
-            foreach (var node in (current ?? new List<TopProfileNode>()).Where(x => x != null))
-            {
-                var same = result.FirstOrDefault(x => x.GetType() == node.GetType() && x.Number == node.Number);
-                if (same?.Ridge?.ProfileCurve != null && node.Ridge?.ProfileCurve?.FramingBeamsMngr != null)
-                {
-                    same.Ridge.ProfileCurve.FramingBeamsMngr = node.Ridge.ProfileCurve.FramingBeamsMngr;
-                }
-                else
-                {
-                    node.Ridge?.RemoveAllBeams(_doc);
-                }
-            }
-            _frame.TopProfileNodes = result;
+            _frame.TopProfileNodes = SyncProfileNodes(current, needed);
         }
     }
 }
