@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
@@ -23,23 +22,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         public SharedSegmentAndHeader AddSharedSegment(SharedOpeningSegmentWithInBetweens sharedSegment, FamilySymbol framingSymbol,
             DefaultOpeningFrameInfoBase settings, Document doc, FrameVectorBase fv, double currentLayerWidth)
         {
-            var header = new OpeningHeader(sharedSegment.SharedSegment.Segment.ProfileCurve.GetLine(), framingSymbol);
-            var pair = new SharedSegmentAndHeader
-            {
-                Uid = Guid.NewGuid().ToString(),
-                SharedSegment = sharedSegment,
-                Header = header,
-                Doc = doc,
-                Fv = fv,
-                CurrentLayerWidth = currentLayerWidth
-            };
-            if (settings != null)
-            {
-                header.HeaderType = settings.HeaderType;
-                pair.HeaderSettings = new OpeningHorizontalElementSettings(settings.CustommHeaderType);
-            }
-            SharedSegments.Add(pair);
-            return pair;
+            return SharedHeadersSimple.AddHeaderPair(SharedSegments, sharedSegment, framingSymbol, settings, doc, fv, currentLayerWidth, false);
         }
 
         /// <summary>

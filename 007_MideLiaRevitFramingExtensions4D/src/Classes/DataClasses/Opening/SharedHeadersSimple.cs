@@ -21,8 +21,20 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         public SharedSegmentAndHeaderSimple AddSharedSegment(SharedOpeningSegmentWithInBetweens sharedSegment, FamilySymbol framingSymbol,
             DefaultOpeningFrameInfoBase settings, Document doc, FrameVectorBase fv, double currentLayerWidth)
         {
+            return AddHeaderPair(SharedSegments, sharedSegment, framingSymbol, settings, doc, fv, currentLayerWidth, true);
+        }
+
+        /// <summary>
+        /// Adds to the list a new pair with a header on the shared segment, of the header type and
+        /// custom header settings of the given opening configuration (of its top support header
+        /// when asked).
+        /// </summary>
+        internal static T AddHeaderPair<T>(List<T> segments, SharedOpeningSegmentWithInBetweens sharedSegment, FamilySymbol framingSymbol,
+            DefaultOpeningFrameInfoBase settings, Document doc, FrameVectorBase fv, double currentLayerWidth, bool topSupport)
+            where T : SharedSegmentAndHeaderSimple, new()
+        {
             var header = new OpeningHeader(sharedSegment.SharedSegment.Segment.ProfileCurve.GetLine(), framingSymbol);
-            var pair = new SharedSegmentAndHeaderSimple
+            var pair = new T
             {
                 Uid = Guid.NewGuid().ToString(),
                 SharedSegment = sharedSegment,
@@ -33,10 +45,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
             };
             if (settings != null)
             {
-                header.HeaderType = settings.TopSupportHeaderType;
-                pair.HeaderSettings = new OpeningHorizontalElementSettings(settings.CustommTopSupportHeaderType);
+                header.HeaderType = topSupport ? settings.TopSupportHeaderType : settings.HeaderType;
+                pair.HeaderSettings = new OpeningHorizontalElementSettings(topSupport ? settings.CustommTopSupportHeaderType : settings.CustommHeaderType);
             }
-            SharedSegments.Add(pair);
+            segments.Add(pair);
             return pair;
         }
     }
