@@ -1,3 +1,4 @@
+using System;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.UI;
 using MideLia.Revit.FramingExtensions4D.Classes.Analysis.AnalyticalModel;
@@ -19,13 +20,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
 
         protected override Result Run(UIDocument uiDoc, ref string message)
         {
-            foreach (FramingHost frameHost in PickFrameHosts(uiDoc, "Select the framed walls"))
+            foreach (var (frameHost, frame) in PickFrames(uiDoc, "Select the framed walls"))
             {
-                foreach (TotalFrame frame in TotalFrameUtils.GetTotalFramesFromElement(frameHost.DirectFrameHost))
-                {
-                    FrameDatumPlane plane = WallFramingManager.GetFrameManager(frameHost, frame).DatumPlane;
-                    new FrameElementsAnalyticalLinesOnFramePlane(frame, plane, uiDoc.Document).SetAnalyticalCurvesOnFramePlane();
-                }
+                FrameDatumPlane plane = WallFramingManager.GetFrameManager(frameHost, frame).DatumPlane;
+                new FrameElementsAnalyticalLinesOnFramePlane(frame, plane, uiDoc.Document).SetAnalyticalCurvesOnFramePlane();
             }
             return Result.Succeeded;
         }

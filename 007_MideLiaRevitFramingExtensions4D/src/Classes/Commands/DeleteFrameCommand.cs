@@ -1,3 +1,4 @@
+using System;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.UI;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
@@ -15,13 +16,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
 
         protected override Result Run(UIDocument uiDoc, ref string message)
         {
-            foreach (FramingHost frameHost in PickFrameHosts(uiDoc, "Select the framed walls to delete the frame of"))
+            foreach (var (frameHost, frame) in PickFrames(uiDoc, "Select the framed walls to delete the frame of"))
             {
-                foreach (TotalFrame frame in TotalFrameUtils.GetTotalFramesFromElement(frameHost.DirectFrameHost))
-                {
-                    new FrameDeleter(frameHost.Document).Delete(frame);
-                    frame.DeleteFrameFrom(frameHost);
-                }
+                new FrameDeleter(frameHost.Document).Delete(frame);
+                frame.DeleteFrameFrom(frameHost);
             }
             return Result.Succeeded;
         }

@@ -22,16 +22,13 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
         {
             double squareMetres = Math.Pow(UnitUtils.ConvertFromInternalUnits(1, DisplayUnitType.DUT_METERS), 2);
             var text = new StringBuilder();
-            foreach (FramingHost frameHost in PickFrameHosts(uiDoc, "Select the framed walls to measure"))
+            foreach (var (frameHost, frame) in PickFrames(uiDoc, "Select the framed walls to measure"))
             {
-                foreach (TotalFrame frame in TotalFrameUtils.GetTotalFramesFromElement(frameHost.DirectFrameHost))
-                {
-                    double including = new FrameAreaIncludingOpeningsCalculator(frameHost, frame).Calculate();
-                    double excluding = new FrameAreaExcludingOpeningsCalculator(frameHost, frame).Calculate();
-                    double openings = new FrameOpeningsAreaCalculator(frameHost, frame).Calculate();
-                    text.AppendLine($"{frameHost.ParentHost.Name}: {including * squareMetres:0.###} m2 including openings, " +
-                                    $"{excluding * squareMetres:0.###} m2 excluding openings, {openings * squareMetres:0.###} m2 of openings");
-                }
+                double including = new FrameAreaIncludingOpeningsCalculator(frameHost, frame).Calculate();
+                double excluding = new FrameAreaExcludingOpeningsCalculator(frameHost, frame).Calculate();
+                double openings = new FrameOpeningsAreaCalculator(frameHost, frame).Calculate();
+                text.AppendLine($"{frameHost.ParentHost.Name}: {including * squareMetres:0.###} m2 including openings, " +
+                                $"{excluding * squareMetres:0.###} m2 excluding openings, {openings * squareMetres:0.###} m2 of openings");
             }
             TaskDialog.Show(Caption, text.Length > 0 ? text.ToString() : "No framed host was picked.");
             return Result.Succeeded;

@@ -1,9 +1,11 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using MideLia.Revit.Extentions.InsertElements;
 
@@ -66,6 +68,21 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
                 .OfType<HostObject>()
                 .Select(host => new FramingHost(host))
                 .ToList();
+        }
+
+        /// <summary>
+        /// The frames stored on the hosts the user picks, each with its host; a host's frames are
+        /// read when the loop reaches it.
+        /// </summary>
+        protected static IEnumerable<Tuple<FramingHost, TotalFrame>> PickFrames(UIDocument uiDoc, string prompt)
+        {
+            foreach (FramingHost frameHost in PickFrameHosts(uiDoc, prompt))
+            {
+                foreach (TotalFrame frame in TotalFrameUtils.GetTotalFramesFromElement(frameHost.DirectFrameHost))
+                {
+                    yield return Tuple.Create(frameHost, frame);
+                }
+            }
         }
     }
 }

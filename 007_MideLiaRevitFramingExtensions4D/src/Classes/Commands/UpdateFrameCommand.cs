@@ -1,3 +1,4 @@
+using System;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.UI;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
@@ -16,14 +17,11 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
 
         protected override Result Run(UIDocument uiDoc, ref string message)
         {
-            foreach (FramingHost frameHost in PickFrameHosts(uiDoc, "Select the framed walls to update"))
+            foreach (var (frameHost, frame) in PickFrames(uiDoc, "Select the framed walls to update"))
             {
-                foreach (TotalFrame frame in TotalFrameUtils.GetTotalFramesFromElement(frameHost.DirectFrameHost))
+                if (FramingUpdater.GetUpdaterForFrame(frameHost, frame).UpdateFrame(frame))
                 {
-                    if (FramingUpdater.GetUpdaterForFrame(frameHost, frame).UpdateFrame(frame))
-                    {
-                        return Result.Cancelled;
-                    }
+                    return Result.Cancelled;
                 }
             }
             return Result.Succeeded;
