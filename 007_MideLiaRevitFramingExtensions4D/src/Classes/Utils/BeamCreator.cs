@@ -164,6 +164,46 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
             return beam != null && beam.GetParameterValueAsBooleanNotNullable(LOCKED);
         }
 
+        /// <summary>
+        /// The curve's first member moved onto the line, or created of the symbol when there is
+        /// none and kept as the curve's first framing beam. A member the user locked is returned
+        /// as it is, with locked set; null when creating fails.
+        /// </summary>
+        internal static FamilyInstance PlaceFirstBeam(this ProfileCurve curve, TotalFrame frame, Document doc, string hostUid,
+            Level level, Line line, FamilySymbol symbol, bool disallowJoins, out bool locked)
+        {
+            if (curve.FramingBeamsMngr == null)
+            {
+                curve.FramingBeamsMngr = new FramingBeamsManager(symbol);
+            }
+            var slots = curve.FramingBeamsMngr.FramingBeams ?? (curve.FramingBeamsMngr.FramingBeams = new System.Collections.Generic.List<FramingBeam>());
+            var beam = slots.FirstOrDefault()?.GetBeam(doc) as FamilyInstance;
+            locked = IsBeamLocked(beam);
+            if (locked)
+            {
+                return beam;
+            }
+            if (beam != null)
+            {
+                beam.AssignLocationCurve(line, symbol, curve.FramingBeamsMngr, disallowJoins);
+                return beam;
+            }
+            beam = frame.GetCreateBeamData().CreateBeam(hostUid, doc, symbol, level, line, disallowJoins);
+            if (beam == null)
+            {
+                return null;
+            }
+            if (slots.Any())
+            {
+                slots[0] = new FramingBeam(beam, slots[0]);
+            }
+            else
+            {
+                slots.Add(new FramingBeam(beam));
+            }
+            return beam;
+        }
+
         #endregion creation
 
         #region joins

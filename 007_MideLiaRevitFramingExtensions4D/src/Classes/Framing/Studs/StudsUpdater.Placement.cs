@@ -57,43 +57,17 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs
                                   ?? _frameManager.FramingSymbols.VerticalStudSymbol.Symbol;
             bool disallowJoins = _frame.CommonWallFrameInfo.ToolsSettings.DissallowJoins ?? false;
 
-            if (segment.ProfileCurve.FramingBeamsMngr == null)
-            {
-                segment.ProfileCurve.FramingBeamsMngr = new Profile.FramingBeamsManager(symbol);
-            }
-            List<FramingBeam> slots = segment.ProfileCurve.FramingBeamsMngr.FramingBeams ??
-                                      (segment.ProfileCurve.FramingBeamsMngr.FramingBeams = new List<FramingBeam>());
-            FamilyInstance beam = slots.FirstOrDefault()?.GetBeam(_doc) as FamilyInstance;
-            if (BeamCreator.IsBeamLocked(beam))
+            FamilyInstance beam = segment.ProfileCurve.PlaceFirstBeam(_frame, _doc, _frameManager.FrameHost.UniqueId,
+                _frameManager.FrameHostLevel, insertCurve, symbol, disallowJoins, out bool locked);
+            if (locked || beam == null)
             {
                 return;
-            }
-            if (beam != null)
-            {
-                beam.AssignLocationCurve(insertCurve, symbol, segment.ProfileCurve.FramingBeamsMngr, disallowJoins);
-            }
-            else
-            {
-                beam = _frame.GetCreateBeamData().CreateBeam(_frameManager.FrameHost.UniqueId, _doc, symbol,
-                    _frameManager.FrameHostLevel, insertCurve, disallowJoins);
-                if (beam == null)
-                {
-                    return;
-                }
-                if (slots.Any())
-                {
-                    slots[0] = new FramingBeam(beam, slots[0]);
-                }
-                else
-                {
-                    slots.Add(new FramingBeam(beam));
-                }
             }
             beam.SetCenterAndOtherCommonParameters(_frame.GetCreateBeamData(), isForCompundStructur: false);
             ItemInJoinVm item = _frame.DefaultFrameInfo?.DefaultVerticalStudsInfo?.Block?.Definition?.Items?.FirstOrDefault()?.JoinItemDefinition;
             if (item != null)
             {
-                StudCreatorUpdaterBase.Rotate(_frameManager, beam, segment, item, slots[0]);
+                StudCreatorUpdaterBase.Rotate(_frameManager, beam, segment, item, segment.ProfileCurve.FramingBeamsMngr.FramingBeams[0]);
             }
             VerticalFrameSegment.SetSideParameterToBeam(beam, segment.Side);
         }

@@ -111,36 +111,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace
             {
                 return null;
             }
-            if (brace.ProfileCurve.FramingBeamsMngr == null)
-            {
-                brace.ProfileCurve.FramingBeamsMngr = new Profile.FramingBeamsManager(symbol);
-            }
-            var slots = brace.ProfileCurve.FramingBeamsMngr.FramingBeams
-                        ?? (brace.ProfileCurve.FramingBeamsMngr.FramingBeams = new List<FramingBeam>());
-            var beam = slots.FirstOrDefault()?.GetBeam(doc) as FamilyInstance;
-            if (BeamCreator.IsBeamLocked(beam))
+            var beam = brace.ProfileCurve.PlaceFirstBeam(frame, doc, hostUid, level, line, symbol, true, out bool locked);
+            if (locked || beam == null)
             {
                 return beam;
-            }
-            if (beam != null)
-            {
-                beam.AssignLocationCurve(line, symbol, brace.ProfileCurve.FramingBeamsMngr, true);
-            }
-            else
-            {
-                beam = frame.GetCreateBeamData().CreateBeam(hostUid, doc, symbol, level, line, true);
-                if (beam == null)
-                {
-                    return null;
-                }
-                if (slots.Any())
-                {
-                    slots[0] = new FramingBeam(beam, slots[0]);
-                }
-                else
-                {
-                    slots.Add(new FramingBeam(beam));
-                }
             }
             brace.ProfileCurve.SetCurve(line);
             var startMember = GetMember(doc, brace.StartInfo);

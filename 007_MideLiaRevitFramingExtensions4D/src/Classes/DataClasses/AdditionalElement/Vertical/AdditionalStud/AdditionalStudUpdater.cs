@@ -156,37 +156,11 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElemen
             TotalFrame frame = frameManager.Frame;
             Document doc = frameManager.FrameHost.Document;
             bool disallowJoins = frame.CommonWallFrameInfo.ToolsSettings.DissallowJoins ?? false;
-            if (segment.ProfileCurve.FramingBeamsMngr == null)
-            {
-                segment.ProfileCurve.FramingBeamsMngr = new FramingExtensions4D.Classes.Profile.FramingBeamsManager(symbol);
-            }
-            var slots = segment.ProfileCurve.FramingBeamsMngr.FramingBeams
-                        ?? (segment.ProfileCurve.FramingBeamsMngr.FramingBeams = new List<FramingBeam>());
-            var beam = slots.FirstOrDefault()?.GetBeam(doc) as FamilyInstance;
-            if (BeamCreator.IsBeamLocked(beam))
+            var beam = segment.ProfileCurve.PlaceFirstBeam(frame, doc, frameManager.FrameHost.UniqueId,
+                frameManager.FrameHostLevel, insertLine, symbol, disallowJoins, out bool locked);
+            if (locked || beam == null)
             {
                 return beam;
-            }
-            if (beam != null)
-            {
-                beam.AssignLocationCurve(insertLine, symbol, segment.ProfileCurve.FramingBeamsMngr, disallowJoins);
-            }
-            else
-            {
-                beam = frame.GetCreateBeamData().CreateBeam(frameManager.FrameHost.UniqueId, doc, symbol,
-                    frameManager.FrameHostLevel, insertLine, disallowJoins);
-                if (beam == null)
-                {
-                    return null;
-                }
-                if (slots.Any())
-                {
-                    slots[0] = new FramingBeam(beam, slots[0]);
-                }
-                else
-                {
-                    slots.Add(new FramingBeam(beam));
-                }
             }
             segment.ProfileCurve.SetCurve(insertLine);
             beam.SetCenterAndOtherCommonParameters(frame.GetCreateBeamData(), isForCompundStructur: false);
