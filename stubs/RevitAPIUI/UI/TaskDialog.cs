@@ -1,5 +1,6 @@
 // Stands in for the host's API (Autodesk.Revit.UI.TaskDialog, TaskDialogResult, TaskDialogCommonButtons,
-// TaskDialogCommandLinkId, TaskDialogIcon): prints the dialog to the console and answers with its default button.
+// TaskDialogCommandLinkId, TaskDialogIcon): prints the dialog to the console and answers with the answer the caller
+// queued (QueuedAnswers), else its default button.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,6 +30,9 @@ namespace Autodesk.Revit.UI
         public string Id { get; set; }
         public bool EnableMarqueeProgressBar { get; set; }
 
+        /// <summary>The answers the caller (the example host or a test) gives the next dialogs shown, in turn.</summary>
+        public static Queue<TaskDialogResult> QueuedAnswers { get; } = new Queue<TaskDialogResult>();
+
         public bool WasVerificationChecked() => false;
 
         public void AddCommandLink(TaskDialogCommandLinkId id, string mainContent)
@@ -41,7 +45,7 @@ namespace Autodesk.Revit.UI
             AddCommandLink(id, mainContent + (string.IsNullOrEmpty(supportingContent) ? string.Empty : " (" + supportingContent + ")"));
         }
 
-        /// <summary>Prints the dialog and answers: the default button, else the first command link, else the first
+        /// <summary>Prints the dialog and answers: the queued answer, else the default button, else the first command link, else the first
         /// common button (OK, Yes, Retry, No, Cancel, Close), else Close.</summary>
         public TaskDialogResult Show()
         {
@@ -54,7 +58,7 @@ namespace Autodesk.Revit.UI
             {
                 Console.WriteLine("  [" + link.Key + "] " + link.Value);
             }
-            var answer = DefaultAnswer();
+            var answer = QueuedAnswers.Count > 0 ? QueuedAnswers.Dequeue() : DefaultAnswer();
             Console.WriteLine("  -> " + answer);
             return answer;
         }
