@@ -22,6 +22,7 @@ using MideLia.Revit.FramingDimensioning.Common.Providers;
 using MideLia.Revit.FramingDimensioning.DataAccess.ConfigurationRepositories;
 using MideLia.Revit.FramingDimensioning.DataAccess.Repositories;
 using MideLia.Revit.FramingExtensions4D.Classes.Commands;
+using MideLia.Revit.FramingExtensions4D.Classes.Dimensions;
 using Xunit;
 
 namespace MideLia.Tests
@@ -118,6 +119,57 @@ namespace MideLia.Tests
             {
                 Directory.Delete(folder, true);
             }
+        }
+
+        /// <summary>Runs a dimension command on the groups of the view's first dimension, picked as the user does.</summary>
+        private static Result RunOnFirstDimension(Model model, IExternalCommand command)
+        {
+            model.UiApp.ActiveUIDocument.Selection.QueuedMultiPicks.Enqueue(Dimensions(model.Doc).Take(1).Select(d => new Reference(d)).ToList());
+            string message = string.Empty;
+            return command.Execute(new ExternalCommandData(model.UiApp), ref message, new ElementSet());
+        }
+
+        [Fact]
+        public void SmartDimensionsInsertsAGroupForW1sFrameThatUpdateAndDeleteDimensionsRebuildAndRemove()
+        {
+            var model = new Model();
+            Document doc = model.Doc;
+            UIDocument uiDoc = model.UiApp.ActiveUIDocument;
+            FramingTests.SaveStudConfiguration(doc);
+            Assert.Equal(Result.Succeeded, FramingTests.Run(model, new FrameCommand(), "W1"));
+            List<Element> frame = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
+                .Where(x => x.Symbol.FamilyName == "Stud").ToList<Element>();
+            // The window saves the factory's default configuration into an empty repository.
+            SmartDimensionConfigurationRepository.GetRepository(doc).Save(new DefaultMeasureConfigurationFactory(doc).Create("Default Configuration"));
+            MeasureConfiguration configuration = SmartDimensionConfigurationRepository.GetDefaultConfiguration(doc);
+            var groups = new DimensionGroupRepository(new ActiveViewProvider(uiDoc), DimensionSchema);
+
+            using (var t = new Transaction(doc, "insert"))
+            {
+                t.Start();
+                uiDoc.Selection.QueuedMultiPicks.Enqueue(frame.Select(e => new Reference(e)).ToList());
+                SmartDimensionsCommand.Insert(uiDoc, configuration);
+                t.Commit();
+            }
+            DimensionGroup inserted = groups.Get().Single();
+            List<string> values = Values(Dimensions(doc));
+            Assert.Equal("Default Configuration", inserted.ConfigName);
+            Assert.Equal(frame.Select(e => e.Id.IntegerValue), inserted.Elements);
+            Assert.Equal(Dimensions(doc).Select(d => d.Id.IntegerValue), inserted.Annotations);
+            // One line along the wall over the studs (45 wide at 400 centres), one across it over their 145 depth.
+            Assert.Equal(2, values.Count);
+            Assert.Contains(values, v => v.Contains("+45+355+45+355+"));
+            Assert.Contains(values, v => v.Split('+').Contains("145"));
+
+            Assert.Equal(Result.Succeeded, RunOnFirstDimension(model, new UpdateDimensionsCommand()));
+            DimensionGroup rebuilt = groups.Get().Single();
+            Assert.NotEqual(inserted.ID, rebuilt.ID);
+            Assert.Equal(inserted.Elements, rebuilt.Elements);
+            Assert.Equal(values, Values(Dimensions(doc)));
+
+            Assert.Equal(Result.Succeeded, RunOnFirstDimension(model, new DeleteDimensionsCommand()));
+            Assert.Empty(Dimensions(doc));
+            Assert.Empty(groups.Get());
         }
 
         [Fact]

@@ -129,8 +129,6 @@ namespace MideLia.Revit.FramingDimensioning.BusinessLogic.Manager
 			_dimensionsRepository.Delete(dimensionGroup.ID);
 			_textNotesRepository.Delete(dimensionGroup.ID);
 
-			var measurementManagerFactory = new MeasurementManagerFactoryByConfig(elementMeasurerGeneric.ViewProvider);
-
 			// A group saved with no element IDs was made from the whole view, so it is re-measured
 			// against whatever the view holds now.
 			var selectionByElements = (dimensionGroup.Elements.Count > 0);
@@ -138,6 +136,30 @@ namespace MideLia.Revit.FramingDimensioning.BusinessLogic.Manager
 
 			// Elements deleted since saving are dropped quietly by LoadElementsFromDocument.
 			var elements = selectionByElements ? this.LoadElementsFromDocument(dimensionGroup.Elements, viewProvider) : LoadElementsFromView(viewProvider);
+			Insert(elements, selectionByElements, config, elementMeasurerGeneric, elementMeasureFactory);
+		}
+
+		/// <summary>
+		/// Measures the elements with the configuration, or the whole view when none are given, and
+		/// saves the dimensions and text notes as a new group; returns the group's ID.
+		/// </summary>
+		public Guid Insert(IList<Element> elements,
+		                   MeasureConfiguration config,
+		                   ElementMeasurerGeneric elementMeasurerGeneric,
+		                   IElementMeasureBuilderFactory<MeasureConfiguration> elementMeasureFactory)
+		{
+			var selectionByElements = elements.Count > 0;
+			return Insert(selectionByElements ? elements : LoadElementsFromView(elementMeasurerGeneric.ViewProvider), selectionByElements,
+			              config, elementMeasurerGeneric, elementMeasureFactory);
+		}
+
+		private Guid Insert(IEnumerable<Element> elements,
+		                    bool selectionByElements,
+		                    MeasureConfiguration config,
+		                    ElementMeasurerGeneric elementMeasurerGeneric,
+		                    IElementMeasureBuilderFactory<MeasureConfiguration> elementMeasureFactory)
+		{
+			var measurementManagerFactory = new MeasurementManagerFactoryByConfig(elementMeasurerGeneric.ViewProvider);
 			IList<TextNote> extraNotes;
 			var dimensions = elementMeasurerGeneric.MeasureElements(elements, elementMeasureFactory.Create(config), measurementManagerFactory.Create(config.Settings), out extraNotes, true);
 			var reportDimensionsPersister = new DimensionPersister(config, _dimensionsRepository);
@@ -149,6 +171,7 @@ namespace MideLia.Revit.FramingDimensioning.BusinessLogic.Manager
 			// Notes are saved under the ID of the new dimension group so that later deletes remove
 			// both together.
 			cornerTextNotesPersister.Save(extraNotes, selectionByElements ? elements.Select(e => e.Id.IntegerValue) : Enumerable.Empty<int>(), selectionByElements, groupId);
+			return groupId;
 		}
 
 		/// <summary>

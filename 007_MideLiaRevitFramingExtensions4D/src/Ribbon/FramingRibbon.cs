@@ -46,6 +46,8 @@ namespace MideLia.Revit.FramingExtensions4D.Ribbon
 
             RibbonPanel dimensions = application.CreateRibbonPanel(tabName, "Dimensions");
             AddButton<SmartDimensionsCommand>(dimensions, "Smart Dimensions");
+            AddButton<UpdateDimensionsCommand>(dimensions, "Update Dimensions");
+            AddButton<DeleteDimensionsCommand>(dimensions, "Delete Dimensions");
             AddButton<SmartDetailsCommand>(application.CreateRibbonPanel(tabName, "Details"), "Smart Details");
             RibbonPanel cnc = application.CreateRibbonPanel(tabName, "CNC");
             AddButton<MideLia.CncWood.Commands.ExportConfigurationCommand>(cnc, "Export Configuration");

@@ -1,30 +1,37 @@
 using System;
-using System.IO;
+using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using MideLia.Common.ValueProviders.Implementations;
+using Autodesk.Revit.UI.Selection;
+using MideLia.CommonControls.UI.TreeConfiguration;
 using MideLia.Revit.FramingDimensioning.BusinessLogic.DataRepositories;
 using MideLia.Revit.FramingDimensioning.BusinessLogic.Factories;
+using MideLia.Revit.FramingDimensioning.BusinessLogic.Filters;
 using MideLia.Revit.FramingDimensioning.BusinessLogic.Manager;
 using MideLia.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasurers;
 using MideLia.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
 using MideLia.Revit.FramingDimensioning.Common.Messaging;
 using MideLia.Revit.FramingDimensioning.Common.Providers;
-using MideLia.Revit.FramingDimensioning.DataAccess.ConfigurationRepositories;
-using MideLia.Utilities.AppDomainUtils;
+using MideLia.Revit.FramingExtensions4D.Classes.Dimensions;
+using MideLia.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Providers;
+using MideLia.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewInitiliazers;
+using MideLia.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewModels;
+using MideLia.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewModels.TreeViewModels;
+using Prism.Events;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
 {
     /// <summary>
-    /// Smart Dimensions: rebuilds every dimension group stored in the active view with the
-    /// configuration it was made with (DimensionManager.UpdateAll, in one transaction). The job's
-    /// configurations window (Forms/FramingDimensioning, MainTreeViewModel.ShowView) is not in the
-    /// build yet, so the button runs the rebuild, the part of the job that runs without it.
+    /// Smart Dimensions (job 14): the configurations window (MainTreeViewModel) over the
+    /// SmartDimensionConfigurationRepository; on Insert the picked elements, or the active view
+    /// when none are picked, are measured with the chosen configuration and saved as a new
+    /// dimension group.
     /// </summary>
     [Transaction(TransactionMode.Manual)]
-    public class SmartDimensionsCommand : IExternalCommand
+    public class SmartDimensionsCommand : FramingCommandBase
     {
         /// <summary>Storage schema of the dimension groups (and the marks on their dimensions).</summary>
         public static readonly Guid DimensionGroupsSchemaId = new Guid("6B1F4C2E-3D8A-4E59-9C71-2A5E8F0D4B13");
@@ -32,43 +39,67 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
         /// <summary>Storage schema of the text notes saved beside the dimension groups.</summary>
         public static readonly Guid TextNoteGroupsSchemaId = new Guid("C4A7D913-58E2-4B06-A1F3-7E2D9B6C0A85");
 
-        public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+        private static readonly SchemaProvider DimensionGroupsSchema = new SchemaProvider(DimensionGroupsSchemaId, "SmartDimensionsGroups");
+
+        protected override string Caption => "Smart Dimensions";
+
+        protected override Result Run(UIDocument uiDoc, ref string message)
         {
-            UIDocument uiDoc = commandData.Application.ActiveUIDocument;
-            var viewProvider = new ActiveViewProvider(uiDoc);
-            var dimensionGroups = new DimensionGroupRepository(viewProvider, new SchemaProvider(DimensionGroupsSchemaId, "SmartDimensionsGroups"));
-            int groups = dimensionGroups.Get().Count();
-            if (groups == 0)
+            MeasureConfiguration configuration = ChooseConfiguration(uiDoc.Document);
+            if (configuration == null)
             {
-                TaskDialog.Show("Smart Dimensions", "The active view holds no dimension groups to rebuild.");
                 return Result.Cancelled;
             }
-
-            var textNoteGroups = new DimensionGroupRepository(viewProvider, new SchemaProvider(TextNoteGroupsSchemaId, "SmartDimensionsTextNotes"));
-            // UpdateAll goes over the stored groups, not over a selection: no group IDs are needed.
-            var manager = new DimensionManager(new SelectedDimensionGroupsRepository(Enumerable.Empty<Element>(), new SchemaProvider(DimensionGroupsSchemaId, "SmartDimensionsGroups")),
-                dimensionGroups, textNoteGroups, new TaskDialogMessenger());
-            var configurations = new ConfigurationFileRepository<MeasureConfiguration>(new QuickProvider<string>(ConfigurationFolder()));
-
-            using (var transaction = new Transaction(uiDoc.Document, "Smart Dimensions"))
-            {
-                transaction.Start();
-                manager.UpdateAll(configurations, new ElementMeasurerGeneric(viewProvider), new ElementMeasureBuilderFactory());
-                transaction.Commit();
-            }
-
-            TaskDialog.Show("Smart Dimensions", $"{groups} dimension group(s) rebuilt.");
+            Insert(uiDoc, configuration);
             return Result.Succeeded;
         }
 
         /// <summary>
-        /// The Smart Dimensions configurations of the current unit system, in the add-in's folder
-        /// of the user's application data.
+        /// What Insert does: measures the elements the user picks, or the active view when none
+        /// are picked, with the configuration and saves the dimensions and text notes as a group.
         /// </summary>
-        private static string ConfigurationFolder()
+        public static Guid Insert(UIDocument uiDoc, MeasureConfiguration configuration)
         {
-            return Path.Combine(ApplicationData.GetApplicationDataAndToolFolder(), "Shop Drawing Configurations", "Smart Dimensions",
-                GLOBAL_PARAMETERS.CONF_PREFIX);
+            List<Element> elements = uiDoc.Selection.PickObjects(ObjectType.Element, "Select the elements to dimension (none: the whole view)")
+                .Select(uiDoc.Document.GetElement).ToList();
+            return Manager(uiDoc, elements).Insert(elements, configuration, new ElementMeasurerGeneric(uiDoc), new ElementMeasureBuilderFactory());
+        }
+
+        /// <summary>
+        /// The manager of the dimension groups the user picks (any of their dimensions).
+        /// </summary>
+        internal static DimensionManager PickGroups(UIDocument uiDoc, string prompt)
+        {
+            return Manager(uiDoc, uiDoc.Selection.PickObjects(ObjectType.Element, new DimensionFilter(DimensionGroupsSchema), prompt)
+                .Select(uiDoc.Document.GetElement));
+        }
+
+        private static DimensionManager Manager(UIDocument uiDoc, IEnumerable<Element> picked)
+        {
+            var viewProvider = new ActiveViewProvider(uiDoc);
+            return new DimensionManager(new SelectedDimensionGroupsRepository(picked, DimensionGroupsSchema),
+                new DimensionGroupRepository(viewProvider, DimensionGroupsSchema),
+                new DimensionGroupRepository(viewProvider, new SchemaProvider(TextNoteGroupsSchemaId, "SmartDimensionsTextNotes")),
+                new TaskDialogMessenger());
+        }
+
+        /// <summary>
+        /// The configuration chosen in the window, null when it is closed without Insert. Kept
+        /// apart, and not inlined, so that the command type loads where WPF doesn't.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static MeasureConfiguration ChooseConfiguration(Document doc)
+        {
+            var eventAggregator = new EventAggregator();
+            var window = new TreeConfigMainWindow();
+            TreeConfigWindowHelper.SetTemplateDictionaries(window);
+            var tree = new TreeViewModel(eventAggregator);
+            var selection = new TreeConfigurationSelectionViewModel(window, tree, new ConfigurationSettingsMainViewModel(eventAggregator),
+                SmartDimensionConfigurationRepository.GetRepository(doc),
+                new MeasureConfigurationByIdProvider(SmartDimensionConfigurationRepository.GetDefaultConfiguration(doc)),
+                new DefaultMeasureConfigurationFactory(doc), eventAggregator, true);
+            var main = new MainTreeViewModel(window, tree, selection, new ViewPositionInitializer(), eventAggregator);
+            return main.ShowView() ? selection.SelectedMeasureConfiguration.Model : null;
         }
     }
 }
