@@ -26,7 +26,15 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ModelWr
         public string Name
         {
             get { return Model.Name; }
-            set { Model.Name = value; OnPropertyChanged(); }
+            set { Model.Name = value; OnPropertyChanged(); OnPropertyChanged(nameof(ConfigurationName)); }
+        }
+
+        /// <summary>
+        /// The name as the configuration window's list shows it (its ConfigurationItemTemplate).
+        /// </summary>
+        public string ConfigurationName
+        {
+            get { return Model.Name; }
         }
 
         /// <summary>
