@@ -1,19 +1,42 @@
 using System;
 using System.IO;
+using System.Linq;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using MideLia.Revit.FramingExtensions4D.Classes.Commands;
+using MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.Repository;
+using MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM;
 using MideLia.ElementUtils;
 using MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules;
 using MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop;
 using MideLia.Revit.InsertExtensions.Insertion;
 using MideLia.Revit.InsertExtensions.Model.Base;
+using MideLia.Utilities.AppDomainUtils;
 using Location = MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop.Location;
 using Xunit;
 
 namespace MideLia.Tests
 {
     /// <summary>Job 13: Smart Details, a placed line-based detail finished on its host.</summary>
-    public class DetailInsertionTests
+    public class DetailInsertionTests : IDisposable
     {
+        private readonly string _product = "MideLiaTest" + Guid.NewGuid().ToString("N");
+
+        public DetailInsertionTests()
+        {
+            ConfigAppDomain.SetValue("ApplicationData_ProductC9", _product);
+        }
+
+        public void Dispose()
+        {
+            ConfigAppDomain.SetValue("ApplicationData_ProductC9", null);
+            string folder = ApplicationData.GetApplicationData();
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
         private static void Bind(Document doc, DefinitionGroup group, string name, ParameterType type, BuiltInParameterGroup parameterGroup,
             params BuiltInCategory[] categories)
         {
@@ -85,6 +108,32 @@ namespace MideLia.Tests
             Assert.True(detail.FacingFlipped);
             Assert.False(detail.HandFlipped);
             Assert.Throws<Exception>(() => insertion.SetLayoutLocation(bottom));
+        }
+
+        [Fact]
+        public void SmartDetailsFinishesADetailOnW1WithTheRuleOfTheSavedConfiguration()
+        {
+            var model = new Model();
+            Document doc = model.Doc;
+            // The configuration window's work: the first priority tab of the top and bottom faces set to
+            // flip the detail's facing (their default rule doesn't), then OK's save.
+            var configuration = new SmartDetailsConfiguration { GUID = Guid.NewGuid().ToString(), ConfigurationName = "Flipped" };
+            var tree = new SmartDetailsTreeWindowVM(configuration);
+            ((SDRule)tree.TreeNodes.Single(x => x.TAG == "LineTopBottomFaces").TabsProvider[0].Data).DetailSettings.FlipFacing = true;
+            SmartDetailsConfigurationRepository.GetRepository().Persist(configuration);
+
+            doc.LoadFamilySymbol("Sill Seal.rfa", "45", out FamilySymbol sealType);
+            sealType.Family.FamilyCategory = Category.GetCategory(doc, BuiltInCategory.OST_DetailComponents);
+            sealType.Activate();
+            using (var t = new Transaction(doc, "Place"))
+            {
+                t.Start();
+                model.Named["Seal"] = doc.Create.NewFamilyInstance(Line.CreateBound(XYZ.Zero, new XYZ(19.685, 0, 0)), sealType, doc.ActiveView);
+                t.Commit();
+            }
+
+            Assert.Equal(Result.Succeeded, FramingTests.Run(model, new SmartDetailsCommand(), "Seal", "W1"));
+            Assert.True(((FamilyInstance)model.Named["Seal"]).FacingFlipped);
         }
     }
 }

@@ -46,7 +46,9 @@ namespace MideLia.Revit.FramingExtensions4D.Ribbon
 
             RibbonPanel dimensions = application.CreateRibbonPanel(tabName, "Dimensions");
             AddButton<SmartDimensionsCommand>(dimensions, "Smart Dimensions");
-            AddButton<SmartDetailsCommand>(application.CreateRibbonPanel(tabName, "Details"), "Smart Details");
+            RibbonPanel details = application.CreateRibbonPanel(tabName, "Details");
+            AddButton<SmartDetailsCommand>(details, "Smart Details");
+            AddButton<SmartDetailsConfigurationCommand>(details, "Smart Details Configuration");
             RibbonPanel cnc = application.CreateRibbonPanel(tabName, "CNC");
             AddButton<MideLia.CncWood.Commands.ExportConfigurationCommand>(cnc, "Export Configuration");
             AddButton<MideLia.CncWood.Commands.ExportToCncCommand>(cnc, "Export to CNC");

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using MideLia.Repository.Configuration.Interfaces;
 using MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules;
 
@@ -17,6 +18,15 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM
         public bool IsPedefinedConfig { get; set; }
 
         public List<SDRule> Rules { get; set; } = new List<SDRule>();
+
+        /// <summary>
+        /// The rule of the window's page (tree node and tab), or null when the configuration holds
+        /// none for it.
+        /// </summary>
+        public SDRule GetRule(int treeNodeIndex, int tabIndex)
+        {
+            return Rules.FirstOrDefault(x => x.SelectedTreeNodeIndex == treeNodeIndex && x.SelectedTabIndex == tabIndex);
+        }
 
         public override string ToString()
         {
