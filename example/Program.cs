@@ -17,6 +17,9 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Openin
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
 using MideLia.Revit.FramingExtensions4D.Classes.Settings;
+using MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.Repository;
+using MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM;
+using MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules;
 
 namespace MideLia.Example
 {
@@ -77,6 +80,7 @@ namespace MideLia.Example
             string modelPath = args.Length > 1 ? args[1] : Path.Combine(folder, "model.xml");
             var names = LoadModel(doc, modelPath);
             SaveFramingConfigurations(doc, modelPath);
+            SaveSmartDetailsConfigurations(modelPath);
             var uiApp = new UIApplication(app);
             QueuePicks(uiApp.ActiveUIDocument, names, args.Skip(2).Where(a => !a.StartsWith(DialogAnswer)));
             AnswerDialogs(args.Skip(2).Where(a => a.StartsWith(DialogAnswer)));
@@ -216,6 +220,23 @@ namespace MideLia.Example
                 window.DepthHeader = window.DepthSill = window.DepthKing = window.DepthTrimmer = depth;
                 var windows = new FrameConfigurationData(config.GUID, config.ConfigurationName, ConfigurationType.Wood, BearingType.NonBearing);
                 window.Persist(windows, "M_" + GlobalOpeningSettings.NonBearingWindowFrame);
+            }
+        }
+
+        /// <summary>
+        /// Saves the Smart Details configurations the model file says the user has saved (SmartDetailsConfiguration
+        /// elements, as Name="Seals" FlipFacing="true": the rule of the first priority tab of the hosts' top and
+        /// bottom faces flips the detail's facing), as the Smart Details configuration window saves them on OK: to
+        /// the Smart Details folder, as the configuration the Smart Details button uses.
+        /// </summary>
+        public static void SaveSmartDetailsConfigurations(string path)
+        {
+            foreach (XElement item in XDocument.Load(path).Root.Elements("SmartDetailsConfiguration"))
+            {
+                var config = new SmartDetailsConfiguration { GUID = Guid.NewGuid().ToString(), ConfigurationName = (string)item.Attribute("Name") };
+                var rule = (SDRule)new SmartDetailsTreeWindowVM(config).TreeNodes.Single(x => x.TAG == "LineTopBottomFaces").TabsProvider[0].Data;
+                rule.DetailSettings.FlipFacing = (bool?)item.Attribute("FlipFacing") ?? false;
+                SmartDetailsConfigurationRepository.GetRepository().Persist(config);
             }
         }
 
