@@ -48,7 +48,9 @@ namespace MideLia.Revit.FramingExtensions4D.Ribbon
             AddButton<SmartDimensionsCommand>(dimensions, "Smart Dimensions");
             AddButton<UpdateDimensionsCommand>(dimensions, "Update Dimensions");
             AddButton<DeleteDimensionsCommand>(dimensions, "Delete Dimensions");
-            AddButton<SmartDetailsCommand>(application.CreateRibbonPanel(tabName, "Details"), "Smart Details");
+            RibbonPanel details = application.CreateRibbonPanel(tabName, "Details");
+            AddButton<SmartDetailsCommand>(details, "Smart Details");
+            AddButton<SmartDetailsConfigurationCommand>(details, "Smart Details Configuration");
             RibbonPanel cnc = application.CreateRibbonPanel(tabName, "CNC");
             AddButton<MideLia.CncWood.Commands.ExportConfigurationCommand>(cnc, "Export Configuration");
             AddButton<MideLia.CncWood.Commands.ExportToCncCommand>(cnc, "Export to CNC");
