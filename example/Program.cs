@@ -17,19 +17,28 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Openin
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
 using MideLia.Revit.FramingExtensions4D.Classes.Settings;
+using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
+using MideLia.Revit.FramingExtensions4D.Frame.Layers;
+using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 
 namespace MideLia.Example
 {
     /// <summary>
     /// The host's part, and no more: loads the add-in named by the manifest, calls its OnStartup, builds a
-    /// stand-in document from a model file, runs the command of the named ribbon button as the host does, and
-    /// prints the result, what the document gained or lost and the files written.
+    /// stand-in document from a model file, runs the commands of the named ribbon buttons in turn on it as the
+    /// host does when a user clicks them in one session, and prints for each click the result, what the
+    /// document gained or lost and the files written.
     /// Usage: MideLia.Example.exe                      lists the buttons
-    ///        MideLia.Example.exe BUTTON [MODEL] [PICK...]   runs a button on the model; PICKs are element names
-    ///                                                 (walls by name, inserts by family) answered to the picks,
-    ///                                                 or dialog=ANSWER (OK, Cancel, Yes, No...) answered, in
-    ///                                                 turn, to the WinForms dialogs the command opens (Cancel
-    ///                                                 when no answer is left)
+    ///        MideLia.Example.exe BUTTON [MODEL] [PICK...] [+ BUTTON [PICK...]]...
+    ///                                                 clicks the buttons in turn on the model; a click's PICKs
+    ///                                                 are elements answered to its picks and selected before
+    ///                                                 it: names (walls, assemblies, details by name, inserts by
+    ///                                                 family) or ids as printed on "+" lines, each optionally
+    ///                                                 with the point clicked, in mm (1032@422.5,0,2000); or
+    ///                                                 dialog=ANSWER (OK, Cancel, Yes, No, CommandLink1...)
+    ///                                                 answered, in turn, to the TaskDialogs and WinForms
+    ///                                                 dialogs the click opens (a TaskDialog keeps its default,
+    ///                                                 a WinForms dialog is cancelled, when no answer is left)
     /// </summary>
     public static class Program
     {
@@ -66,27 +75,89 @@ namespace MideLia.Example
                 return 0;
             }
 
-            PushButton chosen = buttons.FirstOrDefault(b => b.Name == args[0] || b.ItemText == args[0]);
-            if (chosen == null)
+            List<List<string>> clicks = SplitClicks(args);
+            string unknown = clicks.Select(click => click[0]).FirstOrDefault(name => !buttons.Any(b => b.Name == name || b.ItemText == name));
+            if (unknown != null)
             {
-                Console.Error.WriteLine("No button named " + args[0]);
+                Console.Error.WriteLine("No button named " + unknown);
                 return 2;
             }
 
             Document doc = new Document(app, "Example");
-            string modelPath = args.Length > 1 ? args[1] : Path.Combine(folder, "model.xml");
+            string modelPath = Path.Combine(folder, "model.xml");
+            if (clicks[0].Count > 1)
+            {
+                modelPath = clicks[0][1];
+                clicks[0].RemoveAt(1);
+            }
             var names = LoadModel(doc, modelPath);
             SaveFramingConfigurations(doc, modelPath);
+            SaveSheathingConfigurations(doc, modelPath);
             var uiApp = new UIApplication(app);
-            QueuePicks(uiApp.ActiveUIDocument, names, args.Skip(2).Where(a => !a.StartsWith(DialogAnswer)));
-            AnswerDialogs(args.Skip(2).Where(a => a.StartsWith(DialogAnswer)));
+            AnswerDialogs();
+
+            bool failed = false;
+            foreach (List<string> click in clicks)
+            {
+                PushButton chosen = buttons.First(b => b.Name == click[0] || b.ItemText == click[0]);
+                failed |= Click(uiApp, chosen, names, click.Skip(1).ToList()) == Result.Failed;
+            }
+
+            application.OnShutdown(controlled);
+            return failed ? 1 : 0;
+        }
+
+        /// <summary>
+        /// The clicks of the session: the arguments split at each "+" token, a button and its picks each (the
+        /// first also with the model file).
+        /// </summary>
+        private static List<List<string>> SplitClicks(string[] args)
+        {
+            var clicks = new List<List<string>> { new List<string>() };
+            foreach (string arg in args)
+            {
+                if (arg == ClickSeparator)
+                {
+                    clicks.Add(new List<string>());
+                }
+                else
+                {
+                    clicks.Last().Add(arg);
+                }
+            }
+            return clicks.Where(click => click.Count > 0).ToList();
+        }
+
+        private const string ClickSeparator = "+";
+
+        /// <summary>
+        /// One click of the button as the host runs it: the picks are queued and are the selection the command
+        /// finds, the dialog answers are queued; prints the Result, what the document gained or lost and the
+        /// files written.
+        /// </summary>
+        private static Result Click(UIApplication uiApp, PushButton chosen, Dictionary<string, Element> names, List<string> picks)
+        {
+            Document doc = uiApp.ActiveUIDocument.Document;
+            QueuePicks(uiApp.ActiveUIDocument, names, picks.Where(a => !a.StartsWith(DialogAnswer)));
+            QueueAnswers(picks.Where(a => a.StartsWith(DialogAnswer)));
 
             Dictionary<int, string> before = Snapshot(doc);
             DateTime started = DateTime.Now;
 
             var command = (IExternalCommand)Assembly.LoadFrom(chosen.AssemblyName).CreateInstance(chosen.ClassName);
             string message = string.Empty;
-            Result result = command.Execute(new ExternalCommandData(uiApp), ref message, new ElementSet());
+            Result result;
+            try
+            {
+                result = command.Execute(new ExternalCommandData(uiApp), ref message, new ElementSet());
+            }
+            catch (Exception e)
+            {
+                // As the host does, a command's exception fails the click and the session goes on.
+                MethodBase thrower = new System.Diagnostics.StackTrace(e).GetFrame(0)?.GetMethod();
+                message = $"{e.GetType().Name} in {thrower?.DeclaringType?.Name}.{thrower?.Name}: {e.Message}";
+                result = Result.Failed;
+            }
             Console.WriteLine($"{chosen.ItemText}: {result}{(string.IsNullOrEmpty(message) ? "" : " - " + message)}");
 
             Dictionary<int, string> after = Snapshot(doc);
@@ -98,13 +169,15 @@ namespace MideLia.Example
             {
                 Console.WriteLine("  - " + removed.Value);
             }
+            foreach (var changed in after.Where(x => before.ContainsKey(x.Key) && before[x.Key] != x.Value))
+            {
+                Console.WriteLine("  ~ " + changed.Value);
+            }
             foreach (string file in WrittenSince(started))
             {
                 Console.WriteLine("  file " + file);
             }
-
-            application.OnShutdown(controlled);
-            return result == Result.Failed ? 1 : 0;
+            return result;
         }
 
         /// <summary>
@@ -172,6 +245,27 @@ namespace MideLia.Example
                             insert.get_Parameter(BuiltInParameter.INSTANCE_SILL_HEIGHT_PARAM).Set(Mm(item, "Sill"));
                             names[(string)item.Attribute("Family")] = insert;
                             break;
+                        case "Assembly":
+                            List<ElementId> members = ((string)item.Attribute("Members")).Split(',').Select(m => names[m.Trim()].Id).ToList();
+                            AssemblyInstance assembly = AssemblyInstance.Create(doc, members, doc.GetElement(members[0]).Category.Id);
+                            AssemblyInstance sameType = new FilteredElementCollector(doc).OfClass(typeof(AssemblyInstance)).Cast<AssemblyInstance>()
+                                .FirstOrDefault(a => a.AssemblyTypeName == (string)item.Attribute("Type"));
+                            if (sameType == null)
+                            {
+                                assembly.AssemblyTypeName = (string)item.Attribute("Type");
+                            }
+                            else
+                            {
+                                ElementId created = assembly.GetTypeId();
+                                assembly.ChangeTypeId(sameType.GetTypeId());
+                                doc.Delete(created);
+                            }
+                            names[name] = assembly;
+                            break;
+                        case "Detail":
+                            Curve along = ((LocationCurve)walls[(string)item.Attribute("Wall")].Location).Curve;
+                            names[name] = doc.Create.NewFamilyInstance((Line)along, symbols[(string)item.Attribute("Family") + ": " + (string)item.Attribute("Type")], doc.ActiveView);
+                            break;
                     }
                 }
                 transaction.Commit();
@@ -220,6 +314,40 @@ namespace MideLia.Example
         }
 
         /// <summary>
+        /// Saves the sheathing configurations the model file says the user has saved (SheathingConfiguration
+        /// elements, by name, with the default sheet sizes), as the sheathing configuration window saves them,
+        /// and links the wall type layers that name one (Layer Sheathing="...") with it as sheathing layers, as
+        /// the host type window does.
+        /// </summary>
+        public static void SaveSheathingConfigurations(Document doc, string path)
+        {
+            XElement model = XDocument.Load(path).Root;
+            foreach (XElement item in model.Elements("SheathingConfiguration"))
+            {
+                var config = new SheathingConfigurationVM { ConfigurationName = (string)item.Attribute("Name"), GUID = Guid.NewGuid().ToString() };
+                config.Persist();
+                foreach (XElement type in model.Elements("WallType").Where(t => t.Elements("Layer").Any(l => (string)l.Attribute("Sheathing") == config.ConfigurationName)))
+                {
+                    var wallType = new FilteredElementCollector(doc).OfClass(typeof(WallType)).First(t => t.Name == (string)type.Attribute("Name"));
+                    var info = HostObjectAttrbutesAndLayerInfo.GetHostObjectLinkInfo((WallType)wallType);
+                    List<XElement> layers = type.Elements("Layer").ToList();
+                    foreach (HostObjectLayerConfigVM layer in info.LayerInfo.Where(l => (string)layers[l.Number - 1].Attribute("Sheathing") == config.ConfigurationName))
+                    {
+                        layer.FramingLayerType = FrameLayerType.Sheeting;
+                        layer.SheathingConfigurationGUID = config.GUID;
+                        layer.SheathingConfigurationName = config.ConfigurationName;
+                    }
+                    using (var transaction = new Transaction(doc, "Link layers"))
+                    {
+                        transaction.Start();
+                        info.PersistOn((WallType)wallType);
+                        transaction.Commit();
+                    }
+                }
+            }
+        }
+
+        /// <summary>
         /// The family's own parameters, which the format lists as Parameter elements: type parameters (lengths,
         /// e.g. a framing section's b and h), to which each Type gives a value as an attribute of the same name,
         /// and instance parameters (Instance="true", of the ParameterType given by Type, e.g. Integer), which
@@ -258,37 +386,64 @@ namespace MideLia.Example
             }
         }
 
+        /// <summary>
+        /// Queues the click's picks, in turn, and makes them the selection. A pick names an element (walls,
+        /// assemblies and details by name, inserts by family) or gives its id (as printed on its "+" line), and
+        /// may carry the point it is clicked at in millimetres: 1032@422.5,0,2000.
+        /// </summary>
         private static void QueuePicks(UIDocument uiDoc, Dictionary<string, Element> names, IEnumerable<string> picks)
         {
-            List<Reference> references = picks.Select(p => new Reference(names[p])).ToList();
-            foreach (Reference reference in references)
+            var references = new List<Reference>();
+            uiDoc.Selection.QueuedPicks.Clear();
+            uiDoc.Selection.QueuedPickPoints.Clear();
+            uiDoc.Selection.QueuedMultiPicks.Clear();
+            foreach (string[] pick in picks.Select(p => p.Split('@')))
             {
-                uiDoc.Selection.QueuedPicks.Enqueue(reference);
+                Element element = names.TryGetValue(pick[0], out Element named) ? named : uiDoc.Document.GetElement(new ElementId(int.Parse(pick[0])));
+                references.Add(new Reference(element));
+                uiDoc.Selection.QueuedPicks.Enqueue(references.Last());
+                uiDoc.Selection.QueuedPickPoints.Enqueue(pick.Length > 1 ? Point(pick[1]) : null);
             }
             uiDoc.Selection.QueuedMultiPicks.Enqueue(references);
+            uiDoc.Selection.SetElementIds(references.Select(r => r.ElementId).ToList());
         }
 
         private const string DialogAnswer = "dialog=";
 
         /// <summary>
+        /// Queues the click's dialog answers, in turn, for the TaskDialogs and the WinForms dialogs the command
+        /// opens: a TaskDialog button or command link (Ok, Cancel, Yes, No, CommandLink1...) or a WinForms
+        /// DialogResult (OK, Cancel, Abort, Retry, Ignore, Yes, No), which share their numbers.
+        /// </summary>
+        private static void QueueAnswers(IEnumerable<string> answers)
+        {
+            TaskDialog.QueuedAnswers.Clear();
+            foreach (string answer in answers.Select(a => a.Substring(DialogAnswer.Length)))
+            {
+                TaskDialog.QueuedAnswers.Enqueue(Enum.TryParse(answer, true, out TaskDialogResult result) ? result
+                    : (TaskDialogResult)(int)Enum.Parse(typeof(System.Windows.Forms.DialogResult), answer, true));
+            }
+        }
+
+        /// <summary>
         /// Answers the WinForms dialogs the command opens, as a user would click: once the dialog's
-        /// message loop is idle, it is closed with the next answer given (Cancel when none is left).
+        /// message loop is idle, it is closed with the next answer queued (Cancel when none is left).
         /// Without a display (DISPLAY unset) no WinForms window can open, and nothing is hooked.
         /// </summary>
-        private static void AnswerDialogs(IEnumerable<string> answers)
+        private static void AnswerDialogs()
         {
             if (Environment.OSVersion.Platform == PlatformID.Unix && string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY")))
             {
                 return;
             }
-            var queue = new Queue<System.Windows.Forms.DialogResult>(answers.Select(a =>
-                (System.Windows.Forms.DialogResult)Enum.Parse(typeof(System.Windows.Forms.DialogResult), a.Substring(DialogAnswer.Length), true)));
             System.Windows.Forms.Application.Idle += (sender, e) =>
             {
                 foreach (System.Windows.Forms.Form form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>()
                     .Where(f => f.Modal && f.Visible && f.DialogResult == System.Windows.Forms.DialogResult.None).ToList())
                 {
-                    System.Windows.Forms.DialogResult answer = queue.Count > 0 ? queue.Dequeue() : System.Windows.Forms.DialogResult.Cancel;
+                    var answer = TaskDialog.QueuedAnswers.Count > 0
+                        ? (System.Windows.Forms.DialogResult)(int)TaskDialog.QueuedAnswers.Dequeue()
+                        : System.Windows.Forms.DialogResult.Cancel;
                     Console.WriteLine($"  dialog \"{form.Text}\": {answer}");
                     form.DialogResult = answer;
                 }
@@ -299,7 +454,33 @@ namespace MideLia.Example
         {
             return new FilteredElementCollector(doc).WhereElementIsNotElementType().ToElements()
                 .Concat(new FilteredElementCollector(doc).WhereElementIsElementType().ToElements())
-                .ToDictionary(e => e.Id.IntegerValue, e => $"{e.GetType().Name} {e.Id.IntegerValue} {e.Name}");
+                .ToDictionary(e => e.Id.IntegerValue, Describe);
+        }
+
+        /// <summary>
+        /// An element as a click prints it: class, id and name, where it lies in millimetres (the ends of its
+        /// line, or its point) and, for a family instance, the way it faces.
+        /// </summary>
+        private static string Describe(Element e)
+        {
+            string text = $"{e.GetType().Name} {e.Id.IntegerValue} {e.Name}";
+            Curve curve = e is AnalyticalModel analytical ? (analytical.IsSingleCurve() ? analytical.GetCurve() : null) : (e.Location as LocationCurve)?.Curve;
+            if (curve != null)
+            {
+                text += $" from {Mm(curve.GetEndPoint(0))} to {Mm(curve.GetEndPoint(1))}";
+            }
+            else if (e.Location is LocationPoint point)
+            {
+                text += $" at {Mm(point.Point)}";
+            }
+            return e is FamilyInstance instance ? text + $" facing {Coordinates(instance.FacingOrientation, 1)}" : text;
+        }
+
+        private static string Mm(XYZ point) => Coordinates(point, MmToFeet);
+
+        private static string Coordinates(XYZ point, double unit)
+        {
+            return string.Join(",", new[] { point.X, point.Y, point.Z }.Select(v => Math.Round(v / unit, 1).ToString(CultureInfo.InvariantCulture)));
         }
 
         private static IEnumerable<string> WrittenSince(DateTime started)
@@ -323,9 +504,15 @@ namespace MideLia.Example
 
         private static XYZ Point(XElement item, string attribute)
         {
-            double[] xy = ((string)item.Attribute(attribute)).Split(',')
-                .Select(v => double.Parse(v, CultureInfo.InvariantCulture) * MmToFeet).ToArray();
-            return new XYZ(xy[0], xy[1], 0);
+            return Point((string)item.Attribute(attribute));
+        }
+
+        /// <summary>A point given in millimetres as "x,y" or "x,y,z".</summary>
+        private static XYZ Point(string text)
+        {
+            double[] xyz = text.Split(',')
+                .Select(v => double.Parse(v, CultureInfo.InvariantCulture) * MmToFeet).Concat(new[] { 0.0 }).ToArray();
+            return new XYZ(xyz[0], xyz[1], xyz[2]);
         }
     }
 }
