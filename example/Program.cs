@@ -27,14 +27,14 @@ namespace MideLia.Example
     /// The host's part, and no more: loads the add-in named by the manifest, calls its OnStartup, builds a
     /// stand-in document from a model file, runs the commands of the named ribbon buttons in turn on it as the
     /// host does when a user clicks them in one session, and prints for each click the result, what the
-    /// document gained or lost and the files written.
+    /// document gained, lost or changed and the files written.
     /// Usage: MideLia.Example.exe                      lists the buttons
     ///        MideLia.Example.exe BUTTON [MODEL] [PICK...] [+ BUTTON [PICK...]]...
     ///                                                 clicks the buttons in turn on the model; a click's PICKs
     ///                                                 are elements answered to its picks and selected before
     ///                                                 it: names (walls, assemblies, details by name, inserts by
     ///                                                 family) or ids as printed on "+" lines, each optionally
-    ///                                                 with the point clicked, in mm (1032@422.5,0,2000); or
+    ///                                                 with the point clicked, in mm (1053@422.5,0,2000); or
     ///                                                 dialog=ANSWER (OK, Cancel, Yes, No, CommandLink1...)
     ///                                                 answered, in turn, to the TaskDialogs and WinForms
     ///                                                 dialogs the click opens (a TaskDialog keeps its default,
@@ -132,8 +132,8 @@ namespace MideLia.Example
 
         /// <summary>
         /// One click of the button as the host runs it: the picks are queued and are the selection the command
-        /// finds, the dialog answers are queued; prints the Result, what the document gained or lost and the
-        /// files written.
+        /// finds, the dialog answers are queued; prints the Result, what the document gained, lost or changed
+        /// and the files written.
         /// </summary>
         private static Result Click(UIApplication uiApp, PushButton chosen, Dictionary<string, Element> names, List<string> picks)
         {
@@ -328,8 +328,9 @@ namespace MideLia.Example
                 config.Persist();
                 foreach (XElement type in model.Elements("WallType").Where(t => t.Elements("Layer").Any(l => (string)l.Attribute("Sheathing") == config.ConfigurationName)))
                 {
-                    var wallType = new FilteredElementCollector(doc).OfClass(typeof(WallType)).First(t => t.Name == (string)type.Attribute("Name"));
-                    var info = HostObjectAttrbutesAndLayerInfo.GetHostObjectLinkInfo((WallType)wallType);
+                    WallType wallType = new FilteredElementCollector(doc).OfClass(typeof(WallType)).Cast<WallType>()
+                        .First(t => t.Name == (string)type.Attribute("Name"));
+                    var info = HostObjectAttrbutesAndLayerInfo.GetHostObjectLinkInfo(wallType);
                     List<XElement> layers = type.Elements("Layer").ToList();
                     foreach (HostObjectLayerConfigVM layer in info.LayerInfo.Where(l => (string)layers[l.Number - 1].Attribute("Sheathing") == config.ConfigurationName))
                     {
@@ -340,7 +341,7 @@ namespace MideLia.Example
                     using (var transaction = new Transaction(doc, "Link layers"))
                     {
                         transaction.Start();
-                        info.PersistOn((WallType)wallType);
+                        info.PersistOn(wallType);
                         transaction.Commit();
                     }
                 }
@@ -389,7 +390,7 @@ namespace MideLia.Example
         /// <summary>
         /// Queues the click's picks, in turn, and makes them the selection. A pick names an element (walls,
         /// assemblies and details by name, inserts by family) or gives its id (as printed on its "+" line), and
-        /// may carry the point it is clicked at in millimetres: 1032@422.5,0,2000.
+        /// may carry the point it is clicked at in millimetres: 1053@422.5,0,2000.
         /// </summary>
         private static void QueuePicks(UIDocument uiDoc, Dictionary<string, Element> names, IEnumerable<string> picks)
         {
