@@ -400,7 +400,9 @@ namespace MideLia.Example
             uiDoc.Selection.QueuedMultiPicks.Clear();
             foreach (string[] pick in picks.Select(p => p.Split('@')))
             {
-                Element element = names.TryGetValue(pick[0], out Element named) ? named : uiDoc.Document.GetElement(new ElementId(int.Parse(pick[0])));
+                Element element = names.TryGetValue(pick[0], out Element named) ? named
+                    : (int.TryParse(pick[0], out int id) ? uiDoc.Document.GetElement(new ElementId(id)) : null)
+                      ?? throw new ArgumentException("No element named or numbered " + pick[0]);
                 references.Add(new Reference(element));
                 uiDoc.Selection.QueuedPicks.Enqueue(references.Last());
                 uiDoc.Selection.QueuedPickPoints.Enqueue(pick.Length > 1 ? Point(pick[1]) : null);
