@@ -9,6 +9,8 @@ using BTLxXml;
 using MideLia.CncUtils.ExportDestination.Model;
 using MideLia.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachine;
 using MideLia.CncWood.BuisnessLogic.CncDataFormat.Implementations;
+using MideLia.CncWood;
+using MideLia.CncWood.Commands;
 using MideLia.CncWood.ExporterConfiguration;
 using MideLia.CncWood.FileNamings;
 using MideLia.CncWood.Service.CncDataFormat.Implementations.Btlx;
@@ -17,6 +19,7 @@ using MideLia.CncWood.Service.Frame.LayeredFrame.Parsed;
 using MideLia.CncWood.Service.Frame;
 using MideLia.CompoundStructureExtensions.Utilities;
 using MideLia.ElementExtentions;
+using MideLia.ElementExtentions.StorageClasses.CNC.DataClasses;
 using MideLia.GeometryAnalyzer.Analyzers;
 using MideLia.GeometryAnalyzer.Enums;
 using MideLia.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations;
@@ -26,8 +29,10 @@ using MideLia.GeometryAnalyzer.ValueObjects;
 using MideLia.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
 using MideLia.Revit.FramingExtensions4D.Classes.CNC.ExportConfig;
 using MideLia.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig;
+using MideLia.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingItem.CNCItems;
 using MideLia.Revit.FramingExtensions4D.Classes.Library;
 using MideLia.Revit.FramingExtensions4D.Classes.Profile;
+using MideLia.Revit.FramingExtensions4D.Classes.Commands;
 using Xunit;
 
 namespace MideLia.Tests
@@ -299,6 +304,97 @@ namespace MideLia.Tests
 
             Assert.Equal(Result.Cancelled, result);
             Assert.Single(picks);
+        }
+
+        [Fact]
+        public void ExportToCncLabelsTheMembersWithTheMarkOfTheSavedMarkingConfiguration()
+        {
+            var model = new Model();
+            var folder = SavedProject(model);
+            FramingTests.SaveStudConfiguration(model.Doc);
+            FramingTests.Run(model, new FrameCommand(), "W1");
+            var config = SaveDefaultConfiguration(CncType.FramingSawEngel, "Marks");
+            // The default marks a stud "<part name>_<part number>"; the marking chosen for the configuration "Stud <part number>".
+            var markings = new MarkingConfigRepository(MarkingConfigVM.GetPath(config.GetDirectoryByConfigName()));
+            var marking = new MarkingConfigVM();
+            var mark = marking.StudsMarkingRules.MarkNamingRule.RuleItems;
+            mark.Remove(mark.OfType<CNCPartNameNI>().Single());
+            mark.Single().Prefix = "Stud ";
+            marking.Persist("Stud numbers", markings.Path);
+            markings.DefaultConfigInfo.ConfigurationName = "Stud numbers";
+            markings.DefaultConfigInfo.Persist();
+
+            Assert.Equal(Result.Succeeded, Export(model, TaskDialogResult.CommandLink2));
+
+            var file = Directory.GetFiles(folder, "*.btlx", SearchOption.AllDirectories).Single();
+            var texts = System.Xml.Linq.XDocument.Load(file).Descendants(System.Xml.Linq.XName.Get("Text", BtlxFormat.BtlxNamespace))
+                .Where(t => !t.HasElements).Select(t => t.Value).ToList();
+            Assert.Equal(FramingTests.Members(model.Doc).Count, texts.Count);
+            Assert.All(texts, t => Assert.Matches(@"^Stud \d+$", t));
+        }
+
+        [Fact]
+        public void ExportToCncTrimsAndWritesTheSheathingLayerOfTheFrame()
+        {
+            var model = new Model();
+            var folder = SavedProject(model);
+            PartSplitTests.FrameW1WithSplit(model);
+            var config = SaveDefaultConfiguration(CncType.FrameDetails, "Sheathing", c =>
+                c.AdvancedConfig.SheetingTrimmingSettings.ConfigItems.ForEach(item => item.Perform = true));
+
+            Assert.Equal(Result.Succeeded, Export(model, TaskDialogResult.CommandLink4));
+
+            var lines = File.ReadAllLines(Directory.GetFiles(folder, "*.cdt", SearchOption.AllDirectories).Single());
+            // The inner board (12 mm) after the frame: the four edges of each of its nine sheets, cut square.
+            var board = lines.SkipWhile(l => l != "TXT:<BOI>;").Skip(1).TakeWhile(l => l != "TXT:</BOI>;").ToList();
+            Assert.Equal(36, board.Count(l => l.StartsWith("SL:") && l.EndsWith(":900:1;")));
+            Assert.Contains("SL:0:0:24:2000:0:12:900:1;", board);
+            Assert.Contains("SL:6000:0:24:6000:1200:12:900:1;", board);
+        }
+
+        [Fact]
+        public void ExportToCncForAFramingSawWritesTheMembersAsBtlxPartsWithTheirEndCuts()
+        {
+            var model = new Model();
+            var folder = SavedProject(model);
+            FramingTests.SaveStudConfiguration(model.Doc);
+            FramingTests.Run(model, new FrameCommand(), "W1");
+            SaveDefaultConfiguration(CncType.FramingSawHundegger, "Parts");
+
+            Assert.Equal(Result.Succeeded, Export(model, TaskDialogResult.CommandLink3));
+
+            var file = Directory.GetFiles(folder, "*.btlx", SearchOption.AllDirectories).Single();
+            var parts = System.Xml.Linq.XDocument.Load(file).Descendants(System.Xml.Linq.XName.Get("Part", BtlxFormat.BtlxNamespace)).ToList();
+            Assert.Equal(FramingTests.Members(model.Doc).Count, parts.Count);
+            Assert.All(parts, part => Assert.Equal(new[] { "90", "90" },
+                part.Descendants(System.Xml.Linq.XName.Get("JackRafterCut", BtlxFormat.BtlxNamespace)).Select(c => c.Attribute("Angle").Value)));
+        }
+
+        /// <summary>Saves an export configuration of the machine type as its default, as the configuration window does.</summary>
+        private static ExportConfiguration SaveDefaultConfiguration(CncType sawType, string name, Action<ExportConfiguration> edit = null)
+        {
+            Core.SawType = sawType;
+            var config = new ExportConfiguration { ConfigurationName = name };
+            edit?.Invoke(config);
+            new ExportConfigRepository(Core.GetActiveConfigurationsLocation()).SaveAsDefault(config);
+            return config;
+        }
+
+        /// <summary>Export to CNC past the licence check: the machine chosen by its command link, W1 picked.</summary>
+        private static Result Export(Model model, TaskDialogResult machine)
+        {
+            TaskDialog.QueuedAnswers.Clear();
+            TaskDialog.QueuedAnswers.Enqueue(machine);
+            model.UiApp.ActiveUIDocument.Selection.QueuedMultiPicks.Enqueue(new[] { new Reference(model.Named["W1"]) });
+            string message = null;
+            try
+            {
+                return ExportToCncCommand.Export(new ExternalCommandData(model.UiApp), ref message);
+            }
+            finally
+            {
+                Core.SawType = CncType.KapLines;
+            }
         }
 
         private static ParsedHost Frame(Element host, FrameAnalyzerConfiguration config)

@@ -49,7 +49,7 @@ namespace MideLia.Tests
         /// <summary>
         /// Frames W1 with the split after framing switched on; the sheathing configuration the layer is linked with.
         /// </summary>
-        private static SheathingConfigurationVM FrameW1WithSplit(Model model)
+        internal static SheathingConfigurationVM FrameW1WithSplit(Model model)
         {
             GLOBAL_SETTINGS.DocumentStatic = model.Doc;
             FramingTests.SaveStudConfiguration(model.Doc);

@@ -4,7 +4,9 @@ using System.Xml.Serialization;
 using MideLia.CncUtils.Model.FileNamimg;
 using MideLia.CncWood.ExporterConfiguration.Models;
 using MideLia.ElementExtentions;
+using MideLia.ElementExtentions.StorageClasses.CNC.DataClasses;
 using MideLia.Repository.Configuration.Interfaces;
+using MideLia.Revit.FramingExtensions4D.Classes.CNC.ExportConfig;
 using MideLia.Utilities;
 using MideLia.Utilities.SerializationUtils;
 
@@ -37,6 +39,19 @@ namespace MideLia.CncWood.ExporterConfiguration
         public FileNaming FileNamingConfig { get; set; }
 
         /// <summary>
+        /// The advanced settings the frames are exported with: member names and the sheathing and
+        /// siding trimmings.
+        /// </summary>
+        public AdvancedConfigVM AdvancedConfig { get; set; } = new AdvancedConfigVM();
+
+        /// <summary>
+        /// The machine type the configuration is used for (Core.SawType when it was loaded); it
+        /// decides the file format and the export folder.
+        /// </summary>
+        [XmlIgnore]
+        public CncType SawType { get; set; }
+
+        /// <summary>
         /// The editor of FileNamingConfig shown in the window; its result is copied back before
         /// saving.
         /// </summary>
@@ -63,16 +78,15 @@ namespace MideLia.CncWood.ExporterConfiguration
         public string ObjectNumberValue => ProjectInfoConfig.ReadValue(DocH?.Doc, ProjectInfo?.ObjectNumberParameter) ?? "";
 
         /// <summary>
-        /// Makes a loaded configuration usable for the current machine type: parts missing from an
-        /// older file are filled with their defaults. The same instance is returned.
+        /// Makes a loaded configuration usable for the current machine type (Core.SawType): parts
+        /// missing from an older file are filled with their defaults and the machine type is set.
+        /// The same instance is returned, or a new one when config is null.
         /// </summary>
         public static ExportConfiguration ManageConfigBySaw(ExportConfiguration config)
         {
-            if (config == null)
-            {
-                return new ExportConfiguration();
-            }
-
+            config = config ?? new ExportConfiguration();
+            config.SawType = Core.SawType;
+            config.AdvancedConfig = config.AdvancedConfig ?? new AdvancedConfigVM();
             config.ProjectInfo = config.ProjectInfo ?? new ProjectInfoConfig();
             config.FrameElementsConfig = config.FrameElementsConfig ?? new FrameElementsConfig();
             config.AssemblyStationConfig = config.AssemblyStationConfig ?? new AssemblyStationConfig();

@@ -4,6 +4,7 @@ using Autodesk.Revit.DB;
 using MideLia.Common.Filtering.Interfaces;
 using MideLia.CommonControls.Filtering.Implementations.BuildInFilters;
 using MideLia.ElementExtentions;
+using MideLia.CncWood.ExporterConfiguration.ElementMarking;
 using MideLia.CncWood.ExporterConfiguration.Models;
 using MideLia.CncWood.Service.Frame.LayeredFrame;
 using MideLia.CncWood.Service.Frame.LayeredFrame.Parsed;
@@ -48,6 +49,18 @@ namespace MideLia.CncWood.ExporterConfiguration
         /// Configurations of single layers, by the index of their compound structure layer.
         /// </summary>
         public Dictionary<int, FrameAnalyzerConfiguration> LayerConfigurations { get; } = new Dictionary<int, FrameAnalyzerConfiguration>();
+
+        /// <summary>
+        /// What frames are exported with by the export configuration: the configuration made
+        /// usable for the machine type, the marking chosen in its element marking configuration
+        /// (saved in its folder) and its advanced settings.
+        /// </summary>
+        public static FrameAnalyzerConfiguration Load(DocumentContainer docH, ExportConfiguration exportConfig)
+        {
+            var config = ExportConfiguration.ManageConfigBySaw(exportConfig);
+            config.DocH = docH;
+            return new FrameAnalyzerConfiguration(config, new ElementMarkingConfigSelectionViewModel(docH, config).CurrentConfig, config.AdvancedConfig);
+        }
 
         /// <summary>
         /// The configuration a layer is exported with: the one set for its (first) compound

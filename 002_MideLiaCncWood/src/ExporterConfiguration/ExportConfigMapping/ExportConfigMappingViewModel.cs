@@ -108,9 +108,10 @@ namespace MideLia.CncWood.ExporterConfiguration.ExportConfigMapping
             var items = new List<ExportConfigMappingEntryViewModel<Element>>();
             foreach (var element in _elements)
             {
-                // Every element starts with the same configuration entry, and each entry receives
-                // the same configs list instance.
-                items.Add(new ExportConfigMappingEntryViewModel<Element>(null, element, configs, exportConfigMappingEntryVM, _configurationParameter));
+                // An element starts with the configuration its configuration parameter names, else
+                // with the default one; each entry receives the same configs list instance.
+                var named = configs.Find(x => x.ConfigurationName == _configurationParameter.ParameterProvider.Provide(element));
+                items.Add(new ExportConfigMappingEntryViewModel<Element>(null, element, configs, named ?? exportConfigMappingEntryVM, _configurationParameter));
             }
 
             // Replacing the whole collection raises one change notification instead of one per
