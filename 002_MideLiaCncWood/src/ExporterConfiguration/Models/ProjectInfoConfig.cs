@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
@@ -22,6 +23,12 @@ namespace MideLia.CncWood.ExporterConfiguration.Models
         /// </summary>
         [XmlIgnore]
         public List<string> AvailableParameters { get; set; } = new List<string>();
+
+        /// <summary>
+        /// The ways header yes/no values can be written, offered by the window.
+        /// </summary>
+        [XmlIgnore]
+        public Array AvailableHeaderBooleanValues => Enum.GetValues(typeof(FrameElementHeaderValueType));
 
         /// <summary>
         /// Offers the parameters of the document's project information, sorted by name.

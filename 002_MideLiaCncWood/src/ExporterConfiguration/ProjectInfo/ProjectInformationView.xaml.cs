@@ -8,8 +8,8 @@ namespace MideLia.CncWood.ExporterConfiguration.ProjectInfo
     public partial class ProjectInformationView : UserControl
     {
         /// <summary>
-        /// Code-behind only builds the XAML; the three combo boxes have no items or handlers here,
-        /// so their contents must come from outside this class.
+        /// Code-behind only builds the XAML; the three combo boxes are bound to the project
+        /// information settings (ProjectInfoConfig) of the shown configuration.
         /// </summary>
         public ProjectInformationView()
         {
