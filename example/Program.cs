@@ -182,8 +182,9 @@ namespace MideLia.Example
         /// <summary>
         /// Saves the framing configurations the model file says the user has saved (FramingConfiguration
         /// elements naming the family and type of the studs, as Family="Stud" Type="45 x 145"), as the framing
-        /// configuration window saves them: a configuration whose studs and plates are of that type, made the
-        /// default, and its default window framing (header, sill, kings and trimmers of the same type). The
+        /// configuration window saves them: a configuration whose studs and plates are of that type, saved and
+        /// made the default by what the window's OK does (WallPlusConfigRepository.PersistAsDefault), and its
+        /// default window framing (header, sill, kings and trimmers of the same type). The
         /// saved configurations name the types by their UniqueId, which is the document's own, so they are
         /// saved for each document built.
         /// </summary>
@@ -202,10 +203,7 @@ namespace MideLia.Example
                 });
                 CheckTypeUtils.SetType(config.TopPlateSettings.Block, stud, true);
                 CheckTypeUtils.SetType(config.BottomPlateSettings.Block, stud, true);
-                WallPlusConfigRepository repository = WallPlusConfigRepository.GetCachedConfigurationsRepository(true);
-                repository.Persist(config, doc, null);
-                repository.DefaultConfigInfo.ConfigurationName = config.ConfigurationName;
-                repository.DefaultConfigInfo.Persist();
+                WallPlusConfigRepository.PersistAsDefault(config, doc);
 
                 double width = stud.LookupParameter("b").AsDouble(), depth = stud.LookupParameter("h").AsDouble();
                 var window = new FrameInfoOpeningConfig();

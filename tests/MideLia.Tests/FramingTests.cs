@@ -9,6 +9,7 @@ using MideLia.Revit.FramingExtensions4D;
 using MideLia.Revit.FramingExtensions4D.Classes.Commands;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes;
@@ -23,6 +24,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using MideLia.CompoundStructureExtensions.Utilities;
 using MideLia.Example;
+using MideLia.Revit.WPFStyles.ObservableCollections;
 using Xunit;
 
 namespace MideLia.Tests
@@ -168,6 +170,33 @@ namespace MideLia.Tests
             // The reset works on the walls selected beforehand.
             model.UiApp.ActiveUIDocument.Selection.SetElementIds(new List<ElementId> { model.Named["W1"].Id });
             Assert.Equal(Result.Succeeded, Run(model, new ResetFrameCommand()));
+            List<string> members = Members(model.Doc);
+            Assert.Contains("622.5,45 622.5,2655", members);
+            Assert.DoesNotContain("422.5,45 422.5,2655", members);
+        }
+
+        [Fact]
+        public void StudSpacingEditedInTheConfigurationTabIsSavedAsTheDefaultThatFramesW1()
+        {
+            var model = new Model();
+            SaveStudConfiguration(model.Doc);
+            // The configuration as the Framing Configurations window lists it, and its stud rows as the
+            // window's wall framing tab builds them (the tab's DefaultFrameInfoWPF can't load without WPF).
+            FrameConfigurationInfo configuration = WallPlusConfigRepository.GetConfigurationsRepository().Configurations.First().Item;
+            configuration.ConfigurationName = "Studs 600";
+            var types = new BeamTypesCahce();
+            types.Fill(model.Doc, BuiltInCategory.OST_StructuralFraming);
+            VerticalStudsFrameInfo studs = configuration.DefaultVerticalStudsInfo;
+            studs.CreateRuleParameters(model.Doc, "", "", types, null, configuration.DefaultCommonFramingSettings.ConfigType);
+            RuleParameterExtended spacing = studs.RuleParameters.First(x => x.Name == "SPLM");
+            Assert.Equal("400", spacing.ValueString);
+
+            // OK: the tab writes its rows back, the configuration is saved and made the default.
+            spacing.ValueString = "600";
+            studs.UpdateFromRuleParameters(model.Doc);
+            WallPlusConfigRepository.PersistAsDefault(configuration, model.Doc);
+
+            Assert.Equal(Result.Succeeded, Run(model, new FrameCommand(), "W1"));
             List<string> members = Members(model.Doc);
             Assert.Contains("622.5,45 622.5,2655", members);
             Assert.DoesNotContain("422.5,45 422.5,2655", members);

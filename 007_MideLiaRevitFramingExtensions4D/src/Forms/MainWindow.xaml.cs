@@ -18,7 +18,8 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
     /// The framing configuration window: the saved configurations on top (with the configuration
     /// type and material), the tabs of the bound configuration, a preview of the chosen member
     /// type, and OK/Cancel. The configuration managers fill cbConfigs and bind the chosen
-    /// configuration with BindCurrentConfig; a bound configuration is told to the
+    /// configuration with BindCurrentConfig (a framing configuration gets its tabs from
+    /// CreateTabs); a bound configuration is told to the
     /// ConfigurationChanged (framing) or OpenningConfigurationChanged (others) listener, which
     /// checks it for types missing in the project.
     /// </summary>
@@ -51,6 +52,12 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
         public DefaultFrameInfoWPF WPF { get; set; }
 
         /// <summary>
+        /// Builds the tabs of a framing configuration when it is bound (set by the framing
+        /// configuration window; the item dialogs set WPF themselves).
+        /// </summary>
+        public Func<FrameConfigurationInfo, DefaultFrameInfoWPF> CreateTabs { get; set; }
+
+        /// <summary>
         /// The mark settings of the bound configuration's type.
         /// </summary>
         public MarkConfig MarkConf { get; set; }
@@ -79,8 +86,8 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
         public Action<IXmlConfigurationBase> OpenningConfigurationChanged { get; set; }
 
         /// <summary>
-        /// Shows configBase: selects its material, shows the tabs of WPF (when set), and tells the
-        /// listener of its kind.
+        /// Shows configBase: selects its material, shows the tabs of WPF (built anew by CreateTabs
+        /// for a framing configuration), and tells the listener of its kind.
         /// </summary>
         public void BindCurrentConfig(IXmlConfigurationBase configBase, StructuralMaterialType materialType,
             TypesFilter typesFilter, bool? extendEndsEnabled, ConfigurationType ct)
@@ -93,13 +100,17 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             cbMaterialType.SelectedItem = (cbMaterialType.ItemsSource as System.Collections.IEnumerable)?
                 .OfType<EnumerationMember>()
                 .FirstOrDefault(x => Equals(x.Value, materialType));
+            var frameConfiguration = configBase as FrameConfigurationInfo;
+            if (frameConfiguration != null && CreateTabs != null)
+            {
+                WPF = CreateTabs(frameConfiguration);
+            }
             tabs.ItemsSource = WPF?.TreeTabs;
             if (tabs.Items.Count > 0 && tabs.SelectedIndex < 0)
             {
                 tabs.SelectedIndex = 0;
             }
 
-            var frameConfiguration = configBase as FrameConfigurationInfo;
             if (frameConfiguration != null)
             {
                 ConfigurationChanged?.Invoke(frameConfiguration);

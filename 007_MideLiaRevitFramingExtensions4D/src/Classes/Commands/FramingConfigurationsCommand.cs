@@ -4,6 +4,7 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Validation;
 using MideLia.Revit.FramingExtensions4D.Forms;
@@ -14,8 +15,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
     /// Framing Configurations (job 8): the framing configuration window with the saved
     /// configurations of the current unit system, each checked against the project's framing
     /// types; a configuration that names types the project lacks is reported by
-    /// FrameCongihurationMissingTypesValidator, which may load them (hence the transaction). OK
-    /// saves the chosen configuration.
+    /// FrameCongihurationMissingTypesValidator, which may load them (hence the transaction). The
+    /// window shows the tabs of the chosen configuration (DefaultFrameInfoWPF); OK writes the
+    /// tabs' values back, saves the configuration and makes it the default that Frame uses.
     /// </summary>
     [Transaction(TransactionMode.Manual)]
     public class FramingConfigurationsCommand : FramingCommandBase
@@ -33,24 +35,28 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
             {
                 configuration.IsValid = configuration.IsAllTypesValid(uiDoc.Document, types, types);
             }
-            return ShowWindow(uiDoc.Document, repository);
+            return ShowWindow(uiDoc.Document, repository, types);
         }
 
         /// <summary>
         /// Kept apart, and not inlined, so that the command type loads where WPF doesn't.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static Result ShowWindow(Document doc, WallPlusConfigRepository repository)
+        private static Result ShowWindow(Document doc, WallPlusConfigRepository repository, BeamTypesCahce types)
         {
             var window = new MainWindow();
             new FrameCongihurationMissingTypesValidator(window, doc);
+            window.CreateTabs = configuration => new DefaultFrameInfoWPF(configuration, doc, types, window, GLOBAL_STATE.FRAME_HOST_TYPE);
+            // The material every choice is shown with; the choice below binds the configuration.
+            window.BindCurrentConfig(null, GLOBAL_STATE.GetCurrentStructuralMaterialType(), null, null, ConfigurationType.NONE);
             window.cbConfigs.ItemsSource = repository.Configurations.Select(x => x.Item).ToList();
             window.cbConfigs.SelectedIndex = 0;
-            if (window.ShowDialog() != true)
+            if (window.ShowDialog() != true || window.WPF == null)
             {
                 return Result.Cancelled;
             }
-            repository.Persist(window.cbConfigs.SelectedItem as FrameConfigurationInfo, doc, null);
+            window.WPF.Persist(doc);
+            WallPlusConfigRepository.PersistAsDefault(window.cbConfigs.SelectedItem as FrameConfigurationInfo, doc);
             return Result.Succeeded;
         }
     }

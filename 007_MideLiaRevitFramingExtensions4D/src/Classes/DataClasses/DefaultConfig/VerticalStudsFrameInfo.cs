@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Xml.Serialization;
 using Autodesk.Revit.DB;
 using MideLia.CommonControls.Filtering.Implementations.Persistance;
@@ -18,9 +19,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
     /// how the spacing is spread (StudSpacingType), whether the studs follow the project grid,
     /// and the stud block (a custom connection) used where studs are grouped. The grid rows are
     /// named "SPLM", "SPACING", "DGL1" and "DGR1" (without group prefix, as the frame window reads
-    /// them so). Lengths are in feet.
+    /// them so). Lengths are in feet. The rows are a tab of the configuration window.
     /// </summary>
-    public class VerticalStudsFrameInfo : StudGroupFrameInfoBase
+    public class VerticalStudsFrameInfo : StudGroupFrameInfoBase, IRuleParameterExtendedProvider
     {
         private ObservableCollectionEx<RuleParameterExtended> _ruleParameters = new ObservableCollectionEx<RuleParameterExtended>();
 
@@ -66,6 +67,14 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         /// </summary>
         [XmlIgnore]
         public bool IsVisible { get; set; } = true;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        [XmlIgnore]
+        public string TAG { get; set; } = string.Empty;
+
+        [XmlIgnore]
+        public string DisplayName { get; set; } = FramingLocalizationUtils.GetString("globalCaptionVerticalStuds", "Vertical studs");
 
         [XmlIgnore]
         public ObservableCollectionEx<RuleParameterExtended> RuleParameters

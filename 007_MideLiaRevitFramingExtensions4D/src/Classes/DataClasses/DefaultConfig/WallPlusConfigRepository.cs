@@ -79,6 +79,19 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         }
 
         /// <summary>
+        /// What OK of the framing configuration window does once the tabs wrote their values back:
+        /// saves the configuration in the cached repository and makes it the default configuration
+        /// that Frame reads (DefaultConfigurationName).
+        /// </summary>
+        public static void PersistAsDefault(FrameConfigurationInfo configuration, Document doc)
+        {
+            WallPlusConfigRepository repository = GetCachedConfigurationsRepository(true);
+            repository.Persist(configuration, doc, null);
+            repository.DefaultConfigInfo.ConfigurationName = configuration.ConfigurationName;
+            repository.DefaultConfigInfo.Persist();
+        }
+
+        /// <summary>
         /// Writes the configuration to its file in the configurations folder (under the given file
         /// name, or its own) and reads the folder again.
         /// </summary>
