@@ -26,6 +26,7 @@ namespace MideLia.Revit.FramingExtensions4D.Ribbon
             AddButton<AnalyticalLinesCommand>(framing, "Analytical Lines");
             AddButton<FrameAreaCommand>(framing, "Frame Area");
             AddButton<ModifyPartSplitCommand>(framing, "Modify Part Split");
+            AddButton<FrameSettingsCommand>(framing, "Frame Settings");
 
             RibbonPanel marks = application.CreateRibbonPanel(tabName, "Marks");
             AddButton<NumberingSetupCommand>(marks, "Numbering Setup");
