@@ -6,6 +6,11 @@ using MideLia.Repository.Configuration;
 using MideLia.Revit.FramingExtensions4D;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.Bracing;
+using MideLia.Revit.FramingExtensions4D.Forms.RP;
+using MideLia.Revit.WPFStyles.ObservableCollections;
 using MideLia.Utilities.AppDomainUtils;
 using Xunit;
 using ConfigurationType = MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config.ConfigurationType;
@@ -82,6 +87,35 @@ namespace MideLia.Tests
             // Door ranges name no configuration: the default opening framing is used.
             Assert.Null(Picked(BuiltInCategory.OST_Doors, 2));
             Assert.Equal(WallOpeningType.Door, data.OpeningType);
+        }
+
+        [Fact]
+        public void StudRowsShowTheSpacingAndWidthInMillimetresAndAnEditedSpacingIsReadBack()
+        {
+            var doc = new Document();
+            var studs = new VerticalStudsFrameInfo { Width = 45 / 304.8 };
+            studs.CreateRuleParameters(doc, "", "", null, null, ConfigurationType.Wood);
+
+            Assert.Equal("400", studs.RuleParameters.FindParameter("SPLM").ValueString);
+            Assert.Equal("45", studs.RuleParameters.FindParameter(studs.GroupName + BeamTypeRuleUtils.WidthKey).ValueString);
+            studs.RuleParameters.FindParameter("SPLM").ValueString = "600";
+            studs.UpdateFromRuleParameters(doc);
+            Assert.Equal(600 / 304.8, studs.SPLM, 9);
+        }
+
+        [Fact]
+        public void BraceAngleRowShowsDegreesAndAnEditedAngleIsReadBack()
+        {
+            var doc = new Document();
+            var brace = new BracingInfo { MinimumAngle = Math.PI / 4 };
+            var tab = new BracingInfoVM(brace, null, ConfigurationType.Wood, false);
+            tab.CreateRuleParameters(doc, "", null, ConfigurationType.Wood);
+            RuleParameterExtended row = tab.RuleParameters.FindParameter("ruleMinimumAngle");
+
+            Assert.Equal("45°", row.ValueString);
+            row.ValueString = "30°";
+            tab.UpdateFromRuleParameters(doc);
+            Assert.Equal(Math.PI / 6, brace.MinimumAngle, 9);
         }
     }
 }

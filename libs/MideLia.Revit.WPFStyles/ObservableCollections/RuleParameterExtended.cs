@@ -291,8 +291,9 @@ namespace MideLia.Revit.WPFStyles.ObservableCollections
         /// <summary>
         /// Reads a number as written by people: a plain number (decimal point or comma), a
         /// fraction ("1/2", "3 1/4"), or feet and inches ("1' 6 1/2\"", "6\""), or metric with a
-        /// unit ("450 mm", "45 cm", "0.45 m"). The result is in the unit of a plain number of the
-        /// same text: feet for feet-inch text, millimetres for metric text.
+        /// unit ("450 mm", "45 cm", "0.45 m"), or degrees ("45°", as angles are written). The
+        /// result is in the unit of a plain number of the same text: feet for feet-inch text,
+        /// millimetres for metric text.
         /// </summary>
         internal static bool TryParseNumber(string text, out double value)
         {
@@ -301,7 +302,7 @@ namespace MideLia.Revit.WPFStyles.ObservableCollections
             {
                 return false;
             }
-            var t = text.Trim().ToLowerInvariant();
+            var t = text.Trim().ToLowerInvariant().TrimEnd('°').TrimEnd();
             var metric = Regex.Match(t, @"^(-?[0-9]+(?:[.,][0-9]+)?)\s*(mm|cm|m)$");
             if (metric.Success)
             {

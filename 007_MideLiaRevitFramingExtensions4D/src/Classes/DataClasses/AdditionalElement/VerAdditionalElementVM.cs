@@ -153,7 +153,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElemen
         private RuleParameterExtended LengthRule(Document doc, string name, string captionKey, string caption, double value, bool readOnly)
         {
             var rule = new RuleParameterExtended(doc, name, GroupIdent + FramingLocalizationUtils.GetString(captionKey, caption),
-                UnitType.UT_Length, value, GroupName, true, false, null)
+                UnitType.UT_Length, value, "", true, false, GroupName)
             {
                 ValidationCallback = Validator.ValidateDouble
             };

@@ -93,10 +93,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
             var widthUnit = symbol != null ? FramingBeamUtils.GetBParameterUnitType(symbol) : UnitType.UT_Length;
             var depthUnit = symbol != null ? FramingBeamUtils.GetHParameterUnitType(symbol) : UnitType.UT_Length;
             ruleParameters.Add(new RuleParameterExtended(doc, GroupName + BeamTypeRuleUtils.WidthKey,
-                groupIdent + FramingLocalizationUtils.GetString("ruleWidth", "Width"), widthUnit, Width, GroupName, true, false, null)
+                groupIdent + FramingLocalizationUtils.GetString("ruleWidth", "Width"), widthUnit, Width, "", true, false, GroupName)
             { ValidationCallback = Validator.ValidateDoubleValuePossitive });
             ruleParameters.Add(new RuleParameterExtended(doc, GroupName + BeamTypeRuleUtils.DepthKey,
-                groupIdent + FramingLocalizationUtils.GetString("ruleDepth", "Depth"), depthUnit, Depth, GroupName, true, false, null)
+                groupIdent + FramingLocalizationUtils.GetString("ruleDepth", "Depth"), depthUnit, Depth, "", true, false, GroupName)
             { ValidationCallback = Validator.ValidateDoubleValuePossitive });
 
             var depthByCore = RuleParameterExtended.CreateBooleanParameter(GroupName + "ruleDepthByCore",

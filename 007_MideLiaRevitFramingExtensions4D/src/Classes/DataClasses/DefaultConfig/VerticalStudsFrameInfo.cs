@@ -138,7 +138,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 
         private RuleParameterExtended LengthRule(Document doc, string name, string caption, double value)
         {
-            return new RuleParameterExtended(doc, name, caption, UnitType.UT_Length, value, GroupName, true, false, null)
+            return new RuleParameterExtended(doc, name, caption, UnitType.UT_Length, value, "", true, false, GroupName)
             {
                 ValidationCallback = WPFStyles.ObservableCollections.Validator.ValidateDouble
             };

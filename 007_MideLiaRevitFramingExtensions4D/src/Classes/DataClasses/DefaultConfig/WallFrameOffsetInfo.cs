@@ -94,7 +94,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 
         private RuleParameterExtended Length(Document doc, string name, string caption, double value)
         {
-            return new RuleParameterExtended(doc, GroupName + name, caption, UnitType.UT_Length, value, GroupName, true, false, null);
+            return new RuleParameterExtended(doc, GroupName + name, caption, UnitType.UT_Length, value, "", true, false, GroupName);
         }
     }
 }

@@ -114,7 +114,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Vi
             double value, bool isVisible)
         {
             var rule = new RuleParameterExtended(doc, name, GroupIdent + FramingLocalizationUtils.GetString(captionKey, caption),
-                unitType, value, GroupName, true, false, null)
+                unitType, value, "", true, false, GroupName)
             {
                 ValidationCallback = Validator.ValidateDouble
             };

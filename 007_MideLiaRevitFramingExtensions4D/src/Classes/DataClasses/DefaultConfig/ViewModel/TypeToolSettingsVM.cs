@@ -26,7 +26,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Vi
             {
                 _ruleParameters.Add(new RuleParameterExtended(doc, "rule" + property.Name,
                     FramingLocalizationUtils.GetString("globalCaption" + property.Name, property.Name), UnitType.UT_Length,
-                    (double)property.GetValue(_settings), GroupName, true, false, null));
+                    (double)property.GetValue(_settings), "", true, false, GroupName));
             }
         }
 

@@ -49,10 +49,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Split.StudSplit.ViewModel
             _doc = doc;
             _ruleParameters.Add(new RuleParameterExtended(doc, SplitHeightRuleName,
                 FramingLocalizationUtils.GetString("globalCaptionSplitHeight", "Split height"), UnitType.UT_Length,
-                _settings.SplitHeight, GroupName, true, false, null));
+                _settings.SplitHeight, "", true, false, GroupName));
             var gap = new RuleParameterExtended(doc, GapRuleName,
                 FramingLocalizationUtils.GetString("globalCaptionGap", "Gap"), UnitType.UT_Length,
-                _settings.Gap, GroupName, true, false, null);
+                _settings.Gap, "", true, false, GroupName);
             gap.ReadOnly = formShowReason == FormShowReason.ModifyInstanceConfiguration;
             _ruleParameters.Add(gap);
             _ruleParameters.SetPropertyChangedEventHandler(PropertyChangedMy);

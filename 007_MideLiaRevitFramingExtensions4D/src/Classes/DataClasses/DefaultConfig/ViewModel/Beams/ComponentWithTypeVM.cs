@@ -212,7 +212,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Vi
 
         private RuleParameterExtended AddLengthRule(string name, string caption, UnitType unitType, double value)
         {
-            var rule = new RuleParameterExtended(doc, name, GroupIdent + caption, unitType, value, GroupName, true, false, null);
+            var rule = new RuleParameterExtended(doc, name, GroupIdent + caption, unitType, value, "", true, false, GroupName);
             rule.ValidationCallback = Validator.ValidateDoubleValuePossitive;
             _ruleParameters.Add(rule);
             return rule;

@@ -47,10 +47,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Vi
             var widthUnit = symbol != null ? FramingBeamUtils.GetBParameterUnitType(symbol) : UnitType.UT_Length;
             var depthUnit = symbol != null ? FramingBeamUtils.GetHParameterUnitType(symbol) : UnitType.UT_Length;
             parameters.Add(new RuleParameterExtended(doc, groupName + BeamTypeRuleUtils.WidthKey,
-                groupIdent + FramingLocalizationUtils.GetString("ruleWidth", "Width"), widthUnit, info.Width, groupName, true, false, null)
+                groupIdent + FramingLocalizationUtils.GetString("ruleWidth", "Width"), widthUnit, info.Width, "", true, false, groupName)
             { ValidationCallback = Validator.ValidateDoubleValuePossitive });
             parameters.Add(new RuleParameterExtended(doc, groupName + BeamTypeRuleUtils.DepthKey,
-                groupIdent + FramingLocalizationUtils.GetString("ruleDepth", "Depth"), depthUnit, info.Depth, groupName, true, false, null)
+                groupIdent + FramingLocalizationUtils.GetString("ruleDepth", "Depth"), depthUnit, info.Depth, "", true, false, groupName)
             { ValidationCallback = Validator.ValidateDoubleValuePossitive });
 
             if (useCoreData.HasValue)
