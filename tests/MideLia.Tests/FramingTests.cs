@@ -19,6 +19,9 @@ using MideLia.Revit.FramingExtensions4D.Classes.Split;
 using MideLia.Revit.FramingExtensions4D.Classes.Split.PlateSplit;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.OpeningElementUpdaters;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Mark;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using MideLia.CompoundStructureExtensions.Utilities;
@@ -127,6 +130,66 @@ namespace MideLia.Tests
             Assert.Contains("822.5,1200 1222.5,1200", row);
             Assert.Contains("5622.5,1200 5977.5,1200", row);
             Assert.DoesNotContain(row, m => m.StartsWith("1400,"));
+        }
+
+        [Fact]
+        public void AMemberGetsItsFmFlagOnlyOnceTheFrameNumbersItsModules()
+        {
+            var model = new Model();
+            SaveStudConfiguration(model.Doc);
+            Run(model, new FrameCommand(), "W1");
+            var host = new FramingHost((Wall)model.Named["W1"]);
+            TotalFrame frame = TotalFrameUtils.GetTotalFrameFromElement(host, host.ParentHost.GetCoreLayer(true));
+            FamilyInstance member = Member(model.Doc, "422.5,45");
+            // A member whose segment says its start meets a plate, as the nogging updater writes it.
+            var segment = new HorizontalFrameSegment();
+            segment.SetSetting(GLOBAL_PARAMETERS.FM_START, true);
+
+            using (var t = new Transaction(model.Doc, "FM"))
+            {
+                t.Start();
+                NoggingUpdaterUtils.SetAdditionalParameters(frame, segment, member, false);
+                Assert.False(member.LookupParameter(GLOBAL_PARAMETERS.FM_START).HasValue);
+                // Once the studs are numbered as the wall's module, the flag is written.
+                new FmModuleWriter(model.Doc, "W1").SetStudsFmModule(frame);
+                NoggingUpdaterUtils.SetAdditionalParameters(frame, segment, member, false);
+                Assert.Equal(1, member.LookupParameter(GLOBAL_PARAMETERS.FM_START).AsInteger());
+                t.Commit();
+            }
+        }
+
+        [Fact]
+        public void ATrimmerOverAnotherWindowConnectsToItsTrimmerAndOneOnTheBottomPlateToNoOtherOpening()
+        {
+            var model = new Model();
+            SaveStudConfiguration(model.Doc);
+            var window = (FamilyInstance)model.Named["Window"];
+            // The window (1400 to 2600) 100 to 1300 high and another as wide 1500 to 2100 high above it.
+            using (var t = new Transaction(model.Doc, "Window above"))
+            {
+                t.Start();
+                window.get_Parameter(BuiltInParameter.INSTANCE_SILL_HEIGHT_PARAM).Set(100 * Mm);
+                var small = (FamilySymbol)window.Symbol.Duplicate("1200 x 600");
+                small.get_Parameter(BuiltInParameter.FAMILY_HEIGHT_PARAM).Set(600 * Mm);
+                small.Activate();
+                model.Doc.Create.NewFamilyInstance(new XYZ(2000 * Mm, 0, 0), small, (Wall)model.Named["W1"], (Level)model.Doc.GetElement(window.LevelId),
+                    StructuralType.NonStructural).get_Parameter(BuiltInParameter.INSTANCE_SILL_HEIGHT_PARAM).Set(1500 * Mm);
+                t.Commit();
+            }
+            Run(model, new FrameCommand(), "W1");
+            var host = new FramingHost((Wall)model.Named["W1"]);
+            TotalFrame frame = TotalFrameUtils.GetTotalFrameFromElement(host, host.ParentHost.GetCoreLayer(true));
+
+            // The bottom end of each window's left trimmer is checked as the trimmer's connection below is.
+            var checks = frame.FrameOpenings.Select(o =>
+            {
+                Curve trimmer = o.GetTrimerBeams(model.Doc).Select(x => ((LocationCurve)x.Location).Curve).OrderBy(x => x.GetEndPoint(0).X).First();
+                XYZ start = trimmer.GetEndPoint(0).Z < trimmer.GetEndPoint(1).Z ? trimmer.GetEndPoint(0) : trimmer.GetEndPoint(1);
+                return (Z: start.Z, Opening: o, Connection: new TrimmerConnectionAnalyzer().CheckConnectionWithBottomPlates(frame, null, model.Doc, null, null, start, false, o.OpeningInfo.OpeningUID));
+            }).OrderBy(x => x.Z).ToList();
+            Assert.False(checks[0].Connection.ConnectsToOtherOpeningAboveOpeningElement);
+            Assert.True(checks[1].Connection.ConnectsToOtherOpeningAboveOpeningElement);
+            Assert.Contains(checks[0].Opening.GetTrimerBeams(model.Doc), x => x.Id == checks[1].Connection.ConnectsTo.Id);
         }
 
         [Fact]

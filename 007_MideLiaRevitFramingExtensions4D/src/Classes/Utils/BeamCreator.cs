@@ -769,12 +769,26 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         /// </summary>
         public static void SetFmStart(this FamilyInstance beam, bool fmStart, TotalFrame frame, bool force)
         {
-            FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.FM_START, fmStart);
+            if (force || NumbersModules(frame, beam.Document))
+            {
+                FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.FM_START, fmStart);
+            }
         }
 
         public static void SetFmEnd(this FamilyInstance beam, bool fmEnd, TotalFrame frame, bool force)
         {
-            FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.FM_END, fmEnd);
+            if (force || NumbersModules(frame, beam.Document))
+            {
+                FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.FM_END, fmEnd);
+            }
+        }
+
+        /// <summary>
+        /// The frame numbers its modules when a member of it carries a module mark (FmModuleWriter).
+        /// </summary>
+        private static bool NumbersModules(TotalFrame frame, Document doc)
+        {
+            return frame != null && frame.GetAllFrameBeams(doc).Any(x => !string.IsNullOrEmpty(x.LookupParameter("FM Module Mark")?.AsString()));
         }
 
         /// <summary>

@@ -291,7 +291,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
 
         public bool CheckIntersections { get; set; } = true;
 
-        /// <summary>Elements the rays ignore (members of the opening being updated are always ignored).</summary>
+        /// <summary>Elements the rays ignore; Init empties it.</summary>
         public HashSet<ElementId> Ignored { get; } = new HashSet<ElementId>();
 
         /// <summary>Starts a new search round: forgets the ignored elements.</summary>
@@ -301,11 +301,12 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
         }
 
         /// <summary>
-        /// The nearest registered member of the given kind (any kind for StudType.INVALID) that
-        /// the ray from the point along the direction enters, with the entry point: e.g. the
-        /// trimmer of an opening below that a trimmer runs down onto, or the bottom cripple a sill
-        /// end is snapped to. Null when nothing is met or checks are off. The trailing flags are
-        /// accepted for the callers and do not change the search.
+        /// The nearest registered member of another opening than openingUid (the ray starts on
+        /// the opening's own members), of the given kind (any kind for StudType.INVALID), that the
+        /// ray from the point along the direction enters, with the entry point: e.g. the trimmer
+        /// of an opening below that a trimmer runs down onto. Null when nothing is met or checks
+        /// are off. The ray lies in the frame's plane, so the normal adds nothing; what each
+        /// trailing flag selects can't be told from the callers, so they don't narrow the search.
         /// </summary>
         public PointAndElement IntersectWithElement(XYZ point, XYZ direction, XYZ normal, string openingUid, StudType studType,
             bool option1 = false, bool option2 = false, bool option3 = false,
@@ -315,7 +316,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
             {
                 return null;
             }
-            var candidates = _manager.Members.Where(x => studType == StudType.INVALID || x.Type == studType);
+            var candidates = _manager.Members.Where(x => x.OpeningUid != openingUid && (studType == StudType.INVALID || x.Type == studType));
             return Nearest(candidates, point, direction);
         }
 
