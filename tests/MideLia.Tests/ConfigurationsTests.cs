@@ -226,6 +226,19 @@ namespace MideLia.Tests
         }
 
         [Fact]
+        public void SmartAssembliesOkSavesTheSettingChangedInATab()
+        {
+            // The window's repository and tab (its manager can't load here: WPF); OK saves.
+            var settings = new SmartAssembliesSettingsVM { ConfigurationName = "Assemblies" };
+            var rules = new SmartAssembliesTreeWindowVM(settings).TreeNodes.SelectMany(x => x.TabsProvider).OfType<RebarDimRulesTabProvider>().Single();
+            ((SmartAssembliesSettingsVM)rules.Data).RebarSettings.CommonDimensioningInView.UseMaxDistance = true;
+            new SmartAssembliesSettingsRepository().Persist(settings);
+
+            SmartAssembliesSettingsVM read = new SmartAssembliesSettingsRepository().GetConfiguration("Assemblies");
+            Assert.True(read.RebarSettings.CommonDimensioningInView.UseMaxDistance);
+        }
+
+        [Fact]
         public void ConfigurationFolderChoiceIsKeptAndTheFirstCheckedExistingFolderIsUsed()
         {
             string folder = ConfigurationRepositoryPathUtils.GetPathToCommonToolFolder();

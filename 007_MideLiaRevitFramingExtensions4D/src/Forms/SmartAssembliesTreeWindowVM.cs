@@ -216,7 +216,14 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
 
             TreeNodes.Add(npP);
 
-            
+            // Every tab edits the settings the window shows; its template binds to them.
+            foreach (TreeViewNodeProvider node in TreeNodes)
+            {
+                foreach (ITreeViewTabProvider tab in node.TabsProvider)
+                {
+                    tab.Data = _sas;
+                }
+            }
 
             // Runs one refresh with null arguments after all nodes exist, so previews match the
             // starting settings before any change event fires. SettingsChangeed ignores both

@@ -9,7 +9,8 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies
     public partial class Controls : UserControl
     {
         /// <summary>
-        /// Empty control; the constructor only loads its XAML.
+        /// The dimension line positioning rule of the Smart Assemblies settings it is given as
+        /// DataContext; the dimensioning rule tabs show it.
         /// </summary>
         public Controls()
         {

@@ -1,3 +1,4 @@
+using MideLia.Repository.Configuration.Interfaces;
 using MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies.Priority;
 
 namespace MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig
@@ -7,12 +8,14 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningCo
     /// configuration folder (SettingsVMBase.Persist): which views of the main element are
     /// dimensioned, which details are shown, where dimension lines go, whether equal segments are
     /// merged, how rebars are dimensioned, and the order of the dimensioned kinds with the note
-    /// placement.
+    /// placement. The Smart Assemblies window keeps them in SmartAssembliesSettingsRepository.
     /// </summary>
-    public class SmartAssembliesSettingsVM : SettingsVMBase
+    public class SmartAssembliesSettingsVM : SettingsVMBase, IXmlConfiguration
     {
         private DimensionPositioningRules _positioningRule = DimensionPositioningRules.TopLeft;
         private bool _joinNonStandartCuts;
+
+        public bool IsPedefinedConfig { get; set; }
 
         public MainElementPriorities MainElementPriorities { get; set; } = new MainElementPriorities();
 
