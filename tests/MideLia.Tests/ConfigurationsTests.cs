@@ -10,6 +10,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
+using MideLia.Revit.FramingExtensions4D.Classes.Mark;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 using MideLia.Revit.FramingExtensions4D.Forms;
 using MideLia.Revit.FramingExtensions4D.Forms.FramingMissingTypes;
@@ -19,6 +20,7 @@ using MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig
 using MideLia.Revit.FramingExtensions4D.Frame.Layers;
 using MideLia.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 using MideLia.Utilities.AppDomainUtils;
+using MideLia.CommonControls.Filtering.Implementations.Persistance;
 using Xunit;
 using ConfigurationType = MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config.ConfigurationType;
 
@@ -172,6 +174,25 @@ namespace MideLia.Tests
             Assert.Equal(new[] { false, true }, configuration.Items.Select(x => x.Rotate90));
             Assert.Equal(Path.Combine(ApplicationData.GetApplicationDataAndToolFolder(), "CustomFramingJoins", "L", GLOBAL_PARAMETERS.CONF_PREFIX),
                 repository.GetPath());
+        }
+
+        [Fact]
+        public void ACustomJoinEditedAndSavedInItsWindowIsOfferedToTheFramingsHeaderJoin()
+        {
+            // The window's repository and tab (its manager can't load here: WPF); OK saves.
+            var model = new Model();
+            CustomJoinVmRepository repository = CustomJoinVmRepository.GetCustomJoinRepository(new CustomJoinTypeIdentity(StudType.HeaderStud,
+                CustomJoinDrawDirection.LeftToRight, GLOBAL_STATE.IsWoodTool(), FrameOpeningType.StandardOpening, false));
+            var edited = (CustomJoinVm)new CustomJoinVmTreeWindowVM(repository.Configurations[0].Item).TreeNodes[0].TabsProvider[0].Data;
+            edited.Items[0].Count = 3;
+            repository.Persist(edited);
+
+            var header = new CustomConnectionBase();
+            new CustomJoinVmBase(header, GLOBAL_STATE.IsWoodTool(), StudType.HeaderStud, false, new TypesFilter(), model.Doc, true)
+                .CreateCustomJoinRuleParameters(new BeamTypesCahce(), ConfigurationType.Wood, StructuralMaterialType.Wood);
+
+            CustomConnectionBaseBase offered = header.UiData.AllAvailableConfigurations.Single(x => x.GUID == edited.GUID);
+            Assert.Equal(3, offered.Items[0].JoinItemDefinition.Count);
         }
 
         [Fact]

@@ -97,6 +97,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vie
                     dummy.IsConfigurationTypesValid = true;
                     ddl.UiData.AllAvailableConfigurations.Insert(0, dummy);
                 }
+                // Then the setups saved for the identity (in the custom joined studs window).
+                ddl.UiData.AllAvailableConfigurations.AddRange(CustomJoinVmRepository.GetConnections(identity, ddl.Definition));
 
                 // Type definitions need the document set before UpdateTypeInfo can look types up.
                 // Items whose join item has no type definition are skipped.

@@ -1,6 +1,7 @@
 using MideLia.CollectionExtensions;
 using MideLia.Repository.Common;
 using MideLia.Repository.Repositories.Implementations;
+using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Controlers;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.View.UserControls;
 using MideLia.Revit.FramingExtensions4D.Classes.Mark;
@@ -78,6 +79,16 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vie
 
                 ReLoad();
             }
+        }
+
+        /// <summary>
+        /// The saved setups of the identity as a frame's join editor offers them: each converted
+        /// to a connection, its items without a type getting the types of lookupTypesFrom.
+        /// </summary>
+        public static List<CustomConnectionBaseBase> GetConnections(CustomJoinTypeIdentity identity, CustomConnectionBaseBase lookupTypesFrom)
+        {
+            return GetCustomJoinRepository(identity).Configurations
+                .Select(x => CustomConnectionToConnectionWithTypesConverter.ConvertToWithTypes(x.Item, lookupTypesFrom)).ToList();
         }
 
         /// <summary>

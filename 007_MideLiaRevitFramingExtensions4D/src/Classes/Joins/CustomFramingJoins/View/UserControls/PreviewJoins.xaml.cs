@@ -15,10 +15,11 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vie
     {
         /// <summary>
         /// The default is an L join whose wood-tool flag is read once, when the type's static
-        /// fields are initialized.
+        /// fields are initialized. A new join type redraws the preview.
         /// </summary>
         public static readonly DependencyProperty JoinTypeProperty = DependencyProperty.Register("JoinType", typeof(CustomJoinTypeIdentity), typeof(PreviewJoins),
-                                                                                                 new PropertyMetadata(new CustomJoinTypeIdentity(JoinTypes.WallJoinType.L, GLOBAL_STATE.IsWoodTool())));
+                                                                                                 new PropertyMetadata(new CustomJoinTypeIdentity(JoinTypes.WallJoinType.L, GLOBAL_STATE.IsWoodTool()),
+                                                                                                     OnJoinTypeChanged));
         public CustomJoinTypeIdentity JoinType
         {
             get { return (CustomJoinTypeIdentity) GetValue(JoinTypeProperty); }
@@ -54,6 +55,17 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vie
             else
             {
                 new CustomJoinWallEndJoins(canvas).CustomJoinChanged(DataContext as CustomJoinVm, JoinType);
+            }
+        }
+
+        private static void OnJoinTypeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            try
+            {
+                ((PreviewJoins)d).CustomJoinChanged();
+            }
+            catch
+            {
             }
         }
 
