@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Autodesk.Revit.DB;
 using MideLia.ElementUtils;
 using MideLia.Revit.FramingExtensions4D;
@@ -12,6 +14,10 @@ using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Mark;
 using MideLia.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Number;
 using MideLia.Revit.FramingExtensions4D.Classes.Mark;
+using MideLia.Revit.FramingExtensions4D.Classes.Mark.Numbering;
+using MideLia.Revit.FramingExtensions4D.Classes.Mark.NumberingSetup;
+using MideLia.Revit.FramingExtensions4D.Classes.Mark.NumberingSetup.View;
+using MideLia.Revit.FramingExtensions4D.Classes.Mark.NumberingSetup.View.ViewModel;
 using MideLia.Revit.FramingExtensions4D.Frame;
 using MideLia.CompoundStructureExtensions.Utilities;
 using MideLia.Revit.Extentions.InsertElements;
@@ -110,6 +116,40 @@ namespace MideLia.Tests
                 Assert.NotNull(trimmer);
                 Assert.Equal(101, trimmer.GetParameterValue(GLOBAL_PARAMETERS.SIDING_NUMBER));
                 Assert.Contains(window.GetAllBeams(model.Doc), x => Equals(x.GetParameterValue(GLOBAL_PARAMETERS.SIDING_NUMBER), 0));
+                GlobalTransaction.Transaction = null;
+            }
+        }
+
+        [Fact]
+        public void FramingNumbersTheWindowsInnermostMembersByTheConfigurationChosenInNumberingSetup()
+        {
+            var model = new Model();
+            FramingTests.SaveStudConfiguration(model.Doc);
+            GLOBAL_SETTINGS.DocumentStatic = model.Doc;
+            // The window (its manager can't load here: WPF) shows a new configuration, which sorts
+            // after the default one, through its tree view model, and its OK saves it.
+            NumberingSetupRepository setups = NumberingSetupRepository.GetRepository(model.Doc);
+            var chosen = new NumberingSetupConfiguration { ConfigurationName = "Id Order" };
+            var tab = (NumberingSetupConfigurationVm)new NumberingSetupTreeWindowVm(chosen, model.Doc).TreeNodes[0].TabsProvider[2].Data;
+            tab.Steps.Single(x => x.Step == SortAndNumberingType.SortStrFramingById).IsEnabled = true;
+            tab.Steps.Single(x => x.Step == SortAndNumberingType.WritePossitionForCncMark).IsEnabled = true;
+            setups.Persist(chosen);
+
+            var host = new FramingHost((HostObject)model.Named["W1"]);
+            using (var t = new Transaction(model.Doc, "Frame"))
+            {
+                GlobalTransaction.Transaction = t;
+                t.Start();
+                var manager = new WallFramingManager(host, host.ParentHost.GetCoreLayer(true));
+                manager.FrameWall();
+                FrameOpening window = manager.Frame.FrameOpenings[0];
+                List<FamilyInstance> byId = manager.Frame.GetAllFrameBeams(model.Doc).OrderBy(x => x.Id.IntegerValue).ToList();
+
+                foreach (FrameSide side in new[] { FrameSide.Left, FrameSide.Right })
+                {
+                    FamilyInstance trimmer = window.GetMostInsideTrimmerOrKingStud(model.Doc, side);
+                    Assert.Equal((byId.IndexOf(trimmer) + 1).ToString(), trimmer.get_Parameter(BuiltInParameter.ALL_MODEL_MARK).AsString());
+                }
                 GlobalTransaction.Transaction = null;
             }
         }

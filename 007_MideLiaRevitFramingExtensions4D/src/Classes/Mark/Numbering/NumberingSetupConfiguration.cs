@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Xml.Serialization;
 using MideLia.Repository.Configuration.Interfaces;
+using MideLia.Utilities.AppDomainUtils;
+using MideLia.Utilities.SerializationUtils;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Mark.Numbering
 {
@@ -47,6 +50,36 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Mark.Numbering
         /// reads to this list, so it starts empty.
         /// </summary>
         public List<SortAndNumberingType> SortAndNumberingSteps { get; set; } = new List<SortAndNumberingType>();
+
+        /// <summary>
+        /// The sort mark configurations folder in the tool's application data.
+        /// </summary>
+        public const string SortMarkConfigurationsFolderName = "Sort Mark Configurations";
+
+        /// <summary>
+        /// The folder the sort mark configurations are read from, as the location says.
+        /// </summary>
+        public string GetSortMarkConfigurationsPath()
+        {
+            return SortMarkConfigurationsLocation == SortMarkConfigurationsLocation.UserSortMarkFolder
+                ? UserSortMarkConfigurationsPath
+                : ApplicationData.GetFolderInApplicationDataAndToolFolder(SortMarkConfigurationsFolderName);
+        }
+
+        /// <summary>
+        /// The steps that run for the members of a frame (forParts false) or of a frame on a part:
+        /// those of the sort mark configuration named for them ("&lt;name&gt;.xml" of the sort mark
+        /// configurations folder, a configuration of this kind), else this configuration's own.
+        /// </summary>
+        public List<SortAndNumberingType> GetSortAndNumberingSteps(bool forParts)
+        {
+            var name = forParts ? PartsSortMarkConfigurationName : FrameHostSortMarkConfigurationName;
+            var path = string.IsNullOrEmpty(name) ? null : Path.Combine(GetSortMarkConfigurationsPath() ?? string.Empty, name + ".xml");
+            var named = path != null && File.Exists(path)
+                ? Serializer.DeserializeXml(typeof(NumberingSetupConfiguration), path, true, true) as NumberingSetupConfiguration
+                : null;
+            return named?.SortAndNumberingSteps ?? SortAndNumberingSteps;
+        }
 
         /// <summary>
         /// A predefined setup that numbers structural framing from start to end and writes the

@@ -9,17 +9,19 @@ using MideLia.Revit.FramingExtensions4D.Classes.Mark.NumberingSetup;
 namespace MideLia.Revit.FramingExtensions4D.Classes.Mark.Sort
 {
     /// <summary>
-    /// Sorts and numbers the members of one frame by the numbering setup (the first of the
-    /// numbering setup repository): the steps run in their order, each sort reordering the
-    /// members (members equal under it keep the order they had), and writing the position gives
-    /// each member its place in the order (from 1) as its Mark, the CNC part number.
+    /// Sorts and numbers the members of one frame by the numbering setup chosen in the numbering
+    /// setup window, with the steps of the sort mark configuration it names for frames on hosts
+    /// or on parts (NumberingSetupConfiguration.GetSortAndNumberingSteps): the steps run in their
+    /// order, each sort reordering the members (members equal under it keep the order they had),
+    /// and writing the position gives each member its place in the order (from 1) as its Mark,
+    /// the CNC part number.
     /// </summary>
     public static class SortMarkSingleFrameByNumberingSetup
     {
         public static void ProcessSingleFrameByNumberingSetup(WallFramingManager frameManager)
         {
             Document doc = frameManager.FrameHost.Document;
-            NumberingSetupConfiguration setup = NumberingSetupRepository.GetRepository(doc).Configurations.FirstOrDefault()?.Item;
+            NumberingSetupConfiguration setup = NumberingSetupRepository.GetRepository(doc).GetChosenConfiguration();
             if (setup == null)
             {
                 return;
@@ -27,7 +29,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Mark.Sort
             XYZ leftToRight = frameManager.DatumPlane.LeftToRight;
             XYZ bottomToTop = frameManager.DatumPlane.BottomToTop;
             List<FamilyInstance> members = frameManager.Frame.GetAllFrameBeams(doc);
-            foreach (SortAndNumberingType step in setup.SortAndNumberingSteps)
+            foreach (SortAndNumberingType step in setup.GetSortAndNumberingSteps(frameManager.FrameHost.DirectFrameHost is Part))
             {
                 switch (step)
                 {

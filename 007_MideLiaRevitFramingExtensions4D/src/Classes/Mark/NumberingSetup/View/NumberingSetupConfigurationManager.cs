@@ -9,15 +9,21 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Mark.NumberingSetup.View
 {
     /// <summary>
     /// Ties the document's numbering setup repository to the tree window. Each configuration is
-    /// wrapped in its own NumberingSetupTreeWindowVm.
+    /// wrapped in its own NumberingSetupTreeWindowVm. The window opens on the chosen
+    /// configuration; the one it saves last becomes the chosen one that numbering uses.
     /// </summary>
     public class NumberingSetupConfigurationManager : GenericConfigManager<NumberingSetupConfiguration, NumberingSetupTreeWindowVm>
     {
         public NumberingSetupConfigurationManager(TreeConfigMainWindow form, Document doc, string activateConfiguration="") :
-            base((GenericRepository<NumberingSetupConfiguration>)
-            NumberingSetupRepository.GetRepository(doc),
+            this(form, doc, NumberingSetupRepository.GetRepository(doc), activateConfiguration)
+        {
+        }
+
+        private NumberingSetupConfigurationManager(TreeConfigMainWindow form, Document doc, NumberingSetupRepository repository,
+            string activateConfiguration) :
+            base(repository,
             x => new NumberingSetupTreeWindowVm(x, doc),
-            form, doc, activateConfiguration)
+            form, doc, string.IsNullOrEmpty(activateConfiguration) ? repository.GetChosenConfiguration()?.ConfigurationName : activateConfiguration)
         {
         }
     }

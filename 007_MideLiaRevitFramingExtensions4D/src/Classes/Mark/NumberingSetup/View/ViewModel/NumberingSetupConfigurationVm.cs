@@ -5,7 +5,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Autodesk.Revit.DB;
 using MideLia.Revit.FramingExtensions4D.Classes.Mark.Numbering;
-using MideLia.Utilities.AppDomainUtils;
 using Prism.Events;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Mark.NumberingSetup.View.ViewModel
@@ -19,11 +18,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Mark.NumberingSetup.View.Vie
     /// </summary>
     public class NumberingSetupConfigurationVm : INotifyPropertyChanged
     {
-        /// <summary>
-        /// The sort mark configurations folder in the tool's application data.
-        /// </summary>
-        public const string SortMarkConfigurationsFolderName = "Sort Mark Configurations";
-
         private List<string> _availableSortMarkConfigurations = new List<string>();
 
         public NumberingSetupConfigurationVm(NumberingSetupConfiguration configuration, Document doc, IEventAggregator eventAggregator)
@@ -98,10 +92,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Mark.NumberingSetup.View.Vie
         /// <summary>
         /// The folder the sort mark configurations are read from, as the location says.
         /// </summary>
-        public string SortMarkConfigurationsPath =>
-            SortMarkConfigurationsLocation == SortMarkConfigurationsLocation.UserSortMarkFolder
-                ? UserSortMarkConfigurationsPath
-                : ApplicationData.GetFolderInApplicationDataAndToolFolder(SortMarkConfigurationsFolderName);
+        public string SortMarkConfigurationsPath => Configuration.GetSortMarkConfigurationsPath();
 
         /// <summary>
         /// Names (file names without ".xml") of the sort mark configurations in the folder, sorted.
@@ -115,6 +106,12 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Mark.NumberingSetup.View.Vie
                 OnPropertyChanged();
             }
         }
+
+        /// <summary>
+        /// Every sort and numbering step, for the window to switch on and off.
+        /// </summary>
+        public List<SortAndNumberingStepVm> Steps => System.Enum.GetValues(typeof(SortAndNumberingType))
+            .Cast<SortAndNumberingType>().Select(x => new SortAndNumberingStepVm(this, x)).ToList();
 
         /// <summary>
         /// Whether a step runs; switching it adds it to or removes it from the configuration.
