@@ -167,11 +167,19 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
         /// <summary>
         /// Writes the configuration as "&lt;name&gt;.xml" in folder (created when missing) under
         /// the given name; characters a file name can't hold are replaced by "_". The naming rules
-        /// take the items shown in the editor first.
+        /// and the filters take what the editor shows first.
         /// </summary>
         public void Persist(string name, string folder)
         {
             ConfigurationName = name;
+            if (FilteringVM != null)
+            {
+                FilterRules = MarkingFilterRules.FromEditor(FilteringVM);
+            }
+            if (FilteringDetailsVM != null)
+            {
+                FilterDetailsRules = MarkingFilterRules.FromEditor(FilteringDetailsVM);
+            }
             foreach (var rules in new[] { PlatesMarkingRules, StudsMarkingRules, CltPanelsMarkingRules, WoodenDetailsMarkingRules })
             {
                 if (rules == null)

@@ -1,4 +1,7 @@
 using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using MideLia.Common.Filtering.Model;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
 {
@@ -19,6 +22,21 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
             {
                 result.Filters.Add(new PersistedFilterConfig());
             }
+            return result;
+        }
+
+        /// <summary>
+        /// The filters as the editor's filter rows hold them.
+        /// </summary>
+        public static MarkingFilterRules FromEditor(FilteringBy3ViewModel<Element, Parameter, object> filtering)
+        {
+            var result = new MarkingFilterRules();
+            result.Filters.AddRange(new[] { filtering.Filter1, filtering.Filter2, filtering.Filter3 }.Select(x => new PersistedFilterConfig
+            {
+                FilterName = x.SelectedFilter?.Name ?? string.Empty,
+                Value = x.Value ?? string.Empty,
+                BooleanOperation = x.BooleanOperation
+            }));
             return result;
         }
     }
