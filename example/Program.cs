@@ -17,6 +17,8 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Openin
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
 using MideLia.Revit.FramingExtensions4D.Classes.Settings;
+using MideLia.Revit.FramingExtensions4D.Frame.Layers;
+using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 
 namespace MideLia.Example
 {
@@ -141,6 +143,15 @@ namespace MideLia.Example
                                 ElementId.InvalidElementId)).ToList();
                             wallType.SetCompoundStructure(CompoundStructure.CreateSimpleCompoundStructure(layers));
                             wallTypes[name] = wallType;
+                            if (item.Attribute("Framing") != null)
+                            {
+                                // The framing configuration the type links to its structure layer, by name.
+                                HostObjectAttrbutesAndLayerInfo link = HostObjectAttrbutesAndLayerInfo.GetHostObjectLinkInfo(wallType);
+                                HostObjectLayerConfigVM structure = link.LayerInfo.First(x => x.Function == nameof(MaterialFunctionAssignment.Structure));
+                                structure.FramingLayerType = FrameLayerType.Frame;
+                                structure.FramingConfigurationName = (string)item.Attribute("Framing");
+                                link.PersistOn(wallType);
+                            }
                             break;
                         case "Family":
                             foreach (XElement type in item.Elements("Type"))
@@ -161,6 +172,23 @@ namespace MideLia.Example
                                 levels[(string)item.Attribute("Level")].Id, Mm(item, "Height"), 0, false, false);
                             walls[name] = wall;
                             names[name] = wall;
+                            if (item.Attribute("LocationLine") != null)
+                            {
+                                wall.get_Parameter(BuiltInParameter.WALL_KEY_REF_PARAM).Set(
+                                    (int)Enum.Parse(typeof(WallLocationLine), (string)item.Attribute("LocationLine")));
+                            }
+                            break;
+                        case "Floor":
+                            // A rectangle from Start to End (opposite corners) of the default floor type on its level.
+                            XYZ a = Point(item, "Start"), b = Point(item, "End");
+                            XYZ[] corners = { a, new XYZ(b.X, a.Y, 0), b, new XYZ(a.X, b.Y, 0) };
+                            var outline = new CurveArray();
+                            for (int i = 0; i < corners.Length; i++)
+                            {
+                                outline.Append(Line.CreateBound(corners[i], corners[(i + 1) % corners.Length]));
+                            }
+                            names[name] = doc.Create.NewFloor(outline, new FilteredElementCollector(doc).OfClass(typeof(FloorType)).Cast<FloorType>().First(),
+                                levels[(string)item.Attribute("Level")], false);
                             break;
                         case "Insert":
                             Wall host = walls[(string)item.Attribute("Wall")];
@@ -182,8 +210,10 @@ namespace MideLia.Example
         /// <summary>
         /// Saves the framing configurations the model file says the user has saved (FramingConfiguration
         /// elements naming the family and type of the studs, as Family="Stud" Type="45 x 145"), as the framing
-        /// configuration window saves them: a configuration whose studs and plates are of that type, made the
-        /// default, and its default window framing (header, sill, kings and trimmers of the same type). The
+        /// configuration window saves them: a configuration whose studs and plates are of that type (its plates of
+        /// the Plate type when given), made the default unless it is a steel one (ConfigType="Steel", which wall
+        /// types link to their layers), and its default window framing (header, sill, kings and trimmers of the
+        /// stud type). The
         /// saved configurations name the types by their UniqueId, which is the document's own, so they are
         /// saved for each document built.
         /// </summary>
@@ -193,19 +223,27 @@ namespace MideLia.Example
             {
                 FamilySymbol stud = new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
                     .First(x => x.FamilyName == (string)item.Attribute("Family") && x.Name == (string)item.Attribute("Type"));
-                var config = new FrameConfigurationInfo { ConfigurationName = (string)item.Attribute("Name") };
+                ConfigurationType configType = item.Attribute("ConfigType") == null ? ConfigurationType.Wood
+                    : (ConfigurationType)Enum.Parse(typeof(ConfigurationType), (string)item.Attribute("ConfigType"));
+                FamilySymbol plate = new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
+                    .FirstOrDefault(x => x.FamilyName == (string)item.Attribute("Family") && x.Name == (string)item.Attribute("Plate")) ?? stud;
+                var config = new FrameConfigurationInfo((string)item.Attribute("Name"));
+                config.DefaultCommonFramingSettings.ConfigType = configType;
                 config.DefaultVerticalStudsInfo.Block = new CustomConnectionBase();
                 config.DefaultVerticalStudsInfo.Block.Definition.Items.Add(new CustomJoinItemWithType
                 {
                     TypeDefinition = new SerializedTypeByDepth(stud),
                     JoinItemDefinition = new ItemInJoinVm { Count = 1, DepthByLayer = true }
                 });
-                CheckTypeUtils.SetType(config.TopPlateSettings.Block, stud, true);
-                CheckTypeUtils.SetType(config.BottomPlateSettings.Block, stud, true);
+                CheckTypeUtils.SetType(config.TopPlateSettings.Block, plate, true);
+                CheckTypeUtils.SetType(config.BottomPlateSettings.Block, plate, true);
                 WallPlusConfigRepository repository = WallPlusConfigRepository.GetCachedConfigurationsRepository(true);
                 repository.Persist(config, doc, null);
-                repository.DefaultConfigInfo.ConfigurationName = config.ConfigurationName;
-                repository.DefaultConfigInfo.Persist();
+                if (configType == ConfigurationType.Wood)
+                {
+                    repository.DefaultConfigInfo.ConfigurationName = config.ConfigurationName;
+                    repository.DefaultConfigInfo.Persist();
+                }
 
                 double width = stud.LookupParameter("b").AsDouble(), depth = stud.LookupParameter("h").AsDouble();
                 var window = new FrameInfoOpeningConfig();
@@ -214,7 +252,7 @@ namespace MideLia.Example
                 window.HeaderTypeUID = window.SillTypeUID = window.KingStudTypeUID = window.TrimmerStudTypeUID = stud.UniqueId;
                 window.WidthHeader = window.WidthSill = window.WidthKing = window.WidthTrimmer = width;
                 window.DepthHeader = window.DepthSill = window.DepthKing = window.DepthTrimmer = depth;
-                var windows = new FrameConfigurationData(config.GUID, config.ConfigurationName, ConfigurationType.Wood, BearingType.NonBearing);
+                var windows = new FrameConfigurationData(config.GUID, config.ConfigurationName, configType, BearingType.NonBearing);
                 window.Persist(windows, "M_" + GlobalOpeningSettings.NonBearingWindowFrame);
             }
         }

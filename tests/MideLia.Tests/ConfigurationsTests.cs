@@ -201,8 +201,8 @@ namespace MideLia.Tests
             var controller = new MideLia.Revit.Extentions.UValue.UValueElementInfoControlerTruss("columns.xml");
             controller.SaveColumns(new System.Collections.Generic.List<string> { "Width", "Gone" });
 
-            Assert.Equal(new[] { "45 x 145" }, infos.Select(x => x.Element.Name));
-            Assert.Equal(new[] { "Width", "b", "Comments", "h", "Height", "Mark" }, controller.GetColumns(infos));
+            Assert.Equal(new[] { "45 x 145", "C-Stud", "U-Track" }, infos.Select(x => x.Element.Name));
+            Assert.Equal(new[] { "Width", "b", "bf", "Comments", "h", "Height", "Mark", "tf" }, controller.GetColumns(infos));
             Assert.True(controller.SetValue(infos[0], "Mark", "S1"));
             Assert.Equal("S1", infos[0].Element.LookupParameter("Mark").AsString());
             Assert.False(controller.SetValue(infos[0], "Missing", "1"));

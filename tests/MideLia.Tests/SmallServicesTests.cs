@@ -16,14 +16,14 @@ namespace MideLia.Tests
             var model = new Model();
             var provider = new ElementsProviderOfType(typeof(Wall));
 
-            Assert.Equal(2, provider.Provide(model.Doc).Count);
+            Assert.Equal(4, provider.Provide(model.Doc).Count);
             using (var t = new Transaction(model.Doc, "delete"))
             {
                 t.Start();
                 model.Doc.Delete(model.Named["W2"].Id);
                 t.Commit();
             }
-            Assert.Equal(new[] { model.Named["W1"].Id }, provider.Provide(model.Doc).Select(x => x.Id));
+            Assert.Equal(new[] { model.Named["W1"].Id, model.Named["S1"].Id, model.Named["W3"].Id }, provider.Provide(model.Doc).Select(x => x.Id));
         }
 
         [Fact]

@@ -1,5 +1,5 @@
 using System;
-using System.IO;
+using System.Linq;
 using Autodesk.Revit.DB;
 using MideLia.Revit.FramingExtensions4D;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Symbols.NameGeneration;
@@ -24,25 +24,15 @@ namespace MideLia.Tests
             GLOBAL_PARAMETERS.DUT = DisplayUnit.METRIC;
         }
 
-        /// <summary>A steel profile type with its flange width and thickness ("bf", "tf").</summary>
+        /// <summary>A steel profile type of the model's steel stud family with its flange width and thickness ("bf", "tf").</summary>
         private FamilySymbol Profile(string name, double bfMm, double tfMm)
         {
             Document doc = _model.Doc;
             using (var t = new Transaction(doc, "Profile"))
             {
                 t.Start();
-                doc.LoadFamilySymbol("Steel Profile.rfa", name, out FamilySymbol symbol);
-                symbol.Family.FamilyCategory = Category.GetCategory(doc, BuiltInCategory.OST_StructuralFraming);
-                _model.App.SharedParametersFilename = Path.Combine(Path.GetTempPath(), "steel-" + Guid.NewGuid() + ".txt");
-                DefinitionGroup group = _model.App.OpenSharedParameterFile().Groups.Create("Steel");
-                var set = new CategorySet();
-                set.Insert(Category.GetCategory(doc, BuiltInCategory.OST_StructuralFraming));
-                foreach (string parameter in new[] { "bf", "tf" })
-                {
-                    var definition = group.Definitions.Create(new ExternalDefinitionCreationOptions(parameter, ParameterType.Length));
-                    doc.ParameterBindings.Insert(definition, new TypeBinding(set), BuiltInParameterGroup.PG_GEOMETRY);
-                }
-                File.Delete(_model.App.SharedParametersFilename);
+                var symbol = (FamilySymbol)new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
+                    .First(x => x.FamilyName == "Steel Stud").Duplicate(name);
                 symbol.LookupParameter("bf").Set(bfMm * Mm);
                 symbol.LookupParameter("tf").Set(tfMm * Mm);
                 t.Commit();

@@ -22,7 +22,7 @@ namespace MideLia.CompoundStructureExtensions.Classes
                 before += layers[i].Width;
             DistanceFromExternalToCenter = before + Layer.Width / 2.0;
             TotalWidth = structure.GetWidth();
-            CenterCurve = CalculateCenterCurve();
+            CenterCurve = CalculateCenterCurve(structure);
         }
 
         public HostObject Host { get; }
@@ -48,7 +48,7 @@ namespace MideLia.CompoundStructureExtensions.Classes
 
         /// <summary>
         /// For walls, the wall's location curve moved to the middle of this layer (the location
-        /// curve is taken as the wall's centre line); null for other hosts.
+        /// curve lies where the wall's location line says); null for other hosts.
         /// </summary>
         public Curve CenterCurve { get; }
 
@@ -60,14 +60,16 @@ namespace MideLia.CompoundStructureExtensions.Classes
             return Layer == null || Layer.Width <= 1e-9;
         }
 
-        private Curve CalculateCenterCurve()
+        private Curve CalculateCenterCurve(CompoundStructure structure)
         {
             var wall = Host as Wall;
             var location = wall?.Location as LocationCurve;
             if (location == null)
                 return null;
-            // Orientation points to the exterior; the exterior face lies half the width out.
-            var offset = TotalWidth / 2.0 - DistanceFromExternalToCenter;
+            // Orientation points to the exterior; the exterior face lies half the width out from
+            // the wall's centre, and the location line lies off the centre as the wall says.
+            var offset = TotalWidth / 2.0 - DistanceFromExternalToCenter
+                         - Utilities.HostObjectProfileUtilities.GetLocationLineOffset(wall, structure);
             return location.Curve.CreateTransformed(Transform.CreateTranslation(wall.Orientation.Normalize() * offset));
         }
     }

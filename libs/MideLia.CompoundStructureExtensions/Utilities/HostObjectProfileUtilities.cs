@@ -47,6 +47,16 @@ namespace MideLia.CompoundStructureExtensions.Utilities
         }
 
         /// <summary>
+        /// How far the wall's location line (its WALL_KEY_REF_PARAM: centre, a core face or a
+        /// finish face) lies from the wall's centre towards the exterior.
+        /// </summary>
+        public static double GetLocationLineOffset(Wall wall, CompoundStructure structure)
+        {
+            var locationLine = wall.get_Parameter(BuiltInParameter.WALL_KEY_REF_PARAM)?.AsInteger() ?? 0;
+            return structure.GetOffsetForLocationLine((WallLocationLine)locationLine);
+        }
+
+        /// <summary>
         /// The wall's location curve moved to the middle of its core; distanceFromReferenceLine
         /// tells how far the core's middle lies from the location curve towards the exterior
         /// (negative towards the interior). Null for hosts that are not walls or have no structure.
@@ -69,7 +79,7 @@ namespace MideLia.CompoundStructureExtensions.Utilities
             for (var i = first; i <= last && i < layers.Count; i++)
                 coreWidth += layers[i].Width;
             var fromExteriorToCoreMiddle = toCoreStart + coreWidth / 2.0;
-            distanceFromReferenceLine = structure.GetWidth() / 2.0 - fromExteriorToCoreMiddle;
+            distanceFromReferenceLine = structure.GetWidth() / 2.0 - fromExteriorToCoreMiddle - GetLocationLineOffset(wall, structure);
             return location.Curve.CreateTransformed(Transform.CreateTranslation(wall.Orientation.Normalize() * distanceFromReferenceLine));
         }
     }

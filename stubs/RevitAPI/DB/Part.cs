@@ -93,7 +93,7 @@ namespace Autodesk.Revit.DB
             var start = line.GetEndPoint(0);
             var loop = Region.Select(uv =>
             {
-                var p = start.Add(line.Direction.Multiply(uv.U)).Add(normal.Multiply(outer));
+                var p = start.Add(line.Direction.Multiply(uv.U)).Add(normal.Multiply(outer - wall.LocationLineOffset));
                 return new XYZ(p.X, p.Y, uv.V);
             }).ToList();
             return new Solid(new List<IList<XYZ>> { loop }, normal.Multiply(inner - outer));

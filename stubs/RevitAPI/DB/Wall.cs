@@ -150,15 +150,21 @@ namespace Autodesk.Revit.DB
         internal double BaseElevation =>
             ((Document.GetElement(LevelId) as Level)?.Elevation ?? 0) + get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
 
+        /// <summary>How far the location line lies from the wall's centre towards the exterior, as its Location Line says.</summary>
+        internal double LocationLineOffset => WallType.GetCompoundStructure()?.GetOffsetForLocationLine(
+            (WallLocationLine)get_Parameter(BuiltInParameter.WALL_KEY_REF_PARAM).AsInteger()) ?? 0;
+
         /// <summary>The wall's body: its footprint (the location curve widened to both faces) swept up its height.</summary>
         internal override Solid BuildSolid()
         {
             return LayerSolid(Width / 2, -Width / 2);
         }
 
-        /// <summary>The slab between two offsets from the location line, positive towards the exterior.</summary>
+        /// <summary>The slab between two offsets from the wall's centre, positive towards the exterior.</summary>
         internal Solid LayerSolid(double exteriorOffset, double interiorOffset)
         {
+            exteriorOffset -= LocationLineOffset;
+            interiorOffset -= LocationLineOffset;
             if (_profile != null)
             {
                 var shift = Transform.CreateTranslation(Orientation.Multiply(exteriorOffset));
@@ -180,6 +186,7 @@ namespace Autodesk.Revit.DB
         {
             var curve = ((LocationCurve)Location).Curve;
             var half = Width / 2;
+            var shift = LocationLineOffset;
             var bottom = BaseElevation;
             var top = bottom + Height;
             var points = new List<XYZ>();
@@ -187,15 +194,15 @@ namespace Autodesk.Revit.DB
             {
                 foreach (var p in _profile.SelectMany(c => c.Tessellate()))
                 {
-                    points.Add(p.Add(Orientation.Multiply(half)));
-                    points.Add(p.Add(Orientation.Multiply(-half)));
+                    points.Add(p.Add(Orientation.Multiply(half - shift)));
+                    points.Add(p.Add(Orientation.Multiply(-half - shift)));
                 }
                 return points;
             }
             foreach (var p in curve.Tessellate())
             {
                 var normal = Orientation;
-                foreach (var side in new[] { -half, half })
+                foreach (var side in new[] { -half - shift, half - shift })
                 {
                     var q = p.Add(normal.Multiply(side));
                     points.Add(new XYZ(q.X, q.Y, bottom));

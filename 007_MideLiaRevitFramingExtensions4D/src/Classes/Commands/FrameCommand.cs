@@ -3,17 +3,23 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.UI;
 using MideLia.CompoundStructureExtensions.Classes;
 using MideLia.CompoundStructureExtensions.Utilities;
+using MideLia.ElementUtils;
 using MideLia.Revit.FramingExtensions4D.Classes.Actions;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update;
 using MideLia.Revit.FramingExtensions4D.Classes.Selection;
+using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
 {
     /// <summary>
-    /// Job 1: frames the core layer of the picked hosts. A host framed before is updated,
+    /// Job 1: frames the core layer of the picked hosts with the framing configuration the host
+    /// type links to the layer (the default configuration when it links none), setting the tool
+    /// state for the host and the frame's configuration. A host framed before is updated,
     /// reframed or skipped as FrameActionUtils decides (asking the user); after framing, the
     /// sheathing parts are split where the settings ask for it.
     /// </summary>
@@ -34,6 +40,11 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
                 }
                 FrameAction action = FrameActionUtils.PreProccessFrameHost(frameHost, layer, out WallAndFrames layerFrames, ref frameActionForAll);
                 TotalFrame framed = layerFrames?.Frames.FirstOrDefault();
+                DefaultFrameInfo configuration = WallPlusConfigRepository.GetCachedConfigurationsRepository(true).GetConfiguration(
+                        HostObjectAttrbutesAndLayerInfo.GetHostObjectLinkInfoUpdatedLightweightVersion(frameHost.ParentHost.GetHostObjectType())
+                            ?.FindInConfig(frameHost.Document, layer))
+                    ?? DefaultConfigurationName.GetCurrentConfig();
+                SetToolState(frameHost, action == FrameAction.Update ? framed.GetDefaultFrameInfo() : configuration);
                 switch (action)
                 {
                     case FrameAction.Skip:
@@ -53,7 +64,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
                         TotalFrameUtils.DeleteEntity(frameHost);
                         break;
                 }
-                var manager = new WallFramingManager(frameHost, layer);
+                var manager = new WallFramingManager(frameHost, layer, configuration);
                 if (manager.FrameWall())
                 {
                     return Result.Cancelled;

@@ -6,6 +6,8 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using MideLia.Revit.Extentions.InsertElements;
 
@@ -15,7 +17,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
     /// What the framing commands share: the document the framing classes read through
     /// GLOBAL_SETTINGS.DocumentStatic, and the command's transaction in GlobalTransaction (the
     /// framing commits it on the way and starts it again). A job that succeeds is committed, any
-    /// other result is rolled back.
+    /// other result is rolled back. The tool state (GLOBAL_STATE) is a wood wall's until the
+    /// command sets it for a host it frames.
     /// </summary>
     [Transaction(TransactionMode.Manual)]
     public abstract class FramingCommandBase : IExternalCommand
@@ -28,6 +31,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
         {
             UIDocument uiDoc = commandData.Application.ActiveUIDocument;
             GLOBAL_SETTINGS.DocumentStatic = uiDoc.Document;
+            GLOBAL_STATE.FRAME_HOST_TYPE = FrameHostType.WallFrame;
+            GLOBAL_STATE.TOOL_TYPE = WallPlusType.Wood;
             using (var transaction = new Transaction(uiDoc.Document, Caption))
             {
                 GlobalTransaction.Transaction = transaction;
@@ -71,8 +76,20 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
         }
 
         /// <summary>
+        /// Sets the tool state for framing the host with the configuration: the kind of host as
+        /// the framing host sees it, and the steel tool for a steel frame configuration.
+        /// </summary>
+        protected static void SetToolState(FramingHost frameHost, DefaultFrameInfo configuration)
+        {
+            GLOBAL_STATE.FRAME_HOST_TYPE = frameHost.FrameHostType;
+            GLOBAL_STATE.TOOL_TYPE = configuration.DefaultCommonFramingSettings.ConfigType == ConfigurationType.Steel
+                ? WallPlusType.Steel
+                : WallPlusType.Wood;
+        }
+
+        /// <summary>
         /// The frames stored on the hosts the user picks, each with its host; a host's frames are
-        /// read when the loop reaches it.
+        /// read when the loop reaches it, and the tool state is set for each frame.
         /// </summary>
         protected static IEnumerable<Tuple<FramingHost, TotalFrame>> PickFrames(UIDocument uiDoc, string prompt)
         {
@@ -80,6 +97,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
             {
                 foreach (TotalFrame frame in TotalFrameUtils.GetTotalFramesFromElement(frameHost.DirectFrameHost))
                 {
+                    SetToolState(frameHost, frame.GetDefaultFrameInfo());
                     yield return Tuple.Create(frameHost, frame);
                 }
             }

@@ -374,18 +374,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
             }
             CommonFrameInfo info = frame.CommonWallFrameInfo;
             info.WallUID = frameHost.UniqueId;
-            if (frameHost.ParentHost is Wall)
-            {
-                info.FrameHostType = FrameHostType.WallFrame;
-            }
-            else if (frameHost.ParentHost is Floor)
-            {
-                info.FrameHostType = FrameHostType.FloorFrame;
-            }
-            else if (frameHost.ParentHost is RoofBase)
-            {
-                info.FrameHostType = FrameHostType.RoofFrame;
-            }
+            info.FrameHostType = frameHost.FrameHostType;
             info.FrameV = frameVectors ?? frameHost.Fv;
             info.StartToEndDirection = info.FrameV?.LeftToRight == null ? null : new MideLia.Revit.Extentions.Serialization.XYZ(info.FrameV.LeftToRight);
         }

@@ -24,7 +24,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Profile
         /// base and at the top, closed by its ends, on the plane through the middle of the layer
         /// (of the core unless useCurrentLayerAsProfileFace); a straight wall's elevation is the outline of its
         /// exterior face, so a sloped or gable top is kept. Any other host gives the rectangle
-        /// of its extent on its top face. The frame's offsets, when given, move each edge inwards.
+        /// of its extent on the plane through the middle of the layer. The frame's offsets, when
+        /// given, move each edge inwards.
         /// </summary>
         public static HostObjectProfileInLayer GetFrameHostsProfileInLayer(this Element host, CompoundStructureLayerInfo layer,
             bool? useCurrentLayerAsProfileFace, OffsetInfo offsetInfo = null)
@@ -150,7 +151,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Profile
         }
 
         /// <summary>
-        /// The rectangle of the host's extent on the plane of its top face.
+        /// The rectangle of the host's extent on the plane through the middle of the layer (the
+        /// layers counted down from the top face).
         /// </summary>
         private static HostObjectProfileInLayer GetExtentProfile(FramingHost frameHost, CompoundStructureLayerInfo layer,
             FrameVectorBase fv, BoundingBoxXYZ box)
@@ -158,7 +160,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Profile
             List<XYZ> corners = Corners(box);
             XYZ normal = fv.Normal.Normalize();
             double height = corners.Max(x => x.DotProduct(normal));
-            XYZ origin = corners.OrderByDescending(x => x.DotProduct(normal)).First();
+            XYZ origin = corners.OrderByDescending(x => x.DotProduct(normal)).First() - normal * (layer?.DistanceFromExternalToCenter ?? 0);
             var plane = new FrameDatumPlane(frameHost, Plane.CreateByNormalAndOrigin(normal, origin));
             var rectangle = Rectangle(plane, corners);
             var profile = new CurveArray();

@@ -625,12 +625,13 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         }
 
         /// <summary>
-        /// The angle between the frame-plane vector square to the curve and the vertical.
+        /// The angle between the frame-plane vector square to the curve and the frame's bottom to
+        /// top (the vertical on a wall), so a curve along the frame's bottom or top has none.
         /// </summary>
         public static double GetAnglePerpendicularyWithGround(FrameVectorBase fv, XYZ curveVector)
         {
             XYZ perpendicular = GetVectorPerpendicularWithGround(fv, curveVector);
-            double cos = Math.Min(1.0, Math.Abs(perpendicular.Normalize().DotProduct(XYZ.BasisZ)));
+            double cos = Math.Min(1.0, Math.Abs(perpendicular.Normalize().DotProduct(fv.BottomToTop.Normalize())));
             return Math.Acos(cos);
         }
 

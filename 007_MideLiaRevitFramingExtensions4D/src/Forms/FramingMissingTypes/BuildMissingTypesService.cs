@@ -50,7 +50,11 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.FramingMissingTypes
             return built;
         }
 
-        private static void SetSize(FamilySymbol symbol, string name, double value)
+        /// <summary>
+        /// Sets the type's size parameter (by its name, else its upper-case name) when it is
+        /// writable and the value is positive.
+        /// </summary>
+        internal static void SetSize(FamilySymbol symbol, string name, double value)
         {
             Parameter parameter = symbol.LookupParameter(name) ?? symbol.LookupParameter(name.ToUpperInvariant());
             if (parameter != null && !parameter.IsReadOnly && value > 0)

@@ -43,6 +43,13 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices
         /// </summary>
         public FrameVectors Fv => _fv ?? (_fv = new FrameVectors((Element)ParentHost ?? DirectFrameHost));
 
+        /// <summary>
+        /// The kind of frame the host takes: a floor or ceiling a floor frame, a roof a roof frame,
+        /// any other host a wall frame.
+        /// </summary>
+        public FrameHostType FrameHostType => ParentHost is Floor || ParentHost is Ceiling ? FrameHostType.FloorFrame
+            : ParentHost is RoofBase ? FrameHostType.RoofFrame : FrameHostType.WallFrame;
+
         public bool IsPart()
         {
             return DirectFrameHost is Part;

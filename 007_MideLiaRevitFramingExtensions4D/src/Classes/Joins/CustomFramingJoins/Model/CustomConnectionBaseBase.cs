@@ -58,29 +58,14 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Mod
         }
 
         /// <summary>
-        /// The type of the first item that places members (any item when none does). An item
-        /// that takes the layer's depth gets the type of its family with that depth and the same
-        /// width when the project has one.
+        /// The type of the first item that places members (any item when none does), for the
+        /// layer's depth when the item takes it (SerializedTypeByDepth.GetSymbol).
         /// </summary>
         public FamilySymbol GetFirstSymbol(Document doc, double layerWidth)
         {
             CustomJoinItemWithType first = Items?.FirstOrDefault(x => x?.JoinItemDefinition?.Count > 0 && x.TypeDefinition != null)
                                            ?? Items?.FirstOrDefault(x => x?.TypeDefinition != null);
-            FamilySymbol symbol = first?.TypeDefinition?.UpdateTypeInfo(doc);
-            bool byLayer = first?.JoinItemDefinition?.DepthByLayer == true || first?.TypeDefinition?.IsDepthDefinedByExternalSources == true;
-            if (symbol == null || !byLayer || layerWidth <= 0)
-            {
-                return symbol;
-            }
-            double b = FramingBeamUtils.GetB(symbol);
-            if (Math.Abs(FramingBeamUtils.GetH(symbol) - layerWidth) < 1e-6)
-            {
-                return symbol;
-            }
-            FamilySymbol byDepth = new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
-                .Where(x => x.FamilyName == symbol.FamilyName)
-                .FirstOrDefault(x => Math.Abs(FramingBeamUtils.GetH(x) - layerWidth) < 1e-6 && Math.Abs(FramingBeamUtils.GetB(x) - b) < 1e-6);
-            return byDepth ?? symbol;
+            return first?.TypeDefinition?.GetSymbol(doc, layerWidth, first.JoinItemDefinition?.DepthByLayer == true);
         }
 
         public void OnPropertyChanged([CallerMemberName] string propertyName = null)
