@@ -35,7 +35,7 @@ namespace MideLia.Tests
         {
             Assert.Equal(Result.Succeeded, FramingTests.Run(_model, new FrameCommand(), host));
             return new FilteredElementCollector(_model.Doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
-                .Where(x => x.Location is LocationCurve)
+                .Where(x => x.Location is LocationCurve && x.Category.Id.IntegerValue == (int)BuiltInCategory.OST_StructuralFraming)
                 .Select(x => Tuple.Create(x, ((LocationCurve)x.Location).Curve.GetEndPoint(0) / Mm, ((LocationCurve)x.Location).Curve.GetEndPoint(1) / Mm))
                 .ToList();
         }

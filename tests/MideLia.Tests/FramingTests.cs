@@ -245,7 +245,7 @@ namespace MideLia.Tests
             SaveStudConfiguration(model.Doc);
             // The configuration as the Framing Configurations window lists it, and its stud rows as the
             // window's wall framing tab builds them (the tab's DefaultFrameInfoWPF can't load without WPF).
-            FrameConfigurationInfo configuration = WallPlusConfigRepository.GetConfigurationsRepository().Configurations.First().Item;
+            FrameConfigurationInfo configuration = WallPlusConfigRepository.GetConfigurationsRepository().Configurations.First(x => x.Item.ConfigurationName == "Stud 45 x 145").Item;
             configuration.ConfigurationName = "Studs 600";
             var types = new BeamTypesCahce();
             types.Fill(model.Doc, BuiltInCategory.OST_StructuralFraming);
