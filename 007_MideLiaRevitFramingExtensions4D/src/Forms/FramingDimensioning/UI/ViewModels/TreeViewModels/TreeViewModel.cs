@@ -32,7 +32,8 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewMod
         public TreeWindowVM TreeNodeViewModel { get; private set; }
 
         /// <summary>
-        /// Selecting a node shows its rule in the rule editors.
+        /// The chosen node; a node holding a rule publishes it (MeasureRuleChangeEvent) for the rule
+        /// editor (MeasureRuleViewModel), whose repositories this fragment lacks (README).
         /// </summary>
         public TreeViewNodeProvider SelectedNode
         {
