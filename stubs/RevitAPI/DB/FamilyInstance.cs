@@ -62,8 +62,9 @@ namespace Autodesk.Revit.DB
         public ElementId StructuralMaterialId { get; set; } = ElementId.InvalidElementId;
 
         /// <summary>A framing member along a straight curve faces the way its section's Width runs (see BuildSolid: a
-        /// stud along its wall, a plate up), turned by its cross-section rotation; other instances face as placed.</summary>
-        public XYZ FacingOrientation => Location is LocationCurve locationCurve && locationCurve.Curve is Line
+        /// stud along its wall, a plate up), turned by its cross-section rotation; other instances (detail items too)
+        /// face as placed and flipped.</summary>
+        public XYZ FacingOrientation => Location is LocationCurve locationCurve && locationCurve.Curve is Line && !ViewSpecific
             ? SectionAxes().Item2 : _facing;
 
         public XYZ HandOrientation => _hand;
