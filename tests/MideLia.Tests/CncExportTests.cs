@@ -370,6 +370,36 @@ namespace MideLia.Tests
                 part.Descendants(System.Xml.Linq.XName.Get("JackRafterCut", BtlxFormat.BtlxNamespace)).Select(c => c.Attribute("Angle").Value)));
         }
 
+        [Fact]
+        public void ExportToCncWithOneConfigurationForAllExportsHostsWhoseParametersNameAnotherWithIt()
+        {
+            var model = new Model();
+            var folder = SavedProject(model);
+            FramingTests.SaveStudConfiguration(model.Doc);
+            FramingTests.Run(model, new FrameCommand(), "W1", "W2");
+            SaveDefaultConfiguration(CncType.FrameDetails, "Other");
+            SaveDefaultConfiguration(CncType.FrameDetails, "Chosen");
+            // W1's configuration parameter names "Other"; W2 has none, so by parameter it would get the default, "Chosen".
+            using (var t = new Transaction(model.Doc, "parameter"))
+            {
+                t.Start();
+                model.App.SharedParametersFilename = Path.Combine(Path.GetTempPath(), "cnc-" + Guid.NewGuid() + ".txt");
+                var walls = new CategorySet();
+                walls.Insert(Category.GetCategory(model.Doc, BuiltInCategory.OST_Walls));
+                model.Doc.ParameterBindings.Insert(model.App.OpenSharedParameterFile().Groups.Create("CNC").Definitions.Create(
+                    new ExternalDefinitionCreationOptions(ExportToCncCommand.ConfigurationParameterName, ParameterType.Text)), new InstanceBinding(walls));
+                File.Delete(model.App.SharedParametersFilename);
+                model.Named["W1"].LookupParameter(ExportToCncCommand.ConfigurationParameterName).Set("Other");
+                t.Commit();
+            }
+
+            Assert.Equal(Result.Succeeded, Export(model, TaskDialogResult.CommandLink4, "Chosen", "W1", "W2"));
+
+            // Each configuration gets an export folder of its own: one configuration, one folder with both hosts.
+            var files = Directory.GetFiles(Directory.GetDirectories(folder).Single()).Select(Path.GetFileName).OrderBy(f => f);
+            Assert.Equal(new[] { "W1", "W2" }.Select(h => model.Named[h].Id + ".cdt").OrderBy(f => f), files);
+        }
+
         /// <summary>Saves an export configuration of the machine type as its default, as the configuration window does.</summary>
         private static ExportConfiguration SaveDefaultConfiguration(CncType sawType, string name, Action<ExportConfiguration> edit = null)
         {
@@ -380,16 +410,29 @@ namespace MideLia.Tests
             return config;
         }
 
-        /// <summary>Export to CNC past the licence check: the machine chosen by its command link, W1 picked.</summary>
-        private static Result Export(Model model, TaskDialogResult machine)
+        /// <summary>
+        /// Export to CNC past the licence check: the machine chosen by its command link, the hosts picked (W1), and
+        /// their configurations chosen as the windows do: one for all, else by each host's parameter (the mapping
+        /// window's load and OK).
+        /// </summary>
+        private static Result Export(Model model, TaskDialogResult machine, string forAll = null, params string[] hosts)
         {
             TaskDialog.QueuedAnswers.Clear();
             TaskDialog.QueuedAnswers.Enqueue(machine);
-            model.UiApp.ActiveUIDocument.Selection.QueuedMultiPicks.Enqueue(new[] { new Reference(model.Named["W1"]) });
+            model.UiApp.ActiveUIDocument.Selection.QueuedMultiPicks.Enqueue((hosts.Any() ? hosts : new[] { "W1" }).Select(h => new Reference(model.Named[h])).ToList());
             string message = null;
             try
             {
-                return ExportToCncCommand.Export(new ExternalCommandData(model.UiApp), ref message);
+                return ExportToCncCommand.Export(new ExternalCommandData(model.UiApp), ref message, mapping =>
+                {
+                    if (forAll != null)
+                    {
+                        return new ExportConfigRepository(Core.GetActiveConfigurationsLocation()).GetConfigBaseInfo(false).Single(c => c.ConfigurationName == forAll);
+                    }
+                    mapping.ViewLoaded();
+                    mapping.OkCommand.Execute(null);
+                    return null;
+                });
             }
             finally
             {
