@@ -1,6 +1,6 @@
-using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
+using MideLia.Repository.Common;
 using MideLia.Repository.Repositories.Implementations;
 using MideLia.Revit.FramingExtensions4D.Classes.Mark.Numbering;
 using MideLia.Utilities.AppDomainUtils;
@@ -10,8 +10,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Mark.NumberingSetup
     /// <summary>
     /// The numbering setup configurations, kept in the "Numbering Setup" folder of the tool's
     /// application data. GetRepository writes the predefined default when the folder holds none.
-    /// The GUID of the configuration saved last, the one chosen in the numbering setup window, is
-    /// kept beside them.
+    /// The folder's default configuration info names the one saved last, the one chosen in the
+    /// numbering setup window.
     /// </summary>
     public class NumberingSetupRepository : GenericRepository<NumberingSetupConfiguration>
     {
@@ -26,26 +26,25 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Mark.NumberingSetup
             return ApplicationData.GetFolderInApplicationDataAndToolFolder(FolderName);
         }
 
-        private string ChosenFile => Path.Combine(GetPath(), "Chosen.txt");
-
         /// <summary>
         /// The configuration chosen in the numbering setup window, or the first one when none was
         /// chosen or the chosen one is gone.
         /// </summary>
         public NumberingSetupConfiguration GetChosenConfiguration()
         {
-            var guid = File.Exists(ChosenFile) ? File.ReadAllText(ChosenFile).Trim() : null;
-            return (Configurations.FirstOrDefault(x => x.Item.GUID == guid) ?? Configurations.FirstOrDefault())?.Item;
+            return GetConfiguration(DefaultConfigurationInfo.Load(GetPath()).ConfigurationName) ?? Configurations.FirstOrDefault()?.Item;
         }
 
         /// <summary>
         /// Saves the configuration (the window's OK, Save, Save As, New and Rename do) and makes it
-        /// the chosen one.
+        /// the chosen one (the folder's default).
         /// </summary>
         public override void Persist(NumberingSetupConfiguration configuration)
         {
             base.Persist(configuration);
-            File.WriteAllText(ChosenFile, configuration.GUID);
+            var info = DefaultConfigurationInfo.Load(GetPath());
+            info.ConfigurationName = configuration.ConfigurationName;
+            info.Persist();
         }
 
         /// <summary>
