@@ -17,15 +17,16 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
     /// <summary>
     /// The framing configuration window: the saved configurations on top (with the configuration
     /// type and material), the tabs of the bound configuration, a preview of the chosen member
-    /// type, and OK/Cancel. The configuration managers fill cbConfigs and bind the chosen
-    /// configuration with BindCurrentConfig (a framing configuration gets its tabs from
-    /// CreateTabs); a bound configuration is told to the
+    /// type, the mark settings (Marks), and OK/Cancel. The configuration managers fill cbConfigs
+    /// and bind the chosen configuration with BindCurrentConfig (a framing configuration gets its
+    /// tabs from CreateTabs); a bound configuration is told to the
     /// ConfigurationChanged (framing) or OpenningConfigurationChanged (others) listener, which
     /// checks it for types missing in the project.
     /// </summary>
     public partial class MainWindow : Window, INotifyPropertyChanged
     {
         private ImageSource _imageTypePreview;
+        private MarkConfig _markConf;
 
         // What the configuration shown now was bound with; a new choice in cbConfigs is bound
         // the same way.
@@ -58,9 +59,18 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
         public Func<FrameConfigurationInfo, DefaultFrameInfoWPF> CreateTabs { get; set; }
 
         /// <summary>
-        /// The mark settings of the bound configuration's type.
+        /// The mark settings of the bound configuration's type, shown under Marks.
         /// </summary>
-        public MarkConfig MarkConf { get; set; }
+        public MarkConfig MarkConf
+        {
+            get { return _markConf; }
+            set
+            {
+                _markConf = value;
+                expanderMarks.Content = value == null ? null : new ElementMarkControl(value);
+                expanderMarks.Visibility = value == null ? Visibility.Collapsed : Visibility.Visible;
+            }
+        }
 
         /// <summary>
         /// The picture of the member type chosen last.

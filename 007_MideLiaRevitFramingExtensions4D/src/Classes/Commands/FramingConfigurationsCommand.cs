@@ -17,7 +17,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
     /// types; a configuration that names types the project lacks is reported by
     /// FrameCongihurationMissingTypesValidator, which may load them (hence the transaction). The
     /// window shows the tabs of the chosen configuration (DefaultFrameInfoWPF); OK writes the
-    /// tabs' values back, saves the configuration and makes it the default that Frame uses.
+    /// tabs' values back, saves the configuration and makes it the default that Frame uses, and
+    /// saves the mark settings shown under Marks.
     /// </summary>
     [Transaction(TransactionMode.Manual)]
     public class FramingConfigurationsCommand : FramingCommandBase
@@ -57,6 +58,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
             }
             window.WPF.Persist(doc);
             WallPlusConfigRepository.PersistAsDefault(window.cbConfigs.SelectedItem as FrameConfigurationInfo, doc);
+            window.MarkConf?.Persist();
             return Result.Succeeded;
         }
     }
