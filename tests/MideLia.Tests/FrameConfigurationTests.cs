@@ -63,6 +63,19 @@ namespace MideLia.Tests
         }
 
         [Fact]
+        public void DeleteInTheConfigurationWindowTakesTheChosenConfigurationOutOfTheRepository()
+        {
+            new FrameConfigurationInfo("Wall A").Persist();
+            new FrameConfigurationInfo("Wall B").Persist();
+            // The window's list (FramingConfigurationsCommand) holds the configurations as the repository reads them.
+            FrameConfigurationInfo chosen = WallPlusConfigRepository.GetConfigurationsRepository().Configurations.Single(x => x.Item.ConfigurationName == "Wall B").Item;
+
+            chosen.DeleteFile();
+
+            Assert.Equal(new[] { "Wall A" }, WallPlusConfigRepository.GetConfigurationsRepository().Configurations.Select(x => x.Item.ConfigurationName));
+        }
+
+        [Fact]
         public void OpeningConfigurationIsPickedByCategoryAndTheWidthRangeItFallsIn()
         {
             GLOBAL_SETTINGS.CONF = true;

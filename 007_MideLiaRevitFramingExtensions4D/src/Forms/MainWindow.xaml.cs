@@ -15,8 +15,9 @@ using MideLia.Revit.FramingExtensions4D.Forms.MarkupExtensions.EnumerationExtens
 namespace MideLia.Revit.FramingExtensions4D.Forms
 {
     /// <summary>
-    /// The framing configuration window: the saved configurations on top (with the configuration
-    /// type and material), the tabs of the bound configuration, a preview of the chosen member
+    /// The framing configuration window: the saved configurations on top (ConfiogurationControl:
+    /// the list with Save, Save As, Rename and Delete; with the configuration type and material),
+    /// the tabs of the bound configuration, a preview of the chosen member
     /// type, the mark settings (Marks), and OK/Cancel. The configuration managers fill cbConfigs
     /// and bind the chosen configuration with BindCurrentConfig (a framing configuration gets its
     /// tabs from CreateTabs); a bound configuration is told to the
@@ -42,6 +43,8 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
                 .Cast<StructuralMaterialType>()
                 .Select(x => new EnumerationMember { Value = x, Description = x.ToString() })
                 .ToList();
+            cbConfigs.DisplayMemberPath = "ConfigurationName";
+            cbConfigs.SelectionChanged += cbConfigs_SelectionChanged;
             buttonOk.Click += (s, e) => CloseWith(true);
         }
 
@@ -57,6 +60,11 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
         /// configuration window; the item dialogs set WPF themselves).
         /// </summary>
         public Func<FrameConfigurationInfo, DefaultFrameInfoWPF> CreateTabs { get; set; }
+
+        /// <summary>
+        /// The saved configurations: the combo box of the configuration row (configurationControl).
+        /// </summary>
+        public ComboBox cbConfigs => configurationControl.cbConfigs;
 
         /// <summary>
         /// The mark settings of the bound configuration's type, shown under Marks.

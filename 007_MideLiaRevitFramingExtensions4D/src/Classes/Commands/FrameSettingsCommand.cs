@@ -108,7 +108,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
             {
                 window.WPF = new DefaultFrameInfoWPF((BraceGroup)item, frame, doc, 88, window, types, ft, FormShowReason.ModifyInstanceConfiguration);
             }
-            window.cbConfigs.Visibility = Visibility.Collapsed;
+            window.configurationControl.configGrid.Visibility = Visibility.Collapsed;
             window.BindCurrentConfig(null, GLOBAL_STATE.GetCurrentStructuralMaterialType(), frame.CommonWallFrameInfo.Filter, null, frame.GetConfigurationType());
             if (window.ShowDialog() != true)
             {

@@ -52,6 +52,19 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
             window.BindCurrentConfig(null, GLOBAL_STATE.GetCurrentStructuralMaterialType(), null, null, ConfigurationType.NONE);
             window.cbConfigs.ItemsSource = repository.Configurations.Select(x => x.Item).ToList();
             window.cbConfigs.SelectedIndex = 0;
+            // Save saves the chosen configuration as its tabs show it (the repository's Persist);
+            // Delete deletes its file and takes it off the list. The repository has no Save As or
+            // Rename, so those buttons are off.
+            window.configurationControl.btSave.Click += (s, e) => window.WPF?.PersistConfig(doc);
+            window.configurationControl.btDelete.Click += (s, e) =>
+            {
+                var deleted = window.cbConfigs.SelectedItem as FrameConfigurationInfo;
+                deleted?.DeleteFile();
+                window.cbConfigs.ItemsSource = window.cbConfigs.ItemsSource.Cast<FrameConfigurationInfo>().Where(x => x != deleted).ToList();
+                window.cbConfigs.SelectedIndex = 0;
+            };
+            window.configurationControl.btSaveAs.IsEnabled = false;
+            window.configurationControl.btRename.IsEnabled = false;
             if (window.ShowDialog() != true || window.WPF == null)
             {
                 return Result.Cancelled;
