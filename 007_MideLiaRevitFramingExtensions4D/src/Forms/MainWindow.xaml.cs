@@ -15,17 +15,19 @@ using MideLia.Revit.FramingExtensions4D.Forms.MarkupExtensions.EnumerationExtens
 namespace MideLia.Revit.FramingExtensions4D.Forms
 {
     /// <summary>
-    /// The framing configuration window: the saved configurations on top (with the configuration
-    /// type and material), the tabs of the bound configuration, a preview of the chosen member
-    /// type, and OK/Cancel. The configuration managers fill cbConfigs and bind the chosen
-    /// configuration with BindCurrentConfig (a framing configuration gets its tabs from
-    /// CreateTabs); a bound configuration is told to the
+    /// The framing configuration window: the saved configurations on top (ConfiogurationControl:
+    /// the list with Save, Save As, Rename and Delete; with the configuration type and material),
+    /// the tabs of the bound configuration, a preview of the chosen member
+    /// type, the mark settings (Marks), and OK/Cancel. The configuration managers fill cbConfigs
+    /// and bind the chosen configuration with BindCurrentConfig (a framing configuration gets its
+    /// tabs from CreateTabs); a bound configuration is told to the
     /// ConfigurationChanged (framing) or OpenningConfigurationChanged (others) listener, which
     /// checks it for types missing in the project.
     /// </summary>
     public partial class MainWindow : Window, INotifyPropertyChanged
     {
         private ImageSource _imageTypePreview;
+        private MarkConfig _markConf;
 
         // What the configuration shown now was bound with; a new choice in cbConfigs is bound
         // the same way.
@@ -41,6 +43,8 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
                 .Cast<StructuralMaterialType>()
                 .Select(x => new EnumerationMember { Value = x, Description = x.ToString() })
                 .ToList();
+            cbConfigs.DisplayMemberPath = "ConfigurationName";
+            cbConfigs.SelectionChanged += cbConfigs_SelectionChanged;
             buttonOk.Click += (s, e) => CloseWith(true);
         }
 
@@ -58,9 +62,23 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
         public Func<FrameConfigurationInfo, DefaultFrameInfoWPF> CreateTabs { get; set; }
 
         /// <summary>
-        /// The mark settings of the bound configuration's type.
+        /// The saved configurations: the combo box of the configuration row (configurationControl).
         /// </summary>
-        public MarkConfig MarkConf { get; set; }
+        public ComboBox cbConfigs => configurationControl.cbConfigs;
+
+        /// <summary>
+        /// The mark settings of the bound configuration's type, shown under Marks.
+        /// </summary>
+        public MarkConfig MarkConf
+        {
+            get { return _markConf; }
+            set
+            {
+                _markConf = value;
+                expanderMarks.Content = value == null ? null : new ElementMarkControl(value);
+                expanderMarks.Visibility = value == null ? Visibility.Collapsed : Visibility.Visible;
+            }
+        }
 
         /// <summary>
         /// The picture of the member type chosen last.

@@ -17,7 +17,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
     /// types; a configuration that names types the project lacks is reported by
     /// FrameCongihurationMissingTypesValidator, which may load them (hence the transaction). The
     /// window shows the tabs of the chosen configuration (DefaultFrameInfoWPF); OK writes the
-    /// tabs' values back, saves the configuration and makes it the default that Frame uses.
+    /// tabs' values back, saves the configuration and makes it the default that Frame uses, and
+    /// saves the mark settings shown under Marks.
     /// </summary>
     [Transaction(TransactionMode.Manual)]
     public class FramingConfigurationsCommand : FramingCommandBase
@@ -51,12 +52,26 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
             window.BindCurrentConfig(null, GLOBAL_STATE.GetCurrentStructuralMaterialType(), null, null, ConfigurationType.NONE);
             window.cbConfigs.ItemsSource = repository.Configurations.Select(x => x.Item).ToList();
             window.cbConfigs.SelectedIndex = 0;
+            // Save saves the chosen configuration as its tabs show it (the repository's Persist);
+            // Delete deletes its file and takes it off the list. The repository has no Save As or
+            // Rename, so those buttons are off.
+            window.configurationControl.btSave.Click += (s, e) => window.WPF?.PersistConfig(doc);
+            window.configurationControl.btDelete.Click += (s, e) =>
+            {
+                var deleted = window.cbConfigs.SelectedItem as FrameConfigurationInfo;
+                deleted?.DeleteFile();
+                window.cbConfigs.ItemsSource = window.cbConfigs.ItemsSource.Cast<FrameConfigurationInfo>().Where(x => x != deleted).ToList();
+                window.cbConfigs.SelectedIndex = 0;
+            };
+            window.configurationControl.btSaveAs.IsEnabled = false;
+            window.configurationControl.btRename.IsEnabled = false;
             if (window.ShowDialog() != true || window.WPF == null)
             {
                 return Result.Cancelled;
             }
             window.WPF.Persist(doc);
             WallPlusConfigRepository.PersistAsDefault(window.cbConfigs.SelectedItem as FrameConfigurationInfo, doc);
+            window.MarkConf?.Persist();
             return Result.Succeeded;
         }
     }
