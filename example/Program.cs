@@ -475,21 +475,36 @@ namespace MideLia.Example
         /// <summary>
         /// Queues the click's dialog answers, in turn, for the TaskDialogs and the WinForms dialogs the command
         /// opens: a TaskDialog button or command link (Ok, Cancel, Yes, No, CommandLink1...) or a WinForms
-        /// DialogResult (OK, Cancel, Abort, Retry, Ignore, Yes, No), which share their numbers.
+        /// DialogResult (OK, Cancel, Abort, Retry, Ignore, Yes, No), which share their numbers; any other answer
+        /// is the text a WinForms dialog's button starts with (dialog=Update), which is clicked.
         /// </summary>
         private static void QueueAnswers(IEnumerable<string> answers)
         {
             TaskDialog.QueuedAnswers.Clear();
+            ButtonAnswers.Clear();
             foreach (string answer in answers.Select(a => a.Substring(DialogAnswer.Length)))
             {
-                TaskDialog.QueuedAnswers.Enqueue(Enum.TryParse(answer, true, out TaskDialogResult result) ? result
-                    : (TaskDialogResult)(int)Enum.Parse(typeof(System.Windows.Forms.DialogResult), answer, true));
+                if (Enum.TryParse(answer, true, out TaskDialogResult result))
+                {
+                    TaskDialog.QueuedAnswers.Enqueue(result);
+                }
+                else if (Enum.TryParse(answer, true, out System.Windows.Forms.DialogResult dialogResult))
+                {
+                    TaskDialog.QueuedAnswers.Enqueue((TaskDialogResult)(int)dialogResult);
+                }
+                else
+                {
+                    ButtonAnswers.Enqueue(answer);
+                }
             }
         }
 
+        private static readonly Queue<string> ButtonAnswers = new Queue<string>();
+
         /// <summary>
         /// Answers the WinForms dialogs the command opens, as a user would click: once the dialog's
-        /// message loop is idle, it is closed with the next answer queued (Cancel when none is left).
+        /// message loop is idle, the button the next button answer names is clicked, else it is closed with the
+        /// next answer queued (Cancel when none is left).
         /// Without a display (DISPLAY unset) no WinForms window can open, and nothing is hooked.
         /// </summary>
         private static void AnswerDialogs()
@@ -503,6 +518,14 @@ namespace MideLia.Example
                 foreach (System.Windows.Forms.Form form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>()
                     .Where(f => f.Modal && f.Visible && f.DialogResult == System.Windows.Forms.DialogResult.None).ToList())
                 {
+                    System.Windows.Forms.Button button = ButtonAnswers.Count == 0 ? null : Controls(form).OfType<System.Windows.Forms.Button>()
+                        .FirstOrDefault(b => b.Text.Replace("&", "").StartsWith(ButtonAnswers.Peek(), StringComparison.OrdinalIgnoreCase));
+                    if (button != null)
+                    {
+                        Console.WriteLine($"  dialog \"{form.Text}\": {ButtonAnswers.Dequeue()} ({button.Text.Replace("&", "")})");
+                        button.PerformClick();
+                        continue;
+                    }
                     var answer = TaskDialog.QueuedAnswers.Count > 0
                         ? (System.Windows.Forms.DialogResult)(int)TaskDialog.QueuedAnswers.Dequeue()
                         : System.Windows.Forms.DialogResult.Cancel;
@@ -510,6 +533,11 @@ namespace MideLia.Example
                     form.DialogResult = answer;
                 }
             };
+        }
+
+        private static IEnumerable<System.Windows.Forms.Control> Controls(System.Windows.Forms.Control parent)
+        {
+            return parent.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
         }
 
         private static Dictionary<int, string> Snapshot(Document doc)
