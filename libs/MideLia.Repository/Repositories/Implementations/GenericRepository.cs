@@ -82,6 +82,33 @@ namespace MideLia.Repository.Repositories.Implementations
         }
 
         /// <summary>
+        /// The name the folder's default configuration info holds.
+        /// </summary>
+        public string GetDefaultConfigurationName()
+        {
+            return DefaultConfigurationInfo.Load(GetPath()).ConfigurationName;
+        }
+
+        /// <summary>
+        /// The configuration the folder's default configuration info names, else the first one read;
+        /// null when none is read.
+        /// </summary>
+        public T GetDefaultOrFirstConfiguration()
+        {
+            return GetConfiguration(GetDefaultConfigurationName()) ?? Configurations.FirstOrDefault()?.Item;
+        }
+
+        /// <summary>
+        /// Names the configuration in the folder's default configuration info.
+        /// </summary>
+        protected void MakeDefault(T configuration)
+        {
+            var info = DefaultConfigurationInfo.Load(GetPath());
+            info.ConfigurationName = configuration.ConfigurationName;
+            info.Persist();
+        }
+
+        /// <summary>
         /// Writes configuration to its file: the file it was read from, or "&lt;name&gt;.xml" in
         /// the folder for a new one (the folder is created when missing). A renamed configuration
         /// moves to a file of its new name. The repository then reads the folder again.

@@ -1,6 +1,5 @@
 using System.Linq;
 using Autodesk.Revit.DB;
-using MideLia.Repository.Common;
 using MideLia.Repository.Repositories.Implementations;
 using MideLia.Revit.FramingExtensions4D.Classes.Mark.Numbering;
 using MideLia.Utilities.AppDomainUtils;
@@ -27,24 +26,13 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Mark.NumberingSetup
         }
 
         /// <summary>
-        /// The configuration chosen in the numbering setup window, or the first one when none was
-        /// chosen or the chosen one is gone.
-        /// </summary>
-        public NumberingSetupConfiguration GetChosenConfiguration()
-        {
-            return GetConfiguration(DefaultConfigurationInfo.Load(GetPath()).ConfigurationName) ?? Configurations.FirstOrDefault()?.Item;
-        }
-
-        /// <summary>
         /// Saves the configuration (the window's OK, Save, Save As, New and Rename do) and makes it
         /// the chosen one (the folder's default).
         /// </summary>
         public override void Persist(NumberingSetupConfiguration configuration)
         {
             base.Persist(configuration);
-            var info = DefaultConfigurationInfo.Load(GetPath());
-            info.ConfigurationName = configuration.ConfigurationName;
-            info.Persist();
+            MakeDefault(configuration);
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Mark.Sort
         public static void ProcessSingleFrameByNumberingSetup(WallFramingManager frameManager)
         {
             Document doc = frameManager.FrameHost.Document;
-            NumberingSetupConfiguration setup = NumberingSetupRepository.GetRepository(doc).GetChosenConfiguration();
+            NumberingSetupConfiguration setup = NumberingSetupRepository.GetRepository(doc).GetDefaultOrFirstConfiguration();
             if (setup == null)
             {
                 return;

@@ -19,7 +19,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers
         public SmartDetailsConfigManager(TreeConfigMainWindow form, Document doc, SmartDetailsConfigurationRepository repository,
             string activateConfiguration = "")
             : base(repository, x => new SmartDetailsTreeWindowVM(x), form, doc,
-                string.IsNullOrEmpty(activateConfiguration) ? repository.GetSavedConfigurationName() : activateConfiguration)
+                string.IsNullOrEmpty(activateConfiguration) ? repository.GetDefaultConfigurationName() : activateConfiguration)
         {
         }
     }

@@ -1,5 +1,3 @@
-using System.Linq;
-using MideLia.Repository.Common;
 using MideLia.Repository.Repositories.Implementations;
 using MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM;
 
@@ -27,29 +25,13 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.Repository
         }
 
         /// <summary>
-        /// The configuration last saved (the folder's default), else the first one read; null when
-        /// none is saved.
-        /// </summary>
-        public SmartDetailsConfiguration GetSavedConfiguration()
-        {
-            return GetConfiguration(GetSavedConfigurationName()) ?? Configurations.FirstOrDefault()?.Item;
-        }
-
-        public string GetSavedConfigurationName()
-        {
-            return DefaultConfigurationInfo.Load(GetPath()).ConfigurationName;
-        }
-
-        /// <summary>
         /// Saves the configuration (as the window's OK, Save, Save As and Rename do) and makes it the
         /// folder's default, the one the Smart Details button uses.
         /// </summary>
         public override void Persist(SmartDetailsConfiguration configuration)
         {
             base.Persist(configuration);
-            var info = DefaultConfigurationInfo.Load(GetPath());
-            info.ConfigurationName = configuration.ConfigurationName;
-            info.Persist();
+            MakeDefault(configuration);
         }
     }
 }

@@ -23,7 +23,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Mark.NumberingSetup.View
             string activateConfiguration) :
             base(repository,
             x => new NumberingSetupTreeWindowVm(x, doc),
-            form, doc, string.IsNullOrEmpty(activateConfiguration) ? repository.GetChosenConfiguration()?.ConfigurationName : activateConfiguration)
+            form, doc, string.IsNullOrEmpty(activateConfiguration) ? repository.GetDefaultOrFirstConfiguration()?.ConfigurationName : activateConfiguration)
         {
         }
     }
