@@ -57,17 +57,11 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
                 MainInstruction = "Which item of the frame do you want to edit?",
                 CommonButtons = TaskDialogCommonButtons.Cancel
             };
-            TaskDialogCommandLinkId[] links =
+            for (var i = 0; i < Math.Min(4, items.Count); i++)
             {
-                TaskDialogCommandLinkId.CommandLink1, TaskDialogCommandLinkId.CommandLink2,
-                TaskDialogCommandLinkId.CommandLink3, TaskDialogCommandLinkId.CommandLink4
-            };
-            for (var i = 0; i < Math.Min(links.Length, items.Count); i++)
-            {
-                dialog.AddCommandLink(links[i], items[i].Item1);
+                dialog.AddCommandLink(TaskDialogCommandLinkId.CommandLink1 + i, items[i].Item1);
             }
-            int chosen = Array.IndexOf(new[] { TaskDialogResult.CommandLink1, TaskDialogResult.CommandLink2,
-                TaskDialogResult.CommandLink3, TaskDialogResult.CommandLink4 }, dialog.Show());
+            int chosen = (int)dialog.Show() - (int)TaskDialogResult.CommandLink1;
             if (chosen < 0 || chosen >= items.Count)
             {
                 return Result.Cancelled;
