@@ -20,8 +20,8 @@ namespace MideLia.Tests
 
         public void Dispose()
         {
-            ConfigAppDomain.SetValue("ApplicationData_ProductC9", null);
             string folder = ApplicationData.GetApplicationData();
+            ConfigAppDomain.SetValue("ApplicationData_ProductC9", null);
             if (Directory.Exists(folder))
             {
                 Directory.Delete(folder, true);
