@@ -19,31 +19,31 @@ public static class TreeConfigWindowHelper
         // the file at once, so a renamed assembly or moved file throws here, not when the window
         // shows.
         var comboBoxTemplate = new ResourceDictionary { Source = new Uri(
-            @"pack://application:,,,/MideLia;component\Forms\Dictionaries\ComboBox.xaml", UriKind.RelativeOrAbsolute) };
+            @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Dictionaries\ComboBox.xaml", UriKind.RelativeOrAbsolute) };
         var headerTemplate = new ResourceDictionary { Source = new Uri(
-            @"pack://application:,,,/MideLia;component\Forms\Dictionaries\HeaderTemplates.xaml", UriKind.RelativeOrAbsolute) };
+            @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Dictionaries\HeaderTemplates.xaml", UriKind.RelativeOrAbsolute) };
         var assemblyTemplates = new ResourceDictionary { Source = new Uri(
-            @"pack://application:,,,/MideLia;component\Forms\SmartAssemblies\Templates.xaml", UriKind.RelativeOrAbsolute) };
+            @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\SmartAssemblies\Templates.xaml", UriKind.RelativeOrAbsolute) };
         var assemblyCfgTemplates = new ResourceDictionary { Source = new Uri(
-            @"pack://application:,,,/MideLia;component\Forms\SmartAssemblies\ConfigTemplates.xaml", UriKind.RelativeOrAbsolute) };
+            @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\SmartAssemblies\ConfigTemplates.xaml", UriKind.RelativeOrAbsolute) };
         var configurationTemplates = new ResourceDictionary { Source = new Uri(
-            @"pack://application:,,,/MideLia;component\Forms\PartConfiguration\View\TabTemplates.xaml", UriKind.RelativeOrAbsolute) };
+            @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\PartConfiguration\View\TabTemplates.xaml", UriKind.RelativeOrAbsolute) };
         var smartDetailsTemplates = new ResourceDictionary { Source = new Uri(
-            @"pack://application:,,,/MideLia;component\Forms\SmartDetails\View\TabTemplates.xaml", UriKind.RelativeOrAbsolute) };
+            @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\SmartDetails\View\TabTemplates.xaml", UriKind.RelativeOrAbsolute) };
         var dimConfigurationTemplates = new ResourceDictionary { Source = new Uri(
-            @"pack://application:,,,/MideLia;component\Classes\WorkShop\FramingDimensionConfig\Templates.xaml", UriKind.RelativeOrAbsolute) };
+            @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Classes\WorkShop\FramingDimensionConfig\Templates.xaml", UriKind.RelativeOrAbsolute) };
         var customJoinTemplates = new ResourceDictionary { Source = new Uri(
-            @"pack://application:,,,/MideLia;component\Classes\Joins\CustomFramingJoins\ViewModel\CustomJoinVmTabTemplates.xaml", UriKind.RelativeOrAbsolute) };
+            @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Classes\Joins\CustomFramingJoins\ViewModel\CustomJoinVmTabTemplates.xaml", UriKind.RelativeOrAbsolute) };
         var hipValleyTemplates = new ResourceDictionary { Source = new Uri(
-            @"pack://application:,,,/MideLia;component\Classes\Roof\HipValley\HipValleyConfigVmTabTemplates.xaml", UriKind.RelativeOrAbsolute) };
+            @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Classes\Roof\HipValley\HipValleyConfigVmTabTemplates.xaml", UriKind.RelativeOrAbsolute) };
         var framingDimConfigTemplates = new ResourceDictionary { Source = new Uri(
-            @"pack://application:,,,/MideLia;component\Forms\FramingDimensioning\UI\Resources\TemplateResources\TabTemplates.xaml", UriKind.RelativeOrAbsolute) };
+            @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\FramingDimensioning\UI\Resources\TemplateResources\TabTemplates.xaml", UriKind.RelativeOrAbsolute) };
         var cncMarkingConfigTemplates = new ResourceDictionary { Source = new Uri(
-            @"pack://application:,,,/MideLia;component\Classes\CNC\MarkingConfig\Templates.xaml", UriKind.RelativeOrAbsolute) };
+            @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Classes\CNC\MarkingConfig\Templates.xaml", UriKind.RelativeOrAbsolute) };
         var numberingSetupTabTemplates = new ResourceDictionary { Source = new Uri(
-            @"pack://application:,,,/MideLia;component\Classes\Mark\NumberingSetup\View\NumberingSetupTabTemplates.xaml", UriKind.RelativeOrAbsolute) };
+            @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Classes\Mark\NumberingSetup\View\NumberingSetupTabTemplates.xaml", UriKind.RelativeOrAbsolute) };
         var trussMarkTabTemplates = new ResourceDictionary { Source = new Uri(
-            @"pack://application:,,,/MideLia;component\TrussRT\TrussMemberMark\View\TrussMemberMarkTabTemplates.xaml", UriKind.RelativeOrAbsolute) };
+            @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\TrussRT\TrussMemberMark\View\TrussMemberMarkTabTemplates.xaml", UriKind.RelativeOrAbsolute) };
         // On a duplicate key the dictionary merged later wins, so this order decides which
         // template is used when two files define the same key.
         window.Resources.MergedDictionaries.Add(comboBoxTemplate);
@@ -66,7 +66,7 @@ public static class TreeConfigWindowHelper
     public static void SetTrussNumberingTemplateDictionaries(TreeConfigMainWindow window)
     {
         var trussMarkTabTemplates = new ResourceDictionary { Source = new Uri(
-            @"pack://application:,,,/MideLia;component\TrussRT\TrussMemberMark\View\TrussMemberMarkTabTemplates.xaml", UriKind.RelativeOrAbsolute) };
+            @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\TrussRT\TrussMemberMark\View\TrussMemberMarkTabTemplates.xaml", UriKind.RelativeOrAbsolute) };
         window.Resources.MergedDictionaries.Add(trussMarkTabTemplates);
     }
 }

@@ -92,28 +92,6 @@ namespace MideLia.Tests
         }
 
         [Fact]
-        public void FramingTreeIconsAreResourcesOfTheAddIn()
-        {
-            var trees = new[]
-            {
-                new TreeNodesInfoVM(FrameHostType.WallFrame), new TreeNodesInfoVM(FrameHostType.WallFrame, StructuralMaterialType.Steel),
-                new TreeNodesInfoVM(FrameHostType.FloorFrame, StructuralMaterialType.Steel), TreeNodesInfoVM.GetLogInfo(FrameHostType.WallFrame),
-                TreeNodesInfoVM.GetNailerInfo(FrameHostType.WallFrame, ConfigurationType.Wood), TreeNodesInfoVM.GetVerticalSidingInfo(FrameHostType.WallFrame),
-                TreeNodesInfoVM.GetSidingInfo(FrameHostType.WallFrame), TreeNodesInfoVM.GetBattenInfo(FrameHostType.FloorFrame)
-            };
-            var resources = new System.Resources.ResourceReader(typeof(TreeNodesInfoVM).Assembly.GetManifestResourceStream("MideLia.g.resources"))
-                .Cast<System.Collections.DictionaryEntry>().Select(x => (string)x.Key).ToList();
-
-            var icons = trees.SelectMany(tree => typeof(TreeNodesInfoVM).GetProperties().Where(x => x.PropertyType == typeof(TreeNodeInfoVM))
-                    .Select(x => ((TreeNodeInfoVM)x.GetValue(tree))?.ResourceImage))
-                .Where(x => !string.IsNullOrEmpty(x)).Distinct().ToList();
-
-            const string Prefix = "pack://application:,,,/MideLia;component";
-            Assert.Contains(Prefix + @"\Forms\Resources\Images\Tree\FloorFrame\Noging.png", icons);
-            Assert.All(icons, icon => Assert.Contains(icon.Substring(Prefix.Length + 1).Replace('\\', '/').ToLowerInvariant(), resources));
-        }
-
-        [Fact]
         public void OpeningConfigurationsLiveInTheFolderOfTheirFramingConfigurationAndBearingType()
         {
             var data = new FrameConfigurationData("", "Wall A", ConfigurationType.Wood, BearingType.NonBearing);

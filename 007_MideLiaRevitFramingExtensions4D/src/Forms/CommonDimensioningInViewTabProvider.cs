@@ -11,7 +11,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             DisplayName = "Common Dimensioning in View";
 
 
-            TabOutterImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\SM\TabSide\CommonDimensioningSide.png";
+            TabOutterImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\SM\TabSide\CommonDimensioningSide.png";
            
         }
 

@@ -70,7 +70,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             var par = new NameIRuleParameterProviderExtended("T Connection", chil, "")
                       {
                           ImageResourceName =
-                              @"pack://application:,,,/MideLia;component/Forms/Resources/Images/Tree/T_Connections.png"
+                              @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component/Forms/Resources/Images/Tree/T_Connections.png"
                       };
             treeTabs.Add(par);
             // Runs after the tree is filled so the beam type's dependent values are computed for

@@ -48,7 +48,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
 				vJoin.CreateRuleParameters(endSegment, doc, frame, beamCache, frame.GetConfigurationType());
 				this.VJoinsManager.Add(vJoin);
 				NameIRuleParameterProviderExtended vJoinTab = new NameIRuleParameterProviderExtended(Ac.Mui.Localization.GetString("globalCaptionVConnectionTree"), new ObservableCollectionEx<IRuleParameterExtendedProvider>(this.VJoinsManager.ViewModels), "",Visibility.Hidden);
-				vJoinTab.ImageResourceName = "pack://application:,,,/MideLia;component/Forms/Resources/Images/Tree/V_Connections.png";
+				vJoinTab.ImageResourceName = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component/Forms/Resources/Images/Tree/V_Connections.png";
 				this.treeTabs.Add(vJoinTab);
 			}
 			else if (FramingJoins.JoinTypes.WallJoinTypeUtils.IsLJoin(endSegment.JoinType))
@@ -59,7 +59,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
 				string name = "L Connection";
 				ObservableCollectionEx<IRuleParameterExtendedProvider> ruleParameters = new ObservableCollectionEx<IRuleParameterExtendedProvider>() { this.lJoinInfoOuter};
 				NameIRuleParameterProviderExtended lJoinTab = new NameIRuleParameterProviderExtended(name,ruleParameters,"", Visibility.Hidden);
-				lJoinTab.ImageResourceName = "pack://application:,,,/MideLia;component/Forms/Resources/Images/Tree/L_Connections.png";
+				lJoinTab.ImageResourceName = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component/Forms/Resources/Images/Tree/L_Connections.png";
 				this.treeTabs.Add(lJoinTab);
 			}
 			else if (FramingJoins.JoinTypes.WallJoinTypeUtils.IsFJoin(endSegment.JoinType))
@@ -81,14 +81,14 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
 				{
 					NameIRuleParameterProviderExtended fl =new NameIRuleParameterProviderExtended("L Connection",
 						new ObservableCollectionEx<IRuleParameterExtendedProvider>(this.FreeJoinsManager.ViewModels), "",Visibility.Hidden);
-					fl.ImageResourceName = "pack://application:,,,/MideLia;component/Forms/Resources/Images/Tree/L_Connections.png";
+					fl.ImageResourceName = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component/Forms/Resources/Images/Tree/L_Connections.png";
 					this.treeTabs.Add(fl);
 				}
 				else
 				{
 					NameIRuleParameterProviderExtended free = new NameIRuleParameterProviderExtended(Ac.Mui.Localization.GetString("globalCaptionFreeEndConnection"),
 						new ObservableCollectionEx<IRuleParameterExtendedProvider>(this.FreeJoinsManager.ViewModels), "",Visibility.Hidden);
-					free.ImageResourceName = "pack://application:,,,/MideLia;component/Forms/Resources/Images/Tree/Free_End_Connection.png";
+					free.ImageResourceName = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component/Forms/Resources/Images/Tree/Free_End_Connection.png";
 					this.treeTabs.Add(free);
 				}
 

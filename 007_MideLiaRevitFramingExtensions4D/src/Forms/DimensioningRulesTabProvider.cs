@@ -13,7 +13,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             DisplayName = "Dimensioning Rules";
 
 
-            TabOutterImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\SM\TabSide\DimensioningRulesSide.png";
+            TabOutterImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\SM\TabSide\DimensioningRulesSide.png";
         }
 
         /// <summary>

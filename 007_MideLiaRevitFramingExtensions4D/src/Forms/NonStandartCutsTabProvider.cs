@@ -12,7 +12,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             DisplayName = "NonStandardCuts";
 
 
-            TabOutterImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\SM\TabSide\NonStandartCutsSide.png";
+            TabOutterImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\SM\TabSide\NonStandartCutsSide.png";
             
         }
 

@@ -14,7 +14,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
         {
             TAG = tag;
             DisplayName = displayName;
-            TabOutterImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\SM\TabSide\" + sideImageName + ".png";
+            TabOutterImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\SM\TabSide\" + sideImageName + ".png";
         }
 
         /// <summary>

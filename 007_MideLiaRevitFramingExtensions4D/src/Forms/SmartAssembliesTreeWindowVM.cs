@@ -126,7 +126,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             var meTp = new ObservableCollectionEx<ITreeViewTabProvider>() {CDIVTB,DRTB,NSCTB, SCTB,  OPTB,  MNEQTB};
             TreeViewNodeProvider meP = new TreeViewNodeProvider(meName, meTp, "MainElementGeometry")
             {
-                ImageResourceName = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\SM\Tree\MainGeometry.png"
+                ImageResourceName = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\SM\Tree\MainGeometry.png"
             };
 
 
@@ -134,14 +134,14 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             var hdTp = new ObservableCollectionEx<ITreeViewTabProvider>() { HdCDIVTB, HdDRTB,  HdNEQTB, };
             TreeViewNodeProvider hdP = new TreeViewNodeProvider(hdName, hdTp, "HostedNestedDetails")
             {
-                ImageResourceName = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\SM\Tree\HostedDetails.png"
+                ImageResourceName = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\SM\Tree\HostedDetails.png"
             };
 
             string hmName = "Hosted Concrete Details";
             var hmTp = new ObservableCollectionEx<ITreeViewTabProvider>() { HmCDIVTB, HmDRTB,  HmNEQTB,  };
             TreeViewNodeProvider hmP = new TreeViewNodeProvider(hmName, hmTp, "HostedNestedMasses")
             {
-                ImageResourceName = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\SM\Tree\HostedMasses.png"
+                ImageResourceName = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\SM\Tree\HostedMasses.png"
             };
 
             
@@ -149,7 +149,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             var sdTp = new ObservableCollectionEx<ITreeViewTabProvider>() { SDTB, };
             TreeViewNodeProvider sdP = new TreeViewNodeProvider(sdName, sdTp, "SmartDimensions")
             {
-                ImageResourceName = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\SM\Tree\SmartDimensions.png"
+                ImageResourceName = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\SM\Tree\SmartDimensions.png"
             };
 
             TreeNodes.Add(meP);
@@ -184,7 +184,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             var rbTp = new ObservableCollectionEx<ITreeViewTabProvider>() { RBPPTP,RBVRTP,RBPBISVTP,RBSBIVTP,RBEqualTP   };
             TreeViewNodeProvider rbP = new TreeViewNodeProvider(rbName, rbTp, "Rebar")
             {
-                ImageResourceName = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\SM\Tree\Rebars.png"
+                ImageResourceName = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\SM\Tree\Rebars.png"
             };
 
             TreeNodes.Add(rbP);
@@ -197,7 +197,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
                                                                             };
             TreeViewNodeProvider dpP = new TreeViewNodeProvider(dpName, dpTp, "DimPriority")
             {
-                ImageResourceName = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\SM\Tree\DimensioningPriority.png"
+                ImageResourceName = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\SM\Tree\DimensioningPriority.png"
             };
 
             TreeNodes.Add(dpP);
@@ -211,7 +211,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             // identifier.
             TreeViewNodeProvider npP = new TreeViewNodeProvider(npName, npTp, "DimPriority")
             {
-                ImageResourceName = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\SM\Tree\NotePositioning.png"
+                ImageResourceName = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\SM\Tree\NotePositioning.png"
             };
 
             TreeNodes.Add(npP);
@@ -282,8 +282,8 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             DisplayName = "Dimensioning Priority and Notes";
 
 
-            TabOutterImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\SM\TabSide\DimensionPrioritySide.png";
-            TabInnerImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\SM\Tabs\DimensioningPriority.png";
+            TabOutterImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\SM\TabSide\DimensionPrioritySide.png";
+            TabInnerImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\SM\Tabs\DimensioningPriority.png";
         }
 
         /// <summary>
@@ -357,7 +357,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
 
                 // This image is always reassigned, even when the lookup failed, so an earlier
                 // suffix never lingers.
-                TabOutterImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\SM\TabSide\" +
+                TabOutterImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\SM\TabSide\" +
                     TabName + ".png";
             }
             catch
@@ -373,7 +373,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             DisplayName = "Note Positioning";
 
 
-            TabOutterImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\SM\TabSide\NotePositioningSide.png";
+            TabOutterImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\SM\TabSide\NotePositioningSide.png";
         }
 
         /// <summary>

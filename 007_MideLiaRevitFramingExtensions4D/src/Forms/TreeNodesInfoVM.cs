@@ -67,7 +67,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
         /// holding a node from before that call keeps the old object.
         /// </summary>
         private TreeNodeInfoVM _commonSettings = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("globalCaptionCommonSettings", ""),
-            @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Common_Settings.png",
+            @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Common_Settings.png",
             "CommonSettings", "WallFrame");
         public TreeNodeInfoVM CommonSettings
         {
@@ -86,7 +86,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
         /// the roof caption.
         /// </summary>
         private TreeNodeInfoVM _wallFraming = new TreeNodeInfoVM("Wall Framing",
-            @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Common_Settings.png",
+            @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Common_Settings.png",
             "WallFraming", "OpeningFrame");
         public TreeNodeInfoVM WallFraming
         {
@@ -101,8 +101,8 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             }
         }
         private TreeNodeInfoVM _windowFraming = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("globalCaptionWindowFraming", ""),
-            @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Window_Framing.png",
-            "WindowFraming", @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Window_Framing.png");
+            @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Window_Framing.png",
+            "WindowFraming", @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Window_Framing.png");
         public TreeNodeInfoVM WindowFraming
         {
             get
@@ -116,7 +116,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             }
         }
         private TreeNodeInfoVM _doorFraming = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("globalCaptionDoorFraming", ""),
-            @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Door_Framing.png",
+            @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Door_Framing.png",
             "DoorFraming", "DoorFraming");
         public TreeNodeInfoVM DoorFraming
         {
@@ -131,7 +131,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             }
         }
         private TreeNodeInfoVM _openingFraming = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("globalCaptionOpeningFraming", ""),
-            @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Opening_Framing.png", "OpeningFraming", "OpeningFrame");
+            @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Opening_Framing.png", "OpeningFraming", "OpeningFrame");
         public TreeNodeInfoVM OpeningFraming
         {
             get
@@ -148,7 +148,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
         /// The constructor replaces this fixed English caption with a localized one. FConnection
         /// and VConnection are re-captioned the same way.
         /// </summary>
-        private TreeNodeInfoVM _lConnection = new TreeNodeInfoVM("L Connection", @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\L_Connections.png", "LConnection", "OpeningFrame");
+        private TreeNodeInfoVM _lConnection = new TreeNodeInfoVM("L Connection", @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\L_Connections.png", "LConnection", "OpeningFrame");
         public TreeNodeInfoVM LConnection
         {
             get
@@ -161,7 +161,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
                 _lConnection = value;
             }
         }
-        private TreeNodeInfoVM _tConnection = new TreeNodeInfoVM("T Connection", @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\T_Connections.png", "TConnection", "OpeningFrame");
+        private TreeNodeInfoVM _tConnection = new TreeNodeInfoVM("T Connection", @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\T_Connections.png", "TConnection", "OpeningFrame");
         public TreeNodeInfoVM TConnection
         {
             get
@@ -175,7 +175,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             }
         }
         private TreeNodeInfoVM _fConnection = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("globalCaptionFreeEndConnection", ""),
-            @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Free_End_Connection.png", "FConnection", "OpeningFrame");
+            @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Free_End_Connection.png", "FConnection", "OpeningFrame");
         public TreeNodeInfoVM FConnection
         {
             get
@@ -189,7 +189,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             }
         }
         private TreeNodeInfoVM _vConnection = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("globalCaptionVConnectionTree", ""),
-            @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\V_Connections.png", "VConnection", "OpeningFrame");
+            @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\V_Connections.png", "VConnection", "OpeningFrame");
         public TreeNodeInfoVM VConnection
         {
             get
@@ -203,7 +203,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             }
         }
         private TreeNodeInfoVM _ridge = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("globalCaptionRidgeStud", ""),
-            @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Ridge.png", "Ridge", "OpeningFrame");
+            @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Ridge.png", "Ridge", "OpeningFrame");
         public TreeNodeInfoVM Ridge
         {
             get
@@ -216,7 +216,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
                 _ridge = value;
             }
         }
-        private TreeNodeInfoVM _nogging = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("globalCaptionNogging1", ""), @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Noging.png", "Nogging", "Nogging");
+        private TreeNodeInfoVM _nogging = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("globalCaptionNogging1", ""), @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Noging.png", "Nogging", "Nogging");
         public TreeNodeInfoVM Nogging
         {
             get
@@ -233,7 +233,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
         /// Shares the "Nogging" TAG with Nogging, the node above. The live tree is matched by its
         /// own tag strings, not by these TAG values.
         /// </summary>
-        private TreeNodeInfoVM _nogging2 = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("globalCaptionNogging2", ""), @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Noging.png", "Nogging", "Bridging");
+        private TreeNodeInfoVM _nogging2 = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("globalCaptionNogging2", ""), @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Noging.png", "Nogging", "Bridging");
         public TreeNodeInfoVM Nogging2
         {
             get
@@ -250,7 +250,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
         /// This node and the ones after it, up to Brace, reuse "Nogging" as TAG and differ only in
         /// caption, icon and preview.
         /// </summary>
-        private TreeNodeInfoVM _verticalNogging = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("globalCaptionVerticalNoggingTree", ""), @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\SecondaryNoging.png", "Nogging", "SecondaryNoggingNotAlternating");
+        private TreeNodeInfoVM _verticalNogging = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("globalCaptionVerticalNoggingTree", ""), @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\SecondaryNoging.png", "Nogging", "SecondaryNoggingNotAlternating");
         public TreeNodeInfoVM VerticalNogging
         {
             get
@@ -263,7 +263,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
                 _verticalNogging = value;
             }
         }
-        private TreeNodeInfoVM _cutOpenings = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("tabHorizontalServiceHoles", ""), @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\CutOpenings.png", "Nogging", "HorizontalServiceHoles");
+        private TreeNodeInfoVM _cutOpenings = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("tabHorizontalServiceHoles", ""), @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\CutOpenings.png", "Nogging", "HorizontalServiceHoles");
         public TreeNodeInfoVM CutOpenings
         {
             get
@@ -277,7 +277,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             }
         }
         private TreeNodeInfoVM _horAdditionalElements = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("treeHorizontalAdditionalElements", ""),
-            @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\AddHor.png", "Nogging", "AddHorElement");
+            @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\AddHor.png", "Nogging", "AddHorElement");
         public TreeNodeInfoVM HorAdditionalElements
         {
             get
@@ -291,7 +291,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             }
         }
         private TreeNodeInfoVM _vertHolesElements = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("tabVerticalServiceHoles", ""),
-            @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\VerticalHoles.png", "Nogging", "AddVerHoles");
+            @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\VerticalHoles.png", "Nogging", "AddVerHoles");
         public TreeNodeInfoVM VertHolesElements
         {
             get
@@ -308,7 +308,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
         /// Starts with the same icon as VertHolesElements. GetFloorInfo later gives it the
         /// DetailsOnHorizontal icon.
         /// </summary>
-        private TreeNodeInfoVM _detailsOnStud = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("tabDetailsOnStud", ""), @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\VerticalHoles.png", "Nogging", "AddDetailsonHorizontal");
+        private TreeNodeInfoVM _detailsOnStud = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("tabDetailsOnStud", ""), @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\VerticalHoles.png", "Nogging", "AddDetailsonHorizontal");
         public TreeNodeInfoVM DetailsOnStud
         {
             get
@@ -320,7 +320,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
                 _detailsOnStud = value;
             }
         }
-        private TreeNodeInfoVM _detailsOnHorElements = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("tabDetailsOnHorizontal", ""), @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\DetailsOnHorizontal.png", "Nogging", "AddDetailsonHorizontal");
+        private TreeNodeInfoVM _detailsOnHorElements = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("tabDetailsOnHorizontal", ""), @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\DetailsOnHorizontal.png", "Nogging", "AddDetailsonHorizontal");
         public TreeNodeInfoVM DetailsOnHorElements
         {
             get
@@ -333,7 +333,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
                 _detailsOnHorElements = value;
             }
         }
-        private TreeNodeInfoVM _verAdditionalElements = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("globalCaptionAdditionalStud", ""), @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\AddVer.png", "Nogging", "AddVerElement");
+        private TreeNodeInfoVM _verAdditionalElements = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("globalCaptionAdditionalStud", ""), @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\AddVer.png", "Nogging", "AddVerElement");
         public TreeNodeInfoVM VerAdditionalElements
         {
             get
@@ -346,7 +346,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
                 _verAdditionalElements = value;
             }
         }
-        private TreeNodeInfoVM _brace = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("globalCaptionBracing", ""), @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Bracing.png", "Brace", "Bracing");
+        private TreeNodeInfoVM _brace = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("globalCaptionBracing", ""), @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Bracing.png", "Brace", "Bracing");
         public TreeNodeInfoVM Brace
         {
             get
@@ -377,11 +377,11 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             // node fields (or the floor copy) already hold.
             if (mt == StructuralMaterialType.Steel)
             {
-                _nogging.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Bridging.png";
+                _nogging.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Bridging.png";
                 _nogging.TAG = "Nogging";
                 _nogging.PreviewResourceImage = "Bridging";
 
-                _nogging2.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Bridging.png";
+                _nogging2.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Bridging.png";
                 _nogging2.TAG = "Nogging";
             }
             // Runs for every material and host type, after the floor copy. For floors this
@@ -392,8 +392,8 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             // just above.
             if (ft != FrameHostType.WallFrame)
             {
-                _nogging.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\FloorFrame\Noging.png";
-                _nogging2.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\FloorFrame\ContinuousNoging.png";
+                _nogging.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\FloorFrame\Noging.png";
+                _nogging2.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\FloorFrame\ContinuousNoging.png";
             }
         }
         /// <summary>
@@ -423,29 +423,29 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             res.Ft = FrameHostType.FloorFrame;
             res.Ct = Config.ConfigurationType.Wood;
             // Floor icons live in the FloorFrame subfolder and replace the wall icons one for one.
-            res.CommonSettings.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\FloorFrame\Common_Settings.png";
-            res.WallFraming.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\FloorFrame\Wall_Framing.png";
-            res.WindowFraming.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\FloorFrame\Window_Framing.png";
-            res.DoorFraming.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\FloorFrame\Door_Framing.png";
-            res.OpeningFraming.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\FloorFrame\Opening_Framing.png";
-            res.LConnection.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\FloorFrame\L_Connections.png";
-            res.TConnection.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\FloorFrame\T_Connections.png";
-            res.FConnection.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\FloorFrame\Free_End_Connection.png";
-            res.VConnection.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\FloorFrame\V_Connections.png";
-            res.Ridge.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\FloorFrame\Ridge.png";
-            res.Nogging.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\FloorFrame\Noging.png";
-            res.Nogging2.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\FloorFrame\ContinuousNoging.png";
+            res.CommonSettings.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\FloorFrame\Common_Settings.png";
+            res.WallFraming.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\FloorFrame\Wall_Framing.png";
+            res.WindowFraming.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\FloorFrame\Window_Framing.png";
+            res.DoorFraming.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\FloorFrame\Door_Framing.png";
+            res.OpeningFraming.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\FloorFrame\Opening_Framing.png";
+            res.LConnection.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\FloorFrame\L_Connections.png";
+            res.TConnection.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\FloorFrame\T_Connections.png";
+            res.FConnection.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\FloorFrame\Free_End_Connection.png";
+            res.VConnection.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\FloorFrame\V_Connections.png";
+            res.Ridge.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\FloorFrame\Ridge.png";
+            res.Nogging.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\FloorFrame\Noging.png";
+            res.Nogging2.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\FloorFrame\ContinuousNoging.png";
             // VerticalNogging takes the same continuous-nogging icon as Nogging2.
-            res.VerticalNogging.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\FloorFrame\ContinuousNoging.png";
+            res.VerticalNogging.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\FloorFrame\ContinuousNoging.png";
 
-            res.Brace.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\FloorFrame\Bracing.png";
-            res.HorAdditionalElements.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\FloorFrame\AddHor.png";
-            res.VerAdditionalElements.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\FloorFrame\AddVer.png";
-            res.CutOpenings.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\FloorFrame\CutOpenings.png";
-            res.DetailsOnHorElements.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\FloorFrame\DetailsOnHorizontal.png";
+            res.Brace.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\FloorFrame\Bracing.png";
+            res.HorAdditionalElements.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\FloorFrame\AddHor.png";
+            res.VerAdditionalElements.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\FloorFrame\AddVer.png";
+            res.CutOpenings.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\FloorFrame\CutOpenings.png";
+            res.DetailsOnHorElements.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\FloorFrame\DetailsOnHorizontal.png";
             // Uses the same icon as DetailsOnHorElements.
-            res.DetailsOnStud.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\FloorFrame\DetailsOnHorizontal.png";
-            res.VertHolesElements.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\FloorFrame\VerticalHoles.png";
+            res.DetailsOnStud.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\FloorFrame\DetailsOnHorizontal.png";
+            res.VertHolesElements.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\FloorFrame\VerticalHoles.png";
 
 
             // Assigned outright, not prefixed, because CommonSettings is not in the prefix list
@@ -499,33 +499,33 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
         {
             TreeNodesInfoVM res = new TreeNodesInfoVM(FrameHostType.WallFrame);
             res.Ct = Config.ConfigurationType.WoodLog;
-            res.CommonSettings.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Log\Common_Settings.png";
+            res.CommonSettings.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Log\Common_Settings.png";
             res.CommonSettings.PreviewResourceImage = "LogWallFrame";
-            res.WallFraming.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Log\Wall_Framing.png";
-            res.WindowFraming.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Log\Window_Framing.png";
+            res.WallFraming.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Log\Wall_Framing.png";
+            res.WindowFraming.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Log\Window_Framing.png";
             // WindowFraming, OpeningFraming and the noggings share the single "LogOpeningFrame"
             // preview.
             res.WindowFraming.PreviewResourceImage = "LogOpeningFrame";
-            res.DoorFraming.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Log\Door_Framing.png";
+            res.DoorFraming.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Log\Door_Framing.png";
             // Overwritten further down by "LogWallFraming_Bottom_Plate_Cut", which is the value
             // the door keeps.
             res.DoorFraming.PreviewResourceImage = "LogOpeningFrame";
-            res.OpeningFraming.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Log\Opening_Framing.png";
+            res.OpeningFraming.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Log\Opening_Framing.png";
             res.OpeningFraming.PreviewResourceImage = "LogOpeningFrame";
-            res.LConnection.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Log\L_Connections.png";
-            res.TConnection.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Log\T_Connections.png";
-            res.FConnection.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Log\Free_End_Connection.png";
-            res.VConnection.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Log\V_Connections.png";
-            res.Ridge.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Log\Ridge.png";
+            res.LConnection.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Log\L_Connections.png";
+            res.TConnection.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Log\T_Connections.png";
+            res.FConnection.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Log\Free_End_Connection.png";
+            res.VConnection.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Log\V_Connections.png";
+            res.Ridge.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Log\Ridge.png";
             res.Nogging.PreviewResourceImage = "LogOpeningFrame";
-            res.Nogging.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Log\Noging.png";
+            res.Nogging.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Log\Noging.png";
             res.Nogging2.PreviewResourceImage = "LogOpeningFrame";
-            res.Nogging2.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Log\Noging.png";
+            res.Nogging2.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Log\Noging.png";
             res.VerticalNogging.PreviewResourceImage = "LogOpeningFrame";
-            res.VerticalNogging.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Log\SecondaryNoging.png";
+            res.VerticalNogging.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Log\SecondaryNoging.png";
             // A fixed English caption with no localization lookup. GetSidingInfo replaces it.
             res.Nogging.DisplayName = "Wood Log";
-            res.Brace.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Log\Bracing.png";
+            res.Brace.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Log\Bracing.png";
 
             // Log walls show the connection nodes and hide bracing, ridge and most detail nodes.
             // Of the detail nodes, only HorAdditionalElements stays visible.
@@ -551,7 +551,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
 
             // Runs last, so Nogging2 ends with the generic tree icon rather than the log icon set
             // above.
-            res.Nogging2.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Noging.png";
+            res.Nogging2.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Noging.png";
             return res;
         }
         /// <summary>
@@ -563,21 +563,21 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             // Ct unchanged.
             TreeNodesInfoVM res = new TreeNodesInfoVM(FrameHostType.WallFrame);
             res.Ct = cf;
-            res.CommonSettings.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Nail\Common_Settings.png";
+            res.CommonSettings.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Nail\Common_Settings.png";
             res.CommonSettings.PreviewResourceImage = "NailerWallFrame";
-            res.WallFraming.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Nail\Wall_Framing.png";
-            res.WindowFraming.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Nail\Window_Framing.png";
-            res.DoorFraming.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Nail\Door_Framing.png";
-            res.OpeningFraming.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Nail\Opening_Framing.png";
-            res.LConnection.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Nail\L_Connections.png";
-            res.TConnection.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Nail\T_Connections.png";
-            res.FConnection.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Nail\Free_End_Connection.png";
-            res.VConnection.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Nail\V_Connections.png";
-            res.Ridge.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Nail\Ridge.png";
-            res.Nogging.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Nail\Noging.png";
-            res.Nogging2.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Nail\Noging.png";
-            res.VerticalNogging.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Nail\SecondaryNoging.png";
-            res.Brace.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Nail\Bracing.png";
+            res.WallFraming.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Nail\Wall_Framing.png";
+            res.WindowFraming.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Nail\Window_Framing.png";
+            res.DoorFraming.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Nail\Door_Framing.png";
+            res.OpeningFraming.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Nail\Opening_Framing.png";
+            res.LConnection.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Nail\L_Connections.png";
+            res.TConnection.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Nail\T_Connections.png";
+            res.FConnection.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Nail\Free_End_Connection.png";
+            res.VConnection.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Nail\V_Connections.png";
+            res.Ridge.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Nail\Ridge.png";
+            res.Nogging.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Nail\Noging.png";
+            res.Nogging2.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Nail\Noging.png";
+            res.VerticalNogging.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Nail\SecondaryNoging.png";
+            res.Brace.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Nail\Bracing.png";
 
             // Only nodes named here change visibility. The rest keep the constructor defaults.
             res.Brace.IsVisible = false;
@@ -613,16 +613,16 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             res.TConnection.PreviewResourceImage = "VerticalSidingOpeningFrame";
             // The door preview names the cut-bottom-plate picture rather than an opening picture.
             res.DoorFraming.PreviewResourceImage = "VerticalSidingWallFraming_Bottom_Plate_Cut";
-            res.Nogging2.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Noging.png";
+            res.Nogging2.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Noging.png";
 
             // The noggings reuse the log preview names.
             res.Nogging.PreviewResourceImage = "LogOpeningFrame";
             res.Nogging2.PreviewResourceImage = "LogOpeningFrame";
             // Replaced at once by the next line. VerticalNogging keeps the VerticalNoging icon.
-            res.VerticalNogging.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\VerticalSiding\Noging.png";
-            res.VerticalNogging.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\VerticalSiding\VerticalNoging.png";
+            res.VerticalNogging.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\VerticalSiding\Noging.png";
+            res.VerticalNogging.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\VerticalSiding\VerticalNoging.png";
             // CommonSettings shares its icon with VerticalNogging.
-            res.CommonSettings.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\VerticalSiding\VerticalNoging.png";
+            res.CommonSettings.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\VerticalSiding\VerticalNoging.png";
 
 
 
@@ -646,30 +646,30 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             // and a reduced set of connection nodes.
             if (ft != FrameHostType.WallFrame)
             {
-                res.CommonSettings.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Floor_Flooring\Common_Settings.png";
+                res.CommonSettings.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Floor_Flooring\Common_Settings.png";
                 res.CommonSettings.PreviewResourceImage = "FlooringWallFrame";
-                res.WallFraming.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Floor_Flooring\Wall_Framing.png";
-                res.WindowFraming.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Floor_Flooring\Window_Framing.png";
+                res.WallFraming.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Floor_Flooring\Wall_Framing.png";
+                res.WindowFraming.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Floor_Flooring\Window_Framing.png";
                 res.WindowFraming.PreviewResourceImage = "LogOpeningFrame";
-                res.DoorFraming.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Floor_Flooring\Door_Framing.png";
+                res.DoorFraming.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Floor_Flooring\Door_Framing.png";
                 res.DoorFraming.PreviewResourceImage = "LogOpeningFrame";
-                res.OpeningFraming.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Floor_Flooring\Opening_Framing.png";
+                res.OpeningFraming.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Floor_Flooring\Opening_Framing.png";
                 res.OpeningFraming.PreviewResourceImage = "LogOpeningFrame";
-                res.LConnection.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Floor_Flooring\L_Connections.png";
-                res.TConnection.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Floor_Flooring\T_Connections.png";
-                res.FConnection.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Floor_Flooring\Free_End_Connection.png";
-                res.VConnection.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Floor_Flooring\V_Connections.png";
-                res.Ridge.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Floor_Flooring\Ridge.png";
+                res.LConnection.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Floor_Flooring\L_Connections.png";
+                res.TConnection.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Floor_Flooring\T_Connections.png";
+                res.FConnection.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Floor_Flooring\Free_End_Connection.png";
+                res.VConnection.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Floor_Flooring\V_Connections.png";
+                res.Ridge.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Floor_Flooring\Ridge.png";
                 res.Nogging.PreviewResourceImage = "LogOpeningFrame";
                 // Both nogging nodes reuse the common-settings flooring icon.
-                res.Nogging.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Floor_Flooring\Common_Settings.png";
+                res.Nogging.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Floor_Flooring\Common_Settings.png";
                 res.Nogging2.PreviewResourceImage = "LogOpeningFrame";
-                res.Nogging2.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Floor_Flooring\Common_Settings.png";
+                res.Nogging2.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Floor_Flooring\Common_Settings.png";
                 res.VerticalNogging.PreviewResourceImage = "LogOpeningFrame";
-                res.VerticalNogging.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Floor_Flooring\FLFlooring.png";
+                res.VerticalNogging.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Floor_Flooring\FLFlooring.png";
                 // A fixed English caption, not looked up.
                 res.Nogging2.DisplayName = "Flooring";
-                res.Brace.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Floor_Flooring\Bracing.png";
+                res.Brace.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Floor_Flooring\Bracing.png";
                 res.CommonSettings.PreviewResourceImage = "FlooringWallFrame";
 
                 res.WallFraming.IsVisible = true;
@@ -687,19 +687,19 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
                 res.Nogging.DisplayName = FramingLocalizationUtils.GetString("glocalCaptionTransverseFlooring", "");
 
                 // The three detail nodes take the FloorFrame icons, not Floor_Flooring ones.
-                res.VerAdditionalElements.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\FloorFrame\AddVer.png";
-                res.HorAdditionalElements.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\FloorFrame\AddHor.png";
-                res.CutOpenings.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\FloorFrame\CutOpenings.png";
+                res.VerAdditionalElements.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\FloorFrame\AddVer.png";
+                res.HorAdditionalElements.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\FloorFrame\AddHor.png";
+                res.CutOpenings.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\FloorFrame\CutOpenings.png";
             }
             else
             {
                 // Wall siding sets the VerticalNogging icon twice. The VerticalNoging icon two
                 // lines down is the one kept.
                 res.VerticalNogging.PreviewResourceImage = "VerticalSidingOpeningFrame";
-                res.VerticalNogging.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\VerticalSiding\Noging.png";
+                res.VerticalNogging.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\VerticalSiding\Noging.png";
                 res.Nogging2.PreviewResourceImage = "NoggingNotAlternating";
-                res.Nogging2.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Noging.png";
-                res.VerticalNogging.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\VerticalSiding\VerticalNoging.png";
+                res.Nogging2.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Noging.png";
+                res.VerticalNogging.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\VerticalSiding\VerticalNoging.png";
                 res.DoorFraming.PreviewResourceImage = "LogWallFraming_Bottom_Plate_Cut";
                 res.LConnection.PreviewResourceImage = "LogOpeningFrame";
                 res.TConnection.PreviewResourceImage = "LogOpeningFrame";
@@ -756,22 +756,22 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             res.VConnection.PreviewResourceImage = "BattenOpeningFrame";
             if (ft != FrameHostType.WallFrame)
             {
-                res.CommonSettings.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Floor_Batten\Common_Settings.png";
-                res.WallFraming.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Floor_Batten\Wall_Framing.png";
-                res.WindowFraming.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Floor_Batten\Window_Framing.png";
-                res.DoorFraming.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Floor_Batten\Door_Framing.png";
-                res.OpeningFraming.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Floor_Batten\Opening_Framing.png";
-                res.LConnection.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Floor_Batten\L_Connections.png";
-                res.TConnection.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Floor_Batten\T_Connections.png";
-                res.FConnection.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Floor_Batten\Free_End_Connection.png";
-                res.VConnection.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Floor_Batten\V_Connections.png";
-                res.Ridge.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Floor_Batten\Ridge.png";
-                res.Nogging.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Floor_Batten\Noging.png";
-                res.Nogging2.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Floor_Batten\Noging.png";
+                res.CommonSettings.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Floor_Batten\Common_Settings.png";
+                res.WallFraming.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Floor_Batten\Wall_Framing.png";
+                res.WindowFraming.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Floor_Batten\Window_Framing.png";
+                res.DoorFraming.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Floor_Batten\Door_Framing.png";
+                res.OpeningFraming.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Floor_Batten\Opening_Framing.png";
+                res.LConnection.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Floor_Batten\L_Connections.png";
+                res.TConnection.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Floor_Batten\T_Connections.png";
+                res.FConnection.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Floor_Batten\Free_End_Connection.png";
+                res.VConnection.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Floor_Batten\V_Connections.png";
+                res.Ridge.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Floor_Batten\Ridge.png";
+                res.Nogging.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Floor_Batten\Noging.png";
+                res.Nogging2.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Floor_Batten\Noging.png";
                 // VerticalNogging uses the FloorFrame continuous-nogging icon, not a Floor_Batten
                 // one.
-                res.VerticalNogging.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\FloorFrame\ContinuousNoging.png";
-                res.Brace.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Floor_Batten\Bracing.png";
+                res.VerticalNogging.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\FloorFrame\ContinuousNoging.png";
+                res.Brace.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Floor_Batten\Bracing.png";
 
 
 
@@ -791,16 +791,16 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             }
             else
             {
-                res.VerticalNogging.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Log\SecondaryNoging.png";
+                res.VerticalNogging.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Log\SecondaryNoging.png";
                 res.Nogging.DisplayName = FramingLocalizationUtils.GetString("globalCaptionHorizontalNailer", "");
                 res.Nogging2.DisplayName = FramingLocalizationUtils.GetString("globalCaptionHorizontalNailer2", "");
                 // Replaced on the next line. Nogging keeps the HorizontalNailer icon.
-                res.Nogging.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Noging.png";
-                res.Nogging.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\HorizontalNailer\Noging.png";
+                res.Nogging.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Noging.png";
+                res.Nogging.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\HorizontalNailer\Noging.png";
 
                 // CommonSettings shares the HorizontalNailer icon with Nogging.
-                res.CommonSettings.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\HorizontalNailer\Noging.png";
-                res.Nogging2.ResourceImage = @"pack://application:,,,/MideLia;component\Forms\Resources\Images\Tree\Noging.png";
+                res.CommonSettings.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\HorizontalNailer\Noging.png";
+                res.Nogging2.ResourceImage = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\Resources\Images\Tree\Noging.png";
 
                 res.CommonSettings.PreviewResourceImage = "HorizontalNailerWallFrame";
                 res.LConnection.IsVisible = true;

@@ -14,7 +14,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies
         {
             TAG = "TagSettingsTabProvider";
             DisplayName = "Tag Settings";
-            TabOutterImage = "pack://application:,,,/MideLia;component\\Forms\\Resources\\Images\\SM\\TabSide\\OpeningsSide.png";
+            TabOutterImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\Resources\\Images\\SM\\TabSide\\OpeningsSide.png";
         }
 
         /// <summary>
@@ -32,8 +32,8 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies
         {
             TAG = "RebarReinforcementCategories";
             DisplayName = "Dimensioning";
-            TabOutterImage = "pack://application:,,,/MideLia;component\\Forms\\Resources\\Images\\SM\\TabSide\\DimensioningSide.png";
-            TabInnerImage = "pack://application:,,,/MideLia;component\\Forms\\Resources\\Images\\SM\\Tabs\\Dimensioning.png";
+            TabOutterImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\Resources\\Images\\SM\\TabSide\\DimensioningSide.png";
+            TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\Resources\\Images\\SM\\Tabs\\Dimensioning.png";
         }
 
         public void RefreshTabImages(SmartAssembliesSettingsVM settings)
@@ -50,7 +50,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies
             // changes which resources are loaded.
             TAG = "DimRebars";
             DisplayName = "Parallel to View Plane";
-            TabOutterImage = "pack://application:,,,/MideLia;component\\Forms\\Resources\\Images\\SM\\TabSide\\" + TAG + "Side.png";
+            TabOutterImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\Resources\\Images\\SM\\TabSide\\" + TAG + "Side.png";
         }
 
         public void RefreshTabImages(SmartAssembliesSettingsVM settings)
@@ -78,7 +78,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies
 
                 imgName += ".png";
 
-                TabInnerImage = "pack://application:,,,/MideLia;component/Forms/Resources/Images/SM/Tabs/" + imgName;
+                TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component/Forms/Resources/Images/SM/Tabs/" + imgName;
             }
             catch
             {
@@ -93,7 +93,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies
         {
             TAG = "RebarParallelAndPerpendicular";
             DisplayName = "Common Dimensioning In View";
-            TabOutterImage = "pack://application:,,,/MideLia;component\\Forms\\Resources\\Images\\SM\\TabSide\\DimRebarsSide.png";
+            TabOutterImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\Resources\\Images\\SM\\TabSide\\DimRebarsSide.png";
         }
 
         public void RefreshTabImages(SmartAssembliesSettingsVM settings)
@@ -117,7 +117,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies
 
                 imgName += ".png";
 
-                TabInnerImage = "pack://application:,,,/MideLia;component/Forms/Resources/Images/SM/Tabs/" + imgName;
+                TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component/Forms/Resources/Images/SM/Tabs/" + imgName;
             }
             catch
             {
@@ -132,7 +132,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies
         {
             TAG = "RebarPerpendicular";
             DisplayName = "Perpendicular to View Plane";
-            TabOutterImage = "pack://application:,,,/MideLia;component\\Forms\\Resources\\Images\\SM\\TabSide\\DimRebarsSide.png";
+            TabOutterImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\Resources\\Images\\SM\\TabSide\\DimRebarsSide.png";
         }
 
         public void RefreshTabImages(SmartAssembliesSettingsVM settings)
@@ -156,7 +156,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies
 
                 imgName += ".png";
 
-                TabInnerImage = "pack://application:,,,/MideLia;component\\Forms\\Resources\\Images\\SM\\Tabs\\" + imgName;
+                TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\Resources\\Images\\SM\\Tabs\\" + imgName;
             }
             catch
             {
@@ -171,7 +171,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies
         {
             TAG = "DimRebarsRules";
             DisplayName = "Dimensioning Rules";
-            TabOutterImage = "pack://application:,,,/MideLia;component\\Forms\\Resources\\Images\\SM\\TabSide\\" + TAG + "Side.png";
+            TabOutterImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\Resources\\Images\\SM\\TabSide\\" + TAG + "Side.png";
         }
 
         public void RefreshTabImages(SmartAssembliesSettingsVM settings)
@@ -194,7 +194,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies
                 
                 imgName += ".png";
 
-                TabInnerImage = "pack://application:,,,/MideLia;component\\Forms\\Resources\\Images\\SM\\Tabs\\" + imgName;
+                TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\Resources\\Images\\SM\\Tabs\\" + imgName;
             }
             catch
             {
@@ -209,7 +209,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies
         {
             TAG = "DimRebarsParallelSet";
             DisplayName = "Parallel Bar Sets";
-            TabOutterImage = "pack://application:,,,/MideLia;component\\Forms\\Resources\\Images\\SM\\TabSide\\" + TAG + "Side.png";
+            TabOutterImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\Resources\\Images\\SM\\TabSide\\" + TAG + "Side.png";
         }
 
         public void RefreshTabImages(SmartAssembliesSettingsVM settings)
@@ -226,7 +226,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies
 
                 imgName += ".png";
 
-                TabInnerImage = "pack://application:,,,/MideLia;component\\Forms\\Resources\\Images\\SM\\Tabs\\" + imgName;
+                TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\Resources\\Images\\SM\\Tabs\\" + imgName;
             }
             catch
             {
@@ -241,7 +241,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies
         {
             TAG = "RebarSingle";
             DisplayName = "Put Dimensions for Single Bars";
-            TabOutterImage = "pack://application:,,,/MideLia;component\\Forms\\Resources\\Images\\SM\\TabSide\\DimRebarsSingleSide.png";
+            TabOutterImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\Resources\\Images\\SM\\TabSide\\DimRebarsSingleSide.png";
         }
 
         public void RefreshTabImages(SmartAssembliesSettingsVM settings)
@@ -260,7 +260,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies
 
                 imgName += ".png";
 
-                TabInnerImage = "pack://application:,,,/MideLia;component\\Forms\\Resources\\Images\\SM\\Tabs\\" + imgName;
+                TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\Resources\\Images\\SM\\Tabs\\" + imgName;
             }
             catch
             {

@@ -63,7 +63,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
         /// icon.
         /// </summary>
         private string TreeImagesBasePath
-            => "pack://application:,,,/MideLia;component\\Forms\\PartConfiguration\\Resources\\Images\\Tree\\";
+            => "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\PartConfiguration\\Resources\\Images\\Tree\\";
 
         private void InitTabs(
             MarkingConfigUISettings settings, 

@@ -49,29 +49,29 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs
         /// </summary>
         private string GetBaseImagePath()
         {
-            var img = "pack://application:,,,/MideLia;component" + "\\Forms\\PartConfiguration\\Resources\\Images";
+            var img = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component" + "\\Forms\\PartConfiguration\\Resources\\Images";
             // Paths containing NonSheathingParts get their own set of variant folders, so the
             // replacement searches for that folder's prefix instead.
             if (BaseImagePath.Contains("NonSheathingParts"))
             {
-                img = "pack://application:,,,/MideLia;component" + "\\Forms\\PartConfiguration\\Resources\\NonSheathingParts\\Images";
+                img = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component" + "\\Forms\\PartConfiguration\\Resources\\NonSheathingParts\\Images";
                 // When a non-sheathing wall is not steel, control falls through. The replacement
                 // then searches for the NonSheathingParts prefix, which leaves the path unchanged.
                 if (GLOBAL_STATE.FRAME_HOST_TYPE != Classes.DataClasses.FrameHostType.WallFrame)
                 {
                     if (GLOBAL_STATE.IsSteelTool())
                         return BaseImagePath.Replace(img,
-                            "pack://application:,,,/MideLia;component" +
+                            "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component" +
                             "\\Forms\\PartConfiguration\\Resources\\NonSheathingParts\\ImagesFloorMetal");
                    return BaseImagePath.Replace(img,
-                            "pack://application:,,,/MideLia;component" +
+                            "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component" +
                             "\\Forms\\PartConfiguration\\Resources\\NonSheathingParts\\ImagesFloorWood");
                 }
                 else
                 {
                     if (GLOBAL_STATE.IsSteelTool())
                             return BaseImagePath.Replace(img,
-                            "pack://application:,,,/MideLia;component" +
+                            "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component" +
                             "\\Forms\\PartConfiguration\\Resources\\NonSheathingParts\\ImagesM");
                 }
             }
@@ -80,17 +80,17 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs
             {
                 if (GLOBAL_STATE.IsSteelTool())
                     return BaseImagePath.Replace(img,
-                        "pack://application:,,,/MideLia;component" +
+                        "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component" +
                         "\\Forms\\PartConfiguration\\Resources\\ImagesFloorMetal");
                 return BaseImagePath.Replace(img,
-                            "pack://application:,,,/MideLia;component" +
+                            "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component" +
                             "\\Forms\\PartConfiguration\\Resources\\ImagesFloorWood");
             }
             else
             {
                 if(GLOBAL_STATE.IsSteelTool())
                         return BaseImagePath.Replace(img,
-                    "pack://application:,,,/MideLia;component" +
+                    "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component" +
                     "\\Forms\\PartConfiguration\\Resources\\ImagesM");
             }
 

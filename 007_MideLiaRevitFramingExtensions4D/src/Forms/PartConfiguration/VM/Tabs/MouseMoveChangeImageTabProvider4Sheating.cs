@@ -14,7 +14,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs
 
 			DisplayName = Ac.Mui.Localization.GetString(@"globalCaptionSheatingDimensions");
 
-			BaseImagePath = "pack://application:,,,/MideLia;component" + "\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\SheatingDimensions\\";
+			BaseImagePath = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component" + "\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\SheatingDimensions\\";
 
 			BaseImageName = "SheathingDimensionsTree_Tab1";
 
@@ -38,7 +38,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs
 
 			DisplayName = Ac.Mui.Localization.GetString(@"globalCaptionTConnectionInnerSheating");
 
-			BaseImagePath = "pack://application:,,,/MideLia;component" + "\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\T\\";
+			BaseImagePath = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component" + "\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\T\\";
 
 			BaseImageName = "TConnectionTree_Tab1";
 

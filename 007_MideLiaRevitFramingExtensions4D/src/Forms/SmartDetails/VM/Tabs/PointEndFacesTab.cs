@@ -16,7 +16,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
 
 			// The pack URI names a resource compiled into the add-in assembly. The end-face tabs
 			// for every priority use this same image.
-			TabInnerImage = "pack://application:,,,/MideLia;component\\" +
+			TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\" +
 				"Forms\\SmartDetails\\Resources\\Images\\Tabs\\PointEndFacesTree_Tab1_2D_X.png";
 		}
 	}

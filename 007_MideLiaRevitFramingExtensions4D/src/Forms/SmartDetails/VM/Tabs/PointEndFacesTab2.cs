@@ -20,7 +20,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
 
 			// This is the same end-face image as the other priorities. If the file is renamed, all
 			// four end-face tabs must change together.
-			TabInnerImage = "pack://application:,,,/MideLia;component\\" +
+			TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\" +
 				"Forms\\SmartDetails\\Resources\\Images\\Tabs\\PointEndFacesTree_Tab1_2D_X.png";
 		}
 	}

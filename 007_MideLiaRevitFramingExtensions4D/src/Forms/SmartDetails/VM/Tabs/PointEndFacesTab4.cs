@@ -18,7 +18,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
 			// from the label.
 			DisplayName = Ac.Mui.Localization.GetString("labelDetailPriority", "Detail Priority") + " 4";
 
-			TabInnerImage = "pack://application:,,,/MideLia;component\\" +
+			TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\" +
 				"Forms\\SmartDetails\\Resources\\Images\\Tabs\\PointEndFacesTree_Tab1_2D_X.png";
 		}
 	}

@@ -17,7 +17,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
 
 			// The side-face tabs for every priority share this image, and it differs from the
 			// end-face image.
-			TabInnerImage = "pack://application:,,,/MideLia;component\\" +
+			TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\" +
 				"Forms\\SmartDetails\\Resources\\Images\\Tabs\\PointSideFacesTree_Tab1_2D_X.png";
 		}
 	}

@@ -18,7 +18,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
 			// priority show the same caption.
 			DisplayName = Ac.Mui.Localization.GetString("labelDetailPriority", "Detail Priority") + " 2";
 
-			TabInnerImage = "pack://application:,,,/MideLia;component\\" +
+			TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\" +
 				"Forms\\SmartDetails\\Resources\\Images\\Tabs\\PointSideFacesTree_Tab1_2D_X.png";
 		}
 	}

@@ -36,7 +36,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
             // MideLia.Revit.FramingExtensions4D assembly, so the image must stay in the project
             // with a Resource build action under this exact path. Renaming the assembly or moving
             // the file changes the URI.
-            this.TabInnerImage = "pack://application:,,,/MideLia;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedEndFacesTree_Tab1_2D_X.png";
+            this.TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedEndFacesTree_Tab1_2D_X.png";
         }
 
         public void RefreshTabImages(SmartDetailsConfiguration settings)
@@ -59,7 +59,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
             this.TAG = "LineEndFacesTab2"; this.DisplayName = Localization.GetString("labelDetailPriority", "Detail Priority") + " 2";
             // Every priority tab in a group uses the group's first image. A new picture for one
             // priority needs its own URI here.
-            this.TabInnerImage = "pack://application:,,,/MideLia;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedEndFacesTree_Tab1_2D_X.png";
+            this.TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedEndFacesTree_Tab1_2D_X.png";
         }
 
         public void RefreshTabImages(SmartDetailsConfiguration settings)
@@ -77,7 +77,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
         public LineEndFacesTab3() : base()
         {
             this.TAG = "LineEndFacesTab3"; this.DisplayName = Localization.GetString("labelDetailPriority", "Detail Priority") + " 3";
-            this.TabInnerImage = "pack://application:,,,/MideLia;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedEndFacesTree_Tab1_2D_X.png";
+            this.TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedEndFacesTree_Tab1_2D_X.png";
         }
 
         public void RefreshTabImages(SmartDetailsConfiguration settings)
@@ -95,7 +95,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
         public LineEndFacesTab4() : base()
         {
             this.TAG = "LineEndFacesTab4"; this.DisplayName = Localization.GetString("labelDetailPriority", "Detail Priority") + " 4";
-            this.TabInnerImage = "pack://application:,,,/MideLia;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedEndFacesTree_Tab1_2D_X.png";
+            this.TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedEndFacesTree_Tab1_2D_X.png";
         }
 
         public void RefreshTabImages(SmartDetailsConfiguration settings)
@@ -117,7 +117,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
         public LineVerticalSideFacesTab() : base()
         {
             this.TAG = "LineVerticalSideFacesTab";
-            this.TabInnerImage = "pack://application:,,,/MideLia;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedVerticalSideFaces_Tab1_2D_X.png";
+            this.TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedVerticalSideFaces_Tab1_2D_X.png";
         }
 
         public void RefreshTabImages(SmartDetailsConfiguration settings)
@@ -135,7 +135,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
         public LineVerticalSideFacesTab2() : base()
         {
             this.TAG = "LineVerticalSideFacesTab2"; this.DisplayName = Localization.GetString("labelDetailPriority", "Detail Priority") + " 2";
-            this.TabInnerImage = "pack://application:,,,/MideLia;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedVerticalSideFaces_Tab1_2D_X.png";
+            this.TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedVerticalSideFaces_Tab1_2D_X.png";
         }
 
         public void RefreshTabImages(SmartDetailsConfiguration settings)
@@ -153,7 +153,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
         public LineVerticalSideFacesTab3() : base()
         {
             this.TAG = "LineVerticalSideFacesTab3"; this.DisplayName = Localization.GetString("labelDetailPriority", "Detail Priority") + " 3";
-            this.TabInnerImage = "pack://application:,,,/MideLia;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedVerticalSideFaces_Tab1_2D_X.png";
+            this.TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedVerticalSideFaces_Tab1_2D_X.png";
         }
 
         public void RefreshTabImages(SmartDetailsConfiguration settings)
@@ -171,7 +171,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
         public LineVerticalSideFacesTab4() : base()
         {
             this.TAG = "LineVerticalSideFacesTab4"; this.DisplayName = Localization.GetString("labelDetailPriority", "Detail Priority") + " 4";
-            this.TabInnerImage = "pack://application:,,,/MideLia;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedVerticalSideFaces_Tab1_2D_X.png";
+            this.TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedVerticalSideFaces_Tab1_2D_X.png";
         }
 
         public void RefreshTabImages(SmartDetailsConfiguration settings)
@@ -196,7 +196,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
             // PointBasedTabProvider, whose TAG is "PointBased". A TAG therefore cannot be derived
             // from the type name, and renaming the class leaves it unchanged.
             this.TAG = "LineSideFacesTab";
-            this.TabInnerImage = "pack://application:,,,/MideLia;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedSideFacesTree_Tab1_2D_X.png";
+            this.TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedSideFacesTree_Tab1_2D_X.png";
         }
 
         public void RefreshTabImages(SmartDetailsConfiguration settings)
@@ -214,7 +214,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
         public LineSideFacesTab2() : base()
         {
             this.TAG = "LineSideFacesTab2"; this.DisplayName = Localization.GetString("labelDetailPriority", "Detail Priority") + " 2";
-            this.TabInnerImage = "pack://application:,,,/MideLia;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedSideFacesTree_Tab1_2D_X.png";
+            this.TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedSideFacesTree_Tab1_2D_X.png";
         }
 
         public void RefreshTabImages(SmartDetailsConfiguration settings)
@@ -232,7 +232,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
         public LineSideFacesTab3() : base()
         {
             this.TAG = "LineSideFacesTab3"; this.DisplayName = Localization.GetString("labelDetailPriority", "Detail Priority") + " 3";
-            this.TabInnerImage = "pack://application:,,,/MideLia;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedSideFacesTree_Tab1_2D_X.png";
+            this.TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedSideFacesTree_Tab1_2D_X.png";
         }
 
         public void RefreshTabImages(SmartDetailsConfiguration settings)
@@ -250,7 +250,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
         public LineSideFacesTab4() : base()
         {
             this.TAG = "LineSideFacesTab4"; this.DisplayName = Localization.GetString("labelDetailPriority", "Detail Priority") + " 4";
-            this.TabInnerImage = "pack://application:,,,/MideLia;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedSideFacesTree_Tab1_2D_X.png";
+            this.TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedSideFacesTree_Tab1_2D_X.png";
         }
 
         public void RefreshTabImages(SmartDetailsConfiguration settings)
@@ -270,7 +270,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
         public LineTopBottomBasedTab() : base()
         {
             this.TAG = "LineTopBottomBasedTab";
-            this.TabInnerImage = "pack://application:,,,/MideLia;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedTopBottomFacesTree_Tab1_2D_X.png";
+            this.TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedTopBottomFacesTree_Tab1_2D_X.png";
         }
 
         public void RefreshTabImages(SmartDetailsConfiguration settings)
@@ -288,7 +288,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
         public LineTopBottomBasedTab2() : base()
         {
             this.TAG = "LineTopBottomBasedTab2"; this.DisplayName = Localization.GetString("labelDetailPriority", "Detail Priority") + " 2";
-            this.TabInnerImage = "pack://application:,,,/MideLia;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedTopBottomFacesTree_Tab1_2D_X.png";
+            this.TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedTopBottomFacesTree_Tab1_2D_X.png";
         }
 
         public void RefreshTabImages(SmartDetailsConfiguration settings)
@@ -306,7 +306,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
         public LineTopBottomBasedTab3() : base()
         {
             this.TAG = "LineTopBottomBasedTab3"; this.DisplayName = Localization.GetString("labelDetailPriority", "Detail Priority") + " 3";
-            this.TabInnerImage = "pack://application:,,,/MideLia;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedTopBottomFacesTree_Tab1_2D_X.png";
+            this.TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedTopBottomFacesTree_Tab1_2D_X.png";
         }
 
         public void RefreshTabImages(SmartDetailsConfiguration settings)
@@ -324,7 +324,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
         public LineTopBottomBasedTab4() : base()
         {
             this.TAG = "LineTopBottomBasedTab4"; this.DisplayName = Localization.GetString("labelDetailPriority", "Detail Priority") + " 4";
-            this.TabInnerImage = "pack://application:,,,/MideLia;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedTopBottomFacesTree_Tab1_2D_X.png";
+            this.TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\LineBasedTopBottomFacesTree_Tab1_2D_X.png";
         }
 
         public void RefreshTabImages(SmartDetailsConfiguration settings)
@@ -347,7 +347,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
             this.TAG = "PointBased";
             // Point-based tabs show the PointTopBottomFacesTree image rather than a line-based
             // one.
-            this.TabInnerImage = "pack://application:,,,/MideLia;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\PointTopBottomFacesTree_Tab1_2D_X.png";
+            this.TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\PointTopBottomFacesTree_Tab1_2D_X.png";
         }
 
         public void RefreshTabImages(SmartDetailsConfiguration settings)
@@ -365,7 +365,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
         public PointBasedTab2() : base()
         {
             this.TAG = "PointBasedTab2"; this.DisplayName = Localization.GetString("labelDetailPriority", "Detail Priority") + " 2";
-            this.TabInnerImage = "pack://application:,,,/MideLia;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\PointTopBottomFacesTree_Tab1_2D_X.png";
+            this.TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\PointTopBottomFacesTree_Tab1_2D_X.png";
         }
 
         public void RefreshTabImages(SmartDetailsConfiguration settings)
@@ -383,7 +383,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
         public PointBasedTab3() : base()
         {
             this.TAG = "PointBasedTab3"; this.DisplayName = Localization.GetString("labelDetailPriority", "Detail Priority") + " 3";
-            this.TabInnerImage = "pack://application:,,,/MideLia;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\PointTopBottomFacesTree_Tab1_2D_X.png";
+            this.TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\PointTopBottomFacesTree_Tab1_2D_X.png";
         }
 
         public void RefreshTabImages(SmartDetailsConfiguration settings)
@@ -401,7 +401,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
         public PointBasedTab4() : base()
         {
             this.TAG = "PointBasedTab4"; this.DisplayName = Localization.GetString("labelDetailPriority", "Detail Priority") + " 4";
-            this.TabInnerImage = "pack://application:,,,/MideLia;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\PointTopBottomFacesTree_Tab1_2D_X.png";
+            this.TabInnerImage = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\\Forms\\SmartDetails\\Resources\\Images\\Tabs\\PointTopBottomFacesTree_Tab1_2D_X.png";
         }
 
         public void RefreshTabImages(SmartDetailsConfiguration settings)

@@ -13,7 +13,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Cnc
         {
             TAG = tagName;
             DisplayName = displayName;
-            BaseImagePath = @"pack://application:,,,/MideLia;component\Forms\PartConfiguration\Resources\Images\Tabs\CNC\";
+            BaseImagePath = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\PartConfiguration\Resources\Images\Tabs\CNC\";
             BaseImageName = "MembraneNailing_Tab";
             // Runs after the image base values are set so the defaults point at the membrane
             // nailing images.

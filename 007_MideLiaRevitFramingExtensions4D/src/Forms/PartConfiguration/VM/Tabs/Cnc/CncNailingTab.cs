@@ -14,7 +14,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Cnc
             TAG = "CncNailingTab";
             DisplayName = FramingLocalizationUtils.GetString("globalCaptionSheathingCncNailing", "");
             GroupBoxDisplayName = FramingLocalizationUtils.GetString("globalCaptionSheathingCncNailing", "");
-            BaseImagePath = @"pack://application:,,,/MideLia;component\Forms\PartConfiguration\Resources\Images\Tabs\CNC\";
+            BaseImagePath = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\PartConfiguration\Resources\Images\Tabs\CNC\";
             BaseImageName = "CNC_Nailing_Tab1";
             // Builds the default images from the Tab1 nailing image name above.
             SetDefaultImages();

@@ -12,7 +12,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Cnc
         {           
             TAG = "ElementIdNameConfigTab"; 
             DisplayName = FramingLocalizationUtils.GetString("globalCaptionElementIdentification", "Element Identification");
-            BaseImagePath = @"pack://application:,,,/MideLia;component\Forms\PartConfiguration\Resources\Images\Tabs\CNC\";
+            BaseImagePath = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\PartConfiguration\Resources\Images\Tabs\CNC\";
             BaseImageName = "CNC_Mark_Tab";
             // Must come after the image base assignments.
             SetDefaultImages();

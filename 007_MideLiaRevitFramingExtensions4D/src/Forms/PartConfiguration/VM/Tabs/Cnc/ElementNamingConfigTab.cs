@@ -14,7 +14,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Cnc
         {           
             TAG = "ElementIdNameConfigTab"; 
             DisplayName = FramingLocalizationUtils.GetString("globalCaptionElementIdentification", "Element Identification");
-            BaseImagePath = @"pack://application:,,,/MideLia;component\Forms\PartConfiguration\Resources\Images\Tabs\CNC\";
+            BaseImagePath = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\PartConfiguration\Resources\Images\Tabs\CNC\";
             BaseImageName = "CNC_Mark_Tab";
             // Runs after the image values so the CNC marking images are used.
             SetDefaultImages();

@@ -15,7 +15,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Cnc
             TAG = "ExteriorSheatingNailingTab";
             DisplayName = FramingLocalizationUtils.GetString(displayNameMlCode, displayNameDefault);
             GroupBoxDisplayName = FramingLocalizationUtils.GetString(groupBoxNameMlCode, groupBoxNameDefault);
-            BaseImagePath = @"pack://application:,,,/MideLia;component\Forms\PartConfiguration\Resources\Images\Tabs\CNC\";
+            BaseImagePath = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\PartConfiguration\Resources\Images\Tabs\CNC\";
             BaseImageName = "CNC_Nailing_Tab1";
             // Keep after the image base values.
             SetDefaultImages();

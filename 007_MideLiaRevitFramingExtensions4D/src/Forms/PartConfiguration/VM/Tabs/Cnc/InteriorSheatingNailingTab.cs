@@ -15,7 +15,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Cnc
             TAG = "InteriorSheatingNailingTab";
             DisplayName = FramingLocalizationUtils.GetString(displayNameMlCode, displayNameDefault);
             GroupBoxDisplayName = FramingLocalizationUtils.GetString(groupBoxNameMlCode, groupBoxNameDefault);
-            BaseImagePath = @"pack://application:,,,/MideLia;component\Forms\PartConfiguration\Resources\Images\Tabs\CNC\";
+            BaseImagePath = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\PartConfiguration\Resources\Images\Tabs\CNC\";
             BaseImageName = "CNC_Nailing_Tab1";
             // Must follow the image assignments.
             SetDefaultImages();

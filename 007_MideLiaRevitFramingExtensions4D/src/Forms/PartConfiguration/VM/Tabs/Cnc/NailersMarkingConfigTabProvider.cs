@@ -12,7 +12,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Cnc
         {           
             TAG = "NailersMarkingConfigTab"; 
             DisplayName = FramingLocalizationUtils.GetString("globalCaptionNailersMarking", "Position Marking");
-            BaseImagePath = @"pack://application:,,,/MideLia;component\Forms\PartConfiguration\Resources\Images\Tabs\CNC\";
+            BaseImagePath = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\PartConfiguration\Resources\Images\Tabs\CNC\";
             BaseImageName = "NailersMarking_Tab";
             // Must follow the image base assignments.
             SetDefaultImages();

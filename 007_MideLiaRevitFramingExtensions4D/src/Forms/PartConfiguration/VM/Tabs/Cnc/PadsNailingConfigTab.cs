@@ -13,7 +13,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Cnc
         {
             TAG = "PadsNailingConfigTab";
             
-            BaseImagePath = @"pack://application:,,,/MideLia;component\Forms\PartConfiguration\Resources\Images\Tabs\CNC\";
+            BaseImagePath = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\PartConfiguration\Resources\Images\Tabs\CNC\";
             DisplayName = FramingLocalizationUtils.GetString("globalCaptionPadsConfigTab", "Pads");
             BaseImageName = "PadsNailing_Tab";
             // Must stay after BaseImageName, since the defaults are built from it.

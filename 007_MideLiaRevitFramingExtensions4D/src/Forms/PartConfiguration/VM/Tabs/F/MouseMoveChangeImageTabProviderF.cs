@@ -15,7 +15,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.F
 
             DisplayName = Ac.Mui.Localization.GetString(@"globalCaptionFreeEndEndConnectionSheathing");
 
-            BaseImagePath = "pack://application:,,,/MideLia;component" + "\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\EndConnection\\Free-End-End-Outer-Inner\\";
+            BaseImagePath = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component" + "\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\EndConnection\\Free-End-End-Outer-Inner\\";
 
             BaseImageName = "EndConnectionTree_Tab4";
 
@@ -42,7 +42,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.F
 
             DisplayName = Ac.Mui.Localization.GetString(@"globalCaptionStartEndConnectionInnerSheathing");
 
-            BaseImagePath = "pack://application:,,,/MideLia;component" + "\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\EndConnection\\Start-End-Connection-Inner\\";
+            BaseImagePath = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component" + "\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\EndConnection\\Start-End-Connection-Inner\\";
 
             BaseImageName = "EndConnectionTree_Tab1";
 
@@ -68,7 +68,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.F
 
             DisplayName = Ac.Mui.Localization.GetString(@"globalCaptionStartEndConnectionOuterSheathing");
 
-            BaseImagePath = "pack://application:,,,/MideLia;component" + "\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\EndConnection\\Start-End-Connection-Outer\\";
+            BaseImagePath = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component" + "\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\EndConnection\\Start-End-Connection-Outer\\";
 
             BaseImageName = "EndConnectionTree_Tab2";
 

@@ -15,7 +15,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.L
 
             DisplayName = Ac.Mui.Localization.GetString(@"globalCaptionInnerOuterSheating");
 
-            BaseImagePath = "pack://application:,,,/MideLia;component" + "\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\L\\Inner-Corner-Outer-Sheating\\";
+            BaseImagePath = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component" + "\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\L\\Inner-Corner-Outer-Sheating\\";
 
             BaseImageName = "LConnectionTree_Tab4";
 
@@ -43,7 +43,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.L
 
             DisplayName = Ac.Mui.Localization.GetString(@"globalCaptionInnerInnerSheating");
 
-            BaseImagePath = "pack://application:,,,/MideLia;component" + "\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\L\\Inner-Corner-Inner-Sheating\\";
+            BaseImagePath = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component" + "\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\L\\Inner-Corner-Inner-Sheating\\";
 
             BaseImageName = "LConnectionTree_Tab2";
 
@@ -69,7 +69,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.L
 
             DisplayName = Ac.Mui.Localization.GetString(@"globalCaptionOuterInnerSheating");
 
-            BaseImagePath = "pack://application:,,,/MideLia;component" + "\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\L\\Outer-Corner-Inner-Sheating\\";
+            BaseImagePath = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component" + "\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\L\\Outer-Corner-Inner-Sheating\\";
 
             BaseImageName = "LConnectionTree_Tab1";
 
@@ -93,7 +93,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.L
 
             DisplayName = Ac.Mui.Localization.GetString(@"globalCaptionOuterOutterSheating");
 
-            BaseImagePath = "pack://application:,,,/MideLia;component" + "\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\L\\Outer-Corner-Outer-Sheating\\";
+            BaseImagePath = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component" + "\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\L\\Outer-Corner-Outer-Sheating\\";
 
             BaseImageName = "LConnectionTree_Tab3";
 

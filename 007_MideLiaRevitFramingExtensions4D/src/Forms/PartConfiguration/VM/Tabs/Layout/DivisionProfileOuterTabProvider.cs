@@ -13,7 +13,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Layo
         {            
             TAG = "DivisionProfileTab";
             DisplayName = FramingLocalizationUtils.GetString("globalCaptionOuterSheating");
-            BaseImagePath = @"pack://application:,,,/MideLia;component\Forms\PartConfiguration\Resources\Images\Tabs\SheathingLayout\";
+            BaseImagePath = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\PartConfiguration\Resources\Images\Tabs\SheathingLayout\";
             BaseImageName = "Sheathing_LayoutTree_Tab2";
             // Must run after BaseImagePath and BaseImageName are set, since the default images are
             // built from those two values.

@@ -20,7 +20,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Layo
             // An empty second argument gives no fallback caption.
             DisplayName = FramingLocalizationUtils.GetString("globalCaptionInnerSheating", "");
 
-            BaseImagePath = "pack://application:,,,/MideLia;component" + "\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\SheathingLayout\\";
+            BaseImagePath = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component" + "\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\SheathingLayout\\";
 
             BaseImageName = "Sheathing_LayoutTree_Tab1";
 
@@ -44,7 +44,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Layo
 
             DisplayName = FramingLocalizationUtils.GetString("globalCaptionOuterSheating", "");
 
-            BaseImagePath = "pack://application:,,,/MideLia;component" + "\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\SheathingLayout\\";
+            BaseImagePath = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component" + "\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\SheathingLayout\\";
 
             BaseImageName = "Sheathing_LayoutTree_Tab2";
 
@@ -69,7 +69,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Layo
 
             DisplayName = FramingLocalizationUtils.GetString("globalCaptionInnerSheating", "");
 
-            BaseImagePath = "pack://application:,,,/MideLia;component" + "\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\SheathingLayout\\";
+            BaseImagePath = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component" + "\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\SheathingLayout\\";
 
             BaseImageName = "Sheathing_LayoutTree_Tab1";
 

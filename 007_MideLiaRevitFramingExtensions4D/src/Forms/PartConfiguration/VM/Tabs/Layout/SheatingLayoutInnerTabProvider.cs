@@ -12,7 +12,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Layo
         {            
             TAG = "SheathingLayoutTab";
             DisplayName = FramingLocalizationUtils.GetString("globalCaptionInnerSheating");
-            BaseImagePath = @"pack://application:,,,/MideLia;component\Forms\PartConfiguration\Resources\Images\Tabs\SheathingLayout\";
+            BaseImagePath = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\PartConfiguration\Resources\Images\Tabs\SheathingLayout\";
             BaseImageName = "Sheathing_LayoutTree_Tab1";
             // Resolves the default images from the base path and name set just above, so it must
             // stay after them.

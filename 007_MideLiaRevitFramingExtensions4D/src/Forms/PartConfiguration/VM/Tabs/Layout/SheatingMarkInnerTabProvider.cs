@@ -13,7 +13,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Layo
         {            
             TAG = "SheatingMarkTab";
             DisplayName = FramingLocalizationUtils.GetString("globalCaptionInnerSheating");
-            BaseImagePath = @"pack://application:,,,/MideLia;component\Forms\PartConfiguration\Resources\Images\Tabs\SheathingLayout\";
+            BaseImagePath = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\PartConfiguration\Resources\Images\Tabs\SheathingLayout\";
             BaseImageName = "Sheathing_LayoutTree_Tab1";
             // Called last so the image base values above are already in place when the default
             // images are resolved.

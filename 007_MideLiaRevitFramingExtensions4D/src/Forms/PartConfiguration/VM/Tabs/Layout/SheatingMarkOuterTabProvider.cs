@@ -13,7 +13,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Layo
         {            
             TAG = "SheatingMarkTab";
             DisplayName = FramingLocalizationUtils.GetString("globalCaptionOuterSheating");
-            BaseImagePath = @"pack://application:,,,/MideLia;component\Forms\PartConfiguration\Resources\Images\Tabs\SheathingLayout\";
+            BaseImagePath = @"pack://application:,,,/MideLia.Revit.FramingExtensions4D;component\Forms\PartConfiguration\Resources\Images\Tabs\SheathingLayout\";
             BaseImageName = "Sheathing_LayoutTree_Tab2";
             // Must follow the image path and name assignments, because the defaults are derived
             // from them.

@@ -19,7 +19,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Shar
             // "Special Layout" is given as the second argument, the fallback caption.
             DisplayName = FramingLocalizationUtils.GetString("globalCaptionSpecialLayout", "Special Layout");
 
-            BaseImagePath = "pack://application:,,,/MideLia;component" + "\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\SheathingLayout\\";
+            BaseImagePath = "pack://application:,,,/MideLia.Revit.FramingExtensions4D;component" + "\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\SheathingLayout\\";
 
             BaseImageName = "Sheathing_LayoutTree_Tab2";
 
