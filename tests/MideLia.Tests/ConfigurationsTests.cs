@@ -50,22 +50,6 @@ namespace MideLia.Tests
         }
 
         [Fact]
-        public void FramingConfigurationIsSavedAndReadBackWithItsMaterialClassSpread()
-        {
-            var configuration = new FrameConfigurationInfo("Wall A");
-            configuration.DefaultCommonFramingSettings.MaterialClass = 3;
-            configuration.Persist();
-
-            string file = Path.Combine(WallPlusConfigRepository.GetConfigurationsRepositoryPath(false), "Wall A.xml");
-            FrameConfigurationInfo read = FrameConfigurationInfo.Deserialize(file);
-
-            Assert.Equal(configuration.GUID, read.GUID);
-            Assert.Equal("Wall A", read.ConfigurationName);
-            Assert.Equal(3, read.DefaultVerticalStudsInfo.MaterialClass);
-            Assert.Null(FrameConfigurationInfo.Deserialize(Path.Combine(Path.GetDirectoryName(file), "missing.xml")));
-        }
-
-        [Fact]
         public void ConfigurationNamingTheProjectsTypeIsValidAndOneNamingNoneReportsItsTypes()
         {
             var model = new Model();

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using MideLia.Revit.FramingExtensions4D.Classes.Commands;
 using MideLia.CompoundStructureExtensions.Utilities;
 using MideLia.Revit.Extentions.InsertElements;
 using MideLia.Revit.FramingExtensions4D;
@@ -17,24 +20,27 @@ namespace MideLia.Tests
         private const double SquareMetre = 1 / (0.3048 * 0.3048);
 
         [Fact]
-        public void TheFramedExampleWallCountsItsWindowInTheOpeningsAndOutOfTheAreaWithoutThem()
+        public void FrameAreaReportsTheFramedExampleWallWithAndWithoutItsWindowAndNothingWhenNothingIsPicked()
         {
             var model = new Model();
-            GLOBAL_SETTINGS.DocumentStatic = model.Doc;
-            var host = new FramingHost((HostObject)model.Named["W1"]);
-            using (var t = new Transaction(model.Doc, "Frame"))
+            FramingTests.SaveStudConfiguration(model.Doc);
+            Assert.Equal(Result.Succeeded, FramingTests.Run(model, new FrameCommand(), "W1"));
+            var shown = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(shown);
+            try
             {
-                GlobalTransaction.Transaction = t;
-                t.Start();
-                var manager = new WallFramingManager(host, host.ParentHost.GetCoreLayer(true));
-                manager.FrameWall();
-                GlobalTransaction.Transaction = null;
-
                 // The 6000 x 2700 mm wall and its 1200 x 1200 mm window.
-                Assert.Equal(16.2, new FrameAreaIncludingOpeningsCalculator(host, manager.Frame).Calculate() / SquareMetre, 6);
-                Assert.Equal(1.44, new FrameOpeningsAreaCalculator(host, manager.Frame).Calculate() / SquareMetre, 6);
-                Assert.Equal(14.76, new FrameAreaExcludingOpeningsCalculator(host, manager.Frame).Calculate() / SquareMetre, 6);
+                Assert.Equal(Result.Succeeded, FramingTests.Run(model, new FrameAreaCommand(), "W1"));
+                Assert.Equal(Result.Succeeded, FramingTests.Run(model, new FrameAreaCommand()));
             }
+            finally
+            {
+                Console.SetOut(console);
+            }
+
+            Assert.Contains("Timber 145: 16.2 m2 including openings, 14.76 m2 excluding openings, 1.44 m2 of openings", shown.ToString());
+            Assert.Contains("No framed host was picked.", shown.ToString());
         }
 
         [Fact]

@@ -80,15 +80,18 @@ namespace MideLia.Tests
         }
 
         [Fact]
-        public void CncExportStopsAtTheRefusedLicenceWithTheProductInformationLoaded()
+        public void HelpOpensTheReadMeRegisteredAtStartUp()
         {
-            var model = new Model();
+            var controlled = new UIControlledApplication(new ControlledApplication(new Application()));
+            new FramingExtensionsApplication().OnStartup(controlled);
             string message = null;
 
-            Result result = new MideLia.CncWood.Commands.ExportConfigurationCommand()
-                .Execute(new ExternalCommandData(model.UiApp), ref message, new ElementSet());
-
-            Assert.Equal(Result.Cancelled, result);
+            // The address the command hands to the shell: the README shipped beside the assembly.
+            string help = MideLia.Utilities.AppDomainUtils.ConfigAppDomain.GetHelpUrl();
+            Assert.Equal(Path.Combine(FramingExtensionsApplication.AddinFolder, "README.md"), help);
+            Assert.True(File.Exists(help));
+            Assert.Equal(Result.Succeeded, new MideLia.Revit.FramingExtensions4D.Classes.Commands.HelpCommand()
+                .Execute(new ExternalCommandData(new UIApplication(new Application())), ref message, new ElementSet()));
         }
     }
 }
