@@ -126,13 +126,13 @@ namespace MideLia.Tests
             var model = new Model();
             FramingTests.SaveStudConfiguration(model.Doc);
             GLOBAL_SETTINGS.DocumentStatic = model.Doc;
-            // The window (its manager can't load here: WPF) shows a new configuration, which sorts
-            // after the default one, through its tree view model, and its OK saves it.
+            // The window (its manager can't load here: WPF) shows the chosen configuration, the
+            // default (start to end, then the marks written), through its tree view model; the sort
+            // by id switched on runs before the marks are written, and OK saves it.
             NumberingSetupRepository setups = NumberingSetupRepository.GetRepository(model.Doc);
-            var chosen = new NumberingSetupConfiguration { ConfigurationName = "Id Order" };
+            NumberingSetupConfiguration chosen = setups.GetDefaultOrFirstConfiguration();
             var tab = (NumberingSetupConfigurationVm)new NumberingSetupTreeWindowVm(chosen, model.Doc).TreeNodes[0].TabsProvider[2].Data;
             tab.Steps.Single(x => x.Step == SortAndNumberingType.SortStrFramingById).IsEnabled = true;
-            tab.Steps.Single(x => x.Step == SortAndNumberingType.WritePossitionForCncMark).IsEnabled = true;
             setups.Persist(chosen);
 
             var host = new FramingHost((HostObject)model.Named["W1"]);

@@ -114,7 +114,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Mark.NumberingSetup.View.Vie
             .Cast<SortAndNumberingType>().Select(x => new SortAndNumberingStepVm(this, x)).ToList();
 
         /// <summary>
-        /// Whether a step runs; switching it adds it to or removes it from the configuration.
+        /// Whether a step runs; switching it adds it to or removes it from the configuration. A
+        /// step switched on runs before the step that writes the marks, so a sort changes them.
         /// </summary>
         public bool IsStepEnabled(SortAndNumberingType step)
         {
@@ -126,7 +127,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Mark.NumberingSetup.View.Vie
             var steps = Configuration.SortAndNumberingSteps;
             if (enabled && !steps.Contains(step))
             {
-                steps.Add(step);
+                int write = steps.IndexOf(SortAndNumberingType.WritePossitionForCncMark);
+                steps.Insert(write < 0 ? steps.Count : write, step);
             }
             else if (!enabled)
             {

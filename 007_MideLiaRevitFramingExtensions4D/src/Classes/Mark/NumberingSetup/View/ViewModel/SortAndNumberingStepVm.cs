@@ -5,7 +5,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Mark.NumberingSetup.View.Vie
 {
     /// <summary>
     /// One sort or numbering step as the numbering setup window lists it: its caption and whether
-    /// it runs (switching it on adds it after the steps that run already).
+    /// it runs (switching it on adds it before the step that writes the marks).
     /// </summary>
     public class SortAndNumberingStepVm
     {
