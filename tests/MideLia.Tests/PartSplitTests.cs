@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -7,29 +8,56 @@ using MideLia.Revit.FramingExtensions4D;
 using MideLia.Revit.FramingExtensions4D.Classes.Commands;
 using MideLia.Revit.FramingExtensions4D.Classes.Parts.Split.Modify;
 using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
+using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.SheetingDimensions;
 using MideLia.Revit.FramingExtensions4D.Frame.Layers;
+using MideLia.Utilities.AppDomainUtils;
 using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using Xunit;
 
 namespace MideLia.Tests
 {
     /// <summary>Job 4: splitting the sheathing parts of a framed wall into sheets, and re-splitting one part.</summary>
-    public class PartSplitTests
+    public class PartSplitTests : IDisposable
     {
         private const double Mm = 1 / 304.8;
+        private readonly string _product = "MideLiaTest" + Guid.NewGuid().ToString("N");
+
+        public PartSplitTests()
+        {
+            ConfigAppDomain.SetValue("ApplicationData_ProductC9", _product);
+        }
+
+        public void Dispose()
+        {
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), _product);
+            ConfigAppDomain.SetValue("ApplicationData_ProductC9", null);
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>The sheet sizes tab of the sheathing configuration window's tree (its form can't load here: WPF).</summary>
+        private static SheatingDimensions SheetSizesTab(SheathingConfigurationVM config)
+        {
+            return (SheatingDimensions)new SheathingConfigurationTreeWindowVM(config).TreeNodes.Single(x => x.TAG == "SheathingDimensions").TabsProvider[0].Data;
+        }
 
         /// <summary>
-        /// Saves a sheathing configuration of 2400 x 1200 mm sheets (standing 1200 x 2700) and links the wall
-        /// type's Substrate layer (3) with it as a sheathing layer, as the host-type window does.
+        /// In the Sheathing and Parts window, gives the configuration it opens on (the repository's first) sheets
+        /// of 2400 x 1200 mm (standing 1200 x 2700) in its tab and saves it, as OK does; links the wall type's
+        /// Substrate layer (3) with it as a sheathing layer, as the host-type window does.
         /// </summary>
         private static SheathingConfigurationVM LinkSubstrateLayer(Model model)
         {
-            var config = new SheathingConfigurationVM { ConfigurationName = "Board 12", GUID = Guid.NewGuid().ToString() };
-            config.SheatingDimensionSettings.Horizontal.Length = 2400 * Mm;
-            config.SheatingDimensionSettings.Horizontal.Width = 1200 * Mm;
-            config.SheatingDimensionSettings.Vertical.Length = 2700 * Mm;
-            config.SheatingDimensionSettings.Vertical.Width = 1200 * Mm;
-            config.Persist();
+            SheathingSettingsConfigurationRepository repository = SheathingSettingsConfigurationRepository.GetRepository();
+            SheathingConfigurationVM config = repository.Configurations[0].Item;
+            SheatingDimensions sizes = SheetSizesTab(config);
+            sizes.Horizontal.Length = 2400 * Mm;
+            sizes.Horizontal.Width = 1200 * Mm;
+            sizes.Vertical.Length = 2700 * Mm;
+            sizes.Vertical.Width = 1200 * Mm;
+            repository.Persist(config);
 
             var wallType = (WallType)model.Doc.GetElement(model.Named["W1"].GetTypeId());
             var info = HostObjectAttrbutesAndLayerInfo.GetHostObjectLinkInfo(wallType);
@@ -117,8 +145,8 @@ namespace MideLia.Tests
             SheathingConfigurationVM config = FrameW1WithSplit(model);
             Part sheet = Sheets(model, 3).OrderBy(x => Extent(x)[0]).ThenBy(x => Extent(x)[2]).First();
             double[] before = Extent(sheet);
-            // What the configuration window gives back: the layer's configuration with 600 mm long sheets.
-            config.SheatingDimensionSettings.Horizontal.Length = 600 * Mm;
+            // What the configuration window gives back: the layer's configuration, its sheets made 600 mm long in the tab.
+            SheetSizesTab(config).Horizontal.Length = 600 * Mm;
             var modify = new ModifyPartSplit(model.UiApp.ActiveUIDocument)
             {
                 SheathingConfigRepository = new DummyPartOrSheathingRepository(new PartOrSheathingConfiguration(config, null, FrameLayerType.Sheeting))

@@ -28,8 +28,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
             AddNode("globalCaptionDivisionProfile", "Division Profiles", "DivisionProfile",
                 Tab(new DivisionProfileInnerTabProvider(), configuration.SheatingLayoutSettings));
             AddNode("globalCaptionSheatingMark", "Marks", "SheatingMark",
-                Tab(new SheatingMarkInnerTabProvider(), configuration.SheatingMarkSettings),
-                Tab(new SheatingMarkOuterTabProvider(), configuration.QualityMarks));
+                Tab(new SheatingMarkInnerTabProvider(), configuration.SheatingMarkSettings));
             AddNode("globalCaptionLConnection", "L Connection", "LConnection",
                 Tab(new LOutterCornerInnerTabProvider(), configuration.LCornerSettings.OuterCorner),
                 Tab(new LInnerCornerInnerTabProvider(), configuration.LCornerSettings.InnerCorner));

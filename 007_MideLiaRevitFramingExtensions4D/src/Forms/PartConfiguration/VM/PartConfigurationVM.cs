@@ -4,8 +4,8 @@ using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.SheetingDimen
 namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
 {
     /// <summary>
-    /// A stored part (panel) configuration for a single-layer part: its layout, marks and quality
-    /// marks, offset from openings, sheet size, special layout, and how the part ends at L, V and
+    /// A stored part (panel) configuration for a single-layer part: its layout, marks, offset
+    /// from openings, sheet size, special layout, and how the part ends at L, V and
     /// T joins and at free wall ends. Kept as an XML file in the split parts configuration folder.
     /// </summary>
     public class PartConfigurationVM : ConfigurationVMBase
@@ -18,8 +18,6 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
         public SheathingLayout SheatingLayoutSettings { get; set; } = new SheathingLayout();
 
         public SheathingMarks SheatingMarkSettings { get; set; } = new SheathingMarks();
-
-        public SheathingQualityMarks QualityMarks { get; set; } = new SheathingQualityMarks();
 
         public SheathingOpeningOffset AdditionalOpeningOffsets { get; set; } = new SheathingOpeningOffset();
 

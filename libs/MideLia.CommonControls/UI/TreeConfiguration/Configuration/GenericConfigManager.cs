@@ -216,9 +216,14 @@ namespace MideLia.CommonControls.UI.TreeConfiguration.Configuration
             AddAndSave(new TConfig { GUID = Guid.NewGuid().ToString(), ConfigurationName = name });
         }
 
+        /// <summary>
+        /// Saves the configuration and offers the one the repository read back, which holds what
+        /// the repository fills in after reading (data that is not saved).
+        /// </summary>
         private void AddAndSave(TConfig config)
         {
             _repository.Persist(config);
+            config = _repository.Configurations.FirstOrDefault(x => x.Item.GUID == config.GUID)?.Item ?? config;
             _configurations.Add(config);
             OnNewConfigSaved(config);
             Choose(config);
