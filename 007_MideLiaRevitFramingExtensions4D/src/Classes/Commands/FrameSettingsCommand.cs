@@ -22,8 +22,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
     /// <summary>
     /// Frame Settings (job 8): the settings of one item of a picked host's frame (a frame end, a T
     /// connection, the bracing or a brace group), which the user chooses, in the framing
-    /// configuration window (MainWindow with that item's DefaultFrameInfoWPF); OK writes them back
-    /// into the item and updates the frame.
+    /// configuration window (MainWindow with that item's DefaultFrameInfoWPF and the mark settings
+    /// of the frame's configuration type under Marks), with the tool state set for the host and the
+    /// item's frame; OK writes them back into the item, saves the marks and updates the frame.
     /// </summary>
     [Transaction(TransactionMode.Manual)]
     public class FrameSettingsCommand : FramingCommandBase
@@ -51,24 +52,15 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
                 return Result.Failed;
             }
 
-            // A task dialog offers four command links: the first four items.
-            var dialog = new TaskDialog(Caption)
-            {
-                MainInstruction = "Which item of the frame do you want to edit?",
-                CommonButtons = TaskDialogCommonButtons.Cancel
-            };
-            for (var i = 0; i < Math.Min(4, items.Count); i++)
-            {
-                dialog.AddCommandLink(TaskDialogCommandLinkId.CommandLink1 + i, items[i].Item1);
-            }
-            int chosen = (int)dialog.Show() - (int)TaskDialogResult.CommandLink1;
-            if (chosen < 0 || chosen >= items.Count)
+            int chosen = ChooseItem(items.Select(x => x.Item1).ToList());
+            if (chosen < 0)
             {
                 return Result.Cancelled;
             }
             var types = new BeamTypesCahce();
             types.Fill(doc, BuiltInCategory.OST_StructuralFraming);
             TotalFrame chosenFrame = items[chosen].Item2;
+            SetToolState(frameHost, chosenFrame.GetDefaultFrameInfo());
             if (!ShowWindow(doc, types, chosenFrame, items[chosen].Item3))
             {
                 return Result.Cancelled;
@@ -77,9 +69,45 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
         }
 
         /// <summary>
+        /// Asks which item to edit: a task dialog offers four command links, so with more items it
+        /// shows three a page and "More items" for the next page. Returns the item's index, or -1
+        /// when the user cancels.
+        /// </summary>
+        private int ChooseItem(List<string> names)
+        {
+            for (var first = 0; ; first += 3)
+            {
+                var dialog = new TaskDialog(Caption)
+                {
+                    MainInstruction = "Which item of the frame do you want to edit?",
+                    CommonButtons = TaskDialogCommonButtons.Cancel
+                };
+                bool more = names.Count - first > 4;
+                int shown = more ? 3 : names.Count - first;
+                for (var i = 0; i < shown; i++)
+                {
+                    dialog.AddCommandLink(TaskDialogCommandLinkId.CommandLink1 + i, names[first + i]);
+                }
+                if (more)
+                {
+                    dialog.AddCommandLink(TaskDialogCommandLinkId.CommandLink4, "More items");
+                }
+                int index = (int)dialog.Show() - (int)TaskDialogResult.CommandLink1;
+                if (index >= 0 && index < shown)
+                {
+                    return first + index;
+                }
+                if (!more || index != shown)
+                {
+                    return -1;
+                }
+            }
+        }
+
+        /// <summary>
         /// Opens the item in the window, each kind with its write-back mode (frame end 4, T
-        /// connection 3, bracing 787, brace group 88), and writes it back on OK. Kept apart, and
-        /// not inlined, so that the command type loads where WPF doesn't.
+        /// connection 3, bracing 787, brace group 88), and writes it back and saves the marks on OK.
+        /// Kept apart, and not inlined, so that the command type loads where WPF doesn't.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static bool ShowWindow(Document doc, BeamTypesCahce types, TotalFrame frame, object item)
@@ -109,6 +137,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
                 return false;
             }
             window.WPF.Persist(doc);
+            window.MarkConf?.Persist();
             return true;
         }
     }

@@ -15,7 +15,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
     /// Framing Configurations (job 8): the framing configuration window with the saved
     /// configurations of the current unit system, each checked against the project's framing
     /// types; a configuration that names types the project lacks is reported by
-    /// FrameCongihurationMissingTypesValidator, which may load them (hence the transaction). The
+    /// FrameCongihurationMissingTypesValidator, whose Load Families and Build Types add them in
+    /// the command's transaction and commit it, so they stay when the report then closes the
+    /// window and the command ends Cancelled. The
     /// window shows the tabs of the chosen configuration (DefaultFrameInfoWPF); OK writes the
     /// tabs' values back, saves the configuration and makes it the default that Frame uses, and
     /// saves the mark settings shown under Marks.

@@ -11,7 +11,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Library
     /// <summary>
     /// Loads the member types the missing-types report lists from the content library: each type
     /// from the family file (family name + .rfa) found under the library folder, inside the
-    /// transaction given (started here when it is not running).
+    /// transaction given (started here when it is not running), which is committed then.
     /// </summary>
     public class LoadMissingTypesFromLibraryService
     {
@@ -53,9 +53,13 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Library
                     loaded++;
                 }
             }
-            if (startHere)
+            // Committed either way, and a running transaction goes on anew: the command ends cancelled
+            // (the report closes its window), which keeps the loaded types.
+            string name = _transaction.GetName();
+            _transaction.Commit();
+            if (!startHere)
             {
-                _transaction.Commit();
+                _transaction.Start(name);
             }
             return loaded;
         }

@@ -3,6 +3,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
+using MideLia.Revit.Extentions.InsertElements;
 
 namespace MideLia.Revit.FramingExtensions4D.Forms.FramingMissingTypes
 {
@@ -22,31 +23,28 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.FramingMissingTypes
 
         /// <summary>
         /// Returns the number of types built; a type whose family is not in the project, or that
-        /// already exists, is skipped.
+        /// already exists, is skipped. They are built in the command's transaction (GlobalTransaction)
+        /// and committed, so they stay when the command ends cancelled (the report closes its window).
         /// </summary>
         public int Build(List<AssemblyErrorLogItemFraming> logItems)
         {
             var types = logItems.SelectMany(x => new[] { x.TypeInfo, x.TypeInfo2 }).OfType<CommonTypeInfoBase>().ToList();
             var symbols = new FilteredElementCollector(_doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>().ToList();
             int built = 0;
-            using (var transaction = new Transaction(_doc, "Build missing types"))
+            foreach (var type in types)
             {
-                transaction.Start();
-                foreach (var type in types)
+                var familySymbols = symbols.Where(x => x.FamilyName == type.TypeFamilyName).ToList();
+                if (familySymbols.Count == 0 || familySymbols.Any(x => x.Name == type.TypeName))
                 {
-                    var familySymbols = symbols.Where(x => x.FamilyName == type.TypeFamilyName).ToList();
-                    if (familySymbols.Count == 0 || familySymbols.Any(x => x.Name == type.TypeName))
-                    {
-                        continue;
-                    }
-                    var symbol = (FamilySymbol)familySymbols[0].Duplicate(type.TypeName);
-                    SetSize(symbol, FramingBeamUtils.B_PARAMETER, type.Width);
-                    SetSize(symbol, FramingBeamUtils.H_PARAMETER, type.Depth);
-                    symbols.Add(symbol);
-                    built++;
+                    continue;
                 }
-                transaction.Commit();
+                var symbol = (FamilySymbol)familySymbols[0].Duplicate(type.TypeName);
+                SetSize(symbol, FramingBeamUtils.B_PARAMETER, type.Width);
+                SetSize(symbol, FramingBeamUtils.H_PARAMETER, type.Depth);
+                symbols.Add(symbol);
+                built++;
             }
+            GlobalTransaction.CommitTransactionWallPlus();
             return built;
         }
 
