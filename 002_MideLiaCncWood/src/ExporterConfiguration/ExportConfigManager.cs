@@ -32,15 +32,7 @@ namespace MideLia.CncWood.ExporterConfiguration
             _control.ConfigsComboBox.SelectionChanged += ConfigsComboBox_SelectionChanged;
             _control.SaveAsButton.Click += SaveAsButton_Click;
 
-            var configs = _repository.GetConfigBaseInfo(false);
-            if (!configs.Any())
-            {
-                var firstConfig = new ExportConfiguration { IsPredefinedConfig = true };
-                firstConfig.ConfigurationName = DefaultConfigurationName;
-                _repository.SaveAsDefault(firstConfig);
-            }
-
-            Reload(_repository.GetDefaultConfig(true)?.Item?.ConfigurationName);
+            Reload(_repository.GetDefaultOrFirstConfig().ConfigurationName);
         }
 
         /// <summary>

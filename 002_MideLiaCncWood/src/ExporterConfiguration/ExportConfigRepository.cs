@@ -1,3 +1,4 @@
+using System.Linq;
 using MideLia.Repository.Common;
 
 namespace MideLia.CncWood.ExporterConfiguration
@@ -22,6 +23,20 @@ namespace MideLia.CncWood.ExporterConfiguration
             config.Persist(config.ConfigurationName, Path);
             DefaultConfigInfo.ConfigurationName = config.ConfigurationName;
             DefaultConfigInfo.Persist();
+        }
+
+        /// <summary>
+        /// The default configuration, else the first. When none is saved yet, one is made from
+        /// the defaults and saved as the default first, as the configuration window does.
+        /// </summary>
+        public ExportConfiguration GetDefaultOrFirstConfig()
+        {
+            if (!GetConfigBaseInfo(false).Any())
+            {
+                SaveAsDefault(new ExportConfiguration { IsPredefinedConfig = true, ConfigurationName = ExportConfigManager.DefaultConfigurationName });
+            }
+
+            return GetDefaultConfig(true)?.Item ?? GetConfigBaseInfo(false).FirstOrDefault();
         }
     }
 }

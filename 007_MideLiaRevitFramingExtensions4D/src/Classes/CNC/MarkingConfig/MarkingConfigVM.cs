@@ -5,6 +5,9 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Xml.Serialization;
 using Autodesk.Revit.DB;
+using MideLia.CncWood;
+using MideLia.CncWood.ExporterConfiguration;
+using MideLia.CncWood.ExporterConfiguration.ElementMarking;
 using MideLia.Common.Filtering.Model;
 using MideLia.Repository.Configuration.Interfaces;
 using MideLia.Utilities.SerializationUtils;
@@ -156,12 +159,14 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
         }
 
         /// <summary>
-        /// A new configuration with the default rules of every kind of part, the one the editor
-        /// starts from.
+        /// The marking the export uses with the default export configuration of the machine type
+        /// (Core.SawType; the first when none is the default, one made when none is saved): the
+        /// one chosen in its marking folder, as ElementMarkingConfigSelectionViewModel finds it.
         /// </summary>
         public static MarkingConfigVM GetConfig()
         {
-            return new MarkingConfigVM();
+            var exportConfig = new ExportConfigRepository(Core.GetActiveConfigurationsLocation()).GetDefaultOrFirstConfig();
+            return new ElementMarkingConfigSelectionViewModel(null, exportConfig).CurrentConfig;
         }
 
         /// <summary>
