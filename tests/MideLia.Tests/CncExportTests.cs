@@ -33,13 +33,31 @@ using MideLia.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingItem.CNC
 using MideLia.Revit.FramingExtensions4D.Classes.Library;
 using MideLia.Revit.FramingExtensions4D.Classes.Profile;
 using MideLia.Revit.FramingExtensions4D.Classes.Commands;
+using MideLia.Utilities.AppDomainUtils;
 using Xunit;
 
 namespace MideLia.Tests
 {
     /// <summary>Job 15: CNC export of frames (CDT v4, BTLx parts, WUP trimming, folders and file names).</summary>
-    public class CncExportTests
+    public class CncExportTests : IDisposable
     {
+        private readonly string _product = "MideLiaTest" + Guid.NewGuid().ToString("N");
+
+        public CncExportTests()
+        {
+            ConfigAppDomain.SetValue("ApplicationData_ProductC9", _product);
+        }
+
+        public void Dispose()
+        {
+            string folder = ApplicationData.GetApplicationData();
+            ConfigAppDomain.SetValue("ApplicationData_ProductC9", null);
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
         private static FrameAnalyzerConfiguration Config(Document doc)
         {
             return new FrameAnalyzerConfiguration(new ExportConfiguration { DocH = new DocumentContainer(new UIDocument(doc)) },
@@ -63,37 +81,16 @@ namespace MideLia.Tests
             var config = Config(model.Doc);
 
             var wup = new FolderCreatorWup(docH, HostType.Wall, config).Create();
-            var general = new FolderCreatorGeneral(docH, HostType.Wall, config).Create();
-            var general2 = new FolderCreatorGeneral(docH, HostType.Wall, config).Create();
+            var wup2 = new FolderCreatorWup(docH, HostType.Wall, config).Create();
 
             Assert.Equal(folder, Path.GetDirectoryName(wup));
             Assert.StartsWith("House_Wall_", Path.GetFileName(wup));
-            Assert.True(Directory.Exists(general) && Directory.Exists(general2));
-            Assert.NotEqual(general, general2);
+            Assert.True(Directory.Exists(wup) && Directory.Exists(wup2));
+            Assert.NotEqual(wup, wup2);
 
             var provider = new FileNameProviderBtl(new NameProviderCnc(config.ExportConfig));
             var frames = new[] { "W1", "W2" }.Select(n => (IParsedHost)Frame(model.Named[n], config)).ToList();
             Assert.Equal(model.Named["W1"].Id + "_" + model.Named["W2"].Id + ".btl", provider.GenerateFileName(frames));
-        }
-
-        [Fact]
-        public void AChosenExportFolderIsUsedAsItIsAndRandekNestsTheObjectNumber()
-        {
-            var model = new Model();
-            var folder = SavedProject(model);
-            var docH = new DocumentContainer(model.UiApp);
-            var config = Config(model.Doc);
-
-            model.Doc.ProjectInformation.Number = "17-042";
-            config.ExportConfig.ProjectInfo.ObjectNumberParameter = "Project Number";
-
-            var randek = new FolderCreatorRandekRCS(docH, HostType.Wall, config).Create();
-            Assert.Equal("17-042", Path.GetFileName(randek));
-            Assert.Equal(folder, Path.GetDirectoryName(Path.GetDirectoryName(randek)));
-
-            config.ExportConfig.ExportPersistanceLocation.ExportDirectoryType = CncExportDirectoryLocation.Folder;
-            config.ExportConfig.ExportPersistanceLocation.Items.Add(new SelectItemModel<string>(@"C:\Machines\Wup"));
-            Assert.Equal(@"C:\Machines\Wup", new FolderCreatorWup(docH, HostType.Wall, config).Create());
         }
 
         [Fact]
@@ -172,7 +169,7 @@ namespace MideLia.Tests
                 return (IParsedHost)frame;
             }).ToList();
             var btlx = new BtlxFormat(docH, new FileNameAndFolderCachedProvider(c => new FileNameProviderBtl(new NameProviderCnc(c.ExportConfig)),
-                c => new FolderCreatorGeneral(docH, HostType.Wall, c)), new BeamAsPartProvider(docH, new BtlxCutsManager(docH)));
+                c => new FolderCreatorWup(docH, HostType.Wall, c)), new BeamAsPartProvider(docH, new BtlxCutsManager(docH)));
 
             Assert.True(btlx.FormatDataForPersistance(frames));
             Assert.True(btlx.PersistData());
@@ -209,7 +206,7 @@ namespace MideLia.Tests
                 new ParsedSubLayer(LayerDesignationType.MainFrame, frame.BP.Back, core, null)
             }, beams));
             var files = new FileNameAndFolderCachedProvider(c => new FileNameProviderBtl(new NameProviderCnc(c.ExportConfig)) { FileExtention = ".cdt" },
-                c => new FolderCreatorGeneral(docH, HostType.Wall, c));
+                c => new FolderCreatorWup(docH, HostType.Wall, c));
             var cdt = new Cdt4Format(docH, files);
 
             Assert.True(cdt.FormatDataForPersistance(new List<IParsedHost> { frame }));
@@ -370,16 +367,25 @@ namespace MideLia.Tests
                 part.Descendants(System.Xml.Linq.XName.Get("JackRafterCut", BtlxFormat.BtlxNamespace)).Select(c => c.Attribute("Angle").Value)));
         }
 
-        [Fact]
-        public void ExportToCncWithOneConfigurationForAllExportsHostsWhoseParametersNameAnotherWithIt()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void ExportToCncGivesEveryHostTheConfigurationChosenForAllElseTheOneItsParameterNames(bool forAll)
         {
             var model = new Model();
-            var folder = SavedProject(model);
             FramingTests.SaveStudConfiguration(model.Doc);
             FramingTests.Run(model, new FrameCommand(), "W1", "W2");
-            SaveDefaultConfiguration(CncType.FrameDetails, "Other");
-            SaveDefaultConfiguration(CncType.FrameDetails, "Chosen");
-            // W1's configuration parameter names "Other"; W2 has none, so by parameter it would get the default, "Chosen".
+            // Each configuration writes into a folder of its own choosing.
+            var folders = new[] { "First", "Second" }.ToDictionary(name => name, name =>
+            {
+                var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "cnc-" + Guid.NewGuid().ToString("N"))).FullName;
+                SaveDefaultConfiguration(CncType.FrameDetails, name, c =>
+                {
+                    c.ExportPersistanceLocation.ExportDirectoryType = CncExportDirectoryLocation.Folder;
+                    c.ExportPersistanceLocation.Items.Add(new SelectItemModel<string>(folder));
+                });
+                return folder;
+            });
             using (var t = new Transaction(model.Doc, "parameter"))
             {
                 t.Start();
@@ -389,15 +395,43 @@ namespace MideLia.Tests
                 model.Doc.ParameterBindings.Insert(model.App.OpenSharedParameterFile().Groups.Create("CNC").Definitions.Create(
                     new ExternalDefinitionCreationOptions(ExportToCncCommand.ConfigurationParameterName, ParameterType.Text)), new InstanceBinding(walls));
                 File.Delete(model.App.SharedParametersFilename);
-                model.Named["W1"].LookupParameter(ExportToCncCommand.ConfigurationParameterName).Set("Other");
+                model.Named["W1"].LookupParameter(ExportToCncCommand.ConfigurationParameterName).Set("First");
+                model.Named["W2"].LookupParameter(ExportToCncCommand.ConfigurationParameterName).Set("Second");
                 t.Commit();
             }
 
-            Assert.Equal(Result.Succeeded, Export(model, TaskDialogResult.CommandLink4, "Chosen", "W1", "W2"));
+            Assert.Equal(Result.Succeeded, Export(model, TaskDialogResult.CommandLink4, forAll ? "First" : null, "W1", "W2"));
 
-            // Each configuration gets an export folder of its own: one configuration, one folder with both hosts.
-            var files = Directory.GetFiles(Directory.GetDirectories(folder).Single()).Select(Path.GetFileName).OrderBy(f => f);
-            Assert.Equal(new[] { "W1", "W2" }.Select(h => model.Named[h].Id + ".cdt").OrderBy(f => f), files);
+            Func<string, string[]> files = name => Directory.GetFiles(folders[name]).Select(Path.GetFileName).OrderBy(f => f).ToArray();
+            string w1 = model.Named["W1"].Id + ".cdt", w2 = model.Named["W2"].Id + ".cdt";
+            Assert.Equal(forAll ? new[] { w1, w2 }.OrderBy(f => f) : new[] { w1 }, files("First"));
+            Assert.Equal(forAll ? new string[0] : new[] { w2 }, files("Second"));
+        }
+
+        [Fact]
+        public void ExportToCncForTheSawLinesWritesTheCdtFileIntoTheObjectNumberFolderOfTheProjectName()
+        {
+            var model = new Model();
+            var folder = SavedProject(model);
+            FramingTests.SaveStudConfiguration(model.Doc);
+            FramingTests.Run(model, new FrameCommand(), "W1");
+            model.Doc.ProjectInformation.Number = "17-042";
+            SaveDefaultConfiguration(CncType.KapLines, "Saw lines", c =>
+            {
+                c.ProjectInfo.ProjectNameParameter = "Building Name";
+                c.ProjectInfo.ObjectNumberParameter = "Project Number";
+            });
+            model.Doc.ProjectInformation.BuildingName = "Villa";
+
+            Assert.Equal(Result.Succeeded, Export(model, TaskDialogResult.CommandLink1));
+
+            // <project folder>\<project name>_<time stamp>\<object number>\<host>.cdt
+            var file = Directory.GetFiles(folder, "*.cdt", SearchOption.AllDirectories).Single();
+            Assert.Equal(model.Named["W1"].Id + ".cdt", Path.GetFileName(file));
+            var objectFolder = Path.GetDirectoryName(file);
+            Assert.Equal("17-042", Path.GetFileName(objectFolder));
+            Assert.StartsWith("Villa_", Path.GetFileName(Path.GetDirectoryName(objectFolder)));
+            Assert.Equal(folder, Path.GetDirectoryName(Path.GetDirectoryName(objectFolder)));
         }
 
         /// <summary>Saves an export configuration of the machine type as its default, as the configuration window does.</summary>
