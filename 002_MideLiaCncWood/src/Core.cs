@@ -13,8 +13,8 @@ namespace MideLia.CncWood
     public static class Core
     {
         /// <summary>
-        /// The machine types a CNC command offers, one command link each: the three framing saws
-        /// and the frames with their details (sheathing and nailing).
+        /// The machine types a CNC command offers, one command link each: the saw lines, the two
+        /// framing saws (Engel, Hundegger) and the frames with their details (sheathing and nailing).
         /// </summary>
         private static readonly CncType[] OfferedSawTypes =
         {
