@@ -25,6 +25,10 @@ namespace GongSolutions.Wpf.DragDrop.Context
 {
 }
 
+namespace MideLia.AssemblyDrawing.AsyncEditor
+{
+}
+
 namespace MideLia.BimCore.Classes.ElementsHolder
 {
 }
@@ -1730,6 +1734,10 @@ namespace MideLia.Revit.UnitUtilities.Parameters.Services
 }
 
 namespace MideLia.Revit.UnitsUtil
+{
+}
+
+namespace MideLia.Revit.ViewUtilities.Rules.Results
 {
 }
 

@@ -119,6 +119,8 @@ namespace MideLia.Tests
             // flip the detail's facing (their default rule doesn't), then OK's save.
             var configuration = new SmartDetailsConfiguration { GUID = Guid.NewGuid().ToString(), ConfigurationName = "Flipped" };
             var tree = new SmartDetailsTreeWindowVM(configuration);
+            Assert.All(tree.TreeNodes, node => Assert.Equal(new[] { "Detail Priority 1", "Detail Priority 2", "Detail Priority 3", "Detail Priority 4" },
+                node.TabsProvider.Select(tab => tab.DisplayName)));
             ((SDRule)tree.TreeNodes.Single(x => x.TAG == "LineTopBottomFaces").TabsProvider[0].Data).DetailSettings.FlipFacing = true;
             SmartDetailsConfigurationRepository.GetRepository().Persist(configuration);
 

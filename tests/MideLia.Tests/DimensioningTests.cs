@@ -23,13 +23,35 @@ using MideLia.Revit.FramingDimensioning.DataAccess.ConfigurationRepositories;
 using MideLia.Revit.FramingDimensioning.DataAccess.Repositories;
 using MideLia.Revit.FramingExtensions4D.Classes.Commands;
 using MideLia.Revit.FramingExtensions4D.Classes.Dimensions;
+using MideLia.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Events;
+using MideLia.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ModelWrappers;
+using MideLia.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewModels.TreeViewModels;
+using MideLia.Utilities.AppDomainUtils;
+using Prism.Events;
 using Xunit;
 
 namespace MideLia.Tests
 {
     /// <summary>Job 14: Smart Dimensions, on the stand-in document's view.</summary>
-    public class DimensioningTests
+    public class DimensioningTests : IDisposable
     {
+        private readonly string _product = "MideLiaTest" + Guid.NewGuid().ToString("N");
+
+        public DimensioningTests()
+        {
+            ConfigAppDomain.SetValue("ApplicationData_ProductC9", _product);
+        }
+
+        public void Dispose()
+        {
+            string folder = ApplicationData.GetApplicationData();
+            ConfigAppDomain.SetValue("ApplicationData_ProductC9", null);
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
         private static readonly SchemaProvider DimensionSchema = new SchemaProvider(SmartDimensionsCommand.DimensionGroupsSchemaId, "SmartDimensionsGroups");
         private static readonly SchemaProvider NoteSchema = new SchemaProvider(SmartDimensionsCommand.TextNoteGroupsSchemaId, "SmartDimensionsTextNotes");
 
@@ -42,6 +64,15 @@ namespace MideLia.Tests
         {
             return dimensions.Select(d => d.ValueString ?? string.Join("+", d.Segments.Cast<DimensionSegment>().Select(s => s.ValueString)))
                 .OrderBy(v => v).ToList();
+        }
+
+        /// <summary>Frames W1 with the model's stud configuration; its studs.</summary>
+        private static List<Element> FrameW1(Model model)
+        {
+            FramingTests.SaveStudConfiguration(model.Doc);
+            Assert.Equal(Result.Succeeded, FramingTests.Run(model, new FrameCommand(), "W1"));
+            return new FilteredElementCollector(model.Doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
+                .Where(x => x.Symbol.FamilyName == "Stud").ToList<Element>();
         }
 
         private static Measurement MeasurementOver(XYZ direction, int side, params Element[] elements)
@@ -60,26 +91,26 @@ namespace MideLia.Tests
             var model = new Model();
             Document doc = model.Doc;
             UIDocument uiDoc = model.UiApp.ActiveUIDocument;
-            Element w1 = model.Named["W1"], w2 = model.Named["W2"];
+            List<Element> frame = FrameW1(model);
             var view = new ActiveViewProvider(uiDoc);
             var groups = new DimensionGroupRepository(view, DimensionSchema);
             var notes = new DimensionGroupRepository(view, NoteSchema);
             string folder = Path.Combine(Path.GetTempPath(), "dims-" + Guid.NewGuid());
             var configurations = new ConfigurationFileRepository<MeasureConfiguration>(new QuickProvider<string>(folder));
-            MeasureConfiguration walls = new DefaultMeasureConfigurationFactory(doc).Create("Walls");
-            configurations.Save(walls);
+            MeasureConfiguration framing = new DefaultMeasureConfigurationFactory(doc).Create("Framing");
+            configurations.Save(framing);
             try
             {
                 using (var t = new Transaction(doc, "dimensions"))
                 {
                     t.Start();
-                    // Groups as an earlier run left them: one of both walls, one whose configuration is gone.
+                    // Groups as an earlier run left them: one of W1's studs, one whose configuration is gone.
                     var references = new ReferenceArray();
-                    references.Append(new Reference(w1));
-                    references.Append(new Reference(w2));
+                    references.Append(new Reference(frame[0]));
+                    references.Append(new Reference(frame[1]));
                     Dimension old = doc.Create.NewDimension(doc.ActiveView, Line.CreateBound(XYZ.Zero, XYZ.BasisX), references);
-                    var stored = new DimensionGroup { ConfigID = walls.ID, ConfigName = "Walls", IsSelectionByElements = true };
-                    stored.Elements.AddRange(new[] { w1.Id.IntegerValue, w2.Id.IntegerValue });
+                    var stored = new DimensionGroup { ConfigID = framing.ID, ConfigName = "Framing", IsSelectionByElements = true };
+                    stored.Elements.AddRange(frame.Select(e => e.Id.IntegerValue));
                     stored.Annotations.Add(old.Id.IntegerValue);
                     groups.Save(stored);
                     var orphan = new DimensionGroup { ConfigID = Guid.NewGuid(), ConfigName = "Gone" };
@@ -95,12 +126,11 @@ namespace MideLia.Tests
                     Assert.NotEqual(stored.ID, rebuilt.ID);
                     Assert.Equal(stored.Elements, rebuilt.Elements);
                     Assert.Equal(Dimensions(doc).Select(d => d.Id.IntegerValue).OrderBy(x => x), rebuilt.Annotations.OrderBy(x => x));
-                    // Both walls lie diagonal to the 3D view: one line each way over their outer faces.
-                    Assert.Equal(new[] { "5915+85+85", "85+85+3915" }, Values(Dimensions(doc)));
-                    // Placed outside the walls on the rule's default sides: below them and left of them.
-                    Line alongX = Dimensions(doc).Select(d => (Line)d.Curve).Single(l => Math.Abs(l.Direction.X) > 0.99);
-                    Line alongY = Dimensions(doc).Select(d => (Line)d.Curve).Single(l => Math.Abs(l.Direction.Y) > 0.99);
-                    Assert.True(alongX.Origin.Y < -85 / 304.8 && alongY.Origin.X < 0);
+                    // One line along the wall over the studs, one across it over their depth.
+                    List<string> values = Values(Dimensions(doc));
+                    Assert.Equal(2, values.Count);
+                    Assert.Contains(values, v => v.Contains("+45+355+45+355+"));
+                    Assert.Contains(values, v => v.Split('+').Contains("145"));
                 }
 
                 using (var t = new Transaction(doc, "delete"))
@@ -135,10 +165,7 @@ namespace MideLia.Tests
             var model = new Model();
             Document doc = model.Doc;
             UIDocument uiDoc = model.UiApp.ActiveUIDocument;
-            FramingTests.SaveStudConfiguration(doc);
-            Assert.Equal(Result.Succeeded, FramingTests.Run(model, new FrameCommand(), "W1"));
-            List<Element> frame = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
-                .Where(x => x.Symbol.FamilyName == "Stud").ToList<Element>();
+            List<Element> frame = FrameW1(model);
             // The window saves the factory's default configuration into an empty repository.
             SmartDimensionConfigurationRepository.GetRepository(doc).Save(new DefaultMeasureConfigurationFactory(doc).Create("Default Configuration"));
             MeasureConfiguration configuration = SmartDimensionConfigurationRepository.GetDefaultConfiguration(doc);
@@ -170,6 +197,35 @@ namespace MideLia.Tests
             Assert.Equal(Result.Succeeded, RunOnFirstDimension(model, new DeleteDimensionsCommand()));
             Assert.Empty(Dimensions(doc));
             Assert.Empty(groups.Get());
+        }
+
+        [Fact]
+        public void InsertMeasuresWithTheRulesInTheOrderThePriorityListShows()
+        {
+            var model = new Model();
+            Document doc = model.Doc;
+            UIDocument uiDoc = model.UiApp.ActiveUIDocument;
+            List<Element> frame = FrameW1(model);
+            SmartDimensionConfigurationRepository.GetRepository(doc).Save(new DefaultMeasureConfigurationFactory(doc).Create("Default Configuration"));
+            // Read back it has a second structural framing rule after the first; this one measures along the wall only.
+            MeasureConfiguration configuration = SmartDimensionConfigurationRepository.GetDefaultConfiguration(doc);
+            configuration.Rules[1].MeasureDetails.ForEach(tab => tab.VerticalDetails.IsEnabled = false);
+
+            // The window's tree shows the configuration and the second rule is dragged to the top of the list.
+            var eventAggregator = new EventAggregator();
+            var tree = new TreeViewModel(eventAggregator);
+            eventAggregator.GetEvent<MeasureConfigurationChangeEvent>().Publish(new MeasureConfigurationWrapper(configuration, true));
+            tree.TreeNodeViewModel.TreeNodes.Move(1, 0);
+            using (var t = new Transaction(doc, "insert"))
+            {
+                t.Start();
+                uiDoc.Selection.QueuedMultiPicks.Enqueue(frame.Select(e => new Reference(e)).ToList());
+                SmartDimensionsCommand.Insert(uiDoc, configuration);
+                t.Commit();
+            }
+
+            Assert.Single(Dimensions(doc));
+            Assert.Equal("Structural Framing (Dim 2)", configuration.Rules[0].Name);
         }
 
         [Fact]
@@ -265,6 +321,7 @@ namespace MideLia.Tests
         {
             var model = new Model();
             Document doc = model.Doc;
+            Element stud = FrameW1(model)[0];
             var style = new DimensionTypesRepository(doc).Get().First();
             DimensionType ruleStyle;
             IList<Dimension> dimensions;
@@ -272,16 +329,16 @@ namespace MideLia.Tests
             {
                 t.Start();
                 ruleStyle = (DimensionType)style.Duplicate("Rule style");
-                MeasureRule walls = new DefaultMeasureConfigurationFactory(doc).Create("Walls").Rules
-                    .Single(r => r.Category == (int)BuiltInCategory.OST_Walls);
+                MeasureRule framing = new DefaultMeasureConfigurationFactory(doc).Create("Framing").Rules
+                    .Single(r => r.Category == (int)BuiltInCategory.OST_StructuralFraming);
                 var measurer = new SingleElementMeasurerGeneric(new DocumentContainer(model.UiApp.ActiveUIDocument),
-                    new ElementMeasureRule(walls, ruleStyle), new DimensionTypesRepository(doc));
-                dimensions = measurer.Measure(model.Named["W1"]).ToList();
+                    new ElementMeasureRule(framing, ruleStyle), new DimensionTypesRepository(doc));
+                dimensions = measurer.Measure(stud).ToList();
                 Assert.Null(measurer.Measure(null));
                 t.Commit();
             }
 
-            Assert.Equal(new[] { "170", "6000" }, Values(dimensions));
+            Assert.Equal(new[] { "145", "45" }, Values(dimensions));
             Assert.All(dimensions, d => Assert.Equal(ruleStyle.Id, d.DimensionType.Id));
         }
     }

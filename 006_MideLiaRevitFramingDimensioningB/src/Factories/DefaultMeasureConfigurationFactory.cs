@@ -9,7 +9,7 @@ namespace MideLia.Revit.FramingDimensioning.BusinessLogic.Factories
 {
     /// <summary>
     /// The configuration a new Smart Dimensions setup starts with: one rule each for structural
-    /// framing, walls, the point and face based details group (group 1),
+    /// framing, the point and face based details group (group 1),
     /// rebar, grids and levels (grids and levels not joined), named by the rule name provider.
     /// </summary>
     public class DefaultMeasureConfigurationFactory : IFactory<MeasureConfiguration, string>
@@ -34,7 +34,6 @@ namespace MideLia.Revit.FramingDimensioning.BusinessLogic.Factories
             var views = GetStandardAvailableViews();
 
             configuration.Rules.Add(CategoryRule(BuiltInCategory.OST_StructuralFraming, views));
-            configuration.Rules.Add(CategoryRule(BuiltInCategory.OST_Walls, views));
             configuration.Rules.Add(new MeasureRule(GetPointBasedDetailsAvailableViews())
             {
                 Name = "Point & Face Based Details",

@@ -1,7 +1,8 @@
 namespace MideLia.Common.Model
 {
     /// <summary>
-    /// A DisplayModel carrying a value, e.g. a dimension group with the ids of its elements.
+    /// A DisplayModel carrying a value of type T; the rule editor's dimension groups are
+    /// DisplayModel&lt;HashSet&lt;int&gt;&gt;, of which it shows Id and Name only.
     /// </summary>
     public class DisplayModel<T> : DisplayModel
     {

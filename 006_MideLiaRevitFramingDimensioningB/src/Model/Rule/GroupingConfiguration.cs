@@ -3,8 +3,9 @@ using System.Collections.Generic;
 namespace MideLia.Revit.FramingDimensioning.BusinessLogic.Model.Rule
 {
     /// <summary>
-    /// The dimension groups (ids of the groups offered in the rule editor) whose lines the
-    /// measurements of a tab are joined into; an empty list keeps the tab's lines on their own.
+    /// The ids of the dimension groups ticked for a tab in the rule editor
+    /// (MeasureDetailsViewModel); they are saved with the configuration, and the measuring
+    /// reads none of them.
     /// </summary>
     public class GroupingConfiguration
     {

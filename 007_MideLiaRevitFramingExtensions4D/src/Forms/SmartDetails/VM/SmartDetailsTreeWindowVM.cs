@@ -69,8 +69,6 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM
                     Configuration.Rules.Add(rule);
                 }
                 tabs[tabIndex].Data = rule;
-                // The tabs that show pictures of the configuration refresh them from it.
-                tabs[tabIndex].GetType().GetMethod("RefreshTabImages")?.Invoke(tabs[tabIndex], new object[] { Configuration });
             }
             TreeNodes.Add(new TreeViewNodeProvider(header, new ObservableCollectionEx<ITreeViewTabProvider>(tabs), tag) { Data = Configuration });
         }

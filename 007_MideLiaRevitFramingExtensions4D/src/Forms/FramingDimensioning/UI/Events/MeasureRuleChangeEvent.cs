@@ -4,7 +4,8 @@ using Prism.Events;
 namespace MideLia.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Events
 {
     /// <summary>
-    /// Another measure rule was selected in the tree; the payload is the rule now shown.
+    /// The rule the rule editor (MeasureRuleViewModel) is to show; the editor subscribes to it, but
+    /// no window builds the editor, so nothing publishes it (README).
     /// </summary>
     public class MeasureRuleChangeEvent : PubSubEvent<MeasureRuleWrapper>
     {

@@ -7,9 +7,9 @@ using static MideLia.WorkshopDrawings.TextNote;
 namespace MideLia.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ModelWrappers
 {
     /// <summary>
-    /// A measure rule for editing: its name, common details and tabs; changes go to the model at
-    /// once. The text-note settings shown for the rule are held here, the rule model having no
-    /// place for them.
+    /// A measure rule for editing: its name, whether it is point based, and its tabs; changes go
+    /// to the model at once. The text-note settings shown for the rule are held here, the rule
+    /// model having no place for them.
     /// </summary>
     public class MeasureRuleWrapper : ViewModelBase
     {
@@ -31,18 +31,6 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ModelWr
         public bool IsPointBased
         {
             get { return Model.IsPointBased; }
-        }
-
-        public bool JoinMeasures
-        {
-            get { return Model.CommonDetails.JoinMeasures; }
-            set { Model.CommonDetails.JoinMeasures = value; OnPropertyChanged(); }
-        }
-
-        public string DimensionTypeName
-        {
-            get { return Model.CommonDetails.DimensionTypeName; }
-            set { Model.CommonDetails.DimensionTypeName = value; OnPropertyChanged(); }
         }
 
         public List<MeasureDetailsWrapper> MeasureDetails { get; private set; }

@@ -8,8 +8,8 @@ using MideLia.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ModelWrappe
 namespace MideLia.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewModels
 {
     /// <summary>
-    /// One measure-details tab of the selected rule (one view type) and the dimension groups its
-    /// lines may be joined into; ticking a group writes it to the tab's grouping.
+    /// One measure-details tab of the selected rule (one view type) and the dimension groups
+    /// offered for it; ticking a group writes its id to the tab's grouping.
     /// </summary>
     public class MeasureDetailsViewModel : ViewModelBaseForDetails
     {

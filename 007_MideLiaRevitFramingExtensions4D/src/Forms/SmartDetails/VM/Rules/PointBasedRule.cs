@@ -4,6 +4,8 @@ using System.Runtime.CompilerServices;
 using MideLia.Common;
 using MideLia.Geometry;
 using MideLia.Revit.Extentions;
+using MideLia.Revit.ViewUtilities.Rules.Results;
+using AsyncEditor = MideLia.AssemblyDrawing.AsyncEditor;
 using MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Results;
 using MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Rules;
 using MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Rules.CentreLine;

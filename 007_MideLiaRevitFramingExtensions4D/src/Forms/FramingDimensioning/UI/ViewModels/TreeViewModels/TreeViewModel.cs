@@ -11,8 +11,9 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewMod
     /// <summary>
     /// The tree of the selected configuration: a node per rule, in the rules' order (the
     /// "Dimension Lines by Priority" list), with a tab per measure-details tab of the rule. It is
-    /// rebuilt on every configuration change, then TreeNodesChangeEvent is raised and the first
-    /// rule is selected.
+    /// rebuilt on every configuration change, then TreeNodesChangeEvent is raised. Reordering the
+    /// list (drag and drop) reorders the shown configuration's rules, so OK measures in the order
+    /// the list shows.
     /// </summary>
     public class TreeViewModel
     {
@@ -20,37 +21,29 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewMod
         public const string DetailsTabTag = "MeasureDetails";
 
         private readonly IEventAggregator _eventAggregator;
-        private TreeViewNodeProvider _selectedNode;
+        private MeasureConfigurationWrapper _configuration;
 
         public TreeViewModel(IEventAggregator eventAggregator)
         {
             _eventAggregator = eventAggregator;
             TreeNodeViewModel = new TreeWindowVM();
             _eventAggregator.GetEvent<MeasureConfigurationChangeEvent>().Subscribe(ConfigurationChanged);
+            TreeNodeViewModel.TreeNodes.CollectionChanged += (s, e) => ListReordered();
         }
 
         public TreeWindowVM TreeNodeViewModel { get; private set; }
 
-        /// <summary>
-        /// The chosen node; a node holding a rule publishes it (MeasureRuleChangeEvent) for the rule
-        /// editor (MeasureRuleViewModel), whose repositories this fragment lacks (README).
-        /// </summary>
-        public TreeViewNodeProvider SelectedNode
+        private void ListReordered()
         {
-            get { return _selectedNode; }
-            set
+            if (_configuration != null)
             {
-                _selectedNode = value;
-                var rule = value?.Data as MeasureRuleWrapper;
-                if (rule != null)
-                {
-                    _eventAggregator.GetEvent<MeasureRuleChangeEvent>().Publish(rule);
-                }
+                _configuration.Model.Rules = TreeNodeViewModel.TreeNodes.Select(n => ((MeasureRuleWrapper)n.Data).Model).ToList();
             }
         }
 
         private void ConfigurationChanged(MeasureConfigurationWrapper configuration)
         {
+            _configuration = null;
             TreeNodeViewModel.TreeNodes.Clear();
             foreach (var rule in configuration.Rules)
             {
@@ -63,8 +56,8 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewMod
                 TreeNodeViewModel.TreeNodes.Add(new TreeViewNodeProvider(rule.Name, tabs, RuleNodeTag) { Data = rule });
             }
 
+            _configuration = configuration;
             _eventAggregator.GetEvent<TreeNodesChangeEvent>().Publish();
-            SelectedNode = TreeNodeViewModel.TreeNodes.FirstOrDefault();
         }
     }
 }
