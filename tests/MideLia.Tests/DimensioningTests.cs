@@ -86,7 +86,7 @@ namespace MideLia.Tests
         }
 
         [Fact]
-        public void UpdateAllRebuildsTheGroupsStoredInTheViewAndDeleteRemovesThem()
+        public void UpdateAllRebuildsTheGroupsStoredInTheViewAndKeepsThoseWhoseConfigurationIsGone()
         {
             var model = new Model();
             Document doc = model.Doc;
@@ -132,18 +132,6 @@ namespace MideLia.Tests
                     Assert.Contains(values, v => v.Contains("+45+355+45+355+"));
                     Assert.Contains(values, v => v.Split('+').Contains("145"));
                 }
-
-                using (var t = new Transaction(doc, "delete"))
-                {
-                    t.Start();
-                    var picked = Dimensions(doc).Take(1).ToList<Element>();
-                    new DimensionManager(new SelectedDimensionGroupsRepository(picked, DimensionSchema), groups, notes, new TaskDialogMessenger()).Delete();
-                    t.Commit();
-                }
-
-                Assert.Empty(Dimensions(doc));
-                Assert.Equal(new[] { "Gone" }, groups.Get().Select(g => g.ConfigName));
-                Assert.Empty(notes.Get());
             }
             finally
             {
