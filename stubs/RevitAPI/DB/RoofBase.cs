@@ -1,5 +1,6 @@
 // Stands in for the host's API (Autodesk.Revit.DB.RoofBase, FootPrintRoof, ExtrusionRoof, RoofType, Ceiling,
-// CeilingType): roof and ceiling hosts.
+// CeilingType): roof and ceiling hosts. A footprint roof's solid is a slab of the type's thickness on its level, tilted
+// by its first sloped footprint edge (a shed roof); the slopes of any further edges are not built.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -63,6 +64,37 @@ namespace Autodesk.Revit.DB
         public double get_SlopeAngle(ModelCurve profileCurve) => _slopes.TryGetValue(profileCurve.Id, out var angle) ? angle : 0;
 
         public void set_SlopeAngle(ModelCurve profileCurve, double value) => _slopes[profileCurve.Id] = value;
+
+        /// <summary>
+        /// The slab: the footprint at the level's elevation, rising from the first edge that defines a slope at its
+        /// angle (flat when none does), swept up plumb so that it is the type's thickness thick across the slope.
+        /// </summary>
+        internal override Solid BuildSolid()
+        {
+            var thickness = RoofType?.GetCompoundStructure()?.GetWidth() ?? 0;
+            if (thickness < 1e-9 || _footPrint.Count == 0)
+            {
+                return null;
+            }
+            var elevation = (Document.GetElement(LevelId) as Level)?.Elevation ?? 0;
+            var points = _footPrint.SelectMany(c => c.GeometryCurve.Tessellate().Take(c.GeometryCurve.Tessellate().Count - 1)).ToList();
+            var sloped = _footPrint.FirstOrDefault(get_DefinesSlope);
+            var angle = sloped == null ? 0 : get_SlopeAngle(sloped);
+            var from = sloped == null ? points[0] : sloped.GeometryCurve.GetEndPoint(0);
+            var inward = XYZ.Zero;
+            if (sloped != null)
+            {
+                // Across the sloped edge, level and into the footprint.
+                var along = sloped.GeometryCurve.GetEndPoint(1).Subtract(from);
+                inward = new XYZ(-along.Y, along.X, 0).Normalize();
+                if (points.Sum(p => p.Subtract(from).DotProduct(inward)) < 0)
+                {
+                    inward = inward.Negate();
+                }
+            }
+            var loop = points.Select(p => new XYZ(p.X, p.Y, elevation + System.Math.Tan(angle) * p.Subtract(from).DotProduct(inward))).ToList();
+            return new Solid(new List<IList<XYZ>> { loop }, XYZ.BasisZ.Multiply(thickness / System.Math.Cos(angle)));
+        }
 
         internal override IEnumerable<XYZ> GetExtentPoints()
         {

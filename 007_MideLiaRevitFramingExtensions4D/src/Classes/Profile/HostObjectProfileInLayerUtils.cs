@@ -24,7 +24,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Profile
         /// base and at the top, closed by its ends, on the plane through the middle of the layer
         /// (of the core unless useCurrentLayerAsProfileFace); a straight wall's elevation is the outline of its
         /// exterior face, so a sloped or gable top is kept. Any other host gives the rectangle
-        /// of its extent on the plane through the middle of the layer. The frame's offsets, when
+        /// of its top face (of its extent when it shows none) on the plane through the middle of the layer. The frame's offsets, when
         /// given, move each edge inwards.
         /// </summary>
         public static HostObjectProfileInLayer GetFrameHostsProfileInLayer(this Element host, CompoundStructureLayerInfo layer,
@@ -151,17 +151,25 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Profile
         }
 
         /// <summary>
-        /// The rectangle of the host's extent on the plane through the middle of the layer (the
-        /// layers counted down from the top face).
+        /// The rectangle of the host's top face moved plumb down onto the plane through the middle of the layer (the
+        /// layers counted down from the top face); of its extent when it shows none (the box's corners lie off a
+        /// sloped face).
         /// </summary>
         private static HostObjectProfileInLayer GetExtentProfile(FramingHost frameHost, CompoundStructureLayerInfo layer,
             FrameVectorBase fv, BoundingBoxXYZ box)
         {
-            List<XYZ> corners = Corners(box);
+            PlanarFace top = frameHost.ParentHost == null ? null : HostObjectUtils.GetTopFaces(frameHost.ParentHost)
+                .Select(frameHost.ParentHost.GetGeometryObjectFromReference).OfType<PlanarFace>().FirstOrDefault();
+            List<XYZ> corners = top?.GetEdgesAsCurveLoops().First().Select(c => c.GetEndPoint(0)).ToList() ?? Corners(box);
             XYZ normal = fv.Normal.Normalize();
             double height = corners.Max(x => x.DotProduct(normal));
             XYZ origin = corners.OrderByDescending(x => x.DotProduct(normal)).First() - normal * (layer?.DistanceFromExternalToCenter ?? 0);
             var plane = new FrameDatumPlane(frameHost, Plane.CreateByNormalAndOrigin(normal, origin));
+            if (top != null)
+            {
+                // The top face's corners moved plumb down onto the plane: a floor's or roof's edges are plumb.
+                corners = corners.Select(p => p - XYZ.BasisZ * ((p - origin).DotProduct(normal) / normal.Z)).ToList();
+            }
             var rectangle = Rectangle(plane, corners);
             var profile = new CurveArray();
             rectangle.ForEach(profile.Append);
