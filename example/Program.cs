@@ -255,15 +255,17 @@ namespace MideLia.Example
                             break;
                         case "Floor":
                             // A rectangle from Start to End (opposite corners) of the default floor type on its level.
-                            XYZ a = Point(item, "Start"), b = Point(item, "End");
-                            XYZ[] corners = { a, new XYZ(b.X, a.Y, 0), b, new XYZ(a.X, b.Y, 0) };
-                            var outline = new CurveArray();
-                            for (int i = 0; i < corners.Length; i++)
-                            {
-                                outline.Append(Line.CreateBound(corners[i], corners[(i + 1) % corners.Length]));
-                            }
-                            names[name] = doc.Create.NewFloor(outline, new FilteredElementCollector(doc).OfClass(typeof(FloorType)).Cast<FloorType>().First(),
+                            names[name] = doc.Create.NewFloor(Rectangle(item), new FilteredElementCollector(doc).OfClass(typeof(FloorType)).Cast<FloorType>().First(),
                                 levels[(string)item.Attribute("Level")], false);
+                            break;
+                        case "Roof":
+                            // A footprint rectangle as a floor's, of the default roof type; its first edge (from Start along
+                            // x) defines the slope, Slope degrees.
+                            FootPrintRoof roof = doc.Create.NewFootPrintRoof(Rectangle(item), levels[(string)item.Attribute("Level")],
+                                new FilteredElementCollector(doc).OfClass(typeof(RoofType)).Cast<RoofType>().First(), out ModelCurveArray edges);
+                            roof.set_DefinesSlope(edges.get_Item(0), true);
+                            roof.set_SlopeAngle(edges.get_Item(0), (double)item.Attribute("Slope") * Math.PI / 180);
+                            names[name] = roof;
                             break;
                         case "Insert":
                             Wall host = walls[(string)item.Attribute("Wall")];
@@ -603,6 +605,19 @@ namespace MideLia.Example
             double[] xyz = text.Split(',')
                 .Select(v => double.Parse(v, CultureInfo.InvariantCulture) * MmToFeet).Concat(new[] { 0.0 }).ToArray();
             return new XYZ(xyz[0], xyz[1], xyz[2]);
+        }
+
+        /// <summary>The closed rectangle from the item's Start to its End (opposite corners), from Start along x first.</summary>
+        private static CurveArray Rectangle(XElement item)
+        {
+            XYZ a = Point(item, "Start"), b = Point(item, "End");
+            XYZ[] corners = { a, new XYZ(b.X, a.Y, 0), b, new XYZ(a.X, b.Y, 0) };
+            var outline = new CurveArray();
+            for (int i = 0; i < corners.Length; i++)
+            {
+                outline.Append(Line.CreateBound(corners[i], corners[(i + 1) % corners.Length]));
+            }
+            return outline;
         }
     }
 }

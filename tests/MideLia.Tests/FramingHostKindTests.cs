@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using MideLia.Revit.FramingExtensions4D;
 using MideLia.Revit.FramingExtensions4D.Classes.Commands;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
+using MideLia.Utilities.AppDomainUtils;
 using Xunit;
 
 namespace MideLia.Tests
@@ -17,15 +19,23 @@ namespace MideLia.Tests
     public class FramingHostKindTests : IDisposable
     {
         private const double Mm = 1 / 304.8;
+        private readonly string _product = "MideLiaTest" + Guid.NewGuid().ToString("N");
         private readonly Model _model = new Model();
 
         public FramingHostKindTests()
         {
+            ConfigAppDomain.SetValue("ApplicationData_ProductC9", _product);
             FramingTests.SaveStudConfiguration(_model.Doc);
         }
 
         public void Dispose()
         {
+            string folder = ApplicationData.GetApplicationData();
+            ConfigAppDomain.SetValue("ApplicationData_ProductC9", null);
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
             GLOBAL_STATE.FRAME_HOST_TYPE = FrameHostType.WallFrame;
             GLOBAL_STATE.TOOL_TYPE = WallPlusType.Wood;
         }
@@ -51,6 +61,26 @@ namespace MideLia.Tests
             // Joists every 400 mm run across the floor between its plates.
             Assert.Contains(members, m => Math.Abs(m.Item2.X - 8422.5) < 1e-6 && Math.Abs(m.Item3.X - 8422.5) < 1e-6
                                           && Math.Abs(Math.Abs(m.Item3.Y - m.Item2.Y) - 2910) < 1e-6);
+        }
+
+        [Fact]
+        public void FrameOnTheRoofLaysItsMembersInItsStructureLayerAlongTheSlope()
+        {
+            List<Tuple<FamilyInstance, XYZ, XYZ>> members = Frame("R1");
+
+            // R1 (14000..18000 by 0..3000) rises at 30 degrees from its edge at y = 0 on Level 2 (2800), 300 thick
+            // across the slope: the middle of its structure layer is 150 across under its top, plumb above y at
+            // 2800 + y tan 30 + 150 / cos 30.
+            Assert.Equal(FrameHostType.RoofFrame, GLOBAL_STATE.FRAME_HOST_TYPE);
+            Assert.True(members.Count > 4);
+            Assert.All(members.SelectMany(m => new[] { m.Item2, m.Item3 }), p =>
+            {
+                Assert.InRange(p.Y, 0, 3000);
+                Assert.Equal(2800 + p.Y * Math.Tan(Math.PI / 6) + 150 / Math.Cos(Math.PI / 6), p.Z, 6);
+            });
+            // Rafters every 400 mm run up the slope.
+            Assert.Contains(members, m => Math.Abs(m.Item2.X - 14422.5) < 1e-6 && Math.Abs(m.Item3.X - 14422.5) < 1e-6
+                                          && Math.Abs(m.Item3.Y - m.Item2.Y) > 2900);
         }
 
         [Fact]
