@@ -2,9 +2,12 @@ using System;
 using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
 using MideLia.Repository.Configuration;
 using MideLia.Revit.FramingExtensions4D;
+using MideLia.Revit.FramingExtensions4D.Classes.Commands;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
@@ -17,7 +20,7 @@ using ConfigurationType = MideLia.Revit.FramingExtensions4D.Classes.DataClasses.
 
 namespace MideLia.Tests
 {
-    /// <summary>Job 8 (issue 9): framing configuration files and the opening configuration picked by width.</summary>
+    /// <summary>Job 8 (issues 9, 27): framing configuration files, the window's choice, OK and Delete, and the opening configuration picked by width.</summary>
     public class FrameConfigurationTests : IDisposable
     {
         // An absolute product folder puts every settings folder of the add-in under the temporary folder.
@@ -63,16 +66,32 @@ namespace MideLia.Tests
         }
 
         [Fact]
-        public void DeleteInTheConfigurationWindowTakesTheChosenConfigurationOutOfTheRepository()
+        public void ConfigurationWindowOpensOnTheDefaultWhoseOkFramesW1WithItThoughTheSteelOneSortsFirst()
+        {
+            var model = new Model();
+            FramingTests.SaveStudConfiguration(model.Doc);
+
+            // The window's list as the command reads it; OK saves the chosen one as the default.
+            FrameConfigurationInfo opened = FramingConfigurationsCommand.OpenedConfiguration(WallPlusConfigRepository.GetConfigurationsRepository());
+            WallPlusConfigRepository.PersistAsDefault(opened, model.Doc);
+
+            Assert.Equal("Stud 45 x 145", opened.ConfigurationName);
+            Assert.Equal(Result.Succeeded, FramingTests.Run(model, new FrameCommand(), "W1"));
+            Assert.Contains("422.5,45 422.5,2655", FramingTests.Members(model.Doc));
+        }
+
+        [Fact]
+        public void DeleteInTheConfigurationWindowTakesTheConfigurationOutOfTheRepositoryFrameReads()
         {
             new FrameConfigurationInfo("Wall A").Persist();
-            new FrameConfigurationInfo("Wall B").Persist();
-            // The window's list (FramingConfigurationsCommand) holds the configurations as the repository reads them.
-            FrameConfigurationInfo chosen = WallPlusConfigRepository.GetConfigurationsRepository().Configurations.Single(x => x.Item.ConfigurationName == "Wall B").Item;
+            WallPlusConfigRepository.PersistAsDefault(new FrameConfigurationInfo("Wall B"), new Document());
+            Assert.Equal("Wall B", (DefaultConfigurationName.GetCurrentConfig() as FrameConfigurationInfo)?.ConfigurationName);
+            FrameConfigurationInfo chosen = FramingConfigurationsCommand.OpenedConfiguration(WallPlusConfigRepository.GetConfigurationsRepository());
 
-            chosen.DeleteFile();
+            FramingConfigurationsCommand.Delete(chosen);
 
-            Assert.Equal(new[] { "Wall A" }, WallPlusConfigRepository.GetConfigurationsRepository().Configurations.Select(x => x.Item.ConfigurationName));
+            Assert.Equal(new[] { "Wall A" }, WallPlusConfigRepository.GetCachedConfigurationsRepository(true).Configurations.Select(x => x.Item.ConfigurationName));
+            Assert.IsNotType<FrameConfigurationInfo>(DefaultConfigurationName.GetCurrentConfig());
         }
 
         [Fact]

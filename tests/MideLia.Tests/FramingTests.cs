@@ -239,33 +239,6 @@ namespace MideLia.Tests
         }
 
         [Fact]
-        public void StudSpacingEditedInTheConfigurationTabIsSavedAsTheDefaultThatFramesW1()
-        {
-            var model = new Model();
-            SaveStudConfiguration(model.Doc);
-            // The configuration as the Framing Configurations window lists it, and its stud rows as the
-            // window's wall framing tab builds them (the tab's DefaultFrameInfoWPF can't load without WPF).
-            FrameConfigurationInfo configuration = WallPlusConfigRepository.GetConfigurationsRepository().Configurations.First(x => x.Item.ConfigurationName == "Stud 45 x 145").Item;
-            configuration.ConfigurationName = "Studs 600";
-            var types = new BeamTypesCahce();
-            types.Fill(model.Doc, BuiltInCategory.OST_StructuralFraming);
-            VerticalStudsFrameInfo studs = configuration.DefaultVerticalStudsInfo;
-            studs.CreateRuleParameters(model.Doc, "", "", types, null, configuration.DefaultCommonFramingSettings.ConfigType);
-            RuleParameterExtended spacing = studs.RuleParameters.First(x => x.Name == "SPLM");
-            Assert.Equal("400", spacing.ValueString);
-
-            // OK: the tab writes its rows back, the configuration is saved and made the default.
-            spacing.ValueString = "600";
-            studs.UpdateFromRuleParameters(model.Doc);
-            WallPlusConfigRepository.PersistAsDefault(configuration, model.Doc);
-
-            Assert.Equal(Result.Succeeded, Run(model, new FrameCommand(), "W1"));
-            List<string> members = Members(model.Doc);
-            Assert.Contains("622.5,45 622.5,2655", members);
-            Assert.DoesNotContain("422.5,45 422.5,2655", members);
-        }
-
-        [Fact]
         public void DeleteFrameCommandRemovesTheMembersAndTheStoredFrame()
         {
             var model = new Model();

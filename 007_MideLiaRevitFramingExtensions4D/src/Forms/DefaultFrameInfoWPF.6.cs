@@ -22,10 +22,13 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
     {
         /// <summary>
         /// The tabs of a whole framing configuration (mode 0, no frame): common settings and
-        /// tools, wall framing (vertical studs and plates), the L, T, F and V connections, the
-        /// standard, vertical and cut opening noggings and the bracing. Each view model edits the
-        /// configuration's own settings, which PersistDefaultSettings writes back; the tree of the
-        /// configuration type then names the tabs and shows those the type has.
+        /// tools, wall framing (vertical studs, the wall's side and top/bottom offsets, plates),
+        /// the L, T, F and V connections, the standard, vertical and cut opening noggings and the
+        /// bracing. Each view model edits the configuration's own settings, which
+        /// PersistDefaultSettings writes back; the tree of the configuration type then names the
+        /// tabs and shows those the type has. The member types offered and the wood or steel
+        /// rows follow the tool state (GLOBAL_STATE), which the caller sets from the
+        /// configuration's type first.
         /// </summary>
         public DefaultFrameInfoWPF(FrameConfigurationInfo configuration, Document doc, BeamTypesCahce beamCache,
             MainWindow mainWindow, FrameHostType ft)
@@ -47,19 +50,23 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             commonSettingsVM.RuleParameters.SetPropertyChangedEventHandler(PropertyChanged);
             instanceToolSettingsVM = new InstanceToolSettingsVM(configuration.DefaultWallFrame.ToolsSettings);
             typeToolSettingsVM = new TypeToolSettingsVM(configuration.DefaultWallFrame.ToolsSettings, doc);
+            // Not shown: nothing reads its choice, but the write-back (mode 0) updates it.
             _filterTypesVm = new FilterTypesVm(_typesFilter, beamCache.GetTypes(mt).Select(x => x.Name), null);
-            AddTab(treeInfo.CommonSettings, "CommonSettings", commonSettingsVM, instanceToolSettingsVM, typeToolSettingsVM, _filterTypesVm);
+            AddTab(treeInfo.CommonSettings, "CommonSettings", commonSettingsVM, instanceToolSettingsVM, typeToolSettingsVM);
 
             var studs = configuration.DefaultVerticalStudsInfo;
             studs.CreateRuleParameters(doc, "", "", beamCache, _typesFilter, ct);
             studs.RuleParameters.SetPropertyChangedEventHandler(VerticalStudPropertyChanged);
+            configuration.DefaultWallCommonInfo.CreateRuleParameters(doc);
+            configuration.DefaultWallOffsetsInfo.CreateRuleParameters(doc, "");
             _plateVmsManager = new PlateVmsManager();
             _plateVmsManager.ViewModels.Add(new PlateBlockVm(configuration.BottomPlateSettings, extendEnds, StudType.BottomStud, false, _typesFilter, doc, formulas));
             _plateVmsManager.ViewModels.Add(new PlateBlockVm(configuration.TopPlateSettings, extendEnds, StudType.TopStud, false, _typesFilter, doc, formulas));
             _plateVmsManager.ViewModels.Add(new PlateBlockVm(configuration.BottomPadSettings, extendEnds, StudType.BottomPad, false, _typesFilter, doc, formulas));
             _plateVmsManager.ViewModels.Add(new PlateBlockVm(configuration.TopCoverSettings, extendEnds, StudType.TopCover, false, _typesFilter, doc, formulas));
             _plateVmsManager.ViewModels.ForEach(x => x.CreateRuleParameters(beamCache, ct, mt));
-            AddTab(treeInfo.WallFraming, "WallFraming", new IRuleParameterExtendedProvider[] { studs }.Concat(_plateVmsManager.ViewModels).ToArray());
+            AddTab(treeInfo.WallFraming, "WallFraming", new IRuleParameterExtendedProvider[] { studs, configuration.DefaultWallCommonInfo, configuration.DefaultWallOffsetsInfo }
+                .Concat(_plateVmsManager.ViewModels).ToArray());
 
             lJoinInfoOuter = new LJoinInfoVM(WallJoinType.L, _typesFilter, formulas);
             lJoinInfoOuter.CreateRuleParameters(configuration, doc, beamCache, ct);

@@ -16,11 +16,12 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
 {
     /// <summary>
     /// The framing configuration window: the saved configurations on top (ConfiogurationControl:
-    /// the list with Save, Save As, Rename and Delete; with the configuration type and material),
-    /// the tabs of the bound configuration, a preview of the chosen member
+    /// the list with Save, Save As, Rename and Delete; with the configuration type and material
+    /// it is bound with), the tabs of the bound configuration, a preview of the chosen member
     /// type, the mark settings (Marks), and OK/Cancel. The configuration managers fill cbConfigs
     /// and bind the chosen configuration with BindCurrentConfig (a framing configuration gets its
-    /// tabs from CreateTabs); a bound configuration is told to the
+    /// tabs from CreateTabs, and is bound with its own type; with none chosen there are no tabs);
+    /// a bound configuration is told to the
     /// ConfigurationChanged (framing) or OpenningConfigurationChanged (others) listener, which
     /// checks it for types missing in the project.
     /// </summary>
@@ -41,6 +42,10 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             InitializeComponent();
             cbMaterialType.ItemsSource = Enum.GetValues(typeof(StructuralMaterialType))
                 .Cast<StructuralMaterialType>()
+                .Select(x => new EnumerationMember { Value = x, Description = x.ToString() })
+                .ToList();
+            cbConfigType.ItemsSource = Enum.GetValues(typeof(ConfigurationType))
+                .Cast<ConfigurationType>()
                 .Select(x => new EnumerationMember { Value = x, Description = x.ToString() })
                 .ToList();
             cbConfigs.DisplayMemberPath = "ConfigurationName";
@@ -104,8 +109,10 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
         public Action<IXmlConfigurationBase> OpenningConfigurationChanged { get; set; }
 
         /// <summary>
-        /// Shows configBase: selects its material, shows the tabs of WPF (built anew by CreateTabs
-        /// for a framing configuration), and tells the listener of its kind.
+        /// Shows configBase: shows the tabs of WPF (built anew by CreateTabs for a framing
+        /// configuration, none without one), selects its type and material (for a framing
+        /// configuration the material of the tool state its tabs were built with), and tells the
+        /// listener of its kind.
         /// </summary>
         public void BindCurrentConfig(IXmlConfigurationBase configBase, StructuralMaterialType materialType,
             TypesFilter typesFilter, bool? extendEndsEnabled, ConfigurationType ct)
@@ -115,14 +122,21 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             _extendEndsEnabled = extendEndsEnabled;
             _configType = ct;
 
+            var frameConfiguration = configBase as FrameConfigurationInfo;
+            if (CreateTabs != null)
+            {
+                WPF = frameConfiguration == null ? null : CreateTabs(frameConfiguration);
+                if (frameConfiguration != null)
+                {
+                    materialType = GLOBAL_STATE.GetCurrentStructuralMaterialType();
+                }
+            }
             cbMaterialType.SelectedItem = (cbMaterialType.ItemsSource as System.Collections.IEnumerable)?
                 .OfType<EnumerationMember>()
                 .FirstOrDefault(x => Equals(x.Value, materialType));
-            var frameConfiguration = configBase as FrameConfigurationInfo;
-            if (frameConfiguration != null && CreateTabs != null)
-            {
-                WPF = CreateTabs(frameConfiguration);
-            }
+            cbConfigType.SelectedItem = (cbConfigType.ItemsSource as System.Collections.IEnumerable)?
+                .OfType<EnumerationMember>()
+                .FirstOrDefault(x => Equals(x.Value, ct));
             tabs.ItemsSource = WPF?.TreeTabs;
             if (tabs.Items.Count > 0 && tabs.SelectedIndex < 0)
             {
@@ -141,14 +155,17 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
 
         /// <summary>
         /// Binds the configuration chosen in cbConfigs again (whatever sender is), with what the
-        /// last configuration was bound with.
+        /// last configuration was bound with; a framing configuration with its own type. With
+        /// none chosen (the last one deleted), the framing window is left without tabs.
         /// </summary>
         public void cbConfigs_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             var chosen = cbConfigs.SelectedItem as IXmlConfigurationBase;
-            if (chosen != null)
+            var frameConfiguration = chosen as FrameConfigurationInfo;
+            if (chosen != null || CreateTabs != null)
             {
-                BindCurrentConfig(chosen, _materialType, _typesFilter, _extendEndsEnabled, _configType);
+                BindCurrentConfig(chosen, _materialType, _typesFilter, _extendEndsEnabled,
+                    frameConfiguration != null && CreateTabs != null ? frameConfiguration.DefaultCommonFramingSettings.ConfigType : _configType);
             }
         }
 

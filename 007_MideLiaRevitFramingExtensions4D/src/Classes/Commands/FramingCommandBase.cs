@@ -82,6 +82,14 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
         protected static void SetToolState(FramingHost frameHost, DefaultFrameInfo configuration)
         {
             GLOBAL_STATE.FRAME_HOST_TYPE = frameHost.FrameHostType;
+            SetToolState(configuration);
+        }
+
+        /// <summary>
+        /// The tool (wood or steel) of the configuration's type.
+        /// </summary>
+        protected static void SetToolState(DefaultFrameInfo configuration)
+        {
             GLOBAL_STATE.TOOL_TYPE = configuration.DefaultCommonFramingSettings.ConfigType == ConfigurationType.Steel
                 ? WallPlusType.Steel
                 : WallPlusType.Wood;

@@ -16,7 +16,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
     /// configurations of the current unit system, each checked against the project's framing
     /// types; a configuration that names types the project lacks is reported by
     /// FrameCongihurationMissingTypesValidator, which may load them (hence the transaction). The
-    /// window shows the tabs of the chosen configuration (DefaultFrameInfoWPF); OK writes the
+    /// window opens on the default configuration (else the first) and shows the tabs of the
+    /// chosen one (DefaultFrameInfoWPF), built with the tool state of its type; OK writes the
     /// tabs' values back, saves the configuration and makes it the default that Frame uses, and
     /// saves the mark settings shown under Marks.
     /// </summary>
@@ -47,11 +48,16 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
         {
             var window = new MainWindow();
             new FrameCongihurationMissingTypesValidator(window, doc);
-            window.CreateTabs = configuration => new DefaultFrameInfoWPF(configuration, doc, types, window, GLOBAL_STATE.FRAME_HOST_TYPE);
-            // The material every choice is shown with; the choice below binds the configuration.
+            // The tabs of a configuration are built with the tool state of its type, as Frame
+            // builds its members.
+            window.CreateTabs = configuration =>
+            {
+                SetToolState(configuration);
+                return new DefaultFrameInfoWPF(configuration, doc, types, window, GLOBAL_STATE.FRAME_HOST_TYPE);
+            };
             window.BindCurrentConfig(null, GLOBAL_STATE.GetCurrentStructuralMaterialType(), null, null, ConfigurationType.NONE);
             window.cbConfigs.ItemsSource = repository.Configurations.Select(x => x.Item).ToList();
-            window.cbConfigs.SelectedIndex = 0;
+            window.cbConfigs.SelectedItem = OpenedConfiguration(repository);
             // Save saves the chosen configuration as its tabs show it (the repository's Persist);
             // Delete deletes its file and takes it off the list. The repository has no Save As or
             // Rename, so those buttons are off.
@@ -59,7 +65,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
             window.configurationControl.btDelete.Click += (s, e) =>
             {
                 var deleted = window.cbConfigs.SelectedItem as FrameConfigurationInfo;
-                deleted?.DeleteFile();
+                Delete(deleted);
                 window.cbConfigs.ItemsSource = window.cbConfigs.ItemsSource.Cast<FrameConfigurationInfo>().Where(x => x != deleted).ToList();
                 window.cbConfigs.SelectedIndex = 0;
             };
@@ -73,6 +79,26 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
             WallPlusConfigRepository.PersistAsDefault(window.cbConfigs.SelectedItem as FrameConfigurationInfo, doc);
             window.MarkConf?.Persist();
             return Result.Succeeded;
+        }
+
+        /// <summary>
+        /// The configuration the window opens on: the repository's default, else the first.
+        /// </summary>
+        public static FrameConfigurationInfo OpenedConfiguration(WallPlusConfigRepository repository)
+        {
+            string defaultName = repository.GetDefaultConfig()?.Item?.ConfigurationName;
+            return repository.Configurations.Select(x => x.Item).FirstOrDefault(x => x.ConfigurationName == defaultName)
+                ?? repository.Configurations.FirstOrDefault()?.Item;
+        }
+
+        /// <summary>
+        /// Deletes the configuration's file and reads the cached repository Frame reads again, so
+        /// the configuration is gone for the rest of the session.
+        /// </summary>
+        public static void Delete(FrameConfigurationInfo configuration)
+        {
+            configuration?.DeleteFile();
+            WallPlusConfigRepository.GetCachedConfigurationsRepository(true).ReLoad();
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Xml.Serialization;
 using Autodesk.Revit.DB;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 using MideLia.Revit.FramingExtensions4D.Forms.RP;
 using MideLia.Revit.WPFStyles.ObservableCollections;
@@ -9,13 +10,17 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
     /// <summary>
     /// Offsets of the frame from the top and bottom of its host, straight and along a slope
     /// (feet; positive moves the frame edge inwards). The grid rows are named GroupName +
-    /// "TopOffset", "BottomOffset", "TopSlopedOffset" and "BottomSlopedOffset".
+    /// "TopOffset", "BottomOffset", "TopSlopedOffset" and "BottomSlopedOffset", shown in the
+    /// wall framing tab of a whole configuration.
     /// </summary>
-    public class WallFrameOffsetInfo
+    public class WallFrameOffsetInfo : RuleParameterProviderBase
     {
         private ObservableCollectionEx<RuleParameterExtended> _ruleParameters = new ObservableCollectionEx<RuleParameterExtended>();
 
-        public string GroupName { get; set; } = "Offsets";
+        public WallFrameOffsetInfo()
+        {
+            GroupName = "Offsets";
+        }
 
         public double TopOffset { get; set; }
 
@@ -72,6 +77,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 
         public void CreateRuleParameters(Document doc, string groupIdent)
         {
+            DisplayName = FramingLocalizationUtils.GetString("globalCaptionOffsets", "Offsets");
             _ruleParameters = new ObservableCollectionEx<RuleParameterExtended>
             {
                 Length(doc, "TopOffset", groupIdent + FramingLocalizationUtils.GetString("globalCaptionTopOffset", "Top offset"), TopOffset),

@@ -8,8 +8,9 @@ using MideLia.Revit.WPFStyles.ObservableCollections;
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.FilterTypes
 {
     /// <summary>
-    /// The tab that picks which member types the configuration window offers: one check row per
-    /// type name (checked = offered). UpdateRuleParameters reads the rows into HiddenTypeNames.
+    /// One check row per member type name (checked = not hidden). UpdateRuleParameters reads the
+    /// rows into HiddenTypeNames; nothing reads those, so the configuration window doesn't show
+    /// the rows.
     /// </summary>
     public class FilterTypesVm : RuleParameterProviderBase
     {
