@@ -122,6 +122,20 @@ namespace MideLia.Tests
         }
 
         [Fact]
+        public void StudRowsShowTheSpacingAndWidthInMillimetresAndAnEditedSpacingIsReadBack()
+        {
+            var doc = new Document();
+            var studs = new VerticalStudsFrameInfo { Width = 45 / 304.8 };
+            studs.CreateRuleParameters(doc, "", "", null, null, ConfigurationType.Wood);
+
+            Assert.Equal("400", studs.RuleParameters.FindParameter("SPLM").ValueString);
+            Assert.Equal("45", studs.RuleParameters.FindParameter(studs.GroupName + BeamTypeRuleUtils.WidthKey).ValueString);
+            studs.RuleParameters.FindParameter("SPLM").ValueString = "600";
+            studs.UpdateFromRuleParameters(doc);
+            Assert.Equal(600 / 304.8, studs.SPLM, 9);
+        }
+
+        [Fact]
         public void BraceAngleRowShowsDegreesAndAnEditedAngleIsReadBack()
         {
             var doc = new Document();
