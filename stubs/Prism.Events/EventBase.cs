@@ -41,13 +41,5 @@ namespace Prism.Events
                 action(payload);
             }
         }
-
-        public virtual void Unsubscribe(SubscriptionToken token)
-        {
-            lock (_sync)
-            {
-                _subscriptions.RemoveAll(s => s.Key.Equals(token));
-            }
-        }
     }
 }

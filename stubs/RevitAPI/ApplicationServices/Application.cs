@@ -1,5 +1,5 @@
 // Stands in for the host's API (Autodesk.Revit.ApplicationServices.Application): the session, its open documents,
-// version and content library paths.
+// language, shared parameter file and content library paths.
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
@@ -15,27 +15,11 @@ namespace Autodesk.Revit.ApplicationServices
         {
         }
 
-        public Creation.Application Create { get; } = new Creation.Application();
-
-        public string VersionNumber { get; } = "2020";
-
-        public string VersionName { get; } = "Autodesk Revit 2020";
-
-        public string VersionBuild { get; } = "20190327_2315(x64)";
-
-        public string SubVersionNumber { get; } = "2020";
-
-        public string Username { get; set; } = System.Environment.UserName;
-
         public LanguageType Language { get; } = LanguageType.English_USA;
 
         public string SharedParametersFilename { get; set; } = string.Empty;
 
         public double ShortCurveTolerance => 1.0 / 256.0;
-
-        public double VertexTolerance => 0.0005233832795;
-
-        public double AngleTolerance => 0.00174532925199433;
 
         public IList<Document> Documents => _documents.ToList();
 
@@ -44,23 +28,6 @@ namespace Autodesk.Revit.ApplicationServices
         internal void AddDocument(Document document)
         {
             _documents.Add(document);
-        }
-
-        internal void RemoveDocument(Document document)
-        {
-            _documents.Remove(document);
-        }
-
-        public Document NewProjectDocument(UnitSystem unitSystem)
-        {
-            var document = new Document(this);
-            document.SetUnits(new Units(unitSystem));
-            return document;
-        }
-
-        public Document NewProjectDocument(string templateFileName)
-        {
-            return new Document(this, System.IO.Path.GetFileNameWithoutExtension(templateFileName));
         }
 
         /// <summary>The shared parameter file named by SharedParametersFilename; null when no file is set.</summary>

@@ -13,28 +13,9 @@ namespace Autodesk.Revit.ApplicationServices
             _application = application;
         }
 
-        public ControlledApplication()
-            : this(new Application())
-        {
-        }
-
         internal Application Application => _application;
 
-        public string VersionNumber => _application.VersionNumber;
-
-        public string VersionName => _application.VersionName;
-
-        public string VersionBuild => _application.VersionBuild;
-
-        public string SubVersionNumber => _application.SubVersionNumber;
-
         public LanguageType Language => _application.Language;
-
-        public string SharedParametersFilename
-        {
-            get => _application.SharedParametersFilename;
-            set => _application.SharedParametersFilename = value;
-        }
 
         public IDictionary<string, string> GetLibraryPaths()
         {

@@ -19,37 +19,4 @@ namespace Autodesk.Revit.Attributes
         Manual = 1,
         ReadOnly = 2,
     }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public class RegenerationAttribute : Attribute
-    {
-        public RegenerationAttribute(RegenerationOption option)
-        {
-            Option = option;
-        }
-
-        public RegenerationOption Option { get; }
-    }
-
-    public enum RegenerationOption
-    {
-        Manual = 1,
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public class JournalingAttribute : Attribute
-    {
-        public JournalingAttribute(JournalingMode mode)
-        {
-            Mode = mode;
-        }
-
-        public JournalingMode Mode { get; }
-    }
-
-    public enum JournalingMode
-    {
-        UsingCommandData = 0,
-        NoCommandData = 1,
-    }
 }

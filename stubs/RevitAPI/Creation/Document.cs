@@ -1,5 +1,5 @@
 // Stands in for the host's API (Autodesk.Revit.Creation.Document): the document's creation calls, adding family
-// instances (with location, symbol, level and host), floors, openings and spaces to the in-memory store.
+// instances (with location, symbol, level and host) and floors to the in-memory store.
 using System;
 using System.Linq;
 using Autodesk.Revit.DB;
@@ -39,30 +39,6 @@ namespace Autodesk.Revit.Creation
             return Add(instance);
         }
 
-        public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Element host, StructuralType structuralType)
-        {
-            return NewFamilyInstance(location, symbol, host, null, structuralType);
-        }
-
-        public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Level level, StructuralType structuralType)
-        {
-            return NewFamilyInstance(location, symbol, null, level, structuralType);
-        }
-
-        public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, StructuralType structuralType)
-        {
-            return NewFamilyInstance(location, symbol, null, null, structuralType);
-        }
-
-        /// <summary>A point-based instance whose hand points along referenceDirection.</summary>
-        public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, XYZ referenceDirection, Element host, StructuralType structuralType)
-        {
-            var instance = NewFamilyInstance(location, symbol, host, null, structuralType);
-            var hand = referenceDirection.Normalize();
-            instance.SetOrientation(XYZ.BasisZ.CrossProduct(hand), hand);
-            return instance;
-        }
-
         /// <summary>A curve-driven instance (beam, brace) on the curve.</summary>
         public FamilyInstance NewFamilyInstance(Curve curve, FamilySymbol symbol, Level level, StructuralType structuralType)
         {
@@ -97,15 +73,6 @@ namespace Autodesk.Revit.Creation
             return Add(instance);
         }
 
-        /// <summary>A point-based annotation or detail instance owned by the view.</summary>
-        public FamilyInstance NewFamilyInstance(XYZ origin, FamilySymbol symbol, View specView)
-        {
-            var instance = new FamilyInstance(Check(symbol), null, null, StructuralType.NonStructural);
-            instance.SetLocation(new LocationPoint(origin, 0));
-            instance.OwnerViewId = specView.Id;
-            return Add(instance);
-        }
-
         public Floor NewFloor(CurveArray profile, FloorType floorType, Level level, bool structural)
         {
             if (profile == null || profile.IsEmpty)
@@ -115,13 +82,6 @@ namespace Autodesk.Revit.Creation
             var floor = new Floor(_document, profile.Cast<Curve>().ToList(), floorType, level, structural);
             _document.AddElement(floor);
             return floor;
-        }
-
-        public Floor NewFloor(CurveArray profile, bool structural)
-        {
-            var floorType = _document.GetElementsOfType(typeof(FloorType)).Cast<FloorType>().First();
-            var level = _document.GetElementsOfType(typeof(Level)).Cast<Level>().OrderBy(l => l.Elevation).FirstOrDefault();
-            return NewFloor(profile, floorType, level, structural);
         }
 
         /// <summary>A roof over the closed footprint; each footprint curve becomes a model curve of the roof.</summary>
@@ -161,25 +121,6 @@ namespace Autodesk.Revit.Creation
             return modelCurve;
         }
 
-        /// <summary>A rectangular opening cut in a wall between two corner points.</summary>
-        public Opening NewOpening(Wall wall, XYZ pntStart, XYZ pntEnd)
-        {
-            var opening = new Opening(_document, wall, BuiltInCategory.OST_SWallRectOpening);
-            opening.SetBoundaryRect(pntStart, pntEnd);
-            _document.AddElement(opening);
-            return opening;
-        }
-
-        /// <summary>An opening cut in a floor, roof or ceiling along a closed profile.</summary>
-        public Opening NewOpening(Element hostElement, CurveArray profile, bool bPerpendicularFace)
-        {
-            var category = hostElement is Floor ? BuiltInCategory.OST_FloorOpening : BuiltInCategory.OST_RoofOpening;
-            var opening = new Opening(_document, hostElement, category);
-            opening.SetBoundaryCurves(profile);
-            _document.AddElement(opening);
-            return opening;
-        }
-
         public Dimension NewDimension(View view, Line line, ReferenceArray references)
         {
             var dimensionType = _document.GetElementsOfType(typeof(DimensionType)).Cast<DimensionType>().FirstOrDefault();
@@ -195,20 +136,6 @@ namespace Autodesk.Revit.Creation
             var dimension = new Dimension(_document, view, line, references, dimensionType);
             _document.AddElement(dimension);
             return dimension;
-        }
-
-        public DB.Mechanical.Space NewSpace(Level level, UV point)
-        {
-            var space = new DB.Mechanical.Space(_document, level, new XYZ(point.U, point.V, level.Elevation));
-            _document.AddElement(space);
-            return space;
-        }
-
-        public DB.Architecture.Room NewRoom(Level level, UV point)
-        {
-            var room = new DB.Architecture.Room(_document, level, new XYZ(point.U, point.V, level.Elevation));
-            _document.AddElement(room);
-            return room;
         }
 
         private FamilySymbol Check(FamilySymbol symbol)

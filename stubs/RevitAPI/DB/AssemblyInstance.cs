@@ -74,31 +74,7 @@ namespace Autodesk.Revit.DB
             }
         }
 
-        public void AddMemberIds(ICollection<ElementId> memberIds)
-        {
-            SetMemberIds(_memberIds.Union(memberIds).ToList());
-        }
-
-        public void RemoveMemberIds(ICollection<ElementId> memberIds)
-        {
-            SetMemberIds(_memberIds.Except(memberIds).ToList());
-        }
-
-        public ICollection<ElementId> Disassemble()
-        {
-            var members = GetMemberIds();
-            SetMemberIds(new List<ElementId>());
-            Document.Delete(Id);
-            return members;
-        }
-
         public Transform GetTransform() => new Transform(_transform);
-
-        public void SetTransform(Transform transform) => _transform = new Transform(transform);
-
-        public Transform GetCenter() => GetTransform();
-
-        public bool AllowsAssemblyViewCreation() => true;
 
         internal override IEnumerable<XYZ> GetExtentPoints()
         {

@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
@@ -21,18 +20,7 @@ namespace Autodesk.Revit.DB
             }
         }
 
-        public int Size => _items.Count;
-
-        public bool IsEmpty => _items.Count == 0;
-
         public Category this[BuiltInCategory categoryId] => _items.TryGetValue(categoryId, out var category) ? category : null;
-
-        public Category get_Item(string name)
-        {
-            return _items.Values.FirstOrDefault(c => c.Name == name);
-        }
-
-        public bool Contains(string name) => get_Item(name) != null;
 
         public IEnumerator<Category> GetEnumerator() => _items.Values.GetEnumerator();
 

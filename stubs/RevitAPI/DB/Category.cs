@@ -55,16 +55,6 @@ namespace Autodesk.Revit.DB
 
         public CategoryType CategoryType { get; }
 
-        public Category Parent => null;
-
-        public bool AllowsBoundParameters => CategoryType == CategoryType.Model;
-
-        public bool CanAddSubcategory => false;
-
-        public bool HasMaterialQuantities => CategoryType == CategoryType.Model;
-
-        public bool IsCuttable => CategoryType == CategoryType.Model;
-
         public static Category GetCategory(Document document, BuiltInCategory categoryId)
         {
             return document.Settings.Categories[categoryId];

@@ -8,10 +8,6 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<Category> _items = new List<Category>();
 
-        public int Size => _items.Count;
-
-        public bool IsEmpty => _items.Count == 0;
-
         public bool Insert(Category category)
         {
             if (Contains(category))
@@ -23,10 +19,6 @@ namespace Autodesk.Revit.DB
         }
 
         public bool Contains(Category category) => _items.Exists(c => c.Id == category.Id);
-
-        public int Erase(Category category) => _items.RemoveAll(c => c.Id == category.Id);
-
-        public void Clear() => _items.Clear();
 
         public IEnumerator<Category> GetEnumerator() => _items.GetEnumerator();
 

@@ -44,10 +44,6 @@ namespace Autodesk.Revit.DB
 
         public int StructuralMaterialIndex { get; set; } = -1;
 
-        public int VariableLayerIndex => -1;
-
-        public bool IsVerticallyCompound => false;
-
         public EndCapCondition EndCap { get; set; }
 
         public OpeningWrappingCondition OpeningWrapping { get; set; }
@@ -75,58 +71,6 @@ namespace Autodesk.Revit.DB
             return _layers.Sum(l => l.Width);
         }
 
-        public double GetLayerWidth(int layerIdx)
-        {
-            return _layers[layerIdx].Width;
-        }
-
-        public void SetLayerWidth(int layerIdx, double width)
-        {
-            _layers[layerIdx].Width = width;
-        }
-
-        public MaterialFunctionAssignment GetLayerFunction(int layerIdx)
-        {
-            return _layers[layerIdx].Function;
-        }
-
-        public void SetLayerFunction(int layerIdx, MaterialFunctionAssignment function)
-        {
-            _layers[layerIdx].Function = function;
-        }
-
-        public ElementId GetMaterialId(int layerIdx)
-        {
-            return _layers[layerIdx].MaterialId;
-        }
-
-        public void SetMaterialId(int layerIdx, ElementId materialId)
-        {
-            _layers[layerIdx].MaterialId = materialId;
-        }
-
-        public bool IsLayerValid(int layerIdx, CompoundStructureLayer layer)
-        {
-            return layerIdx >= 0 && layerIdx < _layers.Count && layer.Width >= 0;
-        }
-
-        public int GetNumberOfShellLayers(ShellLayerType shellLayerType)
-        {
-            return shellLayerType == ShellLayerType.Exterior ? _exteriorShellLayers : _interiorShellLayers;
-        }
-
-        public void SetNumberOfShellLayers(ShellLayerType shellLayerType, int numLayers)
-        {
-            if (shellLayerType == ShellLayerType.Exterior)
-            {
-                _exteriorShellLayers = numLayers;
-            }
-            else
-            {
-                _interiorShellLayers = numLayers;
-            }
-        }
-
         public int GetFirstCoreLayerIndex()
         {
             return _exteriorShellLayers;
@@ -135,12 +79,6 @@ namespace Autodesk.Revit.DB
         public int GetLastCoreLayerIndex()
         {
             return _layers.Count - 1 - _interiorShellLayers;
-        }
-
-        /// <summary>Index of the core layer on the given side (the last exterior core layer or first interior one).</summary>
-        public int GetCoreBoundaryLayerIndex(ShellLayerType shellLayerType)
-        {
-            return shellLayerType == ShellLayerType.Exterior ? GetFirstCoreLayerIndex() : GetLastCoreLayerIndex();
         }
 
         /// <summary>Offset of the location line from the wall centre, positive towards the exterior.</summary>
@@ -163,10 +101,6 @@ namespace Autodesk.Revit.DB
 
     public class CompoundStructureLayer
     {
-        public CompoundStructureLayer()
-        {
-        }
-
         public CompoundStructureLayer(double width, MaterialFunctionAssignment function, ElementId materialId)
         {
             Width = width;

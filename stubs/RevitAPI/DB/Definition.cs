@@ -54,8 +54,6 @@ namespace Autodesk.Revit.DB
         }
 
         public BuiltInParameter BuiltInParameter { get; }
-
-        public bool Visible => true;
     }
 
     public class ExternalDefinition : Definition
@@ -71,9 +69,6 @@ namespace Autodesk.Revit.DB
 
         public string Description { get; internal set; } = string.Empty;
 
-        public DefinitionGroup OwnerGroup { get; internal set; }
-
         public bool Visible { get; internal set; } = true;
-
     }
 }

@@ -92,10 +92,6 @@ namespace Autodesk.Revit.DB
             _file = file;
         }
 
-        public int Size => _groups.Count;
-
-        public bool IsEmpty => _groups.Count == 0;
-
         public DefinitionGroup get_Item(string name) => _groups.FirstOrDefault(g => g.Name == name);
 
         public DefinitionGroup Create(string name)
@@ -144,12 +140,6 @@ namespace Autodesk.Revit.DB
             _file = file;
         }
 
-        public int Size => _items.Count;
-
-        public bool IsEmpty => _items.Count == 0;
-
-        public bool Contains(Definition definition) => _items.Contains(definition);
-
         public Definition get_Item(string name) => _items.FirstOrDefault(d => d.Name == name);
 
         public Definition Create(ExternalDefinitionCreationOptions option)
@@ -190,8 +180,6 @@ namespace Autodesk.Revit.DB
         public Guid GUID { get; set; }
 
         public bool Visible { get; set; } = true;
-
-        public bool UserModifiable { get; set; } = true;
 
         public string Description { get; set; } = string.Empty;
     }

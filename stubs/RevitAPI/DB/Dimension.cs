@@ -27,8 +27,6 @@ namespace Autodesk.Revit.DB
 
         public ReferenceArray References { get; }
 
-        public View View => Document.GetElement(OwnerViewId) as View;
-
         public DimensionType DimensionType
         {
             get => Document.GetElement(TypeId) as DimensionType;
@@ -42,8 +40,6 @@ namespace Autodesk.Revit.DB
         }
 
         public XYZ Origin => Curve.IsBound ? Curve.Evaluate(0.5, true) : ((Line)Curve).Origin;
-
-        public int NumberOfSegments => References.Size > 2 ? References.Size - 1 : 0;
 
         /// <summary>The distance for a dimension between two references; null when it has segments.</summary>
         public double? Value => References.Size == 2 ? Math.Abs(Positions[1] - Positions[0]) : (double?)null;
@@ -116,14 +112,6 @@ namespace Autodesk.Revit.DB
         public XYZ Origin { get; }
 
         public string ValueString { get; }
-
-        public string Prefix { get; set; } = string.Empty;
-
-        public string Suffix { get; set; } = string.Empty;
-
-        public string Above { get; set; } = string.Empty;
-
-        public string Below { get; set; } = string.Empty;
     }
 
     public class DimensionSegmentArray : StandIn.GeometryArray<DimensionSegment>

@@ -83,17 +83,9 @@ namespace Autodesk.Revit.DB
 
         public string PathName { get; private set; } = string.Empty;
 
-        public bool IsFamilyDocument => false;
-
-        public bool IsLinked => false;
-
-        public bool IsWorkshared => false;
-
         public bool IsReadOnly => false;
 
         public bool IsModified { get; private set; }
-
-        public bool IsValidObject => true;
 
         public Creation.Document Create { get; }
 
@@ -114,11 +106,7 @@ namespace Autodesk.Revit.DB
 
         internal Transaction OpenTransaction { get; set; }
 
-        internal TransactionGroup OpenGroup { get; set; }
-
         public Units GetUnits() => _units;
-
-        public void SetUnits(Units units) => _units = units;
 
         internal ElementId NextElementId() => new ElementId(_nextId++);
 
@@ -225,26 +213,6 @@ namespace Autodesk.Revit.DB
         {
         }
 
-        /// <summary>Loads a family: its name is the file's name, with one type of the same name.</summary>
-        public bool LoadFamily(string filename, out Family family)
-        {
-            var name = Path.GetFileNameWithoutExtension(filename);
-            family = _elements.Values.OfType<Family>().FirstOrDefault(f => f.Name == name);
-            if (family != null)
-            {
-                return false;
-            }
-            family = NewFamily(name);
-            var symbol = new FamilySymbol(family, name);
-            AddElement(symbol);
-            return true;
-        }
-
-        public bool LoadFamily(string filename)
-        {
-            return LoadFamily(filename, out _);
-        }
-
         /// <summary>Loads one type of a family file: the family is named by the file, the type by symbolName.</summary>
         public bool LoadFamilySymbol(string filename, string symbolName, out FamilySymbol symbol)
         {
@@ -272,27 +240,11 @@ namespace Autodesk.Revit.DB
             return family;
         }
 
-        public void Save()
-        {
-            IsModified = false;
-        }
-
         public void SaveAs(string filepath)
         {
             PathName = filepath;
             Title = Path.GetFileNameWithoutExtension(filepath);
             IsModified = false;
-        }
-
-        public bool Close(bool saveModified)
-        {
-            Application.RemoveDocument(this);
-            return true;
-        }
-
-        public bool Close()
-        {
-            return Close(true);
         }
 
         /// <summary>Remembers how to undo a change while a transaction is open.</summary>
@@ -317,7 +269,7 @@ namespace Autodesk.Revit.DB
 
         internal void ForgetUndo()
         {
-            if (OpenTransaction == null && OpenGroup == null)
+            if (OpenTransaction == null)
             {
                 _undo.Clear();
             }

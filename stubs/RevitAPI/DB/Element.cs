@@ -39,7 +39,6 @@ namespace Autodesk.Revit.DB
         public virtual Category Category
         {
             get => _category;
-            internal set => _category = value;
         }
 
         public virtual Location Location { get; internal set; }
@@ -53,10 +52,6 @@ namespace Autodesk.Revit.DB
         public ElementId GroupId { get; internal set; } = ElementId.InvalidElementId;
 
         public ElementId AssemblyInstanceId { get; internal set; } = ElementId.InvalidElementId;
-
-        public ElementId CreatedPhaseId { get; set; } = ElementId.InvalidElementId;
-
-        public ElementId DemolishedPhaseId { get; set; } = ElementId.InvalidElementId;
 
         public virtual bool Pinned { get; set; }
 
@@ -91,11 +86,6 @@ namespace Autodesk.Revit.DB
             return _parameters.FirstOrDefault(p => p.Definition.Name == name);
         }
 
-        public IList<Parameter> GetParameters(string name)
-        {
-            return _parameters.Where(p => p.Definition.Name == name).ToList();
-        }
-
         public IList<Parameter> GetOrderedParameters()
         {
             return _parameters.ToList();
@@ -104,11 +94,6 @@ namespace Autodesk.Revit.DB
         public Parameter get_Parameter(BuiltInParameter parameterId)
         {
             return _parameters.FirstOrDefault(p => p.Definition is InternalDefinition d && d.BuiltInParameter == parameterId);
-        }
-
-        public Parameter get_Parameter(Guid guid)
-        {
-            return _parameters.FirstOrDefault(p => p.Definition is ExternalDefinition d && d.GUID == guid);
         }
 
         public Parameter get_Parameter(Definition definition)
@@ -144,10 +129,6 @@ namespace Autodesk.Revit.DB
         }
 
         internal virtual void OnLocationChanged()
-        {
-        }
-
-        internal virtual void OnLocationRotated(Transform rotation)
         {
         }
 
@@ -276,20 +257,6 @@ namespace Autodesk.Revit.DB
             Document.Record(() => _entities[schema.GUID] = old);
             return true;
         }
-
-        public IList<Guid> GetEntitySchemaGuids()
-        {
-            return _entities.Keys.ToList();
-        }
-
-        public virtual ICollection<ElementId> GetDependentElements(ElementFilter filter)
-        {
-            return Document.GetDependents(this).Where(e => filter == null || filter.PassesElement(e)).Select(e => e.Id).ToList();
-        }
-
-        public bool CanBeHidden(View view) => true;
-
-        public bool IsHidden(View view) => view != null && view.IsElementHidden(Id);
 
         public void Dispose()
         {

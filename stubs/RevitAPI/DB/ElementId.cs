@@ -15,16 +15,9 @@ namespace Autodesk.Revit.DB
             IntegerValue = (int)category;
         }
 
-        public ElementId(BuiltInParameter parameter)
-        {
-            IntegerValue = (int)parameter;
-        }
-
         public int IntegerValue { get; }
 
         public static ElementId InvalidElementId => new ElementId(-1);
-
-        public int Compare(ElementId id) => IntegerValue.CompareTo(id.IntegerValue);
 
         public int CompareTo(ElementId other) => other == null ? 1 : IntegerValue.CompareTo(other.IntegerValue);
 
@@ -46,13 +39,5 @@ namespace Autodesk.Revit.DB
         }
 
         public static bool operator !=(ElementId left, ElementId right) => !(left == right);
-
-        public static bool operator <(ElementId left, ElementId right) => left.IntegerValue < right.IntegerValue;
-
-        public static bool operator >(ElementId left, ElementId right) => left.IntegerValue > right.IntegerValue;
-
-        public static bool operator <=(ElementId left, ElementId right) => left.IntegerValue <= right.IntegerValue;
-
-        public static bool operator >=(ElementId left, ElementId right) => left.IntegerValue >= right.IntegerValue;
     }
 }

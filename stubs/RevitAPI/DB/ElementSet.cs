@@ -8,10 +8,6 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<Element> _items = new List<Element>();
 
-        public int Size => _items.Count;
-
-        public bool IsEmpty => _items.Count == 0;
-
         public bool Insert(Element element)
         {
             if (Contains(element))
@@ -23,10 +19,6 @@ namespace Autodesk.Revit.DB
         }
 
         public bool Contains(Element element) => _items.Exists(e => e.Id == element.Id);
-
-        public int Erase(Element element) => _items.RemoveAll(e => e.Id == element.Id);
-
-        public void Clear() => _items.Clear();
 
         public IEnumerator<Element> GetEnumerator() => _items.GetEnumerator();
 

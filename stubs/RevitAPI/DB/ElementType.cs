@@ -1,5 +1,4 @@
 // Stands in for the host's API (Autodesk.Revit.DB.ElementType): a type that instances refer to.
-using System.Collections.Generic;
 using System.Linq;
 
 namespace Autodesk.Revit.DB
@@ -15,12 +14,6 @@ namespace Autodesk.Revit.DB
         }
 
         public virtual string FamilyName => string.Empty;
-
-        public bool CanBeDeleted => true;
-
-        public bool CanBeRenamed => true;
-
-        public bool CanBeCopied => true;
 
         public override string Name
         {
@@ -69,11 +62,6 @@ namespace Autodesk.Revit.DB
         public System.Drawing.Bitmap GetPreviewImage(System.Drawing.Size size)
         {
             return null;
-        }
-
-        public ICollection<ElementId> GetSimilarTypes()
-        {
-            return Document.GetElementsOfType(GetType()).Where(e => ((ElementType)e).FamilyName == FamilyName).Select(e => e.Id).ToList();
         }
     }
 }

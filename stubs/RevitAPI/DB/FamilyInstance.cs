@@ -43,8 +43,6 @@ namespace Autodesk.Revit.DB
 
         public Element Host { get; internal set; }
 
-        public Reference HostFace { get; internal set; }
-
         public FamilyInstance SuperComponent { get; internal set; }
 
         public StructuralType StructuralType { get; }
@@ -55,9 +53,7 @@ namespace Autodesk.Revit.DB
         /// The extension of a framing member's ends (beams and braces); null for other instances.
         /// </summary>
         public IExtension ExtensionUtility =>
-            StructuralType == StructuralType.Beam || StructuralType == StructuralType.Brace ? new FramingEndExtension(this) : null;
-
-        public StructuralMaterialType StructuralMaterialType => Symbol?.Family.StructuralMaterialType ?? StructuralMaterialType.Undefined;
+            StructuralType == StructuralType.Beam || StructuralType == StructuralType.Brace ? new FramingEndExtension() : null;
 
         public ElementId StructuralMaterialId { get; set; } = ElementId.InvalidElementId;
 
@@ -79,12 +75,6 @@ namespace Autodesk.Revit.DB
         public bool CanFlipFacing => Location is LocationPoint || ViewSpecific;
 
         public bool CanFlipHand => Location is LocationPoint || ViewSpecific;
-
-        public bool CanRotate => Location is LocationPoint;
-
-        public bool CanSplit => Location is LocationCurve;
-
-        public bool IsSlantedColumn => false;
 
         /// <summary>Point-placed instances sit on a work plane that can be flipped.</summary>
         public bool CanFlipWorkPlane => Location is LocationPoint;
@@ -119,12 +109,6 @@ namespace Autodesk.Revit.DB
         {
             _facing = facing.Normalize();
             _hand = hand.Normalize();
-        }
-
-        internal override void OnLocationRotated(Transform rotation)
-        {
-            _facing = rotation.OfVector(_facing);
-            _hand = rotation.OfVector(_hand);
         }
 
         /// <summary>
@@ -184,25 +168,7 @@ namespace Autodesk.Revit.DB
             return Document.Relations.Where(r => r.Item1 == Coping && r.Item3 == Id).Select(r => r.Item2).ToList();
         }
 
-        public void SetCopingIds(ICollection<ElementId> cutters)
-        {
-            foreach (var id in GetCopingIds())
-            {
-                Document.RemoveRelation(Coping, id, Id);
-            }
-            foreach (var id in cutters)
-            {
-                Document.AddRelation(Coping, id, Id);
-            }
-        }
-
         private const string Coping = "coping";
-
-        public ICollection<ElementId> GetSubComponentIds()
-        {
-            return Document.GetElementsOfType(typeof(FamilyInstance)).Cast<FamilyInstance>()
-                .Where(f => f.SuperComponent == this).Select(f => f.Id).ToList();
-        }
 
         /// <summary>
         /// A curve-driven instance (beam, brace, column along a curve) is a box along its straight location curve,

@@ -63,8 +63,6 @@ namespace Autodesk.Revit.DB
 
         public override string FamilyName => "Floor";
 
-        public bool IsFoundationSlab => false;
-
         internal override ElementType CreateCopy(string name)
         {
             var copy = new FloorType(Document, name);

@@ -1,7 +1,5 @@
 // Stands in for the host's API (Autodesk.Revit.DB.IndependentTag, TagMode, TagOrientation): a tag of an element in a
 // view; its text is the tagged element's Mark, or its type name when the Mark is empty.
-using System.Linq;
-
 namespace Autodesk.Revit.DB
 {
     public class IndependentTag : Element
@@ -29,26 +27,6 @@ namespace Autodesk.Revit.DB
         public TagOrientation TagOrientation { get; set; }
 
         public XYZ TagHeadPosition { get; set; }
-
-        public bool IsOrphaned => Document.GetElement(TaggedLocalElementId) == null;
-
-        public string TagText
-        {
-            get
-            {
-                var element = GetTaggedLocalElement();
-                var mark = element?.get_Parameter(BuiltInParameter.ALL_MODEL_MARK)?.AsString();
-                if (!string.IsNullOrEmpty(mark))
-                {
-                    return mark;
-                }
-                return element == null ? string.Empty : Document.GetElement(element.GetTypeId())?.Name ?? element.Name;
-            }
-        }
-
-        public Element GetTaggedLocalElement() => Document.GetElement(TaggedLocalElementId);
-
-        public Reference GetTaggedReference() => TaggedReference;
 
         public static IndependentTag Create(Document document, ElementId ownerDBViewId, Reference referenceToTag, bool addLeader,
             TagMode tagMode, TagOrientation tagOrientation, XYZ pnt)

@@ -1,6 +1,5 @@
 // Stands in for the host's API (Autodesk.Revit.DB.InstanceVoidCutUtils): records family instances whose voids cut
 // other elements.
-using System.Collections.Generic;
 using System.Linq;
 
 namespace Autodesk.Revit.DB
@@ -37,16 +36,6 @@ namespace Autodesk.Revit.DB
         public static bool InstanceVoidCutExists(Element element, Element cuttingInstance)
         {
             return element.Document.HasRelation(VoidCut, cuttingInstance.Id, element.Id);
-        }
-
-        public static ICollection<ElementId> GetElementsBeingCut(Element cuttingInstance)
-        {
-            return cuttingInstance.Document.Relations.Where(r => r.Item1 == VoidCut && r.Item2 == cuttingInstance.Id).Select(r => r.Item3).ToList();
-        }
-
-        public static ICollection<ElementId> GetCuttingVoidInstances(Element element)
-        {
-            return element.Document.Relations.Where(r => r.Item1 == VoidCut && r.Item3 == element.Id).Select(r => r.Item2).ToList();
         }
     }
 }

@@ -15,9 +15,6 @@ namespace Autodesk.Revit.DB
             set => get_Parameter(BuiltInParameter.LEVEL_ELEV).Set(value);
         }
 
-        /// <summary>Elevation from the project base point; the stand-in's base point is at zero.</summary>
-        public double ProjectElevation => Elevation;
-
         public static Level Create(Document document, double elevation)
         {
             var level = new Level(document, elevation);

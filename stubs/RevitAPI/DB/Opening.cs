@@ -20,23 +20,9 @@ namespace Autodesk.Revit.DB
 
         public bool IsRectBoundary { get; private set; }
 
-        public bool IsTransparentInElevation => false;
-
         public IList<XYZ> BoundaryRect => IsRectBoundary ? _boundaryRect.ToList() : null;
 
         public CurveArray BoundaryCurves => IsRectBoundary ? null : _boundaryCurves;
-
-        internal void SetBoundaryRect(XYZ start, XYZ end)
-        {
-            IsRectBoundary = true;
-            _boundaryRect = new List<XYZ> { start, end };
-        }
-
-        internal void SetBoundaryCurves(CurveArray curves)
-        {
-            IsRectBoundary = false;
-            _boundaryCurves = curves;
-        }
 
         internal override IEnumerable<XYZ> GetExtentPoints()
         {

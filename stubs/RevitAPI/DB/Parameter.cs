@@ -30,17 +30,9 @@ namespace Autodesk.Revit.DB
 
         public bool IsReadOnly { get; internal set; }
 
-        public bool UserModifiable => !IsReadOnly;
-
         public bool HasValue => Value != null;
 
         public bool IsShared => Definition is ExternalDefinition;
-
-        public Guid GUID => Definition is ExternalDefinition external ? external.GUID : throw new Exceptions.InvalidOperationException("The parameter is not shared.");
-
-        public ElementId Id => Definition is InternalDefinition internalDefinition && internalDefinition.BuiltInParameter != BuiltInParameter.INVALID
-            ? new ElementId(internalDefinition.BuiltInParameter)
-            : new ElementId(Math.Abs(Definition.Name.GetHashCode() % 1000000) + 1);
 
         internal object Value => _computed != null ? _computed() : _value;
 
@@ -149,18 +141,6 @@ namespace Autodesk.Revit.DB
                 default:
                     return false;
             }
-        }
-
-        public bool ClearValue()
-        {
-            if (IsReadOnly)
-            {
-                return false;
-            }
-            var old = _value;
-            _value = null;
-            Element?.Document?.Record(() => _value = old);
-            return true;
         }
 
         private bool Store(StorageType type, object value)

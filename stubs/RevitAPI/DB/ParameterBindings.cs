@@ -15,13 +15,7 @@ namespace Autodesk.Revit.DB
             _document = document;
         }
 
-        public int Size => _bindings.Count;
-
-        public bool IsEmpty => _bindings.Count == 0;
-
         public bool Contains(Definition key) => _bindings.Any(b => b.Key == key);
-
-        public Binding get_Item(Definition key) => _bindings.FirstOrDefault(b => b.Key == key).Value;
 
         public bool Insert(Definition key, Binding item)
         {
@@ -41,17 +35,6 @@ namespace Autodesk.Revit.DB
                 Apply(element);
             }
             return true;
-        }
-
-        public bool ReInsert(Definition key, Binding item)
-        {
-            Remove(key);
-            return Insert(key, item);
-        }
-
-        public bool Remove(Definition key)
-        {
-            return _bindings.RemoveAll(b => b.Key == key) > 0;
         }
 
         /// <summary>Adds the bound parameters an element of a bound category lacks.</summary>
@@ -79,11 +62,6 @@ namespace Autodesk.Revit.DB
 
     public abstract class ElementBinding : Binding
     {
-        protected ElementBinding()
-        {
-            Categories = new CategorySet();
-        }
-
         protected ElementBinding(CategorySet categories)
         {
             Categories = categories;
@@ -94,10 +72,6 @@ namespace Autodesk.Revit.DB
 
     public class InstanceBinding : ElementBinding
     {
-        public InstanceBinding()
-        {
-        }
-
         public InstanceBinding(CategorySet categories)
             : base(categories)
         {
@@ -106,10 +80,6 @@ namespace Autodesk.Revit.DB
 
     public class TypeBinding : ElementBinding
     {
-        public TypeBinding()
-        {
-        }
-
         public TypeBinding(CategorySet categories)
             : base(categories)
         {

@@ -13,12 +13,6 @@ namespace Autodesk.Revit.DB
             _items = new List<Parameter>(items);
         }
 
-        public int Size => _items.Count;
-
-        public bool IsEmpty => _items.Count == 0;
-
-        public bool Contains(Parameter item) => _items.Contains(item);
-
         public IEnumerator<Parameter> GetEnumerator() => _items.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

@@ -1,7 +1,6 @@
 // Stands in for the host's API (Autodesk.Revit.DB.Part, PartMaker, LinkElementId): a part made from one layer of a
 // wall or floor, or from dividing another part, and the element that records the creation or division. A part of a
 // straight wall may cover a region of the wall face: a polygon in (distance along the wall, elevation).
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -56,11 +55,6 @@ namespace Autodesk.Revit.DB
         public ICollection<LinkElementId> GetSourceElementIds()
         {
             return new List<LinkElementId> { new LinkElementId(ParentPartId != ElementId.InvalidElementId ? ParentPartId : SourceElementId) };
-        }
-
-        public ICollection<ElementId> GetSourceElementOriginalCategoryIds()
-        {
-            return new List<ElementId> { OriginalCategoryId };
         }
 
         /// <summary>The wall region covered: the given polygon, or the whole face rectangle.</summary>
@@ -135,23 +129,6 @@ namespace Autodesk.Revit.DB
         internal IList<ElementId> SourceIds { get; }
 
         public bool IsSourceElement(ElementId id) => SourceIds.Contains(id);
-
-        public ICollection<LinkElementId> GetSourceElementIds()
-        {
-            return SourceIds.Select(id => new LinkElementId(id)).ToList();
-        }
-
-        /// <summary>The curves a division was made with; empty for the maker of layer parts.</summary>
-        public IList<Curve> GetSplittingCurves(out ElementId sketchPlaneId)
-        {
-            sketchPlaneId = _sketchPlaneId;
-            return _splittingCurves.Select(c => c.Clone()).ToList();
-        }
-
-        public IList<Curve> GetSplittingCurves()
-        {
-            return GetSplittingCurves(out _);
-        }
     }
 
     public class LinkElementId
@@ -162,9 +139,5 @@ namespace Autodesk.Revit.DB
         }
 
         public ElementId HostElementId { get; }
-
-        public ElementId LinkInstanceId => ElementId.InvalidElementId;
-
-        public ElementId LinkedElementId => ElementId.InvalidElementId;
     }
 }

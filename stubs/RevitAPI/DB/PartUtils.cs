@@ -61,13 +61,6 @@ namespace Autodesk.Revit.DB
             return found.Where(p => includePartsWithAssociatedParts || !p.IsDivided).Select(p => p.Id).ToList();
         }
 
-        public static bool HasAssociatedParts(Document document, ElementId elementId)
-        {
-            return GetAssociatedParts(document, elementId, true, true).Count > 0;
-        }
-
-        public static bool IsPartDerivedFromLink(Part part) => false;
-
         public static bool AreElementsValidForDivide(Document document, ICollection<ElementId> elementIds)
         {
             return elementIds.All(id => document.GetElement(id) is Part part && !part.IsDivided &&

@@ -19,13 +19,6 @@ namespace Autodesk.Revit.DB
         private void Put(string name, string value) => LookupParameter(name).Set(value);
 
         public string Number { get => Get("Project Number"); set => Put("Project Number", value); }
-        public string Address { get => Get("Project Address"); set => Put("Project Address", value); }
-        public string ClientName { get => Get("Client Name"); set => Put("Client Name", value); }
-        public string Status { get => Get("Project Status"); set => Put("Project Status", value); }
-        public string BuildingName { get => Get("Building Name"); set => Put("Building Name", value); }
-        public string Author { get => Get("Author"); set => Put("Author", value); }
-        public string OrganizationName { get => Get("Organization Name"); set => Put("Organization Name", value); }
-        public string IssueDate { get => Get("Project Issue Date"); set => Put("Project Issue Date", value); }
 
         public override string Name
         {

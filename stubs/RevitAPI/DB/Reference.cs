@@ -24,37 +24,13 @@ namespace Autodesk.Revit.DB
 
         public ElementId ElementId { get; }
 
-        public ElementId LinkedElementId => ElementId.InvalidElementId;
-
         public ElementReferenceType ElementReferenceType { get; } = ElementReferenceType.REFERENCE_TYPE_NONE;
 
         public XYZ GlobalPoint { get; internal set; }
 
-        public UV UVPoint { get; internal set; }
-
         public string ConvertToStableRepresentation(Document document)
         {
             return FaceIndex < 0 ? UniqueId : UniqueId + ":" + FaceIndex + ":SURFACE";
-        }
-
-        public static Reference ParseFromStableRepresentation(Document document, string representation)
-        {
-            var parts = representation.Split(':');
-            var element = document.GetElement(parts[0]);
-            if (element == null)
-            {
-                throw new Exceptions.ArgumentException("The representation does not name an element of the document.");
-            }
-            if (parts.Length == 3 && int.TryParse(parts[1], out var faceIndex))
-            {
-                return new Reference(element, ElementReferenceType.REFERENCE_TYPE_SURFACE, null) { FaceIndex = faceIndex };
-            }
-            return new Reference(element);
-        }
-
-        public bool EqualTo(Reference other)
-        {
-            return other != null && other.ElementId == ElementId && other.ElementReferenceType == ElementReferenceType && other.FaceIndex == FaceIndex;
         }
     }
 

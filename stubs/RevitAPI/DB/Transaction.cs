@@ -11,20 +11,12 @@ namespace Autodesk.Revit.DB
         private TransactionStatus _status = TransactionStatus.Uninitialized;
         private string _name;
         private int _undoMark;
-        private FailureHandlingOptions _failureHandlingOptions = new FailureHandlingOptions();
-
-        public Transaction(Document document)
-            : this(document, null)
-        {
-        }
 
         public Transaction(Document document, string name)
         {
             _document = document ?? throw new Exceptions.ArgumentNullException(nameof(document));
             _name = name;
         }
-
-        public bool IsValidObject => true;
 
         public TransactionStatus Start()
         {
@@ -61,12 +53,6 @@ namespace Autodesk.Revit.DB
             return _status;
         }
 
-        public TransactionStatus Commit(FailureHandlingOptions options)
-        {
-            _failureHandlingOptions = options;
-            return Commit();
-        }
-
         public TransactionStatus RollBack()
         {
             EnsureStarted();
@@ -77,25 +63,9 @@ namespace Autodesk.Revit.DB
             return _status;
         }
 
-        public TransactionStatus RollBack(FailureHandlingOptions options)
-        {
-            _failureHandlingOptions = options;
-            return RollBack();
-        }
-
         public TransactionStatus GetStatus() => _status;
 
-        public bool HasStarted() => _status != TransactionStatus.Uninitialized;
-
-        public bool HasEnded() => _status == TransactionStatus.Committed || _status == TransactionStatus.RolledBack;
-
         public string GetName() => _name;
-
-        public void SetName(string name) => _name = name;
-
-        public FailureHandlingOptions GetFailureHandlingOptions() => _failureHandlingOptions;
-
-        public void SetFailureHandlingOptions(FailureHandlingOptions options) => _failureHandlingOptions = options;
 
         private void EnsureStarted()
         {
@@ -124,32 +94,5 @@ namespace Autodesk.Revit.DB
         Pending = 4,
         Error = 5,
         Proceed = 6,
-    }
-
-    public class FailureHandlingOptions
-    {
-        public bool ClearAfterRollback { get; private set; }
-
-        public bool DelayedMiniWarnings { get; private set; }
-
-        public bool ForcedModalHandling { get; private set; } = true;
-
-        public FailureHandlingOptions SetClearAfterRollback(bool clearAfterRollback)
-        {
-            ClearAfterRollback = clearAfterRollback;
-            return this;
-        }
-
-        public FailureHandlingOptions SetDelayedMiniWarnings(bool delayedMiniWarnings)
-        {
-            DelayedMiniWarnings = delayedMiniWarnings;
-            return this;
-        }
-
-        public FailureHandlingOptions SetForcedModalHandling(bool forcedModalHandling)
-        {
-            ForcedModalHandling = forcedModalHandling;
-            return this;
-        }
     }
 }

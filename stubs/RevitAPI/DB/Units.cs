@@ -64,26 +64,6 @@ namespace Autodesk.Revit.DB
         {
             return value / Factor(displayUnit);
         }
-
-        public static double Convert(double value, DisplayUnitType currentDisplayUnit, DisplayUnitType desiredDisplayUnit)
-        {
-            return ConvertFromInternalUnits(ConvertToInternalUnits(value, currentDisplayUnit), desiredDisplayUnit);
-        }
-
-        public static bool IsValidDisplayUnit(UnitType unitType, DisplayUnitType displayUnitType)
-        {
-            switch (unitType)
-            {
-                case UnitType.UT_Length:
-                    return displayUnitType == DisplayUnitType.DUT_METERS || displayUnitType == DisplayUnitType.DUT_CENTIMETERS ||
-                           displayUnitType == DisplayUnitType.DUT_MILLIMETERS || displayUnitType == DisplayUnitType.DUT_DECIMAL_FEET ||
-                           displayUnitType == DisplayUnitType.DUT_DECIMAL_INCHES;
-                case UnitType.UT_Angle:
-                    return displayUnitType == DisplayUnitType.DUT_DECIMAL_DEGREES || displayUnitType == DisplayUnitType.DUT_RADIANS;
-                default:
-                    return displayUnitType == DisplayUnitType.DUT_GENERAL;
-            }
-        }
     }
 
     public class FormatOptions
@@ -102,8 +82,6 @@ namespace Autodesk.Revit.DB
         public DisplayUnitType DisplayUnits { get; set; }
 
         public double Accuracy { get; set; } = 1.0;
-
-        public bool UseDefault { get; set; }
     }
 
     public class Units
@@ -121,11 +99,6 @@ namespace Autodesk.Revit.DB
         public FormatOptions GetFormatOptions(UnitType unitType)
         {
             return _options.TryGetValue(unitType, out var options) ? options : new FormatOptions(DisplayUnitType.DUT_GENERAL);
-        }
-
-        public void SetFormatOptions(UnitType unitType, FormatOptions options)
-        {
-            _options[unitType] = options;
         }
     }
 

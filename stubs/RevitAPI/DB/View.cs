@@ -1,13 +1,9 @@
-// Stands in for the host's API (Autodesk.Revit.DB.View, View3D, ViewType, ViewDetailLevel): a view with its direction,
-// scale and hidden elements; view-specific elements are owned by it.
-using System.Collections.Generic;
-
+// Stands in for the host's API (Autodesk.Revit.DB.View, View3D, ViewType): a view with its direction and scale;
+// view-specific elements are owned by it.
 namespace Autodesk.Revit.DB
 {
     public class View : Element
     {
-        private readonly HashSet<ElementId> _hidden = new HashSet<ElementId>();
-
         internal View(Document document, string name, ViewType viewType)
             : base(document, BuiltInCategory.OST_Views)
         {
@@ -30,37 +26,7 @@ namespace Autodesk.Revit.DB
 
         public XYZ RightDirection { get; internal set; } = XYZ.BasisX;
 
-        public bool IsTemplate => false;
-
-        public ViewDetailLevel DetailLevel { get; set; } = ViewDetailLevel.Medium;
-
         public BoundingBoxXYZ CropBox { get; set; } = new BoundingBoxXYZ();
-
-        public bool CropBoxActive { get; set; }
-
-        public bool CropBoxVisible { get; set; }
-
-        public bool CanBePrinted => true;
-
-        public string Title => ViewType + ": " + Name;
-
-        public void HideElements(ICollection<ElementId> elementIds)
-        {
-            foreach (var id in elementIds)
-            {
-                _hidden.Add(id);
-            }
-        }
-
-        public void UnhideElements(ICollection<ElementId> elementIds)
-        {
-            foreach (var id in elementIds)
-            {
-                _hidden.Remove(id);
-            }
-        }
-
-        internal bool IsElementHidden(ElementId id) => _hidden.Contains(id);
     }
 
     public class View3D : View
@@ -70,10 +36,6 @@ namespace Autodesk.Revit.DB
         {
             ViewDirection = new XYZ(-1, 1, -1).Normalize();
         }
-
-        public bool IsPerspective => false;
-
-        public bool IsSectionBoxActive { get; set; }
     }
 
     public enum ViewType
@@ -93,13 +55,5 @@ namespace Autodesk.Revit.DB
         Legend = 11,
         Report = 8,
         Internal = 214,
-    }
-
-    public enum ViewDetailLevel
-    {
-        Undefined = 0,
-        Coarse = 1,
-        Medium = 2,
-        Fine = 3,
     }
 }

@@ -25,16 +25,6 @@ namespace Autodesk.Revit.DB
             Structural = structural;
         }
 
-        public static Wall Create(Document document, Curve curve, ElementId levelId, bool structural)
-        {
-            var wallType = document.GetElementsOfType(typeof(WallType)).Cast<WallType>().FirstOrDefault(t => t.Kind == WallKind.Basic);
-            if (wallType == null)
-            {
-                throw new Exceptions.InvalidOperationException("The document has no basic wall type.");
-            }
-            return Create(document, curve, wallType.Id, levelId, 10.0, 0.0, false, structural);
-        }
-
         public static Wall Create(Document document, Curve curve, ElementId wallTypeId, ElementId levelId, double height, double offset, bool flip, bool structural)
         {
             if (!(document.GetElement(wallTypeId) is WallType wallType))
@@ -105,7 +95,6 @@ namespace Autodesk.Revit.DB
         public override ElementId LevelId
         {
             get => get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT).AsElementId();
-            internal set => get_Parameter(BuiltInParameter.WALL_BASE_CONSTRAINT)?.Set(value);
         }
 
         public WallType WallType
@@ -123,8 +112,6 @@ namespace Autodesk.Revit.DB
         public double Width => WallType.Width;
 
         public bool Flipped { get; private set; }
-
-        public bool IsStackedWall => WallType?.Kind == WallKind.Stacked;
 
         public CurtainGrid CurtainGrid => null;
 

@@ -1,18 +1,13 @@
 // Stands in for the host's API (Autodesk.Revit.Exceptions): the exceptions the host throws.
-using System;
-
 namespace Autodesk.Revit.Exceptions
 {
     public class ApplicationException : System.ApplicationException
     {
-        public ApplicationException() { }
         public ApplicationException(string message) : base(message) { }
-        public ApplicationException(string message, Exception innerException) : base(message, innerException) { }
     }
 
     public class ArgumentException : System.ArgumentException
     {
-        public ArgumentException() { }
         public ArgumentException(string message) : base(message) { }
         public ArgumentException(string message, string paramName) : base(message, paramName) { }
     }
@@ -34,24 +29,12 @@ namespace Autodesk.Revit.Exceptions
 
     public class InvalidOperationException : ApplicationException
     {
-        public InvalidOperationException() { }
         public InvalidOperationException(string message) : base(message) { }
-    }
-
-    public class ModificationOutsideTransactionException : InvalidOperationException
-    {
-        public ModificationOutsideTransactionException(string message) : base(message) { }
-    }
-
-    public class InvalidObjectException : InvalidOperationException
-    {
-        public InvalidObjectException(string message) : base(message) { }
     }
 
     /// <summary>Thrown when the user cancels a pick or an operation (Esc).</summary>
     public class OperationCanceledException : ApplicationException
     {
-        public OperationCanceledException() { }
         public OperationCanceledException(string message) : base(message) { }
     }
 }

@@ -26,9 +26,6 @@ namespace Autodesk.Revit.UI.Selection
         /// <summary>Where the queued picks are clicked, in order (their GlobalPoint); a pick with none left has no point.</summary>
         public Queue<XYZ> QueuedPickPoints { get; set; } = new Queue<XYZ>();
 
-        /// <summary>Answers for PickPoint, in order.</summary>
-        public Queue<XYZ> QueuedPoints { get; set; } = new Queue<XYZ>();
-
         public ICollection<ElementId> GetElementIds()
         {
             return _selected.Where(id => _document.GetElement(id) != null).ToList();
@@ -39,11 +36,7 @@ namespace Autodesk.Revit.UI.Selection
             _selected = elementIds.ToList();
         }
 
-        public Reference PickObject(ObjectType objectType) => PickObject(objectType, null, null);
-
         public Reference PickObject(ObjectType objectType, string statusPrompt) => PickObject(objectType, null, statusPrompt);
-
-        public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter) => PickObject(objectType, selectionFilter, null);
 
         /// <summary>The next queued pick the filter allows; picks the filter refuses cannot be picked and are passed over.</summary>
         public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt)
@@ -74,41 +67,6 @@ namespace Autodesk.Revit.UI.Selection
                 throw new Exceptions.OperationCanceledException("The pick was cancelled.");
             }
             return QueuedMultiPicks.Dequeue().Where(r => Allowed(r, selectionFilter, objectType)).ToList();
-        }
-
-        /// <summary>The preselected references come first, then the queued ones.</summary>
-        public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt, IList<Reference> pPreSelected)
-        {
-            var picked = PickObjects(objectType, selectionFilter, statusPrompt);
-            return pPreSelected.Where(r => Allowed(r, selectionFilter, objectType))
-                .Concat(picked.Where(p => !pPreSelected.Any(r => r.ElementId == p.ElementId)))
-                .ToList();
-        }
-
-        public IList<Element> PickElementsByRectangle() => PickElementsByRectangle(null, null);
-
-        public IList<Element> PickElementsByRectangle(string statusPrompt) => PickElementsByRectangle(null, statusPrompt);
-
-        public IList<Element> PickElementsByRectangle(ISelectionFilter selectionFilter) => PickElementsByRectangle(selectionFilter, null);
-
-        public IList<Element> PickElementsByRectangle(ISelectionFilter selectionFilter, string statusPrompt)
-        {
-            return PickObjects(ObjectType.Element, selectionFilter, statusPrompt).Select(r => _document.GetElement(r)).Where(e => e != null).ToList();
-        }
-
-        public XYZ PickPoint() => PickPoint(ObjectSnapTypes.None, null);
-
-        public XYZ PickPoint(string statusPrompt) => PickPoint(ObjectSnapTypes.None, statusPrompt);
-
-        public XYZ PickPoint(ObjectSnapTypes snapSettings) => PickPoint(snapSettings, null);
-
-        public XYZ PickPoint(ObjectSnapTypes snapSettings, string statusPrompt)
-        {
-            if (QueuedPoints.Count == 0)
-            {
-                throw new Exceptions.OperationCanceledException("The pick was cancelled.");
-            }
-            return QueuedPoints.Dequeue();
         }
 
         /// <summary>Element picks ask the filter about the element; face, edge and point picks about the reference too.</summary>

@@ -1,5 +1,4 @@
 // Stands in for the host's API (Autodesk.Revit.UI.ExternalCommandData): what the host hands a command.
-using System.Collections.Generic;
 using Autodesk.Revit.DB;
 
 namespace Autodesk.Revit.UI
@@ -12,9 +11,5 @@ namespace Autodesk.Revit.UI
         }
 
         public UIApplication Application { get; set; }
-
-        public IDictionary<string, string> JournalData { get; set; } = new Dictionary<string, string>();
-
-        public View View => Application.ActiveUIDocument?.ActiveView;
     }
 }

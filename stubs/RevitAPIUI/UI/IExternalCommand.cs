@@ -1,5 +1,5 @@
-// Stands in for the host's API (Autodesk.Revit.UI.IExternalCommand, IExternalApplication,
-// IExternalCommandAvailability): what an add-in implements.
+// Stands in for the host's API (Autodesk.Revit.UI.IExternalCommand, IExternalApplication): what an
+// add-in implements.
 using Autodesk.Revit.DB;
 
 namespace Autodesk.Revit.UI
@@ -14,10 +14,5 @@ namespace Autodesk.Revit.UI
         Result OnStartup(UIControlledApplication application);
 
         Result OnShutdown(UIControlledApplication application);
-    }
-
-    public interface IExternalCommandAvailability
-    {
-        bool IsCommandAvailable(UIApplication applicationData, CategorySet selectedCategories);
     }
 }

@@ -18,10 +18,6 @@ namespace Autodesk.Revit.UI
 
         public string Title { get; set; }
 
-        public bool Enabled { get; set; } = true;
-
-        public bool Visible { get; set; } = true;
-
         public RibbonItem AddItem(RibbonItemData itemData)
         {
             var item = Create(itemData);
@@ -29,27 +25,7 @@ namespace Autodesk.Revit.UI
             return item;
         }
 
-        public IList<RibbonItem> AddStackedItems(RibbonItemData item1, RibbonItemData item2)
-        {
-            return new[] { item1, item2 }.Select(AddItem).ToList();
-        }
-
-        public IList<RibbonItem> AddStackedItems(RibbonItemData item1, RibbonItemData item2, RibbonItemData item3)
-        {
-            return new[] { item1, item2, item3 }.Select(AddItem).ToList();
-        }
-
-        public void AddSeparator()
-        {
-            _items.Add(new RibbonSeparator());
-        }
-
-        public void AddSlideOut()
-        {
-            _items.Add(new RibbonSeparator());
-        }
-
-        public IList<RibbonItem> GetItems() => _items.Where(i => !(i is RibbonSeparator)).ToList();
+        public IList<RibbonItem> GetItems() => _items.ToList();
 
         private RibbonItem Create(RibbonItemData itemData)
         {
@@ -60,8 +36,6 @@ namespace Autodesk.Revit.UI
             switch (itemData)
             {
                 case PushButtonData push: return new PushButton(push);
-                case SplitButtonData split: return new SplitButton(split);
-                case PulldownButtonData pulldown: return new PulldownButton(pulldown);
                 default: throw new Exceptions.ArgumentException("Unsupported ribbon item data.");
             }
         }

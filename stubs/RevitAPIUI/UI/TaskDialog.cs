@@ -1,5 +1,5 @@
 // Stands in for the host's API (Autodesk.Revit.UI.TaskDialog, TaskDialogResult, TaskDialogCommonButtons,
-// TaskDialogCommandLinkId, TaskDialogIcon): prints the dialog to the console and answers with the answer the caller
+// TaskDialogCommandLinkId): prints the dialog to the console and answers with the answer the caller
 // queued (QueuedAnswers), else its default button.
 using System;
 using System.Collections.Generic;
@@ -21,28 +21,15 @@ namespace Autodesk.Revit.UI
         public string MainContent { get; set; }
         public string FooterText { get; set; }
         public string ExpandedContent { get; set; }
-        public string VerificationText { get; set; }
-        public bool TitleAutoPrefix { get; set; } = true;
-        public bool AllowCancellation { get; set; } = true;
-        public TaskDialogIcon MainIcon { get; set; }
         public TaskDialogCommonButtons CommonButtons { get; set; } = TaskDialogCommonButtons.None;
         public TaskDialogResult DefaultButton { get; set; } = TaskDialogResult.None;
-        public string Id { get; set; }
-        public bool EnableMarqueeProgressBar { get; set; }
 
         /// <summary>The answers the caller (the example host or a test) gives the next dialogs shown, in turn.</summary>
         public static Queue<TaskDialogResult> QueuedAnswers { get; } = new Queue<TaskDialogResult>();
 
-        public bool WasVerificationChecked() => false;
-
         public void AddCommandLink(TaskDialogCommandLinkId id, string mainContent)
         {
             _commandLinks.Add(new KeyValuePair<TaskDialogCommandLinkId, string>(id, mainContent));
-        }
-
-        public void AddCommandLink(TaskDialogCommandLinkId id, string mainContent, string supportingContent)
-        {
-            AddCommandLink(id, mainContent + (string.IsNullOrEmpty(supportingContent) ? string.Empty : " (" + supportingContent + ")"));
         }
 
         /// <summary>Prints the dialog and answers: the queued answer, else the default button, else the first command link, else the first
@@ -97,16 +84,6 @@ namespace Autodesk.Revit.UI
             return new TaskDialog(title) { MainInstruction = mainInstruction, CommonButtons = TaskDialogCommonButtons.Close }.Show();
         }
 
-        public static TaskDialogResult Show(string title, string mainInstruction, TaskDialogCommonButtons buttons)
-        {
-            return new TaskDialog(title) { MainInstruction = mainInstruction, CommonButtons = buttons }.Show();
-        }
-
-        public static TaskDialogResult Show(string title, string mainInstruction, TaskDialogCommonButtons buttons, TaskDialogResult defaultButton)
-        {
-            return new TaskDialog(title) { MainInstruction = mainInstruction, CommonButtons = buttons, DefaultButton = defaultButton }.Show();
-        }
-
         public void Dispose()
         {
         }
@@ -145,14 +122,5 @@ namespace Autodesk.Revit.UI
         CommandLink2 = 1002,
         CommandLink3 = 1003,
         CommandLink4 = 1004,
-    }
-
-    public enum TaskDialogIcon
-    {
-        TaskDialogIconNone = 0,
-        TaskDialogIconWarning = 1,
-        TaskDialogIconError = 2,
-        TaskDialogIconInformation = 3,
-        TaskDialogIconShield = 4,
     }
 }

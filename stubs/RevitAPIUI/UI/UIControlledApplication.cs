@@ -21,11 +21,7 @@ namespace Autodesk.Revit.UI
 
         public void CreateRibbonTab(string tabName) => Ribbon.CreateTab(tabName);
 
-        public RibbonPanel CreateRibbonPanel(string panelName) => Ribbon.CreatePanel(Ribbon.AddInsTab, panelName);
-
         public RibbonPanel CreateRibbonPanel(string tabName, string panelName) => Ribbon.CreatePanel(tabName, panelName);
-
-        public List<RibbonPanel> GetRibbonPanels() => Ribbon.GetPanels(Ribbon.AddInsTab);
 
         public List<RibbonPanel> GetRibbonPanels(string tabName) => Ribbon.GetPanels(tabName);
     }

@@ -31,10 +31,6 @@ namespace Autodesk.Revit.UI
             set => Document.ActiveView = value;
         }
 
-        public View ActiveGraphicalView => Document.ActiveView;
-
-        public bool IsValidObject => true;
-
         /// <summary>Elements the last ShowElements call brought into view (the stand-in has no screen).</summary>
         public IList<ElementId> ShownElementIds { get; private set; } = new List<ElementId>();
 
@@ -42,19 +38,9 @@ namespace Autodesk.Revit.UI
         {
         }
 
-        public void ShowElements(ElementId elementId)
-        {
-            ShownElementIds = new List<ElementId> { elementId };
-        }
-
         public void ShowElements(ICollection<ElementId> elementIds)
         {
             ShownElementIds = new List<ElementId>(elementIds);
-        }
-
-        public void ShowElements(Element element)
-        {
-            ShowElements(element.Id);
         }
     }
 }

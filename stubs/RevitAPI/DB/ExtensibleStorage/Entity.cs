@@ -19,11 +19,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
             Schema = schema ?? throw new Exceptions.ArgumentNullException(nameof(schema));
         }
 
-        public Entity(Guid schemaGuid)
-            : this(Schema.Lookup(schemaGuid) ?? throw new Exceptions.ArgumentException("No schema with this GUID."))
-        {
-        }
-
         public Entity(Entity other)
         {
             Schema = other.Schema;
@@ -35,15 +30,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
         public Schema Schema { get; }
 
-        public Guid SchemaGUID => Schema?.GUID ?? Guid.Empty;
-
-        public bool IsValidObject => true;
-
         public bool IsValid() => Schema != null;
-
-        public bool ReadAccessGranted() => true;
-
-        public bool WriteAccessGranted() => true;
 
         internal Entity Copy() => new Entity(this);
 
@@ -61,16 +48,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
             return (T)EmptyValue(typeof(T));
         }
 
-        public T Get<T>(string fieldName, DisplayUnitType unitType)
-        {
-            return Get<T>(fieldName);
-        }
-
-        public T Get<T>(Field field, DisplayUnitType unitType)
-        {
-            return Get<T>(field);
-        }
-
         public void Set<T>(string fieldName, T value)
         {
             Set(FieldOf(fieldName), value);
@@ -83,26 +60,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
                 throw new Exceptions.ArgumentException("The field belongs to another schema.");
             }
             _values[field.FieldName] = CopyValue(value);
-        }
-
-        public void Set<T>(string fieldName, T value, DisplayUnitType unitType)
-        {
-            Set(fieldName, value);
-        }
-
-        public void Set<T>(Field field, T value, DisplayUnitType unitType)
-        {
-            Set(field, value);
-        }
-
-        public void Clear(string fieldName)
-        {
-            _values.Remove(FieldOf(fieldName).FieldName);
-        }
-
-        public void Clear(Field field)
-        {
-            _values.Remove(field.FieldName);
         }
 
         private Field FieldOf(string fieldName)

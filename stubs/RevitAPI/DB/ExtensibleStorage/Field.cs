@@ -25,7 +25,5 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         public string Documentation { get; }
         public UnitType UnitType { get; }
         public Guid SubSchemaGUID { get; }
-        public Schema SubSchema => Schema.Lookup(SubSchemaGUID);
-        public bool IsValidObject => true;
     }
 }

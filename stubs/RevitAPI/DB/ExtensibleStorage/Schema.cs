@@ -31,21 +31,12 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         public string Documentation { get; }
         public AccessLevel ReadAccessLevel { get; }
         public AccessLevel WriteAccessLevel { get; }
-        public bool IsValidObject => true;
 
         public static Schema Lookup(Guid guid)
         {
             lock (Registry)
             {
                 return Registry.TryGetValue(guid, out var schema) ? schema : null;
-            }
-        }
-
-        public static IList<Schema> ListSchemas()
-        {
-            lock (Registry)
-            {
-                return Registry.Values.ToList();
             }
         }
 
@@ -66,15 +57,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         {
             return _fields.FirstOrDefault(f => f.FieldName == fieldName);
         }
-
-        public IList<Field> ListFields()
-        {
-            return _fields.ToList();
-        }
-
-        public bool ReadAccessGranted() => true;
-
-        public bool WriteAccessGranted() => true;
     }
 
     public enum AccessLevel

@@ -21,8 +21,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         internal AccessLevel WriteAccess { get; private set; } = AccessLevel.Public;
         internal List<FieldBuilder> Fields { get; } = new List<FieldBuilder>();
 
-        public bool IsValidObject => true;
-
         public SchemaBuilder SetSchemaName(string schemaName)
         {
             Name = schemaName;
@@ -58,11 +56,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
             return Add(new FieldBuilder(fieldName, ContainerType.Simple, null, fieldType));
         }
 
-        public FieldBuilder AddArrayField(string fieldName, Type fieldType)
-        {
-            return Add(new FieldBuilder(fieldName, ContainerType.Array, null, fieldType));
-        }
-
         public FieldBuilder AddMapField(string fieldName, Type keyType, Type valueType)
         {
             return Add(new FieldBuilder(fieldName, ContainerType.Map, keyType, valueType));
@@ -88,8 +81,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
             }
             return Schema.Register(new Schema(this));
         }
-
-        public static bool GUIDIsValid(Guid guid) => guid != Guid.Empty;
 
         public void Dispose()
         {
@@ -119,19 +110,5 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
             Documentation = documentation;
             return this;
         }
-
-        public FieldBuilder SetUnitType(UnitType unitType)
-        {
-            UnitType = unitType;
-            return this;
-        }
-
-        public FieldBuilder SetSubSchemaGUID(Guid guid)
-        {
-            SubSchemaGuid = guid;
-            return this;
-        }
-
-        public bool NeedsUnits() => ValueType == typeof(double) || ValueType == typeof(float) || ValueType == typeof(XYZ) || ValueType == typeof(UV);
     }
 }

@@ -20,10 +20,6 @@ namespace Autodesk.Revit.DB
         public XYZ YDirection { get; private set; }
         public XYZ Normal => XDirection.CrossProduct(YDirection).Normalize();
 
-        public override bool IsCyclic => true;
-
-        public override double Period => 2 * Math.PI;
-
         public static Arc Create(XYZ center, double radius, double startAngle, double endAngle, XYZ xAxis, XYZ yAxis)
         {
             if (radius <= 0 || endAngle <= startAngle)
@@ -33,11 +29,6 @@ namespace Autodesk.Revit.DB
             var arc = new Arc(center, radius, xAxis, yAxis);
             arc.MakeBound(startAngle, endAngle);
             return arc;
-        }
-
-        public static Arc Create(Plane plane, double radius, double startAngle, double endAngle)
-        {
-            return Create(plane.Origin, radius, startAngle, endAngle, plane.XVec, plane.YVec);
         }
 
         /// <summary>The arc from end0 through pointOnArc to end1.</summary>
@@ -152,18 +143,6 @@ namespace Autodesk.Revit.DB
             // Mirrored frame: the angle t on the reversed arc is -t on this one.
             var arc = new Arc(Center, Radius, XDirection, YDirection.Negate());
             arc.MakeBound(-EndParameter, -StartParameter);
-            return arc;
-        }
-
-        public override Curve CreateOffset(double offsetDist, XYZ referenceVector)
-        {
-            // A positive distance moves the arc away from the centre when the reference is the arc's normal.
-            var sign = referenceVector.DotProduct(Normal) >= 0 ? 1.0 : -1.0;
-            var radius = Radius + sign * offsetDist;
-            var arc = new Arc(Center, radius, XDirection, YDirection);
-            arc.StartParameter = StartParameter;
-            arc.EndParameter = EndParameter;
-            arc.IsBound = IsBound;
             return arc;
         }
     }

@@ -1,6 +1,5 @@
 // Stands in for the host's API (Autodesk.Revit.DB.Curve): a parametric curve, bound or unbound, with real evaluation,
 // projection and intersection (lines and circular arcs).
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -14,10 +13,6 @@ namespace Autodesk.Revit.DB
         protected double EndParameter;
 
         public bool IsBound { get; protected set; }
-
-        public virtual bool IsCyclic => false;
-
-        public virtual double Period => 0;
 
         public Reference Reference { get; internal set; }
 
@@ -55,11 +50,6 @@ namespace Autodesk.Revit.DB
             return index == 0 ? StartParameter : EndParameter;
         }
 
-        public Reference GetEndPointReference(int index)
-        {
-            return Reference;
-        }
-
         public XYZ Evaluate(double parameter, bool normalized)
         {
             return PointAt(normalized ? ComputeRawParameter(parameter) : parameter);
@@ -69,12 +59,6 @@ namespace Autodesk.Revit.DB
         {
             CheckBound();
             return StartParameter + normalizedParameter * (EndParameter - StartParameter);
-        }
-
-        public double ComputeNormalizedParameter(double rawParameter)
-        {
-            CheckBound();
-            return (rawParameter - StartParameter) / (EndParameter - StartParameter);
         }
 
         /// <summary>Origin is the point, BasisX the first derivative, BasisY the second, BasisZ their cross product.</summary>
@@ -96,20 +80,6 @@ namespace Autodesk.Revit.DB
                 return true;
             }
             return parameter >= StartParameter - Tolerance && parameter <= EndParameter + Tolerance;
-        }
-
-        public bool IsInside(double parameter, out int end)
-        {
-            end = -1;
-            if (IsBound && Math.Abs(parameter - StartParameter) < Tolerance)
-            {
-                end = 0;
-            }
-            else if (IsBound && Math.Abs(parameter - EndParameter) < Tolerance)
-            {
-                end = 1;
-            }
-            return IsInside(parameter);
         }
 
         public void MakeBound(double startParameter, double endParameter)
@@ -139,11 +109,6 @@ namespace Autodesk.Revit.DB
         }
 
         public abstract Curve CreateReversed();
-
-        public virtual Curve CreateOffset(double offsetDist, XYZ referenceVector)
-        {
-            throw new Exceptions.InvalidOperationException("Offset is not available for this curve.");
-        }
 
         public IntersectionResult Project(XYZ point)
         {

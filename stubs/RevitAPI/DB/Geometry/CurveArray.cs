@@ -12,11 +12,7 @@ namespace Autodesk.Revit.DB
         public bool IsEmpty => _items.Count == 0;
         [System.Runtime.CompilerServices.IndexerName("ItemAt")]
         public Curve this[int index] { get => _items[index]; set => _items[index] = value; }
-        public Curve get_Item(int index) => _items[index];
-        public void set_Item(int index, Curve value) => _items[index] = value;
         public void Append(Curve curve) => _items.Add(curve);
-        public void Insert(Curve curve, int index) => _items.Insert(index, curve);
-        public void Clear() => _items.Clear();
         public IEnumerator<Curve> GetEnumerator() => _items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }

@@ -14,15 +14,7 @@ namespace Autodesk.Revit.DB
             _curve = curve;
         }
 
-        public Reference Reference { get; internal set; }
-
-        public double ApproximateLength => _curve.Length;
-
         public Curve AsCurve() => _curve.Clone();
-
-        public Curve AsCurveFollowingFace(Face faceForDir) => _curve.Clone();
-
-        public XYZ Evaluate(double param) => _curve.Evaluate(param, true);
 
         public IList<XYZ> Tessellate() => _curve.Tessellate();
     }
@@ -49,16 +41,9 @@ namespace Autodesk.Revit.DB.StandIn
 
         public int Size => _items.Count;
 
-        public bool IsEmpty => _items.Count == 0;
-
-        [System.Runtime.CompilerServices.IndexerName("ItemAt")]
-        public T this[int index] => _items[index];
-
         public T get_Item(int index) => _items[index];
 
         public void Append(T item) => _items.Add(item);
-
-        public void Clear() => _items.Clear();
 
         public IEnumerator<T> GetEnumerator() => _items.GetEnumerator();
 

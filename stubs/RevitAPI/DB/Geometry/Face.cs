@@ -12,17 +12,7 @@ namespace Autodesk.Revit.DB
 
         public abstract double Area { get; }
 
-        public bool IsTwoSided => false;
-
-        public ElementId MaterialElementId { get; internal set; } = ElementId.InvalidElementId;
-
         public abstract EdgeArrayArray EdgeLoops { get; }
-
-        public abstract XYZ Evaluate(UV params_);
-
-        public abstract XYZ ComputeNormal(UV point);
-
-        public abstract IntersectionResult Project(XYZ point);
 
         public abstract bool IsInside(UV point);
 
@@ -37,8 +27,6 @@ namespace Autodesk.Revit.DB
         {
             return EdgeLoops.Select(loop => CurveLoop.Create(loop.Select(e => e.AsCurve()).ToList())).ToList();
         }
-
-        public abstract BoundingBoxUV GetBoundingBox();
     }
 
     public class PlanarFace : Face
@@ -62,8 +50,6 @@ namespace Autodesk.Revit.DB
         public XYZ XVector { get; }
 
         public XYZ YVector { get; }
-
-        internal IList<IList<XYZ>> Loops => _loops.Select(l => (IList<XYZ>)l.ToList()).ToList();
 
         public override double Area => Math.Abs(SignedArea(_loops[0])) - _loops.Skip(1).Sum(l => Math.Abs(SignedArea(l)));
 
@@ -104,16 +90,6 @@ namespace Autodesk.Revit.DB
             return area / 2;
         }
 
-        public override XYZ Evaluate(UV params_)
-        {
-            return Origin.Add(XVector.Multiply(params_.U)).Add(YVector.Multiply(params_.V));
-        }
-
-        public override XYZ ComputeNormal(UV point)
-        {
-            return FaceNormal;
-        }
-
         /// <summary>Inside the outer loop and outside every hole (even-odd rule over all loops).</summary>
         public override bool IsInside(UV point)
         {
@@ -147,18 +123,6 @@ namespace Autodesk.Revit.DB
             }
             var t = p.Subtract(a).DotProduct(ab) / (length * length);
             return t >= -1e-9 && t <= 1 + 1e-9 && Math.Abs(p.Subtract(a).CrossProduct(ab)) / length < 1e-9;
-        }
-
-        /// <summary>The nearest point of the face's plane, when it lies on the face; null otherwise.</summary>
-        public override IntersectionResult Project(XYZ point)
-        {
-            var uv = ToUV(point);
-            if (!IsInside(uv))
-            {
-                return null;
-            }
-            var onFace = Evaluate(uv);
-            return new IntersectionResult { XYZPoint = onFace, UVPoint = uv, Distance = onFace.DistanceTo(point) };
         }
 
         public override SetComparisonResult Intersect(Curve curve, out IntersectionResultArray results)
@@ -211,28 +175,5 @@ namespace Autodesk.Revit.DB
             }
             return results.IsEmpty ? SetComparisonResult.Disjoint : SetComparisonResult.Overlap;
         }
-
-        public override BoundingBoxUV GetBoundingBox()
-        {
-            var uv = _loops[0].Select(ToUV).ToList();
-            return new BoundingBoxUV(uv.Min(p => p.U), uv.Min(p => p.V), uv.Max(p => p.U), uv.Max(p => p.V));
-        }
-    }
-
-    public class BoundingBoxUV
-    {
-        public BoundingBoxUV()
-        {
-        }
-
-        public BoundingBoxUV(double minU, double minV, double maxU, double maxV)
-        {
-            Min = new UV(minU, minV);
-            Max = new UV(maxU, maxV);
-        }
-
-        public UV Min { get; set; } = UV.Zero;
-
-        public UV Max { get; set; } = UV.Zero;
     }
 }

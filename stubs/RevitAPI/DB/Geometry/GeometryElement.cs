@@ -14,8 +14,6 @@ namespace Autodesk.Revit.DB
             _objects = objects.ToList();
         }
 
-        public bool IsEmpty => _objects.Count == 0;
-
         public GeometryElement GetTransformed(Transform transform)
         {
             return new GeometryElement(_objects.Select(o => o is Solid s ? s.CreateTransformed(transform) : o));
@@ -38,18 +36,12 @@ namespace Autodesk.Revit.DB
 
         public Transform Transform { get; }
 
-        public GeometryElement GetSymbolGeometry() => _symbolGeometry;
-
         public GeometryElement GetInstanceGeometry() => _symbolGeometry.GetTransformed(Transform);
     }
 
     public class Options
     {
         public bool ComputeReferences { get; set; }
-
-        public bool IncludeNonVisibleObjects { get; set; }
-
-        public ViewDetailLevel DetailLevel { get; set; } = ViewDetailLevel.Medium;
 
         public View View { get; set; }
     }

@@ -3,17 +3,5 @@ namespace Autodesk.Revit.DB
 {
     public abstract class GeometryObject
     {
-        public int Id { get; internal set; } = -1;
-
-        public ElementId GraphicsStyleId { get; private set; } = ElementId.InvalidElementId;
-
-        public bool IsElementGeometry => true;
-
-        public bool IsReadOnly => false;
-
-        public void SetGraphicsStyleId(ElementId id)
-        {
-            GraphicsStyleId = id;
-        }
     }
 }

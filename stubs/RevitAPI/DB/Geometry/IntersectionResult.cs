@@ -20,14 +20,9 @@ namespace Autodesk.Revit.DB
 
         public bool IsEmpty => _items.Count == 0;
 
-        [System.Runtime.CompilerServices.IndexerName("ItemAt")]
-        public IntersectionResult this[int index] => _items[index];
-
         public IntersectionResult get_Item(int index) => _items[index];
 
         public void Append(IntersectionResult item) => _items.Add(item);
-
-        public void Clear() => _items.Clear();
 
         public IEnumerator<IntersectionResult> GetEnumerator() => _items.GetEnumerator();
 

@@ -1,6 +1,4 @@
 // Stands in for the host's API (Autodesk.Revit.DB.Line): a straight line; the raw parameter is the distance from Origin.
-using System;
-
 namespace Autodesk.Revit.DB
 {
     public class Line : Curve
@@ -83,13 +81,6 @@ namespace Autodesk.Revit.DB
                 return CreateBound(GetEndPoint(1), GetEndPoint(0));
             }
             return CreateUnbound(Origin, Direction.Negate());
-        }
-
-        public override Curve CreateOffset(double offsetDist, XYZ referenceVector)
-        {
-            // The offset goes along Direction x referenceVector, as the host does.
-            var side = Direction.CrossProduct(referenceVector).Normalize().Multiply(offsetDist);
-            return CreateTransformed(Transform.CreateTranslation(side));
         }
     }
 }

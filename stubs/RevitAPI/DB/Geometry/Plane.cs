@@ -43,39 +43,12 @@ namespace Autodesk.Revit.DB
             return new Plane(origin, x, y, x.CrossProduct(y).Normalize());
         }
 
-        public static Plane CreateByThreePoints(XYZ point1, XYZ point2, XYZ point3)
-        {
-            var x = point2.Subtract(point1).Normalize();
-            var n = x.CrossProduct(point3.Subtract(point1)).Normalize();
-            if (n.IsZeroLength())
-            {
-                throw new Exceptions.ArgumentException("The points are collinear.");
-            }
-            return new Plane(point1, x, n.CrossProduct(x), n);
-        }
-
         /// <summary>Projects the point onto the plane: its plane coordinates and its signed distance along the normal.</summary>
         public void Project(XYZ point, out UV uv, out double distance)
         {
             var d = point.Subtract(Origin);
             uv = new UV(d.DotProduct(XVec), d.DotProduct(YVec));
             distance = d.DotProduct(Normal);
-        }
-
-        public XYZ ProjectPoint(XYZ point)
-        {
-            var d = point.Subtract(Origin);
-            return point.Subtract(Normal.Multiply(d.DotProduct(Normal)));
-        }
-
-        public override Transform ComputeDerivatives(UV uv)
-        {
-            var t = Transform.Identity;
-            t.Origin = Origin.Add(XVec.Multiply(uv.U)).Add(YVec.Multiply(uv.V));
-            t.BasisX = XVec;
-            t.BasisY = YVec;
-            t.BasisZ = Normal;
-            return t;
         }
     }
 }

@@ -34,8 +34,6 @@ namespace Autodesk.Revit.DB
 
         public EdgeArray Edges { get; }
 
-        public double SurfaceArea => Faces.Sum(f => f.Area);
-
         public double Volume => BaseFace.Area * Math.Abs(_sweep.DotProduct(BaseFace.FaceNormal));
 
         private PlanarFace BaseFace => (PlanarFace)Faces.get_Item(0);
@@ -90,28 +88,6 @@ namespace Autodesk.Revit.DB
                 }
             }
             return edges;
-        }
-
-        /// <summary>Centroid of the prism: the base polygon's area centroid moved half the sweep.</summary>
-        public XYZ ComputeCentroid()
-        {
-            var face = BaseFace;
-            var loop = _baseLoops[0];
-            double area = 0, cx = 0, cy = 0;
-            var o = face.Origin;
-            var uv = loop.Select(p => new UV(p.Subtract(o).DotProduct(face.XVector), p.Subtract(o).DotProduct(face.YVector))).ToList();
-            for (var i = 0; i < uv.Count; i++)
-            {
-                var a = uv[i];
-                var b = uv[(i + 1) % uv.Count];
-                var cross = a.U * b.V - b.U * a.V;
-                area += cross;
-                cx += (a.U + b.U) * cross;
-                cy += (a.V + b.V) * cross;
-            }
-            area /= 2;
-            var centroid = Math.Abs(area) < 1e-12 ? loop[0] : face.Evaluate(new UV(cx / (6 * area), cy / (6 * area)));
-            return centroid.Add(_sweep.Multiply(0.5));
         }
 
         public BoundingBoxXYZ GetBoundingBox()

@@ -3,6 +3,5 @@ namespace Autodesk.Revit.DB
 {
     public abstract class Surface
     {
-        public abstract Transform ComputeDerivatives(UV uv);
     }
 }

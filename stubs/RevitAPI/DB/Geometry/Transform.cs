@@ -28,39 +28,7 @@ namespace Autodesk.Revit.DB
 
         public static Transform Identity => new Transform(XYZ.Zero, XYZ.BasisX, XYZ.BasisY, XYZ.BasisZ);
 
-        public XYZ get_Basis(int index)
-        {
-            return index == 0 ? BasisX : index == 1 ? BasisY : index == 2 ? BasisZ : throw new ArgumentOutOfRangeException(nameof(index));
-        }
-
-        public void set_Basis(int index, XYZ value)
-        {
-            if (index == 0) BasisX = value;
-            else if (index == 1) BasisY = value;
-            else if (index == 2) BasisZ = value;
-            else throw new ArgumentOutOfRangeException(nameof(index));
-        }
-
-        public bool IsIdentity => Origin.IsZeroLength() && IsTranslation;
-
-        public bool IsTranslation => BasisX.IsAlmostEqualTo(XYZ.BasisX) && BasisY.IsAlmostEqualTo(XYZ.BasisY) && BasisZ.IsAlmostEqualTo(XYZ.BasisZ);
-
         public double Determinant => BasisX.DotProduct(BasisY.CrossProduct(BasisZ));
-
-        public bool HasReflection => Determinant < 0;
-
-        public double Scale => BasisX.GetLength();
-
-        public bool IsConformal
-        {
-            get
-            {
-                var s = BasisX.GetLength();
-                return Math.Abs(BasisY.GetLength() - s) < 1e-9 && Math.Abs(BasisZ.GetLength() - s) < 1e-9 &&
-                       Math.Abs(BasisX.DotProduct(BasisY)) < 1e-9 && Math.Abs(BasisY.DotProduct(BasisZ)) < 1e-9 &&
-                       Math.Abs(BasisZ.DotProduct(BasisX)) < 1e-9;
-            }
-        }
 
         public Transform Inverse
         {
@@ -108,16 +76,6 @@ namespace Autodesk.Revit.DB
             return rotation;
         }
 
-        public static Transform CreateReflection(Plane plane)
-        {
-            var n = plane.Normal.Normalize();
-            var bx = XYZ.BasisX.Subtract(n.Multiply(2 * n.X));
-            var by = XYZ.BasisY.Subtract(n.Multiply(2 * n.Y));
-            var bz = XYZ.BasisZ.Subtract(n.Multiply(2 * n.Z));
-            var origin = n.Multiply(2 * n.DotProduct(plane.Origin));
-            return new Transform(origin, bx, by, bz);
-        }
-
         public XYZ OfPoint(XYZ point)
         {
             return Origin.Add(OfVector(point));
@@ -127,34 +85,6 @@ namespace Autodesk.Revit.DB
         {
             return BasisX.Multiply(vector.X).Add(BasisY.Multiply(vector.Y)).Add(BasisZ.Multiply(vector.Z));
         }
-
-        public Transform Multiply(Transform right)
-        {
-            return new Transform(OfPoint(right.Origin), OfVector(right.BasisX), OfVector(right.BasisY), OfVector(right.BasisZ));
-        }
-
-        public static Transform operator *(Transform left, Transform right)
-        {
-            return left.Multiply(right);
-        }
-
-        public Transform ScaleBasis(double scale)
-        {
-            return new Transform(Origin, BasisX.Multiply(scale), BasisY.Multiply(scale), BasisZ.Multiply(scale));
-        }
-
-        public Transform ScaleBasisAndOrigin(double scale)
-        {
-            return new Transform(Origin.Multiply(scale), BasisX.Multiply(scale), BasisY.Multiply(scale), BasisZ.Multiply(scale));
-        }
-
-        public bool AlmostEqual(Transform right)
-        {
-            return Origin.IsAlmostEqualTo(right.Origin) && BasisX.IsAlmostEqualTo(right.BasisX) &&
-                   BasisY.IsAlmostEqualTo(right.BasisY) && BasisZ.IsAlmostEqualTo(right.BasisZ);
-        }
-
-        public bool IsValidObject => true;
 
         public void Dispose()
         {

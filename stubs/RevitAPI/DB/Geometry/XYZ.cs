@@ -7,10 +7,6 @@ namespace Autodesk.Revit.DB
     {
         private const double Tolerance = 1.0e-9;
 
-        public XYZ()
-        {
-        }
-
         public XYZ(double x, double y, double z)
         {
             X = x;
@@ -27,20 +23,6 @@ namespace Autodesk.Revit.DB
         public static XYZ BasisY => new XYZ(0, 1, 0);
         public static XYZ BasisZ => new XYZ(0, 0, 1);
 
-        public double this[int index]
-        {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return X;
-                    case 1: return Y;
-                    case 2: return Z;
-                    default: throw new ArgumentOutOfRangeException(nameof(index));
-                }
-            }
-        }
-
         public bool IsZeroLength()
         {
             return GetLength() < Tolerance;
@@ -49,11 +31,6 @@ namespace Autodesk.Revit.DB
         public double GetLength()
         {
             return Math.Sqrt(X * X + Y * Y + Z * Z);
-        }
-
-        public bool IsUnitLength()
-        {
-            return Math.Abs(GetLength() - 1.0) < 1.0e-9;
         }
 
         public XYZ Normalize()
@@ -99,11 +76,6 @@ namespace Autodesk.Revit.DB
         public XYZ CrossProduct(XYZ source)
         {
             return new XYZ(Y * source.Z - Z * source.Y, Z * source.X - X * source.Z, X * source.Y - Y * source.X);
-        }
-
-        public double TripleProduct(XYZ middle, XYZ right)
-        {
-            return DotProduct(middle.CrossProduct(right));
         }
 
         public double DistanceTo(XYZ source)
@@ -152,14 +124,7 @@ namespace Autodesk.Revit.DB
         public static XYZ operator -(XYZ left, XYZ right) => left.Subtract(right);
         public static XYZ operator -(XYZ source) => source.Negate();
         public static XYZ operator *(XYZ left, double value) => left.Multiply(value);
-        public static XYZ operator *(double value, XYZ right) => right.Multiply(value);
         public static XYZ operator /(XYZ left, double value) => left.Divide(value);
-
-        public static bool IsWithinLengthLimits(XYZ point)
-        {
-            const double limit = 30000.0;
-            return Math.Abs(point.X) < limit && Math.Abs(point.Y) < limit && Math.Abs(point.Z) < limit;
-        }
 
         public override string ToString()
         {

@@ -1,18 +1,13 @@
-// Stands in for the host's API (Autodesk.Revit.DB.Mechanical.Space, SpatialElement): a space placed at a point of a level.
+// Stands in for the host's API (Autodesk.Revit.DB.Mechanical.Space, SpatialElement): the types only; the add-in places
+// no space.
 namespace Autodesk.Revit.DB.Mechanical
 {
     public class Space : SpatialElement
     {
-        internal Space(Document document, Level level, XYZ point)
+        private Space(Document document)
             : base(document, BuiltInCategory.OST_MEPSpaces)
         {
-            LevelId = level.Id;
-            SetLocation(new LocationPoint(point, 0));
-            Name = "Space";
-            Number = (document.GetElementsOfType(typeof(Space)).Count + 1).ToString();
         }
-
-        public double UnboundedHeight { get; set; } = 10.0;
     }
 }
 
@@ -24,13 +19,5 @@ namespace Autodesk.Revit.DB
             : base(document, category)
         {
         }
-
-        public string Number { get; set; }
-
-        public double Area { get; internal set; }
-
-        public double Perimeter { get; internal set; }
-
-        public Level Level => Document.GetElement(LevelId) as Level;
     }
 }

@@ -23,8 +23,6 @@ namespace Autodesk.Revit.DB.Structure
 
         public bool IsSingleCurve() => PhysicalCurve != null;
 
-        public bool IsSinglePoint() => false;
-
         /// <summary>The physical member's curve moved by the whole offset, its ends by their own offsets.</summary>
         public Curve GetCurve()
         {
@@ -39,11 +37,6 @@ namespace Autodesk.Revit.DB.Structure
             return curve.CreateTransformed(Transform.CreateTranslation(whole));
         }
 
-        public IList<Curve> GetCurves(AnalyticalCurveType curveType)
-        {
-            return new List<Curve> { GetCurve() };
-        }
-
         public XYZ GetOffset(AnalyticalElementSelector selector)
         {
             return _offsets.TryGetValue(selector, out var offset) ? offset : XYZ.Zero;
@@ -53,8 +46,6 @@ namespace Autodesk.Revit.DB.Structure
         {
             _offsets[selector] = offset;
         }
-
-        public bool IsValidSelector(AnalyticalElementSelector selector) => true;
     }
 
     public enum AnalyticalElementSelector
@@ -62,14 +53,5 @@ namespace Autodesk.Revit.DB.Structure
         Whole = 0,
         StartOrBase = 1,
         EndOrTop = 2,
-    }
-
-    public enum AnalyticalCurveType
-    {
-        RigidLinkHead = 0,
-        RigidLinkTail = 1,
-        ActiveCurves = 2,
-        RawCurves = 3,
-        ApproximatedCurves = 4,
     }
 }

@@ -24,11 +24,6 @@ namespace Autodesk.Revit.DB.Structure
             familyInstance.Document.RemoveRelation(Disallowed, familyInstance.Id, new ElementId(end));
         }
 
-        public static bool IsEndReference(FamilyInstance familyInstance, Reference reference)
-        {
-            return reference != null && reference.ElementId == familyInstance.Id;
-        }
-
         private static void Check(FamilyInstance familyInstance, int end)
         {
             if (!(familyInstance?.Location is LocationCurve))
