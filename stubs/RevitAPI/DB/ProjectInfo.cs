@@ -19,6 +19,7 @@ namespace Autodesk.Revit.DB
         private void Put(string name, string value) => LookupParameter(name).Set(value);
 
         public string Number { get => Get("Project Number"); set => Put("Project Number", value); }
+        public string BuildingName { get => Get("Building Name"); set => Put("Building Name", value); }
 
         public override string Name
         {
