@@ -20,3 +20,7 @@ namespace MideLia.CncWood.Service.CncXmlService.XmlModels
 namespace MideLia.CncWood.Service.Frame.Extensions
 {
 }
+
+namespace MideLia.Revit.FramingExtensions4D.GA
+{
+}

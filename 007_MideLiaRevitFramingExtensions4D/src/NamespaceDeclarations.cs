@@ -109,6 +109,10 @@ namespace MideLia.Revit.CompoundStructureExtensions.ExtendedModels.Wall
 {
 }
 
+namespace MideLia.Revit.Family
+{
+}
+
 namespace MideLia.Revit.Frame2
 {
 }
@@ -142,6 +146,10 @@ namespace MideLia.Revit.FramingDimensioning.DataClasses.Profiles
 }
 
 namespace MideLia.Revit.FramingDimensioning.Managers.FrameAndProgressBarRefresherMiddleware
+{
+}
+
+namespace MideLia.Revit.FramingDimensioning.Model
 {
 }
 
@@ -194,6 +202,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Contract.Data.External
 }
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.CurtainWall
+{
+}
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Opening.Validation
 {
 }
 
@@ -673,6 +685,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.CopyPaste
 {
 }
 
+namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Create
+{
+}
+
 namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Creators
 {
 }
@@ -1025,11 +1041,19 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.SimpleUpdater
 {
 }
 
+namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate.T
+{
+}
+
 namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate.Triangle
 {
 }
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.GetData
+{
+}
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Utils
 {
 }
 
@@ -1105,6 +1129,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Com
 {
 }
 
+namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Items
+{
+}
+
 namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.View.DrawStrategies
 {
 }
@@ -1154,6 +1182,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Modifiers
 }
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Obsolete
+{
+}
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.Opening.CreateOpening
 {
 }
 
@@ -1657,6 +1689,10 @@ namespace MideLia.Revit.FramingExtensions4D.Properties
 {
 }
 
+namespace MideLia.Revit.FramingExtensions4D.Resources
+{
+}
+
 namespace MideLia.Revit.FramingExtensions4D.Todo.Classes.Analyze.Structural.OpeningsInWall.FramingWallOpenning
 {
 }
@@ -1722,6 +1758,10 @@ namespace MideLia.Revit.Stairs.Plates.Forms.TreeViewInfo
 }
 
 namespace MideLia.Revit.Support
+{
+}
+
+namespace MideLia.Revit.Transaction
 {
 }
 

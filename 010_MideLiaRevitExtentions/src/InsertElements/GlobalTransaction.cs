@@ -10,7 +10,7 @@ namespace MideLia.Revit.Extentions.InsertElements
     public static class GlobalTransaction
     {
         /// <summary>The running transaction of the command, or null when the command set none.</summary>
-        public static Transaction Transaction { get; set; }
+        public static Autodesk.Revit.DB.Transaction Transaction { get; set; }
 
         /// <summary>
         /// Commits the running transaction and starts it again under the same name. Nothing happens

@@ -4,6 +4,7 @@ namespace MideLia.CncWood.ExporterConfiguration.ProjectInfo
     using System.Windows.Controls;
 
     using MideLia.GeometryAnalyzer.GA;
+    using MideLia.Revit.FramingExtensions4D.GA;
 
     public partial class ProjectInformationView : UserControl
     {

@@ -33,7 +33,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
             GLOBAL_SETTINGS.DocumentStatic = uiDoc.Document;
             GLOBAL_STATE.FRAME_HOST_TYPE = FrameHostType.WallFrame;
             GLOBAL_STATE.TOOL_TYPE = WallPlusType.Wood;
-            using (var transaction = new Transaction(uiDoc.Document, Caption))
+            using (var transaction = new Autodesk.Revit.DB.Transaction(uiDoc.Document, Caption))
             {
                 GlobalTransaction.Transaction = transaction;
                 transaction.Start();

@@ -16,9 +16,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Library
     public class LoadMissingTypesFromLibraryService
     {
         private readonly Document _doc;
-        private readonly Transaction _transaction;
+        private readonly Autodesk.Revit.DB.Transaction _transaction;
 
-        public LoadMissingTypesFromLibraryService(Document doc, Transaction transaction)
+        public LoadMissingTypesFromLibraryService(Document doc, Autodesk.Revit.DB.Transaction transaction)
         {
             _doc = doc;
             _transaction = transaction;

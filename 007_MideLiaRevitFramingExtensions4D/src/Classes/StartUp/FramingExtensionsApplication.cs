@@ -20,7 +20,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.StartUp
         {
             // The add-in's README, shipped beside the assembly, is its help.
             ConfigAppDomain.InitAppDomain(application.ControlledApplication.Language.ToString(),
-                Resources.ApplicationData_ProductC9, Resources.ApplicationData_SubProductC9,
+                MideLia.Utilities.Properties.Resources.ApplicationData_ProductC9, MideLia.Utilities.Properties.Resources.ApplicationData_SubProductC9,
                 Path.Combine(AddinFolder, "README.md"));
 
             string libraryPath = Path.Combine(AddinFolder, "Library");

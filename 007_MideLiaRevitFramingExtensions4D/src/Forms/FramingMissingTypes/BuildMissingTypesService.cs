@@ -29,7 +29,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.FramingMissingTypes
             var types = logItems.SelectMany(x => new[] { x.TypeInfo, x.TypeInfo2 }).OfType<CommonTypeInfoBase>().ToList();
             var symbols = new FilteredElementCollector(_doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>().ToList();
             int built = 0;
-            using (var transaction = new Transaction(_doc, "Build missing types"))
+            using (var transaction = new Autodesk.Revit.DB.Transaction(_doc, "Build missing types"))
             {
                 transaction.Start();
                 foreach (var type in types)

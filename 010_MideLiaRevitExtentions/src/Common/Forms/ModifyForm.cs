@@ -137,7 +137,7 @@ namespace MideLia.Revit.Extentions.Common.Forms
             }
             foreach (var group in changes.GroupBy(x => x.Item1.Element.Document))
             {
-                using (var transaction = new Transaction(group.Key, Text))
+                using (var transaction = new Autodesk.Revit.DB.Transaction(group.Key, Text))
                 {
                     transaction.Start();
                     foreach (var change in group)

@@ -45,6 +45,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel
 using MideLia.CommonControls.ControlWindow.SelectionForm;
 using MideLia.CollectionExtensions;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Trusses;
+using MideLia.Revit.FramingExtensions4D.Classes.Opening.CreateOpening;
 using MideLia.Revit.FramingExtensions4D.Classes.UpdateFraming;
 using System.Runtime.CompilerServices;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel;

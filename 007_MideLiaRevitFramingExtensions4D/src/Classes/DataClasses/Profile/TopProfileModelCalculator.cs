@@ -36,6 +36,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.Profile;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 using MideLia.Revit.FramingExtensions4D.Frame;
 using MideLia.Revit.FramingExtensions4D.Models;
+using MideLia.Revit.FramingExtensions4D.Resources;
 using MideLia.Revit.FramingExtensions4D.Update;
 using MideLia.Revit.MenuBuilder.ArchFramingExtensions4DTabPanel;
 using MideLia.Revit.SortAndCope.Wall;

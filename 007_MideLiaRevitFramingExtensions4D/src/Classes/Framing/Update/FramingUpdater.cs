@@ -63,6 +63,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate.Common;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate.T;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate.Triangle;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Web;
 using MideLia.Revit.FramingExtensions4D.Classes.Mark;

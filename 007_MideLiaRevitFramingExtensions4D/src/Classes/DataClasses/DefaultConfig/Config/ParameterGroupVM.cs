@@ -13,6 +13,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.BeamSchedules.Except
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.BeamSchedules.PolygonsStiffener;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.CustmonSpanReplacement.Exceptions;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.CutJoins;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Opening.Validation;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Elevations;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Elevations.ForExistingDocuments.Printables;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Elevations.ForExistingDocuments.RuleParameters;

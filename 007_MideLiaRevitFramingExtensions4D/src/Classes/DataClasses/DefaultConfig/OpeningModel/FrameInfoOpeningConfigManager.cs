@@ -5,6 +5,7 @@ using MideLia.Repository.Common;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.BeamSchedules;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.LayeredConfigs;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Opening.Validation;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using MideLia.Revit.FramingExtensions4D.Classes.Parts.PlatePriortyRollback;

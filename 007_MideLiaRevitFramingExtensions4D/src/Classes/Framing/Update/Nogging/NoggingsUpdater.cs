@@ -28,6 +28,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.Profile;
 using MideLia.Revit.FramingExtensions4D.Classes.Rules.ProtectionBoxesOfElements;
 using MideLia.Revit.FramingExtensions4D.Classes.Services.Search;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
+using MideLia.Revit.Transaction;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.CustomJoins.ViewModel;
 using MideLia.Revit.UnitsUtil;
 using MideLia.Utilities;

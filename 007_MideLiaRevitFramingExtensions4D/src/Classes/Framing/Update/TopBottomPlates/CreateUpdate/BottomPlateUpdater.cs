@@ -19,6 +19,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.OpeningElementUpdaters;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Services;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Services.Miter;
+using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Items;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using MideLia.Revit.FramingExtensions4D.Classes.Mark;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;

@@ -5,6 +5,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.DB.Structure;
 using MideLia.Revit.App;
+using MideLia.Revit.Family;
 using MideLia.Revit.FramingExtensions4D.Classes.Bridging.Common;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.VMs.Bases;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Openings;

@@ -8,6 +8,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Allign;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.OpeningElementUpdaters;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.RotateByMidlines;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.TopBottomHeaderAndSide;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Utils;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 using MideLia.Revit.FramingExtensions4D.Doors;
