@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
@@ -9,6 +10,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.CustomJoins;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingRules;
 using MideLia.Revit.FramingExtensions4D.Classes.Profile;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
@@ -324,6 +326,30 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         public static void SetEndFlange(this FamilyInstance beam, double flange)
         {
             FramingParameterUtils.SetParameterValue(beam, END_FLANGE, flange);
+        }
+
+        /// <summary>
+        /// The flange of an end that meets no member (a nogging that is not parametric there), with
+        /// the end marked joined or not, as SetStartData/SetEndData mark it.
+        /// </summary>
+        public static void SetStartFlange(this FamilyInstance beam, double flange, bool connectEnds)
+        {
+            beam.SetStartFlange(flange);
+            FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.START_V, connectEnds);
+        }
+
+        public static void SetEndFlange(this FamilyInstance beam, double flange, bool connectEnds)
+        {
+            beam.SetEndFlange(flange);
+            FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.END_V, connectEnds);
+        }
+
+        /// <summary>
+        /// The placement direction of the members, as SetElementPlacementDirection writes it.
+        /// </summary>
+        public static void SetPlacementDirection(this IEnumerable<Element> elements, bool isFromStart, bool isFromEnd)
+        {
+            SetElementPlacementDirection.SetPlacementDirection(elements, isFromStart, isFromEnd);
         }
 
         public static void SetTopFlange(this Element beam, double flange)

@@ -100,7 +100,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging
                 bool? fromStartToEnd;
                 if (segment.GetSetting<bool?>("NoggingIsFromStartToEnd", out fromStartToEnd) && fromStartToEnd.HasValue)
                 {
-                    SetElementPlacementDirection.SetPlacementDirection(new[] { beam }, fromStartToEnd.Value, !fromStartToEnd.Value);
+                    new[] { beam }.SetPlacementDirection(fromStartToEnd.Value, !fromStartToEnd.Value);
                 }
 
                 if (_frame.GetConfigurationType().IsSidingNoggings(_studType))
@@ -161,7 +161,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging
                     // NON PARAMETRIC NOGGING
                     if (!(DoubleUtilities.IsDoublesEqual(segment.StartFlange, 0)) && segment.JoinsToOnStart == null)
                     {
-                        beam.SetStartFlange(segment.StartFlange);
+                        beam.SetStartFlange(segment.StartFlange, false);
                     }
 
                     // NO CONDITION REQUIERED: DOUBLE PARAMETRIC
@@ -171,7 +171,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging
                     // NON PARAMETRIC NOGGING
                     if (!(DoubleUtilities.IsDoublesEqual(segment.endFlange, 0)) && segment.JoinsToOnEnd == null)
                     {
-                        beam.SetEndFlange(segment.endFlange);
+                        beam.SetEndFlange(segment.endFlange, false);
                     }
 
                     // NO CONDITION REQUIERED: DOUBLE PARAMETRIC
@@ -284,7 +284,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging
                 beam.SetParameterValue("Base Offset", currentArray.Offset);
 
                 //то что CONFIG_ARRAY_DIRECTION нужно было копировать и установить для нормального нумерования перемычек
-                SetElementPlacementDirection.SetPlacementDirection(new[] { beam },
+                new[] { beam }.SetPlacementDirection(
                     currentArray.ArrayDirection.IsFromBottomWithCenter(),
                     currentArray.ArrayDirection.IsFromTop()
                 );
