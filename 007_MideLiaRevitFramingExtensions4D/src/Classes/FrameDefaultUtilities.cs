@@ -94,7 +94,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes
             {
                 return;
             }
-            FrameOpeningUtils.GetWidthAndHeight(openingElement, frameHost.ParentHost, out double width, out _);
+            FrameOpeningUtils.GetWidthAndHeight(openingElement, frameHost, out double width, out _);
             WallOpeningType openingType = openingElement.Category?.Id.IntegerValue == (int)BuiltInCategory.OST_Doors
                 ? WallOpeningType.Door
                 : WallOpeningType.Window;

@@ -65,7 +65,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing
         /// The opening's width and height: a door's or window's own (or its type's) width and
         /// height, or the extent of a rectangular opening cut in the host.
         /// </summary>
-        public static void GetWidthAndHeight(Element opening, Element host, out double width, out double height)
+        public static void GetWidthAndHeight(Element opening, FramingHost host, out double width, out double height)
         {
             width = 0;
             height = 0;

@@ -671,7 +671,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 
                 double width, height;
 
-                FrameOpeningUtils.GetWidthAndHeight(opening, wallsProfile.Host.ParentHost, out width, out height);
+                FrameOpeningUtils.GetWidthAndHeight(opening, wallsProfile.Host, out width, out height);
                 FrameConfigurationData frameConfigurationData = frame.GetFrameConfigurationData(wallsProfile.Host, WallOpeningType.Window);
                 this.OpeningSettings = frame.DefaultFrameInfo.GetDefaultOpeningFramingSettings(frameConfigurationData, opening, width);
 
@@ -698,7 +698,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 
                 double width, height;
 
-                FrameOpeningUtils.GetWidthAndHeight(opening, wallsProfile.Host.ParentHost, out width, out height);
+                FrameOpeningUtils.GetWidthAndHeight(opening, wallsProfile.Host, out width, out height);
                 FrameConfigurationData frameConfigurationData = frame.GetFrameConfigurationData(wallsProfile.Host, WallOpeningType.Window);
                 this.OpeningSettings = frame.DefaultFrameInfo.GetDefaultOpeningFramingSettings(frameConfigurationData, opening, width);
 
