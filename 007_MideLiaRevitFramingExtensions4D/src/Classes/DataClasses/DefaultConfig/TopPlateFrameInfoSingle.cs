@@ -332,7 +332,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
             // back, and shown with its caption for plates with studs.
             foreach (BridgingCutType cutTypeEnum in Enum.GetValues(typeof(BridgingCutType)))
             {
-                itemCutType.AddKeyValue(Enum.GetName(typeof(BridgingCutType), cutTypeEnum), BridgingCutTypeutils.GetCutTypeCaption(cutTypeEnum, BridgingCutTypeSubTypes.PlateWithStuds), "");
+                itemCutType.AddKeyValue(Enum.GetName(typeof(BridgingCutType), cutTypeEnum), cutTypeEnum.GetCutTypeCaption(BridgingCutTypeSubTypes.PlateWithStuds), "");
             }
 
             itemCutType.ValueString = Enum.GetName(typeof(BridgingCutType), cutType);

@@ -669,7 +669,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile
                 // node is marked deleted. When it points the opposite way, the later node is
                 // marked deleted.
                 frameBottomToTopDirection = frameBottomToTopDirection.Negate();
-                var sortedFromLeftToRight = ProfileNodeUtils.SortFromLeftToRight(topProfileNodes);
+                var sortedFromLeftToRight = topProfileNodes.SortFromLeftToRight();
                 if (sortedFromLeftToRight.Count > 1)
                 {
                     for (int i = 0; i < sortedFromLeftToRight.Count - 1; i++)

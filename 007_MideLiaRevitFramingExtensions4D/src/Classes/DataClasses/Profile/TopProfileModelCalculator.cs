@@ -686,7 +686,7 @@ public class TopProfileModelCalculator : ProfileModelCalculatorBase
         {
             // Nodes are taken in order from left to right, so neighbouring nodes can be compared
             // by the vector between their points.
-            var sortedFromLeftToRight = ProfileNodeUtils.SortFromLeftToRight(topProfileNodes);
+            var sortedFromLeftToRight = topProfileNodes.SortFromLeftToRight();
             if (sortedFromLeftToRight.Count > 1)
             {
                 for (var i = 0; i < sortedFromLeftToRight.Count - 1; i++)

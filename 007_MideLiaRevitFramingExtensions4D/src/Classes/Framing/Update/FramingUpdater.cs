@@ -516,9 +516,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
 
                         Curve studProfileCurve = null, studProfileCurve2 = null;
 
-                        var startLine = vecToUseProfilePlane.FramePlane.LineProjectationOnPlane(startL as Line);
+                        var startLine = vecToUseProfilePlane.LineProjectationOnPlane(startL as Line);
 
-                        var endLine = vecToUseProfilePlane.FramePlane.LineProjectationOnPlane(endL as Line);
+                        var endLine = vecToUseProfilePlane.LineProjectationOnPlane(endL as Line);
 
                         var vec = mainFrame.CommonWallFrameInfo.StartToEndDirection.GetXYZ();
 
@@ -2080,7 +2080,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
 
                                         if (totalFrames != null)
                                         {
-                                            var isAt = totalFrames.Find(x => MideLia.Revit.FramingExtensions4D.Frame.Layers.LayerComparer.IsEqual(_doc, x.LayerInfo.MainLayer, intersectingLayer));
+                                            var isAt = totalFrames.Find(x => MideLia.Revit.FramingExtensions4D.Frame.Layers.LayerComparer.IsEqual(_doc, x.LayerInfo, intersectingLayer));
                                             if (isAt != null
                                                 && TopBottomExtender.ValidateForExtendingTop(isAt)
                                                 && TopBottomExtender.ValidateForExtendingTop(this._frame, isAt))

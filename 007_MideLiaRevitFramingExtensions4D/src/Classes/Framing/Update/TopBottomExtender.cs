@@ -113,7 +113,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update {
             CompoundStructureLayerInfo intersectingLayer, Document doc, List<TotalFrame> frames)
         {
             var connectingFrame =
-                frames?.Find(x => LayerComparer.IsEqual(doc, x.LayerInfo.MainLayer, intersectingLayer));
+                frames?.Find(x => LayerComparer.IsEqual(doc, x.LayerInfo, intersectingLayer));
             if (connectingFrame != null && ValidateForExtendingBottom(connectingFrame) &&
                 !connectingFrame.DefaultFrameInfo.DefaultCommonFramingSettings.FramePanels) {
                 var endForExtending = "";
@@ -206,7 +206,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update {
         private void ExtendTop(WallJoinInfo connectionInfo, XYZ coreEndPoint, CompoundStructureLayerInfo intersectingLayer,
             Document doc, List<TotalFrame> frames) {
             var connectingFrame =
-                frames?.Find(x => LayerComparer.IsEqual(doc, x.LayerInfo.MainLayer, intersectingLayer));
+                frames?.Find(x => LayerComparer.IsEqual(doc, x.LayerInfo, intersectingLayer));
             // The two-frame check is applied on top only. Bottom extension at this point relies
             // only on the single-frame check.
             if (connectingFrame != null && ValidateForExtendingTop(connectingFrame) &&

@@ -266,9 +266,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.TrimmerS
         /// Both stud groups start created with their side set, so a new manager never has null
         /// groups, though deserialization or setters can still set them to null.
         /// </summary>
-        public VerticalFrameSegmentGroup LeftStuds { get; set; } = new(FrameSide.Left, 0);
+        public VerticalFrameSegmentGroup LeftStuds { get; set; } = new(FrameSide.Left);
 
-        public VerticalFrameSegmentGroup RightStuds { get; set; } = new(FrameSide.Right, 0);
+        public VerticalFrameSegmentGroup RightStuds { get; set; } = new(FrameSide.Right);
 
         /// <summary>
         /// Always returns the left count, even when the right count differs.

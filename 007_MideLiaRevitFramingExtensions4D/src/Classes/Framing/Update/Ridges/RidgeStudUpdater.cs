@@ -610,11 +610,11 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges
                 // Bottom studs take it from the bottom segment and always attach at the bottom.
                 if (profileNode is TopProfileNode)
                 {
-                    beam.SetRoofSlope(ridge, _frame, ExtendEndsData.GetDefault(), attacesToBottom, true, segmentForParameterValues, null, false, false, true);
+                    beam.SetRoofSlope(ridge, _frame, ExtendEndsData.GetDefault(), attacesToBottom, true, segmentForParameterValues);
                 }
                 else
                 {
-                    beam.SetRoofSlope(ridge, _frame, ExtendEndsData.GetDefault(), true, attacesToTop, null, segmentForParameterValuesBottom, false, false, true);
+                    beam.SetRoofSlope(ridge, _frame, ExtendEndsData.GetDefault(), true, attacesToTop, null, segmentForParameterValuesBottom);
                 }
 
                 if (_frame.CommonWallFrameInfo.ToolsSettings.WriteLeftRightToRightSideRotateType)
