@@ -172,5 +172,13 @@ namespace MideLia.Geometry
                 result.Add(results.get_Item(i).XYZPoint);
             return result;
         }
+
+        /// <summary>
+        /// The crossing points of the two curves, as GetIntersectPointsReal gives them.
+        /// </summary>
+        public static List<XYZ> GetIntersectPoints(Curve first, Curve second)
+        {
+            return GetIntersectPointsReal(first, second);
+        }
     }
 }

@@ -282,8 +282,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses {
                     // extension.
                     targetTopCurve.MakeUnbound();
                     targetBottomCurve.MakeUnbound();
-                    var topIntesections = MideLia.Geometry.IntersectionUtils.GetIntersectPointsReal(toIntertsectCurve, targetTopCurve);
-                    var bottomIntesections = MideLia.Geometry.IntersectionUtils.GetIntersectPointsReal(toIntertsectCurve, targetBottomCurve);
+                    var topIntesections = GetIntersectPoints(toIntertsectCurve, targetTopCurve);
+                    var bottomIntesections = GetIntersectPoints(toIntertsectCurve, targetBottomCurve);
 
                     var topIntersection = topIntesections.FirstOrDefault();
                     var bottomIntersection = bottomIntesections.FirstOrDefault();
@@ -301,7 +301,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses {
                     Curve targetTopCurve = joinsToTopSegment.ProfileCurve.GetCurve();
                     Line toIntertsectCurve = NewLineUnbound(curve.GetEndPoint(0), curve.GetVectorOfCurve());
                     targetTopCurve.MakeUnbound();
-                    var topIntesections = MideLia.Geometry.IntersectionUtils.GetIntersectPointsReal(toIntertsectCurve, targetTopCurve);
+                    var topIntesections = GetIntersectPoints(toIntertsectCurve, targetTopCurve);
 
                     var topIntersection = topIntesections.FirstOrDefault();
 
@@ -315,7 +315,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses {
                     Curve targetBottomCurve = joinsToBottomSegment.ProfileCurve.GetCurve();
                     Line toIntertsectCurve = NewLineUnbound(curve.GetEndPoint(0), curve.GetVectorOfCurve());
                     targetBottomCurve.MakeUnbound();
-                    var bottomIntesections = MideLia.Geometry.IntersectionUtils.GetIntersectPointsReal(toIntertsectCurve, targetBottomCurve);
+                    var bottomIntesections = GetIntersectPoints(toIntertsectCurve, targetBottomCurve);
                     var bottomIntersection = bottomIntesections.FirstOrDefault();
 
                     // Only the start point is replaced; the end keeps its original position.
