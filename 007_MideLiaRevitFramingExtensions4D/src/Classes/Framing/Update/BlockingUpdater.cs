@@ -1308,7 +1308,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
 
             try
             {
-                if (!ConfigurationTypeExtensions.IsSidingConfiguration(ct))
+                if (!ConfigurationTypeUtils.IsSidingConfiguration(ct))
                 {
                     if (frameHost is Wall)
                     {

@@ -6,7 +6,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Co
     /// Kinds of layer configurations: the main frames (wood or steel studs) and the layers laid
     /// over them (log, nailers, sidings, battens, secondary frames).
     /// </summary>
-    public static class ConfigurationTypeExtensions
+    public static class ConfigurationTypeUtils
     {
         /// <summary>
         /// A frame of studs and plates that carries the host (wood or steel frame).
