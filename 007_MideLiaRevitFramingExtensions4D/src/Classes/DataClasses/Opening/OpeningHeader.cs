@@ -19,7 +19,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 
         public OpeningHeaderType HeaderType { get; set; }
 
-        public FrameOpeningSegment TopSegment { get; set; }
+        public TopFrameOpeningSegment TopSegment { get; set; }
 
         public bool IsSkylightLike { get; set; }
 

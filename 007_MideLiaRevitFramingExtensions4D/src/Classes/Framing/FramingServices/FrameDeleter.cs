@@ -923,7 +923,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices
             {
                 if (openingHeader != null)
                 {
-                    Delete(openingHeader.TopSegment.ProfileCurve, doc);
+                    Delete(openingHeader.TopSegment, doc);
                 }
             }
             catch { }
