@@ -16,7 +16,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElemen
         public List<CopiedFrameElement> CopiedFrameElements { get; set; } = new List<CopiedFrameElement>();
 
         /// <summary>Adds the element, or changes its stud kind when it is held already.</summary>
-        public void Add(FamilyInstance element, StudType studType)
+        public void Add(Element element, StudType studType)
         {
             if (element == null)
             {

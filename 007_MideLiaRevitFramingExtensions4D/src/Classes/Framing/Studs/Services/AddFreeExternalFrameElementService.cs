@@ -159,7 +159,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
                         new CopiedFrameElementsRepository();
                 }
 
-                frame.ExternalAdditionalFrameElements.AddedExternalFrameElements?.Add(copiedFrameElement as FamilyInstance,
+                frame.ExternalAdditionalFrameElements.AddedExternalFrameElements?.Add(copiedFrameElement,
                     StudType.VerAdditionalElementSupportStud);
                 // Tags the element with the host's UniqueId and an empty stud UID so it is
                 // recognised as an external element of this host.
