@@ -119,17 +119,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         }
 
         /// <summary>
-        /// The same, with the placed stud of the side farthest from the opening instead of the
-        /// width of the nearest one (null when none is placed).
-        /// </summary>
-        public bool GetPassThroughDistanceTop(Document doc, out double widthUnderHeader, out FamilyInstance lastStud,
-            StudType headerStudType, FrameSide side)
-        {
-            lastStud = GetLastPlacedStud(doc, side);
-            return GetPassThroughDistanceTop(doc, out widthUnderHeader, out double _, headerStudType, side);
-        }
-
-        /// <summary>
         /// Width of the layers that stand on the bottom plate on the side, with the width of the
         /// stud nearest the opening; true when a layer starts above the bottom plate (on the sill).
         /// </summary>
@@ -162,7 +151,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
             return GetPassThroughDistanceBottom(doc, out widthOnBottomPlate, out double _, side);
         }
 
-        private FamilyInstance GetLastPlacedStud(Document doc, FrameSide side)
+        internal FamilyInstance GetLastPlacedStud(Document doc, FrameSide side)
         {
             return GetSideSegments(side).LastOrDefault()?.GetAllBeams(doc).LastOrDefault();
         }
@@ -234,6 +223,21 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         {
             return type == TrimmerType.BottomFrameToHeader || type == TrimmerType.BottomFrameToSill
                    || type == TrimmerType.BottomFrameToTopFrame || type == TrimmerType.BottomFrameToTopSupportHeader;
+        }
+    }
+
+    public static class SingleTrimmerStudManagerExtensions
+    {
+        /// <summary>
+        /// GetPassThroughDistanceTop with the placed stud of the side farthest from the opening
+        /// instead of the width of the nearest one (null when none is placed); an extension, so a
+        /// call with out var takes the width.
+        /// </summary>
+        public static bool GetPassThroughDistanceTop(this SingleTrimmerStudManager manager, Document doc, out double widthUnderHeader,
+            out FamilyInstance lastStud, StudType headerStudType, FrameSide side)
+        {
+            lastStud = manager.GetLastPlacedStud(doc, side);
+            return manager.GetPassThroughDistanceTop(doc, out widthUnderHeader, out double _, headerStudType, side);
         }
     }
 }

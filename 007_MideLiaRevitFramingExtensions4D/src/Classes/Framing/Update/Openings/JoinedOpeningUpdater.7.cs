@@ -133,7 +133,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
                 }
                 else if (topCrippleData.LeftSide.LeftTrimmerManager != null)
                 {
-                    bool passThrough = topCrippleData.LeftSide.LeftTrimmerManager.GetPassThroughDistanceTop(_doc, out _, out double dimension, GLOBAL_SETTINGS.StandartHeaderStudType, FrameSide.Left);
+                    bool passThrough = topCrippleData.LeftSide.LeftTrimmerManager.GetPassThroughDistanceTop(_doc, out _, out var dimension, GLOBAL_SETTINGS.StandartHeaderStudType, FrameSide.Left);
 
                     // For a plain trimmer, pass-through leaves the distance at 0, so that end gets
                     // no extension.
