@@ -5,13 +5,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
     /// </summary>
     public enum SheetingTrimmingType
     {
-        OpeningEdges_Nr1 = 0,
-        SheetingEnds_Nr2 = 1,
-        SheetingSides_Nr3 = 2,
-        SheetingHoles_Nr4 = 3,
-        SheetingHoles_Nr5 = 4,
-        InternalSheatingEdges_Nr6 = 5,
-
         // The trimmings the CNC export (002) configures per sheathing layer.
         MainContour = 6,
         Left = 7,
@@ -23,6 +16,13 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
         FrameElementPartsIntersectionContourTrimming = 13,
         FrameElementFaceSideContourTrimming = 14,
         FrameElementIntersectionFacesContourTrimming = 15,
-        IsolatedSheetingPartsEdgesTrimming = 16
+        IsolatedSheetingPartsEdgesTrimming = 16,
+
+        OpeningEdges_Nr1 = 0,
+        SheetingEnds_Nr2 = 1,
+        SheetingSides_Nr3 = 2,
+        SheetingHoles_Nr4 = 3,
+        SheetingHoles_Nr5 = 4,
+        InternalSheatingEdges_Nr6 = 5
     }
 }

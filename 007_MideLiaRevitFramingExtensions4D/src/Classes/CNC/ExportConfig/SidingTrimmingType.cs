@@ -5,19 +5,19 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
     /// </summary>
     public enum SidingTrimmingType
     {
-        OpeningTopEdge_Nr1 = 0,
-        OpeningSideEdges_Nr2 = 1,
-        OpeningBottomEdge_Nr3 = 2,
-        VerticalPanelTopEnd_Nr4 = 3,
-        VerticalPanelBottomEnd_Nr5 = 4,
-        HorizontalPanelEnds = 5,
-
         // The trimmings the CNC export (002) configures for siding layers.
         BottomFramesTrimming = 6,
         SideFramesTrimming = 7,
         DistanceFromNearesEdgeFramesTrimming = 8,
         OpeningLeftSideContourTrimming = 9,
         OpeningTopSideContourTrimming = 10,
-        OpeningBottomSideContourTrimming = 11
+        OpeningBottomSideContourTrimming = 11,
+
+        OpeningTopEdge_Nr1 = 0,
+        OpeningSideEdges_Nr2 = 1,
+        OpeningBottomEdge_Nr3 = 2,
+        VerticalPanelTopEnd_Nr4 = 3,
+        VerticalPanelBottomEnd_Nr5 = 4,
+        HorizontalPanelEnds = 5
     }
 }

@@ -7,6 +7,12 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
     /// </summary>
     public enum LayoutMarkingSideEnum
     {
+        // The CNC export (002, BtlxCutsManager.GetTextReferenceSide) also places markings on the
+        // element's top and bottom sides.
+        [LocalizationKey("globalCaptionTop", "Top")]
+        Top = 4,
+        [LocalizationKey("globalCaptionBottom", "Bottom")]
+        Bottom = 5,
         [LocalizationKey("globalCaptionLeft", "Left")]
         Left = 0,
         [LocalizationKey("globalCaptionRight", "Right")]
@@ -14,12 +20,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
         [LocalizationKey("globalCaptionInner", "Inner")]
         Inner = 2,
         [LocalizationKey("globalCaptionOuter", "Outer")]
-        Outer = 3,
-        // The CNC export (002, BtlxCutsManager.GetTextReferenceSide) also places markings on the
-        // element's top and bottom sides.
-        [LocalizationKey("globalCaptionTop", "Top")]
-        Top = 4,
-        [LocalizationKey("globalCaptionBottom", "Bottom")]
-        Bottom = 5
+        Outer = 3
     }
 }
