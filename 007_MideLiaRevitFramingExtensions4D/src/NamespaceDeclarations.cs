@@ -113,6 +113,10 @@ namespace MideLia.Revit.CompoundStructureExtensions.ExtendedModels.Wall
 {
 }
 
+namespace MideLia.Revit.Family
+{
+}
+
 namespace MideLia.Revit.Frame2
 {
 }
@@ -146,6 +150,10 @@ namespace MideLia.Revit.FramingDimensioning.DataClasses.Profiles
 }
 
 namespace MideLia.Revit.FramingDimensioning.Managers.FrameAndProgressBarRefresherMiddleware
+{
+}
+
+namespace MideLia.Revit.FramingDimensioning.Model
 {
 }
 
@@ -198,6 +206,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Contract.Data.External
 }
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.CurtainWall
+{
+}
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Opening.Validation
 {
 }
 
@@ -677,6 +689,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.CopyPaste
 {
 }
 
+namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Create
+{
+}
+
 namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Creators
 {
 }
@@ -1029,11 +1045,19 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.SimpleUpdater
 {
 }
 
+namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate.T
+{
+}
+
 namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate.Triangle
 {
 }
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.GetData
+{
+}
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Utils
 {
 }
 
@@ -1109,6 +1133,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Com
 {
 }
 
+namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Items
+{
+}
+
 namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.View.DrawStrategies
 {
 }
@@ -1158,6 +1186,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Modifiers
 }
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Obsolete
+{
+}
+
+namespace MideLia.Revit.FramingExtensions4D.Classes.Opening.CreateOpening
 {
 }
 
@@ -1661,6 +1693,10 @@ namespace MideLia.Revit.FramingExtensions4D.Properties
 {
 }
 
+namespace MideLia.Revit.FramingExtensions4D.Resources
+{
+}
+
 namespace MideLia.Revit.FramingExtensions4D.Todo.Classes.Analyze.Structural.OpeningsInWall.FramingWallOpenning
 {
 }
@@ -1726,6 +1762,10 @@ namespace MideLia.Revit.Stairs.Plates.Forms.TreeViewInfo
 }
 
 namespace MideLia.Revit.Support
+{
+}
+
+namespace MideLia.Revit.Transaction
 {
 }
 

@@ -36,6 +36,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.Profile;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 using MideLia.Revit.FramingExtensions4D.Frame;
 using MideLia.Revit.FramingExtensions4D.Models;
+using MideLia.Revit.FramingExtensions4D.Resources;
 using MideLia.Revit.FramingExtensions4D.Update;
 using MideLia.Revit.MenuBuilder.ArchFramingExtensions4DTabPanel;
 using MideLia.Revit.SortAndCope.Wall;
@@ -685,7 +686,7 @@ public class TopProfileModelCalculator : ProfileModelCalculatorBase
         {
             // Nodes are taken in order from left to right, so neighbouring nodes can be compared
             // by the vector between their points.
-            var sortedFromLeftToRight = ProfileNodeUtils.SortFromLeftToRight(topProfileNodes);
+            var sortedFromLeftToRight = topProfileNodes.SortFromLeftToRight();
             if (sortedFromLeftToRight.Count > 1)
             {
                 for (var i = 0; i < sortedFromLeftToRight.Count - 1; i++)
