@@ -10,7 +10,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
     public static class RidgeTypeExtensions
     {
         /// <summary>
-        /// RidgeType.None as the allowed type accepts any ridge. NonSteeped as the allowed type
+        /// RidgeType.Any as the allowed type accepts any ridge. NonSteeped as the allowed type
         /// accepts any of the three non-stepped variants. Any other allowed type must match
         /// exactly, so NonSteepedTop allowed rejects a NonSteeped ridge.
         /// </summary>

@@ -117,7 +117,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
 
 		/// <summary>
 		/// Only configs with a non-blank ConfigurationName are considered. A named WindowToWindow
-		/// is preferred, then any named join whose type isn't NoType. Otherwise the result is null.
+		/// is preferred, then any named join whose type isn't Invalid. Otherwise the result is null.
 		/// </summary>
 		private static JoinedCrippleSettings PickCrippleSettingsForSillIfToPlaceTrimmers(
 			IEnumerable<JoinedOpeningConfig> allConfigsInJoin)

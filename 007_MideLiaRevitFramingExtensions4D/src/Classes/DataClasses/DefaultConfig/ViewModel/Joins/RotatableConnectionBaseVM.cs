@@ -161,7 +161,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Vi
         private bool IsLinkToWallVisible()
         {
             // The open-all-tree setting forces this true. Otherwise it is true only for wall hosts
-            // that are not 3Frame or WoodLog and whose current joint selector is not custom.
+            // that are not WoodLog and whose current joint selector is not custom.
             return (GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.WallFrame && ct != ConfigurationType.WoodLog && !IsCustomJoin(_ruleParameters)) || GLOBAL_SETTINGS.OPEN_ALL_TREE;
         }
 
@@ -1102,7 +1102,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Vi
                 RuleParameterExtended moveEndByMainFrameStudParameter = new RuleParameterExtended
                 {
                     IsVisible = (GLOBAL_SETTINGS.IsFrameEndSplitsEnabled(ct, this.doc) &&
-                    
                     GLOBAL_STATE.IsWall()) || GLOBAL_SETTINGS.OPEN_ALL_TREE,
                     Group = this.GroupName,
                     Name = this.GroupName + "ruleRecalculateFrameHostEndOffsetByMainFrameStud",
