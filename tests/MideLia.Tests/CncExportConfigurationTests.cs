@@ -16,25 +16,14 @@ using Xunit;
 namespace MideLia.Tests
 {
     /// <summary>Job 16: the view models behind the CNC export configuration windows.</summary>
-    public class CncExportConfigurationTests : IDisposable
+    public class CncExportConfigurationTests : OwnSettingsFolderTests
     {
-        private readonly string _product = "MideLiaTest" + Guid.NewGuid().ToString("N");
         private readonly CncType _sawType = Core.SawType;
 
-        public CncExportConfigurationTests()
-        {
-            ConfigAppDomain.SetValue("ApplicationData_ProductC9", _product);
-        }
-
-        public void Dispose()
+        public override void Dispose()
         {
             Core.SawType = _sawType;
-            string folder = ApplicationData.GetApplicationData();
-            ConfigAppDomain.SetValue("ApplicationData_ProductC9", null);
-            if (Directory.Exists(folder))
-            {
-                Directory.Delete(folder, true);
-            }
+            base.Dispose();
         }
 
         [Fact]

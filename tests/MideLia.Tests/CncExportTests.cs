@@ -39,25 +39,8 @@ using Xunit;
 namespace MideLia.Tests
 {
     /// <summary>Job 15: CNC export of frames (CDT v4, BTLx parts, WUP trimming, folders and file names).</summary>
-    public class CncExportTests : IDisposable
+    public class CncExportTests : OwnSettingsFolderTests
     {
-        private readonly string _product = "MideLiaTest" + Guid.NewGuid().ToString("N");
-
-        public CncExportTests()
-        {
-            ConfigAppDomain.SetValue("ApplicationData_ProductC9", _product);
-        }
-
-        public void Dispose()
-        {
-            string folder = ApplicationData.GetApplicationData();
-            ConfigAppDomain.SetValue("ApplicationData_ProductC9", null);
-            if (Directory.Exists(folder))
-            {
-                Directory.Delete(folder, true);
-            }
-        }
-
         private static FrameAnalyzerConfiguration Config(Document doc)
         {
             return new FrameAnalyzerConfiguration(new ExportConfiguration { DocH = new DocumentContainer(new UIDocument(doc)) },

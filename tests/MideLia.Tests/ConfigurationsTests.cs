@@ -30,25 +30,8 @@ namespace MideLia.Tests
     /// Jobs 8-12: the configuration files behind the configuration windows (framing, openings,
     /// sheathing and parts, custom joined studs, Smart Assemblies) and where they are kept.
     /// </summary>
-    public class ConfigurationsTests : IDisposable
+    public class ConfigurationsTests : OwnSettingsFolderTests
     {
-        private readonly string _product = "MideLiaTest" + Guid.NewGuid().ToString("N");
-
-        public ConfigurationsTests()
-        {
-            ConfigAppDomain.SetValue("ApplicationData_ProductC9", _product);
-        }
-
-        public void Dispose()
-        {
-            string folder = ApplicationData.GetApplicationData();
-            ConfigAppDomain.SetValue("ApplicationData_ProductC9", null);
-            if (Directory.Exists(folder))
-            {
-                Directory.Delete(folder, true);
-            }
-        }
-
         [Fact]
         public void ConfigurationNamingTheProjectsTypeIsValidAndOneNamingNoneReportsItsTypes()
         {

@@ -18,25 +18,8 @@ using Xunit;
 namespace MideLia.Tests
 {
     /// <summary>Job 13: Smart Details, a placed line-based detail finished on its host.</summary>
-    public class DetailInsertionTests : IDisposable
+    public class DetailInsertionTests : OwnSettingsFolderTests
     {
-        private readonly string _product = "MideLiaTest" + Guid.NewGuid().ToString("N");
-
-        public DetailInsertionTests()
-        {
-            ConfigAppDomain.SetValue("ApplicationData_ProductC9", _product);
-        }
-
-        public void Dispose()
-        {
-            string folder = ApplicationData.GetApplicationData();
-            ConfigAppDomain.SetValue("ApplicationData_ProductC9", null);
-            if (Directory.Exists(folder))
-            {
-                Directory.Delete(folder, true);
-            }
-        }
-
         private static void Bind(Document doc, DefinitionGroup group, string name, ParameterType type, BuiltInParameterGroup parameterGroup,
             params BuiltInCategory[] categories)
         {

@@ -33,25 +33,8 @@ using Xunit;
 namespace MideLia.Tests
 {
     /// <summary>Job 14: Smart Dimensions, on the stand-in document's view.</summary>
-    public class DimensioningTests : IDisposable
+    public class DimensioningTests : OwnSettingsFolderTests
     {
-        private readonly string _product = "MideLiaTest" + Guid.NewGuid().ToString("N");
-
-        public DimensioningTests()
-        {
-            ConfigAppDomain.SetValue("ApplicationData_ProductC9", _product);
-        }
-
-        public void Dispose()
-        {
-            string folder = ApplicationData.GetApplicationData();
-            ConfigAppDomain.SetValue("ApplicationData_ProductC9", null);
-            if (Directory.Exists(folder))
-            {
-                Directory.Delete(folder, true);
-            }
-        }
-
         private static readonly SchemaProvider DimensionSchema = new SchemaProvider(SmartDimensionsCommand.DimensionGroupsSchemaId, "SmartDimensionsGroups");
         private static readonly SchemaProvider NoteSchema = new SchemaProvider(SmartDimensionsCommand.TextNoteGroupsSchemaId, "SmartDimensionsTextNotes");
 

@@ -21,26 +21,15 @@ using ConfigurationType = MideLia.Revit.FramingExtensions4D.Classes.DataClasses.
 namespace MideLia.Tests
 {
     /// <summary>Job 8 (issues 9, 27): framing configuration files, the window's choice, OK and Delete, and the opening configuration picked by width.</summary>
-    public class FrameConfigurationTests : IDisposable
+    public class FrameConfigurationTests : OwnSettingsFolderTests
     {
-        // An absolute product folder puts every settings folder of the add-in under the temporary folder.
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "MideLiaConf" + Guid.NewGuid().ToString("N"));
         // The switch a test turns on goes back to what it was (the add-in's default) for the tests after it.
         private readonly bool _conf = GLOBAL_SETTINGS.CONF;
 
-        public FrameConfigurationTests()
-        {
-            ConfigAppDomain.SetValue("ApplicationData_ProductC9", _folder);
-        }
-
-        public void Dispose()
+        public override void Dispose()
         {
             GLOBAL_SETTINGS.CONF = _conf;
-            ConfigAppDomain.SetValue("ApplicationData_ProductC9", null);
-            if (Directory.Exists(_folder))
-            {
-                Directory.Delete(_folder, true);
-            }
+            base.Dispose();
         }
 
         private static string FileOf(string name) => Path.Combine(WallPlusConfigRepository.GetConfigurationsRepositoryPath(true), name + ".xml");

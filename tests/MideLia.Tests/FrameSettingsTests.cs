@@ -18,29 +18,22 @@ namespace MideLia.Tests
     /// <summary>
     /// Job 8: Frame Settings on a framed host, and the missing-types report's Build Types.
     /// </summary>
-    public class FrameSettingsTests : IDisposable
+    public class FrameSettingsTests : OwnSettingsFolderTests
     {
-        private readonly string _product = "MideLiaTest" + Guid.NewGuid().ToString("N");
         private readonly Model _model = new Model();
 
         public FrameSettingsTests()
         {
-            ConfigAppDomain.SetValue("ApplicationData_ProductC9", _product);
             FramingTests.SaveStudConfiguration(_model.Doc);
             TaskDialog.QueuedAnswers.Clear();
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             TaskDialog.QueuedAnswers.Clear();
             GLOBAL_STATE.FRAME_HOST_TYPE = FrameHostType.WallFrame;
             GLOBAL_STATE.TOOL_TYPE = WallPlusType.Wood;
-            string folder = ApplicationData.GetApplicationData();
-            ConfigAppDomain.SetValue("ApplicationData_ProductC9", null);
-            if (Directory.Exists(folder))
-            {
-                Directory.Delete(folder, true);
-            }
+            base.Dispose();
         }
 
         [Fact]

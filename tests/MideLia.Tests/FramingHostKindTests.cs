@@ -16,26 +16,19 @@ namespace MideLia.Tests
     /// Job 1 (and 21) on other hosts than a wood wall drawn on its centre: the Frame button sets the tool state
     /// from the picked host and the frame's configuration.
     /// </summary>
-    public class FramingHostKindTests : IDisposable
+    public class FramingHostKindTests : OwnSettingsFolderTests
     {
         private const double Mm = 1 / 304.8;
-        private readonly string _product = "MideLiaTest" + Guid.NewGuid().ToString("N");
         private readonly Model _model = new Model();
 
         public FramingHostKindTests()
         {
-            ConfigAppDomain.SetValue("ApplicationData_ProductC9", _product);
             FramingTests.SaveStudConfiguration(_model.Doc);
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            string folder = ApplicationData.GetApplicationData();
-            ConfigAppDomain.SetValue("ApplicationData_ProductC9", null);
-            if (Directory.Exists(folder))
-            {
-                Directory.Delete(folder, true);
-            }
+            base.Dispose();
             GLOBAL_STATE.FRAME_HOST_TYPE = FrameHostType.WallFrame;
             GLOBAL_STATE.TOOL_TYPE = WallPlusType.Wood;
         }

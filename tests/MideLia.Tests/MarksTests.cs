@@ -27,25 +27,8 @@ using Xunit;
 namespace MideLia.Tests
 {
     /// <summary>Job 6: the mark definitions of frame members, FM module marks and the numbering of opening members.</summary>
-    public class MarksTests : IDisposable
+    public class MarksTests : OwnSettingsFolderTests
     {
-        private readonly string _product = "MideLiaTest" + Guid.NewGuid().ToString("N");
-
-        public MarksTests()
-        {
-            ConfigAppDomain.SetValue("ApplicationData_ProductC9", _product);
-        }
-
-        public void Dispose()
-        {
-            ConfigAppDomain.SetValue("ApplicationData_ProductC9", null);
-            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), _product);
-            if (Directory.Exists(folder))
-            {
-                Directory.Delete(folder, true);
-            }
-        }
-
         private static string Mark(MarkConfig config, StudType type) => config.GetMarkParameters(type).FramingMemberMark;
 
         [Fact]

@@ -17,25 +17,9 @@ using Xunit;
 namespace MideLia.Tests
 {
     /// <summary>Job 4: splitting the sheathing parts of a framed wall into sheets, and re-splitting one part.</summary>
-    public class PartSplitTests : IDisposable
+    public class PartSplitTests : OwnSettingsFolderTests
     {
         private const double Mm = 1 / 304.8;
-        private readonly string _product = "MideLiaTest" + Guid.NewGuid().ToString("N");
-
-        public PartSplitTests()
-        {
-            ConfigAppDomain.SetValue("ApplicationData_ProductC9", _product);
-        }
-
-        public void Dispose()
-        {
-            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), _product);
-            ConfigAppDomain.SetValue("ApplicationData_ProductC9", null);
-            if (Directory.Exists(folder))
-            {
-                Directory.Delete(folder, true);
-            }
-        }
 
         /// <summary>The sheet sizes tab of the sheathing configuration window's tree (its form can't load here: WPF).</summary>
         private static SheatingDimensions SheetSizesTab(SheathingConfigurationVM config)

@@ -9,25 +9,8 @@ using Xunit;
 namespace MideLia.Tests
 {
     /// <summary>Job 19: the add-in settings, per-user files and library paths.</summary>
-    public class SettingsTests : IDisposable
+    public class SettingsTests : OwnSettingsFolderTests
     {
-        private readonly string _product = "MideLiaTest" + Guid.NewGuid().ToString("N");
-
-        public SettingsTests()
-        {
-            ConfigAppDomain.SetValue("ApplicationData_ProductC9", _product);
-        }
-
-        public void Dispose()
-        {
-            string folder = ApplicationData.GetApplicationData();
-            ConfigAppDomain.SetValue("ApplicationData_ProductC9", null);
-            if (Directory.Exists(folder))
-            {
-                Directory.Delete(folder, true);
-            }
-        }
-
         public class Setting
         {
             public string Name { get; set; }
@@ -40,7 +23,7 @@ namespace MideLia.Tests
         {
             ApplicationData.SerializeXml(new Setting { Name = "studs", Spacing = 600 }, "setting.xml");
 
-            Assert.StartsWith(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), _product),
+            Assert.StartsWith(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), Product),
                 ApplicationData.GetFilePath("setting.xml").Replace('\\', Path.DirectorySeparatorChar));
             var read = (Setting)ApplicationData.DeserializeXml(typeof(Setting), "setting.xml");
             Assert.Equal("studs", read.Name);

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
+using MideLia.Utilities.AppDomainUtils;
 
 namespace System.Runtime.CompilerServices
 {
@@ -35,6 +36,30 @@ namespace MideLia.Tests
             };
             AppDomain.CurrentDomain.DomainUnload += delete;
             AppDomain.CurrentDomain.ProcessExit += delete;
+        }
+    }
+
+    /// <summary>
+    /// A test class whose tests each keep the add-in's settings under a product folder of their own (in the
+    /// throwaway folder), so each starts as a fresh install; the folder is deleted after the test.
+    /// </summary>
+    public abstract class OwnSettingsFolderTests : IDisposable
+    {
+        protected readonly string Product = "MideLiaTest" + Guid.NewGuid().ToString("N");
+
+        protected OwnSettingsFolderTests()
+        {
+            ConfigAppDomain.SetValue("ApplicationData_ProductC9", Product);
+        }
+
+        public virtual void Dispose()
+        {
+            string folder = ApplicationData.GetApplicationData();
+            ConfigAppDomain.SetValue("ApplicationData_ProductC9", null);
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
         }
     }
 }
