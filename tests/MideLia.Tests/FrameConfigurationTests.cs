@@ -55,18 +55,31 @@ namespace MideLia.Tests
         }
 
         [Fact]
-        public void ConfigurationWindowOpensOnTheDefaultWhoseOkFramesW1WithItThoughTheSteelOneSortsFirst()
+        public void ConfigurationWindowOpensOnTheDefaultWhoseEditedStudRowOkSavesAsTheDefaultThatFramesW1()
         {
             var model = new Model();
             FramingTests.SaveStudConfiguration(model.Doc);
 
-            // The window's list as the command reads it; OK saves the chosen one as the default.
+            // The window's choice as the command makes it (the steel configuration sorts first), and its stud rows as
+            // the wall framing tab builds them (the tab's DefaultFrameInfoWPF can't load without WPF).
             FrameConfigurationInfo opened = FramingConfigurationsCommand.OpenedConfiguration(WallPlusConfigRepository.GetConfigurationsRepository());
+            Assert.Equal("Stud 45 x 145", opened.ConfigurationName);
+            var types = new BeamTypesCahce();
+            types.Fill(model.Doc, BuiltInCategory.OST_StructuralFraming);
+            VerticalStudsFrameInfo studs = opened.DefaultVerticalStudsInfo;
+            studs.CreateRuleParameters(model.Doc, "", "", types, null, opened.DefaultCommonFramingSettings.ConfigType);
+            RuleParameterExtended spacing = studs.RuleParameters.FindParameter("SPLM");
+            Assert.Equal("400", spacing.ValueString);
+
+            // OK: the rows are written back and the chosen configuration is saved as the default.
+            spacing.ValueString = "600";
+            studs.UpdateFromRuleParameters(model.Doc);
             WallPlusConfigRepository.PersistAsDefault(opened, model.Doc);
 
-            Assert.Equal("Stud 45 x 145", opened.ConfigurationName);
             Assert.Equal(Result.Succeeded, FramingTests.Run(model, new FrameCommand(), "W1"));
-            Assert.Contains("422.5,45 422.5,2655", FramingTests.Members(model.Doc));
+            var members = FramingTests.Members(model.Doc);
+            Assert.Contains("622.5,45 622.5,2655", members);
+            Assert.DoesNotContain("422.5,45 422.5,2655", members);
         }
 
         [Fact]
@@ -108,20 +121,6 @@ namespace MideLia.Tests
             // Door ranges name no configuration: the default opening framing is used.
             Assert.Null(Picked(BuiltInCategory.OST_Doors, 2));
             Assert.Equal(WallOpeningType.Door, data.OpeningType);
-        }
-
-        [Fact]
-        public void StudRowsShowTheSpacingAndWidthInMillimetresAndAnEditedSpacingIsReadBack()
-        {
-            var doc = new Document();
-            var studs = new VerticalStudsFrameInfo { Width = 45 / 304.8 };
-            studs.CreateRuleParameters(doc, "", "", null, null, ConfigurationType.Wood);
-
-            Assert.Equal("400", studs.RuleParameters.FindParameter("SPLM").ValueString);
-            Assert.Equal("45", studs.RuleParameters.FindParameter(studs.GroupName + BeamTypeRuleUtils.WidthKey).ValueString);
-            studs.RuleParameters.FindParameter("SPLM").ValueString = "600";
-            studs.UpdateFromRuleParameters(doc);
-            Assert.Equal(600 / 304.8, studs.SPLM, 9);
         }
 
         [Fact]

@@ -34,7 +34,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Vi
         public TypesFilter Filter { get; }
 
         /// <summary>
-        /// The type names not offered.
+        /// The type names whose rows are unchecked.
         /// </summary>
         public List<string> HiddenTypeNames { get; private set; }
 
