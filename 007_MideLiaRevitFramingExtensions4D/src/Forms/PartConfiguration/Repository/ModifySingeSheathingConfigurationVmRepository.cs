@@ -22,6 +22,16 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
         }
 
         /// <summary>
+        /// The saved configuration is filled as the first one is, so one saved as new (Save As,
+        /// New) shows the division profiles too.
+        /// </summary>
+        public override void Persist(SheathingConfigurationVM configuration)
+        {
+            base.Persist(configuration);
+            OnDeserializedFillNeededData(configuration);
+        }
+
+        /// <summary>
         /// Builds the division profile choices from the current document and adds a "None" entry
         /// with UID "-1". It then fills all four layers. Any failure is swallowed and leaves the
         /// item unfilled.

@@ -62,6 +62,16 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.PartConfi
             OnDeserializedFillNeededData(item);
         }
 
+        /// <summary>
+        /// The saved configuration is filled as the first one is, so one saved as new (Save As,
+        /// New) shows the division profiles too.
+        /// </summary>
+        public override void Persist(PartConfigurationVM configuration)
+        {
+            base.Persist(configuration);
+            OnDeserializedFillNeededData(configuration);
+        }
+
         private static void OnDeserializedFillNeededData(PartConfigurationVM item)
         {
             try
