@@ -10,13 +10,10 @@ namespace Autodesk.Revit.DB
         private List<ElementId> _memberIds = new List<ElementId>();
         private Transform _transform = Transform.Identity;
 
-        private AssemblyInstance(Document document, ElementId namingCategoryId)
+        private AssemblyInstance(Document document)
             : base(document, BuiltInCategory.OST_Assemblies)
         {
-            NamingCategoryId = namingCategoryId;
         }
-
-        public ElementId NamingCategoryId { get; set; }
 
         public string AssemblyTypeName
         {
@@ -40,7 +37,7 @@ namespace Autodesk.Revit.DB
             var count = document.GetElementsOfType(typeof(AssemblyType)).Count + 1;
             var type = new AssemblyType(document, (category?.Name ?? "Assembly") + " " + count.ToString("000"));
             document.AddElement(type);
-            var instance = new AssemblyInstance(document, namingCategoryId) { TypeId = type.Id };
+            var instance = new AssemblyInstance(document) { TypeId = type.Id };
             instance.SetMemberIds(assemblyMemberIds);
             var origin = instance.GetExtentPoints().ToList();
             if (origin.Count > 0)

@@ -34,19 +34,10 @@ namespace Autodesk.Revit.DB
                 _layers = _layers.Select(l => new CompoundStructureLayer(l)).ToList(),
                 _exteriorShellLayers = _exteriorShellLayers,
                 _interiorShellLayers = _interiorShellLayers,
-                StructuralMaterialIndex = StructuralMaterialIndex,
-                EndCap = EndCap,
-                OpeningWrapping = OpeningWrapping,
             };
         }
 
         public int LayerCount => _layers.Count;
-
-        public int StructuralMaterialIndex { get; set; } = -1;
-
-        public EndCapCondition EndCap { get; set; }
-
-        public OpeningWrappingCondition OpeningWrapping { get; set; }
 
         public IList<CompoundStructureLayer> GetLayers()
         {
@@ -59,11 +50,10 @@ namespace Autodesk.Revit.DB
         /// </summary>
         public void SetLayers(IList<CompoundStructureLayer> layers)
         {
-            _layers = layers.Select((l, i) => new CompoundStructureLayer(l) { LayerId = i }).ToList();
+            _layers = layers.Select(l => new CompoundStructureLayer(l)).ToList();
             var structural = _layers.Select((l, i) => new { l, i }).Where(x => x.l.Function == MaterialFunctionAssignment.Structure).ToList();
             _exteriorShellLayers = structural.Count == 0 ? 0 : structural.First().i;
             _interiorShellLayers = structural.Count == 0 ? 0 : _layers.Count - 1 - structural.Last().i;
-            StructuralMaterialIndex = structural.Count == 0 ? -1 : structural.First().i;
         }
 
         public double GetWidth()
@@ -113,19 +103,11 @@ namespace Autodesk.Revit.DB
             Width = other.Width;
             Function = other.Function;
             MaterialId = other.MaterialId;
-            LayerId = other.LayerId;
-            LayerCapFlag = other.LayerCapFlag;
-            IsStructuralDeck = other.IsStructuralDeck;
-            DeckProfileId = other.DeckProfileId;
         }
 
         public double Width { get; set; }
         public MaterialFunctionAssignment Function { get; set; }
         public ElementId MaterialId { get; set; } = ElementId.InvalidElementId;
-        public int LayerId { get; internal set; }
-        public bool LayerCapFlag { get; set; } = true;
-        public bool IsStructuralDeck { get; }
-        public ElementId DeckProfileId { get; set; } = ElementId.InvalidElementId;
     }
 
     public enum MaterialFunctionAssignment
@@ -154,20 +136,5 @@ namespace Autodesk.Revit.DB
         FinishFaceInterior = 3,
         CoreExterior = 4,
         CoreInterior = 5,
-    }
-
-    public enum EndCapCondition
-    {
-        Exterior = 0,
-        Interior = 1,
-        None = 2,
-    }
-
-    public enum OpeningWrappingCondition
-    {
-        None = 0,
-        Exterior = 1,
-        Interior = 2,
-        ExteriorAndInterior = 3,
     }
 }

@@ -85,8 +85,6 @@ namespace Autodesk.Revit.DB
 
         public bool IsReadOnly => false;
 
-        public bool IsModified { get; private set; }
-
         public Creation.Document Create { get; }
 
         public Settings Settings { get; }
@@ -113,7 +111,6 @@ namespace Autodesk.Revit.DB
         internal void AddElement(Element element)
         {
             _elements[element.Id.IntegerValue] = element;
-            IsModified = true;
             Record(() => _elements.Remove(element.Id.IntegerValue));
             ParameterBindings?.Apply(element);
         }
@@ -177,7 +174,6 @@ namespace Autodesk.Revit.DB
                 return;
             }
             deleted.Add(element.Id);
-            IsModified = true;
             foreach (var relation in Relations.Where(r => r.Item2 == element.Id || r.Item3 == element.Id).ToList())
             {
                 Relations.Remove(relation);
@@ -193,7 +189,7 @@ namespace Autodesk.Revit.DB
         internal IEnumerable<Element> GetDependents(Element element)
         {
             return _elements.Values.Where(e =>
-                (e is FamilyInstance fi && (fi.Host == element || fi.SuperComponent == element)) ||
+                (e is FamilyInstance fi && fi.Host == element) ||
                 (e is Opening o && o.Host == element) ||
                 (e is Part p && (p.SourceElementId == element.Id || p.PartMakerId == element.Id || p.ParentPartId == element.Id)) ||
                 (e is PartMaker m && m.IsSourceElement(element.Id)) ||
@@ -244,7 +240,6 @@ namespace Autodesk.Revit.DB
         {
             PathName = filepath;
             Title = Path.GetFileNameWithoutExtension(filepath);
-            IsModified = false;
         }
 
         /// <summary>Remembers how to undo a change while a transaction is open.</summary>

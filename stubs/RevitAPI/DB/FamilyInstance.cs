@@ -43,8 +43,6 @@ namespace Autodesk.Revit.DB
 
         public Element Host { get; internal set; }
 
-        public FamilyInstance SuperComponent { get; internal set; }
-
         public StructuralType StructuralType { get; }
 
         public StructuralInstanceUsage StructuralUsage { get; set; }

@@ -4,29 +4,16 @@ namespace Autodesk.Revit.DB
 {
     public class IndependentTag : Element
     {
-        private IndependentTag(Document document, ElementId ownerViewId, Reference reference, bool addLeader, TagMode tagMode,
-            TagOrientation tagOrientation, XYZ head)
+        private IndependentTag(Document document, ElementId ownerViewId, Reference reference)
             : base(document, BuiltInCategory.INVALID)
         {
             OwnerViewId = ownerViewId;
             TaggedReference = reference;
-            HasLeader = addLeader;
-            TagMode = tagMode;
-            TagOrientation = tagOrientation;
-            TagHeadPosition = head;
         }
 
         internal Reference TaggedReference { get; }
 
-        internal TagMode TagMode { get; }
-
         public ElementId TaggedLocalElementId => TaggedReference.ElementId;
-
-        public bool HasLeader { get; set; }
-
-        public TagOrientation TagOrientation { get; set; }
-
-        public XYZ TagHeadPosition { get; set; }
 
         public static IndependentTag Create(Document document, ElementId ownerDBViewId, Reference referenceToTag, bool addLeader,
             TagMode tagMode, TagOrientation tagOrientation, XYZ pnt)
@@ -39,7 +26,7 @@ namespace Autodesk.Revit.DB
             {
                 throw new Exceptions.ArgumentException("The reference does not point to an element of the document.");
             }
-            var tag = new IndependentTag(document, ownerDBViewId, referenceToTag, addLeader, tagMode, tagOrientation, pnt);
+            var tag = new IndependentTag(document, ownerDBViewId, referenceToTag);
             document.AddElement(tag);
             return tag;
         }

@@ -18,7 +18,6 @@ namespace Autodesk.Revit.DB
             Region = region;
             ParentPartId = parentPartId ?? ElementId.InvalidElementId;
             LevelId = source.LevelId;
-            OriginalCategoryId = source.Category?.Id ?? ElementId.InvalidElementId;
             var layers = (source.Document.GetElement(source.GetTypeId()) as HostObjAttributes)?.GetCompoundStructure()?.GetLayers();
             if (layers != null && layerIndex < layers.Count)
             {
@@ -44,8 +43,6 @@ namespace Autodesk.Revit.DB
         internal IList<UV> Region { get; }
 
         internal bool IsDivided => Document.AllElements().OfType<Part>().Any(p => p.ParentPartId == Id);
-
-        public ElementId OriginalCategoryId { get; }
 
         public ElementId MaterialId { get; internal set; } = ElementId.InvalidElementId;
 

@@ -7,12 +7,9 @@ namespace Autodesk.Revit.DB
             : base(document, BuiltInCategory.OST_TextNotes)
         {
             OwnerViewId = viewId;
-            Coord = position;
             Text = text;
             TypeId = typeId ?? ElementId.InvalidElementId;
         }
-
-        public XYZ Coord { get; set; }
 
         public string Text { get; set; }
 

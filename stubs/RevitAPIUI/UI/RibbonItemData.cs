@@ -11,10 +11,6 @@ namespace Autodesk.Revit.UI
         }
 
         public string Name { get; }
-
-        public string ToolTip { get; set; }
-
-        public string LongDescription { get; set; }
     }
 
     public abstract class ButtonData : RibbonItemData
@@ -40,7 +36,5 @@ namespace Autodesk.Revit.UI
         public string AssemblyName { get; set; }
 
         public string ClassName { get; set; }
-
-        public string AvailabilityClassName { get; set; }
     }
 }

@@ -3,7 +3,6 @@
 // queued (QueuedAnswers), else its default button.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Autodesk.Revit.UI
 {
@@ -18,11 +17,7 @@ namespace Autodesk.Revit.UI
 
         public string Title { get; set; }
         public string MainInstruction { get; set; }
-        public string MainContent { get; set; }
-        public string FooterText { get; set; }
-        public string ExpandedContent { get; set; }
         public TaskDialogCommonButtons CommonButtons { get; set; } = TaskDialogCommonButtons.None;
-        public TaskDialogResult DefaultButton { get; set; } = TaskDialogResult.None;
 
         /// <summary>The answers the caller (the example host or a test) gives the next dialogs shown, in turn.</summary>
         public static Queue<TaskDialogResult> QueuedAnswers { get; } = new Queue<TaskDialogResult>();
@@ -32,14 +27,14 @@ namespace Autodesk.Revit.UI
             _commandLinks.Add(new KeyValuePair<TaskDialogCommandLinkId, string>(id, mainContent));
         }
 
-        /// <summary>Prints the dialog and answers: the queued answer, else the default button, else the first command link, else the first
-        /// common button (OK, Yes, Retry, No, Cancel, Close), else Close.</summary>
+        /// <summary>Prints the dialog and answers: the queued answer, else the first command link, else the first common button (OK,
+        /// Yes, Retry, No, Cancel, Close), else Close.</summary>
         public TaskDialogResult Show()
         {
             Console.WriteLine("[TaskDialog] " + Title);
-            foreach (var text in new[] { MainInstruction, MainContent, ExpandedContent, FooterText }.Where(t => !string.IsNullOrEmpty(t)))
+            if (!string.IsNullOrEmpty(MainInstruction))
             {
-                Console.WriteLine("  " + text);
+                Console.WriteLine("  " + MainInstruction);
             }
             foreach (var link in _commandLinks)
             {
@@ -52,10 +47,6 @@ namespace Autodesk.Revit.UI
 
         private TaskDialogResult DefaultAnswer()
         {
-            if (DefaultButton != TaskDialogResult.None)
-            {
-                return DefaultButton;
-            }
             if (_commandLinks.Count > 0)
             {
                 return (TaskDialogResult)(int)_commandLinks[0].Key;

@@ -15,10 +15,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         {
             GUID = builder.Guid;
             SchemaName = builder.Name;
-            VendorId = builder.VendorId;
-            Documentation = builder.Documentation;
-            ReadAccessLevel = builder.ReadAccess;
-            WriteAccessLevel = builder.WriteAccess;
             foreach (var fieldBuilder in builder.Fields)
             {
                 _fields.Add(new Field(this, fieldBuilder));
@@ -27,10 +23,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
         public Guid GUID { get; }
         public string SchemaName { get; }
-        public string VendorId { get; }
-        public string Documentation { get; }
-        public AccessLevel ReadAccessLevel { get; }
-        public AccessLevel WriteAccessLevel { get; }
 
         public static Schema Lookup(Guid guid)
         {
