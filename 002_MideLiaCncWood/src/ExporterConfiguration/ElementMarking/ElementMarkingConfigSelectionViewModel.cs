@@ -113,7 +113,7 @@ namespace MideLia.CncWood.ExporterConfiguration.ElementMarking
         {
             try
             {
-                var vm = new MarkingConfigTreeWindowVM(CurrentConfig ?? MarkingConfigVM.GetConfig()
+                var vm = new MarkingConfigTreeWindowVM(MarkingConfigVM.GetConfig()
                     , ElementMarkingConfigView.GetMarkingConfigUiSettings()
                     , null, null)
                 {
