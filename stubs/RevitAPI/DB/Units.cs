@@ -73,15 +73,7 @@ namespace Autodesk.Revit.DB
             DisplayUnits = displayUnits;
         }
 
-        public FormatOptions(DisplayUnitType displayUnits, double accuracy)
-        {
-            DisplayUnits = displayUnits;
-            Accuracy = accuracy;
-        }
-
         public DisplayUnitType DisplayUnits { get; set; }
-
-        public double Accuracy { get; set; } = 1.0;
     }
 
     public class Units
@@ -92,8 +84,8 @@ namespace Autodesk.Revit.DB
         {
             var metric = unitSystem == UnitSystem.Metric;
             _options[UnitType.UT_Length] = new FormatOptions(metric ? DisplayUnitType.DUT_MILLIMETERS : DisplayUnitType.DUT_DECIMAL_FEET);
-            _options[UnitType.UT_Angle] = new FormatOptions(DisplayUnitType.DUT_DECIMAL_DEGREES, 0.01);
-            _options[UnitType.UT_Number] = new FormatOptions(DisplayUnitType.DUT_GENERAL, 0.01);
+            _options[UnitType.UT_Angle] = new FormatOptions(DisplayUnitType.DUT_DECIMAL_DEGREES);
+            _options[UnitType.UT_Number] = new FormatOptions(DisplayUnitType.DUT_GENERAL);
         }
 
         public FormatOptions GetFormatOptions(UnitType unitType)

@@ -160,7 +160,6 @@ namespace Autodesk.Revit.DB
                 {
                     XYZPoint = point,
                     Parameter = ClosestParameterInRange(point),
-                    UVPoint = new UV(ClosestParameterInRange(point), curve.ClosestParameterInRange(point)),
                 });
             }
             return resultArray.IsEmpty ? SetComparisonResult.Disjoint : SetComparisonResult.Overlap;

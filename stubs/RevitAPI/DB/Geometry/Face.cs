@@ -164,7 +164,7 @@ namespace Autodesk.Revit.DB
                 var uv = ToUV(hit);
                 if (IsInside(uv) && !results.Any(r => r.XYZPoint.IsAlmostEqualTo(hit, 1e-7)))
                 {
-                    results.Append(new IntersectionResult { XYZPoint = hit, UVPoint = uv, Parameter = curve.ClosestParameterInRange(hit) });
+                    results.Append(new IntersectionResult { XYZPoint = hit, Parameter = curve.ClosestParameterInRange(hit) });
                 }
             }
             if (inPlane && segments.Count > 0)

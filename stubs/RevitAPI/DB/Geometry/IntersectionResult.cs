@@ -7,7 +7,6 @@ namespace Autodesk.Revit.DB
     public class IntersectionResult
     {
         public XYZ XYZPoint { get; internal set; }
-        public UV UVPoint { get; internal set; }
         public double Parameter { get; internal set; }
         public double Distance { get; internal set; }
     }
