@@ -31,16 +31,12 @@ namespace Autodesk.Revit.UI
             set => Document.ActiveView = value;
         }
 
-        /// <summary>Elements the last ShowElements call brought into view (the stand-in has no screen).</summary>
-        public IList<ElementId> ShownElementIds { get; private set; } = new List<ElementId>();
-
         public void RefreshActiveView()
         {
         }
 
         public void ShowElements(ICollection<ElementId> elementIds)
         {
-            ShownElementIds = new List<ElementId>(elementIds);
         }
     }
 }
