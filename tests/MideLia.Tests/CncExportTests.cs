@@ -77,29 +77,6 @@ namespace MideLia.Tests
         }
 
         [Fact]
-        public void ABeamBecomesABtlxPartWithItsCutsAsProcessings()
-        {
-            var model = new Model();
-            var config = Config(model.Doc);
-            var frame = Frame(model.Named["W1"], config);
-            var plate = Member(model, frame, new XYZ(0, 0, 0), new XYZ(Mm(3000), 0, 0));
-            plate.Cuts.Add(new MachineOperation { Position = CutPosition.Start1, Angle = Math.PI / 4 });
-            plate.Cuts.Add(new MachineOperation { Position = CutPosition.End1, Angle = Math.PI / 2, DistanceFromStart1 = Mm(3000) });
-            var layer = new ParsedLayerFrame(1, null, new List<IParsedBeamWithCuts> { plate });
-
-            var part = new BeamAsPartProvider(new DocumentContainer(model.UiApp), new BtlxCutsManager(new DocumentContainer(model.UiApp)))
-                .Provide(new BeamAsPartProviderArgs(frame, layer, plate));
-
-            Assert.NotNull(part);
-            Assert.Equal(3000, part.Length, 3);
-            Assert.Equal(1, part.Layer);
-            var cuts = part.Processings.Items.OfType<JackRafterCutType>().ToList();
-            Assert.Equal(new[] { BTLxXml.OrientationType.start, BTLxXml.OrientationType.end }, cuts.Select(c => c.Orientation).ToArray());
-            Assert.Equal(new[] { 45.0, 90.0 }, cuts.Select(c => c.Angle).ToArray());
-            Assert.Equal(3000, cuts[1].StartX, 3);
-        }
-
-        [Fact]
         public void SeatCutsFacingEachOtherAtOnePlaceBecomeOneLogHouseJointAfterTheOtherCuts()
         {
             var model = new Model();

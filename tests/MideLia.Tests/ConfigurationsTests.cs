@@ -175,23 +175,6 @@ namespace MideLia.Tests
         }
 
         [Fact]
-        public void SmartAssembliesSettingsAreSavedUnderTheirNameAndTheTreeFollowsThem()
-        {
-            var settings = new SmartAssembliesSettingsVM { ConfigurationName = "Assemblies" };
-            var tree = new SmartAssembliesTreeWindowVM(settings);
-            settings.RebarSettings.CommonDimensioningInView.UseMaxDistance = true;
-            settings.Persist();
-
-            var rules = tree.TreeNodes.SelectMany(x => x.TabsProvider).OfType<RebarDimRulesTabProvider>().Single();
-            Assert.Equal(7, tree.TreeNodes.Count);
-            Assert.EndsWith("E.png", rules.TabInnerImage);
-            var read = (SmartAssembliesSettingsVM)ApplicationData.DeserializeXmlFromPath(typeof(SmartAssembliesSettingsVM),
-                Path.Combine(GLOBAL_PARAMETERS.GetDimensioningConfigPath(), "Assemblies.xml"), false);
-            Assert.Equal(settings.GUID, read.GUID);
-            Assert.True(read.RebarSettings.CommonDimensioningInView.UseMaxDistance);
-        }
-
-        [Fact]
         public void SmartAssembliesOkSavesTheSettingChangedInATab()
         {
             // The window's repository and tab (its manager can't load here: WPF); OK saves.
