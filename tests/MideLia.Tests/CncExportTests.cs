@@ -49,7 +49,7 @@ namespace MideLia.Tests
 
         private static string SavedProject(Model model)
         {
-            var folder = Path.Combine(Path.GetTempPath(), "cnc-" + Guid.NewGuid().ToString("N"));
+            var folder = Path.Combine(ApplicationData.GetApplicationData(), "cnc-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             model.Doc.SaveAs(Path.Combine(folder, "House.rvt"));
             return folder;
@@ -338,7 +338,7 @@ namespace MideLia.Tests
             // Each configuration writes into a folder of its own choosing.
             var folders = new[] { "First", "Second" }.ToDictionary(name => name, name =>
             {
-                var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "cnc-" + Guid.NewGuid().ToString("N"))).FullName;
+                var folder = Directory.CreateDirectory(Path.Combine(ApplicationData.GetApplicationData(), "cnc-" + Guid.NewGuid().ToString("N"))).FullName;
                 SaveDefaultConfiguration(CncType.FrameDetails, name, c =>
                 {
                     c.ExportPersistanceLocation.ExportDirectoryType = CncExportDirectoryLocation.Folder;
