@@ -36,7 +36,7 @@ namespace MideLia.CncWood.ExporterConfiguration
                 SaveAsDefault(new ExportConfiguration { IsPredefinedConfig = true, ConfigurationName = ExportConfigManager.DefaultConfigurationName });
             }
 
-            return GetDefaultConfig(true)?.Item ?? GetConfigBaseInfo(false).FirstOrDefault();
+            return GetDefaultOrFirst(true);
         }
     }
 }

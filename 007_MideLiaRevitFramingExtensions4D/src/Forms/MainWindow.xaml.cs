@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
@@ -40,20 +41,34 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
         public MainWindow()
         {
             InitializeComponent();
-            cbMaterialType.ItemsSource = Enum.GetValues(typeof(StructuralMaterialType))
-                .Cast<StructuralMaterialType>()
-                .Select(x => new EnumerationMember { Value = x, Description = x.ToString() })
-                .ToList();
-            cbConfigType.ItemsSource = Enum.GetValues(typeof(ConfigurationType))
-                .Cast<ConfigurationType>()
-                .Select(x => new EnumerationMember { Value = x, Description = x.ToString() })
-                .ToList();
+            cbMaterialType.ItemsSource = Members(typeof(StructuralMaterialType));
+            cbConfigType.ItemsSource = Members(typeof(ConfigurationType));
             cbConfigs.DisplayMemberPath = "ConfigurationName";
             cbConfigs.SelectionChanged += cbConfigs_SelectionChanged;
             buttonOk.Click += (s, e) => CloseWith(true);
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// The values of an enumeration as a combo box offers them.
+        /// </summary>
+        private static List<EnumerationMember> Members(Type enumType)
+        {
+            return Enum.GetValues(enumType).Cast<object>()
+                .Select(x => new EnumerationMember { Value = x, Description = x.ToString() })
+                .ToList();
+        }
+
+        /// <summary>
+        /// Selects the combo box's member of the value.
+        /// </summary>
+        private static void Choose(ComboBox box, object value)
+        {
+            box.SelectedItem = (box.ItemsSource as System.Collections.IEnumerable)?
+                .OfType<EnumerationMember>()
+                .FirstOrDefault(x => Equals(x.Value, value));
+        }
 
         /// <summary>
         /// The tabs of the bound configuration.
@@ -131,12 +146,8 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
                     materialType = GLOBAL_STATE.GetCurrentStructuralMaterialType();
                 }
             }
-            cbMaterialType.SelectedItem = (cbMaterialType.ItemsSource as System.Collections.IEnumerable)?
-                .OfType<EnumerationMember>()
-                .FirstOrDefault(x => Equals(x.Value, materialType));
-            cbConfigType.SelectedItem = (cbConfigType.ItemsSource as System.Collections.IEnumerable)?
-                .OfType<EnumerationMember>()
-                .FirstOrDefault(x => Equals(x.Value, ct));
+            Choose(cbMaterialType, materialType);
+            Choose(cbConfigType, ct);
             tabs.ItemsSource = WPF?.TreeTabs;
             if (tabs.Items.Count > 0 && tabs.SelectedIndex < 0)
             {

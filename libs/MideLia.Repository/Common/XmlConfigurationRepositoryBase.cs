@@ -115,5 +115,14 @@ namespace MideLia.Repository.Common
             }
             return Configurations.FirstOrDefault(x => (x.Item as IConfiguration)?.ConfigurationName == name);
         }
+
+        /// <summary>
+        /// The configuration named in the default info, else the first loaded one; null when none
+        /// is loaded. With reload, as GetDefaultConfig.
+        /// </summary>
+        public T GetDefaultOrFirst(bool reload = false)
+        {
+            return GetDefaultConfig(reload)?.Item ?? GetConfigBaseInfo(false).FirstOrDefault();
+        }
     }
 }

@@ -88,9 +88,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
         /// </summary>
         public static FrameConfigurationInfo OpenedConfiguration(WallPlusConfigRepository repository)
         {
-            string defaultName = repository.GetDefaultConfig()?.Item?.ConfigurationName;
-            return repository.Configurations.Select(x => x.Item).FirstOrDefault(x => x.ConfigurationName == defaultName)
-                ?? repository.Configurations.FirstOrDefault()?.Item;
+            return repository.GetDefaultOrFirst();
         }
 
         /// <summary>
