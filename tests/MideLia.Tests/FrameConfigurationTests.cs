@@ -20,7 +20,7 @@ using ConfigurationType = MideLia.Revit.FramingExtensions4D.Classes.DataClasses.
 
 namespace MideLia.Tests
 {
-    /// <summary>Job 8 (issues 9, 27): framing configuration files, the window's choice, OK and Delete, and the opening configuration picked by width.</summary>
+    /// <summary>Job 8 (issues 9, 27, 37): framing configuration files, the window's choice, OK, Save As, Rename and Delete, and the opening configuration picked by width.</summary>
     public class FrameConfigurationTests : OwnSettingsFolderTests
     {
         // The switch a test turns on goes back to what it was (the add-in's default) for the tests after it.
@@ -55,44 +55,62 @@ namespace MideLia.Tests
         }
 
         [Fact]
-        public void ConfigurationWindowOpensOnTheDefaultWhoseEditedStudRowOkSavesAsTheDefaultThatFramesW1()
+        public void OnAFreshInstallTheWindowOpensOnANewConfigurationWhoseStudTypeRowOkSavesAsTheDefaultThatFramesW1()
         {
             var model = new Model();
-            FramingTests.SaveStudConfiguration(model.Doc);
 
-            // The window's choice as the command makes it (the steel configuration sorts first), and its stud rows as
-            // the wall framing tab builds them (the tab's DefaultFrameInfoWPF can't load without WPF).
-            FrameConfigurationInfo opened = FramingConfigurationsCommand.OpenedConfiguration(WallPlusConfigRepository.GetConfigurationsRepository());
-            Assert.Equal("Stud 45 x 145", opened.ConfigurationName);
+            // No configuration is saved: the window's choice as the command makes it is a new one, and its stud rows,
+            // as the wall framing tab builds them (the tab's DefaultFrameInfoWPF can't load without WPF), offer the
+            // project's types.
+            WallPlusConfigRepository repository = WallPlusConfigRepository.GetConfigurationsRepository();
+            FrameConfigurationInfo opened = FramingConfigurationsCommand.OpenedConfiguration(repository);
+            Assert.Empty(repository.Configurations);
+            Assert.Equal("Default Configuration", opened.ConfigurationName);
             var types = new BeamTypesCahce();
             types.Fill(model.Doc, BuiltInCategory.OST_StructuralFraming);
             VerticalStudsFrameInfo studs = opened.DefaultVerticalStudsInfo;
             studs.CreateRuleParameters(model.Doc, "", "", types, null, opened.DefaultCommonFramingSettings.ConfigType);
+            RuleParameterExtended type = studs.RuleParameters.FindParameter(studs.GroupName + BeamTypeRuleUtils.BeamTypeKey);
             RuleParameterExtended spacing = studs.RuleParameters.FindParameter("SPLM");
             Assert.Equal("400", spacing.ValueString);
 
-            // OK: the rows are written back and the chosen configuration is saved as the default.
+            // OK: the stud type and spacing chosen are written back and the configuration is saved as the default.
+            type.ValueString = type.KeyValues.Single(x => x.Value == "Stud: 45 x 145").Key;
             spacing.ValueString = "600";
             studs.UpdateFromRuleParameters(model.Doc);
             WallPlusConfigRepository.PersistAsDefault(opened, model.Doc);
 
             Assert.Equal(Result.Succeeded, FramingTests.Run(model, new FrameCommand(), "W1"));
+            // Studs of that type every 600 mm; the plate rows name no type, so no plates are laid under and over them.
             var members = FramingTests.Members(model.Doc);
-            Assert.Contains("622.5,45 622.5,2655", members);
-            Assert.DoesNotContain("422.5,45 422.5,2655", members);
+            Assert.Contains("622.5,0 622.5,2700", members);
+            Assert.DoesNotContain(members, x => x.StartsWith("422.5,") || x.EndsWith(",22.5"));
         }
 
         [Fact]
-        public void DeleteInTheConfigurationWindowTakesTheConfigurationOutOfTheRepositoryFrameReads()
+        public void SaveAsRenameAndDeleteInTheConfigurationWindowChangeTheRepositoryFrameReads()
         {
             new FrameConfigurationInfo("Wall A").Persist();
-            WallPlusConfigRepository.PersistAsDefault(new FrameConfigurationInfo("Wall B"), new Document());
+            WallPlusConfigRepository.PersistAsDefault(new FrameConfigurationInfo("Wall B") { IsPedefinedConfig = true }, new Document());
             Assert.Equal("Wall B", (DefaultConfigurationName.GetCurrentConfig() as FrameConfigurationInfo)?.ConfigurationName);
             FrameConfigurationInfo chosen = FramingConfigurationsCommand.OpenedConfiguration(WallPlusConfigRepository.GetConfigurationsRepository());
+            string[] Names() => WallPlusConfigRepository.GetCachedConfigurationsRepository(true).Configurations.Select(x => x.Item.ConfigurationName).ToArray();
+
+            // Save As: a copy under the new name, with a new GUID, not predefined.
+            FramingConfigurationsCommand.SaveAs(chosen, "Wall C");
+            Assert.Equal(new[] { "Wall A", "Wall B", "Wall C" }, Names());
+            FrameConfigurationInfo copy = FrameConfigurationInfo.Deserialize(FileOf("Wall C"));
+            Assert.NotEqual(chosen.GUID, copy.GUID);
+            Assert.False(copy.IsPedefinedConfig);
+
+            // Rename: the default's file and name change, and it stays the default.
+            FramingConfigurationsCommand.Rename(chosen, "Wall D");
+            Assert.Equal(new[] { "Wall A", "Wall C", "Wall D" }, Names());
+            Assert.Equal(chosen.GUID, (DefaultConfigurationName.GetCurrentConfig() as FrameConfigurationInfo)?.GUID);
 
             FramingConfigurationsCommand.Delete(chosen);
 
-            Assert.Equal(new[] { "Wall A" }, WallPlusConfigRepository.GetCachedConfigurationsRepository(true).Configurations.Select(x => x.Item.ConfigurationName));
+            Assert.Equal(new[] { "Wall A", "Wall C" }, Names());
             Assert.IsNotType<FrameConfigurationInfo>(DefaultConfigurationName.GetCurrentConfig());
         }
 

@@ -1,12 +1,15 @@
+using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using MideLia.CommonControls.UI.TreeConfiguration.Configuration;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Validation;
+using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 using MideLia.Revit.FramingExtensions4D.Forms;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
@@ -18,10 +21,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
     /// FrameCongihurationMissingTypesValidator, whose Load Families and Build Types add them in
     /// the command's transaction and commit it, so they stay when the report then closes the
     /// window and the command ends Cancelled. The
-    /// window opens on the default configuration (else the first) and shows the tabs of the
-    /// chosen one (DefaultFrameInfoWPF), built with the tool state of its type; OK writes the
-    /// tabs' values back, saves the configuration and makes it the default that Frame uses, and
-    /// saves the mark settings shown under Marks.
+    /// window opens on the default configuration (else the first; a new one when none is saved)
+    /// and shows the tabs of the chosen one (DefaultFrameInfoWPF), built with the tool state of
+    /// its type; OK writes the tabs' values back, saves the configuration and makes it the
+    /// default that Frame uses, and saves the mark settings shown under Marks.
     /// </summary>
     [Transaction(TransactionMode.Manual)]
     public class FramingConfigurationsCommand : FramingCommandBase
@@ -58,12 +61,38 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
                 return new DefaultFrameInfoWPF(configuration, doc, types, window, GLOBAL_STATE.FRAME_HOST_TYPE);
             };
             window.BindCurrentConfig(null, GLOBAL_STATE.GetCurrentStructuralMaterialType(), null, null, ConfigurationType.NONE);
-            window.cbConfigs.ItemsSource = repository.Configurations.Select(x => x.Item).ToList();
-            window.cbConfigs.SelectedItem = OpenedConfiguration(repository);
+            FrameConfigurationInfo opened = OpenedConfiguration(repository);
+            window.cbConfigs.ItemsSource = repository.Configurations.Select(x => x.Item).DefaultIfEmpty(opened).ToList();
+            window.cbConfigs.SelectedItem = opened;
             // Save saves the chosen configuration as its tabs show it (the repository's Persist);
-            // Delete deletes its file and takes it off the list. The repository has no Save As or
-            // Rename, so those buttons are off.
+            // Save As saves a copy of it as its tabs show it and Rename renames it, each under a
+            // name asked as the tree windows ask it; Delete deletes its file and takes it off the
+            // list.
             window.configurationControl.btSave.Click += (s, e) => window.WPF?.PersistConfig(doc);
+            Func<string, string, FrameConfigurationInfo, string> askName = (title, proposal, renamed) => ConfigurationNameDialog.Ask(window, title, proposal,
+                window.cbConfigs.ItemsSource.Cast<FrameConfigurationInfo>().Where(x => x != renamed).Select(x => x.ConfigurationName));
+            window.configurationControl.btSaveAs.Click += (s, e) =>
+            {
+                var shown = window.cbConfigs.SelectedItem as FrameConfigurationInfo;
+                string name = shown == null ? null : askName("Save As", shown.ConfigurationName + " - Copy", null);
+                if (name != null)
+                {
+                    window.WPF?.Persist(doc);
+                    FrameConfigurationInfo copy = SaveAs(shown, name);
+                    window.cbConfigs.ItemsSource = window.cbConfigs.ItemsSource.Cast<FrameConfigurationInfo>().Concat(new[] { copy }).ToList();
+                    window.cbConfigs.SelectedItem = copy;
+                }
+            };
+            window.configurationControl.btRename.Click += (s, e) =>
+            {
+                var shown = window.cbConfigs.SelectedItem as FrameConfigurationInfo;
+                string name = shown == null ? null : askName("Rename", shown.ConfigurationName, shown);
+                if (name != null)
+                {
+                    Rename(shown, name);
+                    window.cbConfigs.Items.Refresh();
+                }
+            };
             window.configurationControl.btDelete.Click += (s, e) =>
             {
                 var deleted = window.cbConfigs.SelectedItem as FrameConfigurationInfo;
@@ -71,8 +100,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
                 window.cbConfigs.ItemsSource = window.cbConfigs.ItemsSource.Cast<FrameConfigurationInfo>().Where(x => x != deleted).ToList();
                 window.cbConfigs.SelectedIndex = 0;
             };
-            window.configurationControl.btSaveAs.IsEnabled = false;
-            window.configurationControl.btRename.IsEnabled = false;
             if (window.ShowDialog() != true || window.WPF == null)
             {
                 return Result.Cancelled;
@@ -84,11 +111,44 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
         }
 
         /// <summary>
-        /// The configuration the window opens on: the repository's default, else the first.
+        /// The configuration the window opens on: the repository's default, else the first; when
+        /// none is saved, a new one of the class's defaults, which OK saves as the default.
         /// </summary>
         public static FrameConfigurationInfo OpenedConfiguration(WallPlusConfigRepository repository)
         {
-            return repository.GetDefaultOrFirst();
+            return repository.GetDefaultOrFirst() ?? new FrameConfigurationInfo("Default Configuration");
+        }
+
+        /// <summary>
+        /// Save As: saves a copy of the configuration under the name, with a new GUID and not
+        /// predefined, reads the cached repository Frame reads again and gives the copy.
+        /// </summary>
+        public static FrameConfigurationInfo SaveAs(FrameConfigurationInfo configuration, string name)
+        {
+            FrameConfigurationInfo copy = configuration.CloneXML();
+            copy.GUID = Guid.NewGuid().ToString();
+            copy.IsPedefinedConfig = false;
+            copy.Persist(name);
+            WallPlusConfigRepository.GetCachedConfigurationsRepository(true).ReLoad();
+            return copy;
+        }
+
+        /// <summary>
+        /// Rename: saves the configuration under the name in place of its old file; the default
+        /// configuration's name follows when it is the default.
+        /// </summary>
+        public static void Rename(FrameConfigurationInfo configuration, string name)
+        {
+            WallPlusConfigRepository repository = WallPlusConfigRepository.GetCachedConfigurationsRepository(true);
+            bool isDefault = repository.DefaultConfigInfo.ConfigurationName == configuration.ConfigurationName;
+            configuration.DeleteFile();
+            configuration.Persist(name);
+            if (isDefault)
+            {
+                repository.DefaultConfigInfo.ConfigurationName = name;
+                repository.DefaultConfigInfo.Persist();
+            }
+            repository.ReLoad();
         }
 
         /// <summary>

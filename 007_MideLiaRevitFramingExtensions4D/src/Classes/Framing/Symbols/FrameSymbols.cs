@@ -6,9 +6,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Symbols
 {
     /// <summary>
     /// The member types a frame is built with, read from its configuration at the framed layer's
-    /// depth: the studs' and the first row of the top plates, top cover, bottom plates and bottom
-    /// pad. A plate block without a type takes the stud type (and studs without one the top
-    /// plate type), so the frame still has sizes to work with.
+    /// depth: the studs' (their block's, else the type of the studs' own type row) and the first
+    /// row of the top plates, top cover, bottom plates and bottom pad. A plate block without a
+    /// type takes the stud type (and studs without one the top plate type), so the frame still
+    /// has sizes to work with.
     /// </summary>
     public class FrameSymbols
     {
@@ -18,7 +19,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Symbols
             DefaultFrameInfo settings = frameManager.Frame.GetDefaultFrameInfo();
             double layerWidth = frameManager.Frame.GetCurrentLayerWidth();
 
-            FamilySymbol stud = GetFirstSymbol(settings?.DefaultVerticalStudsInfo?.Block, doc, layerWidth);
+            string studType = settings?.DefaultVerticalStudsInfo?.TypeUID;
+            FamilySymbol stud = GetFirstSymbol(settings?.DefaultVerticalStudsInfo?.Block, doc, layerWidth)
+                                ?? (string.IsNullOrWhiteSpace(studType) ? null : doc.GetElement(studType) as FamilySymbol);
             FamilySymbol topPlate = GetFirstSymbol(settings?.TopPlateSettings?.Block, doc, layerWidth);
             stud = stud ?? topPlate;
 

@@ -272,39 +272,8 @@ namespace MideLia.CommonControls.UI.TreeConfiguration.Configuration
         /// </summary>
         private string AskName(string title, string proposal, TConfig renamed)
         {
-            var box = new TextBox { Text = proposal, MinWidth = 280, Margin = new Thickness(8) };
-            var ok = new Button { Content = "OK", IsDefault = true, MinWidth = 80, Margin = new Thickness(4) };
-            var cancel = new Button { Content = "Cancel", IsCancel = true, MinWidth = 80, Margin = new Thickness(4) };
-            var buttons = new StackPanel { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Right };
-            buttons.Children.Add(ok);
-            buttons.Children.Add(cancel);
-            var panel = new StackPanel();
-            panel.Children.Add(box);
-            panel.Children.Add(buttons);
-            var dialog = new Window
-            {
-                Title = title,
-                Content = panel,
-                SizeToContent = SizeToContent.WidthAndHeight,
-                ResizeMode = ResizeMode.NoResize,
-                WindowStartupLocation = _form != null ? WindowStartupLocation.CenterOwner : WindowStartupLocation.CenterScreen,
-                Owner = _form
-            };
-            ok.Click += (s, e) => dialog.DialogResult = true;
-            box.SelectAll();
-            box.Focus();
-            if (dialog.ShowDialog() != true)
-            {
-                return null;
-            }
-            var name = box.Text.Trim();
-            if (name.Length == 0 || _configurations.Any(c => c != renamed && c.ConfigurationName == name))
-            {
-                MessageBox.Show(_form, name.Length == 0 ? "The name is empty." : "A configuration of this name exists.",
-                    title, MessageBoxButton.OK, MessageBoxImage.Warning);
-                return null;
-            }
-            return name;
+            return ConfigurationNameDialog.Ask(_form, title, proposal,
+                _configurations.Where(c => c != renamed).Select(c => c.ConfigurationName));
         }
 
         private static TConfig Copy(TConfig config)
