@@ -309,7 +309,8 @@ namespace MideLia.Example
         /// Saves the framing configurations the model file says the user has saved (FramingConfiguration
         /// elements naming the family and type of the studs, as Family="Stud" Type="45 x 145"), as the framing
         /// configuration window saves them: a configuration whose studs and plates are of that type (its plates of
-        /// the Plate type when given), saved and made the default by what the window's OK does
+        /// the Plate type when given), with a type in each type row the window's check reads (that type for all
+        /// framing, the plate type for its plates and free noggings, the stud type for the bracing), saved and made the default by what the window's OK does
         /// (WallPlusConfigRepository.PersistAsDefault) unless it is a steel one (ConfigType="Steel", which wall
         /// types link to their layers, saved only), and its default window framing (header, sill, kings and
         /// trimmers of the stud type). The
@@ -336,6 +337,16 @@ namespace MideLia.Example
                 });
                 CheckTypeUtils.SetType(config.TopPlateSettings.Block, plate, true);
                 CheckTypeUtils.SetType(config.BottomPlateSettings.Block, plate, true);
+                // The common framing type rows: the stud type for all framing, its plates' type, the free
+                // noggings of the plate type and the bracing of the stud type.
+                config.DefaultCommonFramingSettings.UseForAllFramingElements = true;
+                CheckTypeUtils.SetType(config.DefaultCommonFramingSettings, stud, true);
+                CheckTypeUtils.SetType(config.DefaultCommonFramingSettings.HorizontalPlatesTypeInfo, plate, true);
+                CheckTypeUtils.SetType(config.DefaultVerticalFreeNoggingInfo, plate, true);
+                foreach (CommonTypeInfoBase bracing in new CommonTypeInfoBase[] { config.DefaultBracingInfo, config.DefaultCornerBracingInfo, config.DefaultBracingGroupSettings })
+                {
+                    CheckTypeUtils.SetType(bracing, stud, true);
+                }
                 if (configType == ConfigurationType.Wood)
                 {
                     WallPlusConfigRepository.PersistAsDefault(config, doc);

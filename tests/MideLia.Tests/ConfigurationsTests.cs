@@ -33,7 +33,7 @@ namespace MideLia.Tests
     public class ConfigurationsTests : OwnSettingsFolderTests
     {
         [Fact]
-        public void ConfigurationNamingTheProjectsTypeIsValidAndOneNamingNoneReportsItsTypes()
+        public void TheExamplesConfigurationsAndOneNamingTheProjectsTypeAreValidAndOneNamingNoneReportsItsTypes()
         {
             var model = new Model();
             var types = new BeamTypesCahce();
@@ -50,7 +50,13 @@ namespace MideLia.Tests
                 info.TypeName = "45 x 145";
             }
             var unnamed = new FrameConfigurationInfo("Unnamed");
+            FramingTests.SaveStudConfiguration(model.Doc);
+            var saved = WallPlusConfigRepository.GetConfigurationsRepository().Configurations.Select(x => x.Item).ToList();
 
+            // The example's configurations (timber and steel) open with no missing-types report rows.
+            Assert.Equal(2, saved.Count);
+            Assert.All(saved, x => Assert.True(x.IsAllTypesValid(model.Doc, types, types)));
+            Assert.DoesNotContain(FramingMissingTypesErrorLoger.LogItems, x => saved.Any(c => c.GUID == x.FramingUid));
             Assert.True(named.IsAllTypesValid(model.Doc, types, types));
             Assert.Equal("45 x 145", named.DefaultVerticalStudsInfo.TypeName);
             Assert.DoesNotContain(FramingMissingTypesErrorLoger.LogItems, x => x.FramingUid == named.GUID);
