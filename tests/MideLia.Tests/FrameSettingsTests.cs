@@ -37,7 +37,7 @@ namespace MideLia.Tests
         }
 
         [Fact]
-        public void FrameSettingsOffersTheFramesItemsAndCancelEndsCancelled()
+        public void FrameSettingsOffersTheFramesItemsAndCancelEndsCancelledAndAPickedStudHoldsNoFrame()
         {
             Assert.Equal(Result.Succeeded, FramingTests.Run(_model, new FrameCommand(), "W1"));
             TaskDialog.QueuedAnswers.Enqueue(TaskDialogResult.Cancel);
@@ -56,6 +56,11 @@ namespace MideLia.Tests
 
             Assert.Contains("[CommandLink1] Frame end 1 (F)", shown.ToString());
             Assert.Contains("[CommandLink2] Frame end 2 (LI)", shown.ToString());
+
+            // A stud is no host: the click ends with a message.
+            _model.Named["Stud"] = FramingTests.Member(_model.Doc, "422.5,45");
+            Assert.Equal(Result.Failed, FramingTests.Run(_model, new FrameSettingsCommand(), out string message, "Stud"));
+            Assert.Equal("The picked element holds no frame.", message);
         }
 
         [Fact]

@@ -44,12 +44,17 @@ namespace MideLia.Tests
 
         internal static Result Run(Model model, IExternalCommand command, params string[] picks)
         {
+            return Run(model, command, out string _, picks);
+        }
+
+        internal static Result Run(Model model, IExternalCommand command, out string message, params string[] picks)
+        {
             List<Reference> references = picks.Select(p => new Reference(model.Named[p])).ToList();
             model.UiApp.ActiveUIDocument.Selection.QueuedPicks.Clear();
             model.UiApp.ActiveUIDocument.Selection.QueuedMultiPicks.Clear();
             references.ForEach(model.UiApp.ActiveUIDocument.Selection.QueuedPicks.Enqueue);
             model.UiApp.ActiveUIDocument.Selection.QueuedMultiPicks.Enqueue(references);
-            string message = string.Empty;
+            message = string.Empty;
             return command.Execute(new ExternalCommandData(model.UiApp), ref message, new ElementSet());
         }
 

@@ -6,7 +6,6 @@ using System.Windows;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using Autodesk.Revit.UI.Selection;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
@@ -34,9 +33,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
         protected override Result Run(UIDocument uiDoc, ref string message)
         {
             Document doc = uiDoc.Document;
-            var frameHost = new FramingHost((HostObject)doc.GetElement(uiDoc.Selection.PickObject(ObjectType.Element, "Select a framed wall")));
+            // A picked element that is not a wall, floor or roof holds no frame.
+            FramingHost frameHost = PickFrameHosts(uiDoc, "Select a framed wall").FirstOrDefault();
             var items = new List<Tuple<string, TotalFrame, object>>();
-            foreach (TotalFrame frame in TotalFrameUtils.GetTotalFramesFromElement(frameHost.DirectFrameHost))
+            foreach (TotalFrame frame in frameHost == null ? new List<TotalFrame>() : TotalFrameUtils.GetTotalFramesFromElement(frameHost.DirectFrameHost))
             {
                 items.AddRange(frame.SideSegments.Select((x, i) => Tuple.Create($"Frame end {i + 1} ({x.JoinType})", frame, (object)x)));
                 items.AddRange((frame.TJoinsManger?.TJoins ?? new List<TJoinInfo>()).Select((x, i) => Tuple.Create($"T connection {i + 1}", frame, (object)x)));
