@@ -3,9 +3,9 @@ using System.Collections.Generic;
 namespace MideLia.Revit.FramingDimensioning.BusinessLogic.Model.Rule
 {
     /// <summary>
-    /// The ids of the dimension groups ticked for a tab in the rule editor
-    /// (MeasureDetailsViewModel); they are saved with the configuration, and the measuring
-    /// reads none of them.
+    /// The ids of the dimension groups of a tab (MeasureDetails.Grouping), saved with the
+    /// configuration; no window ticks them (no group is defined) and the measuring reads none of
+    /// them.
     /// </summary>
     public class GroupingConfiguration
     {
