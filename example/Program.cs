@@ -21,6 +21,7 @@ using MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.Repository;
 using MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM;
 using MideLia.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules;
 using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
+using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.SheetingDimensions;
 using MideLia.Revit.FramingExtensions4D.Frame.Layers;
 using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 
@@ -376,7 +377,7 @@ namespace MideLia.Example
 
         /// <summary>
         /// Saves the sheathing configurations the model file says the user has saved (SheathingConfiguration
-        /// elements, by name, with the default sheet sizes), as the sheathing configuration window saves them,
+        /// elements, by name, with the sheet size given, lying and standing), as the sheathing configuration window saves them,
         /// and links the wall type layers that name one (Layer Sheathing="...") with it as sheathing layers, as
         /// the host type window does.
         /// </summary>
@@ -386,6 +387,11 @@ namespace MideLia.Example
             foreach (XElement item in model.Elements("SheathingConfiguration"))
             {
                 var config = new SheathingConfigurationVM { ConfigurationName = (string)item.Attribute("Name"), GUID = Guid.NewGuid().ToString() };
+                foreach (SheetDimensions sheet in new[] { config.SheatingDimensionSettings.Horizontal, config.SheatingDimensionSettings.Vertical })
+                {
+                    sheet.Length = Mm(item, "Length");
+                    sheet.Width = Mm(item, "Width");
+                }
                 config.Persist();
                 foreach (XElement type in model.Elements("WallType").Where(t => t.Elements("Layer").Any(l => (string)l.Attribute("Sheathing") == config.ConfigurationName)))
                 {
@@ -551,7 +557,7 @@ namespace MideLia.Example
 
         /// <summary>
         /// An element as a click prints it: class, id and name, where it lies in millimetres (the ends of its
-        /// line, or its point) and, for a family instance, the way it faces.
+        /// line, its point, or a part's box) and, for a family instance, the way it faces.
         /// </summary>
         private static string Describe(Element e)
         {
@@ -564,6 +570,10 @@ namespace MideLia.Example
             else if (e.Location is LocationPoint point)
             {
                 text += $" at {Mm(point.Point)}";
+            }
+            else if (e is Part && e.get_BoundingBox(null) is BoundingBoxXYZ box)
+            {
+                text += $" from {Mm(box.Min)} to {Mm(box.Max)}";
             }
             return e is FamilyInstance instance ? text + $" facing {Coordinates(instance.FacingOrientation, 1)}" : text;
         }

@@ -51,10 +51,10 @@ namespace MideLia.Revit.FramingExtensions4D
 
         // What a frame command does besides framing.
         public static bool UseShortUpdateWerePossible = true;
-        public static bool AddDetailsWithFrameCommand = false;
+        public static bool AddDetailsWithFrameCommand = true;
         public static bool ExcludePartWithFrameWallCommand = false;
-        public static bool SplitTopBottomPlatesWithFrameCommand = false;
-        public static bool SplitPartsWithFrameCommand = false;
+        public static bool SplitTopBottomPlatesWithFrameCommand = true;
+        public static bool SplitPartsWithFrameCommand = true;
 
         /// <summary>
         /// Stud type of opening headers when a header's own type is not known.

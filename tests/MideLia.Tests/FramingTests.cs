@@ -39,7 +39,7 @@ namespace MideLia.Tests
         /// <summary>Saves the framing configuration the example's model file names, as the example host does.</summary>
         internal static void SaveStudConfiguration(Document doc)
         {
-            Program.SaveFramingConfigurations(doc, Path.Combine(Path.GetDirectoryName(new Uri(typeof(Model).Assembly.CodeBase).LocalPath), "model.xml"));
+            Program.SaveFramingConfigurations(doc, Model.File);
         }
 
         internal static Result Run(Model model, IExternalCommand command, params string[] picks)

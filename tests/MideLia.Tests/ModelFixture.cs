@@ -21,9 +21,12 @@ namespace MideLia.Tests
         {
             App = new Application();
             Doc = new Document(App, "Test");
-            Named = Program.LoadModel(Doc, Path.Combine(Path.GetDirectoryName(new Uri(typeof(Model).Assembly.CodeBase).LocalPath), "model.xml"));
+            Named = Program.LoadModel(Doc, File);
             UiApp = new UIApplication(App);
         }
+
+        /// <summary>The example's model file.</summary>
+        public static string File => Path.Combine(Path.GetDirectoryName(new Uri(typeof(Model).Assembly.CodeBase).LocalPath), "model.xml");
 
         public Application App { get; }
 

@@ -4,14 +4,13 @@ using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using MideLia.Revit.FramingExtensions4D;
 using MideLia.Revit.FramingExtensions4D.Classes.Commands;
 using MideLia.Revit.FramingExtensions4D.Classes.Parts.Split.Modify;
 using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
 using MideLia.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.SheetingDimensions;
 using MideLia.Revit.FramingExtensions4D.Frame.Layers;
+using MideLia.Example;
 using MideLia.Utilities.AppDomainUtils;
-using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using Xunit;
 
 namespace MideLia.Tests
@@ -28,54 +27,15 @@ namespace MideLia.Tests
         }
 
         /// <summary>
-        /// In the Sheathing and Parts window, gives the configuration it opens on (the repository's first) sheets
-        /// of 2400 x 1200 mm (standing 1200 x 2700) in its tab and saves it, as OK does; links the wall type's
-        /// Substrate layer (3) with it as a sheathing layer, as the host-type window does.
-        /// </summary>
-        private static SheathingConfigurationVM LinkSubstrateLayer(Model model)
-        {
-            SheathingSettingsConfigurationRepository repository = SheathingSettingsConfigurationRepository.GetRepository();
-            SheathingConfigurationVM config = repository.Configurations[0].Item;
-            SheatingDimensions sizes = SheetSizesTab(config);
-            sizes.Horizontal.Length = 2400 * Mm;
-            sizes.Horizontal.Width = 1200 * Mm;
-            sizes.Vertical.Length = 2700 * Mm;
-            sizes.Vertical.Width = 1200 * Mm;
-            repository.Persist(config);
-
-            var wallType = (WallType)model.Doc.GetElement(model.Named["W1"].GetTypeId());
-            var info = HostObjectAttrbutesAndLayerInfo.GetHostObjectLinkInfo(wallType);
-            HostObjectLayerConfigVM substrate = info.LayerInfo.Single(x => x.Number == 3);
-            substrate.FramingLayerType = FrameLayerType.Sheeting;
-            substrate.SheathingConfigurationGUID = config.GUID;
-            substrate.SheathingConfigurationName = config.ConfigurationName;
-            using (var t = new Transaction(model.Doc, "Link layers"))
-            {
-                t.Start();
-                info.PersistOn(wallType);
-                t.Commit();
-            }
-            return config;
-        }
-
-        /// <summary>
-        /// Frames W1 with the split after framing switched on; the sheathing configuration the layer is linked with.
+        /// Frames W1 through its command, with the sheathing configuration the example's model file saves and links with
+        /// W1's Substrate layer (3), as the example host does; that configuration, Board 12.
         /// </summary>
         internal static SheathingConfigurationVM FrameW1WithSplit(Model model)
         {
-            GLOBAL_SETTINGS.DocumentStatic = model.Doc;
             FramingTests.SaveStudConfiguration(model.Doc);
-            SheathingConfigurationVM config = LinkSubstrateLayer(model);
-            GLOBAL_SETTINGS.SplitPartsWithFrameCommand = true;
-            try
-            {
-                Assert.Equal(Result.Succeeded, FramingTests.Run(model, new FrameCommand(), "W1"));
-            }
-            finally
-            {
-                GLOBAL_SETTINGS.SplitPartsWithFrameCommand = false;
-            }
-            return config;
+            Program.SaveSheathingConfigurations(model.Doc, Model.File);
+            Assert.Equal(Result.Succeeded, FramingTests.Run(model, new FrameCommand(), "W1"));
+            return SheathingSettingsConfigurationRepository.GetRepository().Configurations.Select(x => x.Item).Single(x => x.ConfigurationName == "Board 12");
         }
 
         /// <summary>The undivided parts of the wall's layer (1-based number).</summary>
@@ -102,14 +62,14 @@ namespace MideLia.Tests
         }
 
         [Fact]
-        public void FramingSplitsTheLinkedSheathingLayerIntoSheetsJoinedOnStuds()
+        public void FrameSplitsTheLinkedSheathingLayerIntoItsBoardsJoinedOnStuds()
         {
             var model = new Model();
             FrameW1WithSplit(model);
 
             List<double[]> sheets = Sheets(model, 3).Select(Extent).ToList();
-            // Rows of sheets 1200 high from the bottom; columns at most 2400 long, each joint on a stud's centre
-            // line, from one end of the wall to the other.
+            // Rows of Board 12's sheets (2400 x 1200, lying) from the bottom; columns at most 2400 long, each joint on
+            // a stud's centre line, from one end of the wall to the other.
             Assert.Equal(new[] { 0.0, 1200, 2400 }, sheets.Select(x => x[2]).Distinct().OrderBy(x => x));
             List<double> joints = sheets.Select(x => x[0]).Distinct().OrderBy(x => x).ToList();
             Assert.True(joints.Count >= 3);
