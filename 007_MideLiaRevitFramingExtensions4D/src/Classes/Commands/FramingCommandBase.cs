@@ -8,6 +8,7 @@ using Autodesk.Revit.UI.Selection;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using MideLia.Revit.Extentions.InsertElements;
 
@@ -15,8 +16,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
 {
     /// <summary>
     /// What the framing commands share: the document the framing classes read through
-    /// GLOBAL_SETTINGS.DocumentStatic, and the command's transaction in GlobalTransaction (the
-    /// framing commits it on the way and starts it again). A job that succeeds is committed, any
+    /// GLOBAL_SETTINGS.DocumentStatic, with its detail types (GlobalDetailsStatic), and the
+    /// command's transaction in GlobalTransaction (the framing commits it on the way and starts
+    /// it again). A job that succeeds is committed, any
     /// other result is rolled back. The tool state (GLOBAL_STATE) is a wood wall's until the
     /// command sets it for a host it frames.
     /// </summary>
@@ -31,6 +33,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
         {
             UIDocument uiDoc = commandData.Application.ActiveUIDocument;
             GLOBAL_SETTINGS.DocumentStatic = uiDoc.Document;
+            GLOBAL_SETTINGS.GlobalDetailsStatic = DefaultSettingsUtilities.InitMaterialClassTypes(uiDoc.Document, true, false);
             GLOBAL_STATE.FRAME_HOST_TYPE = FrameHostType.WallFrame;
             GLOBAL_STATE.TOOL_TYPE = WallPlusType.Wood;
             using (var transaction = new Autodesk.Revit.DB.Transaction(uiDoc.Document, Caption))

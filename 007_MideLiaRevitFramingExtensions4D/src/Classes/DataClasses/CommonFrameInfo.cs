@@ -199,7 +199,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
         /// <summary>
         /// The frame info with the stud layout of the defaults. The host data (host, directions,
         /// offsets, configuration name) is kept when asked; tool settings and filter come from the
-        /// defaults where the frame has none.
+        /// defaults where the frame has none. A saved configuration gives the frame its name.
         /// </summary>
         public static CommonFrameInfo ApplyDefaults(CommonFrameInfo current, DefaultFrameInfo defaults, bool keepHostData)
         {
@@ -227,6 +227,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
             }
             if (defaults != null)
             {
+                result.InitialConfigurationName = (defaults as FrameConfigurationInfo)?.ConfigurationName ?? result.InitialConfigurationName;
                 var studs = defaults.DefaultVerticalStudsInfo;
                 if (studs != null)
                 {

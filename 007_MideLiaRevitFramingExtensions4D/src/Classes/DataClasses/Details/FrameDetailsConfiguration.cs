@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Xml.Serialization;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.LayeredConfigs;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.FaceBasedObjects;
 using MideLia.Revit.FramingExtensions4D.Classes.Mark;
 
@@ -8,9 +11,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Details
     /// A named set of the face-based elements placed on a frame: details on the plates, vertical
     /// holes through the plates, details on the studs (each a main tab and four further tabs) and
     /// the additional details (six tabs, all in AdditionalTabs). A frame configuration refers to
-    /// it by name.
+    /// it by name: a details configuration is named as the framing configuration whose frames it
+    /// details.
     /// </summary>
-    public class FrameDetailsConfiguration
+    public class FrameDetailsConfiguration : IXmlConfigurationBase
     {
         /// <summary>
         /// The additional details use their tabs 0 to 5 only; the main one is not shown.
@@ -22,7 +26,18 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Details
             InitTabs();
         }
 
-        public string Name { get; set; } = string.Empty;
+        public string GUID { get; set; } = Guid.NewGuid().ToString();
+
+        public string ConfigurationName { get; set; } = string.Empty;
+
+        public bool IsPedefinedConfig { get; set; }
+
+        /// <summary>
+        /// Every detail type the configuration names was found in the project at the last check
+        /// (FrameDetailsConfigurationUtils.IsAllTypesValid).
+        /// </summary>
+        [XmlIgnore]
+        public bool IsValid { get; set; } = true;
 
         public VerticalHolesInfo DetailsOnPlates { get; set; } = new VerticalHolesInfo(StudType.DetailsOnHorizontal);
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using MideLia.Utilities;
 using MideLia.Utilities.AppDomainUtils;
 using MideLia.Utilities.SerializationUtils;
 
@@ -9,7 +10,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Details
 {
     /// <summary>
     /// The stored details configurations: one "*.xml" file each in the details configuration
-    /// folder of the current unit system.
+    /// folder of the current unit system, which the frame details configuration window saves.
     /// </summary>
     public class FrameDetailsConfigurationRepository
     {
@@ -43,9 +44,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Details
             return new FrameDetailsConfigurationRepository();
         }
 
-        public static string GetPath()
+        public static string GetPath(bool createIfNotExist = false)
         {
-            return ApplicationData.GetFolderInApplicationDataAndToolFolder(Path.Combine(GLOBAL_PARAMETERS.CONF_PREFIX, FolderName), false);
+            return ApplicationData.GetFolderInApplicationDataAndToolFolder(Path.Combine(GLOBAL_PARAMETERS.CONF_PREFIX, FolderName), createIfNotExist);
         }
 
         /// <summary>
@@ -53,7 +54,16 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Details
         /// </summary>
         public FrameDetailsConfiguration GetConfiguration(string name)
         {
-            return Configurations.FirstOrDefault(x => x.Name == name);
+            return Configurations.FirstOrDefault(x => x.ConfigurationName == name);
+        }
+
+        /// <summary>
+        /// Writes the configuration to "&lt;name&gt;.xml" in the folder, creating the folder when
+        /// missing; a configuration of that name is replaced.
+        /// </summary>
+        public static void Persist(FrameDetailsConfiguration configuration)
+        {
+            Serializer.SerializeXml(configuration, Path.Combine(GetPath(true), StringUtils.PrepareFileName(configuration.ConfigurationName) + ".xml"));
         }
     }
 }

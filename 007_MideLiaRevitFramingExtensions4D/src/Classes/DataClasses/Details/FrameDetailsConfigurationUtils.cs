@@ -4,6 +4,7 @@ using Autodesk.Revit.DB.Structure;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.FaceBasedObjects;
+using MideLia.Revit.FramingExtensions4D.Forms.FramingMissingTypes;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Details
 {
@@ -12,7 +13,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Details
         /// <summary>
         /// Looks up the detail type of every group and tab of the configuration among the
         /// project's detail types (by UniqueId, else by names) and writes the found type into the
-        /// setting. True when every tab that names a type found it.
+        /// setting. True when every tab that names a type found it; a type not found is logged
+        /// under the configuration's GUID for the missing-types report.
         /// </summary>
         public static bool IsAllTypesValid(FrameDetailsConfiguration configuration, BeamTypesCahce detailTypes)
         {
@@ -23,6 +25,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Details
                 if (checker.FindAndSetType(detailTypes, (StructuralMaterialType)info.MaterialClass, info, false) == null)
                 {
                     allFound = false;
+                    FramingMissingTypesErrorLoger.Log(info, configuration.GUID, $"'{info.TypeFamilyName}: {info.TypeName}' "
+                        + Ac.Mui.Localization.GetString("warningNotFoundInCurrentProject", "not found in current project."));
                 }
             }
             return allFound;
