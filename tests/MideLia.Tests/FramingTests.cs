@@ -22,7 +22,6 @@ using MideLia.Revit.FramingExtensions4D.Classes.Framing;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.OpeningElementUpdaters;
-using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Mark;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using MideLia.CompoundStructureExtensions.Utilities;
@@ -135,29 +134,39 @@ namespace MideLia.Tests
         }
 
         [Fact]
-        public void AMemberGetsItsFmFlagOnlyOnceTheFrameNumbersItsModules()
+        public void FrameMarksItsMembersModulesWithTheWallsMarkAndTheirFmFlagsFollow()
         {
             var model = new Model();
             SaveStudConfiguration(model.Doc);
-            Run(model, new FrameCommand(), "W1");
+            using (var t = new Transaction(model.Doc, "Mark"))
+            {
+                t.Start();
+                model.Named["W1"].get_Parameter(BuiltInParameter.ALL_MODEL_MARK).Set("W1");
+                t.Commit();
+            }
+            Assert.Equal(Result.Succeeded, Run(model, new FrameCommand(), "W1"));
+
+            // The studs are the wall's module, each frame end a module of its own: its join (free at the start, L with
+            // W2 at the end), its side, the wall.
+            string Module(string start) => Member(model.Doc, start).LookupParameter("FM Module Mark").AsString();
+            Assert.Equal("W1", Module("422.5,45"));
+            Assert.Equal("F L W1", Module("22.5,45"));
+            Assert.Equal("LI R W1", Module("5977.5,45"));
+
+            // The frame numbers its modules, so a member whose segment says its start meets a plate, as the
+            // nogging updater writes it, gets the flag.
             var host = new FramingHost((Wall)model.Named["W1"]);
             TotalFrame frame = TotalFrameUtils.GetTotalFrameFromElement(host, host.ParentHost.GetCoreLayer(true));
             FamilyInstance member = Member(model.Doc, "422.5,45");
-            // A member whose segment says its start meets a plate, as the nogging updater writes it.
             var segment = new HorizontalFrameSegment();
             segment.SetSetting(GLOBAL_PARAMETERS.FM_START, true);
-
             using (var t = new Transaction(model.Doc, "FM"))
             {
                 t.Start();
                 NoggingUpdaterUtils.SetAdditionalParameters(frame, segment, member, false);
-                Assert.False(member.LookupParameter(GLOBAL_PARAMETERS.FM_START).HasValue);
-                // Once the studs are numbered as the wall's module, the flag is written.
-                new FmModuleWriter(model.Doc, "W1").SetStudsFmModule(frame);
-                NoggingUpdaterUtils.SetAdditionalParameters(frame, segment, member, false);
-                Assert.Equal(1, member.LookupParameter(GLOBAL_PARAMETERS.FM_START).AsInteger());
                 t.Commit();
             }
+            Assert.Equal(1, member.LookupParameter(GLOBAL_PARAMETERS.FM_START).AsInteger());
         }
 
         [Fact]

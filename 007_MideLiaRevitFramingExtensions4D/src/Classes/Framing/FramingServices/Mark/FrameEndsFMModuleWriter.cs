@@ -1,13 +1,15 @@
+using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.CustomJoins;
 using MideLia.Revit.FramingExtensions4D.Frame;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Mark
 {
     /// <summary>
-    /// What belongs to the frame module (FM) of a frame end: the end's join block reaches from the
-    /// end line inward by its side stud offsets.
+    /// The frame modules (FM) of the frame ends: an end's join block reaches from the end line
+    /// inward by its side stud offsets; its members and the noggings inside it are its module.
     /// </summary>
     public static class FrameEndsFMModuleWriter
     {
@@ -19,16 +21,41 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Mark
         /// </summary>
         public static bool NoggingManagerShouldBeInModuleWithFrameSide(NoggingsManager nm, TotalFrame frame)
         {
-            var segments = nm?.GetAllSegments().Where(x => x?.ProfileCurve != null).ToList();
-            if (segments == null || !segments.Any())
+            return GetEnds(frame).Any(end => IsInModuleWithEnd(nm, end, frame));
+        }
+
+        /// <summary>
+        /// Marks the members of each frame end, with the noggings inside its block, as the end's
+        /// module: the module type of its custom join (none for another join) and the frame end's
+        /// mark with the wall mark.
+        /// </summary>
+        public static void SetFmModule(TotalFrame frame, Document doc, string wallMark)
+        {
+            foreach (EndFrameSegment end in GetEnds(frame))
             {
-                return false;
+                List<FamilyInstance> beams = end.GetAllBeams(doc);
+                beams.AddRange(frame.GetNoggingManagers(true, true, true)
+                    .Where(nm => IsInModuleWithEnd(nm, end, frame)).SelectMany(nm => nm.GetAllBeams(doc)));
+                new CustomJoinFmModuleManager(end.IsCustomJoin() ? end.ConnectionConfig?.CustomConnection : null)
+                    .SetFmModuleParameters(beams, FmModuleWriter.GetFrameEndSegmentFmModuleMark(end, wallMark));
             }
+        }
+
+        private static IEnumerable<EndFrameSegment> GetEnds(TotalFrame frame)
+        {
+            return new[] { frame.GetLeftEndFrameSegment(), frame.GetRightEndFrameSegment() }.Where(end => end?.ProfileCurve != null);
+        }
+
+        /// <summary>
+        /// Every nogging of the manager lies inside the end's block.
+        /// </summary>
+        private static bool IsInModuleWithEnd(NoggingsManager nm, EndFrameSegment end, TotalFrame frame)
+        {
+            var segments = nm?.GetAllSegments().Where(x => x?.ProfileCurve != null).ToList();
             XYZ leftToRight = frame.CommonWallFrameInfo.FrameV.LeftToRight;
-            return new[] { frame.GetLeftEndFrameSegment(), frame.GetRightEndFrameSegment() }
-                .Where(end => end?.ProfileCurve != null)
-                .Any(end => segments.All(s => IsInsideEndBlock(end, leftToRight, s.ProfileCurve.GetStartPoint())
-                                             && IsInsideEndBlock(end, leftToRight, s.ProfileCurve.GetEndPoint())));
+            return segments != null && segments.Any()
+                   && segments.All(s => IsInsideEndBlock(end, leftToRight, s.ProfileCurve.GetStartPoint())
+                                        && IsInsideEndBlock(end, leftToRight, s.ProfileCurve.GetEndPoint()));
         }
 
         /// <summary>

@@ -12,7 +12,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Mark
     /// <summary>
     /// Writes the marks of the frame's members: the mark configuration of the frame's kind (for
     /// its host and layer) gives each kind of member (stud type) its framing member name,
-    /// description, type and mark, which go into the members' "FM ..." parameters.
+    /// description, type and mark, which go into the members' "FM ..." parameters; and the frame's
+    /// modules (FM Module Type and Mark) with the host's mark.
     /// </summary>
     public class FrameMarker
     {
@@ -56,6 +57,34 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Mark
                     beams = beams.Where(x => string.IsNullOrEmpty(x.LookupParameter(FramingMemberMarkParameter)?.AsString())).ToList();
                 }
                 SetFramingMark(beams, studType);
+            }
+            SetFmModules(frame);
+        }
+
+        /// <summary>
+        /// Writes the frame's modules (FmModuleWriter) with the host's mark: the studs as the
+        /// host's module, then the T joins, the additional vertical blocks, the noggings, and the
+        /// frame ends with the noggings in their blocks, each a module of its own.
+        /// </summary>
+        private void SetFmModules(TotalFrame frame)
+        {
+            Document doc = _frameHost.Document;
+            string wallMark = _frameHost.ParentHost.GetMark();
+            var writer = new FmModuleWriter(doc, wallMark);
+            try
+            {
+                writer.SetStudsFmModule(frame);
+                if (frame.TJoinsManger != null)
+                {
+                    writer.SetFmModule(frame.TJoinsManger);
+                }
+                frame.AdditionalElementsManager?.AdditionalVerticalBlocksManager?.Blocks?.ForEach(x => writer.SetFmModule(x));
+                frame.GetNoggingManagers(true, true, true).Where(x => x != null).ToList().ForEach(x => writer.SetFmModule(x, frame));
+                FrameEndsFMModuleWriter.SetFmModule(frame, doc, wallMark);
+            }
+            catch
+            {
+                // The modules written so far keep their marks.
             }
         }
 
