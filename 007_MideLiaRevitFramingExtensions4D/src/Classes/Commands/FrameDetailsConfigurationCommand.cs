@@ -63,6 +63,11 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
             window.OpenningConfigurationChanged = new FrameCongihurationMissingTypesValidator(window, doc).DetailsConfigurationChanged;
             window.WPF = new DefaultFrameInfoWPF(configuration, doc, details, window, GLOBAL_STATE.FRAME_HOST_TYPE, ct, null,
                 GLOBAL_STATE.GetCurrentStructuralMaterialType());
+            // The tabs are made collapsed, for a tree that shows one at a time; this window shows all four.
+            foreach (var tab in window.WPF.TreeTabs)
+            {
+                tab.IsVisible = true;
+            }
             window.BindCurrentConfig(null, GLOBAL_STATE.GetCurrentStructuralMaterialType(), null, null, ct);
             // The window shows the one configuration: Save saves it as OK does; it can't be saved
             // under another name, renamed or deleted, as Frame finds it by its name.
