@@ -18,9 +18,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
     /// What the framing commands share: the document the framing classes read through
     /// GLOBAL_SETTINGS.DocumentStatic, with its detail types (GlobalDetailsStatic), and the
     /// command's transaction in GlobalTransaction (the framing commits it on the way and starts
-    /// it again). A job that succeeds is committed, any
-    /// other result is rolled back. The tool state (GLOBAL_STATE) is a wood wall's until the
-    /// command sets it for a host it frames.
+    /// it again). A job that succeeds is committed, any other result is rolled back. The tool
+    /// state (GLOBAL_STATE) is a wood wall's until the command sets it for a host it frames.
     /// </summary>
     [Transaction(TransactionMode.Manual)]
     public abstract class FramingCommandBase : IExternalCommand

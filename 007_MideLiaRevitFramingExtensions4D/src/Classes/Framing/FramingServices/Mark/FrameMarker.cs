@@ -40,7 +40,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Mark
 
         /// <summary>
         /// Marks every member of the frame after its kind. Members that already carry a mark keep
-        /// it unless asked to overwrite.
+        /// it unless asked to overwrite. Then writes the frame's modules.
         /// </summary>
         public void SetFramingMark(TotalFrame frame, bool overwriteExisting = false)
         {
