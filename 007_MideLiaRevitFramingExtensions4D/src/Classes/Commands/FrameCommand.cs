@@ -20,8 +20,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
     /// Job 1: frames the core layer of the picked hosts with the framing configuration the host
     /// type links to the layer (the default configuration when it links none), setting the tool
     /// state for the host and the frame's configuration. A host framed before is updated,
-    /// reframed or skipped as FrameActionUtils decides (asking the user); after framing, the
-    /// sheathing parts are split where the settings ask for it.
+    /// reframed or skipped as FrameActionUtils decides (asking the user); the framing splits the
+    /// sheathing parts where the settings ask for it.
     /// </summary>
     [Transaction(TransactionMode.Manual)]
     public class FrameCommand : FramingCommandBase
@@ -69,7 +69,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
                 {
                     return Result.Cancelled;
                 }
-                WallFramingManager.SplitPartsAndCutIfNeeded(frameHost, manager.Frame);
             }
             return Result.Succeeded;
         }
