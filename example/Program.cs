@@ -41,7 +41,8 @@ namespace MideLia.Example
     ///                                                 dialog=ANSWER (OK, Cancel, Yes, No, CommandLink1...)
     ///                                                 answered, in turn, to the TaskDialogs and WinForms
     ///                                                 dialogs the click opens (a TaskDialog keeps its default,
-    ///                                                 a WinForms dialog is cancelled, when no answer is left)
+    ///                                                 a WinForms dialog is cancelled, when no answer is left),
+    ///                                                 a number typed into a WinForms dialog's text box
     /// </summary>
     public static class Program
     {
@@ -477,16 +478,22 @@ namespace MideLia.Example
         /// <summary>
         /// Queues the click's dialog answers, in turn, for the TaskDialogs and the WinForms dialogs the command
         /// opens: a TaskDialog button or command link (Ok, Cancel, Yes, No, CommandLink1...) or a WinForms
-        /// DialogResult (OK, Cancel, Abort, Retry, Ignore, Yes, No), which share their numbers; any other answer
-        /// is the text a WinForms dialog's button starts with (dialog=Update), which is clicked.
+        /// DialogResult (OK, Cancel, Abort, Retry, Ignore, Yes, No), which share their numbers; a number, which is
+        /// typed into a WinForms dialog's text box (dialog=300 dialog=OK); any other answer is the text a WinForms
+        /// dialog's button starts with (dialog=Update), which is clicked.
         /// </summary>
         private static void QueueAnswers(IEnumerable<string> answers)
         {
             TaskDialog.QueuedAnswers.Clear();
             ButtonAnswers.Clear();
+            TypedAnswers.Clear();
             foreach (string answer in answers.Select(a => a.Substring(DialogAnswer.Length)))
             {
-                if (Enum.TryParse(answer, true, out TaskDialogResult result))
+                if (double.TryParse(answer, NumberStyles.Float, CultureInfo.InvariantCulture, out _))
+                {
+                    TypedAnswers.Enqueue(answer);
+                }
+                else if (Enum.TryParse(answer, true, out TaskDialogResult result))
                 {
                     TaskDialog.QueuedAnswers.Enqueue(result);
                 }
@@ -503,10 +510,13 @@ namespace MideLia.Example
 
         private static readonly Queue<string> ButtonAnswers = new Queue<string>();
 
+        private static readonly Queue<string> TypedAnswers = new Queue<string>();
+
         /// <summary>
         /// Answers the WinForms dialogs the command opens, as a user would click: once the dialog's
-        /// message loop is idle, the button the next button answer names is clicked, else it is closed with the
-        /// next answer queued (Cancel when none is left).
+        /// message loop is idle, the next number answer is typed into its text box, if it has one, then the button
+        /// the next button answer names is clicked, else it is closed with the next answer queued (Cancel when none
+        /// is left).
         /// Without a display (DISPLAY unset) no WinForms window can open, and nothing is hooked.
         /// </summary>
         private static void AnswerDialogs()
@@ -520,6 +530,12 @@ namespace MideLia.Example
                 foreach (System.Windows.Forms.Form form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>()
                     .Where(f => f.Modal && f.Visible && f.DialogResult == System.Windows.Forms.DialogResult.None).ToList())
                 {
+                    System.Windows.Forms.TextBox box = Controls(form).OfType<System.Windows.Forms.TextBox>().FirstOrDefault();
+                    if (box != null && TypedAnswers.Count > 0)
+                    {
+                        box.Text = TypedAnswers.Dequeue();
+                        Console.WriteLine($"  dialog \"{form.Text}\": typed {box.Text}");
+                    }
                     System.Windows.Forms.Button button = ButtonAnswers.Count == 0 ? null : Controls(form).OfType<System.Windows.Forms.Button>()
                         .FirstOrDefault(b => b.Text.Replace("&", "").StartsWith(ButtonAnswers.Peek(), StringComparison.OrdinalIgnoreCase));
                     if (button != null)

@@ -43,7 +43,27 @@ namespace MideLia.Revit.FramingExtensions4D.Ribbon
 
             RibbonPanel members = application.CreateRibbonPanel(tabName, "Frame Members");
             AddButton<FlipStudCommand>(members, "Flip Stud");
+            AddButton<DeleteStudCommand>(members, "Delete Stud");
+            AddButton<RestoreDeletedStudsCommand>(members, "Restore Deleted Studs");
+            AddButton<MoveStudCommand>(members, "Move Stud");
+            AddButton<RestoreMovedStudsCommand>(members, "Restore Moved Studs");
+            AddButton<AddCopiedElementCommand>(members, "Add Copied Element");
+            AddButton<DeleteCopiedElementsCommand>(members, "Delete Copied Elements");
+            AddButton<AddExternalFreeFrameElementCommand>(members, "Add External Free Frame Element");
+            AddButton<RemoveExternalFreeFrameElementCommand>(members, "Remove External Free Frame Element");
             AddButton<TrimExtendCommand>(members, "Trim/Extend");
+
+            RibbonPanel alignment = application.CreateRibbonPanel(tabName, "Alignment");
+            AddButton<AlignStudsBySelectedStudCommand>(alignment, "Align Studs by Selected Stud");
+            AddButton<AlignStudsByExternalStudCommand>(alignment, "Align Studs by External Stud");
+            AddButton<AlignStudsByExternalFaceAndStudFaceCommand>(alignment, "Align Studs by External Face and Stud Face");
+            AddButton<AlignStudsByTwoFacesCommand>(alignment, "Align Studs by Two Faces");
+            AddButton<AlignStudsByTwoExternalStudsCommand>(alignment, "Align Studs by Two External Studs");
+            AddButton<AlignVerticalSidingCommand>(alignment, "Align Vertical Siding");
+            AddButton<AlignCripplesCommand>(alignment, "Align Cripples with Studs");
+            AddButton<AlignCripplesWithLeftStudCommand>(alignment, "Align Cripples with Nearest Left Stud");
+            AddButton<AlignNoggingsCommand>(alignment, "Align Noggings");
+            AddButton<SetFrameMaxSpacingCommand>(alignment, "Set Frame Max Spacing");
 
             RibbonPanel dimensions = application.CreateRibbonPanel(tabName, "Dimensions");
             AddButton<SmartDimensionsCommand>(dimensions, "Smart Dimensions");

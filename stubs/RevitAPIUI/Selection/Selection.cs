@@ -1,6 +1,6 @@
 // Stands in for the host's API (Autodesk.Revit.UI.Selection.Selection): the current selection and the pick prompts.
-// A pick takes the next answer the caller (the example or a test) queued beforehand; an empty queue is the user
-// pressing Esc (OperationCanceledException).
+// A pick takes the next answer the caller (the example or a test) queued beforehand (a face pick the face clicked);
+// an empty queue is the user pressing Esc (OperationCanceledException).
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
@@ -45,6 +45,10 @@ namespace Autodesk.Revit.UI.Selection
             {
                 var reference = QueuedPicks.Dequeue();
                 XYZ clicked = QueuedPickPoints.Count > 0 ? QueuedPickPoints.Dequeue() : null;
+                if (objectType == ObjectType.Face)
+                {
+                    reference = FaceAt(reference, clicked);
+                }
                 if (Allowed(reference, selectionFilter, objectType))
                 {
                     reference.GlobalPoint = clicked ?? reference.GlobalPoint;
@@ -67,6 +71,22 @@ namespace Autodesk.Revit.UI.Selection
                 throw new Exceptions.OperationCanceledException("The pick was cancelled.");
             }
             return QueuedMultiPicks.Dequeue().Where(r => Allowed(r, selectionFilter, objectType)).ToList();
+        }
+
+        /// <summary>
+        /// A face pick gives the face of the element's solid that the clicked point lies on (the face whose plane is
+        /// nearest to it); without a point or a solid it stays a pick of the element.
+        /// </summary>
+        private Reference FaceAt(Reference reference, XYZ clicked)
+        {
+            Solid solid = clicked == null ? null : _document.GetElement(reference)?.get_Geometry(new Options())?.OfType<Solid>().FirstOrDefault();
+            Face face = solid?.Faces.OfType<PlanarFace>().OrderBy(f => System.Math.Abs(clicked.Subtract(f.Origin).DotProduct(f.FaceNormal))).FirstOrDefault();
+            if (face == null)
+            {
+                return reference;
+            }
+            face.Reference.GlobalPoint = clicked;
+            return face.Reference;
         }
 
         /// <summary>Element picks ask the filter about the element; face, edge and point picks about the reference too.</summary>

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs.Services;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 
@@ -39,7 +40,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs
         /// Fits the segment's stud to the segment's insert line between the plates: a placed,
         /// unlocked stud is moved there, a missing one is created (with the stud type of the
         /// frame), and the stud gets the frame's common parameters and is turned as the first
-        /// item of the frame's stud block says, the other way when the user flipped it.
+        /// item of the frame's stud block says. What the user did to the stud stays: a deleted
+        /// one is not placed, a moved one stands moved by its distance, a flipped one is turned
+        /// the other way.
         /// </summary>
         internal void UpdateVertical(VerticalFrameSegment segment)
         {
@@ -49,10 +52,12 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs
             }
             Line insertCurve = segment.GetInsertCurve(_frameManager.DatumPlane, _doc, _frame,
                 uid => _frame.SearchTopProfileSegment(uid), uid => _frame.SearchBottomProfileSegment(uid));
-            if (insertCurve == null)
+            FramingBeam fb = segment.ProfileCurve.FramingBeamsMngr?.FramingBeams?.FirstOrDefault();
+            if (insertCurve == null || DeleteStudService.DeleteStudIfHasDeleteSetting(fb, _doc, segment.ProfileCurve))
             {
                 return;
             }
+            insertCurve = MoveStudService.MoveStudLineIfHasSettings(insertCurve, fb, _frame.CommonWallFrameInfo.FrameV.LeftToRight);
             FamilySymbol symbol = segment.ProfileCurve.FramingBeamsMngr?.GetDefaultSymbol(_doc)
                                   ?? _frameManager.FramingSymbols.VerticalStudSymbol.Symbol;
             bool disallowJoins = _frame.CommonWallFrameInfo.ToolsSettings.DissallowJoins ?? false;

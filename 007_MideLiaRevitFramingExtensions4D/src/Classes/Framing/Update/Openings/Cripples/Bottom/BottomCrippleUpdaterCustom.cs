@@ -11,6 +11,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.CustomJoins;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs.Services;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Allign;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cripples.Top;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.OpeningElementUpdaters;
@@ -136,13 +137,14 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Crip
                     var fBeam = segment.ProfileCurve.FramingBeamsMngr.FramingBeams[atIndex];
                     var existingBeam = fBeam.GetBeam(_doc) as FamilyInstance;
                     atIndex++;
-                    if (BeamCreator.IsBeamLocked(existingBeam))
+                    if (DeleteStudService.DeleteStudIfHasDeleteSetting(fBeam, _doc, segment.ProfileCurve, true) || BeamCreator.IsBeamLocked(existingBeam))
                     {
                         continue;
                     }
 
                     XYZ translation = item.TranslationFromZeroXAxis + item.TranslationFromXAxisToYAxis;
-                    Line insertLine = (Line)line.CreateTransformed(Transform.CreateTranslation(translation));
+                    Line insertLine = MoveStudService.MoveStudLineIfHasSettings((Line)line.CreateTransformed(Transform.CreateTranslation(translation)),
+                        fBeam, _frame.CommonWallFrameInfo.FrameV.LeftToRight);
                     var topIntersect = new PointAndElement(insertLine.GetEndPoint(1), joinsToTop);
                     if (!IsAllowedToPlace(insertLine, item.Symbol.Symbol, topIntersect))
                     {
