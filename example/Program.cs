@@ -482,7 +482,7 @@ namespace MideLia.Example
         /// typed into a WinForms dialog's text box (dialog=300 dialog=OK); any other answer is the text a WinForms
         /// dialog's button starts with (dialog=Update), which is clicked.
         /// </summary>
-        private static void QueueAnswers(IEnumerable<string> answers)
+        public static void QueueAnswers(IEnumerable<string> answers)
         {
             TaskDialog.QueuedAnswers.Clear();
             ButtonAnswers.Clear();
@@ -519,7 +519,7 @@ namespace MideLia.Example
         /// is left).
         /// Without a display (DISPLAY unset) no WinForms window can open, and nothing is hooked.
         /// </summary>
-        private static void AnswerDialogs()
+        public static void AnswerDialogs()
         {
             if (Environment.OSVersion.Platform == PlatformID.Unix && string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY")))
             {

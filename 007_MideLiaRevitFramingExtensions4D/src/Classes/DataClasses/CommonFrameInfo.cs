@@ -160,11 +160,16 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
 
         /// <summary>
         /// The last gap after the studs laid from the left at SPLM: what remains of the frame width
-        /// after both side offsets and the first gap (a whole spacing when nothing remains).
+        /// after both side offsets and the first gap (a whole spacing when nothing remains). Free
+        /// gaps at both ends (FreeBoth, as an alignment by two studs sets them) are kept as given.
         /// </summary>
         public void RecalculateDGR1(double frameWidth, double leftOffset, double rightOffset,
             HostObjectProfileInLayer hostProfile, bool allowFirstLastSpacingBiggerThenStudSpacing)
         {
+            if (StudSpacingType == SpacingType.FreeBoth)
+            {
+                return;
+            }
             double dgr1 = RecalculateDglrFromSpacing(frameWidth - leftOffset - rightOffset - DGL1, SPLM, false,
                 allowFirstLastSpacingBiggerThenStudSpacing);
             DGR1 = Math.Abs(dgr1) < Tolerance ? SPLM : dgr1;
