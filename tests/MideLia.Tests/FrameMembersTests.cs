@@ -7,6 +7,10 @@ using MideLia.CompoundStructureExtensions.Utilities;
 using MideLia.Example;
 using MideLia.Revit.FramingExtensions4D.Classes.Commands;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using Xunit;
 using static MideLia.Tests.FramingTests;
@@ -123,6 +127,176 @@ namespace MideLia.Tests
             model.UiApp.ActiveUIDocument.Selection.SetElementIds(new List<ElementId>());
             Assert.Equal(Result.Succeeded, Run(model, new RemoveExternalFreeFrameElementCommand(), "beam"));
             Assert.False(Added());
+        }
+
+        [Fact]
+        public void DeleteStudGivenABeamOfNoFrameIsCancelledAndChangesNothing()
+        {
+            Model model = FramedW1();
+            using (var draw = new Transaction(model.Doc, "Post"))
+            {
+                draw.Start();
+                var stud = Member(model.Doc, "422.5,45");
+                model.Named["post"] = model.Doc.Create.NewFamilyInstance(Line.CreateBound(new XYZ(3000 * Mm, 0, 45 * Mm), new XYZ(3000 * Mm, 0, 2655 * Mm)),
+                    stud.Symbol, (Level)model.Doc.GetElement(stud.LevelId), StructuralType.Beam);
+                draw.Commit();
+            }
+            List<string> members = Members(model.Doc);
+
+            Assert.Equal(Result.Cancelled, Run(model, new DeleteStudCommand(), "post"));
+            Assert.Equal(members, Members(model.Doc));
+        }
+
+        [Fact]
+        public void AligningByAnExternalStudLaysTheStudsOutOnItsSpacing()
+        {
+            Model model = FramedW1();
+            model.Named["trimmer"] = Member(model.Doc, "2622.5,45");
+            model.Named["stud"] = Member(model.Doc, "422.5,45");
+
+            Assert.Equal(Result.Succeeded, Run(model, new AlignStudsByExternalStudCommand(), "trimmer", "stud"));
+            AssertStudsAt(model, 222.5, 622.5, 1022.5, 3022.5, 5822.5);
+            Assert.DoesNotContain("422.5,45 422.5,2655", Members(model.Doc));
+        }
+
+        [Fact]
+        public void AligningByAStudOfTheFrameLaysTheStudsOutOnItsSpacing()
+        {
+            Model model = FramedW1();
+            model.Named["stud"] = Member(model.Doc, "422.5,45");
+            using (var move = new Transaction(model.Doc, "Move"))
+            {
+                move.Start();
+                ElementTransformUtils.MoveElement(model.Doc, model.Named["stud"].Id, new XYZ(200 * Mm, 0, 0));
+                move.Commit();
+            }
+
+            Assert.Equal(Result.Succeeded, Run(model, new AlignStudsBySelectedStudCommand(), "stud"));
+            AssertStudsAt(model, 222.5, 622.5, 1022.5, 3022.5, 5822.5);
+            Assert.DoesNotContain("822.5,45 822.5,2655", Members(model.Doc));
+        }
+
+        [Fact]
+        public void AligningByAnExternalFaceBringsThePickedStudFaceOntoIt()
+        {
+            Model model = FramedW1();
+            model.Named["trimmer"] = Member(model.Doc, "2622.5,45");
+            model.Named["stud"] = Member(model.Doc, "422.5,45");
+            // The trimmer's face at 2645 and the stud's face at 445, both facing right.
+            model.UiApp.ActiveUIDocument.Selection.QueuedPickPoints.Enqueue(new XYZ(2645 * Mm, 0, 1000 * Mm));
+            model.UiApp.ActiveUIDocument.Selection.QueuedPickPoints.Enqueue(new XYZ(445 * Mm, 0, 1000 * Mm));
+
+            Assert.Equal(Result.Succeeded, Run(model, new AlignStudsByExternalFaceAndStudFaceCommand(), "trimmer", "stud"));
+            AssertStudsAt(model, 222.5, 622.5, 1022.5, 3022.5, 5822.5);
+        }
+
+        [Fact]
+        public void AligningByTwoFacesPutsTheLastStudAgainstTheSecondFace()
+        {
+            Model model = FramedW1();
+            model.Named["stud"] = Member(model.Doc, "422.5,45");
+            // The stud's face at 400 and W2's face towards W1, at 5915.
+            model.UiApp.ActiveUIDocument.Selection.QueuedPickPoints.Enqueue(new XYZ(400 * Mm, 0, 1000 * Mm));
+            model.UiApp.ActiveUIDocument.Selection.QueuedPickPoints.Enqueue(new XYZ(5915 * Mm, 2000 * Mm, 1000 * Mm));
+
+            Assert.Equal(Result.Succeeded, Run(model, new AlignStudsByTwoFacesCommand(), "stud", "W2", "stud"));
+            AssertStudsAt(model, 422.5, 5622.5, 5892.5);
+        }
+
+        [Fact]
+        public void AligningByTwoExternalStudsPutsTheFirstAndTheLastStudOnThem()
+        {
+            Model model = FramedW1();
+            model.Named["first"] = Member(model.Doc, "422.5,45");
+            model.Named["last"] = Member(model.Doc, "5222.5,45");
+
+            Assert.Equal(Result.Succeeded, Run(model, new AlignStudsByTwoExternalStudsCommand(), "first", "last", "first"));
+            AssertStudsAt(model, 422.5, 4822.5, 5222.5);
+            // Nothing stands between the last stud and the end stud at 5977.5.
+            Assert.DoesNotContain(Members(model.Doc), m => m.EndsWith(",2655") && double.Parse(m.Split(',')[0]) > 5222.5 && double.Parse(m.Split(',')[0]) < 5977.5);
+        }
+
+        [Fact]
+        public void CripplesAlignedWithTheNearestLeftStudStandOnItsGridAtTheCrippleSpacing()
+        {
+            Model model = FramedW1();
+            model.Named["stud"] = Member(model.Doc, "422.5,45");
+
+            Assert.Equal(Result.Succeeded, Run(model, new AlignCripplesWithLeftStudCommand(), "stud"));
+            // From the stud at 1222.5 every 609.6 mm: under the sill at 1832.1 and 2441.7.
+            Assert.Contains("1832.1,45 1832.1,855", Members(model.Doc));
+            Assert.Contains("2441.7,45 2441.7,855", Members(model.Doc));
+            Assert.DoesNotContain("2000,45 2000,855", Members(model.Doc));
+        }
+
+        [Fact]
+        public void AligningNoggingsShiftsTheirRowsOntoThePickedElement()
+        {
+            var model = new Model();
+            SaveStudConfiguration(model.Doc);
+            WallPlusConfigRepository repository = WallPlusConfigRepository.GetCachedConfigurationsRepository(true);
+            FrameConfigurationInfo configuration = repository.GetDefaultConfig().Item;
+            NoggingSettings nogging = configuration.NoggingsConfiguration.Noggings[0];
+            CheckTypeUtils.SetType(nogging.Block.Block, new FilteredElementCollector(model.Doc).OfClass(typeof(FamilySymbol))
+                .Cast<FamilySymbol>().First(x => x.FamilyName == "Stud"), true);
+            nogging.Settings.InsertNoggings = true;
+            nogging.Settings.Array1.ArrayDirection = ArrayFromTopBottom.FromBottom;
+            nogging.Settings.Array1.Offset = 1200 * Mm;
+            nogging.Settings.Array1.Spacing = 600 * Mm;
+            nogging.Settings.Array1.Number = 2;
+            repository.Persist(configuration, model.Doc, null);
+            Run(model, new FrameCommand(), "W1");
+            model.Named["sill"] = Member(model.Doc, "1400,877.5");
+            model.Named["nogging"] = Member(model.Doc, "22.5,1200");
+
+            Assert.Equal(Result.Succeeded, Run(model, new AlignNoggingsCommand(), "sill", "nogging"));
+            // The rows at 1200 and 1800 move down by 322.5, the first onto the sill's line.
+            Assert.Contains("22.5,877.5 422.5,877.5", Members(model.Doc));
+            Assert.Contains("22.5,1477.5 422.5,1477.5", Members(model.Doc));
+            Assert.DoesNotContain(Members(model.Doc), m => m.EndsWith(",1200"));
+        }
+
+        [Fact]
+        public void TheFrameMaxSpacingSpreadsTheStudsEvenlyAtTheLargestSpacingWithinTheStudSpacing()
+        {
+            Model model = FramedW1();
+            model.Named["stud"] = Member(model.Doc, "422.5,45");
+
+            Assert.Equal(Result.Succeeded, Run(model, new SetFrameMaxSpacingCommand(), "stud"));
+            // 5955 mm between the end studs in 15 spacings of 397 mm.
+            AssertStudsAt(model, 419.5, 1219.5, 2819.5, 5619.5);
+        }
+
+        [Fact]
+        public void VerticalSidingOfOneWallIsAlignedWithThatOfAParallelWall()
+        {
+            var model = new Model();
+            SaveStudConfiguration(model.Doc);
+            // The default configuration lays vertical siding boards; W3, moved 100 mm along, has its boards off W1's.
+            WallPlusConfigRepository repository = WallPlusConfigRepository.GetCachedConfigurationsRepository(true);
+            FrameConfigurationInfo configuration = repository.GetDefaultConfig().Item;
+            configuration.DefaultCommonFramingSettings.ConfigType = ConfigurationType.VerticalSiding;
+            repository.Persist(configuration, model.Doc, null);
+            using (var move = new Transaction(model.Doc, "Move"))
+            {
+                move.Start();
+                ElementTransformUtils.MoveElement(model.Doc, model.Named["W3"].Id, new XYZ(100 * Mm, 0, 0));
+                move.Commit();
+            }
+            Run(model, new FrameCommand(), "W1");
+            Run(model, new FrameCommand(), "W3");
+            model.Named["board"] = Member(model.Doc, "422.5,45");
+            model.Named["other"] = Member(model.Doc, "522.5,45");
+
+            Assert.Equal(Result.Succeeded, Run(model, new AlignVerticalSidingCommand(), "board", "other"));
+            AssertStudsAt(model, 1622.5, 2022.5);
+            Assert.DoesNotContain("522.5,45 522.5,2655", Members(model.Doc));
+        }
+
+        private static void AssertStudsAt(Model model, params double[] xs)
+        {
+            List<string> members = Members(model.Doc);
+            Assert.All(xs, x => Assert.Contains($"{x},45 {x},2655", members));
         }
     }
 }

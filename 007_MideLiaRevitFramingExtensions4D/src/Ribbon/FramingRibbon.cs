@@ -60,7 +60,7 @@ namespace MideLia.Revit.FramingExtensions4D.Ribbon
             AddButton<AlignStudsByTwoFacesCommand>(alignment, "Align Studs by Two Faces");
             AddButton<AlignStudsByTwoExternalStudsCommand>(alignment, "Align Studs by Two External Studs");
             AddButton<AlignVerticalSidingCommand>(alignment, "Align Vertical Siding");
-            AddButton<AlignCripplesCommand>(alignment, "Align Cripples with Studs");
+            AddButton<AlignCripplesWithStudsCommand>(alignment, "Align Cripples with Studs");
             AddButton<AlignCripplesWithLeftStudCommand>(alignment, "Align Cripples with Nearest Left Stud");
             AddButton<AlignNoggingsCommand>(alignment, "Align Noggings");
             AddButton<SetFrameMaxSpacingCommand>(alignment, "Set Frame Max Spacing");

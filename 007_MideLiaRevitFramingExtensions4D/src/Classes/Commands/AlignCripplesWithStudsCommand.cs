@@ -8,7 +8,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
     /// Job 3: the cripples of the picked stud's frame stand in line with its studs.
     /// </summary>
     [Transaction(TransactionMode.Manual)]
-    public class AlignCripplesCommand : FramingCommandBase
+    public class AlignCripplesWithStudsCommand : FramingCommandBase
     {
         protected override string Caption => "Align Cripples with Studs";
 
