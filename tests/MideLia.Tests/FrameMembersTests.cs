@@ -9,8 +9,6 @@ using MideLia.Revit.FramingExtensions4D.Classes.Commands;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
-using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes;
-using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using Xunit;
 using static MideLia.Tests.FramingTests;
@@ -234,17 +232,11 @@ namespace MideLia.Tests
         {
             var model = new Model();
             SaveStudConfiguration(model.Doc);
-            WallPlusConfigRepository repository = WallPlusConfigRepository.GetCachedConfigurationsRepository(true);
-            FrameConfigurationInfo configuration = repository.GetDefaultConfig().Item;
-            NoggingSettings nogging = configuration.NoggingsConfiguration.Noggings[0];
-            CheckTypeUtils.SetType(nogging.Block.Block, new FilteredElementCollector(model.Doc).OfClass(typeof(FamilySymbol))
-                .Cast<FamilySymbol>().First(x => x.FamilyName == "Stud"), true);
-            nogging.Settings.InsertNoggings = true;
-            nogging.Settings.Array1.ArrayDirection = ArrayFromTopBottom.FromBottom;
-            nogging.Settings.Array1.Offset = 1200 * Mm;
-            nogging.Settings.Array1.Spacing = 600 * Mm;
-            nogging.Settings.Array1.Number = 2;
-            repository.Persist(configuration, model.Doc, null);
+            SaveNoggingsFrom1200(model.Doc, rows =>
+            {
+                rows.Spacing = 600 * Mm;
+                rows.Number = 2;
+            });
             Run(model, new FrameCommand(), "W1");
             model.Named["sill"] = Member(model.Doc, "1400,877.5");
             model.Named["nogging"] = Member(model.Doc, "22.5,1200");

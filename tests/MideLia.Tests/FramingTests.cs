@@ -42,6 +42,24 @@ namespace MideLia.Tests
             Program.SaveFramingConfigurations(doc, Path.Combine(Path.GetDirectoryName(new Uri(typeof(Model).Assembly.CodeBase).LocalPath), "model.xml"));
         }
 
+        /// <summary>
+        /// Saves the default configuration laying noggings of the stud type from 1200 mm up, in one row or as the rows
+        /// are set.
+        /// </summary>
+        internal static void SaveNoggingsFrom1200(Document doc, Action<ArrayNoggings> rows = null)
+        {
+            WallPlusConfigRepository repository = WallPlusConfigRepository.GetCachedConfigurationsRepository(true);
+            FrameConfigurationInfo configuration = repository.GetDefaultConfig().Item;
+            NoggingSettings nogging = configuration.NoggingsConfiguration.Noggings[0];
+            CheckTypeUtils.SetType(nogging.Block.Block, new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol))
+                .Cast<FamilySymbol>().First(x => x.FamilyName == "Stud"), true);
+            nogging.Settings.InsertNoggings = true;
+            nogging.Settings.Array1.ArrayDirection = ArrayFromTopBottom.FromBottom;
+            nogging.Settings.Array1.Offset = 1200 * Mm;
+            rows?.Invoke(nogging.Settings.Array1);
+            repository.Persist(configuration, doc, null);
+        }
+
         internal static Result Run(Model model, IExternalCommand command, params string[] picks)
         {
             List<Reference> references = picks.Select(p => new Reference(model.Named[p])).ToList();
@@ -116,15 +134,7 @@ namespace MideLia.Tests
         {
             var model = new Model();
             SaveStudConfiguration(model.Doc);
-            WallPlusConfigRepository repository = WallPlusConfigRepository.GetCachedConfigurationsRepository(true);
-            FrameConfigurationInfo configuration = repository.GetDefaultConfig().Item;
-            NoggingSettings nogging = configuration.NoggingsConfiguration.Noggings[0];
-            CheckTypeUtils.SetType(nogging.Block.Block, new FilteredElementCollector(model.Doc).OfClass(typeof(FamilySymbol))
-                .Cast<FamilySymbol>().First(x => x.FamilyName == "Stud"), true);
-            nogging.Settings.InsertNoggings = true;
-            nogging.Settings.Array1.ArrayDirection = ArrayFromTopBottom.FromBottom;
-            nogging.Settings.Array1.Offset = 1200 * Mm;
-            repository.Persist(configuration, model.Doc, null);
+            SaveNoggingsFrom1200(model.Doc);
 
             Assert.Equal(Result.Succeeded, Run(model, new FrameCommand(), "W1"));
             List<string> row = Members(model.Doc).Where(m => m.EndsWith(",1200")).ToList();
