@@ -235,6 +235,10 @@ namespace MideLia.Example
                                 symbol.Family.FamilyCategory = Category.GetCategory(doc,
                                     (BuiltInCategory)Enum.Parse(typeof(BuiltInCategory), (string)item.Attribute("Category")));
                                 symbol.Activate();
+                                if (item.Attribute("Material") != null)
+                                {
+                                    symbol.Family.StructuralMaterialType = (StructuralMaterialType)Enum.Parse(typeof(StructuralMaterialType), (string)item.Attribute("Material"));
+                                }
                                 symbol.get_Parameter(BuiltInParameter.FAMILY_WIDTH_PARAM).Set(Mm(type, "Width"));
                                 symbol.get_Parameter(BuiltInParameter.FAMILY_HEIGHT_PARAM).Set(Mm(type, "Height"));
                                 symbols[name + ": " + symbol.Name] = symbol;
@@ -352,8 +356,9 @@ namespace MideLia.Example
                 window.HeaderTypeUID = window.SillTypeUID = window.KingStudTypeUID = window.TrimmerStudTypeUID = stud.UniqueId;
                 window.WidthHeader = window.WidthSill = window.WidthKing = window.WidthTrimmer = width;
                 window.DepthHeader = window.DepthSill = window.DepthKing = window.DepthTrimmer = depth;
+                window.ConfigurationName = "M_" + GlobalOpeningSettings.NonBearingWindowFrame;
                 var windows = new FrameConfigurationData(config.GUID, config.ConfigurationName, configType, BearingType.NonBearing);
-                window.Persist(windows, "M_" + GlobalOpeningSettings.NonBearingWindowFrame);
+                window.Persist(windows, window.ConfigurationName);
             }
         }
 

@@ -19,6 +19,9 @@ namespace MideLia.Tests
     {
         public Model()
         {
+            // A new document, as a host opens one: the framing types the add-in keeps of the document it framed first
+            // (GLOBAL_SETTINGS.GlobalBeamsCache) are another test's, so they go.
+            MideLia.Revit.FramingExtensions4D.GLOBAL_SETTINGS.GlobalBeamsCache = null;
             App = new Application();
             Doc = new Document(App, "Test");
             Named = Program.LoadModel(Doc, Path.Combine(Path.GetDirectoryName(new Uri(typeof(Model).Assembly.CodeBase).LocalPath), "model.xml"));

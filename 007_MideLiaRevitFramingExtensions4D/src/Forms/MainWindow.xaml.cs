@@ -21,7 +21,8 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
     /// it is bound with), the tabs of the bound configuration, a preview of the chosen member
     /// type, the mark settings (Marks), and OK/Cancel. The configuration managers fill cbConfigs
     /// and bind the chosen configuration with BindCurrentConfig (a framing configuration gets its
-    /// tabs from CreateTabs, and is bound with its own type; with none chosen there are no tabs);
+    /// tabs from CreateTabs, and is bound with its own type, an opening one from CreateOpeningTabs;
+    /// with none chosen there are no tabs);
     /// a bound configuration is told to the
     /// ConfigurationChanged (framing) or OpenningConfigurationChanged (others) listener, which
     /// checks it for types missing in the project.
@@ -82,6 +83,13 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
         public Func<FrameConfigurationInfo, DefaultFrameInfoWPF> CreateTabs { get; set; }
 
         /// <summary>
+        /// Builds the tabs of an opening or joined opening configuration when it is bound, with the
+        /// material, types filter, extend-ends switch and configuration type it is bound with (set
+        /// by the opening configuration window).
+        /// </summary>
+        public Func<IXmlConfigurationBase, StructuralMaterialType, TypesFilter, bool, ConfigurationType, DefaultFrameInfoWPF> CreateOpeningTabs { get; set; }
+
+        /// <summary>
         /// The saved configurations: the combo box of the configuration row (configurationControl).
         /// </summary>
         public ComboBox cbConfigs => configurationControl.cbConfigs;
@@ -125,7 +133,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
 
         /// <summary>
         /// Shows configBase: shows the tabs of WPF (built anew by CreateTabs for a framing
-        /// configuration, none without one), selects its type and material (for a framing
+        /// configuration, by CreateOpeningTabs for an opening one, none without one), selects its type and material (for a framing
         /// configuration the material of the tool state its tabs were built with), and tells the
         /// listener of its kind.
         /// </summary>
@@ -145,6 +153,10 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
                 {
                     materialType = GLOBAL_STATE.GetCurrentStructuralMaterialType();
                 }
+            }
+            else if (CreateOpeningTabs != null)
+            {
+                WPF = configBase == null ? null : CreateOpeningTabs(configBase, materialType, typesFilter, extendEndsEnabled ?? GLOBAL_STATE.IsWoodTool(), ct);
             }
             Choose(cbMaterialType, materialType);
             Choose(cbConfigType, ct);

@@ -36,6 +36,7 @@ namespace MideLia.Revit.FramingExtensions4D.Ribbon
 
             RibbonPanel configurations = application.CreateRibbonPanel(tabName, "Configurations");
             AddButton<FramingConfigurationsCommand>(configurations, "Framing Configurations");
+            AddButton<OpeningConfigurationsCommand>(configurations, "Opening Configurations");
             AddButton<PartConfigurationsCommand>(configurations, "Sheathing and Parts");
             AddButton<CustomJoinsCommand>(configurations, "Custom Joined Studs");
             AddButton<ModifyFramingTypesCommand>(configurations, "Modify Framing Types");
