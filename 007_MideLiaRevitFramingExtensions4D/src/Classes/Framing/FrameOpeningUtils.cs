@@ -263,15 +263,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing
                 Line.CreateBound(Point(maxU, maxV), Point(minU, maxV)),
                 Line.CreateBound(Point(minU, maxV), Point(minU, minV))
             };
-            // The sill closes the wall below the opening from above and the header the wall above
-            // from below, so their edges run against the outline's bottom and top (right to left).
-            ProfileCurveModel model = ProfileCurveModelAnalyzer.GetProfileCurveModel(curves, x, y, true);
-            Func<List<Curve>, List<Curve>> reversed = lines => lines.Select(c => (Curve)Line.CreateBound(c.GetEndPoint(1), c.GetEndPoint(0))).ToList();
-            model.BottomCurves = reversed(model.BottomCurves);
-            model.TopCurves = reversed(model.TopCurves);
-            model.BottomCurvesUnCut = reversed(model.BottomCurvesUnCut);
-            model.TopCurvesUnCut = reversed(model.TopCurvesUnCut);
-            return model;
+            return ProfileCurveModelAnalyzer.GetProfileCurveModel(curves, x, y, true);
         }
 
         /// <summary>

@@ -217,9 +217,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Head
             { UseCenterAnSplitToLeftRightSegmnetGroups = false }
                 ;
 
-            // The flag passed is !_isHeader, so headers and sills take opposite sides of the
-            // opening profile.
-            DataClasses.Profile.BottomProfileModel neededModel = calc.GetBottomProfileModel(openingInfoProfileOfOpening, null, null, null, 0, !_isHeader,
+            // The flag passed is _isHeader: the header follows the top of the opening profile, the
+            // sill its bottom.
+            DataClasses.Profile.BottomProfileModel neededModel = calc.GetBottomProfileModel(openingInfoProfileOfOpening, null, null, null, 0, _isHeader,
                    _rotateBySlope, crippleRidgeBlock, true);
 
             if (addSideOffset != null)

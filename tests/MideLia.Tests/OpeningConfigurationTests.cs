@@ -1,0 +1,63 @@
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+using Autodesk.Revit.UI;
+using MideLia.CommonControls.Filtering.Implementations.Persistance;
+using MideLia.Revit.FramingExtensions4D.Classes.Commands;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel;
+using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
+using MideLia.Revit.FramingExtensions4D.Forms;
+using MideLia.Revit.FramingExtensions4D.Forms.RP;
+using Xunit;
+using ConfigurationType = MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config.ConfigurationType;
+
+namespace MideLia.Tests
+{
+    /// <summary>Job 8 (issue 38): the opening configuration window's tab, its write-back and save, and Frame framing with it.</summary>
+    public class OpeningConfigurationTests : OwnSettingsFolderTests
+    {
+        [Fact]
+        public void WindowConfigurationTabIsBuiltFromItsDataAndAnEditedHeaderCountOkSavesFramesW1sHeader()
+        {
+            var model = new Model();
+            FramingTests.SaveStudConfiguration(model.Doc);
+
+            // The window's list as its manager (FrameInfoOpeningConfigManager, which can't load here: WPF) reads it for
+            // the command's choice (windows of non-bearing walls of the framing configuration Frame uses), opened on the
+            // configuration Frame takes, and its tab as DefaultFrameInfoWPF builds it.
+            FrameConfigurationData data = OpeningConfigurationsCommand.ConfigurationData(DefaultConfigurationName.GetCurrentConfig(),
+                WallOpeningType.Window, OpeningOpeningJoinType.Invalid, BearingType.NonBearing);
+            var types = new BeamTypesCahce();
+            types.Fill(model.Doc, BuiltInCategory.OST_StructuralFraming);
+            FrameInfoOpeningConfig opened = new FrameInfoOpeningConfigRepository<FrameInfoOpeningConfig>(FrameInfoOpeningConfig.GetPath(data),
+                    StructuralMaterialType.Wood, types, data.OpeningType).GetConfigBaseInfo(false)
+                .Single(x => x.ConfigurationName == OpeningConfigurationsCommand.OpenedConfiguration(data));
+            Assert.True(opened.IsValid);
+            var tab = new OpeningVmsManager(opened, model.Doc, types, ConfigurationType.Wood, StructuralMaterialType.Wood, new TypesFilter(), true);
+
+            Assert.Equal(new IRuleParameterExtendedProvider[] { tab.OpeningSettings, tab.Header, tab.TopSupportHeader, tab.Sill }, tab.ViewModels.Take(4));
+            Assert.Equal(opened.HeaderType.ToString(), tab.OpeningSettings.RuleParameters.FindParameter("openingHeaderType").ValueString);
+            Assert.Null(tab.OpeningSettings.RuleParameters.FindParameter("TopTrimmerStudCount"));
+            Assert.Equal("1", tab.OpeningCommonOp.RuleParameters.FindParameter("TopTrimmerStudCount").ValueString);
+            var header = (CustomConnectionBase)tab.Header.RuleParameters.FindParameter("customJoinRuleParameter").ValueObject;
+            Assert.Same(opened.CustommHeaderType, header);
+            Assert.Equal("Stud: 45 x 145", header.Definition.Items.Single().TypeDefinition.FamilyAndTypeName);
+            Assert.Same(opened.CustomKingType.CustomKingTypeLeft,
+                tab.Kings.LeftKingsVm.RuleParameters.FindParameter("customJoinRuleParameter").ValueObject);
+
+            // OK: a second header member, written back (PersistOpeningFromModifyOpeningConfigs) and saved under its name.
+            header.Definition.Items.Single().JoinItemDefinition.Count = 2;
+            tab.UpdateFromRuleParameters(opened, model.Doc);
+            opened.UpdateFromRuleParameters(model.Doc);
+            opened.Persist(data, opened.ConfigurationName);
+
+            Assert.Equal(Result.Succeeded, FramingTests.Run(model, new FrameCommand(), "W1"));
+            Assert.Equal(new[] { "1400,2122.5 2600,2122.5", "1400,2167.5 2600,2167.5" },
+                FramingTests.Members(model.Doc).Where(x => x.StartsWith("1400,2")).OrderBy(x => x));
+        }
+    }
+}
