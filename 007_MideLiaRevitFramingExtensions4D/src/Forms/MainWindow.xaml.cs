@@ -133,9 +133,9 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
 
         /// <summary>
         /// Shows configBase: shows the tabs of WPF (built anew by CreateTabs for a framing
-        /// configuration, by CreateOpeningTabs for an opening one, none without one), selects its type and material (for a framing
-        /// configuration the material of the tool state its tabs were built with), and tells the
-        /// listener of its kind.
+        /// configuration, by CreateOpeningTabs for an opening one, none without one), selects its
+        /// type and material (for a framing configuration the material of the tool state its tabs
+        /// were built with), and tells the listener of its kind.
         /// </summary>
         public void BindCurrentConfig(IXmlConfigurationBase configBase, StructuralMaterialType materialType,
             TypesFilter typesFilter, bool? extendEndsEnabled, ConfigurationType ct)
