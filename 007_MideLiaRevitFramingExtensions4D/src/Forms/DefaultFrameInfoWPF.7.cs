@@ -69,8 +69,8 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
                 _joinedBottomTrimmerVm = new JoinedBottomTrimmerVM(_typesFilter);
                 _joinedBottomTrimmerVm.CreateRuleParameters(joined, doc, beamCache, ct);
                 // The joined configuration keeps no custom connection of the bottom trimmers (they
-                // are the two blocks above), so this editor, which the write-back calls, edits none
-                // and is not shown.
+                // are the two blocks JoinedBottomTrimmerVM edits), so this editor, which the
+                // write-back calls, edits none and is not shown.
                 _joinedBottomTrimmerCustomVm = new JoinedBottomTrimmerCustomVm(new CustomConnectionBase(), extendEndsEnabled, false, _typesFilter, doc);
                 TreeNodeInfoVM node = joined.JoinType == OpeningOpeningJoinType.DoorToWindow ? treeInfo.DoorFraming : treeInfo.WindowFraming;
                 AddTab(node, node.TAG, new IRuleParameterExtendedProvider[] { _joinedTrimmerVM }
