@@ -155,23 +155,35 @@ namespace MideLia.Tests
             Assert.Equal(Result.Succeeded, Run(model, new AlignStudsByExternalStudCommand(), "trimmer", "stud"));
             AssertStudsAt(model, 222.5, 622.5, 1022.5, 3022.5, 5822.5);
             Assert.DoesNotContain("422.5,45 422.5,2655", Members(model.Doc));
+
+            // From the right king the grid runs through 2667.5, where the king alone stands.
+            model.Named["king"] = Member(model.Doc, "2667.5,45");
+            Assert.Equal(Result.Succeeded, Run(model, new AlignStudsByExternalStudCommand(), "king", "stud"));
+            AssertStudsAt(model, 267.5, 1067.5, 3067.5, 5467.5);
+            Assert.Single(Members(model.Doc), "2667.5,45 2667.5,2655");
         }
 
         [Fact]
-        public void AligningByAStudOfTheFrameLaysTheStudsOutOnItsSpacing()
+        public void AligningByAStudOfTheFrameLaysTheStudsOutOnItsSpacingAndAKingComesAgainstAStudTooNear()
         {
             Model model = FramedW1();
             model.Named["stud"] = Member(model.Doc, "422.5,45");
             using (var move = new Transaction(model.Doc, "Move"))
             {
                 move.Start();
-                ElementTransformUtils.MoveElement(model.Doc, model.Named["stud"].Id, new XYZ(200 * Mm, 0, 0));
+                ElementTransformUtils.MoveElement(model.Doc, model.Named["stud"].Id, new XYZ(45 * Mm, 0, 0));
                 move.Commit();
             }
 
             Assert.Equal(Result.Succeeded, Run(model, new AlignStudsBySelectedStudCommand(), "stud"));
-            AssertStudsAt(model, 222.5, 622.5, 1022.5, 3022.5, 5822.5);
+            AssertStudsAt(model, 67.5, 467.5, 1267.5, 2867.5, 5667.5);
             Assert.DoesNotContain("822.5,45 822.5,2655", Members(model.Doc));
+            // The stud at 1267.5 leaves 20 mm to the left king: the king and the trimmers move 20 mm
+            // towards it, the king's face against the stud's, and stay there through Update Frame.
+            Assert.Equal(Result.Succeeded, Run(model, new UpdateFrameCommand(), "W1"));
+            AssertStudsAt(model, 1267.5, 1312.5);
+            Assert.Contains("1335,45 1335,2100", Members(model.Doc));
+            Assert.Contains("1357.5,45 1357.5,2100", Members(model.Doc));
         }
 
         [Fact]
@@ -214,16 +226,21 @@ namespace MideLia.Tests
             Assert.DoesNotContain(Members(model.Doc), m => m.EndsWith(",2655") && double.Parse(m.Split(',')[0]) > 5222.5 && double.Parse(m.Split(',')[0]) < 5977.5);
         }
 
-        [Fact]
-        public void CripplesAlignedWithTheNearestLeftStudStandOnItsGridAtTheCrippleSpacing()
+        /// <summary>
+        /// The cripples under the sill stand on the grid of the nearest stud on their left (1222.5) at the cripple
+        /// spacing (609.6), or on the studs' grid (every 400 mm from 22.5), which runs on under the window.
+        /// </summary>
+        [Theory]
+        [InlineData(false, new[] { 1832.1, 2441.7 })]
+        [InlineData(true, new[] { 1622.5, 2022.5, 2422.5 })]
+        public void CripplesAlignedWithTheNearestLeftStudOrWithTheStudsStandOnTheirGrid(bool withStuds, double[] xs)
         {
             Model model = FramedW1();
             model.Named["stud"] = Member(model.Doc, "422.5,45");
 
-            Assert.Equal(Result.Succeeded, Run(model, new AlignCripplesWithLeftStudCommand(), "stud"));
-            // From the stud at 1222.5 every 609.6 mm: under the sill at 1832.1 and 2441.7.
-            Assert.Contains("1832.1,45 1832.1,855", Members(model.Doc));
-            Assert.Contains("2441.7,45 2441.7,855", Members(model.Doc));
+            IExternalCommand command = withStuds ? (IExternalCommand)new AlignCripplesWithStudsCommand() : new AlignCripplesWithLeftStudCommand();
+            Assert.Equal(Result.Succeeded, Run(model, command, "stud"));
+            Assert.All(xs, x => Assert.Contains($"{x},45 {x},855", Members(model.Doc)));
             Assert.DoesNotContain("2000,45 2000,855", Members(model.Doc));
         }
 

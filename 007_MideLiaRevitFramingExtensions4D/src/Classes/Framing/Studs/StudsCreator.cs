@@ -7,8 +7,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs
 {
     /// <summary>
     /// Places the studs of a frame: the calculated left and right stud groups become the frame's
-    /// vertical segment groups, and each segment gets its stud. Existing groups are refitted
-    /// (their studs moved, surplus ones deleted) instead of being placed again.
+    /// vertical segment groups, and each segment gets its stud (none in an opening). Existing
+    /// groups are refitted (their studs moved, surplus ones deleted) instead of being placed again.
     /// </summary>
     public class StudsCreator : IStudsCreator
     {

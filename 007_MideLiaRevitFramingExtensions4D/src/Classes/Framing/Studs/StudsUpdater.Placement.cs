@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs.Services;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
@@ -40,7 +41,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs
         /// Fits the segment's stud to the segment's insert line between the plates: a placed,
         /// unlocked stud is moved there, a missing one is created (with the stud type of the
         /// frame), and the stud gets the frame's common parameters and is turned as the first
-        /// item of the frame's stud block says. What the user did to the stud stays: a deleted
+        /// item of the frame's stud block says. A segment in an opening with its trimmers and kings
+        /// gets no stud (its stud, if any, is removed). What the user did to the stud stays: a deleted
         /// one is not placed, a moved one stands moved by its distance, a flipped one is turned
         /// the other way.
         /// </summary>
@@ -53,6 +55,11 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs
             Line insertCurve = segment.GetInsertCurve(_frameManager.DatumPlane, _doc, _frame,
                 uid => _frame.SearchTopProfileSegment(uid), uid => _frame.SearchBottomProfileSegment(uid));
             FramingBeam fb = segment.ProfileCurve.FramingBeamsMngr?.FramingBeams?.FirstOrDefault();
+            if (new StudsCalculator(_frameManager).IsInOpening(segment.ProfileCurve.GetStartPoint()))
+            {
+                segment.RemoveAllBeams(_doc);
+                return;
+            }
             if (insertCurve == null || DeleteStudService.DeleteStudIfHasDeleteSetting(fb, _doc, segment.ProfileCurve))
             {
                 return;

@@ -13,8 +13,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator
     /// <summary>
     /// Lays out the studs of a frame between its end studs: from the left end stud the first
     /// stud lies the first gap (DGL1) away and the others follow at the stud spacing (SPLM); laid
-    /// from the right end, from both ends or from the middle as the spacing type says. Studs that
-    /// would stand in an opening (with its kings and trimmers) are left out. Each stud runs from
+    /// from the right end, from both ends or from the middle as the spacing type says, across the
+    /// openings too (the cripples are aligned with them); where one would stand in an opening with
+    /// its trimmers and kings (IsInOpening), the placement puts no stud. Each stud runs from
     /// the bottom plate profile to the top plate profile at its place; the studs laid from the
     /// left end form the left group, the others the right group.
     /// </summary>
@@ -42,7 +43,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator
             XYZ bottomToTop = fv.BottomToTop.Normalize();
             var info = _frame.CommonWallFrameInfo;
             FamilySymbol studSymbol = _frameManager.FramingSymbols?.VerticalStudSymbol?.Symbol;
-            double studB = _frameManager.FramingSymbols?.VerticalStudSymbol?.B ?? 0;
 
             if (!GetEnds(leftToRight, out double left, out double right) || info.SPLM <= Tolerance)
             {
@@ -50,7 +50,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator
             }
 
             GetPositions(info, left, right, out List<double> fromLeft, out List<double> fromRight);
-            List<Tuple<double, double>> openings = GetOpeningRanges(leftToRight, studB);
 
             List<ProfileSegment> bottomSegments = GetSegments(_frame.BottomLeftProfileSegmentGroup?.Segments, _frame.BottomRightProfileSegmentGroup?.Segments);
             List<ProfileSegment> topSegments = GetSegments(_frame.TopLeftProfileSegmentGroup?.Segments, _frame.TopRightProfileSegmentGroup?.Segments);
@@ -59,7 +58,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator
             int number = 0;
             foreach (double u in fromLeft)
             {
-                VerticalFrameSegment stud = CreateStud(u, FrameSide.Left, number, origin, leftToRight, bottomToTop, bottomSegments, topSegments, openings, studSymbol);
+                VerticalFrameSegment stud = CreateStud(u, FrameSide.Left, number, origin, leftToRight, bottomToTop, bottomSegments, topSegments, studSymbol);
                 if (stud != null)
                 {
                     leftVerticalSegmentGroup.Segments.Add(stud);
@@ -69,7 +68,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator
             number = 0;
             foreach (double u in fromRight)
             {
-                VerticalFrameSegment stud = CreateStud(u, FrameSide.Right, number, origin, leftToRight, bottomToTop, bottomSegments, topSegments, openings, studSymbol);
+                VerticalFrameSegment stud = CreateStud(u, FrameSide.Right, number, origin, leftToRight, bottomToTop, bottomSegments, topSegments, studSymbol);
                 if (stud != null)
                 {
                     rightVerticalSegmentGroup.Segments.Add(stud);
@@ -171,8 +170,19 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator
         }
 
         /// <summary>
-        /// The ranges along the frame that the openings take with their kings and trimmers (and
-        /// half a stud on each side, so studs do not touch them).
+        /// True when a stud at the point would stand in an opening's range.
+        /// </summary>
+        public bool IsInOpening(XYZ point)
+        {
+            XYZ leftToRight = _frame.CommonWallFrameInfo.FrameV.LeftToRight.Normalize();
+            double u = point.DotProduct(leftToRight);
+            return GetOpeningRanges(leftToRight, _frameManager.FramingSymbols?.VerticalStudSymbol?.B ?? 0)
+                .Any(x => u > x.Item1 + Tolerance && u < x.Item2 - Tolerance);
+        }
+
+        /// <summary>
+        /// The ranges along the frame that the openings take with their trimmers and kings (and
+        /// half a stud on each side, so studs do not overlap them).
         /// </summary>
         private List<Tuple<double, double>> GetOpeningRanges(XYZ leftToRight, double studB)
         {
@@ -198,9 +208,11 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator
                     continue;
                 }
                 var positions = curves.SelectMany(x => new[] { x.GetEndPoint(0), x.GetEndPoint(1) }).Select(x => x.DotProduct(leftToRight)).ToList();
+                // The kings stand beyond the side offsets, as wide as their blocks.
+                var kings = opening.GetCustomKingManager(_frameManager.FrameHost.Document, _frame);
                 ranges.Add(new Tuple<double, double>(
-                    positions.Min() - opening.GetSideOffsetForKingLeft() - studB / 2,
-                    positions.Max() + opening.GetSideOffsetForKingRight() + studB / 2));
+                    positions.Min() - opening.GetSideOffsetForKingLeft() - (kings?.GetOffsetWidth(FrameSide.Left) ?? 0) - studB / 2,
+                    positions.Max() + opening.GetSideOffsetForKingRight() + (kings?.GetOffsetWidth(FrameSide.Right) ?? 0) + studB / 2));
             }
             return ranges;
         }
@@ -228,12 +240,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator
         }
 
         private static VerticalFrameSegment CreateStud(double u, FrameSide side, int number, XYZ origin, XYZ leftToRight, XYZ bottomToTop,
-            List<ProfileSegment> bottomSegments, List<ProfileSegment> topSegments, List<Tuple<double, double>> openings, FamilySymbol studSymbol)
+            List<ProfileSegment> bottomSegments, List<ProfileSegment> topSegments, FamilySymbol studSymbol)
         {
-            if (openings.Any(x => u > x.Item1 + Tolerance && u < x.Item2 - Tolerance))
-            {
-                return null;
-            }
             ProfileSegment bottom = FindSegmentAt(u, bottomSegments, leftToRight, bottomToTop, true, out double vBottom);
             ProfileSegment top = FindSegmentAt(u, topSegments, leftToRight, bottomToTop, false, out double vTop);
             if (bottom == null || top == null || vTop - vBottom <= Tolerance)

@@ -53,23 +53,29 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Exte
 
         /// <summary>
         /// Sets the side offsets of every opening to its needed extension and returns true when one
-        /// of them changed. With updateOpenings the openings are framed again at once; without it
+        /// of them changed. With updateOpenings the openings are framed again at once, and that
+        /// framing sets the offsets (OpeningUpdater extends them before it frames them); without it
         /// (called while the openings are being framed) only the offsets change.
         /// </summary>
         public bool ExtendHeaderSillIfNeeded(bool updateOpenings = false)
         {
             var studs = GetCommonStuds();
+            bool update = updateOpenings && _updater != null;
             bool changed = false;
             foreach (var fOpening in _openings)
             {
                 if (GetNeededExtension(fOpening, studs, out double left, out double right))
                 {
-                    Apply(fOpening, left, right);
+                    // Set here too, the gap to the members not yet moved would be counted twice.
+                    if (!update)
+                    {
+                        Apply(fOpening, left, right);
+                    }
                     changed = true;
                 }
             }
 
-            if (changed && updateOpenings && _updater != null)
+            if (changed && update)
             {
                 OpeningUpdater.UpdateOpenings(_updater);
             }
