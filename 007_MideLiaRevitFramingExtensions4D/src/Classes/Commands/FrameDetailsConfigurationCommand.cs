@@ -36,7 +36,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
                 return Result.Cancelled;
             }
             FrameDetailsConfiguration configuration = OpenedConfiguration(framing);
-            BeamTypesCahce details = DefaultSettingsUtilities.InitMaterialClassTypes(uiDoc.Document, true, false);
+            // The document's detail types, as the command's start collected them.
+            BeamTypesCahce details = GLOBAL_SETTINGS.GlobalDetailsStatic;
             // The report lists what this check finds missing.
             FramingMissingTypesErrorLoger.LogItems.RemoveAll(x => x?.FramingUid == configuration.GUID);
             configuration.IsValid = FrameDetailsConfigurationUtils.IsAllTypesValid(configuration, details);
