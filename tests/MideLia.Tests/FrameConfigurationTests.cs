@@ -11,7 +11,10 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Details;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Bracing;
+using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 using MideLia.Revit.FramingExtensions4D.Forms.RP;
 using MideLia.Revit.WPFStyles.ObservableCollections;
 using MideLia.Utilities.AppDomainUtils;
@@ -20,7 +23,7 @@ using ConfigurationType = MideLia.Revit.FramingExtensions4D.Classes.DataClasses.
 
 namespace MideLia.Tests
 {
-    /// <summary>Job 8 (issues 9, 27, 37): framing configuration files, the window's choice, OK, Save As, Rename and Delete, and the opening configuration picked by width.</summary>
+    /// <summary>Job 8 (issues 9, 27, 37, 41): framing configuration files, the window's choice, OK, Save As, Rename and Delete, and the opening configuration picked by width.</summary>
     public class FrameConfigurationTests : OwnSettingsFolderTests
     {
         // The switch a test turns on goes back to what it was (the add-in's default) for the tests after it.
@@ -88,29 +91,52 @@ namespace MideLia.Tests
         }
 
         [Fact]
-        public void SaveAsRenameAndDeleteInTheConfigurationWindowChangeTheRepositoryFrameReads()
+        public void SaveAsRenameAndDeleteInTheConfigurationWindowChangeTheRepositoryFrameReadsAndTakeTheOpeningAndDetailsConfigurations()
         {
+            var model = new Model();
             new FrameConfigurationInfo("Wall A").Persist();
-            WallPlusConfigRepository.PersistAsDefault(new FrameConfigurationInfo("Wall B") { IsPedefinedConfig = true }, new Document());
-            Assert.Equal("Wall B", (DefaultConfigurationName.GetCurrentConfig() as FrameConfigurationInfo)?.ConfigurationName);
+            // The example's default "Stud 45 x 145", with its window configuration's header edited to two members and a
+            // details configuration of its name.
+            FramingTests.SaveStudConfiguration(model.Doc);
             FrameConfigurationInfo chosen = FramingConfigurationsCommand.OpenedConfiguration(WallPlusConfigRepository.GetConfigurationsRepository());
+            chosen.IsPedefinedConfig = true;
+            FrameConfigurationData Windows(FrameConfigurationInfo framing) =>
+                OpeningConfigurationsCommand.ConfigurationData(framing, WallOpeningType.Window, OpeningOpeningJoinType.Invalid, BearingType.NonBearing);
+            string window = OpeningConfigurationsCommand.OpenedConfiguration(Windows(chosen));
+            int HeaderCount(FrameConfigurationInfo framing) =>
+                FrameInfoOpeningConfig.Get(Windows(framing), window).CustommHeaderType.Definition.Items.Single().JoinItemDefinition.Count;
+            FrameInfoOpeningConfig opening = FrameInfoOpeningConfig.Get(Windows(chosen), window);
+            opening.CustommHeaderType.Definition.Items.Single().JoinItemDefinition.Count = 2;
+            opening.Persist(Windows(chosen), window);
+            var details = new FrameDetailsConfiguration { ConfigurationName = "Stud 45 x 145" };
+            FrameDetailsConfigurationRepository.Persist(details);
             string[] Names() => WallPlusConfigRepository.GetCachedConfigurationsRepository(true).Configurations.Select(x => x.Item.ConfigurationName).ToArray();
 
-            // Save As: a copy under the new name, with a new GUID, not predefined.
-            FramingConfigurationsCommand.SaveAs(chosen, "Wall C");
-            Assert.Equal(new[] { "Wall A", "Wall B", "Wall C" }, Names());
-            FrameConfigurationInfo copy = FrameConfigurationInfo.Deserialize(FileOf("Wall C"));
-            Assert.NotEqual(chosen.GUID, copy.GUID);
+            // Save As: a copy under the new name, with a new GUID, not predefined, and its own window and details
+            // configurations.
+            FrameConfigurationInfo copy = FramingConfigurationsCommand.SaveAs(chosen, "Wall C");
+            Assert.Equal(new[] { "Steel Studs", "Stud 45 x 145", "Wall A", "Wall C" }, Names());
+            Assert.NotEqual(chosen.GUID, FrameConfigurationInfo.Deserialize(FileOf("Wall C")).GUID);
             Assert.False(copy.IsPedefinedConfig);
 
-            // Rename: the default's file and name change, and it stays the default.
+            // Rename: the default's file and name change, and it stays the default; its window and details
+            // configurations go along, the copy keeps its own.
             FramingConfigurationsCommand.Rename(chosen, "Wall D");
-            Assert.Equal(new[] { "Wall A", "Wall C", "Wall D" }, Names());
+            Assert.Equal(new[] { "Steel Studs", "Wall A", "Wall C", "Wall D" }, Names());
             Assert.Equal(chosen.GUID, (DefaultConfigurationName.GetCurrentConfig() as FrameConfigurationInfo)?.GUID);
+            Assert.False(Directory.Exists(Path.Combine(ConfigurationRepositoryPathUtils.GetPathToFramingConfigurations(), "Stud 45 x 145")));
+            Assert.Equal((2, 2), (HeaderCount(chosen), HeaderCount(copy)));
+            Assert.Equal(new[] { "Wall C", "Wall D" }, FrameDetailsConfigurationRepository.GetRepository().Configurations.Select(x => x.ConfigurationName));
+            Assert.Equal(details.GUID, FrameDetailsConfigurationCommand.OpenedConfiguration(chosen).GUID);
+            Assert.NotEqual(details.GUID, FrameDetailsConfigurationCommand.OpenedConfiguration(copy).GUID);
+            // Frame frames W1's header with the renamed configuration's window configuration: two members over the window.
+            Assert.Equal(Result.Succeeded, FramingTests.Run(model, new FrameCommand(), "W1"));
+            Assert.Equal(new[] { "1400,2122.5 2600,2122.5", "1400,2167.5 2600,2167.5" },
+                FramingTests.Members(model.Doc).Where(x => x.StartsWith("1400,2")).OrderBy(x => x));
 
             FramingConfigurationsCommand.Delete(chosen);
 
-            Assert.Equal(new[] { "Wall A", "Wall C" }, Names());
+            Assert.Equal(new[] { "Steel Studs", "Wall A", "Wall C" }, Names());
             Assert.IsNotType<FrameConfigurationInfo>(DefaultConfigurationName.GetCurrentConfig());
         }
 

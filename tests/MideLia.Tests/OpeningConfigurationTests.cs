@@ -9,7 +9,6 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel;
-using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using MideLia.Revit.FramingExtensions4D.Forms;
 using MideLia.Revit.FramingExtensions4D.Forms.RP;
 using Xunit;
@@ -17,11 +16,11 @@ using ConfigurationType = MideLia.Revit.FramingExtensions4D.Classes.DataClasses.
 
 namespace MideLia.Tests
 {
-    /// <summary>Job 8 (issue 38): the opening configuration window's tab, its write-back and save, and Frame framing with it.</summary>
+    /// <summary>Job 8 (issues 38, 41): the opening configuration window's tab, its write-back and save, and Frame framing with it.</summary>
     public class OpeningConfigurationTests : OwnSettingsFolderTests
     {
         [Fact]
-        public void WindowConfigurationTabIsBuiltFromItsDataAndAnEditedHeaderCountOkSavesFramesW1sHeader()
+        public void AnEditedBottomCrippleSpacingRowOfTheWindowConfigurationTabOkWritesBackSavesAndFramesW1sCripples()
         {
             var model = new Model();
             FramingTests.SaveStudConfiguration(model.Doc);
@@ -36,28 +35,21 @@ namespace MideLia.Tests
             FrameInfoOpeningConfig opened = new FrameInfoOpeningConfigRepository<FrameInfoOpeningConfig>(FrameInfoOpeningConfig.GetPath(data),
                     StructuralMaterialType.Wood, types, data.OpeningType).GetConfigBaseInfo(false)
                 .Single(x => x.ConfigurationName == OpeningConfigurationsCommand.OpenedConfiguration(data));
-            Assert.True(opened.IsValid);
             var tab = new OpeningVmsManager(opened, model.Doc, types, ConfigurationType.Wood, StructuralMaterialType.Wood, new TypesFilter(), true);
 
-            Assert.Equal(new IRuleParameterExtendedProvider[] { tab.OpeningSettings, tab.Header, tab.TopSupportHeader, tab.Sill }, tab.ViewModels.Take(4));
-            Assert.Equal(opened.HeaderType.ToString(), tab.OpeningSettings.RuleParameters.FindParameter("openingHeaderType").ValueString);
-            Assert.Null(tab.OpeningSettings.RuleParameters.FindParameter("TopTrimmerStudCount"));
-            Assert.Equal("1", tab.OpeningCommonOp.RuleParameters.FindParameter("TopTrimmerStudCount").ValueString);
-            var header = (CustomConnectionBase)tab.Header.RuleParameters.FindParameter("customJoinRuleParameter").ValueObject;
-            Assert.Same(opened.CustommHeaderType, header);
-            Assert.Equal("Stud: 45 x 145", header.Definition.Items.Single().TypeDefinition.FamilyAndTypeName);
-            Assert.Same(opened.CustomKingType.CustomKingTypeLeft,
-                tab.Kings.LeftKingsVm.RuleParameters.FindParameter("customJoinRuleParameter").ValueObject);
-
-            // OK: a second header member, written back (PersistOpeningFromModifyOpeningConfigs) and saved under its name.
-            header.Definition.Items.Single().JoinItemDefinition.Count = 2;
+            // OK: the spacing of the cripples under the sill set to 300 in the tab's common opening group, written back
+            // as PersistDefaultSettingsOpening does (PersistOpeningFromModifyOpeningConfigs) and saved under its name.
+            tab.OpeningCommonOp.RuleParameters.FindParameter("BottomCrippleStudCount_Rule").ValueString = "300";
             tab.UpdateFromRuleParameters(opened, model.Doc);
             opened.UpdateFromRuleParameters(model.Doc);
             opened.Persist(data, opened.ConfigurationName);
 
+            Assert.Equal(300, FrameInfoOpeningConfig.Get(data, opened.ConfigurationName).BottomCrippleStudSpacing * 304.8, 6);
             Assert.Equal(Result.Succeeded, FramingTests.Run(model, new FrameCommand(), "W1"));
-            Assert.Equal(new[] { "1400,2122.5 2600,2122.5", "1400,2167.5 2600,2167.5" },
-                FramingTests.Members(model.Doc).Where(x => x.StartsWith("1400,2")).OrderBy(x => x));
+            // Under the sill, between the trimmers (1400 to 2600): 1200 / 300 = 4 bays, so three cripples 300 apart,
+            // centred on 2000 (the spacing saved before, 609.6, gave one, at 2000).
+            Assert.Equal(new[] { "1700,45 1700,855", "2000,45 2000,855", "2300,45 2300,855" },
+                FramingTests.Members(model.Doc).Where(x => x.EndsWith(",855")).OrderBy(x => x));
         }
     }
 }

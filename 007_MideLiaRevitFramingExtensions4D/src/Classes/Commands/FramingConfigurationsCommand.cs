@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Autodesk.Revit.Attributes;
@@ -9,8 +10,10 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Validation;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Details;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 using MideLia.Revit.FramingExtensions4D.Forms;
+using MideLia.Utilities;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
 {
@@ -65,9 +68,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
             window.cbConfigs.ItemsSource = repository.Configurations.Select(x => x.Item).DefaultIfEmpty(opened).ToList();
             window.cbConfigs.SelectedItem = opened;
             // Save saves the chosen configuration as its tabs show it (the repository's Persist);
-            // Save As saves a copy of it as its tabs show it and Rename renames it, each under a
-            // name asked as the tree windows ask it; Delete deletes its file and takes it off the
-            // list.
+            // Save As saves a copy of it as its tabs show it and Rename renames it, each with its
+            // opening and details configurations and under a name asked as the tree windows ask it;
+            // Delete deletes its file and takes it off the list.
             window.configurationControl.btSave.Click += (s, e) => window.WPF?.PersistConfig(doc);
             Func<string, string, FrameConfigurationInfo, string> askName = (title, proposal, renamed) => ConfigurationNameDialog.Ask(window, title, proposal,
                 window.cbConfigs.ItemsSource.Cast<FrameConfigurationInfo>().Where(x => x != renamed).Select(x => x.ConfigurationName));
@@ -121,7 +124,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
 
         /// <summary>
         /// Save As: saves a copy of the configuration under the name, with a new GUID and not
-        /// predefined, reads the cached repository Frame reads again and gives the copy.
+        /// predefined, and copies of its opening and details configurations (TakeAlong), reads the
+        /// cached repository Frame reads again and gives the copy.
         /// </summary>
         public static FrameConfigurationInfo SaveAs(FrameConfigurationInfo configuration, string name)
         {
@@ -129,26 +133,66 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
             copy.GUID = Guid.NewGuid().ToString();
             copy.IsPedefinedConfig = false;
             copy.Persist(name);
+            TakeAlong(configuration.ConfigurationName, name, false);
             WallPlusConfigRepository.GetCachedConfigurationsRepository(true).ReLoad();
             return copy;
         }
 
         /// <summary>
-        /// Rename: saves the configuration under the name in place of its old file; the default
-        /// configuration's name follows when it is the default.
+        /// Rename: saves the configuration under the name, then deletes its old file and moves its
+        /// opening and details configurations to the name (TakeAlong), unless the name is the old
+        /// one but for case (the same file where names ignore case); the default configuration's
+        /// name follows when it is the default.
         /// </summary>
         public static void Rename(FrameConfigurationInfo configuration, string name)
         {
             WallPlusConfigRepository repository = WallPlusConfigRepository.GetCachedConfigurationsRepository(true);
             bool isDefault = repository.DefaultConfigInfo.ConfigurationName == configuration.ConfigurationName;
-            configuration.DeleteFile();
+            var old = new FrameConfigurationInfo { ConfigurationName = configuration.ConfigurationName, ConfigurationFileName = configuration.ConfigurationFileName };
             configuration.Persist(name);
+            if (!string.Equals(old.ConfigurationName, name, StringComparison.OrdinalIgnoreCase))
+            {
+                old.DeleteFile();
+                TakeAlong(old.ConfigurationName, name, true);
+            }
             if (isDefault)
             {
                 repository.DefaultConfigInfo.ConfigurationName = name;
                 repository.DefaultConfigInfo.Persist();
             }
             repository.ReLoad();
+        }
+
+        /// <summary>
+        /// Gives the configuration named to copies of the opening configurations of the one named
+        /// from (the folder named after it, under which FrameInfoOpeningConfig.GetPath and
+        /// JoinedOpeningConfig.GetPath put them) and of its details configuration (found by its
+        /// name); a move (Rename) then deletes the old ones, a copy (Save As) takes a GUID of its own.
+        /// </summary>
+        private static void TakeAlong(string from, string to, bool move)
+        {
+            string folder = Path.Combine(ConfigurationRepositoryPathUtils.GetPathToFramingConfigurations(), from);
+            foreach (string file in Directory.Exists(folder) ? Directory.GetFiles(folder, "*", SearchOption.AllDirectories) : new string[0])
+            {
+                string copy = Path.Combine(ConfigurationRepositoryPathUtils.GetPathToFramingConfigurations(), to) + file.Substring(folder.Length);
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy, true);
+            }
+            if (move && Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
+            FrameDetailsConfiguration details = FrameDetailsConfigurationRepository.GetRepository().GetConfiguration(from);
+            if (details != null)
+            {
+                details.ConfigurationName = to;
+                details.GUID = move ? details.GUID : Guid.NewGuid().ToString();
+                FrameDetailsConfigurationRepository.Persist(details);
+                if (move)
+                {
+                    File.Delete(Path.Combine(FrameDetailsConfigurationRepository.GetPath(), StringUtils.PrepareFileName(from) + ".xml"));
+                }
+            }
         }
 
         /// <summary>
