@@ -59,5 +59,43 @@ namespace MideLia.Tests
             Assert.Equal(new[] { "1400,2122.5 2600,2122.5", "1400,2167.5 2600,2167.5" },
                 FramingTests.Members(model.Doc).Where(x => x.StartsWith("1400,2")).OrderBy(x => x));
         }
+
+        [Fact]
+        public void KindWithNoneSavedOpensOnANewConfigurationOkSavesWhereFrameReadsItAndSaveAsRenameDeleteWorkOnItsFiles()
+        {
+            var model = new Model();
+            FramingTests.SaveStudConfiguration(model.Doc);
+            FrameConfigurationData data = OpeningConfigurationsCommand.ConfigurationData(DefaultConfigurationName.GetCurrentConfig(),
+                WallOpeningType.Door, OpeningOpeningJoinType.Invalid, BearingType.Bearing);
+            // The manager's repository of the kind (doors of bearing walls): none saved.
+            var repository = new FrameInfoOpeningConfigRepository<FrameInfoOpeningConfig>(FrameInfoOpeningConfig.GetPath(data),
+                StructuralMaterialType.Wood, new BeamTypesCahce(), data.OpeningType);
+            string[] Files() => System.IO.Directory.GetFiles(repository.Path).Select(System.IO.Path.GetFileName).OrderBy(x => x).ToArray();
+            Assert.Empty(repository.GetConfigBaseInfo(false));
+
+            // The window opens on a new door configuration named as Frame looks it up; OK saves it (btSave_Click) where
+            // Frame reads it.
+            FrameInfoOpeningConfig opened = OpeningConfigurationsCommand.NewConfiguration(data);
+            Assert.Equal("M_Door Bearing Framing", opened.ConfigurationName);
+            opened.Persist(data, opened.ConfigurationName);
+            Assert.Equal(opened.GUID, (DefaultConfigurationName.GetCurrentConfig()
+                .GetDefaultOpeningFramingSettings(data, (int)BuiltInCategory.OST_Doors, 900 / 304.8) as FrameInfoOpeningConfig)?.GUID);
+            FrameInfoOpeningConfig saved = repository.GetConfigBaseInfo(true).Single();
+
+            // Save As: a copy under its own name and GUID.
+            FrameInfoOpeningConfig copy = OpeningConfigurationsCommand.SaveAs(data, saved, "Wide doors");
+            Assert.Equal(new[] { "M_Door Bearing Framing", "Wide doors" }, repository.GetConfigBaseInfo(true).Select(x => x.ConfigurationName));
+            Assert.Equal(copy.GUID, repository.GetConfigBaseInfo(false)[1].GUID);
+            Assert.NotEqual(saved.GUID, copy.GUID);
+
+            // Rename: the copy's file gives way to one of the new name.
+            OpeningConfigurationsCommand.Rename(data, repository, repository.GetConfigBaseInfo(false)[1], "Narrow doors");
+            Assert.Equal(new[] { "M_Door Bearing Framing.xml", "Narrow doors.xml" }, Files());
+            Assert.Equal(new[] { "M_Door Bearing Framing", "Narrow doors" }, repository.GetConfigBaseInfo(true).Select(x => x.ConfigurationName));
+
+            // Delete: its file goes.
+            OpeningConfigurationsCommand.Delete(repository, repository.GetConfigBaseInfo(false)[1]);
+            Assert.Equal(new[] { "M_Door Bearing Framing.xml" }, Files());
+        }
     }
 }

@@ -38,6 +38,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
         private TypesFilter _typesFilter;
         private bool? _extendEndsEnabled;
         private ConfigurationType _configType;
+        private bool _choosingMaterial;
 
         public MainWindow()
         {
@@ -46,6 +47,14 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             cbConfigType.ItemsSource = Members(typeof(ConfigurationType));
             cbConfigs.DisplayMemberPath = "ConfigurationName";
             cbConfigs.SelectionChanged += cbConfigs_SelectionChanged;
+            // A material the user chooses reloads the opening managers' list for it (CC.RefreshControls).
+            cbMaterialType.SelectionChanged += (s, e) =>
+            {
+                if (!_choosingMaterial)
+                {
+                    WPF?.CC?.RefreshControls((StructuralMaterialType)((EnumerationMember)cbMaterialType.SelectedItem).Value);
+                }
+            };
             buttonOk.Click += (s, e) => CloseWith(true);
         }
 
@@ -158,7 +167,9 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
             {
                 WPF = configBase == null ? null : CreateOpeningTabs(configBase, materialType, typesFilter, extendEndsEnabled ?? GLOBAL_STATE.IsWoodTool(), ct);
             }
+            _choosingMaterial = true;
             Choose(cbMaterialType, materialType);
+            _choosingMaterial = false;
             Choose(cbConfigType, ct);
             tabs.ItemsSource = WPF?.TreeTabs;
             if (tabs.Items.Count > 0 && tabs.SelectedIndex < 0)

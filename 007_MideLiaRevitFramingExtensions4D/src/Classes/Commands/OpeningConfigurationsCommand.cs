@@ -1,15 +1,22 @@
+using System;
+using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
+using MideLia.Repository.Common;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.LayeredConfigs;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Validation;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel;
 using MideLia.Revit.FramingExtensions4D.Classes.Settings;
+using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 using MideLia.Revit.FramingExtensions4D.Forms;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
@@ -21,10 +28,11 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
     /// window or door to window (JoinedOpeningConfigManager), of non-bearing or bearing walls. The
     /// window lists the saved configurations of that kind in the framing configuration's folder,
     /// checked against the project's framing types (FrameCongihurationMissingTypesValidator reports
-    /// the missing ones), opens on the one Frame takes when no width range names one, and shows
-    /// the tab of the chosen one (DefaultFrameInfoWPF). OK writes the tab back
-    /// (PersistDefaultSettingsOpening) and saves the configuration in the folder Frame reads it
-    /// from, and saves the mark settings shown under Marks.
+    /// the missing ones), opens on the one Frame takes when no width range names one (a new one
+    /// when a kind of single openings has none saved), and shows the tab of the chosen one
+    /// (DefaultFrameInfoWPF). OK writes the tab back (PersistDefaultSettingsOpening) and saves the
+    /// configuration in the folder Frame reads it from, and saves the mark settings shown under
+    /// Marks. Save As, Rename and Delete work on the configurations of the kind.
     /// </summary>
     [Transaction(TransactionMode.Manual)]
     public class OpeningConfigurationsCommand : FramingCommandBase
@@ -95,6 +103,54 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
         }
 
         /// <summary>
+        /// The configuration the window opens on when a kind of single openings has none saved: a
+        /// new one of the class's defaults of the opening type, named as Frame looks it up, which OK
+        /// saves where Frame reads it.
+        /// </summary>
+        public static FrameInfoOpeningConfig NewConfiguration(FrameConfigurationData confData)
+        {
+            return new FrameInfoOpeningConfig { ConfigurationName = OpenedConfiguration(confData), OpeningType = confData.OpeningType };
+        }
+
+        /// <summary>
+        /// Save As: saves a copy of the configuration under the name, with a new GUID and not
+        /// predefined, in the folder of its kind, and gives the copy.
+        /// </summary>
+        public static T SaveAs<T>(FrameConfigurationData confData, T configuration, string name)
+            where T : class, IXmlConfigurationBaseWithConfigurationData<T>
+        {
+            T copy = configuration.CloneXML();
+            copy.GUID = Guid.NewGuid().ToString();
+            copy.IsPedefinedConfig = false;
+            copy.ConfigurationName = name;
+            copy.Persist(confData, name);
+            return copy;
+        }
+
+        /// <summary>
+        /// Rename: saves the configuration under the name in place of the file the repository read
+        /// it from.
+        /// </summary>
+        public static void Rename<T>(FrameConfigurationData confData, XmlConfigurationRepositoryBase<T> repository, T configuration, string name)
+            where T : class, IXmlConfigurationBaseWithConfigurationData<T>
+        {
+            Delete(repository, configuration);
+            configuration.ConfigurationName = name;
+            configuration.Persist(confData, name);
+        }
+
+        /// <summary>
+        /// Delete: deletes the file the repository read the configuration from (none for a new one).
+        /// </summary>
+        public static void Delete<T>(XmlConfigurationRepositoryBase<T> repository, T configuration) where T : class
+        {
+            foreach (DeserializedObjectFromFile<T> file in repository.Configurations.Where(x => x.Item == configuration))
+            {
+                File.Delete(file.FilePath);
+            }
+        }
+
+        /// <summary>
         /// Kept apart, and not inlined, so that the command type loads where WPF doesn't.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -110,20 +166,26 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
                 ? new FrameInfoOpeningConfigManager(confData, framing, window, doc, OpenedConfiguration(confData), material, types)
                 : new JoinedOpeningConfigManager(confData, window, doc, null, material, types, new BindOpeningConfigToViewHellper(window,
                     framing?.DefaultWallFrame?.Filter, framing?.DefaultWallFrame?.ToolsSettings?.EnableFormulasForWoodElements));
+            // A kind of single openings with none saved shows a new one; joined kinds keep their empty list.
+            (manager as FrameInfoOpeningConfigManager)?.ShowWhenNoneSaved(() => NewConfiguration(confData));
             if (window.WPF != null)
             {
                 window.WPF.CC = manager;
             }
-            // Save writes the tab back and saves the chosen configuration; the managers have no
-            // Save As, Rename or Delete.
+            // Save writes the tab back and saves the chosen configuration, Save As saves a copy of
+            // it as its tab shows it; Rename renames it and Delete deletes it.
             window.configurationControl.btSave.Click += (s, e) =>
             {
                 window.WPF?.PersistDefaultSettingsOpening(doc);
                 manager.btSave_Click(s, e);
             };
-            window.configurationControl.btSaveAs.IsEnabled = false;
-            window.configurationControl.btRename.IsEnabled = false;
-            window.configurationControl.btDelete.IsEnabled = false;
+            window.configurationControl.btSaveAs.Click += (s, e) =>
+            {
+                window.WPF?.PersistDefaultSettingsOpening(doc);
+                manager.btSaveAs_Click(s, e);
+            };
+            window.configurationControl.btRename.Click += manager.btRename_Click;
+            window.configurationControl.btDelete.Click += manager.btDelete_Click;
             if (window.ShowDialog() != true || window.WPF == null)
             {
                 return Result.Cancelled;

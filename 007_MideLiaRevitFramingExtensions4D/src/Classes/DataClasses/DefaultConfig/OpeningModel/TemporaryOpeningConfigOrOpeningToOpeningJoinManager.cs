@@ -10,5 +10,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Op
     {
         void RefreshControls(StructuralMaterialType mt);
         void btSave_Click(object sender, RoutedEventArgs e);
+        void btSaveAs_Click(object sender, RoutedEventArgs e);
+        void btRename_Click(object sender, RoutedEventArgs e);
+        void btDelete_Click(object sender, RoutedEventArgs e);
     }
 }

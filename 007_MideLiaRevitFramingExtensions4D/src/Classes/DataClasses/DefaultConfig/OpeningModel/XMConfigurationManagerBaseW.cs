@@ -1,8 +1,12 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows;
 using Autodesk.Revit.DB;
+using MideLia.CommonControls.UI.TreeConfiguration.Configuration;
 using MideLia.Repository.Common;
+using MideLia.Revit.FramingExtensions4D.Classes.Commands;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.LayeredConfigs;
 using MideLia.Revit.FramingExtensions4D.Forms;
 
@@ -11,14 +15,16 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Op
     /// <summary>
     /// Shows the XML configurations of one repository in the configuration window: fills the
     /// window's configuration list, binds the chosen configuration (through the binding helper
-    /// given) and saves it back. A configuration chosen later in the list is bound by the window
-    /// itself, the same way.
+    /// given), saves it back, saves a copy of it, renames and deletes it (the command's steps,
+    /// OpeningConfigurationsCommand) and reads the list again. A configuration chosen later in the
+    /// list is bound by the window itself, the same way.
     /// </summary>
     public class XMConfigurationManagerBaseW<T> where T : class, IXmlConfigurationBaseWithConfigurationData<T>
     {
         private readonly IBindCondigurationToFramingWindow _bindConfiguration;
         private FrameConfigurationData _confData;
         private XmlConfigurationRepositoryBase<T> _repository;
+        private Func<T> _newWhenNoneSaved;
 
         public XMConfigurationManagerBaseW(MainWindow form, Document doc, IBindCondigurationToFramingWindow bindConfiguration)
         {
@@ -32,7 +38,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Op
         public Document Doc { get; }
 
         /// <summary>
-        /// When false, a shipped (predefined) configuration is never written over on save.
+        /// When false, a shipped (predefined) configuration is never written over on save nor renamed.
         /// </summary>
         public bool AllowRenameOfPredefinedConfigs { get; set; }
 
@@ -79,8 +85,70 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Op
             Reload();
         }
 
+        /// <summary>
+        /// Save As: saves a copy of the chosen configuration under a name asked and shows it.
+        /// </summary>
+        public void btSaveAs_Click(object sender, RoutedEventArgs e)
+        {
+            T current = CurrentConfig;
+            string name = current == null ? null : AskName("Save As", current.ConfigurationName + " - Copy", null);
+            if (name != null)
+            {
+                OpeningConfigurationsCommand.SaveAs(_confData, current, name);
+                Fill(_repository.GetConfigBaseInfo(true), name);
+            }
+        }
+
+        /// <summary>
+        /// Rename: renames the chosen configuration to a name asked.
+        /// </summary>
+        public void btRename_Click(object sender, RoutedEventArgs e)
+        {
+            T current = CurrentConfig;
+            string name = current == null || (current.IsPedefinedConfig && !AllowRenameOfPredefinedConfigs)
+                ? null : AskName("Rename", current.ConfigurationName, current);
+            if (name != null)
+            {
+                OpeningConfigurationsCommand.Rename(_confData, _repository, current, name);
+                Reload();
+            }
+        }
+
+        /// <summary>
+        /// Delete: deletes the chosen configuration's file; the list shows the default, else the first.
+        /// </summary>
+        public void btDelete_Click(object sender, RoutedEventArgs e)
+        {
+            OpeningConfigurationsCommand.Delete(_repository, CurrentConfig);
+            Reload();
+        }
+
+        /// <summary>
+        /// While the repository has no configuration, the list shows a new one (not saved until
+        /// Save or OK); shown at once.
+        /// </summary>
+        public void ShowWhenNoneSaved(Func<T> newConfiguration)
+        {
+            _newWhenNoneSaved = newConfiguration;
+            Reload();
+        }
+
+        /// <summary>
+        /// The name the user gives (ConfigurationNameDialog); the folder's other files take theirs,
+        /// those of the other kinds kept there too.
+        /// </summary>
+        private string AskName(string title, string proposal, T renamed)
+        {
+            return ConfigurationNameDialog.Ask(Form, title, proposal, Directory.GetFiles(_repository.Path, "*.xml")
+                .Select(Path.GetFileNameWithoutExtension).Where(x => x != renamed?.ConfigurationName));
+        }
+
         private void Fill(List<T> configurations, string activateConfiguration)
         {
+            if (configurations.Count == 0 && _newWhenNoneSaved != null)
+            {
+                configurations.Add(_newWhenNoneSaved());
+            }
             T chosen = configurations.FirstOrDefault(x => x.ConfigurationName == activateConfiguration);
             if (chosen == null)
             {
