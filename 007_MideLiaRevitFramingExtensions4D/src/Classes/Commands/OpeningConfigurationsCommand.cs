@@ -128,15 +128,19 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
         }
 
         /// <summary>
-        /// Rename: saves the configuration under the name in place of the file the repository read
-        /// it from.
+        /// Rename: saves the configuration under the name, then deletes the file the repository read
+        /// it from, unless the name is the old one but for case (the same file where names ignore case).
         /// </summary>
         public static void Rename<T>(FrameConfigurationData confData, XmlConfigurationRepositoryBase<T> repository, T configuration, string name)
             where T : class, IXmlConfigurationBaseWithConfigurationData<T>
         {
-            Delete(repository, configuration);
+            bool sameName = string.Equals(configuration.ConfigurationName, name, StringComparison.OrdinalIgnoreCase);
             configuration.ConfigurationName = name;
             configuration.Persist(confData, name);
+            if (!sameName)
+            {
+                Delete(repository, configuration);
+            }
         }
 
         /// <summary>
