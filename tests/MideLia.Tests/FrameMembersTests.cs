@@ -168,16 +168,14 @@ namespace MideLia.Tests
         {
             Model model = FramedW1();
             model.Named["stud"] = Member(model.Doc, "422.5,45");
-            using (var move = new Transaction(model.Doc, "Move"))
-            {
-                move.Start();
-                ElementTransformUtils.MoveElement(model.Doc, model.Named["stud"].Id, new XYZ(45 * Mm, 0, 0));
-                move.Commit();
-            }
+            Program.QueueAnswers(new[] { "dialog=45", "dialog=OK" });
+            Assert.Equal(Result.Succeeded, Run(model, new MoveStudCommand(), "stud"));
 
+            // The grid is laid from where the moved stud stands (467.5): its move does not apply again.
             Assert.Equal(Result.Succeeded, Run(model, new AlignStudsBySelectedStudCommand(), "stud"));
             AssertStudsAt(model, 67.5, 467.5, 1267.5, 2867.5, 5667.5);
             Assert.DoesNotContain("822.5,45 822.5,2655", Members(model.Doc));
+            Assert.DoesNotContain("112.5,45 112.5,2655", Members(model.Doc));
             // The stud at 1267.5 leaves 20 mm to the left king: the king and the trimmers move 20 mm
             // towards it, the king's face against the stud's, and stay there through Update Frame.
             Assert.Equal(Result.Succeeded, Run(model, new UpdateFrameCommand(), "W1"));
@@ -198,6 +196,16 @@ namespace MideLia.Tests
 
             Assert.Equal(Result.Succeeded, Run(model, new AlignStudsByExternalFaceAndStudFaceCommand(), "trimmer", "stud"));
             AssertStudsAt(model, 222.5, 622.5, 1022.5, 3022.5, 5822.5);
+
+            // The cripple's left face at 1977.5 and the right face of the stud now at 622.5: the grid runs
+            // every 400 mm through 1955, and its place at 5955, 22.5 mm from the end stud at 5977.5, gets no stud.
+            model.Named["cripple"] = Member(model.Doc, "2000,45");
+            model.Named["stud"] = Member(model.Doc, "622.5,45");
+            model.UiApp.ActiveUIDocument.Selection.QueuedPickPoints.Enqueue(new XYZ(1977.5 * Mm, 0, 500 * Mm));
+            model.UiApp.ActiveUIDocument.Selection.QueuedPickPoints.Enqueue(new XYZ(645 * Mm, 0, 1000 * Mm));
+            Assert.Equal(Result.Succeeded, Run(model, new AlignStudsByExternalFaceAndStudFaceCommand(), "cripple", "stud"));
+            AssertStudsAt(model, 355, 1155, 2755, 5555);
+            Assert.DoesNotContain(Members(model.Doc), m => m.EndsWith(",2655") && m.StartsWith("5955,"));
         }
 
         [Fact]
@@ -214,34 +222,39 @@ namespace MideLia.Tests
         }
 
         [Fact]
-        public void AligningByTwoExternalStudsPutsTheFirstAndTheLastStudOnThem()
+        public void AligningByTwoExternalStudsPutsAStudOnEachAndGoesOnAtTheSpacingToBothEnds()
         {
             Model model = FramedW1();
-            model.Named["first"] = Member(model.Doc, "422.5,45");
+            model.Named["first"] = Member(model.Doc, "822.5,45");
             model.Named["last"] = Member(model.Doc, "5222.5,45");
 
+            // Studs on 822.5 and 5222.5, every 400 mm between them and beyond them up to the end studs
+            // (422.5 and 5622.5), none in the window between its kings (1332.5 and 2667.5); Update Frame keeps them.
             Assert.Equal(Result.Succeeded, Run(model, new AlignStudsByTwoExternalStudsCommand(), "first", "last", "first"));
-            AssertStudsAt(model, 422.5, 4822.5, 5222.5);
-            // Nothing stands between the last stud and the end stud at 5977.5.
-            Assert.DoesNotContain(Members(model.Doc), m => m.EndsWith(",2655") && double.Parse(m.Split(',')[0]) > 5222.5 && double.Parse(m.Split(',')[0]) < 5977.5);
+            Assert.Equal(Result.Succeeded, Run(model, new UpdateFrameCommand(), "W1"));
+            AssertStudsAt(model, 422.5, 822.5, 1222.5, 2822.5, 3222.5, 3622.5, 4022.5, 4422.5, 4822.5, 5222.5, 5622.5);
         }
 
         /// <summary>
         /// The cripples under the sill stand on the grid of the nearest stud on their left (1222.5) at the cripple
-        /// spacing (609.6), or on the studs' grid (every 400 mm from 22.5), which runs on under the window.
+        /// spacing (609.6), or on the studs' grid (every 400 mm from 22.5), which runs on under the window; a
+        /// cripple moved beforehand (by 380, to 2380) stands on its grid place there, its move no longer applies.
         /// </summary>
         [Theory]
-        [InlineData(false, new[] { 1832.1, 2441.7 })]
-        [InlineData(true, new[] { 1622.5, 2022.5, 2422.5 })]
-        public void CripplesAlignedWithTheNearestLeftStudOrWithTheStudsStandOnTheirGrid(bool withStuds, double[] xs)
+        [InlineData(false, 0, new[] { 1832.1, 2441.7 })]
+        [InlineData(true, 380, new[] { 1622.5, 2022.5, 2422.5 })]
+        public void CripplesAlignedWithTheNearestLeftStudOrWithTheStudsStandOnTheirGrid(bool withStuds, double move, double[] xs)
         {
             Model model = FramedW1();
             model.Named["stud"] = Member(model.Doc, "422.5,45");
+            model.Named["cripple"] = Member(model.Doc, "2000,45");
+            Program.QueueAnswers(new[] { $"dialog={move}", "dialog=OK" });
+            Assert.Equal(Result.Succeeded, Run(model, new MoveStudCommand(), "cripple"));
 
             IExternalCommand command = withStuds ? (IExternalCommand)new AlignCripplesWithStudsCommand() : new AlignCripplesWithLeftStudCommand();
             Assert.Equal(Result.Succeeded, Run(model, command, "stud"));
             Assert.All(xs, x => Assert.Contains($"{x},45 {x},855", Members(model.Doc)));
-            Assert.DoesNotContain("2000,45 2000,855", Members(model.Doc));
+            Assert.Equal(xs.Length, Members(model.Doc).Count(m => m.EndsWith(",855")));
         }
 
         [Fact]
@@ -272,8 +285,13 @@ namespace MideLia.Tests
             model.Named["stud"] = Member(model.Doc, "422.5,45");
 
             Assert.Equal(Result.Succeeded, Run(model, new SetFrameMaxSpacingCommand(), "stud"));
-            // 5955 mm between the end studs in 15 spacings of 397 mm.
-            AssertStudsAt(model, 419.5, 1219.5, 2819.5, 5619.5);
+            // 5955 mm between the end studs in 15 spacings of 397 mm: 22.5 + 397 k, none in the window
+            // between its kings (1332.5 and 2667.5); Update Frame keeps them.
+            double[] xs = { 419.5, 816.5, 1213.5, 2801.5, 3198.5, 3595.5, 3992.5, 4389.5, 4786.5, 5183.5, 5580.5 };
+            AssertStudsAt(model, xs);
+            Assert.Equal(Result.Succeeded, Run(model, new UpdateFrameCommand(), "W1"));
+            AssertStudsAt(model, xs);
+            Assert.DoesNotContain("5619.5,45 5619.5,2655", Members(model.Doc));
         }
 
         [Fact]

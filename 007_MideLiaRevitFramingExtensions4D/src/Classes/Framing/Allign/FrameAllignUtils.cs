@@ -3,6 +3,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs.Services;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update;
 using MideLia.Revit.FramingExtensions4D.Classes.Profile;
 using MideLia.Revit.FramingExtensions4D.Classes.Selection;
@@ -52,7 +53,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Allign
 
         /// <summary>
         /// Aligning cripples with studs can be switched for main frames (wood or steel studs) that
-        /// have openings; other frames have no cripples to align.
+        /// have openings; other frames have no cripples to align. Cripples aligned with the studs
+        /// stand on the studs' grid places, so a move stored with a cripple no longer applies.
         /// </summary>
         public static bool IsAllignByCripplesAllowed(bool allign, TotalFrame frame)
         {
@@ -60,14 +62,21 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Allign
             {
                 return false;
             }
-            return frame.GetConfigurationType().IsMainFrame() && frame.HasFrameOpenings();
+            bool allowed = frame.GetConfigurationType().IsMainFrame() && frame.HasFrameOpenings();
+            if (allowed && allign)
+            {
+                frame.GetAllCrippleManagers().SelectMany(x => x.GetAllSegments()).SelectMany(x => x.ProfileCurve.GetAllFramingBeams()).ToList()
+                    .ForEach(x => x.RemoveSetting(MoveStudService.MoveStudSettingKey));
+            }
+            return allowed;
         }
 
         /// <summary>
         /// Sets the first gaps of the frame to align so that one of its studs stands on studCurve
         /// (with a second curve, the last stud stands on studCurve2 and the layout is free for
         /// both ends), then updates the frame. Returns what the update returns (true when the
-        /// user stopped it). The stud uid and the flag about studs of the same host are not
+        /// user stopped it). The stud of the frame with the uid stands on its new grid place, so a
+        /// move stored with it no longer applies. The flag about studs of the same host is not
         /// needed for the layout.
         /// </summary>
         public static bool UpdateStudAllignement(FramingUpdater updater, Document doc, WallAndFrames allignFrame,
@@ -97,6 +106,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Allign
             GetDLRs(allignFrame, studB / 2, studB / 2, frameWidth, a, lCur, rCur, frame.GetSideOffset(FrameSide.Left),
                 frame.GetSideOffset(FrameSide.Right), out _, out double fromLeft, out double fromRight);
 
+            frame.FindVerticalSegmentByBeamUid(studUid)?.ProfileCurve.FramingBeamsMngr.Find(studUid)?.RemoveSetting(MoveStudService.MoveStudSettingKey);
             CommonFrameInfo info = frame.CommonWallFrameInfo;
             if (studCurve2 != null)
             {

@@ -45,6 +45,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices
             }
             double spacing = width / count;
             info.SPLM = spacing;
+            // The update takes the stud spacing from the frame's defaults (TotalFrame.SetDefault).
+            _frame.GetDefaultFrameInfo().DefaultVerticalStudsInfo.SPLM = spacing;
             info.DGL1 = spacing;
             info.DGR1 = spacing;
             bool cancelled = FramingUpdater.GetUpdaterForFrame(_frameHost, _frame).UpdateFrame(_frame, true);

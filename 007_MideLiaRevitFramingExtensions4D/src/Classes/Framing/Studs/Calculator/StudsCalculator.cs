@@ -15,7 +15,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator
     /// stud lies the first gap (DGL1) away and the others follow at the stud spacing (SPLM); laid
     /// from the right end, from both ends or from the middle as the spacing type says, across the
     /// openings too (the cripples are aligned with them); where one would stand in an opening with
-    /// its trimmers and kings (IsInOpening), the placement puts no stud. Each stud runs from
+    /// its trimmers and kings (IsInOpening), the placement puts no stud, and a place closer to an
+    /// end stud than a stud's width gets none. Each stud runs from
     /// the bottom plate profile to the top plate profile at its place; the studs laid from the
     /// left end form the left group, the others the right group.
     /// </summary>
@@ -50,6 +51,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator
             }
 
             GetPositions(info, left, right, out List<double> fromLeft, out List<double> fromRight);
+            // A place closer to an end stud than a stud's width gets no stud: it would stand on the end stud.
+            double studB = _frameManager.FramingSymbols?.VerticalStudSymbol?.B ?? 0;
+            fromLeft.RemoveAll(u => Math.Min(u - left, right - u) < studB - Tolerance);
+            fromRight.RemoveAll(u => Math.Min(u - left, right - u) < studB - Tolerance);
 
             List<ProfileSegment> bottomSegments = GetSegments(_frame.BottomLeftProfileSegmentGroup?.Segments, _frame.BottomRightProfileSegmentGroup?.Segments);
             List<ProfileSegment> topSegments = GetSegments(_frame.TopLeftProfileSegmentGroup?.Segments, _frame.TopRightProfileSegmentGroup?.Segments);
@@ -102,7 +107,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator
                 case SpacingType.FreeBoth:
                 {
                     // Both ends keep their gap; the studs between follow the spacing from the
-                    // left, the last gap taking what remains.
+                    // left, the last gap taking what remains. Free gaps (the places of two picked
+                    // studs) have the studs go on at the spacing beyond them up to both ends.
                     double end = right - firstRight;
                     for (double u = left + firstLeft; u < end - Tolerance; u += spacing)
                     {
@@ -111,6 +117,14 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator
                     if (end > left + Tolerance && (!fromLeft.Any() || end - fromLeft.Last() > Tolerance))
                     {
                         fromRight.Add(end);
+                    }
+                    for (double u = left + firstLeft - spacing; info.StudSpacingType == SpacingType.FreeBoth && u > left + Tolerance; u -= spacing)
+                    {
+                        fromLeft.Insert(0, u);
+                    }
+                    for (double u = end + spacing; info.StudSpacingType == SpacingType.FreeBoth && u < right - Tolerance; u += spacing)
+                    {
+                        fromRight.Add(u);
                     }
                     break;
                 }
