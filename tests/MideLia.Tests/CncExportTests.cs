@@ -328,7 +328,7 @@ namespace MideLia.Tests
             // The inner board (12 mm) after the frame: the four edges of each of its nine sheets, cut square.
             var board = lines.SkipWhile(l => l != "TXT:<BOI>;").Skip(1).TakeWhile(l => l != "TXT:</BOI>;").ToList();
             Assert.Equal(36, board.Count(l => l.StartsWith("SL:") && l.EndsWith(":900:1;")));
-            Assert.Contains("SL:0:0:24:2000:0:12:900:1;", board);
+            Assert.Contains("SL:0:0:24:1332.5:0:12:900:1;", board);
             Assert.Contains("SL:6000:0:24:6000:1200:12:900:1;", board);
         }
 

@@ -182,7 +182,7 @@ namespace MideLia.Tests
             // towards it, the king's face against the stud's, and stay there through Update Frame.
             Assert.Equal(Result.Succeeded, Run(model, new UpdateFrameCommand(), "W1"));
             AssertStudsAt(model, 1267.5, 1312.5);
-            Assert.Contains("1335,45 1335,2100", Members(model.Doc));
+            Assert.Contains("1402.5,45 1402.5,855", Members(model.Doc));
             Assert.Contains("1357.5,45 1357.5,2100", Members(model.Doc));
         }
 

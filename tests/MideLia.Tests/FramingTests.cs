@@ -128,6 +128,13 @@ namespace MideLia.Tests
             Assert.Contains("2622.5,45 2622.5,2100", members);
             Assert.Contains("2667.5,45 2667.5,2655", members);
             Assert.DoesNotContain(members, m => m.EndsWith(",2655") && double.Parse(m.Split(',')[0]) > 1400 && double.Parse(m.Split(',')[0]) < 2600);
+            // The bottom trimmers stand under the sill's ends (1400 and 2600), against the trimmers, up to the sill.
+            Assert.Contains("1422.5,45 1422.5,855", members);
+            Assert.Contains("2577.5,45 2577.5,855", members);
+            // No two members overlap: their boxes (45 wide about the axis) meet at most face to face.
+            var boxes = members.Select(m => m.Split(' ', ',').Select(double.Parse).ToArray())
+                .Select(p => p[0] == p[2] ? new[] { p[0] - 22.5, p[0] + 22.5, p[1], p[3] } : new[] { p[0], p[2], p[1] - 22.5, p[1] + 22.5 }).ToList();
+            Assert.DoesNotContain(boxes, a => boxes.Any(b => a != b && a[0] < b[1] && b[0] < a[1] && a[2] < b[3] && b[2] < a[3]));
             // The frame is stored on the wall.
             var host = new FramingHost((Wall)model.Named["W1"]);
             Assert.NotNull(TotalFrameUtils.GetTotalFrameFromElement(host, host.ParentHost.GetCoreLayer(true)));

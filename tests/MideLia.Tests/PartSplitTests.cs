@@ -54,13 +54,6 @@ namespace MideLia.Tests
             return new[] { box.Min.X, box.Max.X, box.Min.Z, box.Max.Z }.Select(x => Math.Round(x / Mm, 1)).ToArray();
         }
 
-        /// <summary>Positions along W1 (mm) of the frame's vertical members' centre lines.</summary>
-        private static List<double> VerticalMembers(Model model)
-        {
-            return FramingTests.Members(model.Doc).Select(m => m.Split(' ', ','))
-                .Where(m => m[0] == m[2]).Select(m => double.Parse(m[0])).ToList();
-        }
-
         [Fact]
         public void FrameSplitsTheLinkedSheathingLayerIntoItsBoardsJoinedOnStuds()
         {
@@ -68,13 +61,13 @@ namespace MideLia.Tests
             FrameW1WithSplit(model);
 
             List<double[]> sheets = Sheets(model, 3).Select(Extent).ToList();
-            // Rows of Board 12's sheets (2400 x 1200, lying) from the bottom; columns at most 2400 long, each joint on
-            // a stud's centre line, from one end of the wall to the other.
+            // Rows of Board 12's sheets (2400 x 1200, lying) from the bottom; columns at most 2400 long, from one end
+            // of the wall to the other, each joint moved back onto the last member of the full height within the
+            // sheet: up to 2400 the left king (1332.5; the trimmers, bottom trimmers and the cripple at 2000 don't
+            // count), up to 1332.5 + 2400 = 3732.5 the stud at 3622.5; the last 2377.5 fit one sheet.
             Assert.Equal(new[] { 0.0, 1200, 2400 }, sheets.Select(x => x[2]).Distinct().OrderBy(x => x));
             List<double> joints = sheets.Select(x => x[0]).Distinct().OrderBy(x => x).ToList();
-            Assert.True(joints.Count >= 3);
-            Assert.Equal(0, joints[0]);
-            Assert.All(joints.Skip(1), x => Assert.Contains(x, VerticalMembers(model)));
+            Assert.Equal(new[] { 0, 1332.5, 3622.5 }, joints);
             Assert.All(sheets, x => Assert.True(x[1] - x[0] <= 2400 && x[3] - x[2] <= 1200));
             Assert.Equal(6000, sheets.Max(x => x[1]));
             Assert.Equal(sheets.Count, joints.Count * 3);

@@ -119,21 +119,19 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         }
 
         /// <summary>
-        /// Width of the layers that stand on the bottom plate on the side, with the width of the
-        /// stud nearest the opening; true when a layer starts above the bottom plate (on the sill).
+        /// Width of the layers the sill runs over on the side (those that don't stand on the bottom
+        /// plate), with the width of the stud nearest the opening; true when a layer starts above
+        /// the bottom plate (on the sill).
         /// </summary>
-        public bool GetPassThroughDistanceBottom(Document doc, out double widthOnBottomPlate, out double firstStudWidth, FrameSide side)
+        public bool GetPassThroughDistanceBottom(Document doc, out double widthOverSill, out double firstStudWidth, FrameSide side)
         {
-            widthOnBottomPlate = 0;
+            widthOverSill = 0;
             bool startsAbove = false;
             foreach (SingleTrimmerStudManager layer in GetLayers())
             {
-                if (StartsAtBottomPlate(layer.TrimmersType))
+                if (!StartsAtBottomPlate(layer.TrimmersType))
                 {
-                    widthOnBottomPlate += layer.GetLayerWidth(side);
-                }
-                else
-                {
+                    widthOverSill += layer.GetLayerWidth(side);
                     startsAbove = true;
                 }
             }
@@ -145,10 +143,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         /// The same, with the placed stud of the side farthest from the opening instead of the
         /// width of the nearest one (null when none is placed).
         /// </summary>
-        public bool GetPassThroughDistanceBottom(Document doc, out double widthOnBottomPlate, out FamilyInstance lastStud, FrameSide side)
+        public bool GetPassThroughDistanceBottom(Document doc, out double widthOverSill, out FamilyInstance lastStud, FrameSide side)
         {
             lastStud = GetLastPlacedStud(doc, side);
-            return GetPassThroughDistanceBottom(doc, out widthOnBottomPlate, out double _, side);
+            return GetPassThroughDistanceBottom(doc, out widthOverSill, out double _, side);
         }
 
         internal FamilyInstance GetLastPlacedStud(Document doc, FrameSide side)

@@ -73,8 +73,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Trim
             var offsetVector = pushVector.Negate() * offset;
             var bottomStartPoint = segment.ProfileCurve.GetStartPoint().Add(offsetVector);
             var bottomEndPoint = segment.ProfileCurve.GetEndPoint().Add(offsetVector);
-            var analyzed = new CustomJoinAnalyzer(block, _frameManager).AnalyzeT(bottomStartPoint, pushVector,
-                _frame.CommonWallFrameInfo.FrameV.Normal, _frame.CommonWallFrameInfo.FrameV.Normal);
+            var analyzed = new CustomJoinAnalyzer(block, _frameManager).AnalyzeEnd(bottomStartPoint, pushVector,
+                _frame.CommonWallFrameInfo.FrameV.Normal);
 
             double topOffset = 0;
             if (_sill.Sill.HasSillBeams(_doc))
