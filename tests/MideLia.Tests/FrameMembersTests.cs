@@ -253,8 +253,9 @@ namespace MideLia.Tests
 
             IExternalCommand command = withStuds ? (IExternalCommand)new AlignCripplesWithStudsCommand() : new AlignCripplesWithLeftStudCommand();
             Assert.Equal(Result.Succeeded, Run(model, command, "stud"));
-            Assert.All(xs, x => Assert.Contains($"{x},45 {x},855", Members(model.Doc)));
-            Assert.Equal(xs.Length, Members(model.Doc).Count(m => m.EndsWith(",855")));
+            // Under the sill stand the cripples and, at its ends, the bottom trimmers (1422.5, 2577.5).
+            Assert.Equal(xs.Concat(new[] { 1422.5, 2577.5 }).OrderBy(x => x).Select(x => $"{x},45 {x},855"),
+                Members(model.Doc).Where(m => m.EndsWith(",855")).OrderBy(m => m));
         }
 
         [Fact]

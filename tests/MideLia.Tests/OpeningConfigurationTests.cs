@@ -47,8 +47,8 @@ namespace MideLia.Tests
             Assert.Equal(300, FrameInfoOpeningConfig.Get(data, opened.ConfigurationName).BottomCrippleStudSpacing * 304.8, 6);
             Assert.Equal(Result.Succeeded, FramingTests.Run(model, new FrameCommand(), "W1"));
             // Under the sill, between the trimmers (1400 to 2600): 1200 / 300 = 4 bays, so three cripples 300 apart,
-            // centred on 2000 (the spacing saved before, 609.6, gave one, at 2000).
-            Assert.Equal(new[] { "1700,45 1700,855", "2000,45 2000,855", "2300,45 2300,855" },
+            // centred on 2000 (the spacing saved before, 609.6, gave one, at 2000), besides the bottom trimmers at the sill's ends.
+            Assert.Equal(new[] { "1422.5,45 1422.5,855", "1700,45 1700,855", "2000,45 2000,855", "2300,45 2300,855", "2577.5,45 2577.5,855" },
                 FramingTests.Members(model.Doc).Where(x => x.EndsWith(",855")).OrderBy(x => x));
         }
 
