@@ -182,6 +182,9 @@ namespace MideLia.Tests
             AssertStudsAt(model, 1267.5, 1312.5);
             Assert.Contains("1402.5,45 1402.5,855", Members(model.Doc));
             Assert.Contains("1357.5,45 1357.5,2100", Members(model.Doc));
+            // The header and the sill run from the moved trimmer's face (1380) to the right trimmer's (2600).
+            Assert.Contains("1380,2122.5 2600,2122.5", Members(model.Doc));
+            Assert.Contains("1380,877.5 2600,877.5", Members(model.Doc));
         }
 
         [Fact]
@@ -206,6 +209,13 @@ namespace MideLia.Tests
             Assert.Equal(Result.Succeeded, Run(model, new AlignStudsByExternalFaceAndStudFaceCommand(), "cripple", "stud"));
             AssertStudsAt(model, 355, 1155, 2755, 5555);
             Assert.DoesNotContain(Members(model.Doc), m => m.EndsWith(",2655") && m.StartsWith("5955,"));
+            // The stud at 2755 leaves 42.5 mm to the right king: the king, the trimmer and the bottom trimmer
+            // move 42.5 mm towards it; the header and the sill reach the trimmer's face (2642.5), the bottom
+            // trimmer (2620) stands under the sill.
+            AssertStudsAt(model, 2710);
+            Assert.Contains("1400,2122.5 2642.5,2122.5", Members(model.Doc));
+            Assert.Contains("1400,877.5 2642.5,877.5", Members(model.Doc));
+            Assert.Contains("2620,45 2620,855", Members(model.Doc));
         }
 
         [Fact]

@@ -32,7 +32,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Head
                 fOpening.HeaderFrame = new OpeningHeaderFrame(fOpening.OpeningInfo.ProfileOfOpening, true);
             }
 
-            complexHeaderUpdater.Update(fOpening.HeaderFrame, fOpening.OpeningInfo.ProfileOfOpening,
+            complexHeaderUpdater.Update(fOpening.HeaderFrame, fOpening.OpeningInfo.GetOffsetedProfileCurveModelOfOpening(fOpening, FrameManager.Frame.CommonWallFrameInfo.FrameV, true, 0, 0, false, false),
                 complexHeaderUpdater.AddOpeningLeftAndRightSideOffsets, ridge);
         }
     }

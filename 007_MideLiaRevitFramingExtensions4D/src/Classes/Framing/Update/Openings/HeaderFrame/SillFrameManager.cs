@@ -30,7 +30,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Head
                 fOpening.SillFrame = new OpeningHeaderFrame(fOpening.OpeningInfo.ProfileOfOpening, false);
             }
 
-            complexSillUpdater.Update(fOpening.SillFrame, fOpening.OpeningInfo.ProfileOfOpening,
+            complexSillUpdater.Update(fOpening.SillFrame, fOpening.OpeningInfo.GetOffsetedProfileCurveModelOfOpening(fOpening, FrameManager.Frame.CommonWallFrameInfo.FrameV, true, 0, 0, false, false),
                 complexSillUpdater.AddOpeningLeftAndRightSideOffsets, ridge);
         }
     }

@@ -181,7 +181,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Trim
         {
             point = null;
             XYZ end = insertCurveEnd;
-            Line sillLine = CustomSillFramer.GetSillLine(sill);
+            Line sillLine = CustomSillFramer.GetSillLine(sill)?.Clone() as Line;
+            sillLine?.MakeUnbound();
             XYZ onSill = sillLine == null ? null : IntersectVertical(sillLine, insertCurveStart, frameBottomToTop);
             if (onSill != null)
             {
