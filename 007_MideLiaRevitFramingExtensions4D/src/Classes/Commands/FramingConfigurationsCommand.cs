@@ -13,7 +13,6 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Valida
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Details;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
 using MideLia.Revit.FramingExtensions4D.Forms;
-using MideLia.Utilities;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
 {
@@ -172,9 +171,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
         private static void TakeAlong(string from, string to, bool move)
         {
             string folder = Path.Combine(ConfigurationRepositoryPathUtils.GetPathToFramingConfigurations(), from);
+            string toFolder = Path.Combine(ConfigurationRepositoryPathUtils.GetPathToFramingConfigurations(), to);
             foreach (string file in Directory.Exists(folder) ? Directory.GetFiles(folder, "*", SearchOption.AllDirectories) : new string[0])
             {
-                string copy = Path.Combine(ConfigurationRepositoryPathUtils.GetPathToFramingConfigurations(), to) + file.Substring(folder.Length);
+                string copy = toFolder + file.Substring(folder.Length);
                 Directory.CreateDirectory(Path.GetDirectoryName(copy));
                 File.Copy(file, copy, true);
             }
@@ -190,7 +190,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
                 FrameDetailsConfigurationRepository.Persist(details);
                 if (move)
                 {
-                    File.Delete(Path.Combine(FrameDetailsConfigurationRepository.GetPath(), StringUtils.PrepareFileName(from) + ".xml"));
+                    File.Delete(FrameDetailsConfigurationRepository.GetFile(from));
                 }
             }
         }

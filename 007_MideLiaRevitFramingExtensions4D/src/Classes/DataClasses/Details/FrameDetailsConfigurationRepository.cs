@@ -63,7 +63,15 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Details
         /// </summary>
         public static void Persist(FrameDetailsConfiguration configuration)
         {
-            Serializer.SerializeXml(configuration, Path.Combine(GetPath(true), StringUtils.PrepareFileName(configuration.ConfigurationName) + ".xml"));
+            Serializer.SerializeXml(configuration, GetFile(configuration.ConfigurationName, true));
+        }
+
+        /// <summary>
+        /// The file "&lt;name&gt;.xml" of the folder that holds the configuration of that name.
+        /// </summary>
+        public static string GetFile(string name, bool createIfNotExist = false)
+        {
+            return Path.Combine(GetPath(createIfNotExist), StringUtils.PrepareFileName(name) + ".xml");
         }
     }
 }

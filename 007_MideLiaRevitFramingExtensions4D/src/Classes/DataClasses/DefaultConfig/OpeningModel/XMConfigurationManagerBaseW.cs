@@ -125,12 +125,15 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Op
 
         /// <summary>
         /// While the repository has no configuration, the list shows a new one (not saved until
-        /// Save or OK); shown at once.
+        /// Save or OK); shown at once when the list read is empty.
         /// </summary>
         public void ShowWhenNoneSaved(Func<T> newConfiguration)
         {
             _newWhenNoneSaved = newConfiguration;
-            Reload();
+            if (Form.cbConfigs.Items.Count == 0)
+            {
+                Fill(new List<T>(), null);
+            }
         }
 
         /// <summary>

@@ -118,11 +118,15 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator
                     {
                         fromRight.Add(end);
                     }
-                    for (double u = left + firstLeft - spacing; info.StudSpacingType == SpacingType.FreeBoth && u > left + Tolerance; u -= spacing)
+                    if (info.StudSpacingType != SpacingType.FreeBoth)
+                    {
+                        break;
+                    }
+                    for (double u = left + firstLeft - spacing; u > left + Tolerance; u -= spacing)
                     {
                         fromLeft.Insert(0, u);
                     }
-                    for (double u = end + spacing; info.StudSpacingType == SpacingType.FreeBoth && u < right - Tolerance; u += spacing)
+                    for (double u = end + spacing; u < right - Tolerance; u += spacing)
                     {
                         fromRight.Add(u);
                     }
