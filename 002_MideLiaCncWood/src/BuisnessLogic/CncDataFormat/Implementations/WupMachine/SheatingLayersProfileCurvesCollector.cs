@@ -431,13 +431,13 @@ namespace MideLia.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachine
                                 var vrightTop = points[2];
                                 var vleftTop = points[3];
 
-                                // The bottom category gets the left edge from left bottom to left
-                                // top, and the top category the right edge from right bottom to
+                                // The bottom category gets the bottom edge from left bottom to right
+                                // bottom, and the top category the top edge from left top to
                                 // right top, both with Z ignored.
                                 layerTrim.ContourCurves[TrimCategoryEnum.BottomSide][0]
-                                    .Add(vleftBottom.NewLine(vleftTop, skipZ: true));
+                                    .Add(vleftBottom.NewLine(vrightBottom, skipZ: true));
                                 layerTrim.ContourCurves[TrimCategoryEnum.TopSide][0]
-                                    .Add(vrightBottom.NewLine(vrightTop, skipZ: true));
+                                    .Add(vleftTop.NewLine(vrightTop, skipZ: true));
                             }
                         }
 
