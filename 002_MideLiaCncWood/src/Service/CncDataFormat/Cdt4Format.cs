@@ -79,8 +79,8 @@ namespace MideLia.CncWood.Service.CncDataFormat
         #region public methods
         /// <summary>
         /// Analyses each parsed host and queues a file name with its analysed frame. Frames whose
-        /// analysis fails or yields no layers are skipped. Any exception stops the loop silently,
-        /// so only the frames queued before it are exported.
+        /// analysis fails, throws or yields no layers are skipped, and the loop continues with the
+        /// next frame.
         /// </summary>
         public bool FormatDataForPersistance(List<IParsedHost> parsedFrames)
         {
@@ -90,58 +90,65 @@ namespace MideLia.CncWood.Service.CncDataFormat
                 {
                     foreach (var frame in parsedFrames)
                     {
-                        // The rotation flag must be set before AnalyzeFrameStructure, which runs
-                        // next and reads the frame.
-                        var analyzedFrame = new LayeredHostM(DocH, frame);
-                        analyzedFrame.Rotated90Clockwise = frame.Frame.FrameAnalyzerConfig.ExportConfig.FrameElementsConfig.ExportRotated90Clocwise;
-                        if (analyzedFrame.AnalyzeFrameStructure())
+                        try
                         {
-                            if (!CollectionUtils.IsNullOrEmptyIList(analyzedFrame.Layers))
+                            // The rotation flag must be set before AnalyzeFrameStructure, which runs
+                            // next and reads the frame.
+                            var analyzedFrame = new LayeredHostM(DocH, frame);
+                            analyzedFrame.Rotated90Clockwise = frame.Frame.FrameAnalyzerConfig.ExportConfig.FrameElementsConfig.ExportRotated90Clocwise;
+                            if (analyzedFrame.AnalyzeFrameStructure())
                             {
-                                if (frame.Frame.FrameAnalyzerConfig.MarkingConfig.StudsMarkingRules.CommonNamingRule.PrintMembersPositions ||
-                                    frame.Frame.FrameAnalyzerConfig.MarkingConfig.PlatesMarkingRules.CommonNamingRule.PrintMembersPositions)
+                                if (!CollectionUtils.IsNullOrEmptyIList(analyzedFrame.Layers))
                                 {
-                                    // Stud position markings are computed only when studs or
-                                    // plates print member positions. PersistData checks the same
-                                    // two flags before writing the STP blocks.
-                                    analyzedFrame.CalculateStudPositionMarkingsForTopAndBottomStuds(frame.Frame.FrameAnalyzerConfig.MarkingConfig);
-                                }
-                                analyzedFrame.ExtractOpeningsFramesForMainFrame();
-
-                                //Calculate nails for sheathing
-                                if (analyzedFrame.Layers.Any(x =>
-                                    x.ParsedHostLayer != null &&
-                                    (x.ParsedHostLayer.Layers[0].LayerDesignation == LayerDesignationType.Sheathing ||
-                                     x.ParsedHostLayer.Layers[0].LayerDesignation == LayerDesignationType.Panel)))
-                                {
-                                    // The nailer provider is created lazily on first use and then
-                                    // reused for every later frame in this instance.
-                                    if (_nailerProvider == null)
+                                    if (frame.Frame.FrameAnalyzerConfig.MarkingConfig.StudsMarkingRules.CommonNamingRule.PrintMembersPositions ||
+                                        frame.Frame.FrameAnalyzerConfig.MarkingConfig.PlatesMarkingRules.CommonNamingRule.PrintMembersPositions)
                                     {
-                                        _nailerProvider = new NailerProvider(_docH);
+                                        // Stud position markings are computed only when studs or
+                                        // plates print member positions. PersistData checks the same
+                                        // two flags before writing the STP blocks.
+                                        analyzedFrame.CalculateStudPositionMarkingsForTopAndBottomStuds(frame.Frame.FrameAnalyzerConfig.MarkingConfig);
                                     }
-                                    analyzedFrame.CalculateNailingCurvesForSheathings(_nailerProvider);
-                                }
-                                if (analyzedFrame.Layers.Any(x =>
-                                    x.ParsedHostLayer != null &&
-                                    (x.ParsedHostLayer.Layers[0].LayerDesignation ==
-                                     LayerDesignationType.VerticalSiding ||
-                                     x.ParsedHostLayer.Layers[0].LayerDesignation ==
-                                     LayerDesignationType.HorizontalSiding)))
-                                {
-                                    analyzedFrame.CalculateNailsForSidings(
-                                        frame.Frame.FrameAnalyzerConfig.NailingElementsFiltering,
-                                        frame.Frame.FrameAnalyzerConfig.SidingNailingLayoutSettings.LayoutSetting);
-                                }
+                                    analyzedFrame.ExtractOpeningsFramesForMainFrame();
 
-                                // This name is only recorded in the job; PersistData builds the
-                                // file name again from the same provider when it writes the file.
-                                string filename = _fileNameAndFolderCachedProvider
-                                    .Provide(frame.Frame.FrameAnalyzerConfig)
-                                    .FileNameProvider
-                                    .GenerateFileName(new List<IParsedHost> { frame });
-                                JobsForPersistance.Add(Tuple.Create(filename, analyzedFrame));
+                                    //Calculate nails for sheathing
+                                    if (analyzedFrame.Layers.Any(x =>
+                                        x.ParsedHostLayer != null &&
+                                        (x.ParsedHostLayer.Layers[0].LayerDesignation == LayerDesignationType.Sheathing ||
+                                         x.ParsedHostLayer.Layers[0].LayerDesignation == LayerDesignationType.Panel)))
+                                    {
+                                        // The nailer provider is created lazily on first use and then
+                                        // reused for every later frame in this instance.
+                                        if (_nailerProvider == null)
+                                        {
+                                            _nailerProvider = new NailerProvider(_docH);
+                                        }
+                                        analyzedFrame.CalculateNailingCurvesForSheathings(_nailerProvider);
+                                    }
+                                    if (analyzedFrame.Layers.Any(x =>
+                                        x.ParsedHostLayer != null &&
+                                        (x.ParsedHostLayer.Layers[0].LayerDesignation ==
+                                         LayerDesignationType.VerticalSiding ||
+                                         x.ParsedHostLayer.Layers[0].LayerDesignation ==
+                                         LayerDesignationType.HorizontalSiding)))
+                                    {
+                                        analyzedFrame.CalculateNailsForSidings(
+                                            frame.Frame.FrameAnalyzerConfig.NailingElementsFiltering,
+                                            frame.Frame.FrameAnalyzerConfig.SidingNailingLayoutSettings.LayoutSetting);
+                                    }
+
+                                    // This name is only recorded in the job; PersistData builds the
+                                    // file name again from the same provider when it writes the file.
+                                    string filename = _fileNameAndFolderCachedProvider
+                                        .Provide(frame.Frame.FrameAnalyzerConfig)
+                                        .FileNameProvider
+                                        .GenerateFileName(new List<IParsedHost> { frame });
+                                    JobsForPersistance.Add(Tuple.Create(filename, analyzedFrame));
+                                }
                             }
+                        }
+                        catch
+                        {
+                            //ignore ex
                         }
                     }
                 }
@@ -157,9 +164,9 @@ namespace MideLia.CncWood.Service.CncDataFormat
         }
 
         /// <summary>
-        /// Writes one file per queued job. It returns true when at least one target file exists
-        /// after writing. A file left over from an earlier run also counts, even if this write
-        /// failed.
+        /// Writes one file per queued job. It returns true when at least one target file was
+        /// written completely and exists after writing. A failed write removes the partial file
+        /// where possible and does not count.
         /// </summary>
         public bool PersistData()
         {
@@ -188,7 +195,7 @@ namespace MideLia.CncWood.Service.CncDataFormat
                         {
                             // The file is overwritten, not appended. Block order is header, frame,
                             // nailing, siding nails, optional markings, then EOF. An exception
-                            // leaves a truncated file, and that file still counts as written
+                            // removes the truncated file, and the job is not counted as written
                             // below.
                             using (var wr = new StreamWriter(fullName, false))
                             {
@@ -208,6 +215,15 @@ namespace MideLia.CncWood.Service.CncDataFormat
                         }
                         catch (Exception)
                         {
+                            try
+                            {
+                                File.Delete(fullName);
+                            }
+                            catch
+                            {
+                                //ignore ex
+                            }
+                            continue;
                         }
 
                         // Only files found on disk are logged, and these are the ones reported as
@@ -381,8 +397,8 @@ namespace MideLia.CncWood.Service.CncDataFormat
                     }
 
                     // For nailer, siding and secondary frame layers with no members, or with no
-                    // member geometry, the method returns rather than skipping the layer. No later
-                    // layers are written, and the closing TXT tag of this layer is not written.
+                    // member geometry, the closing TXT tag is written and the layer is skipped;
+                    // later layers are still written.
                     if (layer.ParsedHostLayer.Layers[0].LayerDesignation ==
                         LayerDesignationType.HorizontalNailer
                         || layer.ParsedHostLayer.Layers[0].LayerDesignation ==
@@ -395,7 +411,11 @@ namespace MideLia.CncWood.Service.CncDataFormat
                         if (CollectionUtils.IsNullOrEmptyIList(layer.Members) ||
                             layer.Members.All(x => x.MemberGeometryParser == null))
                         {
-                            return;
+                            if (!string.IsNullOrWhiteSpace(layerTypeName))
+                            {
+                                wr.WriteLine($"TXT:</{layerTypeName}>;");
+                            }
+                            continue;
                         }
                     }
 
@@ -1069,9 +1089,9 @@ namespace MideLia.CncWood.Service.CncDataFormat
                                                 if (curves.Count == connectedCurves.Count)
                                                 {
                                                     // The isolated section trimming takes its tilt from
-                                                    // the parts config item, not its own.
+                                                    // its own config item.
                                                     var resultLines = TrimByCurves(frameBW, panelLayer, curves, 1,
-                                                        parsingByPartsConfigItem.TiltAngle);
+                                                        parsingByPeneIsolatedSection.TiltAngle);
 
                                                     if (!CollectionUtils.IsNullOrEmptyIList(resultLines))
                                                     {
