@@ -28,7 +28,7 @@ namespace MideLia.CncWood.Service.CncDataFormat
 			var path = DocH.CurrentProjectFileNameWithoutExtension;
 
 			// Falls back to the configured project name when the document has no file name.
-			if( string.IsNullOrWhiteSpace( path ) ) path = FrameAnalyzerConfig.ExportConfig.ProjectNameValue;
+			if( string.IsNullOrWhiteSpace( path ) ) path = config?.ProjectNameValue;
 
 			var localization = CncFormatUtils.GetExportedHostTypeString( ExportedHostType );
 
