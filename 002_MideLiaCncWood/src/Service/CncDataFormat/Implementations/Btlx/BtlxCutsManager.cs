@@ -623,7 +623,7 @@ namespace MideLia.CncWood.Service.CncDataFormat.Implementations.Btlx
                     StartX = MyUnit.ConvertFromApiWithRoundingSpecified(cI.DistanceFromStart1, DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, _docH.CurrentProjectDocument, 2),
                     DepthSideLaps = MyUnit.ConvertFromApiWithRoundingSpecified(cI.P03, DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, _docH.CurrentProjectDocument, 2),
                     DepthSideLapsSpecified = DoubleUtilities.IsDoublesEqual(cI.P03, 0) ? false : true,
-                    SideLapsLimited = DoubleUtilities.IsDoublesEqual(cI.P03, 0) ? BooleanType.yes : BooleanType.no,
+                    SideLapsLimited = DoubleUtilities.IsDoublesEqual(cI.P03, 0) ? BooleanType.no : BooleanType.yes,
                     DepthRefSide = MyUnit.ConvertFromApiWithRoundingSpecified(cI.P08, DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, _docH.CurrentProjectDocument, 2),
                     LengthRefSide = MyUnit.ConvertFromApiWithRoundingSpecified(cI.P09, DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, _docH.CurrentProjectDocument, 2),
                     DepthOppSide = MyUnit.ConvertFromApiWithRoundingSpecified(cI.P10, DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, _docH.CurrentProjectDocument, 2),
