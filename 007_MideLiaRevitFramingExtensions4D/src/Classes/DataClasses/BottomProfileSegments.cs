@@ -36,8 +36,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
             // A fresh UID is made on each construction from a curve. Objects restored through the
             // parameterless constructor keep whatever UID the saved data holds.
             UID = Guid.NewGuid().ToString();
-            // Number is assigned here, but the right-slope and top-slope constructors leave it at
-            // its default of zero.
             Number = number;
         }
 
@@ -87,6 +85,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
             Side = frameSide;
             // As on the left slope, the UID is new for every segment built from a curve.
             UID = Guid.NewGuid().ToString();
+            Number = number;
         }
 
         /// <summary>
