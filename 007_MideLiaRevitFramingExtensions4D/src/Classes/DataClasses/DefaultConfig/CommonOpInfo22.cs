@@ -210,12 +210,14 @@ public class CommonOpInfo22 : CommonOpInfoTopCripples
             _ruleParameters.First(x => x.Name == "TopCrippleDiagonalOffset").ReadOnly = true;
             _ruleParameters.First(x => x.Name == "TopCrippleType_Rule").ReadOnly = true;
             _ruleParameters.First(x => x.Name == "BottomCrippleDistributeBySpacing_Rule").ReadOnly = false;
-            _ruleParameters.First(x => x.Name == "BottomCrippleStudCount_Rule").ReadOnly = false;
-            _ruleParameters.First(x => x.Name == "BottomCrippleNumberOfStuds_Rule").ReadOnly = false;
-            // These repeat the three unlocks above through the properties. They matter only if a
+            var bottomBySpacing = _ruleParameters
+              .First(x => x.Name == "BottomCrippleDistributeBySpacing_Rule").GetValueBoolean();
+            _ruleParameters.First(x => x.Name == "BottomCrippleStudCount_Rule").ReadOnly = !bottomBySpacing;
+            _ruleParameters.First(x => x.Name == "BottomCrippleNumberOfStuds_Rule").ReadOnly = bottomBySpacing;
+            // These repeat the three settings above through the properties. They matter only if a
             // property no longer points at the same object as the list entry.
-            BottomCrippleStudCount_Rule.ReadOnly = false;
-            BottomCrippleNumberOfStuds_Rule.ReadOnly = false;
+            BottomCrippleStudCount_Rule.ReadOnly = !bottomBySpacing;
+            BottomCrippleNumberOfStuds_Rule.ReadOnly = bottomBySpacing;
             BottomCrippleDistributeBySpacing_Rule.ReadOnly = false;
           }
         }
