@@ -217,26 +217,28 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 
                     // With diagonal placement on, the diagonal offset and cripple type become
                     // editable, and the spacing and count rules are locked. With it off, it is the
-                    // other way around.
+                    // other way around, and distribute by spacing unlocks the spacing or the count.
                     if (ruleParam.Name == "TopCripplePlaceDiagonal_Rule")
                     {
                         if (ruleParam.GetValueBoolean())
                         {
                             _ruleParameters.First(x => x.Name == "TopCrippleDiagonalOffset").ReadOnly = false;
                             _ruleParameters.First(x => x.Name == "TopCrippleType_Rule").ReadOnly = false;
-                            _ruleParameters.First(x => x.Name == "BottomCrippleDistributeBySpacing_Rule")
+                            _ruleParameters.First(x => x.Name == "TopCrippleDistributeBySpacing_Rule")
                                 .ReadOnly = true;
-                            _ruleParameters.First(x => x.Name == "BottomCrippleStudCount_Rule").ReadOnly = true;
-                            _ruleParameters.First(x => x.Name == "BottomCrippleNumberOfStuds_Rule").ReadOnly = true;
+                            _ruleParameters.First(x => x.Name == "TopCrippleStudCount_Rule").ReadOnly = true;
+                            _ruleParameters.First(x => x.Name == "TopCrippleNumberOfStuds_Rule").ReadOnly = true;
                         }
                         else
                         {
                             _ruleParameters.First(x => x.Name == "TopCrippleDiagonalOffset").ReadOnly = true;
                             _ruleParameters.First(x => x.Name == "TopCrippleType_Rule").ReadOnly = true;
-                            _ruleParameters.First(x => x.Name == "BottomCrippleDistributeBySpacing_Rule")
+                            _ruleParameters.First(x => x.Name == "TopCrippleDistributeBySpacing_Rule")
                                 .ReadOnly = false;
-                            _ruleParameters.First(x => x.Name == "BottomCrippleStudCount_Rule").ReadOnly = false;
-                            _ruleParameters.First(x => x.Name == "BottomCrippleNumberOfStuds_Rule").ReadOnly = false;
+                            var topBySpacing = _ruleParameters
+                                .First(x => x.Name == "TopCrippleDistributeBySpacing_Rule").GetValueBoolean();
+                            _ruleParameters.First(x => x.Name == "TopCrippleStudCount_Rule").ReadOnly = !topBySpacing;
+                            _ruleParameters.First(x => x.Name == "TopCrippleNumberOfStuds_Rule").ReadOnly = topBySpacing;
                         }
                     }
 
