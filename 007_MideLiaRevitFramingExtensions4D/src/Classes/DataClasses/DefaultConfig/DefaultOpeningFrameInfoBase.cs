@@ -1349,7 +1349,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig {
                 _ruleParametersEX.Add(topTrimmerStudCountRuler);
                 _ruleParametersEX.Add(RuleParameterExtended.CreateBooleanParameter("TopBottomTrimmerIsPreassembled",
                     groupIdent + FramingLocalizationUtils.GetString("globalCaptionPreassembled", ""),
-                    TopBottomTrimmerIsPreassembled
+                    fOpening.OpeningSettings.TopBottomTrimmerIsPreassembled
                 ));
 
                 var bottomTrimmerStudCountRuler = new RuleParameterExtended();
@@ -1394,7 +1394,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig {
                 topCrippleDiagonalOffsetRule.IsVisible = mt == StructuralMaterialType.Steel;
                 topCrippleDiagonalOffsetRule.Caption =
                     groupIdent + Localization.GetString("globalCaptionTopCrippleDiagonalOffsetTop");
-                topCrippleDiagonalOffsetRule.SetValueDouble(doc, UnitType.UT_Length, TopCrippleDiagonalOffset,
+                topCrippleDiagonalOffsetRule.SetValueDouble(doc, UnitType.UT_Length, fOpening.TopCrippleStudsManager.TopCrippleDiagonalOffset,
                     true);
                 topCrippleDiagonalOffsetRule.SetDataType(typeof(double));
                 topCrippleDiagonalOffsetRule.ValidationCallback = Validator.ValidateDoubleValuePossitive;
@@ -1405,7 +1405,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig {
                 var topCrippleStudCount = new RuleParameterExtended();
                 topCrippleStudCount.Name = "TopCrippleNumberOfStuds_Rule";
                 topCrippleStudCount.Caption = groupIdent + Localization.GetString("globalCaptionTopCrippleNumberOfStuds");
-                topCrippleStudCount.ValueString = Convert.ToString(TopCrippleStudCount);
+                topCrippleStudCount.ValueString = Convert.ToString(fOpening.TopCrippleStudsManager.StudCount);
                 topCrippleStudCount.SetDataType(typeof(int));
                 _ruleParametersEX.Add(topCrippleStudCount);
                 var ruleUseTrimmerFamilyForTopCripples = new RuleParameterExtended();
@@ -1436,7 +1436,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig {
                 topCrippleStudCountDistBySpacing.Caption =
                     groupIdent + Localization.GetString("globalCaptionTopCrippleDistributeBySpacing");
                 topCrippleStudCountDistBySpacing.ValueString =
-                    Convert.ToString(TopCrippleDistributeBySpacing);
+                    Convert.ToString(fOpening.TopCrippleStudsManager.DistributeBySpacing);
                 topCrippleStudCountDistBySpacing.SetDataType(typeof(bool));
                 _ruleParametersEX.Add(topCrippleStudCountDistBySpacing);
 
@@ -1444,7 +1444,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig {
                 bottomCrippleStudCount.IsVisible = false;
                 bottomCrippleStudCount.Name = "BottomCrippleNumberOfStuds_Rule";
                 bottomCrippleStudCount.Caption = groupIdent + Localization.GetString("globalCaptionBottomCrippleNumberOfStuds");
-                bottomCrippleStudCount.ValueString = Convert.ToString(BottomCrippleStudCount);
+                bottomCrippleStudCount.ValueString = Convert.ToString(fOpening.BottomCrippleStudsManager.StudCount);
                 bottomCrippleStudCount.SetDataType(typeof(int));
                 _ruleParametersEX.Add(bottomCrippleStudCount);
 
@@ -1454,7 +1454,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig {
                 bottomCrippleStudCountDistBySpacing.Name = "BottomCrippleDistributeBySpacing_Rule";
                 bottomCrippleStudCountDistBySpacing.Caption = groupIdent +
                                                               Localization.GetString("globalCaptionBottomCrippleDistributeBySpacing");
-                bottomCrippleStudCountDistBySpacing.ValueString = Convert.ToString(BottomCrippleDistributeBySpacing);
+                bottomCrippleStudCountDistBySpacing.ValueString = Convert.ToString(fOpening.BottomCrippleStudsManager.DistributeBySpacing);
                 bottomCrippleStudCountDistBySpacing.SetDataType(typeof(bool));
                 _ruleParametersEX.Add(bottomCrippleStudCountDistBySpacing);
 
@@ -1676,6 +1676,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig {
             this.KingStudCount = ruleParametersEX.ToList().Find(x => x.Name == "KingStudCount").GetValueInteger(KingStudCount);
             this.KingStudSpacing = ruleParametersEX.ToList().Find(x => x.Name == "KingStudSpacing").GetValueDoubleFromDoubleOfFractional(doc, UnitType.UT_Length, KingStudSpacing);
            
+            this.TopTrimmerStudCount = ruleParametersEX.ToList().Find(x => x.Name == "TopTrimmerStudCount").GetValueInteger(TopTrimmerStudCount);
             this.BottomTrimmerStudCount = ruleParametersEX.ToList().Find(x => x.Name == "BottomTrimmerStudCount").GetValueInteger(BottomTrimmerStudCount);
 
 
@@ -1789,7 +1790,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig {
             fOpening.OpeningInfo.OffsetInfo.RightOffset = ruleParametersEX.ToList().Find(x => x.Name == "OpeningRightOffset").GetValueDoubleFromDoubleOfFractional(doc, UnitType.UT_Length, OffsetInfo.RightOffset);
       
 
-            fOpening.BottomCrippleStudsManager.CountLeft = ruleParametersEX.ToList().Find(x => x.Name == "BottomCrippleStudCount_Rule")
+            fOpening.BottomCrippleStudsManager.CountLeft = ruleParametersEX.ToList().Find(x => x.Name == "BottomCrippleNumberOfStuds_Rule")
                 .GetValueInteger(BottomCrippleStudCount);
             fOpening.BottomCrippleStudsManager.CountRight = fOpening.BottomCrippleStudsManager.CountLeft;
 
