@@ -446,8 +446,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         private bool IsAllTypesFixed()
         {
             // These six infos must each have their type in the project. An entry that is null is
-            // skipped by the validity pass but makes the logging pass throw, which the caller's
-            // catch turns into false.
+            // skipped by both the logging pass and the validity pass.
             var commonTypeInfoBases = new List<CommonTypeInfoBase>()
                         {
                             DefaultCommonFramingSettings,
@@ -532,11 +531,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
                 customConBases.Add(DefaultVerticalStudsInfo.Block);
             }
 
-            // AddRange throws on null, so a preset with no horizontal or vertical nogging list
-            // makes this method throw instead of returning, and IsAllTypesValid then reports
-            // false.
-            customConBases.AddRange(NoggingsConfiguration?.Noggings?.Where(x => x.Block?.Block != null).Select(x => x.Block.Block));
-            customConBases.AddRange(VerticalNoggingsConfiguration?.Noggings?.Where(x => x.Block?.Block != null).Select(x => x.Block.Block));
+            // A preset with no horizontal or vertical nogging list adds nothing here.
+            customConBases.AddRange(NoggingsConfiguration?.Noggings?.Where(x => x.Block?.Block != null).Select(x => x.Block.Block) ?? Enumerable.Empty<CustomConnectionBase>());
+            customConBases.AddRange(VerticalNoggingsConfiguration?.Noggings?.Where(x => x.Block?.Block != null).Select(x => x.Block.Block) ?? Enumerable.Empty<CustomConnectionBase>());
 
             customConBases.Add(BottomPlateSettings.Block);
             customConBases.Add(BottomPadSettings.Block);
@@ -559,7 +556,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
             // reported, not just the first one found.
             foreach (CommonTypeInfoBase commonTypeInfo in commonTypeInfoBases)
             {
-                if (!commonTypeInfo.IsTypeFoundInCurrentProject)
+                if (commonTypeInfo != null && !commonTypeInfo.IsTypeFoundInCurrentProject)
                 {
                     Log(commonTypeInfo);
                 }
