@@ -661,6 +661,19 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Vi
                 };
 
                 this.RuleParameters.Add(parametersGroup);
+
+                // Link to wall and build in place live in this group, so their changes reach
+                // PropertyChangedMy as the split group's do.
+                if (GLOBAL_SETTINGS.USE_WEAK_EVENTS)
+                {
+                    this._sideStudOffsetParameters.SetPropertyChangedEventHandler(
+                        EventHandlerUtils.MakeWeakSpecial(this.PropertyChangedMy,
+                            h => this._sideStudOffsetParameters.PropertyChanged -= h));
+                }
+                else
+                {
+                    this._sideStudOffsetParameters.SetPropertyChangedEventHandler(this.PropertyChangedMy);
+                }
             }
         }
         
@@ -1209,12 +1222,12 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Vi
 
                     // Link to wall and build in place exclude each other. Turning one on clears
                     // the other, and turning one off changes nothing. The partner is looked up in
-                    // RuleParameters by its full name; if it is not found there, First throws and
-                    // the outer catch skips the split handling below.
+                    // the side stud collection by its full name; if it is not found there, First
+                    // throws and the outer catch skips the split handling below.
                     if (rp.Name.StartsWith(linkToWalllGroupname + "ruleLinkToWall") && rp.GetValueBoolean())
                     {
 
-                        var other = this.RuleParameters.First(x => x.Name == linkToWalllGroupname + "ruleBuildInPlace");
+                        var other = this._sideStudOffsetParameters.First(x => x.Name == linkToWalllGroupname + "ruleBuildInPlace");
                         if (other.GetValueBoolean())
                         {
                             other.ValueString = false.ToString();
@@ -1223,7 +1236,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Vi
                     if (rp.Name.StartsWith(linkToWalllGroupname + "ruleBuildInPlace") && rp.GetValueBoolean())
                     {
 
-                        var other = this.RuleParameters.First(x => x.Name == linkToWalllGroupname + "ruleLinkToWall");
+                        var other = this._sideStudOffsetParameters.First(x => x.Name == linkToWalllGroupname + "ruleLinkToWall");
                         if (other.GetValueBoolean())
                         {
                             other.ValueString = false.ToString();
