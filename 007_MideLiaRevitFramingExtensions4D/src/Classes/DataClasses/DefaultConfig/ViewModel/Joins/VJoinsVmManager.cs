@@ -58,24 +58,38 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Vi
       /// </summary>
       internal void UpdateFromRuleParameters(EndFrameSegment endSegment, Document doc)
       {
-         try
+         var errors = new List<Exception>();
+         foreach (var x in ViewModels)
          {
-            ViewModels.ForEach(x => x.UpdateFromRuleParameters(endSegment, doc));
+            try
+            {
+               x.UpdateFromRuleParameters(endSegment, doc);
+            }
+            catch (Exception ex)
+            {
+               errors.Add(ex);
+            }
          }
-         catch
-         {
-         }
+         if (errors.Count > 0)
+            throw new AggregateException(errors);
       }
 
       internal void UpdateFromRuleParameters(DefaultWallFrameInfo defaultWallFrameInfo, Document doc)
       {
-         try
+         var errors = new List<Exception>();
+         foreach (var x in ViewModels)
          {
-            ViewModels.ForEach(x => x.UpdateFromRuleParameters(defaultWallFrameInfo, doc));
+            try
+            {
+               x.UpdateFromRuleParameters(defaultWallFrameInfo, doc);
+            }
+            catch (Exception ex)
+            {
+               errors.Add(ex);
+            }
          }
-         catch
-         {
-         }
+         if (errors.Count > 0)
+            throw new AggregateException(errors);
       }
 
       /// <summary>
