@@ -188,9 +188,13 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
         {
             try 
             {
-                // On failure the previous ConnectionConfig is kept, since the assignment never
-                // runs.
-                this.ConnectionConfig = PickConnectionConfig(defaultWallFrameInfo, this.JoinType);
+                // On failure the previous ConnectionConfig is kept, since a null pick is never
+                // assigned.
+                var picked = PickConnectionConfig(defaultWallFrameInfo, this.JoinType);
+                if (picked != null)
+                {
+                    this.ConnectionConfig = picked;
+                }
             }
             catch
             {
