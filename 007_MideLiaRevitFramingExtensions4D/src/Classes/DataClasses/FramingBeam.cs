@@ -265,8 +265,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
 
 
         /// <summary>
-        /// Removes only each piece's own element; pieces nested deeper in a piece's SplittedBeams
-        /// are not visited.
+        /// Removes each piece with its own nested pieces and brace header beams.
         /// </summary>
         internal object RemoveSplittedBeams(Document doc)
         {
@@ -278,7 +277,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
                     {
                         if (sb != null)
                         {
-                            sb.RemoveBeam(doc);
+                            sb.RemoveAll(doc);
                         }
                     }
                     return true;
