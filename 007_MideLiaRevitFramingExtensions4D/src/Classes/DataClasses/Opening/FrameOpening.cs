@@ -1241,7 +1241,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
                     foreach (var joinedOpening in JoinedOpening.OpeningsInJoin)
                     {
                         XYZ firstP1, firstP2;
-                        joinedOpening.GetThisBoxPointsInModel(frame, doc, direction, bottomToTopDirection, boxFacingDirection, out firstP1, out firstP2);
+                        joinedOpening.GetThisBoxPointsInModel(frame, doc, direction, boxFacingDirection, bottomToTopDirection, out firstP1, out firstP2);
 
                         if (ppp1 != null && ppp2 != null)
                         {
@@ -2247,8 +2247,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
                 facing, bottomtoTop, false, false, false);
 
             box.GetBoxPointsTransformed(out XYZ firstPPP, out XYZ lastPPP);
-            firstPPP = PointUtils.GetXYZMinFromMany(firstPPP, lastPPP);
+            var minPPP = PointUtils.GetXYZMinFromMany(firstPPP, lastPPP);
             lastPPP = PointUtils.GetXYZMaxFromMany(firstPPP, lastPPP);
+            firstPPP = minPPP;
             var transform = box.GetTransform();
             PPP1 = transform.OfPoint(firstPPP);
             PPP2 = transform.OfPoint(lastPPP);
