@@ -31,9 +31,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
                 // to it do not change the shared default object.
                 fOpening.OpeningSettings = ObjectCopier.CloneXML(defaultConfig);
 
-                // OffsetInfo is assigned by reference, unlike OpeningSettings, so it stays shared
-                // with defaultConfig.
-                fOpening.OpeningInfo.OffsetInfo = defaultConfig.OffsetInfo;
+                // OffsetInfo is taken from the opening's own copy of the settings, so it is not
+                // shared with defaultConfig.
+                fOpening.OpeningInfo.OffsetInfo = fOpening.OpeningSettings.OffsetInfo;
                 fOpening.OpeningHeader.HeaderType = defaultConfig.HeaderType;
                 fOpening.OpeningHeader.IsSkylightLike = defaultConfig.HeaderIsSkylightLike;
                 fOpening.OpeningHeader.RotateBySlope = defaultConfig.HeaderRotateBySlope;
