@@ -55,7 +55,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Header
                     curves = profileCurveModel.BottomCurves;
                 }
 
-                for (int i = 0; i < curves.Count; i++)
+                for (int i = 0; curves != null && i < curves.Count; i++)
                 {
                     Curve curve;
                     try
@@ -288,7 +288,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Header
                             }
                             foreach (var curve in curves)
                             {
-                                var intersetion = curve.GetIntersectPointsReal(lineGoing).FirstOrDefault();
+                                var intersetion = curve.GetIntersectPointsReal(lineGoing)?.FirstOrDefault();
                                 if (intersetion != null)
                                 {
                                     pointAndElemnt = new PointAndElement(intersetion);
