@@ -26,9 +26,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
                 {
                     if (!acceptRotatedXBeams)
                     {
-                        // Last throws when no beam matches, which the outer catch turns into a
-                        // null result instead of reaching the fallback.
-                        FramingBeam vert = openingHeader.TopSegment.ProfileCurve.FramingBeamsMngr.FramingBeams.Last(x => !x.Tag.StartsWith("HeaderX"));
+                        // LastOrDefault gives null when no beam matches, so the fallback below
+                        // is reached.
+                        FramingBeam vert = openingHeader.TopSegment.ProfileCurve.FramingBeamsMngr.FramingBeams.LastOrDefault(x => !x.Tag.StartsWith("HeaderX"));
 
                         if (vert != null)
                         {
@@ -161,8 +161,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         }
 
         /// <summary>
-        /// Non-custom headers always report height zero; recalculateIfNotRotateBySlope is not
-        /// passed on, so custom heights are never slope-corrected here.
+        /// Non-custom headers always report height zero; custom heights are slope-corrected when
+        /// recalculateIfNotRotateBySlope is set.
         /// </summary>
         public static double GetHeaderHeight(this SharedSegmentAndHeader openingHeader, bool recalculateIfNotRotateBySlope = false)
         {
@@ -173,7 +173,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
                 {
                     if (openingHeader.IsCustom())
                     {
-                        return GetCustomHeaderHeight(openingHeader, openingHeader.Doc, openingHeader.Fv);
+                        return GetCustomHeaderHeight(openingHeader, openingHeader.Doc, openingHeader.Fv, recalculateIfNotRotateBySlope);
                     }
                 }
             }
