@@ -21,9 +21,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
             {
               
                 CustomJoinDimensionAnalyzer customJDA = new CustomJoinDimensionAnalyzer(openingSill.SillSettings.CustomConnection, openingSill.CurrentLayerWidth, openingSill.Doc);
-                // recalculateIfNotRotateBySlope is ignored, so sill height is never
-                // slope-corrected.
-                return customJDA.GetCustomDimension(openingSill.Fv.BottomToTop, openingSill.Fv.Normal, false);
+                // Sill height is slope-corrected when recalculateIfNotRotateBySlope is set.
+                return GetRecalculatedIfNeeded(openingSill.Sill, customJDA.GetCustomDimension(openingSill.Fv.BottomToTop, openingSill.Fv.Normal, false), recalculateIfNotRotateBySlope);
             
 
                
@@ -45,7 +44,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
             {
                 if (openingSill != null)
                 {
-                    return GetCustomSillHeight(openingSill, openingSill.Doc, openingSill.Fv);
+                    return GetCustomSillHeight(openingSill, openingSill.Doc, openingSill.Fv, recalculateIfNotRotateBySlope);
                 }
             }
             catch
@@ -162,8 +161,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
                     if (!acceptRotatedXBeams)
                     {
                         // Excludes only the exact tag "SillX1", unlike the prefix match used for
-                        // headers; Last throws when nothing matches.
-                        FramingBeam vert = openingSill.BottomSegment.ProfileCurve.FramingBeamsMngr.FramingBeams.Last(x => x.Tag != "SillX1");
+                        // headers; LastOrDefault gives null when nothing matches, so the fallback
+                        // below is reached.
+                        FramingBeam vert = openingSill.BottomSegment.ProfileCurve.FramingBeamsMngr.FramingBeams.LastOrDefault(x => x.Tag != "SillX1");
 
                         if (vert != null)
                         {
