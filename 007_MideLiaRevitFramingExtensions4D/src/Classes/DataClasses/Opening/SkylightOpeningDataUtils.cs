@@ -52,7 +52,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening
                     s.FrameHostSlope = frame.CommonWallFrameInfo.FrameHostSlope;
                     double yOffsetFromFrameHost = frame.GetDistanceFromFrameHostExternalSideToBottomOfThisFrameLayer(frameHost);
                     s.DistanceFromCurrentBottomToMeasureLayerTop = yOffsetFromFrameHost; 
-                    s.DistanceFromCurrentBottomToMeasureLayerTop = frame.LayerInfo.MainLayer.Layer.Width;
                 }
             }
             catch
