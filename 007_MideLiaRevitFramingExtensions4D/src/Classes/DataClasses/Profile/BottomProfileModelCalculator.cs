@@ -297,8 +297,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile
         /// When inversed is false, this walks forward from indexToStartFrom and stops after the
         /// centre curve. It returns the index just past that curve. When inversed is true, it walks
         /// backward from the last curve. Curve vectors are negated in that direction so the pitch
-        /// is still measured outward from the centre. The result index is 0 if no centre curve is
-        /// reached.
+        /// is still measured outward from the centre. If the forward walk reaches no centre curve,
+        /// the result index is the curve count.
         /// </summary>
         private int FillBottomLeftFrameInfo(XYZ frameHostNormal, List<Curve> topCurves, List<Curve> centerCurves,
             ref List<BottomProfileSegment> result, out int inversedStartCounter, int indexToStartFrom,
@@ -351,6 +351,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile
                             return ++i;
                         }
                     }
+                    returnIndex = topCurves.Count;
                 }
                 else
                 {
@@ -447,6 +448,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile
                             return ++i;
                         }
                     }
+                    returnIndex = topCurves.Count;
                 }
                 else
                 {
