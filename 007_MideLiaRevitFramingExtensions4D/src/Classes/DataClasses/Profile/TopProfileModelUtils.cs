@@ -26,7 +26,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile
         {
             // update current with data from needed
 
-            if (neededBottomProfileModel.LeftSegmentGroup.Segments.Count == current.LeftSegmentGroup.Segments.Count && !recreateAllBottom)
+            if (neededBottomProfileModel.LeftSegmentGroup != null && current.LeftSegmentGroup != null && neededBottomProfileModel.LeftSegmentGroup.Segments.Count == current.LeftSegmentGroup.Segments.Count && !recreateAllBottom)
             {
                 // Pairing by index assumes both groups list their segments in the same order.
                 for (int i = 0; i < current.LeftSegmentGroup.Segments.Count; i++)
@@ -35,7 +35,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile
                 }
             }
 
-            if (neededBottomProfileModel.RightSegmentGroup.Segments.Count == current.RightSegmentGroup.Segments.Count && !recreateAllBottom)
+            if (neededBottomProfileModel.RightSegmentGroup != null && current.RightSegmentGroup != null && neededBottomProfileModel.RightSegmentGroup.Segments.Count == current.RightSegmentGroup.Segments.Count && !recreateAllBottom)
             {
                 for (int i = 0; i < current.RightSegmentGroup.Segments.Count; i++)
                 {
@@ -152,12 +152,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile
 
 
                             // With a single segment, its far end is also fitted here, to the
-                            // connection's CoreEnd plane. This reads
-                            // WallConnectionInfoValidForLenthenAnalytical, which this branch does
-                            // not check for null.
+                            // frame end plane.
                             if (onlyOneSegmentOneGroup)
                             {
-                                planeStart = MideLia.Geometry.PlaneUtils.NewPlane(startToEndDirection, frameManager.WallConnectionInfoValidForLenthenAnalytical.CoreEnd);
+                                planeStart = MideLia.Geometry.PlaneUtils.NewPlane(startToEndDirection, end);
                                 if (!CornerCutOutOpeningManager.IsMostRightTopBottomProfileCutByCornerOpening(closestPlaneSegment))
                                 {
                                     ProfileSegmentUtils.ShothenLenghenSegmentToPlane(planeStart, closestPlaneSegment, false);
@@ -192,7 +190,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Profile
                             // keep their order.
                             if (onlyOneSegmentOneGroup)
                             {
-                                planeEnd = MideLia.Geometry.PlaneUtils.NewPlane(startToEndDirection, frameManager.WallConnectionInfoValidForLenthenAnalytical.CoreStart);
+                                planeEnd = MideLia.Geometry.PlaneUtils.NewPlane(startToEndDirection, start);
                                 if (!CornerCutOutOpeningManager.IsMostLeftTopBottomProfileCutByCornerOpening(closestPlaneSegment))
                                 {
                                     ProfileSegmentUtils.ShothenLenghenSegmentToPlane(planeEnd, closestPlaneSegment, false);
