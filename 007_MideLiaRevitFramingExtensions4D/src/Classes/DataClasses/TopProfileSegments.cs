@@ -67,9 +67,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
         /// определяющий фактические размеры сегмента конструкции.</param>
         public LeftTopProfileSegment(Curve curve,int number, FamilySymbol framingSymbol, FrameSide frameSide = FrameSide.Left)
         {
-            // The left top segment does not assign Number, so it stays zero unless it is set
-            // afterwards.
+            // The left top segment assigns the number passed in.
             ProfileCurve = new ProfileCurve(curve, framingSymbol);
+            Number = number;
             Side = frameSide;
             // A new UID is made for every segment built from a curve.
             UID = Guid.NewGuid().ToString();;
@@ -116,8 +116,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
             FamilySymbol framingSymbol, FrameSide frameSide = FrameSide.Right)
            
         {
-            // Like the left segment, this does not store the number passed in.
+            // Like the left segment, this stores the number passed in.
             ProfileCurve = new ProfileCurve(curve, framingSymbol);
+            Number = number;
             Side = frameSide;
             UID = Guid.NewGuid().ToString();;
         }
