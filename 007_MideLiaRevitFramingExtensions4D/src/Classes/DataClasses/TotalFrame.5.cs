@@ -197,20 +197,19 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
                                 var beamsInOneRow = beamsInRows.Find(x => x.Item1 == index);
                                 if (beamsInOneRow == null)
                                 {
-                                    // A new row stores its first depth layer under index %
-                                    // depthRowCount, taken from the row number rather than from i.
+                                    // A new row stores its first depth layer under i %
+                                    // depthRowCount, taken from i rather than from the row number.
                                     beamsInRows.Add(new Tuple<int, List<Tuple<int, List<FamilyInstance>>>>(index, 
                                         new List<Tuple<int, List<FamilyInstance>>>() { 
-                                            new Tuple<int, List<FamilyInstance>>(index % depthRowCount, fb.GetBeamAndSplittedBeams(doc, true)) }));
+                                            new Tuple<int, List<FamilyInstance>>(i % depthRowCount, fb.GetBeamAndSplittedBeams(doc, true)) }));
                                 }
                                 else
                                 {
-                                    // This lookup compares against index % 2 while new layers are
-                                    // keyed by index % depthRowCount, so the two keys agree only
-                                    // when depthRowCount is 2.
+                                    // This lookup compares against i % depthRowCount, the same key
+                                    // new layers are stored under.
                                     var depthBeamsInOneRow = beamsInOneRow.Item2.Find(x =>
                                     {
-                                        return x.Item1 == (index % 2);
+                                        return x.Item1 == (i % depthRowCount);
                                     });
 
                                     if (depthBeamsInOneRow != null)
@@ -222,7 +221,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
                                     }
                                     else
                                     {
-                                        beamsInOneRow.Item2.Add(new Tuple<int, List<FamilyInstance>>(index % depthRowCount, fb.GetBeamAndSplittedBeams(doc, true)));
+                                        beamsInOneRow.Item2.Add(new Tuple<int, List<FamilyInstance>>(i % depthRowCount, fb.GetBeamAndSplittedBeams(doc, true)));
                                     }
                                 }
                             }
@@ -300,9 +299,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
                         var fb = seg.ProfileCurve.FramingBeamsMngr.FramingBeams[i];
                         if (fb != null)
                         {
-                            // The whole segment is grouped once for every non-null framing beam in
-                            // it, so a segment with three beams adds its rows three times.
+                            // The whole segment is grouped once, at its first non-null framing beam.
                             beamsInRows.AddRange(this.GetSegmentBeamsInRows(seg, DefaultFrameInfo.BottomPlateSettings.Block, doc));
+                            break;
                         }
                     }
                 }
