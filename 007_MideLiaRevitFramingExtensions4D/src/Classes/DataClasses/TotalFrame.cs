@@ -405,10 +405,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses
         private void CutFrameEnd(Document doc, EndFrameSegment rightFrameEnd,
             List<FamilyInstance> topBottomPlateBeams, bool isSteelFrame)
         {
-            // The segment is dereferenced without a check, so a null end segment throws. That
-            // exception is caught by CopeBeamsBetweenTopAndBottom and ends its remaining steps,
-            // including the support stud cut.
-            if (!rightFrameEnd.IsInTriangleEnd)
+            // A missing end segment is skipped, so the remaining steps of
+            // CopeBeamsBetweenTopAndBottom, including the support stud cut, still run.
+            if (rightFrameEnd != null && !rightFrameEnd.IsInTriangleEnd)
             {
                 var originalBottomSegment = this.SearchBottomProfileSegment(rightFrameEnd.BottomUID);
 
