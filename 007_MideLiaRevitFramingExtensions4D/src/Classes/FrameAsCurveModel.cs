@@ -1276,8 +1276,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes
                 catch { }
             }
 
-            // Keeps the caller's bridging flag. The opening loop below overwrites applyBridging,
-            // and the cripple and trimmer segments after the loop must follow the original value.
+            // Keeps the caller's bridging flag. The cripple and trimmer segments after the loop
+            // follow this original value.
             var tmpShouldJoinVerticalOpeningBoundsByType = applyBridging;
             
 
@@ -1299,11 +1299,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes
                 {
                     List<VerticalOpeningNoggingBounds> onlyVerticalBounds;
 
-                    // The returned flag replaces applyBridging for the rest of this loop. With any
-                    // placement limit, or with no bridging, the callee returns true. So every
-                    // opening after the first is processed as if bridging were on. The original
-                    // value is restored after the loop.
-                    applyBridging = AddOpeningVerticalsKingOrTrimmer(
+                    // Every opening is processed with the caller's bridging flag. The returned
+                    // flag is not used here.
+                    AddOpeningVerticalsKingOrTrimmer(
                         applyBridging, studSymbol, fOpening, out onlyVerticalBounds);
 
 
@@ -1591,17 +1589,16 @@ namespace MideLia.Revit.FramingExtensions4D.Classes
                       bool     hasTrimmers                                     = fOpening.HasTrimmers();
                       bool     tryToPlaceVirtualSegmentsOnMostInnerKing        = this.dontAddVirtualSegmentWhenOpeningHasNoKingOrTrimmers;
                               
-// This assigns the instance field, not a local copy. Once one opening with a triangular profile
-// sets it to true, it stays true for every later opening in this model. The checks further down
-// for adding the virtual bound segments read this field, so those later openings get no virtual
-// bounds either.
-if(!dontAddVirtualSegmentWhenOpeningHasNoKingOrTrimmers)
+// This is a local copy for this opening only. A triangular profile sets it to true without
+// changing the instance field, so later openings are not affected.
+bool dontAddVirtualSegmentForThisOpening = dontAddVirtualSegmentWhenOpeningHasNoKingOrTrimmers;
+if(!dontAddVirtualSegmentForThisOpening)
 {
-dontAddVirtualSegmentWhenOpeningHasNoKingOrTrimmers = fOpening?.OpeningInfo?.ProfileOfOpening?.IsTriangle() == true;
+dontAddVirtualSegmentForThisOpening = fOpening?.OpeningInfo?.ProfileOfOpening?.IsTriangle() == true;
 }
-// The virtual segments are placed on the innermost king whenever the field above is true, whether
+// The virtual segments are placed on the innermost king whenever the value above is true, whether
 // it came from the constructor argument or from a triangular opening.
-tryToPlaceVirtualSegmentsOnMostInnerKing        = dontAddVirtualSegmentWhenOpeningHasNoKingOrTrimmers;
+tryToPlaceVirtualSegmentsOnMostInnerKing        = dontAddVirtualSegmentForThisOpening;
 
 if (applyBridging)
 {
@@ -2014,7 +2011,7 @@ bool forceAddingCurveNoLimitShouldBeApplied = _noggingInfo.Limits.PlacementLimit
                         // The bounds are only returned when the flag is false. With it set (by
                         // argument or by a triangular opening), no virtual bounds are emitted for
                         // this opening. The boxes above are still added.
-                        if (!dontAddVirtualSegmentWhenOpeningHasNoKingOrTrimmers)
+                        if (!dontAddVirtualSegmentForThisOpening)
                         {
                             try
                             {
