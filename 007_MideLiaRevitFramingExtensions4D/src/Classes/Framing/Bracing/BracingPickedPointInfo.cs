@@ -49,7 +49,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Bracing
         /// </summary>
         public void GetCornerBeams(Document doc, out FamilyInstance beamV, out FamilyInstance beamH)
         {
-            if (PickedSegmentType == BracePickedType.Horizontal)
+            if (PickedSegmentType != BracePickedType.Horizontal)
             {
                 beamV = CollectorUtils.GetElement(doc, PickedSegment.SegmentBeamUID) as FamilyInstance;
                 beamH = CollectorUtils.GetElement(doc, ClosestIntersectingSegment.SegmentBeamUID) as FamilyInstance;
