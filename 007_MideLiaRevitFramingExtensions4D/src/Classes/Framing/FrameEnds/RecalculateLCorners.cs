@@ -153,7 +153,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.FrameEnds
                                     sheithingsUntilFrontOfFirstSheathingLayerSettings += width;
                                 }
                                 counter++;
-                            } while (directionCheck && (!preferableLayerToGetSettingsFor.FramingLayerType.IsSheathing() && mainLayerIndex - counter >= 0));
+                            } while (directionCheck && ((preferableLayerToGetSettingsFor == null || !preferableLayerToGetSettingsFor.FramingLayerType.IsSheathing()) && mainLayerIndex - counter >= 0));
 
                             // Without a configured sheathing layer, both sums are cleared so
                             // partial widths from the walk are not used.
