@@ -22,13 +22,20 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing
         /// <summary>
         /// Moves each non-horizontal outline edge perpendicular to itself by its offset, then
         /// re-closes the chain. Protected side cut-out edges are left untouched. Any exception
-        /// stops the work silently, which can leave topCurves partly moved.
+        /// puts the curves back as they were on entry, so the caller goes on with the unmoved
+        /// outline rather than a partly moved one.
         /// </summary>
         public void FixHackProfileCurveModelInner(TotalFrame totalWallFrame,
             MideLia.Geometry.DataClasses.ProfileCurveModel frameHostProfileCurveModel,
             List<Curve> topCurves, double deltaForSloped, bool top, bool rotateBySlope = true,
             bool fixLefRightSideOfProfile = true)
         {
+            var curvesOnEntry = new[]
+                {
+                    topCurves, frameHostProfileCurveModel.TopCurves, frameHostProfileCurveModel.BottomCurves,
+                    frameHostProfileCurveModel.LeftSideCurves, frameHostProfileCurveModel.RightSideCurves
+                }
+                .Where(curves => curves != null).Distinct().Select(curves => Tuple.Create(curves, curves.ToList())).ToList();
             try
             {
                 // Built before any curve moves, so joins and end planes describe the original
@@ -81,6 +88,11 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing
             }
             catch
             {
+                foreach (var entry in curvesOnEntry)
+                {
+                    entry.Item1.Clear();
+                    entry.Item1.AddRange(entry.Item2);
+                }
             }
         }
 
