@@ -130,8 +130,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
         }
 
         /// <summary>
-        /// Gives a steel member the section turn its rotated flag asks for (after the flag was
-        /// flipped in place).
+        /// Brings a member's rotated flag in line with the section turn it was given in place (a
+        /// flip), so the turn stays as the flip left it.
         /// </summary>
         public static void RefreshSteelElementRotate(FamilyInstance beam)
         {
@@ -139,8 +139,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Utils
             {
                 return;
             }
-            bool rotated = beam.GetParameterValueAsBooleanNotNullable(BeamCreator.IS_ROTATED_180);
-            FramingParameterUtils.SetParameterValue(beam, BeamCreator.CROSS_SECTION_ROTATION, rotated ? Math.PI : 0.0);
+            BeamCreator.SetIsRotated180(beam, BeamCreator.Is180OrMinus180SectionRotation(beam));
         }
 
         /// <summary>

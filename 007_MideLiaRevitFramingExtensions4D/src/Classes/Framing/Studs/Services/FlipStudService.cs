@@ -67,13 +67,13 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
                     var fb = segment.ProfileCurve.FramingBeamsMngr.Find(selectedStud.UniqueId);
                     if (fb != null)
                     {
-                        fb.SetSetting(FlipStudSettingKey, true);
+                        fb.SetSetting(FlipStudSettingKey, !fb.GetBoolSetting(FlipStudSettingKey));
                     }
                     else
                     {
                         // With no beam matching the stud's id, the flag goes on every beam of the
                         // profile curve, so the whole segment flips on rebuild.
-                        segment.ProfileCurve.FramingBeamsMngr.FramingBeams.ForEach(x => x.SetSetting(FlipStudSettingKey, true));
+                        segment.ProfileCurve.FramingBeamsMngr.FramingBeams.ForEach(x => x.SetSetting(FlipStudSettingKey, !x.GetBoolSetting(FlipStudSettingKey)));
                     }
                     // The stored flag only takes effect on the next rebuild, so the placed stud is
                     // also turned now to match it.
@@ -122,7 +122,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
 
         /// <summary>
         /// Applies a stored flip to the rotation the rebuild would use. A flagged beam inverts it,
-        /// so a stud flipped twice before a rebuild still ends up flipped once.
+        /// so a stud flipped twice before a rebuild ends up unflipped, matching the placed stud.
         /// </summary>
         public static bool CalculateFlipIfHasSettings(FramingBeam fb, bool originalRotate180)
         {
