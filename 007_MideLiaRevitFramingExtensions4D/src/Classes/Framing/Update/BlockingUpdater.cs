@@ -88,11 +88,11 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
                     // is kept. Pairs where both or neither have an element are both kept.
                     for (int i = intersections.Count - 1; i > 0; i--)
                     {
-                        if (intersections[i].Point.IsTwoPointsEqual(intersections[i - 1].Point))
+                        if (prevDuplicate == i || intersections[i].Point.IsTwoPointsEqual(intersections[i - 1].Point))
                         {
                             // Index i was marked on the step before as the element-less twin of an
-                            // element-backed point. It is dropped only if it also coincides with
-                            // the point before it.
+                            // element-backed point. It is dropped whether or not it also coincides
+                            // with the point before it.
                             if (prevDuplicate == i)//i got removed earther
                             {
                                 intersections.RemoveAt(i);
@@ -314,7 +314,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
                                                     noggingInfo.StudsType, out noggingSegment.Angles.StartAngleOnZPlane);
 
 
-                                                noggingSegment.Angles.EndAngle = GetAngle(frame.CommonWallFrameInfo.FrameV.LeftToRight, next.C, frameBottomToTopDirection, datumPlane.Normal, GetVerticalNoggingRotateBySlope(current, frame), noggingInfo.StudsType, out noggingSegment.Angles.EndAngleOnZPlane);
+                                                noggingSegment.Angles.EndAngle = GetAngle(frame.CommonWallFrameInfo.FrameV.LeftToRight, next.C, frameBottomToTopDirection, datumPlane.Normal, GetVerticalNoggingRotateBySlope(next, frame), noggingInfo.StudsType, out noggingSegment.Angles.EndAngleOnZPlane);
                                             }
                                             else
                                             {
