@@ -740,6 +740,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
                             if (studFromStartSide == null)
                             {
                                 studFromStartSide = i;
+                                studProfileCurve = curve;
                                 continue;
                             }
                             else
@@ -813,6 +814,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
                             if (vertical_frame_segment_from_start_side == null)
                             {
                                 vertical_frame_segment_from_start_side = i;
+                                studProfileCurve = curve;
                                 continue;
                             }
                             else
