@@ -144,10 +144,11 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
 
                             // On the second pass of a door join that allows only one manager, a
                             // manager is still created, but with zero beams. This keeps one slot
-                            // per side on both passes. NullifyBeamCount acts on the type object
-                            // that the config returned, not on a copy.
+                            // per side on both passes. NullifyBeamCount acts on a copy of the
+                            // type object that the config returned.
                             if (!addLeftCustomTrimmerBlock)
                             {
+                                leftType = leftType.CloneXML();
                                 leftType.NullifyBeamCount();
                                 addLeftCustomTrimmerBlock = true;
                             }
@@ -232,6 +233,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
                             }
                             if (!addRightCustomTrimmerBlock)
                             {
+                                rightType = rightType.CloneXML();
                                 rightType.NullifyBeamCount();
                                 addRightCustomTrimmerBlock = true;
                             }
