@@ -62,8 +62,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Open
       /// </summary>
       public void CreateUpdateKingStuds(FrameOpening fOpening)
       {
-         // Any failure on either side is swallowed, and the right side is skipped if the left one
-         // throws.
+         // Any failure on either side is swallowed; a failure on the left side does not stop the
+         // right one.
          try
             {
                 KingStudManager kStudMngr = fOpening?.KingStudsManager;
@@ -74,9 +74,15 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Open
                     // its own.
                     if (kStudMngr.LeftStuds?.Segments != null && kStudMngr.LeftStuds.Segments.Count > 0)
                     {
-                        VerticalFrameSegment leftSegment = kStudMngr.GetLeftSegment();
-                        XYZ pushLeft = _frame.CommonWallFrameInfo.StartToEndDirection.GetXYZ().Negate();
-                        CreateUpdateKingStudsBySide(fOpening.OpeningSettings.CustomKingType.CustomKingTypeLeft, leftSegment, pushLeft, fOpening.GetSideOffsetForKingLeft(), FrameSide.Left);
+                        try
+                        {
+                            VerticalFrameSegment leftSegment = kStudMngr.GetLeftSegment();
+                            XYZ pushLeft = _frame.CommonWallFrameInfo.StartToEndDirection.GetXYZ().Negate();
+                            CreateUpdateKingStudsBySide(fOpening.OpeningSettings.CustomKingType.CustomKingTypeLeft, leftSegment, pushLeft, fOpening.GetSideOffsetForKingLeft(), FrameSide.Left);
+                        }
+                        catch
+                        {
+                        }
                     }
 
                     if (kStudMngr.RightStuds?.Segments != null && kStudMngr.RightStuds.Segments.Count > 0)
