@@ -1361,25 +1361,25 @@ if(pointAndElement != null)
                                 {
                                     if (intersections.Count >= 2)
                                     {
-                                        // On update the bound line runs from the highest hit (or
-                                        // the smoothed end point) down to the lowest. A new ridge
-                                        // runs bottom to top.
-                                        var first = intersections.Last();
+                                        // On update the bound line runs from the lowest hit (or
+                                        // the smoothed end point) up to the highest, as a new
+                                        // ridge does.
+                                        var first = intersections.First();
 
                                         if (wasInsertCurveConstructedSmoothly)
                                         {
                                             first = curveOnWhichToProject.GetEndPoint(endPointNeeded); //Because did not mess with top extension
                                         }
 
-                                        profileNode.Ridge.ProfileCurve.SetCurve(LineUtils.NewLineBound(first, intersections.First()));
+                                        profileNode.Ridge.ProfileCurve.SetCurve(LineUtils.NewLineBound(first, intersections.Last()));
                                     }                                    
                                 }
                             
                                 profileNode.Ridge.BottomUID = topSegment1.UID;
-                                // The top segment is looked up from the lowest hit. An empty
+                                // The top segment is looked up from the highest hit. An empty
                                 // intersection list throws here, and the outer catch ends the
                                 // whole bottom pass.
-                                profileNode.Ridge.TopUID = ConnectsToTopBottomProfileHelper.GetFromFrame(_frame, 0).GetConnectedTopSegmentUid(intersections.First());
+                                profileNode.Ridge.TopUID = ConnectsToTopBottomProfileHelper.GetFromFrame(_frame, 0).GetConnectedTopSegmentUid(intersections.Last());
                             }
                         }
                     }
