@@ -115,7 +115,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update {
             var connectingFrame =
                 frames?.Find(x => LayerComparer.IsEqual(doc, x.LayerInfo, intersectingLayer));
             if (connectingFrame != null && ValidateForExtendingBottom(connectingFrame) &&
-                !connectingFrame.DefaultFrameInfo.DefaultCommonFramingSettings.FramePanels) {
+                !connectingFrame.DefaultFrameInfo.DefaultCommonFramingSettings.FramePanels &&
+                ValidateForExtendingBottom(Frame, connectingFrame)) {
                 var endForExtending = "";
                 // Both frames use the same core point, so each picks the plate ends that lie
                 // closest to the shared joint.
@@ -207,8 +208,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update {
             Document doc, List<TotalFrame> frames) {
             var connectingFrame =
                 frames?.Find(x => LayerComparer.IsEqual(doc, x.LayerInfo, intersectingLayer));
-            // The two-frame check is applied on top only. Bottom extension at this point relies
-            // only on the single-frame check.
+            // The two-frame check is applied here, as it is for bottom extension, on top of the
+            // single-frame check.
             if (connectingFrame != null && ValidateForExtendingTop(connectingFrame) &&
                 connectingFrame.DefaultFrameInfo.DefaultCommonFramingSettings.FramePanels == false &&
                 ValidateForExtendingTop(Frame, connectingFrame)) {
