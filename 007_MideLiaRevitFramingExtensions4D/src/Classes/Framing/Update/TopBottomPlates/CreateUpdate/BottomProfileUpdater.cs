@@ -104,12 +104,18 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlat
                 if ((canChangeProfileNodes) | recreateAllBottom && _isBottomPlate)
                 {
                     // The ridge beam update is turned off while the profile nodes change and
-                    // turned back on afterwards. An exception in between leaves it turned off.
+                    // turned back on afterwards, also when an exception is thrown in between.
                     FramingUpdater.UPDATE_RIDGE_BEAMS = false;
-                    var bottomRidgesUpdater = new BottomRidgeUpdater(_frameManager, _openingBoxes);
-                    bottomRidgesUpdater.UpdateProfileNodes(_frame.BottomProfileNodes,
-                        neededBottomProfileModel.ProfileNodes);
-                    FramingUpdater.UPDATE_RIDGE_BEAMS = true;
+                    try
+                    {
+                        var bottomRidgesUpdater = new BottomRidgeUpdater(_frameManager, _openingBoxes);
+                        bottomRidgesUpdater.UpdateProfileNodes(_frame.BottomProfileNodes,
+                            neededBottomProfileModel.ProfileNodes);
+                    }
+                    finally
+                    {
+                        FramingUpdater.UPDATE_RIDGE_BEAMS = true;
+                    }
                 }
 
                 ApplyOffsets(neededBottomProfileModel, addStartEndOffset, _profileSideData.RotateBySlope);
