@@ -143,12 +143,13 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlat
                     upd2.FillPlanes(current?.LeftSegmentGroup, current?.RightSegmentGroup, !isTopPlate);
 
                     // The static UpdatingLeft flag is true only while left segments are processed.
-                    // Left always runs before right. The current groups are not null-checked here;
-                    // a missing group throws, and the exception is swallowed.
+                    // Left always runs before right. A missing group is skipped.
                     FramingUpdater.UpdatingLeft = true;
-                    UpdateSegments(current.LeftSegmentGroup.Segments);
+                    if (current.LeftSegmentGroup?.Segments != null)
+                        UpdateSegments(current.LeftSegmentGroup.Segments);
                     FramingUpdater.UpdatingLeft = false;
-                    UpdateSegments(current.RightSegmentGroup.Segments);
+                    if (current.RightSegmentGroup?.Segments != null)
+                        UpdateSegments(current.RightSegmentGroup.Segments);
                 }
             }
             catch
