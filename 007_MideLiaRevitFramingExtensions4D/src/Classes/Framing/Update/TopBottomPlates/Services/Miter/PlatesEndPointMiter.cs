@@ -97,6 +97,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlat
 
                 for( var i = 0; i < segments.Count - 1; i++ )
                 {
+                    depthDirection = _frame.CommonWallFrameInfo.FrameV.BottomToTop;
+                    currentNormal = _frame.CommonWallFrameInfo.FrameV.LeftToRight;
+
                     // The joint angle is the mean of the two neighbouring pitches. Each segment is
                     // measured with its own slope setting, falling back to the caller's flag.
                     var angle = ( segments[ i ].GetRealPitch( _frame.IsRotateBySlope( segments[ i ], fallbackRotateBySlope ), depthDirection ) +
@@ -106,7 +109,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlat
 
                     // Only when neither segment follows the slope is the cut kept in plan. The
                     // directions are flattened to the horizontal and the rotation runs about world
-                    // Z. These flattened values are then kept for every later joint in the loop.
+                    // Z. These flattened values apply to this joint only.
                     if( !_frame.IsRotateBySlope( segments[ i ], fallbackRotateBySlope ) &&
                         !_frame.IsRotateBySlope( segments[ i + 1 ], fallbackRotateBySlope ) )
                     {
