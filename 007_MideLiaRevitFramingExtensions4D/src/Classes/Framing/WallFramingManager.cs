@@ -304,9 +304,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing
                         });
               
                     // The size-limit filter sits behind null-conditional calls, so with missing
-                    // settings the cached list becomes null.
+                    // settings the unfiltered list is kept.
                     _frameHostOpenings =
-                        Frame?.CommonWallFrameInfo?.ToolsSettings?.OpeningSizeLimits?.Filter(_frameHostOpenings);
+                        Frame?.CommonWallFrameInfo?.ToolsSettings?.OpeningSizeLimits?.Filter(_frameHostOpenings) ?? _frameHostOpenings;
 
                     SetOpeningExtendedDataForCopyFrameReasons(_frameHostOpenings);
 
@@ -3087,13 +3087,16 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing
                                 var curve = frameHostProfileCurveModel.TopCurves[i];
                                 var curveCurrentVector = curve.GetVectorOfCurve();
 
-                                double hor = distanceFromFrameHostExternalSideToMeBottomOfThisFrameLayer
-                                             * Math.Tan(BeamCreator.GetAnglePerpendicularyWithGround(
-                                                 this.Frame.CommonWallFrameInfo.FrameV, curveCurrentVector));
-                                XYZ shiftDirection = curveCurrentVector.CrossProduct(DatumPlane.Normal);
+                                if (!curveCurrentVector.IsVectorsEqualAnySide(FramesVectors.LeftToRight))
+                                {
+                                    double hor = distanceFromFrameHostExternalSideToMeBottomOfThisFrameLayer
+                                                 * Math.Tan(BeamCreator.GetAnglePerpendicularyWithGround(
+                                                     this.Frame.CommonWallFrameInfo.FrameV, curveCurrentVector));
+                                    XYZ shiftDirection = curveCurrentVector.CrossProduct(DatumPlane.Normal);
 
-                                frameHostProfileCurveModel.TopCurves[i] = curve.CreateTransformed(
-                                    Transform.CreateTranslation(shiftDirection * hor));
+                                    frameHostProfileCurveModel.TopCurves[i] = curve.CreateTransformed(
+                                        Transform.CreateTranslation(shiftDirection * hor));
+                                }
                             }
                         }
                         CloseLines(frameHostProfileCurveModel.TopCurves,
