@@ -1,5 +1,6 @@
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Controlers;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
@@ -11,6 +12,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vie
     public partial class CustomJoinInFraming : UserControl, INotifyPropertyChanged
     {
         private CustomConnectionBase _customConnectionWithTypes;
+        private readonly List<System.Action> _unsubscribeActions = new List<System.Action>();
         public CustomJoinInFraming()
         {
             InitializeComponent();
@@ -75,32 +77,34 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vie
 
                 if (_customConnectionWithTypes != null)
                 {
-                    _customConnectionWithTypes.Definition.PropertyChanged -= 
-                        EventHandlerUtils.MakeWeakSpecial<PropertyChangedEventHandler>(OnCustomConnectionChanged, action=> {_customConnectionWithTypes.Definition.PropertyChanged -= OnCustomConnectionChanged;} );
-
-
-                    foreach (var item in _customConnectionWithTypes.Definition.Items)
+                    foreach (var unsubscribe in _unsubscribeActions)
                     {
-                        item.JoinItemDefinition.PropertyChanged -=
-                            EventHandlerUtils.MakeWeakSpecial<PropertyChangedEventHandler>(OnCustomConnectionChanged, action => {item.JoinItemDefinition.PropertyChanged -= OnCustomConnectionChanged; });
-
+                        unsubscribe();
                     }
-                    _customConnectionWithTypes.Definition.Items.PropertyChanged -=
-                        EventHandlerUtils.MakeWeakSpecial<PropertyChangedEventHandler>(IsPossitionsValid, action => {_customConnectionWithTypes.Definition.Items.PropertyChanged -= IsPossitionsValid; });
+                    _unsubscribeActions.Clear();
 
                     // Changes on the definition itself revalidate and redraw. Item and collection
                     // changes only revalidate positions.
-                    _customConnectionWithTypes.Definition.PropertyChanged +=
+                    var definition = _customConnectionWithTypes.Definition;
+                    var definitionHandler =
                         EventHandlerUtils.MakeWeakSpecial<PropertyChangedEventHandler>(OnCustomConnectionChanged, action => { _customConnectionWithTypes.Definition.PropertyChanged -= OnCustomConnectionChanged; });
+                    definition.PropertyChanged += definitionHandler;
+                    _unsubscribeActions.Add(() => { definition.PropertyChanged -= definitionHandler; });
 
-                    foreach (var item in _customConnectionWithTypes.Definition.Items)
+                    foreach (var item in definition.Items)
                     {
-                        item.JoinItemDefinition.PropertyChanged +=
+                        var itemDefinition = item.JoinItemDefinition;
+                        var itemHandler =
                             EventHandlerUtils.MakeWeakSpecial<PropertyChangedEventHandler>(IsPossitionsValid, action => { item.JoinItemDefinition.PropertyChanged -= IsPossitionsValid; });
+                        itemDefinition.PropertyChanged += itemHandler;
+                        _unsubscribeActions.Add(() => { itemDefinition.PropertyChanged -= itemHandler; });
 
                     }
-                    _customConnectionWithTypes.Definition.Items.PropertyChanged +=
+                    var items = definition.Items;
+                    var itemsHandler =
                         EventHandlerUtils.MakeWeakSpecial<PropertyChangedEventHandler>(IsPossitionsValid, action => { _customConnectionWithTypes.Definition.Items.PropertyChanged -= IsPossitionsValid; });
+                    items.PropertyChanged += itemsHandler;
+                    _unsubscribeActions.Add(() => { items.PropertyChanged -= itemsHandler; });
                 }
             }
             catch
