@@ -282,7 +282,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vie
 
         /// <summary>
         /// Copies each top-level XML file of the old folder into both the Metric and Imperial
-        /// subfolders, then deletes the originals. All copies run before any delete.
+        /// subfolders, then deletes the originals that are present in both. All copies run before any delete.
         /// </summary>
         private static void MigrateFromCommonOldFolderToNewSeparateMetricImperial(string oldPath)
         {
@@ -297,6 +297,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vie
 
                 // The file list is read once, so all three loops work on the same set.
                 var files = Directory.GetFiles(oldPath, "*.xml", SearchOption.TopDirectoryOnly);
+                var failedFiles = new HashSet<string>();
                 foreach (var file in files)
                 {
                     try
@@ -307,6 +308,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vie
                     }
                     catch
                     {
+                        if (!File.Exists(Path.Combine(metricPath, Path.GetFileName(file))))
+                        {
+                            failedFiles.Add(file);
+                        }
                     }
                 }
 
@@ -319,6 +324,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vie
                     }
                     catch
                     {
+                        if (!File.Exists(Path.Combine(imperialPath, Path.GetFileName(file))))
+                        {
+                            failedFiles.Add(file);
+                        }
                     }
                 }
 
@@ -326,7 +335,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vie
                 {
                     try
                     {
-                        File.Delete(file);
+                        if (!failedFiles.Contains(file))
+                        {
+                            File.Delete(file);
+                        }
                     }
                     catch
                     {
