@@ -10,6 +10,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using MideLia.Revit.FramingExtensions4D.Forms;
 using MideLia.Revit.Extentions.InsertElements;
 
 namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
@@ -110,6 +111,22 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
                     SetToolState(frameHost, frame.GetDefaultFrameInfo());
                     yield return Tuple.Create(frameHost, frame);
                 }
+            }
+        }
+
+        /// <summary>
+        /// Saves the mark settings the configuration window edited; a save that fails is told to
+        /// the user, and the command goes on with what it has done.
+        /// </summary>
+        protected static void PersistMarks(MainWindow window, string caption)
+        {
+            try
+            {
+                window.MarkConf?.Persist();
+            }
+            catch (Exception ex)
+            {
+                TaskDialog.Show(caption, "The mark settings could not be saved: " + ex.Message);
             }
         }
     }

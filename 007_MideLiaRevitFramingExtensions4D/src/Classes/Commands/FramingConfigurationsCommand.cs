@@ -108,7 +108,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
             }
             window.WPF.Persist(doc);
             WallPlusConfigRepository.PersistAsDefault(window.cbConfigs.SelectedItem as FrameConfigurationInfo, doc);
-            window.MarkConf?.Persist();
+            PersistMarks(window, "Framing Configurations");
             return Result.Succeeded;
         }
 

@@ -196,7 +196,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
             }
             window.WPF.PersistDefaultSettingsOpening(doc);
             manager.btSave_Click(window, null);
-            window.MarkConf?.Persist();
+            PersistMarks(window, "Opening Configurations");
             return Result.Succeeded;
         }
     }

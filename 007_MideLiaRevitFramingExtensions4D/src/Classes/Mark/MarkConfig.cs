@@ -193,26 +193,19 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Mark
 
         /// <summary>
         /// Saves to the user mark folder, not the shipped Metric folder. Any error, including one
-        /// raised by validation, is swallowed, so a failed save is silent.
+        /// raised by validation, is passed on to the caller.
         /// </summary>
         public void Persist()
         {
-            try
-            {
-                SetFraming();
+            SetFraming();
 
-                // Floor validation only runs for wood framing.
-                if (FrameConfigurationType == ConfigurationType.Wood)
-                {
-                    FloorMarkConfigValidator.Validate(this);
-                }
-
-                AppDomainUtils.ApplicationData.SerializeXmlWithPath(this, Path.Combine(GetMarkPath(), GetFileName(FrameConfigurationType)));
-            }
-            catch
+            // Floor validation only runs for wood framing.
+            if (FrameConfigurationType == ConfigurationType.Wood)
             {
-                //ignore
+                FloorMarkConfigValidator.Validate(this);
             }
+
+            AppDomainUtils.ApplicationData.SerializeXmlWithPath(this, Path.Combine(GetMarkPath(), GetFileName(FrameConfigurationType)));
         }
 
         /// <summary>
