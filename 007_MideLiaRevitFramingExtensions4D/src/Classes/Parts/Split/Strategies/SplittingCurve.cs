@@ -53,6 +53,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
             Tag = baseCurve.Tag;
             OriginalCurve = baseCurve.OriginalCurve;
             IntersectsOuterProfile = baseCurve.IntersectsOuterProfile;
+            IsInnerSplittingCurve = baseCurve.IsInnerSplittingCurve;
             SplitCurveGeneratingElement = baseCurve.SplitCurveGeneratingElement;
         }
 
