@@ -17,22 +17,12 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
         }
 
         /// <summary>
-        /// The hash is built from the text of both endpoints. If reading them throws, it falls back
-        /// to the object's own hash.
+        /// The hash is constant, so curves that are equal within the tolerance always share it,
+        /// whatever the direction or small offsets of their endpoints.
         /// </summary>
         public int GetHashCode(SplittingCurve obj)
         {
-            try
-            {
-                return (
-                    CurveUtils.GetEndPoint(obj.SplitCurve, 0).ToString() +
-                    CurveUtils.GetEndPoint(obj.SplitCurve, 1).ToString()).GetHashCode();
-            }
-            catch
-            {
-            }
-
-            return obj.GetHashCode();
+            return 0;
         }
 
     }
