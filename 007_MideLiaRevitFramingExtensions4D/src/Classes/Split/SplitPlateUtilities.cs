@@ -572,7 +572,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Split
                             {
                                 if (previousPlateSplitModel is TJoinGapSplitInfo)
                                 {
-                                    fi.SetStarGapInLayertSplitInfo(gapInLayerSplitModel);
+                                    fi.SetStarGapInLayertSplitInfo(previousPlateSplitModel as TJoinGapSplitInfo);
                                 }
                                 else if (previousPlateSplitModel != null)
                                 {
@@ -591,6 +591,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Split
                             retVal.Add(fi);
 
                             isFirstSplit = false;
+                            previousSplit = item.Item2;
 
                             // Remembers the split kind that ends this piece, so the next piece can
                             // set its start to match.
