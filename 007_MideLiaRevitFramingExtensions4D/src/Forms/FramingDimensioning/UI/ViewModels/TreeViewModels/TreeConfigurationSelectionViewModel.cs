@@ -107,6 +107,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewMod
             _measureConfigRepository = measureConfigRepository;
             
             _measureConfigurations = null;
+            OnPropertyChanged(nameof(MeasureConfigurations));
         }
 
         public void ChangeInitialConfigProvider(
@@ -422,7 +423,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewMod
                 duplicateRule.IsPointBased = rule.IsPointBased;
                 duplicateRule.MeasureDetails = rule.MeasureDetails;
 
-                duplicatedConfig.Rules.Add(rule);
+                duplicatedConfig.Rules.Add(duplicateRule);
             }
 
             return duplicatedConfig;
