@@ -621,14 +621,14 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies
         }
 
         /// <summary>
-        /// Only null selects the default location. Any other value, even an empty string, is
-        /// treated as a folder. Failures are swallowed and the caller gets no signal.
+        /// Null, empty or whitespace selects the default location. Any other value is treated as
+        /// a folder. Any failure is reported to the user in a message box and nothing is saved.
         /// </summary>
         public void Persist(string pathToConfig = null)
         {
             try
             {
-                if (pathToConfig != null)
+                if (!string.IsNullOrWhiteSpace(pathToConfig))
                 {
                     var path = pathToConfig;
                     // The folder is created first so that writing into a missing directory does
@@ -643,8 +643,9 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartAssemblies
                     AppDomainUtils.ApplicationData.SerializeXml(this, ConfigFileName);
                 }
             }
-            catch
+            catch (System.Exception ex)
             {
+                System.Windows.Forms.MessageBox.Show("The settings could not be saved: " + ex.Message);
             }
         }
 
