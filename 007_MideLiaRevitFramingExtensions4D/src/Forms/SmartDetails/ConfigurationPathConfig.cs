@@ -439,7 +439,7 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails
 
         /// <summary>
         /// Writes the current flags and paths with ApplicationData.SerializeXml under
-        /// ConfigFileName. Any failure is swallowed, so the caller gets no sign that nothing was
+        /// ConfigFileName. Any failure is reported to the user in a message box and nothing is
         /// saved.
         /// </summary>
         public void Persist()
@@ -462,8 +462,9 @@ namespace MideLia.Revit.FramingExtensions4D.Forms.SmartDetails
 
                 ApplicationData.SerializeXml(this, ConfigFileName);
             }
-            catch
+            catch (System.Exception ex)
             {
+                System.Windows.Forms.MessageBox.Show("The settings could not be saved: " + ex.Message);
             }
         }
 
