@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Media.Imaging;
@@ -18,6 +19,10 @@ namespace Tallenex.Revit.Framing4D.UI.ViewModels
         private object _previewImage;
         private bool _curtainWallCenterlineIsInCoreLayer;
         private HostObjAttributes _frameHostType;
+
+        [DllImport("gdi32.dll")]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        private static extern bool DeleteObject(System.IntPtr hObject);
 
         [XmlIgnore]
         public BitmapSource PreviewImage
@@ -69,7 +74,15 @@ namespace Tallenex.Revit.Framing4D.UI.ViewModels
             if (previewImage != null)
             {
                 // A zero palette handle, and an empty rect takes the whole bitmap.
-                this._previewImage = Imaging.CreateBitmapSourceFromHBitmap(previewImage.GetHbitmap(), new System.IntPtr(), System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromWidthAndHeight(32, 32));
+                System.IntPtr hBitmap = previewImage.GetHbitmap();
+                try
+                {
+                    this._previewImage = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, new System.IntPtr(), System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromWidthAndHeight(32, 32));
+                }
+                finally
+                {
+                    DeleteObject(hBitmap);
+                }
             }
         }
     }
