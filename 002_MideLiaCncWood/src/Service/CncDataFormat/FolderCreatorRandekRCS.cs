@@ -27,7 +27,7 @@ namespace MideLia.CncWood.Service.CncDataFormat
 
 			// Only the configured project name is used here, with no document file name and no
 			// host type.
-			var path = FrameAnalyzerConfig.ExportConfig.ProjectNameValue;
+			var path = config?.ProjectNameValue;
 
 			path += "_" + StringUtils.GetTimeStampWithMinutes();
 
@@ -46,7 +46,7 @@ namespace MideLia.CncWood.Service.CncDataFormat
 
 			// Nests an object-number folder, giving <project dir>\<name>_<timestamp>\<object
 			// number>.
-			path = Path.Combine( path, FrameAnalyzerConfig.ExportConfig.ObjectNumberValue );
+			path = Path.Combine( path, config?.ObjectNumberValue ?? "" );
 			if( !InputOutputUtilities.CreateDirectoryWithNumber( ref path ) )
 			{
 				ProgressUtilities.Hide();
