@@ -44,23 +44,33 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Vi
         /// </summary>
         internal void UpdateFromRuleParameters(EndFrameSegment endSegment, Document doc)
         {
-            try
+            // Each editor is written back on its own, so one that throws does not keep the
+            // others from being written back.
+            foreach (var x in ViewModels)
             {
-                ViewModels.ForEach(x => x.UpdateFromRuleParameters(endSegment, doc));
-            }
-            catch
-            {
+                try
+                {
+                    x.UpdateFromRuleParameters(endSegment, doc);
+                }
+                catch
+                {
+                }
             }
         }
 
         internal void UpdateFromRuleParameters(DefaultWallFrameInfo defaultWallFrameInfo, Document doc)
         {
-            try
+            // Each editor is written back on its own, so one that throws does not keep the
+            // others from being written back.
+            foreach (var x in ViewModels)
             {
-                ViewModels.ForEach(x => x.UpdateFromRuleParameters(defaultWallFrameInfo, doc));
-            }
-            catch
-            {
+                try
+                {
+                    x.UpdateFromRuleParameters(defaultWallFrameInfo, doc);
+                }
+                catch
+                {
+                }
             }
         }
 
