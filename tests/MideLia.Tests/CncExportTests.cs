@@ -167,9 +167,10 @@ namespace MideLia.Tests
         }
 
         [Theory]
-        [InlineData(false, "ST:2610:45:145:0:45:12.5:")]
-        [InlineData(true, "ST:2610:45:145:45:5955:12.5:")]
-        public void Cdt4FormatWritesTheCdtFileOfAParsedFrame(bool rotated, string stud)
+        [InlineData(false, "ST:2610:45:145:0:45:12.5:", false)]
+        [InlineData(true, "ST:2610:45:145:45:5955:12.5:", false)]
+        [InlineData(false, "ST:2610:45:145:0:45:12.5:", true)]
+        public void Cdt4FormatWritesTheCdtFileOfAParsedFrame(bool rotated, string stud, bool emptySecondaryFrameFirst)
         {
             var model = new Model();
             var folder = SavedProject(model);
@@ -184,6 +185,14 @@ namespace MideLia.Tests
                 Member(model, frame, new XYZ(Mm(22.5), 0, Mm(45)), new XYZ(Mm(22.5), 0, Mm(2655))),
             };
             var core = ((HostObject)model.Named["W1"]).GetAllLayers()[1];
+            if (emptySecondaryFrameFirst)
+            {
+                // A secondary frame layer with no members is left empty, and the layers after it are still written.
+                frame.Layers.Add(new ParsedLayerFrame(0, new List<ParsedSubLayer>
+                {
+                    new ParsedSubLayer(LayerDesignationType.SecondaryFrame, frame.BP.Front, ((HostObject)model.Named["W1"]).GetAllLayers()[0], null)
+                }, new List<IParsedBeamWithCuts>()));
+            }
             frame.Layers.Add(new ParsedLayerFrame(1, new List<ParsedSubLayer>
             {
                 new ParsedSubLayer(LayerDesignationType.MainFrame, frame.BP.Back, core, null)
@@ -209,6 +218,8 @@ namespace MideLia.Tests
                     members.Take(2).Select(l => string.Join(":", l.Split(':').Take(6)) + ":"));
             }
             Assert.Equal("EOF;", lines.Last());
+            // Every layer block that is opened is closed.
+            Assert.All(lines.Where(l => l.StartsWith("TXT:<") && !l.StartsWith("TXT:</")), l => Assert.Contains(l.Replace("TXT:<", "TXT:</"), lines));
         }
 
         [Theory]

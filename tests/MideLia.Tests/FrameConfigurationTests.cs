@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using MideLia.CommonControls.Filtering.Implementations.Persistance;
 using MideLia.Repository.Configuration;
 using MideLia.Revit.FramingExtensions4D;
 using MideLia.Revit.FramingExtensions4D.Classes.Commands;
@@ -11,10 +12,12 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
+using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Joins;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Details;
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.Bracing;
 using MideLia.Revit.FramingExtensions4D.Classes.Utils;
+using MideLia.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 using MideLia.Revit.FramingExtensions4D.Forms.RP;
 using MideLia.Revit.WPFStyles.ObservableCollections;
 using MideLia.Utilities.AppDomainUtils;
@@ -180,6 +183,22 @@ namespace MideLia.Tests
             row.ValueString = "30°";
             tab.UpdateFromRuleParameters(doc);
             Assert.Equal(Math.PI / 6, brace.MinimumAngle, 9);
+        }
+
+        [Fact]
+        public void TurningOnLinkToWallOrBuildInPlaceOfAVJoinTurnsTheOtherOff()
+        {
+            var vJoin = new VJoinInfoWPF(WallJoinType.V, new TypesFilter(), false);
+            vJoin.CreateRuleParameters(new FrameConfigurationInfo("P"), new Document(), new BeamTypesCahce(), ConfigurationType.Wood);
+            var rows = (ObservableCollectionEx<RuleParameterExtended>)vJoin.RuleParameters.FindParameter("sideStudOffsetParametersGroup").ValueObject;
+            RuleParameterExtended linkToWall = rows.FindParameter("VVlinkToWallruleLinkToWall");
+            RuleParameterExtended buildInPlace = rows.FindParameter("VVlinkToWallruleBuildInPlace");
+
+            buildInPlace.ValueString = "True";
+            linkToWall.ValueString = "True";
+            Assert.Equal("False", buildInPlace.ValueString);
+            buildInPlace.ValueString = "True";
+            Assert.Equal("False", linkToWall.ValueString);
         }
     }
 }

@@ -16,6 +16,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Openin
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using MideLia.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
 using MideLia.Revit.FramingExtensions4D.Classes.Settings;
+using MideLia.Revit.FramingExtensions4D.Classes.Profile;
 using MideLia.Revit.FramingExtensions4D.Classes.Split;
 using MideLia.Revit.FramingExtensions4D.Classes.Split.PlateSplit;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing;
@@ -25,6 +26,7 @@ using MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.OpeningE
 using MideLia.Revit.FramingExtensions4D.Classes.DataClasses;
 using MideLia.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using MideLia.CompoundStructureExtensions.Utilities;
+using MideLia.Geometry;
 using MideLia.Example;
 using MideLia.Revit.WPFStyles.ObservableCollections;
 using Xunit;
@@ -153,6 +155,33 @@ namespace MideLia.Tests
             Assert.Contains("822.5,1200 1222.5,1200", row);
             Assert.Contains("5622.5,1200 5977.5,1200", row);
             Assert.DoesNotContain(row, m => m.StartsWith("1400,"));
+        }
+
+        [Fact]
+        public void NoggingsJoinedToTheOpeningsInnerElementsEndAtTheKingsOfEveryWindowAlike()
+        {
+            var model = new Model();
+            SaveStudConfiguration(model.Doc);
+            var window = (FamilyInstance)model.Named["Window"];
+            // A second window as the first (1400 to 2600, 900 to 2100): 3900 to 5100.
+            using (var t = new Transaction(model.Doc, "Second window"))
+            {
+                t.Start();
+                model.Doc.Create.NewFamilyInstance(new XYZ(4500 * Mm, 0, 0), window.Symbol, (Wall)model.Named["W1"], (Level)model.Doc.GetElement(window.LevelId),
+                    StructuralType.NonStructural).get_Parameter(BuiltInParameter.INSTANCE_SILL_HEIGHT_PARAM).Set(900 * Mm);
+                t.Commit();
+            }
+            SaveNoggingsFrom1200(model.Doc);
+            WallPlusConfigRepository repository = WallPlusConfigRepository.GetCachedConfigurationsRepository(true);
+            FrameConfigurationInfo configuration = repository.GetDefaultConfig().Item;
+            configuration.DefaultWallFrame.ToolsSettings.ConnectLongNoggingToInternalOpeningElement = true;
+            repository.Persist(configuration, model.Doc, null);
+
+            Assert.Equal(Result.Succeeded, Run(model, new FrameCommand(), "W1"));
+            List<string> row = Members(model.Doc).Where(m => m.EndsWith(",1200")).ToList();
+            // The row runs from the stud before each window to the window's left king, 67.5 mm outside it.
+            Assert.Contains("1222.5,1200 1332.5,1200", row);
+            Assert.Contains("3622.5,1200 3832.5,1200", row);
         }
 
         [Fact]
@@ -301,6 +330,13 @@ namespace MideLia.Tests
             // The frame's update keeps the flip.
             Assert.Equal(Result.Succeeded, Run(model, new UpdateFrameCommand(), "W1"));
             Assert.Equal(Math.PI, Math.Abs(Turn(Member(model.Doc, "422.5,45")) - Turn(Member(model.Doc, "822.5,45"))), 6);
+
+            // Flipped a second time, the stud faces as its neighbours do again, and the update keeps it so.
+            model.Named["stud"] = Member(model.Doc, "422.5,45");
+            Assert.Equal(Result.Succeeded, Run(model, new FlipStudCommand(), "stud"));
+            Assert.Equal(1, Math.Cos(Turn(Member(model.Doc, "422.5,45")) - Turn(Member(model.Doc, "822.5,45"))), 6);
+            Assert.Equal(Result.Succeeded, Run(model, new UpdateFrameCommand(), "W1"));
+            Assert.Equal(1, Math.Cos(Turn(Member(model.Doc, "422.5,45")) - Turn(Member(model.Doc, "822.5,45"))), 6);
         }
 
         [Fact]
@@ -371,6 +407,32 @@ namespace MideLia.Tests
             // The splits are stored with the frame, their planes with them.
             TotalFrame stored = TotalFrameUtils.GetTotalFrameFromElement(host, host.ParentHost.GetCoreLayer(true));
             Assert.Equal(new[] { 1222.5, 3622.5 }, stored.SplitsOfFrame.Splits.Select(x => Math.Round(x.SplitPlane.FramePlane.Origin.X / Mm, 1)).OrderBy(x => x));
+
+            // A T join's split of every plate at 3000 cuts the middle piece in two: the first half still starts at
+            // the plate split before it.
+            var tJoin = new SegmentSplitInfo
+            {
+                SplitReason = SplitReasons.TJoin,
+                SplitPlateType = SplitPlateTypes.All,
+                SplitPlane = new FrameDatumPlane(host, PlaneUtils.NewPlane(XYZ.BasisX, new XYZ(3000 * Mm, 0, 0)))
+            };
+            tJoin.Settings.Add(SettingsConstants.PlateNumber, -99);
+            tJoin.Settings.Add(SettingsConstants.SplitTop, true);
+            tJoin.Settings.Add(SettingsConstants.SplitBottom, true);
+            frame.SplitsOfFrame.AddRange(new[] { tJoin });
+            using (var t = new Transaction(model.Doc, "T split"))
+            {
+                t.Start();
+                FramingUpdater.GetUpdaterForFrame(host, frame).UpdateFrame(frame);
+                t.Commit();
+            }
+            members = Members(model.Doc);
+            foreach (string z in new[] { "22.5", "2677.5" })
+            {
+                Assert.Contains($"1222.5,{z} 3000,{z}", members);
+                Assert.Contains($"3000,{z} 3622.5,{z}", members);
+                Assert.DoesNotContain($"0,{z} 3000,{z}", members);
+            }
         }
     }
 }
