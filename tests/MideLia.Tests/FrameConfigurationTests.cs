@@ -26,7 +26,7 @@ using ConfigurationType = MideLia.Revit.FramingExtensions4D.Classes.DataClasses.
 
 namespace MideLia.Tests
 {
-    /// <summary>Job 8 (issues 9, 27, 37, 41): framing configuration files, the window's choice, OK, Save As, Rename and Delete, and the opening configuration picked by width.</summary>
+    /// <summary>Job 8: framing configuration files, the window's choice, OK, Save As, Rename and Delete, and the opening configuration picked by width.</summary>
     public class FrameConfigurationTests : OwnSettingsFolderTests
     {
         // The switch a test turns on goes back to what it was (the add-in's default) for the tests after it.

@@ -15,7 +15,7 @@ using Xunit;
 
 namespace MideLia.Tests
 {
-    /// <summary>Job 8 (issue 36): the frame details configuration window, whose details Frame places.</summary>
+    /// <summary>Job 8: the frame details configuration window, whose details Frame places.</summary>
     public class FrameDetailsTests : OwnSettingsFolderTests
     {
         private const double Mm = 1 / 304.8;

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace MideLia.Tests
 {
-    /// <summary>Issue 9: the top and bottom plate profiles the framing (job 1) lays its plates on.</summary>
+    /// <summary>The top and bottom plate profiles the framing (job 1) lays its plates on.</summary>
     public class FramingProfileModelTests
     {
         private const double Mm = 1 / 304.8;

@@ -15,7 +15,7 @@ using Xunit;
 
 namespace MideLia.Tests
 {
-    /// <summary>The configuration repositories the windows and jobs keep their settings in (issue 6).</summary>
+    /// <summary>The configuration repositories the windows and jobs keep their settings in.</summary>
     public class RepositoryRulesTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "MideLiaRepo" + Guid.NewGuid().ToString("N"));
@@ -54,7 +54,7 @@ namespace MideLia.Tests
         }
     }
 
-    /// <summary>The geometry and unit rules the framing and export jobs rest on (issue 7).</summary>
+    /// <summary>The geometry and unit rules the framing and export jobs rest on.</summary>
     public class GeometryRulesTests
     {
         [Fact]
@@ -99,7 +99,7 @@ namespace MideLia.Tests
         }
     }
 
-    /// <summary>The view-model rules of the configuration windows (issue 5).</summary>
+    /// <summary>The view-model rules of the configuration windows.</summary>
     public class UiRulesTests
     {
         private class Item : INotifyPropertyChanged

@@ -16,7 +16,7 @@ using ConfigurationType = MideLia.Revit.FramingExtensions4D.Classes.DataClasses.
 
 namespace MideLia.Tests
 {
-    /// <summary>Job 8 (issues 38, 41): the opening configuration window's tab, its write-back and save, and Frame framing with it.</summary>
+    /// <summary>Job 8: the opening configuration window's tab, its write-back and save, and Frame framing with it.</summary>
     public class OpeningConfigurationTests : OwnSettingsFolderTests
     {
         [Fact]
