@@ -7,7 +7,7 @@ using Xunit;
 
 namespace MideLia.Tests
 {
-    /// <summary>Job 20: the small services of parts 003, 004 and 005.</summary>
+    /// <summary>Job 20: the small services of the parts MideLia.Common.ValueProviders.Implementations, MideLia.ElementExtentions.StorageClasses and MideLia.Geometry.</summary>
     public class SmallServicesTests
     {
         [Fact]

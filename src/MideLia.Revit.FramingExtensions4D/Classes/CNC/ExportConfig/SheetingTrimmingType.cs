@@ -5,7 +5,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
     /// </summary>
     public enum SheetingTrimmingType
     {
-        // The trimmings the CNC export (002) configures per sheathing layer.
+        // The trimmings the CNC export (MideLia.CncWood) configures per sheathing layer.
         MainContour = 6,
         Left = 7,
         Bottom = 8,

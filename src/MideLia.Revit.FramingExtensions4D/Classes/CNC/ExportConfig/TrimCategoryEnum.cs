@@ -14,7 +14,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
         RoundLoop = 6,
         InternalPartCurves = 7,
 
-        // The names the CNC export (002) uses for the same categories.
+        // The names the CNC export (MideLia.CncWood) uses for the same categories.
         LeftSide = Left,
         LEFT_SIDE = Left,
         RightSide = Right,

@@ -33,7 +33,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.CncNailin
 
 		HorizontalCenterNailingbyLength,
 
-		// Per sheathing layer values of the CNC export (002): the nail length used for the extra
+		// Per sheathing layer values of the CNC export (MideLia.CncWood): the nail length used for the extra
 		// sheathing layers instead of the nailing line length, and the depth the nailing starts at.
 		HardNailLengthForExtraSheathing,
 

@@ -7,7 +7,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
     /// </summary>
     public enum LayoutMarkingSideEnum
     {
-        // The CNC export (002, BtlxCutsManager.GetTextReferenceSide) also places markings on the
+        // The CNC export (MideLia.CncWood, BtlxCutsManager.GetTextReferenceSide) also places markings on the
         // element's top and bottom sides.
         [LocalizationKey("globalCaptionTop", "Top")]
         Top = 4,

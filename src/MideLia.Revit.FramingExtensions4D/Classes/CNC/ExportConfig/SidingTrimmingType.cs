@@ -5,7 +5,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
     /// </summary>
     public enum SidingTrimmingType
     {
-        // The trimmings the CNC export (002) configures for siding layers.
+        // The trimmings the CNC export (MideLia.CncWood) configures for siding layers.
         BottomFramesTrimming = 6,
         SideFramesTrimming = 7,
         DistanceFromNearesEdgeFramesTrimming = 8,
