@@ -137,7 +137,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
                 return false;
             }
             window.WPF.Persist(doc);
-            PersistMarks(window, "Frame Settings");
+            PersistMarks(window);
             return true;
         }
     }

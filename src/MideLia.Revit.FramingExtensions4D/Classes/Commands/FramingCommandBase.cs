@@ -118,7 +118,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
         /// Saves the mark settings the configuration window edited; a save that fails is told to
         /// the user, and the command goes on with what it has done.
         /// </summary>
-        protected static void PersistMarks(MainWindow window, string caption)
+        protected static void PersistMarks(MainWindow window)
         {
             try
             {
@@ -126,7 +126,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
             }
             catch (Exception ex)
             {
-                TaskDialog.Show(caption, "The mark settings could not be saved: " + ex.Message);
+                TaskDialog.Show("Mark Settings", "The mark settings could not be saved: " + ex.Message);
             }
         }
     }

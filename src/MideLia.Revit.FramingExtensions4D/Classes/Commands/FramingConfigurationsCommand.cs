@@ -108,7 +108,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
             }
             window.WPF.Persist(doc);
             WallPlusConfigRepository.PersistAsDefault(window.cbConfigs.SelectedItem as FrameConfigurationInfo, doc);
-            PersistMarks(window, "Framing Configurations");
+            PersistMarks(window);
             return Result.Succeeded;
         }
 

@@ -196,7 +196,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
             }
             window.WPF.PersistDefaultSettingsOpening(doc);
             manager.btSave_Click(window, null);
-            PersistMarks(window, "Opening Configurations");
+            PersistMarks(window);
             return Result.Succeeded;
         }
     }
