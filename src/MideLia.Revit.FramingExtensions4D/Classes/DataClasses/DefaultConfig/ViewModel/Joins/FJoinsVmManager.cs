@@ -44,29 +44,25 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Vi
         /// </summary>
         internal void UpdateFromRuleParameters(EndFrameSegment endSegment, Document doc)
         {
-            // Each editor is written back on its own, so one that throws does not keep the
-            // others from being written back.
-            foreach (var x in ViewModels)
-            {
-                try
-                {
-                    x.UpdateFromRuleParameters(endSegment, doc);
-                }
-                catch
-                {
-                }
-            }
+            UpdateEach(x => x.UpdateFromRuleParameters(endSegment, doc));
         }
 
         internal void UpdateFromRuleParameters(DefaultWallFrameInfo defaultWallFrameInfo, Document doc)
         {
-            // Each editor is written back on its own, so one that throws does not keep the
-            // others from being written back.
+            UpdateEach(x => x.UpdateFromRuleParameters(defaultWallFrameInfo, doc));
+        }
+
+        /// <summary>
+        /// Writes each editor back on its own, so one that throws does not keep the others from
+        /// being written back.
+        /// </summary>
+        private void UpdateEach(Action<FJoinInfoWPF> update)
+        {
             foreach (var x in ViewModels)
             {
                 try
                 {
-                    x.UpdateFromRuleParameters(defaultWallFrameInfo, doc);
+                    update(x);
                 }
                 catch
                 {

@@ -58,30 +58,25 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Vi
       /// </summary>
       internal void UpdateFromRuleParameters(EndFrameSegment endSegment, Document doc)
       {
-         var errors = new List<Exception>();
-         foreach (var x in ViewModels)
-         {
-            try
-            {
-               x.UpdateFromRuleParameters(endSegment, doc);
-            }
-            catch (Exception ex)
-            {
-               errors.Add(ex);
-            }
-         }
-         if (errors.Count > 0)
-            throw new AggregateException(errors);
+         UpdateEach(x => x.UpdateFromRuleParameters(endSegment, doc));
       }
 
       internal void UpdateFromRuleParameters(DefaultWallFrameInfo defaultWallFrameInfo, Document doc)
+      {
+         UpdateEach(x => x.UpdateFromRuleParameters(defaultWallFrameInfo, doc));
+      }
+
+      /// <summary>
+      /// Writes every editor back, one that throws included, then passes on what they threw.
+      /// </summary>
+      private void UpdateEach(Action<VJoinInfoWPF> update)
       {
          var errors = new List<Exception>();
          foreach (var x in ViewModels)
          {
             try
             {
-               x.UpdateFromRuleParameters(defaultWallFrameInfo, doc);
+               update(x);
             }
             catch (Exception ex)
             {
