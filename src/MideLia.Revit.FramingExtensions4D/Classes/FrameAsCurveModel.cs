@@ -1276,9 +1276,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes
                 catch { }
             }
 
-            // Keeps the caller's bridging flag. The cripple and trimmer segments after the loop
-            // follow this original value.
-            var tmpShouldJoinVerticalOpeningBoundsByType = applyBridging;
             
 
 
@@ -1344,10 +1341,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes
 
 
 
-            // Restores the caller's bridging flag, so cripple and trimmer segments are only added
-            // when bridging was off on entry.
-            applyBridging = tmpShouldJoinVerticalOpeningBoundsByType;
-
+            // Cripple and trimmer segments are only added when bridging is off.
             if (!applyBridging)
             {
                 try

@@ -749,16 +749,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
                                 break;
                             }
                         }
-
-                        // Runs on every iteration, so after one qualifying stud the first stud is
-                        // used until a second one replaces it with break.
-                        if (studProfileCurve == null)
-                        {
-                            if (studFromStartSide != null)
-                            {
-                                studProfileCurve = studFromStartSide.GetLocationCurveLineAsCopy();
-                            }
-                        }
                     }
 
                 }
@@ -821,14 +811,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
                             {
                                 studProfileCurve = curve;
                                 break;
-                            }
-                        }
-
-                        if (studProfileCurve == null)
-                        {
-                            if (vertical_frame_segment_from_start_side != null)
-                            {
-                                studProfileCurve = vertical_frame_segment_from_start_side.ProfileCurve.GetLine();
                             }
                         }
                     }

@@ -92,13 +92,10 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlat
         {
             try
             {
-                var depthDirection = _frame.CommonWallFrameInfo.FrameV.BottomToTop;
-                var currentNormal = _frame.CommonWallFrameInfo.FrameV.LeftToRight;
-
                 for( var i = 0; i < segments.Count - 1; i++ )
                 {
-                    depthDirection = _frame.CommonWallFrameInfo.FrameV.BottomToTop;
-                    currentNormal = _frame.CommonWallFrameInfo.FrameV.LeftToRight;
+                    var depthDirection = _frame.CommonWallFrameInfo.FrameV.BottomToTop;
+                    var currentNormal = _frame.CommonWallFrameInfo.FrameV.LeftToRight;
 
                     // The joint angle is the mean of the two neighbouring pitches. Each segment is
                     // measured with its own slope setting, falling back to the caller's flag.
