@@ -413,10 +413,8 @@ _frameEndOffsetParameters = new ObservableCollectionEx<RuleParameterExtended>();
             catch { }
             try
             {
-                // The fallback used when the value can't be read is the negated current second
-                // offset.
                 _additionalOffset.OffsetSecond = _frameEndOffsetParameters.First(x => x.Name == GroupName + "rpFrameHostEndOffsetSecond").
-                GetValueDoubleFromDoubleOfFractional(_doc, UnitType.UT_Length, -_additionalOffset.OffsetSecond);
+                GetValueDoubleFromDoubleOfFractional(_doc, UnitType.UT_Length, _additionalOffset.OffsetSecond);
 
             }
             catch { }

@@ -444,10 +444,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 
             try
             {
-                // The fallback is the negated current OffsetSecond, so when the parameter cannot
-                // be read the stored value flips sign rather than staying unchanged.
                 _additionalOffset.OffsetSecond = _frameEndOffsetParameters.First(x => x.Name == GroupName + "rpFrameHostEndOffsetSecond")
-                    .GetValueDoubleFromDoubleOfFractional(_doc, UnitType.UT_Length, -_additionalOffset.OffsetSecond);
+                    .GetValueDoubleFromDoubleOfFractional(_doc, UnitType.UT_Length, _additionalOffset.OffsetSecond);
             }
             catch { }
 
