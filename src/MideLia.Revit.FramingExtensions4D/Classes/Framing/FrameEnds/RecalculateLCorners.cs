@@ -35,6 +35,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.FrameEnds
         public RecalculateLCorners(WallFramingManager framingManager)
         {
             _framingManager = framingManager;
+            totalWallFrame = framingManager.Frame;
         }
         /// <summary>
         /// Returns true only when an end-side flush or L join picked up a sheathing configuration;
