@@ -185,6 +185,17 @@ namespace MideLia.Tests
         }
 
         [Fact]
+        public void OpeningBoundsOfTheBlockingThatOverlapAreJoinedWhateverTheirOrderInTheFrame()
+        {
+            LeftRightCureAndBounds<string> Bound(string name, double left, double right) =>
+                new LeftRightCureAndBounds<string>(name + "L", name + "R", XYZ.BasisX, new XYZ(left * Mm, 0, 0), new XYZ(right * Mm, 0, 0));
+            // A (0 to 1000) and C (800 to 2000) overlap; B (3000 to 4000) stands apart but comes between them.
+            var joined = LeftRightCureAndBoundsJoiner<string>.Join(new List<LeftRightCureAndBounds<string>> { Bound("A", 0, 1000), Bound("B", 3000, 4000), Bound("C", 800, 2000) },
+                XYZ.BasisX, 100 * Mm);
+            Assert.Equal(new[] { "AL CR", "BL BR" }, joined.Select(x => x.Left + " " + x.Right));
+        }
+
+        [Fact]
         public void FrameMarksItsMembersModulesWithTheWallsMarkAndTheirFmFlagsFollow()
         {
             var model = new Model();

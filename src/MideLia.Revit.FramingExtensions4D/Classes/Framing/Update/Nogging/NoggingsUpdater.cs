@@ -575,11 +575,11 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging
         /// </summary>
         public static List<LeftRightCureAndBounds<T>> Join(List<LeftRightCureAndBounds<T>> bounds, XYZ leftToRight, double joinDistance)
         {
-            //Объединяет перемычки между которыми нету вертикальных стоек а только проем
-            JoinOverlapping(bounds);
-
             //Сортировка вертикалей относительно плоскости Левой
             bounds = SortByDirection(bounds, leftToRight);
+
+            //Объединяет перемычки между которыми нету вертикальных стоек а только проем
+            JoinOverlapping(bounds);
 
             //Объединение перемычек между вертикалями если дистанция удовл
             for (int i = bounds.Count - 1; i > 0; --i)
