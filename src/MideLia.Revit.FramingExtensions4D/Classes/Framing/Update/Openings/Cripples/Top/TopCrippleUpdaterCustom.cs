@@ -73,6 +73,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Crip
 			_overlayManagerSingleton = overlayManagerSingleton;
 			_fOpening = fOpening;
 			_topCrippleStudsManager = topCrippleStudsManager;
+			_intersectManager = intersectManager;
 			_topCrippleLineProvider = GetLineProvider(_openingUid, _topOffset);
 			_block = _frame.DefaultFrameInfo.DefaultVerticalStudsInfo.Block;
 			
@@ -81,9 +82,6 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Crip
 			if (_topCrippleStudsManager.UseTrimmerFamilyForTopCripples) {
 				 _block=SetTrimmerTypesForStudBlock(_block, topBottomTrimmerSymbol);
 			}
-
-
-			_intersectManager = intersectManager;
 		}
 
 		private CustomConnectionBase SetTrimmerTypesForStudBlock(CustomConnectionBase block, SerializedTypeByDepth topBottomTrimmerType) {
@@ -126,9 +124,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Crip
 				foreach (VerticalFrameSegment segment in _topCrippleStudsManager.LeftStuds.Segments) {
 					if (segment?.ProfileCurve != null) {
 						if (segment.ProfileCurve.IsAnyBeamLocked(_doc)) {
-							// One locked beam stops the whole pass and returns only the segments
-							// gathered so far, leaving later segments untouched.
-							return segments;
+							// A segment with a locked beam is left as it is; the later segments
+							// are still placed.
+							continue;
 						}
 						
 						// The top link is cleared and reset only when the insert line reports one;
