@@ -105,9 +105,8 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
                 }
                 catch
                 {
-
+                    leftTrimmerDistance = topTrimmerManagers.First().GetB(_doc, FrameSide.Automatic);
                 }
-                leftTrimmerDistance = topTrimmerManagers.First().GetB(_doc, FrameSide.Automatic);
             }
             else if (topCrippleData.LeftSide != null)
             {
