@@ -209,8 +209,9 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
 			try
 			{
 				bool notWallPlus = GUID != "X";
-				// Any other GUID works on an XML clone, so the GUID and predefined flag set below
-				// never reach the in-memory defaults.
+				PersistDefaultSettings(doc, false);
+				// Any other GUID works on an XML clone, taken after the edits are written back, so
+				// the GUID and predefined flag set below never reach the in-memory defaults.
 				if (notWallPlus)
 				{
 					frameConfigurationInfo = ObjectCopier.CloneXML(frameConfigurationInfo);
@@ -225,7 +226,6 @@ namespace MideLia.Revit.FramingExtensions4D.Forms
 						frameConfigurationInfo.GUID = GUID;
 
 
-					PersistDefaultSettings(doc, false);
 					WallPlusConfigRepository.GetCachedConfigurationsRepository(true).Persist(frameConfigurationInfo, doc, configurationFileName);
 				}
 			}
