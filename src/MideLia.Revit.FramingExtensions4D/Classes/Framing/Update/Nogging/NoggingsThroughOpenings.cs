@@ -50,12 +50,11 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging
         List<LeftRightCureAndBounds<Line>> GetSimpleBounds(List<FrameOpening> fOpenings, FrameVectorBase fv)
         {
             var bounds = new List<LeftRightCureAndBounds<Line>>();
-            // Any exception ends the loop and returns the bounds collected so far, so a failing
-            // opening silently drops itself and every opening after it.
-            try
+            // An opening whose bound cannot be worked out is left without one; the openings
+            // after it still get theirs.
+            foreach (var fOpening in fOpenings)
             {
-
-                foreach (var fOpening in fOpenings)
+                try
                 {
                     Line leftLine;
                     Line rightLine;
@@ -96,9 +95,9 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging
                         rightLine.GetEndPoint(0)
                     ));
                 }
-            }
-            catch
-            {
+                catch
+                {
+                }
             }
 
             return bounds;

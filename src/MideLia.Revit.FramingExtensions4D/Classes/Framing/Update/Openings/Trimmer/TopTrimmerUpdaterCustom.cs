@@ -48,7 +48,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Trim
 
         /// <summary>
         /// Updates the left and right top trimmer segments of one opening. Any exception is
-        /// swallowed, so a failure on the left side also skips the right side and leaves no trace.
+        /// swallowed; a failure on the left side does not stop the right one.
         /// </summary>
         public void Update()
         {
@@ -61,9 +61,15 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Trim
                     // The left side is placed along the frame's left-to-right vector, and the
                     // right side along its negation. This way each side's studs step away from the
                     // opening toward its own jamb.
-                    this.Update(segment, _fOpening.OpeningSettings.CustomTopTrimmerType.Left,
-                        _frame.CommonWallFrameInfo.FrameV.LeftToRight,
-                        _fOpening.GetSideOffsetForTopTrimmerLeft(_doc, _frame));
+                    try
+                    {
+                        this.Update(segment, _fOpening.OpeningSettings.CustomTopTrimmerType.Left,
+                            _frame.CommonWallFrameInfo.FrameV.LeftToRight,
+                            _fOpening.GetSideOffsetForTopTrimmerLeft(_doc, _frame));
+                    }
+                    catch
+                    {
+                    }
 
                     segment = _fOpening.TopTrimmerStudsManager.GetRightSegment();
 
