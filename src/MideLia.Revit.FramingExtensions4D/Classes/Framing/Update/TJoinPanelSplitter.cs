@@ -128,6 +128,7 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Framing.Update
                     SplitPlane = new FrameDatumPlane(otherHost, plane)
                 };
                 split.Settings.Add(SettingsConstants.TJoinnerUID, connectionInfo._wall0.UniqueId);
+                split.Settings.Add(SettingsConstants.PlateNumber, -99);
                 split.Settings.Add(SettingsConstants.SplitTop, true);
                 split.Settings.Add(SettingsConstants.SplitBottom, true);
                 segment.Splits.Splits.Add(split);
