@@ -336,12 +336,12 @@ namespace MideLia.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachine
                                     // separate one-curve cut, each with its own start reference.
                                     foreach (var curve in combinedL.InternalCurves[0])
                                     {
-                                        var operat = TrimByCurves(combinedL.LayerConfiguration, frame.BP, combinedL, new List<CurveAndLayers>() { curve }, leftSideTrimCOnfigItem.ControlCode,
-                                        leftSideTrimCOnfigItem.CommandCode, leftSideTrimCOnfigItem.TiltAngle);
+                                        var operat = TrimByCurves(combinedL.LayerConfiguration, frame.BP, combinedL, new List<CurveAndLayers>() { curve }, insideBoundsCOnfigItem.ControlCode,
+                                        insideBoundsCOnfigItem.CommandCode, insideBoundsCOnfigItem.TiltAngle);
 
                                         if (!operat.IsNullOrEmptyIList())
                                         {
-                                            combinedL.Layer.Operations.Add(ComponentOperation.CreateStartOperationRef(leftSideTrimCOnfigItem.CommandCode));
+                                            combinedL.Layer.Operations.Add(ComponentOperation.CreateStartOperationRef(insideBoundsCOnfigItem.CommandCode));
                                             combinedL.Layer.Operations.AddRange(operat);
                                         }
                                     }
