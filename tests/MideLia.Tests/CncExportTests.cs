@@ -197,6 +197,11 @@ namespace MideLia.Tests
             {
                 new ParsedSubLayer(LayerDesignationType.MainFrame, frame.BP.Back, core, null)
             }, beams));
+            // A board of the exterior sheathing is nailed from outside: its nailing lines are tagged NLO.
+            frame.Layers.Add(new ParsedLayerFrame(2, new List<ParsedSubLayer>
+            {
+                new ParsedSubLayer(LayerDesignationType.Sheathing, frame.BP.Front, ((HostObject)model.Named["W1"]).GetAllLayers()[0], null)
+            }, new List<IParsedBeamWithCuts> { Member(model, frame, new XYZ(Mm(3000), frame.BP.Front.Origin.Y, Mm(45)), new XYZ(Mm(3000), frame.BP.Front.Origin.Y, Mm(2655))) }));
             var files = new FileNameAndFolderCachedProvider(c => new FileNameProviderBtl(new NameProviderCnc(c.ExportConfig)) { FileExtention = ".cdt" },
                 c => new FolderCreatorWup(docH, HostType.Wall, c));
             var cdt = new Cdt4Format(docH, files);
@@ -218,6 +223,7 @@ namespace MideLia.Tests
                     members.Take(2).Select(l => string.Join(":", l.Split(':').Take(6)) + ":"));
             }
             Assert.Equal("EOF;", lines.Last());
+            Assert.Equal(new[] { "TXT:<NLO>;" }, lines.Where(l => l.StartsWith("TXT:<NL")));
             // Every layer block that is opened is closed.
             Assert.All(lines.Where(l => l.StartsWith("TXT:<") && !l.StartsWith("TXT:</")), l => Assert.Contains(l.Replace("TXT:<", "TXT:</"), lines));
         }

@@ -515,8 +515,8 @@ namespace MideLia.CncWood.Service.CncDataFormat
         }
 
         /// <summary>
-        /// Writes sheathing nailing lines per layer. Exterior-from-core layers are tagged NLI and
-        /// the rest NLO.
+        /// Writes sheathing nailing lines per layer. Exterior-from-core layers are tagged NLO and
+        /// the rest NLI.
         /// </summary>
         private void WriteNailingInfo(LayeredHostM analyzedFrame, StreamWriter wr)
         {
@@ -524,7 +524,7 @@ namespace MideLia.CncWood.Service.CncDataFormat
             {
                 if (!layer.IsVirtualLayer && !CollectionUtils.IsNullOrEmptyIList(layer.NailCurves))
                 {
-                    string layerDesignation = layer.CompoundLayerInfo.IsExteriorFromCore ? "NLI" : "NLO";
+                    string layerDesignation = layer.CompoundLayerInfo.IsExteriorFromCore ? "NLO" : "NLI";
                     wr.WriteLine($"TXT:<{layerDesignation}>;");
                     foreach (Curve curve in layer.NailCurves)
                     {
