@@ -100,6 +100,21 @@ namespace MideLia.Tests
         }
 
         [Fact]
+        public void ADovetailMortiseOfAnyKindIsWrittenWithHalfItsConeAsItsTenonIs()
+        {
+            var model = new Model();
+            var frame = Frame(model.Named["W1"], Config(model.Doc));
+            var plate = Member(model, frame, new XYZ(0, 0, 0), new XYZ(Mm(3000), 0, 0));
+            plate.Cuts.Add(new DovetailMortise(CutType.DovetailMortiseCLT) { Position = CutPosition.Side1, DistanceFromStart1 = Mm(1000), Cone = Math.PI / 6 });
+            plate.Cuts.Add(new DovetailMortise(CutType.DovetailMortiseNotched) { Position = CutPosition.Side1, DistanceFromStart1 = Mm(2000), Cone = Math.PI / 6 });
+
+            var part = new BeamAsPartProvider(new DocumentContainer(model.UiApp), new BtlxCutsManager(new DocumentContainer(model.UiApp)))
+                .Provide(new BeamAsPartProviderArgs(frame, new ParsedLayerFrame(1, null, null), plate));
+
+            Assert.Equal(new[] { 15.0, 15.0 }, part.Processings.Items.OfType<DovetailMortiseType>().Select(m => m.ConeAngle));
+        }
+
+        [Fact]
         public void SeatCutsFacingEachOtherAtOnePlaceBecomeOneLogHouseJointAfterTheOtherCuts()
         {
             var model = new Model();

@@ -1056,7 +1056,7 @@ namespace MideLia.CncWood.Service.CncDataFormat.Implementations.Btlx
                     Width = MyUnit.ConvertFromApiWithRoundingSpecified(cI.CutWidth, DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, _docH.CurrentProjectDocument, 9),
                     Angle = MyUnit.ConvertFromApiWithRoundingSpecified(cI.Angle, DisplayUnitType.DUT_DECIMAL_DEGREES, UnitType.UT_Angle, _docH.CurrentProjectDocument, 2),
                     Inclination = MyUnit.ConvertFromApiWithRoundingSpecified(cI.Rotation, DisplayUnitType.DUT_DECIMAL_DEGREES, UnitType.UT_Angle, _docH.CurrentProjectDocument, 2),
-                    ConeAngle = MyUnit.ConvertFromApiWithRoundingSpecified(cI.Cone, DisplayUnitType.DUT_DECIMAL_DEGREES, UnitType.UT_Angle, _docH.CurrentProjectDocument, 2),
+                    ConeAngle = MyUnit.ConvertFromApiWithRoundingSpecified(cI.Cone / 2, DisplayUnitType.DUT_DECIMAL_DEGREES, UnitType.UT_Angle, _docH.CurrentProjectDocument, 2),
                     ConeAngleSpecified = true,
                     ShapeRadius = 0,
                     Shape = TenonShapeType.square,
