@@ -121,6 +121,9 @@ namespace MideLia.Tests
             Assert.Equal(new[] { "Steel Studs", "Stud 45 x 145", "Wall A", "Wall C" }, Names());
             Assert.NotEqual(chosen.GUID, FrameConfigurationInfo.Deserialize(FileOf("Wall C")).GUID);
             Assert.False(copy.IsPedefinedConfig);
+            // A name that can't be a file name fails the rename, and the configuration's file stays.
+            Assert.ThrowsAny<Exception>(() => FramingConfigurationsCommand.Rename(copy.CloneXML(), "Wall/E"));
+            Assert.True(File.Exists(FileOf("Wall C")));
 
             // Rename: the default's file and name change, and it stays the default; its window and details
             // configurations go along, the copy keeps its own.

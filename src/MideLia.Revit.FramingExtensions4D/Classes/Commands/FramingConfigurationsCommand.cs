@@ -80,9 +80,16 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
                 if (name != null)
                 {
                     window.WPF?.Persist(doc);
-                    FrameConfigurationInfo copy = SaveAs(shown, name);
-                    window.cbConfigs.ItemsSource = window.cbConfigs.ItemsSource.Cast<FrameConfigurationInfo>().Concat(new[] { copy }).ToList();
-                    window.cbConfigs.SelectedItem = copy;
+                    try
+                    {
+                        FrameConfigurationInfo copy = SaveAs(shown, name);
+                        window.cbConfigs.ItemsSource = window.cbConfigs.ItemsSource.Cast<FrameConfigurationInfo>().Concat(new[] { copy }).ToList();
+                        window.cbConfigs.SelectedItem = copy;
+                    }
+                    catch (Exception ex)
+                    {
+                        TaskDialog.Show("Save As", "The configuration could not be saved: " + ex.Message);
+                    }
                 }
             };
             window.configurationControl.btRename.Click += (s, e) =>
@@ -91,7 +98,14 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.Commands
                 string name = shown == null ? null : askName("Rename", shown.ConfigurationName, shown);
                 if (name != null)
                 {
-                    Rename(shown, name);
+                    try
+                    {
+                        Rename(shown, name);
+                    }
+                    catch (Exception ex)
+                    {
+                        TaskDialog.Show("Rename", "The configuration could not be saved: " + ex.Message);
+                    }
                     window.cbConfigs.Items.Refresh();
                 }
             };

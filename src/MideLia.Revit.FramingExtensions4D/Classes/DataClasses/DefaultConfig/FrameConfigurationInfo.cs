@@ -99,49 +99,42 @@ namespace MideLia.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         /// With no name given, the file is saved under the current ConfigurationFileName. With a
         /// name, the preset is renamed first and saved under the new file name, and the old file
         /// stays in place. The placeholder name "Select Configuration" is never written in either
-        /// case. All errors are swallowed, so a failed save cannot be told apart from a successful
-        /// one.
+        /// case. A save that fails throws.
         /// </summary>
         public void Persist(string configurationName = "")
         {
-            try
+            if (string.IsNullOrWhiteSpace(configurationName))
             {
-                if (string.IsNullOrWhiteSpace(configurationName))
+                var folderConfigs = GetFolderNameInFolder("configs", GetApplicationDataAndToolFolder());
+
+                var fullFileName = System.IO.Path.Combine(folderConfigs, ConfigurationFileName);
+
+                if (USE_LIBRARY)
                 {
-                    var folderConfigs = GetFolderNameInFolder("configs", GetApplicationDataAndToolFolder());
-
-                    var fullFileName = System.IO.Path.Combine(folderConfigs, ConfigurationFileName);
-
-                    if (USE_LIBRARY)
-                    {
-                        folderConfigs = WallPlusConfigRepository.GetConfigurationsRepositoryPath(true);
-                        fullFileName = System.IO.Path.Combine(folderConfigs, ConfigurationFileName);
-                    }
-
-                    // The placeholder "Select Configuration" is never written to disk.
-                    if (this.ConfigurationFileName != "Select Configuration.xml")
-                        ApplicationData.SerializeXmlWithPath(this, fullFileName);
+                    folderConfigs = WallPlusConfigRepository.GetConfigurationsRepositoryPath(true);
+                    fullFileName = System.IO.Path.Combine(folderConfigs, ConfigurationFileName);
                 }
-                else if (configurationName != "Select Configuration")
-                {
-                    ConfigurationName = configurationName;
-                    ConfigurationFileName = configurationName + ".xml";
 
-                    var folderConfigs = GetFolderNameInFolder("configs", GetApplicationDataAndToolFolder());
-
-                    var fullFileName = System.IO.Path.Combine(folderConfigs, ConfigurationFileName);
-
-                    if (USE_LIBRARY)
-                    {
-                        folderConfigs = WallPlusConfigRepository.GetConfigurationsRepositoryPath(true);
-                        fullFileName = System.IO.Path.Combine(folderConfigs, ConfigurationFileName);
-                    }
-
+                // The placeholder "Select Configuration" is never written to disk.
+                if (this.ConfigurationFileName != "Select Configuration.xml")
                     ApplicationData.SerializeXmlWithPath(this, fullFileName);
-                }
             }
-            catch
+            else if (configurationName != "Select Configuration")
             {
+                ConfigurationName = configurationName;
+                ConfigurationFileName = configurationName + ".xml";
+
+                var folderConfigs = GetFolderNameInFolder("configs", GetApplicationDataAndToolFolder());
+
+                var fullFileName = System.IO.Path.Combine(folderConfigs, ConfigurationFileName);
+
+                if (USE_LIBRARY)
+                {
+                    folderConfigs = WallPlusConfigRepository.GetConfigurationsRepositoryPath(true);
+                    fullFileName = System.IO.Path.Combine(folderConfigs, ConfigurationFileName);
+                }
+
+                ApplicationData.SerializeXmlWithPath(this, fullFileName);
             }
         }
 
